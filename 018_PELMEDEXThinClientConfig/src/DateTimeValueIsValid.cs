@@ -1,0 +1,10 @@
+using System;
+
+namespace PELMEDEX.ThinClient.Config
+{
+	/// <summary>
+	/// Can be called by subscribers to a user setting control.  Whenever a date / time value is validated by the user setting control, an
+	/// instance of PELMEDEX.ThinClient.Config.DateTimeValueIsValid will be fired off allowing subscribers to determine the validation of the value.
+	/// </summary>
+	public delegate bool DateTimeValueIsValid( DateTime Value, [ System.Runtime.InteropServices.InAttribute() ] [ System.Runtime.InteropServices.OutAttribute() ] ref string ErrorReason );
+}

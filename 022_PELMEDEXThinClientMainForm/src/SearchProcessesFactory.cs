@@ -1,0 +1,29 @@
+namespace PELMEDEX.ThinClient.MainForm
+{
+	/// <summary>
+	/// Summary description for SearchProcessesFactory.
+	/// </summary>
+    public class SearchProcessesFactory : PELMEDEX.ThinClient.Desktop.ADockPageFactory
+    {
+		#region Create methods
+		/// <summary>
+		/// Creates a Dock Page of the appropriate type that can either be loaded from XML or placed directly in a dock zone.
+		/// </summary>
+		/// <param name="pd">thePageDescription object that represents the page to be created.</param>
+		/// <returns>The dock page that matches the page category and page ID's provided in the 
+		/// PageDescription argument.</returns>
+        public override PELMEDEX.ThinClient.Desktop.DockPage Create(PELMEDEX.ThinClient.Desktop.PageDescription pd)
+		{
+            // Search processes pages take the description itself; anything else returns null so
+            // other factories may match.
+            if (pd.IsSearchProcesses)
+			{
+                return new PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses.SearchProcessesDockPage(pd);
+			}
+  
+			return null;
+		}
+		#endregion Create methods
+    }
+
+}

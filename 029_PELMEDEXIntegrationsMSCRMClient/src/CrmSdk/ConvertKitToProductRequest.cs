@@ -1,0 +1,14 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk
+{
+	using System.Xml.Serialization;
+
+	
+	/// <summary>
+	/// The id is always sent, as Guid.Empty when unset.
+	/// </summary>
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+	public class ConvertKitToProductRequest : Request {
+		
+		public System.Guid KitId;
+	}
+}

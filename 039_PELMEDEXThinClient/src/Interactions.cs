@@ -1,0 +1,16 @@
+namespace PELMEDEX.ThinClient
+{
+    public delegate void InteractionLostRightsEvent(Interaction p_Interaction);
+
+    // Must match enum in Common/Client/Client.h
+    public enum MakeCallParams
+    {
+        /// <summary>
+        /// The values 33 to 35 have to stay in step with the native enum, so they are fixed rather
+        /// than implicit.
+        /// </summary>
+        eModeSyncCallAllocd = 33,
+        eModeSyncCallStarted = 34,
+        eModeSyncCallCompleted = 35
+    }
+}

@@ -1,0 +1,11 @@
+namespace PELMEDEX.ThinClient.Interactions
+{
+	interface ICustomButtonsCallback
+	{
+		void CustomButtonsReady();
+		/// <summary>
+		/// Raised when a watched custom button property changes.
+		/// </summary>
+		void CustomButtonsChanged(object sender, PELMEDEX.IceLib.People.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.CustomButtonProperty> e);
+	}
+}

@@ -1,0 +1,10 @@
+namespace PELMEDEX.ThinClient.Interactions
+{
+	public interface IHibernator
+	{
+		/// <summary>
+		/// True while hibernation is in effect.
+		/// </summary>
+		bool IsHibernating { get; }
+	}
+}

@@ -1,0 +1,8 @@
+using PELMEDEX.ThinClient.PlugIn.Optimizer;
+
+namespace OptimizerPlugInTests
+{
+    public partial class OptimizerClientTransTests
+    {
+    }
+}
