@@ -73,7 +73,9 @@ namespace PELMEDEX.Common.UI.CustomControls.DialPad
 				// All three checks must pass; an app that opts out of themes, or a system with
 				// themes switched off, falls back to the classic renderer even where themes are
 				// supported.
-				bool ret = OSFeature.Feature.IsPresent(OSFeature.Themes) && DialPad.IsAppThemed() && DialPad.IsThemeActive();
+				bool ret;
+				try { ret = OSFeature.Feature.IsPresent(OSFeature.Themes) && DialPad.IsAppThemed() && DialPad.IsThemeActive(); }
+				catch (DllNotFoundException) { ret = false; } // no uxtheme off Windows (Mono): classic renderer
 				return ret;
 			}
 		}
@@ -654,6 +656,10 @@ namespace PELMEDEX.Common.UI.CustomControls.DialPad
                 keyData == Keys.NumPad9 ||
                 keyData == Keys.Multiply;
         }
+
+		// Without the hook (off Windows) the focused pad's own key events take its place.
+		protected override void OnKeyDown(KeyEventArgs e) { if (!_KeyboardHook.IsSet) _KeyboardHook_OnKeyDown(this, e); base.OnKeyDown(e); }
+		protected override void OnKeyUp(KeyEventArgs e) { if (!_KeyboardHook.IsSet) _KeyboardHook_OnKeyUp(this, e); base.OnKeyUp(e); }
 
 		protected override void OnGotFocus(EventArgs e)
 		{

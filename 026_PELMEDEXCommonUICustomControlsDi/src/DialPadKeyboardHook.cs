@@ -128,11 +128,14 @@ namespace PELMEDEX.Common.UI.CustomControls.DialPad
             Assembly curAssembly = Assembly.GetExecutingAssembly();
             // Must run on the thread whose keyboard input is wanted, since GetCurrentThreadId ties
             // the hook to the caller.
-            _Hook = SetWindowsHookEx(WH_KEYBOARD,
+            try { _Hook = SetWindowsHookEx(WH_KEYBOARD,
                 _HookProc,
                 Marshal.GetHINSTANCE(curAssembly.GetLoadedModules()[0]),
-                GetCurrentThreadId());
+                GetCurrentThreadId()); }
+            catch (TypeLoadException) { } // no user32/kernel32 off Windows (Mono): IsSet stays false
         }
+
+        public bool IsSet { get { return _Hook != 0; } }
 
         /// <summary>
         /// Unsets the hook.
@@ -140,7 +143,7 @@ namespace PELMEDEX.Common.UI.CustomControls.DialPad
         public void UnsetHook()
         {
             // Until this runs, the hook keeps calling OnKeyboardHook on this instance.
-            UnhookWindowsHookEx(_Hook);
+            if (_Hook != 0) UnhookWindowsHookEx(_Hook);
         }
 
         /// <summary>
