@@ -48,7 +48,8 @@ public class LogFilterOnString : ILogFilter {
   public enum EMatchModeFlag {
     eMatchModeFlag_Default = 0,
     eMatchModeFlag_UseRegexp = (1 << 0),
-    eMatchModeFlag_CaseInsensitive = (1 << 1)
+    eMatchModeFlag_CaseInsensitive = (1 << 1),
+    eMatchModeFlag_SameThread = (1 << 2)
   }
 
   /// <summary>

@@ -1,0 +1,17 @@
+using System;
+
+/// <summary>
+/// Position of one message: its log source, its index in that log and its timestamp.
+/// </summary>
+public class BinLogBookmark : NativeRecord {
+  internal BinLogBookmark(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
+  public BinLogBookmark() : base(make(0, 0, 0, null, null), true) {}
+
+  public BinLogBookmark clone() {
+    return new BinLogBookmark(i3trace_dotnet_reader_interopPINVOKE.Rec_copy(swigCPtr), true);
+  }
+
+  public bool equals(BinLogBookmark other) {
+    return other != null && u(0) == other.u(0) && u(1) == other.u(1) && u(2) == other.u(2);
+  }
+}

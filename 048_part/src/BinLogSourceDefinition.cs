@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// A kind of log the reader can open: its description and its file extensions.
+/// </summary>
+public class BinLogSourceDefinition : NativeRecord {
+  internal BinLogSourceDefinition(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
+
+  public string description() { return s(0); }
+
+  public StringVector_t file_extensions() {
+    StringVector_t ret = new StringVector_t();
+    foreach (string ext in s(1).Split(';')) ret.Add(ext);
+    return ret;
+  }
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// One name/value entry of a log header.
+/// </summary>
+public class HeaderEntry : NativeRecord {
+  internal HeaderEntry(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
+
+  public string name() { return s(0); }
+  public string value() { return s(1); }
+}

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace PELMEDEX.Tests.Part048
+{
+    /// <summary>
+    /// Reads small trace logs written here in the format of stubs/native/tracelog_format.h.
+    /// </summary>
+    public class TraceLogReaderTests : IDisposable
+    {
+        const string Pass = "open sesame";
+        readonly string dir = Path.Combine(Path.GetTempPath(), "trlog_" + Guid.NewGuid().ToString("N"));
+        readonly string path;
+        readonly LogReaderContext ctx = new LogReaderContext();
+        readonly LogReader reader;
+
+        static uint Fnv32(string s) { uint h = 2166136261; foreach (byte c in Encoding.UTF8.GetBytes(s)) { h ^= c; h *= 16777619; } return h; }
+        static ulong Fnv64(string s) { ulong h = 14695981039346656037; foreach (byte c in Encoding.UTF8.GetBytes(s)) { h ^= c; h *= 1099511628211; } return h; }
+        static string Encrypt(ulong pass, ulong num, string s)
+        {
+            byte[] b = Encoding.UTF8.GetBytes(s);
+            ulong x = pass ^ (num * 0x9E3779B97F4A7C15UL);
+            var sb = new StringBuilder();
+            for (int i = 0; i < b.Length; i++)
+            {
+                x ^= x >> 12; x ^= x << 25; x ^= x >> 27;
+                sb.Append(((byte)(b[i] ^ (byte)((x * 0x2545F4914F6CDD1DUL) >> 56))).ToString("x2"));
+            }
+            return sb.ToString();
+        }
+        static string M(int n, int thread, string topic, int level, int type, int call, string fn, int line, string ctx, string key, string fmt, string data) =>
+            string.Join("\t", "M", n, 1000000 + n * 1000, thread, Fnv32(topic), level, type, call, fn, "work.cs", line, ctx, key, fmt, data) + "\n";
+
+        public TraceLogReaderTests()
+        {
+            Directory.CreateDirectory(dir);
+            path = Path.Combine(dir, "App_1.i3tlog");
+            ulong ph = Fnv64(Pass);
+            File.WriteAllText(path, "I3TRACELOG\t1\nH\tapp\tApp\nH\tTZOFFSET\t0\nT\t" + Fnv32("Net") + "\tNet\t60\nT\t" + Fnv32("Db") + "\tDb\t80\n"
+                + M(0, 7, "Net", 60, 0, 0, "Main", 10, "", "", "Hello {}", "world\\0")
+                + M(1, 7, "Net", 60, 1, 0, "Work", 20, "User=alice;ThisPointer=0x10", "", "Enter", "")
+                + M(2, 8, "Db", 40, 0, 1, "Query", 30, "User=bob", "", "Slow {} ms", "5\\0")
+                + M(3, 7, "Net", 20, 0, 1, "Work", 40, "User=alice", "", "Failed", "")
+                + M(4, 7, "Net", 60, 2, 0, "Work", 50, "", "", "Exit", "")
+                + M(5, 8, "Db", 60, 0, 0, "Secret", 60, "", "passphrase/" + ph.ToString("x16"), Encrypt(ph, 5, "Key {}"), Encrypt(ph, 5, "42\0")));
+            reader = new LogReader(ctx);
+            reader.open_log(path, new LogProperties());
+        }
+
+        public void Dispose() { reader.close(); Directory.Delete(dir, true); }
+
+        static List<string> All(ILogReader r)
+        {
+            var list = new List<string>();
+            var msg = new LogMessage();
+            for (bool ok = r.seek_first(msg, new ReaderControl()); ok; ok = r.next(msg, new ReaderControl()))
+                list.Add(msg.function_name() + ":" + msg.line_number());
+            return list;
+        }
+
+        static FilteredReader Filtered(ILogReader source, ILogFilter filter)
+        {
+            var fr = new FilteredReader();
+            fr.set_source(source);
+            fr.set_filter(filter);
+            return fr;
+        }
+
+        [Fact]
+        public void OpensAndClosesLogs_RefusesMissingFile()
+        {
+            Assert.True(reader.is_open());
+            Assert.Equal(path, reader.filename());
+            Assert.Contains(LogReader.registered_sources(), s => s.file_extensions().Contains(".i3tlog"));
+            var other = new LogReader(ctx);
+            Assert.Throws<FileNotFoundException>(() => other.open_log(Path.Combine(dir, "none.i3tlog"), null));
+            Assert.False(other.is_open());
+            reader.close();
+            Assert.False(reader.is_open());
+        }
+
+        [Fact]
+        public void MovesThroughMessages_AndFollowsGrowingLog()
+        {
+            var msg = new LogMessage();
+            Assert.True(reader.seek_last(msg, null));
+            Assert.Equal("Secret", msg.function_name());
+            Assert.True(reader.prev(msg, null));
+            Assert.Equal(50u, msg.line_number());
+            Assert.True(reader.seek_timestamp(new MessageTimestamp(1002000000UL), msg, null));
+            Assert.Equal(30u, msg.line_number());
+            BinLogBookmark bm = msg.bookmark();
+            reader.seek_first(msg, null);
+            Assert.True(reader.seek_bookmark(bm, msg, null));
+            Assert.Equal(30u, msg.line_number());
+
+            File.AppendAllText(path, M(6, 7, "Net", 60, 0, 0, "Late", 70, "", "", "late", ""));
+            Assert.True(reader.refresh_log());
+            Assert.Equal("Late:70", All(reader).Last());
+        }
+
+        [Fact]
+        public void ReadsMessageFields()
+        {
+            var msg = new LogMessage();
+            reader.seek_first(msg, null);
+            Assert.Equal("Hello world", msg.expand_format_message());
+            reader.next(msg, null);
+            Assert.Equal(EUserMsgSubtype.user_msg_type_scope_enter, msg.user_msg_type());
+            Assert.Equal(new[] { "alice", "0x10" }, msg.get_active_context_attribute_values().Select(v => v.ToString()));
+            BinLogContextAttribute user = reader.context_attribute_for_id((byte)msg.get_active_context_attributes()[0].attrib_id());
+            Assert.Equal("User", user.name());
+            reader.next(msg, null);
+            Assert.Equal(8UL, msg.thread_id());
+            Assert.Equal(1, msg.call_level());
+            Assert.Equal(EUserMsgSubtype.user_msg_type_warning, msg.user_msg_type());
+            reader.next(msg, null);
+            Assert.Equal(EUserMsgSubtype.user_msg_type_error, msg.user_msg_type());
+        }
+
+        [Fact]
+        public void FiltersAndCombinesFilters()
+        {
+            Assert.Equal(new[] { "Query:30", "Secret:60" }, All(Filtered(reader, new LogFilterOnThreadId(8))));
+            var notSlow = new LogFilterOperatorNot(new LogFilterOnString("slow", LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive));
+            Assert.Equal(new[] { "Secret:60" }, All(Filtered(reader, new LogFilterOperatorAnd(new LogFilterOnThreadId(8), notSlow))));
+            Assert.Equal(new[] { "Work:20", "Query:30", "Work:40" }, All(Filtered(reader, new LogFilterOnSurroundingContext(new LogFilterOnFunctionName("Query"), 1, 1))));
+            Assert.Equal(new[] { "Work:20", "Work:40" }, All(Filtered(reader, new LogFilterOnWithinScope("work.cs", 20))));
+            Assert.Equal(new[] { "Work:20", "Work:40" }, All(Filtered(reader, new LogFilterOnStringContextAttribute("User", "alice"))));
+            var disabled = new LogFilterOnThreadId(99);
+            disabled.set_enabled(false);
+            Assert.Equal(new[] { "Work:40" }, All(Filtered(reader, new LogFilterOperatorOr(new LogFilterOnTraceLevel(20), disabled))));
+        }
+
+        [Fact]
+        public void SavesAndLoadsFiltersAsXml()
+        {
+            var and = new LogFilterOperatorAnd(new LogFilterOnTopicName("", "Db"), new LogFilterOperatorNot(new LogFilterOnCallLevel(1)));
+            and.set_label("db top level");
+            ILogFilter loaded = ILogFilter.create_from_xml(and.to_xml());
+            var typed = Assert.IsType<LogFilterOperatorAnd>(loaded);
+            Assert.Equal("db top level", typed.get_label());
+            var subs = new List<ILogFilter>();
+            typed.get_sub_operations(subs);
+            Assert.IsType<LogFilterOnTopicName>(subs[0]);
+            Assert.IsType<LogFilterOnCallLevel>(((LogFilterOperatorNot)subs[1]).get_sub_operation());
+            Assert.Equal(new[] { "Secret:60" }, All(Filtered(reader, loaded)));
+
+            var named = new NamedLogFilters();
+            named.set_filters(new List<NamedLogFilter> { new NamedLogFilter("Errors", new LogFilterOnTraceLevel(20)) });
+            named.set_property("version", "1");
+            var back = new NamedLogFilters();
+            NamedLogFilters.get_filters_from_xml(NamedLogFilters.get_xml_from_filters(named), back);
+            Assert.Equal("1", back.get_property("version"));
+            Assert.Equal("Errors", back.get_filters()[0].name());
+            Assert.Equal((byte)20, ((LogFilterOnTraceLevel)back.get_filters()[0].get_filter()).get_trace_level());
+        }
+
+        [Fact]
+        public void KeepsPersistedBookmarksBesideTheLog()
+        {
+            var msg = new LogMessage();
+            reader.seek_first(msg, null);
+            reader.next(msg, null);
+            PersistedBookmark pb = msg.persistable_bookmark();
+            pb.message = "first work";
+            reader.add_persisted_bookmark(pb);
+            reader.save_persisted_bookmarks();
+            Assert.True(File.Exists(path + ".bookmarks"));
+
+            var again = new LogReader(ctx);
+            again.open_log(path, null);
+            Assert.True(again.refresh_persisted_bookmarks());
+            Assert.Equal(1u, again.persisted_bookmark_count());
+            Assert.Equal("first work", again.persisted_bookmark_at_idx(0).message);
+            Assert.Equal(new[] { "Work:20" }, All(Filtered(again, new LogFilterOnBookmarks())));
+            Assert.True(again.remove_persisted_bookmark(again.persisted_bookmark_at_idx(0)));
+            Assert.Equal(0u, again.persisted_bookmark_count());
+        }
+
+        [Fact]
+        public void DecryptsWithTheRightPassphraseOnly()
+        {
+            var msg = new LogMessage();
+            reader.seek_last(msg, null);
+            Assert.True(msg.is_encrypted());
+            Assert.False(msg.decrypt());
+            CryptoKeyId id = reader.crypto_key_id_at_idx(0);
+            Assert.Equal("passphrase", id.category());
+            Assert.False(ctx.set_crypto_key(id, new CryptoKey("wrong")));
+            Assert.True(ctx.set_crypto_key(msg.crypto_key_id(), new CryptoKey(Pass)));
+            Assert.Single(ctx.get_keyed_crypto_key_ids());
+            Assert.True(msg.decrypt());
+            Assert.Equal("Key 42", msg.expand_format_message());
+        }
+
+        [Fact]
+        public void ReportsMetadata()
+        {
+            var topic = new TraceTopic();
+            Assert.True(reader.topic_for_hash(Fnv32("Db"), topic));
+            Assert.Equal("Db", topic.topic_name());
+            Assert.Equal("App", topic.subsystem_name());
+            BinLogHeader header = reader.nested_log_header_at_idx(0);
+            Assert.Contains(Enumerable.Range(0, (int)header.num_header_entries()).Select(i => header.header_entry_at((uint)i)), e => e.name() == "TZOFFSET");
+            var msg = new LogMessage();
+            reader.set_log_time_offset(RelativeTime.milliseconds(1500));
+            reader.seek_first(msg, null);
+            Assert.Equal(1000000000UL + 1500000000UL, msg.timestamp().m_time.m_TimeValue);
+            Assert.Equal(1500, reader.get_log_time_offset().as_msec());
+            var props = new LogProperties();
+            props.set_property(new Property("evt-type", "System"));
+            Assert.Equal("System", props.get_property("evt-type").value());
+        }
+    }
+}
