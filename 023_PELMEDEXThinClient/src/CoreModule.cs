@@ -46,7 +46,7 @@ namespace PELMEDEX.ThinClient
             Bind<IAddInFinder>().To<AddInFinder>();
             Bind<IAddInLoader>().To<AddInLoader>();
             Bind<IAddinValidator>().To<AddinValidator>();
-            Bind<InteractionClient.AddIn.ITraceContext>().To<TraceContext>();
+            Bind<InteractionClient.AddIn.ITraceContext>().To<AddIn.TraceContext>();
 
             //Services
             Bind<IConnectionState>().To<IceLibConnectionState>();

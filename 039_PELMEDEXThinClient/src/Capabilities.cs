@@ -53,7 +53,8 @@ namespace PELMEDEX.ThinClient
         eStationTypeLocal,
         eStationTypeRemote,
         eStationTypeSIP,
-        eStationTypeTAPI
+        eStationTypeTAPI,
+        Personal, Reserved, Transient, User
     }
 
     // Must match enum in Common/Users/VoicePrompts.h

@@ -430,9 +430,9 @@ namespace PELMEDEX.ThinClient
 		public string IsoLanguage;
 		public string RemoteClientId;
 		public int ClientVersion;
-		public IC.ClassOfService ClassOfService;
-		public IC.DeviceType DeviceType;
-		public IC.SessionType SessionType;
+		public ClassOfService ClassOfService;
+		public DeviceType DeviceType;
+		public SessionType SessionType;
 		
 		/// <summary>
 		/// Initialized at the field so every constructor, including the parameterless one, starts
@@ -449,8 +449,8 @@ namespace PELMEDEX.ThinClient
 		/// parameters are copied.
 		/// </summary>
 		public SessionParameters(string p_IsoLanguage, string p_RemoteClientId,
-								 int p_ClientVersion, IC.ClassOfService p_ClassOfService,
-								 IC.DeviceType p_DeviceType, IC.SessionType p_SessionType,
+								 int p_ClientVersion, ClassOfService p_ClassOfService,
+								 DeviceType p_DeviceType, SessionType p_SessionType,
 								 IDictionary p_CustomParams) : this(p_IsoLanguage, p_RemoteClientId, p_ClientVersion, p_ClassOfService, p_DeviceType, p_SessionType)
 		{
 			if (p_CustomParams != null)
@@ -466,8 +466,8 @@ namespace PELMEDEX.ThinClient
 		}
 
 		public SessionParameters(string p_IsoLanguage, string p_RemoteClientId,
-								 int p_ClientVersion, IC.ClassOfService p_ClassOfService,
-								 IC.DeviceType p_DeviceType, IC.SessionType p_SessionType)
+								 int p_ClientVersion, ClassOfService p_ClassOfService,
+								 DeviceType p_DeviceType, SessionType p_SessionType)
 		{
 			if (p_IsoLanguage == null)
 			{

@@ -10,12 +10,12 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// A connection is up
         /// </summary>
-        eConnectionUp = 1,
+        Up = 1,
 
         /// <summary>
         /// All connections are down
         /// </summary>
-        eConnectionDownGeneral,
+        Down,
 
         /// <summary>
         /// All down due to server
@@ -66,6 +66,8 @@ namespace PELMEDEX.ThinClient
         /// Application not diconnected, but did switch over to a new Interaction Server.
         /// </summary>
         eConnectionDownSwitchover,
+        Disconnected, Connecting, Disconnecting, ConnectionTimeout, NoLicense, NoUserInService, ApproveTimeout,
+        BadServerAddress, UnsupportedClient, WrongUserIDorPW, BadStationAddress,
     }
 
     /// <summary>
@@ -142,22 +144,23 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// eDirectoryResultFailure
         /// </summary>
-        eDirectoryResultFailure = 61,
+        Failed = 61,
 
         /// <summary>
         /// eDirectoryResultData
         /// </summary>
-        eDirectoryResultData = 62,
+        Contacts = 62,
 
         /// <summary>
         /// eDirectoryResultHash
         /// </summary>
-        eDirectoryResultHash = 63,
+        Hash = 63,
 
         /// <summary>
         /// eDirectoryResultBounds
         /// </summary>
-        eDirectoryResultBounds = 64
+        Bounds = 64,
+        GENERAL_FAILURE, ConnectionError, NoOp
     }
     #endregion
 
@@ -185,7 +188,8 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// eDirectoryDisplayTracker
         /// </summary>
-        eDirectoryDisplayTracker = 8
+        eDirectoryDisplayTracker = 8,
+        CompanyDirectory, PrivateContacts, PublicContacts
     }
     #endregion
 
@@ -285,7 +289,8 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// LAST
         /// </summary>
-        eDeviceTypeLast
+        eDeviceTypeLast,
+        Full, Win, WinCE, PDA, Telephony, Web, Unknown, MobileDevice
     }
 
     /// <summary>
@@ -306,7 +311,8 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// SparselyAvailable ClassOfService
         /// </summary>
-        eClassOfServiceSparselyAvailable
+        eClassOfServiceSparselyAvailable,
+        Supervisor, Agent, Scripter
     }
 
     #region EmailImportance

@@ -9,9 +9,10 @@ namespace PELMEDEX.ThinClient
         /// <summary>
         /// Being the first member, a full login is 0 and is the default value.
         /// </summary>
-        eSessionTypeFullLogin,                              // regular session
-        eSessionTypeRestricted,                             // can make outbound calls only 
-        eSessionTypeStationless                             // user doesn't have a station
+        Normal,                              // regular session
+        Restricted,                             // can make outbound calls only 
+        Stationless,                             // user doesn't have a station
+        NoOp
     }
 
     // Session events

@@ -3,7 +3,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 	using System;
 
 	using IceLib=PELMEDEX.IceLib;
-	using IceLibInteractions=PELMEDEX.IceLib.Interactions;
+	using IceLibInteractions=PELMEDEX.ThinClient;
 
 	public class IntcHelpers
 	{
@@ -50,7 +50,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 					"Eic_TrackerRWPPrivateInfo",
 					"Eic_TrackerRWPInfo",
 					"Eic_TrackerDoNotTrack",
-					IceLibInteractions.ChatInteractionAttributeName.ParentConferenceId,
+					IceLib.Interactions.ChatInteractionAttributeName.ParentConferenceId,
 					"Eic_LocalSecurityLevelRequested",
 					"Eic_RemoteSecurityLevelRequested",
 					"Eic_SecurityLevelActual",
@@ -86,7 +86,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 		{
 		}
 
-		public IntcHelpers(IceLibInteractions.IInteractions interactions, ClientSettings.IUserSettings userSettings)
+		public IntcHelpers(IceLibInteractions.IInteractions interactions, IUserSettings userSettings)
 		{
 			PELMEDEX.Guard.ArgumentNotNull(interactions, "interactions");
 			
@@ -425,7 +425,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 				{
 					return false;
 				}
-				if (!_iinteraction.QueryWatchedAttribute(interaction, IceLibInteractions.ChatInteractionAttributeName.ParentConferenceId, out strValue))
+				if (!_iinteraction.QueryWatchedAttribute(interaction, IceLib.Interactions.ChatInteractionAttributeName.ParentConferenceId, out strValue))
 				{
 					return false;
 				}
@@ -555,15 +555,15 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 			}
 			bool bShouldPop = false;
 			string strValue;
-			if (_userSettings.UserSettingsGetValue(ClientSettings.UserSettings.ALERTING_POP_CLIENT, out strValue) &&
-				strValue == ClientSettings.UserSettings.VALUE_TRUE)
+			if (_userSettings.UserSettingsGetValue(UserSettings.ALERTING_POP_CLIENT, out strValue) &&
+				strValue == UserSettings.VALUE_TRUE)
 			{
 				bShouldPop = true;
 				string intType = "";
 				_iinteraction.QueryWatchedAttribute(interaction, "Eic_ObjectType", out intType);
 				if (IsEqual(intType, "Work Item") &&
-					_userSettings.UserSettingsGetValue(ClientSettings.UserSettings.ALERTING_POP_CLIENT_FOR_WORKITEMS, out strValue) &&
-					strValue != ClientSettings.UserSettings.VALUE_TRUE)
+					_userSettings.UserSettingsGetValue(UserSettings.ALERTING_POP_CLIENT_FOR_WORKITEMS, out strValue) &&
+					strValue != UserSettings.VALUE_TRUE)
 				{
 					bShouldPop = false;
 				}
@@ -707,7 +707,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 		#region Private Fields
 
 		private readonly IceLibInteractions.IInteractions _iinteraction;
-		private readonly ClientSettings.IUserSettings _userSettings;
+		private readonly IUserSettings _userSettings;
 
 		#endregion
 	}

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 using PELMEDEX.IceLib.Connection;
-using PELMEDEX.ThinClient.ClientTypes;
 
 namespace PELMEDEX.ThinClient.ClientHelpers
 {
@@ -37,7 +36,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
             // Going through the property setter means a session that is already up counts as a
             // state change. Watches still won't start here, because WatchesEnabled is false until
             // a caller sets it.
-            ConnectionAvailable = _session.ConnectionState == ConnectionState.Up;
+            ConnectionAvailable = _session.ConnectionState == IceLib.Connection.ConnectionState.Up;
         }
 
         public void Dispose()
@@ -49,7 +48,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
         {
             try
             {
-                ConnectionAvailable = (e.State == ConnectionState.Up);
+                ConnectionAvailable = (e.State == IceLib.Connection.ConnectionState.Up);
             }
             catch (Exception ex)
             {
@@ -58,7 +57,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 
             // The helper detaches itself on the first Down, so later Up transitions on this
             // session are never seen by this instance.
-            if (e.State == ConnectionState.Down)
+            if (e.State == IceLib.Connection.ConnectionState.Down)
             {
                 // Connection has shut down, so release our resources
                 Dispose();

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 
 using PELMEDEX.ThinBridge;
-using PELMEDEX.ThinClient.ClientLib.PropertyWatching;
+// using PELMEDEX.ThinClient.ClientLib.PropertyWatching; (nothing of it is used)
 
 namespace PELMEDEX.ThinClient.ClientLib
 {

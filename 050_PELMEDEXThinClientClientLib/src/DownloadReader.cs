@@ -20,15 +20,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 
 			// Opens a download of the component in blocks of BlockSize bytes; the two handles
 			// returned must be sent back with every DownloadData call.
-			Message query = (m_Site.GetSession() as Session).CreateMessage( 170 );
+			Message query = (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).CreateMessage( 170 );
 
 			query.Payload.Writer.Write(component);
 			query.Payload.Writer.Write(BlockSize);
 
 			IAsyncResult result
-				= (m_Site.GetSession() as Session).BeginSendMessage(query, null, null);
+				= (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).BeginSendMessage(query, null, null);
 				
-			Message response = (m_Site.GetSession() as Session).EndSendMessage( result );
+			Message response = (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).EndSendMessage( result );
 
 			if(m_Site.CheckLastError(response.Payload.Reader))
 			{
@@ -68,15 +68,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 		public byte[] DownloadData()
 		{
 
-			Message query = (m_Site.GetSession() as Session).CreateMessage( 154 );
+			Message query = (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).CreateMessage( 154 );
 
 			query.Payload.Writer.Write(ContinueEvent);
 			query.Payload.Writer.Write(ReadyEvent);
 
 			IAsyncResult result
-				= (m_Site.GetSession() as Session).BeginSendMessage(query, null, null);
+				= (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).BeginSendMessage(query, null, null);
 				
-			Message response = (m_Site.GetSession() as Session).EndSendMessage( result );
+			Message response = (m_Site.GetSession() as PELMEDEX.IceLib.Connection.Session).EndSendMessage( result );
 
 			if(m_Site.CheckLastError(response.Payload.Reader))
 			{

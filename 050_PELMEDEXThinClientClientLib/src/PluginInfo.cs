@@ -23,7 +23,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 		/// </summary>
 		private static GetPluginsXMLAsyncDelegate _getPluginsXMLAsyncDelegate = new GetPluginsXMLAsyncDelegate(GetPluginsXMLAsync);
 
-		private Session _Session;
+		private PELMEDEX.IceLib.Connection.Session _Session;
 		private String _PluginsXML = String.Empty;
 		private object _SyncRoot = new object();
 
@@ -36,7 +36,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 		/// Initializes a new instance of the <see cref="PluginInfo"/> class.
 		/// </summary>
 		/// <param name="session">The session.</param>
-		public PluginInfo(Session session)
+		public PluginInfo(PELMEDEX.IceLib.Connection.Session session)
 		{
 			_Session = session;
 		}

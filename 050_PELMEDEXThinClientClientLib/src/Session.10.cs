@@ -1,4 +1,4 @@
-using Change.Common;
+// using Change.Common; (stray: no such namespace)
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinBridge;
 using PELMEDEX.ThinBridge.Types;
@@ -845,7 +845,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             {
                 // Populate our vars.
                 string strDirectoryName = p_Message.Payload.Reader.ReadString();
-                Types.DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
+                DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
 
                 if (TraceTopics.ClientLibSession.should_trace(I3Trace.TraceLevel_Note))
                 {
@@ -881,7 +881,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             {
                 // Populate our vars.
                 string strDirectoryName = p_Message.Payload.Reader.ReadString();
-                Types.DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
+                DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
 
                 if (TraceTopics.ClientLibSession.should_trace(I3Trace.TraceLevel_Note))
                 {
@@ -912,7 +912,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             {
                 // Populate our vars.
                 string strDirectoryName = p_Message.Payload.Reader.ReadString();
-                Types.DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
+                DirectoryContact[] contacts = ReadDirectoryContacts(p_Message.Payload.Reader);
 
                 if (TraceTopics.ClientLibSession.should_trace(I3Trace.TraceLevel_Note))
                 {
@@ -939,7 +939,7 @@ namespace PELMEDEX.ThinClient.ClientLib
         /// </summary>
         /// <param name="p_Contacts">The array of DirectoryContacts.</param>
         /// <returns>The string for the given contacts.</returns>
-        private string GetContactsString(Types.DirectoryContact[] p_Contacts)
+        private string GetContactsString(DirectoryContact[] p_Contacts)
         {
             using (TraceTopics.ClientLibSession.scope("GetContactsString"))
             {

@@ -6,13 +6,13 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-using PELMEDEX.ThinClient.Core;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.Core; (nothing of it is used)
+// using PELMEDEX.ThinClient.ClientTypes; (nothing of it is used)
 using PELMEDEX.IceLib.Connection;
-using PELMEDEX.Interop;
+// using PELMEDEX.Interop; (nothing of it is used)
 using PELMEDEX.ThinBridge;
 using PELMEDEX.ThinBridge.Types;
-using PELMEDEX.Common;
+// using PELMEDEX.Common; (nothing of it is used)
 
 namespace PELMEDEX.ThinClient.ClientLib
 {
@@ -981,6 +981,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             }
         }
 
+#if false // repeat of Session.5's AgentActivationWatchWaitState, which is built
         /// <summary>
         /// A class used to track intermediate wait states when waiting
         /// for an agent activation watch request to complete.
@@ -1015,6 +1016,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             }
         }
 
+#endif
         /// <summary>
         /// A class used to track intermediate wait states when waiting
         /// for a InitiateAction request to complete.

@@ -380,7 +380,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 			}
 		}
 
-		public PELMEDEX.ThinClient.ClientLib.StationInfo Station
+		public PELMEDEX.ThinClient.StationInfo Station
 		{
 			get
 			{
@@ -388,66 +388,66 @@ namespace PELMEDEX.ThinClient.ClientLib
 			}
 		}
 
-		private PELMEDEX.ThinClient.ClientLib.ClassOfService ToClassOfService(PELMEDEX.IceLib.Connection.ClassOfService IceLibClassOfService)
+		private PELMEDEX.ThinClient.ClassOfService ToClassOfService(PELMEDEX.IceLib.Connection.ClassOfService IceLibClassOfService)
 		{
 			switch (IceLibClassOfService)
 			{
 					case PELMEDEX.IceLib.Connection.ClassOfService.Supervisor:
-						return PELMEDEX.ThinClient.ClientLib.ClassOfService.Supervisor;
+						return PELMEDEX.ThinClient.ClassOfService.Supervisor;
 
 					case PELMEDEX.IceLib.Connection.ClassOfService.Agent:
-						return PELMEDEX.ThinClient.ClientLib.ClassOfService.Agent;
+						return PELMEDEX.ThinClient.ClassOfService.Agent;
 
 					case PELMEDEX.IceLib.Connection.ClassOfService.Scripting:
-						return PELMEDEX.ThinClient.ClientLib.ClassOfService.Scripter;
+						return PELMEDEX.ThinClient.ClassOfService.Scripter;
 
 					// Unrecognized values map to Supervisor.
 					default:
-						return PELMEDEX.ThinClient.ClientLib.ClassOfService.Supervisor;
+						return PELMEDEX.ThinClient.ClassOfService.Supervisor;
 
 			}
 
 		}
 
-		private PELMEDEX.ThinClient.ClientLib.DeviceType ToDeviceType(PELMEDEX.IceLib.Connection.DeviceType IceLibDeviceType)
+		private PELMEDEX.ThinClient.DeviceType ToDeviceType(PELMEDEX.IceLib.Connection.DeviceType IceLibDeviceType)
 		{
 			switch (IceLibDeviceType)
 			{
 					case PELMEDEX.IceLib.Connection.DeviceType.Full:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Full;
+						return PELMEDEX.ThinClient.DeviceType.Full;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.Win:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Win;
+						return PELMEDEX.ThinClient.DeviceType.Win;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.WinCE:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.WinCE;
+						return PELMEDEX.ThinClient.DeviceType.WinCE;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.PDA:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.PDA;
+						return PELMEDEX.ThinClient.DeviceType.PDA;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.Telephony:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Telephony;
+						return PELMEDEX.ThinClient.DeviceType.Telephony;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.WEB:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Web;
+						return PELMEDEX.ThinClient.DeviceType.Web;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.Unknown:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Unknown;
+						return PELMEDEX.ThinClient.DeviceType.Unknown;
 
 					case PELMEDEX.IceLib.Connection.DeviceType.MobileDevice:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.MobileDevice;
+						return PELMEDEX.ThinClient.DeviceType.MobileDevice;
 
 					// Unrecognized device types map to Full.
 					default:
-						return PELMEDEX.ThinClient.ClientLib.DeviceType.Full;
+						return PELMEDEX.ThinClient.DeviceType.Full;
 
 			}
 
 		}
 
-		private PELMEDEX.ThinClient.ClientLib.StationInfo ToStationInfo(PELMEDEX.IceLib.Connection.StationInfo IceLibStationInfo)
+		private PELMEDEX.ThinClient.StationInfo ToStationInfo(PELMEDEX.IceLib.Connection.StationInfo IceLibStationInfo)
 		{
-			PELMEDEX.ThinClient.ClientLib.StationInfo ThinClientStationInfo=new PELMEDEX.ThinClient.ClientLib.StationInfo();
+			PELMEDEX.ThinClient.StationInfo ThinClientStationInfo=new PELMEDEX.ThinClient.StationInfo();
 			ThinClientStationInfo.Dialable=IceLibStationInfo.CanBeDialed;
 			ThinClientStationInfo.Extension=IceLibStationInfo.Extension;
 			ThinClientStationInfo.Id=IceLibStationInfo.Id;
@@ -460,25 +460,25 @@ namespace PELMEDEX.ThinClient.ClientLib
 			return ThinClientStationInfo;
 		}
 
-		private PELMEDEX.ThinClient.ClientLib.StationType ToStationType(PELMEDEX.IceLib.Connection.StationType IceLibStationType)
+		private PELMEDEX.ThinClient.StationType ToStationType(PELMEDEX.IceLib.Connection.StationType IceLibStationType)
 		{
 			switch (IceLibStationType)
 			{
 					case PELMEDEX.IceLib.Connection.StationType.Personal:
-						return PELMEDEX.ThinClient.ClientLib.StationType.Personal;
+						return PELMEDEX.ThinClient.StationType.Personal;
 
 					case PELMEDEX.IceLib.Connection.StationType.Reserved:
-						return PELMEDEX.ThinClient.ClientLib.StationType.Reserved;
+						return PELMEDEX.ThinClient.StationType.Reserved;
 
 					case PELMEDEX.IceLib.Connection.StationType.Transient:
-						return PELMEDEX.ThinClient.ClientLib.StationType.Transient;
+						return PELMEDEX.ThinClient.StationType.Transient;
 
 					case PELMEDEX.IceLib.Connection.StationType.User:
-						return PELMEDEX.ThinClient.ClientLib.StationType.User;
+						return PELMEDEX.ThinClient.StationType.User;
 
 					default:
 						// Unrecognized station types give -1, a value outside the named members.
-						return (PELMEDEX.ThinClient.ClientLib.StationType)(-1);
+						return (PELMEDEX.ThinClient.StationType)(-1);
 
 			}
 

@@ -13,7 +13,7 @@ using System.Runtime.Remoting.Lifetime;
 using System.Text.RegularExpressions;
 using System.Net.NetworkInformation;
 
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes; (nothing of it is used)
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Connection.Extensions;
 using PELMEDEX.ThinBridge;

@@ -7,8 +7,8 @@ namespace PELMEDEX.ThinClient.ClientLib
 	using System.Runtime.CompilerServices;
 
 	using PELMEDEX.ThinBridge;
-	using PELMEDEX.ThinClient.Core;
-	using PELMEDEX.ThinClient.ClientLib.Licensing;
+	// using PELMEDEX.ThinClient.Core; (nothing of it is used)
+	// using PELMEDEX.ThinClient.ClientLib.Licensing; (nothing of it is used)
 
 	public partial class Session : 
 		MarshalByRefObject,

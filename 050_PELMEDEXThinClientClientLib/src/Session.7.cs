@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Text;
 
 using PELMEDEX.IceLib.Connection;
-using PELMEDEX.Logging;
+// using PELMEDEX.Logging; (nothing of it is used)
 using PELMEDEX.ThinBridge;
 
 namespace PELMEDEX.ThinClient.ClientLib

@@ -2,7 +2,7 @@ using System;
 using System.Resources;
 using System.IO;
 using PELMEDEX.ThinBridge;
-using PELMEDEX.ThinClient.ClientLib.AudioStreaming;
+// using PELMEDEX.ThinClient.ClientLib.AudioStreaming; (nothing of it is used)
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib;
 

@@ -8,14 +8,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Security;
 using System.Windows.Forms;
-using Interaction.RCClient;
+// using Interaction.RCClient; (stray: no such namespace)
 
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.UnifiedMessaging;
 using PELMEDEX.ThinBridge;
+using Message = PELMEDEX.ThinBridge.Message;
 using PELMEDEX.ThinClient.ClientLib;
-using Microsoft.Samples.Security;
+// using Microsoft.Samples.Security; (nothing of it is used)
 using PELMEDEX.IceLib;
 using IceLibCore = PELMEDEX.IceLib.Configuration;
 #pragma warning disable 1690

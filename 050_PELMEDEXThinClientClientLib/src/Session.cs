@@ -8,8 +8,8 @@ using System.Threading;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Connection.Extensions;
 using PELMEDEX.ThinBridge;
-using PELMEDEX.Common;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.Common; (nothing of it is used)
+// using PELMEDEX.ThinClient.ClientTypes; (nothing of it is used)
 
 namespace PELMEDEX.ThinClient.ClientLib
 {
@@ -76,22 +76,22 @@ namespace PELMEDEX.ThinClient.ClientLib
 		PELMEDEX.ThinBridge.Message m_CommunicationFailureMessage = null;
 		
 		object m_ProfileChanged;
-		NewICServerEvent m_NewICServerEvent;
-		ProfileChangedEvent m_OnProfileChanged;
-		QueueLostRightsEvent m_onQueueLostRights;
-		AutoAnsweredInteractionDelegate m_autoAnsweredInteraction;
-		BeforeActionEventHandler m_onBeforeActionOccurs;
-		EventHandler<AfterActionEventArgs> m_onAfterActionOccurs;
-		CallMadeEventHandler m_onCallMadeEvent;
-		ClientMemoEvent m_OnClientMemoEvent;
-		ClientMemoDeletedEvent m_OnClientMemoDeletedEvent;
-		VoicemailWaitingChangedEvent m_OnVoicemailWaitingChangedEvent;
-		CallHistoryItemAddedEvent m_OnCallHistoryItemAddedEvent;
-		ScreenPopReceivedEvent m_OnScreenPopReceivedEvent;
-		VoicemailEvent m_VoicemailWaitForProgressFinished;
-		VoicemailEvent m_VoicemailWaitForGreetingFinished;
-		VoicemailDeletedEvent m_OnVoicemailDeletedEvent;
-		MessagePlayResultEvent m_MessagePlayResultEvent;
+		NewICServerEvent f;
+		ProfileChangedEvent g;
+		QueueLostRightsEvent h;
+		AutoAnsweredInteractionDelegate i;
+		BeforeActionEventHandler j;
+		EventHandler<AfterActionEventArgs> k;
+		CallMadeEventHandler l;
+		ClientMemoEvent m;
+		ClientMemoDeletedEvent n;
+		VoicemailWaitingChangedEvent o;
+		CallHistoryItemAddedEvent p;
+		ScreenPopReceivedEvent q;
+		VoicemailEvent r;
+		VoicemailEvent s;
+		VoicemailDeletedEvent t;
+		MessagePlayResultEvent u;
 		
 		EventHandler<PELMEDEX.IceLib.Internal.MessageReceivedEventArgs> m_IceLibMessageReceived;
 		

@@ -90,9 +90,38 @@ namespace PELMEDEX.ThinClient.ClientLib
 			return sess;
 		}
 
+		/// <summary>
+		/// Logs on over the given bridge (the server checks the credentials of the logon message) and
+		/// wraps the IceLib session made over it; null with the last error set when the logon fails.
+		/// </summary>
 		public object CreateSession(IBridgeClient p_BridgeClient, IAuthParameters p_AuthParameters, SessionParameters p_SessionParameters, StationParameters p_StationsParameters)
 		{
 			object resultSession = null;
+			IceLib.Connection.Session iceLibSession = new IceLib.Connection.Session(p_BridgeClient);
+			try
+			{
+				System.Collections.Specialized.HybridDictionary authParams = new System.Collections.Specialized.HybridDictionary();
+				if (!p_AuthParameters.SetParameters(authParams))
+					throw new ClientLibException("The authentication parameters were refused.");
+				IceLib.Connection.SessionSettings sessionSettings = new IceLib.Connection.SessionSettings();
+				sessionSettings.IsoLanguage = p_SessionParameters.IsoLanguage;
+				sessionSettings.MachineName = p_SessionParameters.RemoteClientId;
+				iceLibSession.Connect(sessionSettings, new IceLib.Connection.HostSettings(),
+					authParams.Contains("userid") ? (IceLib.Connection.AuthSettings)new IceLib.Connection.ICAuthSettings((string)authParams["userid"], (string)authParams["passwd"]) : new IceLib.Connection.WindowsAuthSettings(),
+					string.IsNullOrEmpty(p_StationsParameters.Workstation) ? (IceLib.Connection.StationSettings)new IceLib.Connection.StationlessSettings()
+						: new IceLib.Connection.WorkstationSettings(p_StationsParameters.Workstation, (IceLib.Connection.SupportedMedia)p_StationsParameters.MediaSupported));
+				SessionConnection connection = new SessionConnection(iceLibSession);
+				Message reply = iceLibSession.EndSendMessage(connection.RequestLogin(authParams));
+				if (!connection.m_Error.CheckLastError(reply.Payload.Reader))
+					throw new ClientLibException(connection.m_Error.m_LastErrorText);
+				resultSession = CreateSession(iceLibSession);
+			}
+			catch (Exception e)
+			{
+				SetLastError(-1, e.Message);
+				if (iceLibSession.ConnectionState == IceLib.Connection.ConnectionState.Up)
+					iceLibSession.Disconnect();
+			}
 			return resultSession;
 		}
 

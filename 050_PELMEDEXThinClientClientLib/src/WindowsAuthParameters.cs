@@ -8,7 +8,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 	/// <summary>
 	/// Supplies NTLM single-sign-on tokens as the "passwd" parameter, together with "nt-userid".
 	/// </summary>
-	public class WindowsAuthParameters : PELMEDEX.ThinClient.ClientLib.IAuthParameters
+	public class WindowsAuthParameters : PELMEDEX.ThinClient.IAuthParameters
     {
         public IAuthParameters Clone()
         {

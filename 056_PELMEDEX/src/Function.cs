@@ -1,0 +1,5 @@
+namespace PELMEDEX
+{
+    /// <summary>A function without arguments returning TResult.</summary>
+    public delegate TResult Function<TResult>();
+}

@@ -1,0 +1,14 @@
+using System.Reflection;
+
+namespace PELMEDEX.Reflection
+{
+    public static class ReflectionUtilities
+    {
+        /// <summary>The first attribute of type T on the assembly, type or member, or null.</summary>
+        public static T GetCustomAttribute<T>(ICustomAttributeProvider provider) where T : class
+        {
+            object[] attributes = provider.GetCustomAttributes(typeof(T), true);
+            return attributes.Length > 0 ? (T)attributes[0] : null;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace PELMEDEX.Windows.Forms
+{
+    /// <summary>A message box that follows the current UI culture's reading order.</summary>
+    public static class LocalizedMessageBox
+    {
+        static MessageBoxOptions Options
+        {
+            get { return CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? MessageBoxOptions.RtlReading | MessageBoxOptions.RightAlign : 0; }
+        }
+
+        public static DialogResult Show(string text)
+        {
+            return Show(text, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.None);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(text, caption, buttons, icon, MessageBoxDefaultButton.Button1, Options);
+        }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(owner, text, caption, buttons, icon, MessageBoxDefaultButton.Button1, Options);
+        }
+    }
+}

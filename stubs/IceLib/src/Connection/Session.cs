@@ -1,0 +1,183 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib.Connection.Session): a logon to the in-process stand-in server
+// (PELMEDEX.IceLib.Server.StandInServer). Raw bridge messages run over an IBridgeClient answered by that server.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using PELMEDEX.IceLib.Internal;
+using PELMEDEX.IceLib.Server;
+using PELMEDEX.ThinBridge;
+using PELMEDEX.ThinBridge.Types;
+
+namespace PELMEDEX.IceLib.Connection
+{
+    public class Session : IDisposable
+    {
+        private static long s_NextSessionId;
+        private readonly IBridgeClient m_GivenBridge;
+        private IBridgeClient m_Bridge;
+        private readonly Dictionary<long, EventHandler<MessageReceivedEventArgs>> m_Handlers = new Dictionary<long, EventHandler<MessageReceivedEventArgs>>();
+        private SessionSettings m_SessionSettings;
+        private HostSettings m_HostSettings;
+        private AuthSettings m_AuthSettings;
+        private StationSettings m_StationSettings;
+
+        public Session() { }
+
+        /// <summary>A session whose messages run over the given bridge instead of a new one to the stand-in server.</summary>
+        public Session(IBridgeClient bridge) { m_GivenBridge = bridge; }
+
+        public event EventHandler<ConnectionStateChangedEventArgs> ConnectionStateChanged;
+
+        public ConnectionState ConnectionState { get; private set; }
+        public string UserId { get; private set; }
+        public long SessionId { get; private set; }
+        public string SessionManagerName { get { return StandInServer.Instance.Data.ServerName; } }
+        public Version SessionManagerVersion { get { return new Version(4, 0); } }
+        public string ICServer { get { return StandInServer.Instance.Data.ServerName; } }
+        public TimeSpan ClockSkew { get { return TimeSpan.Zero; } }
+        public bool AutoReconnectEnabled { get; set; }
+
+        public void Connect(SessionSettings sessionSettings, HostSettings hostSettings, AuthSettings authSettings, StationSettings stationSettings)
+        {
+            if (sessionSettings == null || hostSettings == null || authSettings == null || stationSettings == null)
+                throw new ArgumentNullException(sessionSettings == null ? "sessionSettings" : hostSettings == null ? "hostSettings" : authSettings == null ? "authSettings" : "stationSettings");
+            SetState(ConnectionState.Attempting, ConnectionStateReason.LogOn, "Logging on");
+            try
+            {
+                StandInServer server = StandInServer.Instance;
+                ICAuthSettings ic = authSettings as ICAuthSettings;
+                ServerUser user = ic != null ? server.Logon(ic.UserId, ic.Password) : server.LogonWindows(Environment.UserName);
+                CheckStation(stationSettings);
+                m_SessionSettings = sessionSettings;
+                m_HostSettings = hostSettings;
+                m_AuthSettings = authSettings;
+                m_StationSettings = stationSettings;
+                UserId = user.Id;
+                SessionId = Interlocked.Increment(ref s_NextSessionId);
+                m_Bridge = m_GivenBridge ?? new LocalBridgeClient(new ClientLibAnswers(this));
+                m_Bridge.MessageReceived += OnBridgeMessage;
+            }
+            catch (IceLibException e)
+            {
+                SetState(ConnectionState.Down, ConnectionStateReason.LogOnFailed, e.Message);
+                throw;
+            }
+            SetState(ConnectionState.Up, ConnectionStateReason.LogOn, "Logged on");
+        }
+
+        public void Disconnect()
+        {
+            if (ConnectionState != ConnectionState.Up) return;
+            m_Bridge.MessageReceived -= OnBridgeMessage;
+            StandInServer.Instance.Logoff(UserId);
+            SetState(ConnectionState.Down, ConnectionStateReason.UserLogOff, "Logged off");
+        }
+
+        public void Dispose() { Disconnect(); }
+
+        public void CheckSession()
+        {
+            if (ConnectionState != ConnectionState.Up)
+                throw new IceLibException("The session is not connected.");
+        }
+
+        public void ChangeStation(StationSettings stationSettings)
+        {
+            CheckSession();
+            CheckStation(stationSettings);
+            m_StationSettings = stationSettings;
+        }
+
+        private static void CheckStation(StationSettings settings)
+        {
+            if (settings is WorkstationSettings && StandInServer.Instance.FindStation(settings.StationId) == null)
+                throw new IceLibException("The station '" + settings.StationId + "' does not exist.");
+        }
+
+        public SessionSettings GetSessionSettings() { return m_SessionSettings; }
+        public HostSettings GetHostSettings() { return m_HostSettings; }
+        public AuthSettings GetAuthSettings() { return m_AuthSettings; }
+        public StationSettings GetStationSettings() { return m_StationSettings; }
+
+        public StationInfo GetStationInfo()
+        {
+            CheckSession();
+            ServerStation s = StandInServer.Instance.FindStation(m_StationSettings.StationId);
+            RemoteStationSettings remote = m_StationSettings as RemoteStationSettings;
+            return new StationInfo
+            {
+                Id = m_StationSettings.StationId,
+                Extension = s != null ? s.Extension : remote != null ? remote.RemoteNumber : string.Empty,
+                CanBeDialed = s != null || remote != null,
+                Type = remote != null ? StationType.Transient : StationType.User,
+                SipAddress = s != null ? "sip:" + s.Extension + "@" + ICServer : string.Empty,
+                SipUser = s != null ? s.Id : string.Empty,
+                SipPassword = string.Empty
+            };
+        }
+
+        // ---- raw messages ----
+        public Message CreateMessage(long messageType) { return new Message(messageType); }
+
+        public Message SendMessage(Message message)
+        {
+            CheckSession();
+            return m_Bridge.SendMessage(message);
+        }
+
+        public IAsyncResult BeginSendMessage(Message message, AsyncCallback callback, object state)
+        {
+            CheckSession();
+            return m_Bridge.BeginSendMessage(message, callback, state);
+        }
+
+        public Message EndSendMessage(IAsyncResult asyncResult) { return m_Bridge.EndSendMessage(asyncResult); }
+
+        public void RegisterMessageHandler(long messageType, EventHandler<MessageReceivedEventArgs> handler)
+        {
+            lock (m_Handlers)
+            {
+                EventHandler<MessageReceivedEventArgs> h;
+                m_Handlers.TryGetValue(messageType, out h);
+                m_Handlers[messageType] = h + handler;
+            }
+        }
+
+        public void DeregisterMessageHandler(long messageType, EventHandler<MessageReceivedEventArgs> handler)
+        {
+            lock (m_Handlers)
+            {
+                EventHandler<MessageReceivedEventArgs> h;
+                if (m_Handlers.TryGetValue(messageType, out h)) m_Handlers[messageType] = h - handler;
+            }
+        }
+
+        private void OnBridgeMessage(object sender, BridgeMessageEventArgs e)
+        {
+            EventHandler<MessageReceivedEventArgs> h;
+            lock (m_Handlers) m_Handlers.TryGetValue(e.Message.MessageType, out h);
+            if (h != null) h(this, new MessageReceivedEventArgs(e.Message));
+        }
+
+        // ---- time ----
+        private const string UtcFormat = "yyyyMMdd'T'HHmmss'Z'";
+
+        public string LocalTimeToUtcString(DateTime localTime)
+        {
+            return localTime.ToUniversalTime().ToString(UtcFormat, CultureInfo.InvariantCulture);
+        }
+
+        public DateTime UtcStringToLocalTime(string utc)
+        {
+            return DateTime.ParseExact(utc, UtcFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal).ToLocalTime();
+        }
+
+        private void SetState(ConnectionState state, ConnectionStateReason reason, string message)
+        {
+            ConnectionState = state;
+            EventHandler<ConnectionStateChangedEventArgs> h = ConnectionStateChanged;
+            if (h != null) h(this, new ConnectionStateChangedEventArgs(state, reason, message));
+        }
+    }
+}

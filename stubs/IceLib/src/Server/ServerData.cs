@@ -1,0 +1,98 @@
+// Stand-in server for the vendor client SDK (PELMEDEX.IceLib): the company as read from the XML data file.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace PELMEDEX.IceLib.Server
+{
+    public class ServerData
+    {
+        public string ServerName = "localhost";
+        public List<ServerUser> Users = new List<ServerUser>();
+        public List<ServerStation> Stations = new List<ServerStation>();
+        public List<ServerStatus> Statuses = new List<ServerStatus>();
+        public List<ServerWorkgroup> Workgroups = new List<ServerWorkgroup>();
+        public List<ServerDirectory> Directories = new List<ServerDirectory>();
+        public List<ServerVoicemail> Voicemails = new List<ServerVoicemail>();
+        public List<ServerInteraction> Interactions = new List<ServerInteraction>();
+        public Dictionary<string, string> Parameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Interactions listed in the file, by their key (id attribute), not yet created.</summary>
+        public Dictionary<string, XElement> IncomingInteractions = new Dictionary<string, XElement>();
+
+        /// <summary>Reads the company from the data file's document; relative file names are taken from the file's folder.</summary>
+        public static ServerData Parse(XDocument doc, string path)
+        {
+            XElement root = doc.Root;
+            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
+            ServerData d = new ServerData();
+            d.ServerName = A(root, "server", d.ServerName);
+            foreach (XElement e in All(root, "Parameters", "Parameter"))
+                d.Parameters[A(e, "name")] = A(e, "value");
+            foreach (XElement e in All(root, "Statuses", "Status"))
+                d.Statuses.Add(new ServerStatus { Id = A(e, "id"), Text = A(e, "text", A(e, "id")), Icon = A(e, "icon"),
+                    IsDoNotDisturb = B(e, "dnd"), IsForward = B(e, "forward"), IsAcd = B(e, "acd"), IsAfterCallWork = B(e, "acw"), IsAvailable = B(e, "available") });
+            foreach (XElement e in All(root, "Stations", "Station"))
+                d.Stations.Add(new ServerStation { Id = A(e, "id"), Extension = A(e, "extension"), Type = A(e, "type", "Workstation") });
+            foreach (XElement e in All(root, "Users", "User"))
+            {
+                ServerUser u = new ServerUser { Id = A(e, "id"), Password = A(e, "password"), DisplayName = A(e, "name", A(e, "id")), Extension = A(e, "extension"),
+                    StatusId = A(e, "status", "Available"), Notes = A(e, "notes"), ForwardNumber = A(e, "forward"), LoggedIn = B(e, "loggedIn"), OnPhone = B(e, "onPhone"),
+                    Workgroups = L(A(e, "workgroups")) };
+                foreach (XElement s in e.Elements("Setting")) u.Settings[A(s, "name")] = s.Attribute("value") != null ? A(s, "value") : s.Value;
+                foreach (XElement s in e.Elements("Profile")) u.Profile[A(s, "name")] = A(s, "value");
+                d.Users.Add(u);
+            }
+            foreach (XElement e in All(root, "Workgroups", "Workgroup"))
+            {
+                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")) };
+                w.Members = d.Users.Where(u => u.Workgroups.Contains(w.Id, StringComparer.OrdinalIgnoreCase)).Select(u => u.Id).ToList();
+                d.Workgroups.Add(w);
+            }
+            foreach (XElement e in All(root, "Directories", "Directory"))
+            {
+                ServerDirectory sd = new ServerDirectory { Name = A(e, "name"), DisplayName = A(e, "displayName", A(e, "name")) };
+                foreach (XElement c in e.Elements("Contact"))
+                {
+                    ServerContact sc = new ServerContact { Id = A(c, "id") };
+                    foreach (XAttribute a in c.Attributes()) if (a.Name != "id") sc.Fields[a.Name.LocalName] = a.Value;
+                    sd.Contacts.Add(sc);
+                }
+                d.Directories.Add(sd);
+            }
+            foreach (XElement e in All(root, "Voicemails", "Voicemail"))
+            {
+                string file = A(e, "file");
+                d.Voicemails.Add(new ServerVoicemail { Id = A(e, "id"), UserId = A(e, "user"), From = A(e, "from"), Subject = A(e, "subject"),
+                    File = file.Length == 0 ? file : Path.Combine(dir, file), Duration = int.Parse(A(e, "duration", "0"), CultureInfo.InvariantCulture),
+                    Received = DateTime.Parse(A(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture), Played = B(e, "played") });
+            }
+            foreach (XElement e in All(root, "Interactions", "Interaction"))
+                d.IncomingInteractions[A(e, "id", e.ToString())] = e;
+            return d;
+        }
+
+        private static IEnumerable<XElement> All(XElement root, string list, string item)
+        {
+            return root.Elements(list).Elements(item);
+        }
+
+        internal static string A(XElement e, string name, string def = "")
+        {
+            XAttribute a = e.Attribute(name);
+            return a == null ? def : a.Value;
+        }
+
+        private static bool B(XElement e, string name)
+        {
+            return string.Equals(A(e, name), "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static List<string> L(string list)
+        {
+            return list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToList();
+        }
+    }
+}
