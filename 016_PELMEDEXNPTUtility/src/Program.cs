@@ -143,7 +143,7 @@ namespace PELMEDEX.NPTUtility
             // A running MSIServer that reports CanStop == false is treated as busy, because the
             // service refuses to stop while an installation is in progress. Only an idle service
             // is stopped, so the reinstall later starts against a fresh service instance.
-            if (sc.Status == System.ServiceProcess.ServiceControllerStatus.Running)
+            if (Environment.OSVersion.Platform != PlatformID.Unix && sc.Status == System.ServiceProcess.ServiceControllerStatus.Running) // no MSIServer service off Windows
             {
                 LogMessage("WI is running");
                 if (sc.CanStop == false)
@@ -1161,6 +1161,8 @@ namespace PELMEDEX.NPTUtility
         {
             LogMessage("Entering CheckForRunningNPTUtility");
             Process[] allProcesses = Process.GetProcessesByName(@"NPTUtility");//CLR Process API can search process names!
+            if (Environment.OSVersion.Platform == PlatformID.Unix) // Mono names other copies after the runtime (mono-sgen): find them by command line
+                allProcesses = Array.FindAll(Process.GetProcesses(), p => { try { return p.ProcessName == "NPTUtility" || p.ProcessName.StartsWith("mono") && File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains("NPTUtility.exe"); } catch { return false; } });
 
             if (1 < allProcesses.Length)
             {
