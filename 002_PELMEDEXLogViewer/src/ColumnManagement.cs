@@ -174,10 +174,10 @@ namespace PELMEDEX.LogViewer
                                  // numeric columns. Every other type stays left aligned.
                                  switch(bca.type())
                                  {
-                                    case EContextAttributeType.E_CONTEXT_ATTRIBUTE_TYPE_INT32:
-                                    case EContextAttributeType.E_CONTEXT_ATTRIBUTE_TYPE_UINT32:
-                                    case EContextAttributeType.E_CONTEXT_ATTRIBUTE_TYPE_INT64:
-                                    case EContextAttributeType.E_CONTEXT_ATTRIBUTE_TYPE_UINT64:
+                                    case EContextAttributeType.eCAT_Int32:
+                                    case EContextAttributeType.eCAT_UInt32:
+                                    case EContextAttributeType.eCAT_Int64:
+                                    case EContextAttributeType.eCAT_UInt64:
                                        horzAlign   = HorizontalAlignment.Right;
                                     break;
                                  }

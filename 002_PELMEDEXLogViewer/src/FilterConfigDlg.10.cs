@@ -26,7 +26,7 @@ namespace PELMEDEX.LogViewer
                 if (edit != null)
                 {
                     LogFilterOperatorAnd andFilter = new LogFilterOperatorAnd();
-                    ((ILogFilter)andFilter).enabled = edit.m_EnableThisFilter.Checked;
+                    ((ILogFilter)andFilter).set_enabled(edit.m_EnableThisFilter.Checked);
 
                     IList<ILogFilter> lstOperands = new List<ILogFilter>();
                     foreach (TreeNode nn in this.Nodes)
@@ -42,7 +42,7 @@ namespace PELMEDEX.LogViewer
                         }
                     }// next node
 
-                    andFilter.sub_operations = lstOperands;
+                    andFilter.set_sub_operations(lstOperands);
                     // The label is set before inversion, so it is stored on the AND filter that
                     // invert_filter receives.
                     andFilter.label = edit.textNodeLabel.Text;
@@ -215,7 +215,7 @@ namespace PELMEDEX.LogViewer
                 if (edit != null)
                 {
                     LogFilterOperatorOr orFilter = new LogFilterOperatorOr();
-                    ((ILogFilter)orFilter).enabled = edit.m_EnableThisFilter.Checked;
+                    ((ILogFilter)orFilter).set_enabled(edit.m_EnableThisFilter.Checked);
 
                     IList<ILogFilter> lstOperands = new List<ILogFilter>();
                     foreach (TreeNode nn in this.Nodes)
@@ -231,7 +231,7 @@ namespace PELMEDEX.LogViewer
                         }
                     }// next node
 
-                    orFilter.sub_operations = lstOperands;
+                    orFilter.set_sub_operations(lstOperands);
                     orFilter.label = edit.textNodeLabel.Text;
 
                     filter = orFilter;

@@ -519,26 +519,26 @@ namespace PELMEDEX.LogViewer
 				filterTreeActive.SelectedNode = newNode;
 				// BeginInvoke queues these calls so they run after this handler has returned and
 				// the new node is selected.
-				if ( k != null )
-					this.BeginInvoke( k, new object[1] { this } );
-				if ( l != null )
-					this.BeginInvoke( l, new object[1] { this } );
+				if ( m_SelectRightPane != null )
+					this.BeginInvoke( m_SelectRightPane, new object[1] { this } );
+				if ( m_PaneJustCreated != null )
+					this.BeginInvoke( m_PaneJustCreated, new object[1] { this } );
 			} else if (IsOperatorType(selectedNode)) {
 				selectedNode.Nodes.Add(newNode);
 				selectedNode.Expand();
 				filterTreeActive.SelectedNode = newNode;
-				if ( k != null )
-					this.BeginInvoke( k, new object[1] { this } );
-				if ( l != null )
-					this.BeginInvoke( l, new object[1] { this } );
+				if ( m_SelectRightPane != null )
+					this.BeginInvoke( m_SelectRightPane, new object[1] { this } );
+				if ( m_PaneJustCreated != null )
+					this.BeginInvoke( m_PaneJustCreated, new object[1] { this } );
 			} else if (IsOperatorType(selectedNode.Parent)) {
 				selectedNode.Parent.Nodes.Add(newNode);
 				selectedNode.Parent.Expand();
 				filterTreeActive.SelectedNode = newNode;
-				if ( k != null )
-					this.BeginInvoke( k, new object[1] { this } );
-				if ( l != null )
-					this.BeginInvoke( l, new object[1] { this } );
+				if ( m_SelectRightPane != null )
+					this.BeginInvoke( m_SelectRightPane, new object[1] { this } );
+				if ( m_PaneJustCreated != null )
+					this.BeginInvoke( m_PaneJustCreated, new object[1] { this } );
 			} else {
 				// The selected node has no operator parent to hold the new node, so nothing is
 				// added.
@@ -775,7 +775,7 @@ namespace PELMEDEX.LogViewer
 					// Every root node must be an IDisplayTreeNode; any other node throws here.
 					nodeFilters.Add((Node as IDisplayTreeNode).BuildFilterCriteria());
 				}
-				root.sub_operations = nodeFilters;
+				root.set_sub_operations(nodeFilters);
 			}
 			if (!m_combineNamedFiltersWithAND)
 			{
@@ -792,7 +792,7 @@ namespace PELMEDEX.LogViewer
 				foreach (TreeNode Node in filterTreeAdHoc.Nodes) {
 					nodeFilters.Add((Node as IDisplayTreeNode).BuildFilterCriteria());
 				}
-				root.sub_operations = nodeFilters;
+				root.set_sub_operations(nodeFilters);
 			}
 			adhocFilterObject = root as LogFilterOperatorAnd;
 		}

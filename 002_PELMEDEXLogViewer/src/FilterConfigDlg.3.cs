@@ -634,12 +634,12 @@ namespace PELMEDEX.LogViewer
                     LogFilterOnString.EMatchFormatFlag flags = 0;
 
                     if (thisForm.checkUseFunctionName.Checked)
-                        flags |= LogFilterOnString.EMatchFormatFlag.INCLUDE_FUNCTION_NAME;
+                        flags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName;
                     if (thisForm.checkIgnoreInvalidSeq.Checked)
-                        flags |= LogFilterOnString.EMatchFormatFlag.IGNORE_INVALID_SEQUENCE;
+                        flags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
 
                     LogFilterOnString theFilter = new LogFilterOnString();
-                    ((ILogFilter)theFilter).enabled = thisForm.m_EnableThisFilter.Checked;
+                    ((ILogFilter)theFilter).set_enabled(thisForm.m_EnableThisFilter.Checked);
 
                     StringFilterSpecVector_t SearchStrings = new StringFilterSpecVector_t();
 
@@ -654,17 +654,17 @@ namespace PELMEDEX.LogViewer
                             // "No" there sets the case insensitive flag. LoadFilterCriteria writes
                             // these same strings, and both places must change together.
                             if (lviSearch.SubItems[1].Text == "Yes")
-                                flag |= LogFilterOnString.EMatchModeFlag.IS_REGEX;
+                                flag |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp;
                             if (lviSearch.SubItems[2].Text == "No")
-                                flag |= LogFilterOnString.EMatchModeFlag.CASE_INSENSITIVE;
+                                flag |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive;
                             
                             SearchString = new StringFilterSpec(lviSearch.Text, flag, lviSearch.Checked);
                             SearchStrings.Add(SearchString);
                         }
                     }
 
-                    theFilter.strings = SearchStrings;
-                    theFilter.format_flags = flags;
+                    theFilter.set_strings(SearchStrings);
+                    theFilter.set_format_flags(flags);
 
                     ret = theFilter;
                     if (thisForm.m_InvertThisFilter.Checked)
@@ -712,10 +712,10 @@ namespace PELMEDEX.LogViewer
                     if (!String.IsNullOrEmpty(SearchString.searchString))
                     {
                         ListViewItem lviSearch = thisForm.listSearchStrings1.Items.Add(SearchString.searchString);
-                        string sRegex = ((SearchString.flags & LogFilterOnString.EMatchModeFlag.IS_REGEX) > 0) ? "Yes" : "No";
+                        string sRegex = ((SearchString.flags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0) ? "Yes" : "No";
                         // The Case column shows whether matching is case sensitive, which is the
                         // opposite of the flag.
-                        string sCase = ((SearchString.flags & LogFilterOnString.EMatchModeFlag.CASE_INSENSITIVE) > 0) ? "No" : "Yes";
+                        string sCase = ((SearchString.flags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0) ? "No" : "Yes";
                         lviSearch.SubItems.Add(sRegex).Name = "Regex";
                         lviSearch.SubItems.Add(sCase).Name = "Case";
                         lviSearch.Checked = SearchString.enabled;
@@ -725,9 +725,9 @@ namespace PELMEDEX.LogViewer
                 if (thisForm.listSearchStrings1.Items.Count > 0)
                     thisForm.listSearchStrings1.Items[0].Selected = true;
 
-                LogFilterOnString.EMatchFormatFlag flag = theFilter.format_flags;
-                thisForm.checkUseFunctionName.Checked = (flag & LogFilterOnString.EMatchFormatFlag.INCLUDE_FUNCTION_NAME) > 0;
-                thisForm.checkIgnoreInvalidSeq.Checked = (flag & LogFilterOnString.EMatchFormatFlag.IGNORE_INVALID_SEQUENCE) > 0;
+                LogFilterOnString.EMatchFormatFlag flag = theFilter.get_format_flags();
+                thisForm.checkUseFunctionName.Checked = (flag & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName) > 0;
+                thisForm.checkIgnoreInvalidSeq.Checked = (flag & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0;
 
                 thisForm.SetNodeText();
             }

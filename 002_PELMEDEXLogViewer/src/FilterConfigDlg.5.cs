@@ -103,7 +103,7 @@ namespace PELMEDEX.LogViewer {
                 if ( filter == null ) {
                     return;
                 }
-                filter.enabled = enabled;
+                filter.set_enabled(enabled);
             }
 
             /// <summary>
@@ -199,19 +199,19 @@ namespace PELMEDEX.LogViewer {
                     // A Details view shows no items without a column, so one headerless column as
                     // wide as the list carries the item text.
                     listMessageTypes.Columns.Add("MessageType", listMessageTypes.Width);
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_StartTracing, "Start Tracing", 0));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_StopTracing, "Stop Tracing", 1));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_Note, "Note", 2));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_Warning, "Warning", 3));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_Error, "Error", 4));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_start_logging, "Start Tracing", 0));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_stop_logging, "Stop Tracing", 1));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_note, "Note", 2));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_warning, "Warning", 3));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_error, "Error", 4));
                     // Error and Assert share image 4, so from Enter Scope on the image index is
                     // one less than the item position. The strip must hold at least nine images,
                     // indexes 0..8.
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_Assert, "Assert", 4));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_EnterScope, "Enter Scope", 5));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_ExitScope, "Exit Scope", 6));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_ObjectCreation, "Object Creation", 7));
-                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.eUserMsgSubtype_ObjectDestruction, "Object Destruction", 8));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_assert, "Assert", 4));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_scope_enter, "Enter Scope", 5));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_scope_exit, "Exit Scope", 6));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_generic_ctor, "Object Creation", 7));
+                    listMessageTypes.Items.Add(new UserMessageTypeListItem(EUserMsgSubtype.user_msg_type_generic_dtor, "Object Destruction", 8));
 
                     listMessageTypes.SelectedIndexChanged += new System.EventHandler(listMessageTypes_SelectedIndexChanged);
 
@@ -279,14 +279,14 @@ namespace PELMEDEX.LogViewer {
             /// Returns null only when the edit form is not this node's EditForm. An empty selection
             /// still yields a filter with an empty type list, which validate accepts.
             /// </summary>
-            public override PELMEDEX.LogViewer.ILogFilter BuildFilterCriteria() {
+            public override ILogFilter BuildFilterCriteria() {
                 ILogFilter lfRetVal = null;
 
                 EditForm editForm = m_editForm as EditForm;
                 if (editForm != null) {
                     LogFilterOnUserMsgType logFilter = new LogFilterOnUserMsgType();
                     // The enabled flag goes on the inner filter before any inversion wraps it.
-                    logFilter.enabled = editForm.m_EnableThisFilter.Checked;
+                    logFilter.set_enabled(editForm.m_EnableThisFilter.Checked);
 
                     EUserMsgSubtypeVector_t types = new EUserMsgSubtypeVector_t();
                     foreach (UserMessageTypeListItem item in editForm.listMessageTypes.Items) {
@@ -294,7 +294,7 @@ namespace PELMEDEX.LogViewer {
                             types.Add(item.Type);
                         }
                     }
-                    logFilter.user_msgtypes = types;
+                    logFilter.set_user_msgtypes(types);
 
                     lfRetVal = logFilter;
 
@@ -401,13 +401,13 @@ namespace PELMEDEX.LogViewer {
             /// This filter has no parameters of its own; only the enabled flag and inversion are
             /// carried.
             /// </summary>
-            public override PELMEDEX.LogViewer.ILogFilter BuildFilterCriteria() {
+            public override ILogFilter BuildFilterCriteria() {
                 ILogFilter lfRetVal = null;
 
                 EditForm editForm = m_editForm as EditForm;
                 if (editForm != null) {
                     LogFilterOnInException logFilter = new LogFilterOnInException();
-                    logFilter.enabled = editForm.m_EnableThisFilter.Checked;
+                    logFilter.set_enabled(editForm.m_EnableThisFilter.Checked);
 
                     lfRetVal = logFilter;
 
@@ -502,13 +502,13 @@ namespace PELMEDEX.LogViewer {
             /// Only the enabled flag and inversion are taken from this form; nothing about which
             /// lines are bookmarked is read here.
             /// </summary>
-            public override PELMEDEX.LogViewer.ILogFilter BuildFilterCriteria() {
+            public override ILogFilter BuildFilterCriteria() {
                 ILogFilter lfRetVal = null;
 
                 EditForm editForm = m_editForm as EditForm;
                 if (editForm != null) {
                     LogFilterOnBookmarks logFilter = new LogFilterOnBookmarks();
-                    logFilter.enabled = editForm.m_EnableThisFilter.Checked;
+                    logFilter.set_enabled(editForm.m_EnableThisFilter.Checked);
 
                     lfRetVal = logFilter;
 
@@ -805,13 +805,13 @@ namespace PELMEDEX.LogViewer {
                 m_editForm = new EditForm(this);
             }
 
-            public override PELMEDEX.LogViewer.ILogFilter BuildFilterCriteria() {
+            public override ILogFilter BuildFilterCriteria() {
                 ILogFilter lfRetVal = null;
 
                 EditForm editForm = m_editForm as EditForm;
                 if (editForm != null) {
                     LogFilterOnTraceLevel logFilter = new LogFilterOnTraceLevel();
-                    logFilter.enabled = editForm.m_EnableThisFilter.Checked;
+                    logFilter.set_enabled(editForm.m_EnableThisFilter.Checked);
                     try {
                         // Byte parsing accepts 0..255 and the result is capped at 100, so "150"
                         // becomes 100. Negatives, values above 255 and non-numbers return null

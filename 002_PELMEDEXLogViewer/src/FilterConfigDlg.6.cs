@@ -96,14 +96,14 @@ namespace PELMEDEX.LogViewer
                 {
                     LogFilterOnTrustLevel filter = new LogFilterOnTrustLevel();
 
-                    filter.enabled = editForm.m_EnableThisFilter.Checked;
+                    filter.set_enabled(editForm.m_EnableThisFilter.Checked);
                     try
                     {
                         // ToByte accepts only 0..255. "256" throws OverflowException and
                         // non-numeric text throws FormatException, and either way no filter is
                         // built. validate reports the same condition to the user beforehand.
                         byte v = System.Convert.ToByte(editForm.textLevel.Text);
-                        filter.trust_level = v;
+                        filter.set_trust_level(v);
                     }
                     catch (System.Exception)
                     {
@@ -148,7 +148,7 @@ namespace PELMEDEX.LogViewer
 
                 // This is set last because the TextChanged handler syncs the slider and the node
                 // caption from it.
-                editForm.textLevel.Text = theFilter.trust_level.ToString();
+                editForm.textLevel.Text = theFilter.get_trust_level().ToString();
 			}
 
 			public override bool validate(ref string strCustomMessage)
@@ -391,7 +391,7 @@ namespace PELMEDEX.LogViewer
 
 					// The enabled flag lives on the inner filter. Inversion is applied afterwards
 					// to the fully built filter.
-					filter.enabled = editForm.m_EnableThisFilter.Checked;
+					filter.set_enabled(editForm.m_EnableThisFilter.Checked);
 					if (editForm.radioAbsolute.Checked)
 						{
 							// Local Offset
@@ -439,27 +439,27 @@ namespace PELMEDEX.LogViewer
                                 asTimeStop.m_sequenceId = Helpers.massage_time_sequence_number(editForm.textStopTime.Text);
                             }
 
-							filter.abs_time_start = asTimeStart;
-							filter.abs_time_stop = asTimeStop;
-							filter.mode = LogFilterOnTimeRange.EMode.ABSOLUTE;
+							filter.set_abs_time_start(asTimeStart);
+							filter.set_abs_time_stop(asTimeStop);
+							filter.mode = LogFilterOnTimeRange.EMode.eMode_Absolute;
 						}
 					else
 						{
 							//---these are the options for how to dispatch the two relative timestamps and what to do with them
 							//---as a sanity check, do them in the same order they appear on the panel
 
-							filter.mode = LogFilterOnTimeRange.EMode.RELTIME_CREATOR_ZONE;
+							filter.mode = LogFilterOnTimeRange.EMode.eMode_DatelessCreatorTime;
 							switch(editForm.comboTimeZone.SelectedIndex)
 							{
 								case 1: // Local
-									filter.mode = LogFilterOnTimeRange.EMode.RELTIME_LOCAL_ZONE;
+									filter.mode = LogFilterOnTimeRange.EMode.eMode_DatelessLocalTime;
 									break;
 								case 2: // UTC
-									filter.mode = LogFilterOnTimeRange.EMode.RELTIME_UTC;
+									filter.mode = LogFilterOnTimeRange.EMode.eMode_DatelessUniveralTime;
 									break;
 								case 0: // Log Creator
 								default: // default to Log Creator
-									filter.mode = LogFilterOnTimeRange.EMode.RELTIME_CREATOR_ZONE;
+									filter.mode = LogFilterOnTimeRange.EMode.eMode_DatelessCreatorTime;
 									break;
 							}
 
@@ -526,8 +526,8 @@ namespace PELMEDEX.LogViewer
 							{ 
 							} 
 
-							filter.rel_time_start_ms = uRelTimeStart_ms;
-							filter.rel_time_stop_ms = uRelTimeEnd_ms;
+							filter.set_rel_time_start_ms(uRelTimeStart_ms);
+							filter.set_rel_time_stop_ms(uRelTimeEnd_ms);
 					
 						}
 								
@@ -570,12 +570,12 @@ namespace PELMEDEX.LogViewer
 				SelectedImageIndex = ImageIndex;
 
 				// Every mode other than ABSOLUTE is treated as a date-less relative range.
-				if (LogFilterOnTimeRange.EMode.ABSOLUTE == theFilter.mode)
+				if (LogFilterOnTimeRange.EMode.eMode_Absolute == theFilter.mode)
 				{
 					editForm.radioAbsolute.Checked = true;
 
-					MessageTimestamp pStartTime = theFilter.abs_time_start;
-					MessageTimestamp pStopTime = theFilter.abs_time_stop;
+					MessageTimestamp pStartTime = theFilter.get_abs_time_start();
+					MessageTimestamp pStopTime = theFilter.get_abs_time_stop();
 
 					int iOffset = 0;
 					// The offset comes from the view option passed to the constructor, not from
@@ -631,8 +631,8 @@ namespace PELMEDEX.LogViewer
 					// Relative ranges carry no date, so the day boxes stay disabled.
 					editForm.textStartDay.Enabled = false;	// no day-of-month
 					editForm.textStopDay.Enabled = false;	// no day-of-month
-					uint uStartTime = theFilter.rel_time_start_ms;
-					uint uStopTime = theFilter.rel_time_stop_ms;
+					uint uStartTime = theFilter.get_rel_time_start_ms();
+					uint uStopTime = theFilter.get_rel_time_stop_ms();
 
 					// A start of zero loads as unrestricted. An explicit start of 00:00:00.000
 					// therefore reloads with "Don't Restrict Start Time" ticked.
@@ -681,13 +681,13 @@ namespace PELMEDEX.LogViewer
 					// BuildFilterCriteria.
 					switch(theFilter.mode)
 					{
-						case LogFilterOnTimeRange.EMode.RELTIME_UTC:
+						case LogFilterOnTimeRange.EMode.eMode_DatelessUniveralTime:
 							editForm.comboTimeZone.SelectedIndex = 2;
 							break;
-						case LogFilterOnTimeRange.EMode.RELTIME_LOCAL_ZONE:
+						case LogFilterOnTimeRange.EMode.eMode_DatelessLocalTime:
 							editForm.comboTimeZone.SelectedIndex = 1;
 							break;
-						case LogFilterOnTimeRange.EMode.RELTIME_CREATOR_ZONE:
+						case LogFilterOnTimeRange.EMode.eMode_DatelessCreatorTime:
 						default:
 							editForm.comboTimeZone.SelectedIndex = 0;
 							break;

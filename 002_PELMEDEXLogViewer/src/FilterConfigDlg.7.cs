@@ -153,9 +153,9 @@ namespace PELMEDEX.LogViewer
 			}
 
 
-			public override LogFiltering.ILogFilter BuildFilterCriteria()
+			public override ILogFilter BuildFilterCriteria()
 			{
-				LogFiltering.ILogFilter filter = null;
+				ILogFilter filter = null;
 				
 				EditForm editForm = this.m_editForm as EditForm;
 				if (editForm != null)
@@ -165,7 +165,7 @@ namespace PELMEDEX.LogViewer
 					{
 						LogFilterOnStringContextAttribute filterOnStrings = new LogFilterOnStringContextAttribute(
 							editForm.contextAttributeName, editForm.contextValuesString);
-						filterOnStrings.enabled = editForm.m_EnableThisFilter.Checked;
+						filterOnStrings.set_enabled(editForm.m_EnableThisFilter.Checked);
 						filter = filterOnStrings;
 					}
 					else
@@ -182,7 +182,7 @@ namespace PELMEDEX.LogViewer
 
 						LogFilterOnValueContextAttribute filterOnIntegers = new LogFilterOnValueContextAttribute(
 							editForm.contextAttributeName, namesAsInts);
-						filterOnIntegers.enabled = editForm.m_EnableThisFilter.Checked;
+						filterOnIntegers.set_enabled(editForm.m_EnableThisFilter.Checked);
 						filter = filterOnIntegers;
 					}
 					if (filter == null)
@@ -197,7 +197,7 @@ namespace PELMEDEX.LogViewer
 				return filter;
 			}
 
-			public override void LoadFilterCriteria(LogFiltering.ILogFilter filterCriteria)
+			public override void LoadFilterCriteria(ILogFilter filterCriteria)
 			{
 				if (filterCriteria == null)
 					return;
@@ -225,7 +225,7 @@ namespace PELMEDEX.LogViewer
 					{
 						editForm.listSearchStrings.Items.Add(s);
 					}
-					attName = filterStrings.attribute_name;
+					attName = filterStrings.get_attribute_name();
 					editForm.m_EnableThisFilter.Checked = filterStrings.is_enabled();
 				}
 				else if (filterIntegers != null)
@@ -236,7 +236,7 @@ namespace PELMEDEX.LogViewer
 					{
 						editForm.listSearchStrings.Items.Add(ul.ToString());
 					}
-					attName = filterIntegers.attribute_name;
+					attName = filterIntegers.get_attribute_name();
 					editForm.m_EnableThisFilter.Checked = filterIntegers.is_enabled();
 				}
 				// The strikeout font is only applied, never removed, so an enabled filter leaves
@@ -724,9 +724,9 @@ namespace PELMEDEX.LogViewer
 				this.m_editForm = new EditForm(this);
 			}
 
-			public override LogFiltering.ILogFilter BuildFilterCriteria()
+			public override ILogFilter BuildFilterCriteria()
 			{
-				LogFiltering.ILogFilter filter = null;
+				ILogFilter filter = null;
 				
 				EditForm editForm = this.m_editForm as EditForm;
 				if (editForm != null)
@@ -745,7 +745,7 @@ namespace PELMEDEX.LogViewer
 						LogFilterOnFileAndLine filterFnl = new LogFilterOnFileAndLine(fnals);
 						if (filterFnl == null)
 							return null;
-						filterFnl.enabled = editForm.m_EnableThisFilter.Checked;
+						filterFnl.set_enabled(editForm.m_EnableThisFilter.Checked);
 						filter = filterFnl;
 						if (editForm.m_InvertThisFilter.Checked)
 							filter = FilterConfigDlg.invert_filter(filter);
@@ -754,7 +754,7 @@ namespace PELMEDEX.LogViewer
 				return filter;
 			}
 
-			public override void LoadFilterCriteria(LogFiltering.ILogFilter filterCriteria)
+			public override void LoadFilterCriteria(ILogFilter filterCriteria)
 			{
 				if (filterCriteria == null)
 					return;

@@ -46,7 +46,7 @@ namespace PELMEDEX.LogViewer
 
                     // The enabled flag is set on the inner filter before any inversion wraps it,
                     // so the wrapper carries the inner filter's enabled state.
-                    pLogFilter.enabled = pEditForm.m_EnableThisFilter.Checked;
+                    pLogFilter.set_enabled(pEditForm.m_EnableThisFilter.Checked);
 
                     StringVector_t topicNames = new StringVector_t();
                     // Items come in the list's display order, which is ascending because the list
@@ -55,7 +55,7 @@ namespace PELMEDEX.LogViewer
                     {
                         topicNames.Add(item.Text);
                     }
-                    pLogFilter.topic_names = topicNames;
+                    pLogFilter.set_topic_names(topicNames);
 
                     pFilterCriteria = pLogFilter;
 
@@ -526,7 +526,7 @@ namespace PELMEDEX.LogViewer
                 if (filter == null)
                     return;
 
-                filter.enabled = enabled;
+                filter.set_enabled(enabled);
             }
 
             /// <summary>
@@ -704,7 +704,7 @@ namespace PELMEDEX.LogViewer
                             return null;
 
                         // Enabled is set on the inner filter before any inversion wraps it.
-                        pLogFilter.enabled = pEditForm.m_EnableThisFilter.Checked;
+                        pLogFilter.set_enabled(pEditForm.m_EnableThisFilter.Checked);
 
                         pFilterCriteria = pLogFilter;
 

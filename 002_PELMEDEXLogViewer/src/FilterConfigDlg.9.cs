@@ -8,7 +8,6 @@ using System.Text;
 using System.Collections;
 using System.Resources;
 
-using pelmedex.i3tracelib.reader;
 
 namespace PELMEDEX.LogViewer {
 	public partial class FilterConfigDlg : System.Windows.Forms.Form {
@@ -99,7 +98,7 @@ namespace PELMEDEX.LogViewer {
 				TreeNodeTopicLevel.EditForm editForm = m_editForm as TreeNodeTopicLevel.EditForm;
 				if (editForm != null) {
 					LogFilterOnTopicLevel filterRef = new LogFilterOnTopicLevel();
-					filterRef.enabled = editForm.m_EnableThisFilter.Checked;
+					filterRef.set_enabled(editForm.m_EnableThisFilter.Checked);
 
 					TopicAndLevelVector_t topicLevels = new TopicAndLevelVector_t();
 					foreach (ListViewItem item in editForm.listSelectedTopics.Items) {
@@ -119,7 +118,7 @@ namespace PELMEDEX.LogViewer {
 						} catch (Exception) {}
 					}
 
-					filterRef.topic_levels = topicLevels;
+					filterRef.set_topic_levels(topicLevels);
 
 					filter = filterRef;
 					// Inversion wraps the finished filter, so the enable flag stays on the inner
@@ -568,7 +567,7 @@ namespace PELMEDEX.LogViewer {
 					return;
 				}
 
-				filterRef.enabled = enabled;
+				filterRef.set_enabled(enabled);
 			}
 
 			/// <summary>
@@ -643,7 +642,7 @@ namespace PELMEDEX.LogViewer {
 					return;
 				}
 
-				filterRef.enabled = enabled;
+				filterRef.set_enabled(enabled);
 			}
 
 			public override bool is_enabled(ILogFilter filterCriteria) {
@@ -672,10 +671,10 @@ namespace PELMEDEX.LogViewer {
 				EditForm editForm = m_editForm as TreeNodeSurroundingContext.EditForm;
 				if (editForm != null) {
 					LogFilterOnSurroundingContext filterRef = new LogFilterOnSurroundingContext();
-					filterRef.enabled = editForm.m_EnableThisFilter.Checked;
+					filterRef.set_enabled(editForm.m_EnableThisFilter.Checked);
 
-					filterRef.leading_context = editForm.leadingLines;
-					filterRef.trailing_context = editForm.trailingLines;
+					filterRef.set_leading_context(editForm.leadingLines);
+					filterRef.set_trailing_context(editForm.trailingLines);
 
 					// Lines of Context must be the top-level filter, so don't bother with
 					// the AND node...
@@ -726,8 +725,8 @@ namespace PELMEDEX.LogViewer {
 
 				// Setting these properties writes the text boxes, whose TextChanged handlers
 				// refresh the node text.
-				editForm.leadingLines = filterRef.leading_context;
-				editForm.trailingLines = filterRef.trailing_context;
+				editForm.leadingLines = filterRef.get_leading_context();
+				editForm.trailingLines = filterRef.get_trailing_context();
 			}
 
 			public override bool validate(ref string strCustomMessage) {

@@ -260,7 +260,7 @@ namespace PELMEDEX.LogViewer
 				return null;
 
 			LogFilterOperatorNot f = new LogFilterOperatorNot(source);
-			f.enabled = source.is_enabled();
+			f.set_enabled(source.is_enabled());
 
 			return f;
 		}
@@ -844,7 +844,7 @@ namespace PELMEDEX.LogViewer
 			{
 				if (subFilter is ILogFilterContainer)
 				{
-					(subFilter as ILogFilterContainer).enabled = false;
+					(subFilter as ILogFilterContainer).set_enabled(false);
 				}
 				else if (subFilter is LogFilterOperatorNot)
 				{
@@ -852,8 +852,8 @@ namespace PELMEDEX.LogViewer
 
 					if (innerNot is ILogFilterContainer)
 					{
-						(innerNot as ILogFilterContainer).enabled = false;
-						(subFilter as LogFilterOperatorNot).enabled = false;
+						(innerNot as ILogFilterContainer).set_enabled(false);
+						(subFilter as LogFilterOperatorNot).set_enabled(false);
 					}
 				}
 			}

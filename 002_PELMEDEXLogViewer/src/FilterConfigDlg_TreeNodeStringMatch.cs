@@ -509,12 +509,12 @@ namespace PELMEDEX.LogViewer
                             if (!string.IsNullOrEmpty(item.Text))
                             {
                                 LogFilterOnString.EMatchModeFlag m = (LogFilterOnString.EMatchModeFlag)0;
-                                if (item.SubItems[1].Text == "Yes") m |= LogFilterOnString.EMatchModeFlag.kMatchModeFlag_IsRegEx;
+                                if (item.SubItems[1].Text == "Yes") m |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp;
                                 // "No" in the case column sets the case-insensitive flag;
                                 // case-sensitive is the absence of that flag.
-                                if (item.SubItems[2].Text == "No") m |= LogFilterOnString.EMatchModeFlag.kMatchModeFlag_IsCaseInsensitive;
+                                if (item.SubItems[2].Text == "No") m |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive;
 
-                                if (((int)m & (int)LogFilterOnString.EMatchModeFlag.kMatchModeFlag_IsRegEx) > 0)
+                                if (((int)m & (int)LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0)
                                 {
                                     //
                                     // Only for regular expressions, validate the input string

@@ -63,14 +63,14 @@ namespace PELMEDEX.LogViewer
             get
             {
                 return radioDirectionBackward.Checked ?
-                    FilteredReader.EScanDirection.Backward : FilteredReader.EScanDirection.Forward;
+                    FilteredReader.EScanDirection.eScanDirection_Backward : FilteredReader.EScanDirection.eScanDirection_Forward;
             }
             set
             {
                 // A value that is neither Backward nor Forward leaves both buttons unchecked,
                 // which the getter then reports as Forward.
-                radioDirectionBackward.Checked = value == FilteredReader.EScanDirection.Backward;
-                radioDirectionForward.Checked = value == FilteredReader.EScanDirection.Forward;
+                radioDirectionBackward.Checked = value == FilteredReader.EScanDirection.eScanDirection_Backward;
+                radioDirectionForward.Checked = value == FilteredReader.EScanDirection.eScanDirection_Forward;
             }
         }
 
@@ -80,21 +80,21 @@ namespace PELMEDEX.LogViewer
             {
                 LogFilterOnString.EMatchModeFlag flags = 0;
                 if (checkSameThread.Checked)
-                    flags |= LogFilterOnString.EMatchModeFlag.SameThread;
+                    flags |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread;
                 if (checkRegExpression.Checked)
-                    flags |= LogFilterOnString.EMatchModeFlag.UseRegularExpression;
+                    flags |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp;
                 // The checkbox is the inverse of the flag: IgnoreCase is set when match case is
                 // unchecked, and the setter follows the same rule.
                 if (!checkMatchCase.Checked)
-                    flags |= LogFilterOnString.EMatchModeFlag.IgnoreCase;
+                    flags |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive;
 
                 return flags;
             }
             set
             {
-                checkRegExpression.Checked = (value & LogFilterOnString.EMatchModeFlag.UseRegularExpression) > 0;
-                checkMatchCase.Checked = (value & LogFilterOnString.EMatchModeFlag.IgnoreCase) == 0;
-                checkSameThread.Checked = (value & LogFilterOnString.EMatchModeFlag.SameThread) > 0;
+                checkRegExpression.Checked = (value & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0;
+                checkMatchCase.Checked = (value & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) == 0;
+                checkSameThread.Checked = (value & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread) > 0;
             }
         }
 
@@ -104,16 +104,16 @@ namespace PELMEDEX.LogViewer
             {
                 LogFilterOnString.EMatchFormatFlag flags = 0;
                 if (checkIncludeFunctionName.Checked)
-                    flags |= LogFilterOnString.EMatchFormatFlag.IncludeFunctionName;
+                    flags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName;
                 if (checkIgnoreInvalidSeq.Checked)
-                    flags |= LogFilterOnString.EMatchFormatFlag.IgnoreInvalidSequences;
+                    flags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
 
                 return flags;
             }
             set
             {
-                checkIncludeFunctionName.Checked = (value & LogFilterOnString.EMatchFormatFlag.IncludeFunctionName) > 0;
-                checkIgnoreInvalidSeq.Checked = (value & LogFilterOnString.EMatchFormatFlag.IgnoreInvalidSequences) > 0;
+                checkIncludeFunctionName.Checked = (value & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName) > 0;
+                checkIgnoreInvalidSeq.Checked = (value & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0;
             }
         }
 
@@ -134,12 +134,12 @@ namespace PELMEDEX.LogViewer
         /// </summary>
         public void DisableControls(LogFilterOnString.EMatchFormatFlag controls)
         {
-            if ((controls & LogFilterOnString.EMatchFormatFlag.IgnoreInvalidSequences) > 0)
+            if ((controls & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0)
             {
                 checkIgnoreInvalidSeq.Checked = false;
                 checkIgnoreInvalidSeq.Enabled = false;
             }
-            if ((controls & LogFilterOnString.EMatchFormatFlag.IncludeFunctionName) > 0)
+            if ((controls & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName) > 0)
             {
                 checkIncludeFunctionName.Checked = false;
                 checkIncludeFunctionName.Enabled = false;
@@ -148,7 +148,7 @@ namespace PELMEDEX.LogViewer
 
         public void DisableControls(LogFilterOnString.EMatchModeFlag controls)
         {
-            if ((controls & LogFilterOnString.EMatchModeFlag.SameThread) > 0)
+            if ((controls & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread) > 0)
             {
                 checkSameThread.Checked = false;
                 checkSameThread.Enabled = false;
@@ -161,11 +161,11 @@ namespace PELMEDEX.LogViewer
         /// </summary>
         public void UpdateControlText(LogFilterOnString.EMatchFormatFlag control, String text)
         {
-            if ((control & LogFilterOnString.EMatchFormatFlag.IgnoreInvalidSequences) > 0)
+            if ((control & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0)
             {
                 checkIgnoreInvalidSeq.Text = text;
             }
-            if ((control & LogFilterOnString.EMatchFormatFlag.IncludeFunctionName) > 0)
+            if ((control & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName) > 0)
             {
                 checkIncludeFunctionName.Text = text;
             }
@@ -378,7 +378,7 @@ namespace PELMEDEX.LogViewer
             try
             {
                 // Without any special character the text is searched as plain text
-                if ((filterModeFlags & LogFilterOnString.EMatchModeFlag.UseRegularExpression) > 0
+                if ((filterModeFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0
                      && comboSearchString.Text.IndexOfAny(new char[] { '.', '[', '{', '(', ')', '\\', '*', '+', '?', '|', '^', '$', ']', '}' }) == -1)
                 {
                     // Text with no regular-expression metacharacter is searched as plain text.
@@ -387,7 +387,7 @@ namespace PELMEDEX.LogViewer
                     checkRegExpression.Checked = false;
                 }
 
-                if ((filterModeFlags & LogFilterOnString.EMatchModeFlag.UseRegularExpression) > 0
+                if ((filterModeFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0
                      && comboSearchString.Text != null && comboSearchString.Text != string.Empty)
                 {
                     // A badly formed pattern makes this constructor throw, and the catch below

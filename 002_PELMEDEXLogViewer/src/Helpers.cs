@@ -301,7 +301,7 @@ namespace PELMEDEX.LogViewer
                     }
                     // Only the first attribute with this name and type is used. If its value is
                     // null the search stops and returns 0 instead of looking further.
-                    if ((null != cursor) && (cursor.type() == EContextAttributeType.ECA_POINTER) && (cursor.name() == "ThisPointer"))
+                    if ((null != cursor) && (cursor.type() == EContextAttributeType.eCAT_Pointer) && (cursor.name() == "ThisPointer"))
                     {
                         BinLogContextValue attribVal = valArray[i];
                         if (null != attribVal)
@@ -343,7 +343,7 @@ namespace PELMEDEX.LogViewer
                     }
                     // The same matching rules as get_this_pointer apply, but here the attribute is
                     // named "ThreadName" with type ECA_STRING.
-                    if ((null != cursor) && (cursor.type() == EContextAttributeType.ECA_STRING) && (cursor.name() == "ThreadName"))
+                    if ((null != cursor) && (cursor.type() == EContextAttributeType.eCAT_String) && (cursor.name() == "ThreadName"))
                     {
                         BinLogContextValue attribVal = valArray[i];
                         if (null != attribVal)
@@ -706,10 +706,10 @@ namespace PELMEDEX.LogViewer
                 LogFilterOnTimeRange tr = ifcRoot as LogFilterOnTimeRange;
                 // Only absolute time-range filters that are enabled take part. Other modes are
                 // ignored.
-                if ((tr.mode == LogFilterOnTimeRange.EMode.EType_Absolute) && ((ILogFilter)tr).is_enabled())
+                if ((tr.mode == LogFilterOnTimeRange.EMode.eMode_Absolute) && ((ILogFilter)tr).is_enabled())
                 {
-                    MessageTimestamp lo = tr.abs_time_start;
-                    MessageTimestamp hi = tr.abs_time_stop;
+                    MessageTimestamp lo = tr.get_abs_time_start();
+                    MessageTimestamp hi = tr.get_abs_time_stop();
                     if (lo.is_greater_than(beginTime))
                     {
                         beginTime = lo;
@@ -1046,7 +1046,7 @@ namespace PELMEDEX.LogViewer
             // special-case .evt files
             if (!string.IsNullOrEmpty(fileWithData.extraData) && (string.Compare(Path.GetExtension(fileWithData.filename), ".evt", true) == 0))
             {
-                properties.property = new Property("evt-type", fileWithData.extraData);
+                properties.set_property(new Property("evt-type", fileWithData.extraData));
             }
         }
 
@@ -1521,7 +1521,7 @@ namespace PELMEDEX.LogViewer
                         {
                             firstOpOperations.Add(obtainedOp);
                         }
-                        (firstOp as ILogFilterContainer).sub_operations = firstOpOperations;
+                        (firstOp as ILogFilterContainer).set_sub_operations(firstOpOperations);
                         // After removal, i is stepped back so the next element, which has moved
                         // into slot i, is still visited.
                         ops.RemoveAt(i);
@@ -1680,7 +1680,7 @@ namespace PELMEDEX.LogViewer
         /// LogFilterNoop
         private static bool merge_into_noop(LogFilterNoop target, LogFilterNoop source)
         {
-            ((ILogFilter)target).enabled = ((ILogFilter)source).is_enabled();
+            ((ILogFilter)target).set_enabled(((ILogFilter)source).is_enabled());
             return true;
         }
         /// LogFilterOnString
@@ -1688,7 +1688,7 @@ namespace PELMEDEX.LogViewer
         {
             // String filters merge only when the format flags and enabled states match. The specs
             // are appended with no dedupe, so duplicates can pile up.
-            if ((target.format_flags == source.format_flags) && (((ILogFilter)target).is_enabled() == ((ILogFilter)source).is_enabled()))
+            if ((target.get_format_flags() == source.get_format_flags()) && (((ILogFilter)target).is_enabled() == ((ILogFilter)source).is_enabled()))
             {
                 StringFilterSpecVector_t theseFilters = new StringFilterSpecVector_t();
                 target.get_strings(theseFilters);
@@ -1698,7 +1698,7 @@ namespace PELMEDEX.LogViewer
                 {
                     theseFilters.Add(new StringFilterSpec(spec.searchString, spec.flags, spec.enabled));
                 }
-                target.strings = theseFilters;
+                target.set_strings(theseFilters);
                 return true;
             }
             return false;
@@ -1711,7 +1711,7 @@ namespace PELMEDEX.LogViewer
         /// LogFilterOnInException
         private static bool merge_into_in_exception(LogFilterOnInException target, LogFilterOnInException source)    // in exception means exception thrown inside a function
         {
-            ((ILogFilter)target).enabled = ((ILogFilter)source).is_enabled();
+            ((ILogFilter)target).set_enabled(((ILogFilter)source).is_enabled());
             return true;
         }
         /// LogFilterOnFunctionName
@@ -1734,7 +1734,7 @@ namespace PELMEDEX.LogViewer
                     theseObjects.Add(str);
                 }
             }
-            target.function_names = theseObjects;
+            target.set_function_names(theseObjects);
             return true;
         }
         /// LogFilterOnCallLevel
@@ -1765,7 +1765,7 @@ namespace PELMEDEX.LogViewer
                     theseObjects.Add(tid);
                 }
             }
-            target.thread_ids = theseObjects;
+            target.set_thread_ids(theseObjects);
             return true;
         }
         /// LogFilterOnTopicName
@@ -1786,7 +1786,7 @@ namespace PELMEDEX.LogViewer
                     theseObjects.Add(str);
                 }
             }
-            target.topic_names = theseObjects;
+            target.set_topic_names(theseObjects);
             return true;
         }
         /// LogFilterOnTopicLevel
@@ -1810,7 +1810,7 @@ namespace PELMEDEX.LogViewer
                     target.trace_level = source.trace_level;
                 }
             }
-            ((ILogFilter)target).enabled = ((ILogFilter)source).is_enabled();
+            ((ILogFilter)target).set_enabled(((ILogFilter)source).is_enabled());
             return true;
         }
         /// LogFilterOnTrustLevel
@@ -1860,7 +1860,7 @@ namespace PELMEDEX.LogViewer
                     theseObjects.Add(new FileNameAndLine(sourceObj.fileName, sourceObj.lineNumber));
                 }
             }
-            target.file_and_lines = theseObjects;
+            target.set_file_and_lines(theseObjects);
             return true;
         }
         /// LogFilterOnBookmarks
@@ -1868,7 +1868,7 @@ namespace PELMEDEX.LogViewer
         /// so I'm deciding not to handle it
         private static bool merge_into_bookmarks(LogFilterOnBookmarks target, LogFilterOnBookmarks source)
         {
-            ((ILogFilter)target).enabled = ((ILogFilter)source).is_enabled();
+            ((ILogFilter)target).set_enabled(((ILogFilter)source).is_enabled());
             return true;
         }
         /// LogFilterOnSurroundingContext

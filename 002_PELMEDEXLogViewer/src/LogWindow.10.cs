@@ -1,10 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using PELMEDEX.Diagnostics;
-using PELMEDEX.Diagnostics.InteractionTracing;
-using PELMEDEX.Settings;
-using PELMEDEX.Trace.Reader.Interaction;
 
 namespace PELMEDEX.LogViewer {
   /// <summary>
@@ -160,7 +156,7 @@ namespace PELMEDEX.LogViewer {
         // The first MoveNext lands on the start item itself and the second reaches its neighbour.
         // If there is no neighbour, rowZero keeps its old value and the "no change" branch below
         // runs.
-        var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.Forward);
+        var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.eScanDirection_Forward);
         if (rowZeroIter.MoveNext()) {
           if (rowZeroIter.MoveNext()) {
             rowZero = rowZeroIter.Current;
@@ -196,7 +192,7 @@ namespace PELMEDEX.LogViewer {
 
       LogMessage current = m_focusedMessage;
 
-      var currentIter = m_LoadedEntries.GetEnumeratorAt(current, FilteredReader.EScanDirection.Forward);
+      var currentIter = m_LoadedEntries.GetEnumeratorAt(current, FilteredReader.EScanDirection.eScanDirection_Forward);
       if (currentIter.MoveNext()) {
         if (currentIter.MoveNext()) {
           current = currentIter.Current;
@@ -281,7 +277,7 @@ namespace PELMEDEX.LogViewer {
       if (m_focusedMessage.equals(m_firstVisibleMsg)) {
         LogMessage rowZero = m_firstVisibleMsg;
 
-        var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.Reverse);
+        var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.eScanDirection_Backward);
         if (rowZeroIter.MoveNext()) {
           if (rowZeroIter.MoveNext()) {
             rowZero = rowZeroIter.Current;
@@ -315,7 +311,7 @@ namespace PELMEDEX.LogViewer {
 
       LogMessage current = m_focusedMessage;
 
-      var currentIter = m_LoadedEntries.GetEnumeratorAt(current, FilteredReader.EScanDirection.Reverse);
+      var currentIter = m_LoadedEntries.GetEnumeratorAt(current, FilteredReader.EScanDirection.eScanDirection_Backward);
       if (currentIter.MoveNext()) {
         if (currentIter.MoveNext()) {
           current = currentIter.Current;
@@ -429,7 +425,7 @@ namespace PELMEDEX.LogViewer {
       LogMessage rowCurrent = m_focusedMessage;
       LogMessage rowZero = m_firstVisibleMsg;
 
-      var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.Forward);
+      var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.eScanDirection_Forward);
       // The first MoveNext returns the start item. Each further step moves the top and the focus
       // down one row, for up to a page, and stops early at the end of the loaded entries.
       rowZeroIter.MoveNext();
@@ -441,7 +437,7 @@ namespace PELMEDEX.LogViewer {
         rowZero = rowZeroIter.Current;
       }
 
-      var rowCurrentIter = m_LoadedEntries.GetEnumeratorAt(rowCurrent, FilteredReader.EScanDirection.Forward);
+      var rowCurrentIter = m_LoadedEntries.GetEnumeratorAt(rowCurrent, FilteredReader.EScanDirection.eScanDirection_Forward);
       rowCurrentIter.MoveNext();
 
       for (int x = 0; x < m_iNumberOfVisibleRows; x++) {
@@ -457,7 +453,7 @@ namespace PELMEDEX.LogViewer {
       bool doAnchor = true;
 
       if (isShift) {
-        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.Forward);
+        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Forward);
 
         while (iter.MoveNext()) {
           LogMessage pos = iter.Current;
@@ -551,7 +547,7 @@ namespace PELMEDEX.LogViewer {
       LogMessage rowCurrent = m_focusedMessage;
       LogMessage rowZero = m_firstVisibleMsg;
 
-      var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.Reverse);
+      var rowZeroIter = m_LoadedEntries.GetEnumeratorAt(rowZero, FilteredReader.EScanDirection.eScanDirection_Backward);
       rowZeroIter.MoveNext();
 
       for (int x = 0; x < m_iNumberOfVisibleRows; x++) {
@@ -561,7 +557,7 @@ namespace PELMEDEX.LogViewer {
         rowZero = rowZeroIter.Current;
       }
 
-      var rowCurrentIter = m_LoadedEntries.GetEnumeratorAt(rowCurrent, FilteredReader.EScanDirection.Reverse);
+      var rowCurrentIter = m_LoadedEntries.GetEnumeratorAt(rowCurrent, FilteredReader.EScanDirection.eScanDirection_Backward);
       rowCurrentIter.MoveNext();
 
       for (int x = 0; x < m_iNumberOfVisibleRows; x++) {
@@ -575,7 +571,7 @@ namespace PELMEDEX.LogViewer {
       bool dirtyFlag = false;
       bool doAnchor = true;
       if (isShift) {
-        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.Reverse);
+        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Backward);
 
         while (iter.MoveNext()) {
           LogMessage pos = iter.Current;
@@ -670,7 +666,7 @@ namespace PELMEDEX.LogViewer {
           return;
         }
 
-        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.Forward);
+        var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Forward);
         // The walk has no break and runs to the last loaded entry, which is also the new focus.
         // The anchor stays where it was.
         while (iter.MoveNext()) {
@@ -698,7 +694,7 @@ namespace PELMEDEX.LogViewer {
             if (!IsItemVisible(m_LoadedEntries.back())) {
               LogMessage index = m_LoadedEntries.back();
 
-              var iter = m_LoadedEntries.GetEnumeratorAt(index, FilteredReader.EScanDirection.Reverse);
+              var iter = m_LoadedEntries.GetEnumeratorAt(index, FilteredReader.EScanDirection.eScanDirection_Backward);
               // Takes up to m_iNumberOfVisibleRows items ending at the last one, so the top row
               // sits rows-1 above it. With 20 rows and the last item at 500, the top becomes 481.
               // With fewer loaded items, the top is the first loaded item.
@@ -785,7 +781,7 @@ namespace PELMEDEX.LogViewer {
           reached = Math.Max(reached, 0);
           reached = Math.Min(reached, m_iNumberOfVisibleRows - 1);
 
-          var iterShown = m_LoadedEntries.GetEnumeratorAt(message, FilteredReader.EScanDirection.Forward);
+          var iterShown = m_LoadedEntries.GetEnumeratorAt(message, FilteredReader.EScanDirection.eScanDirection_Forward);
           iterShown.MoveNext();
 
           for (int x = 0; x < m_iNumberOfVisibleRows - reached - 1; x++) {
@@ -799,7 +795,7 @@ namespace PELMEDEX.LogViewer {
           // ctrl+shift+space.
           bool doAnchor = true;
           if (isShift) {
-            var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.Forward);
+            var iter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Forward);
 
             while (iter.MoveNext()) {
               LogMessage pos = iter.Current;

@@ -9,10 +9,6 @@ using System.Drawing;
 using System.Resources;
 using System.Collections;
 using PELMEDEX.LogViewer;
-using PELMEDEX.ICE.Shared.Controls.ToolTipPopper;
-using PELMEDEX.IceLib.Logging;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.ICE.Shared.Helpers;
 
 namespace PELMEDEX.LogViewer
 {
@@ -51,7 +47,7 @@ namespace PELMEDEX.LogViewer
 
                 // The walk starts at the first visible message and moves forward through the
                 // loaded entries, one step per row, to reach the clicked row.
-                IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.Forward);
+                IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
                 if (it.MoveNext())
                 {
                     int currRowIndex = 0;
@@ -158,7 +154,7 @@ namespace PELMEDEX.LogViewer
 
                     // Only user messages add filter values. Null entries and other message types
                     // in the selection are skipped.
-                    if ((pSelMsg != null) && (pSelMsg.msg_type() == EMsgType.eUser))
+                    if ((pSelMsg != null) && (pSelMsg.msg_type() == EMsgType.msg_type_user))
                     {
                         // Add any unique topics/features in the message to the filter topic list
                         if ((pSelMsg.thread_id() != (UInt64)UInt64.MinValue) && (threadIdList.Contains(pSelMsg.thread_id()) == false))
@@ -227,9 +223,9 @@ namespace PELMEDEX.LogViewer
 
                         // Only enter-scope messages, with or without a lock, add a "Within Scope"
                         // entry, and these are keyed by their file and line.
-                        if (pSelMsg.msg_type() == EMsgType.eUser &&
-                            (pSelMsg.user_msg_type() == EUserMsgSubtype.eEnterScope ||
-                             pSelMsg.user_msg_type() == EUserMsgSubtype.eEnterScopeWithLock))
+                        if (pSelMsg.msg_type() == EMsgType.msg_type_user &&
+                            (pSelMsg.user_msg_type() == EUserMsgSubtype.user_msg_type_scope_enter ||
+                             pSelMsg.user_msg_type() == EUserMsgSubtype.user_msg_type_scope_enter))
                         {
                             FileNameAndLine filenameAndLine = new FileNameAndLine(pSelMsg.file_name(), pSelMsg.line_number());
 
@@ -272,7 +268,7 @@ namespace PELMEDEX.LogViewer
                                     // The value is rendered through the normal column renderer,
                                     // using a column built from the attribute, so the menu text
                                     // matches what the grid shows for that attribute.
-                                    String value = RenderLogColumnTextDefault(new ColumnDef(50 + pAttrib.id(), pAttrib.name(), pAttrib.description(), pAttrib.display_format(), 100, HorizontalAlignment.Left, true), pSelMsg);
+                                    String value = RenderLogColumnTextDefault(new ColumnDef(50u + pAttrib.id(), pAttrib.name(), pAttrib.description(), pAttrib.display_format(), 100, HorizontalAlignment.Left, true), pSelMsg);
                                     if (value != null && value != String.Empty)
                                     {
                                         // Grab the numeric value if the attribute is one of the supported numeric value types, otherwise say value is zero.
@@ -280,7 +276,7 @@ namespace PELMEDEX.LogViewer
                                         // String and text attributes keep a numeric value of zero.
                                         // Their filter is built from the string list, so the
                                         // numeric list for those ids is never used.
-                                        if ((pAttrib.type() != EContextAttributeType.eString) && (pAttrib.type() != EContextAttributeType.eText))
+                                        if ((pAttrib.type() != EContextAttributeType.eCAT_String) && (pAttrib.type() != EContextAttributeType.eCAT_UUID))
                                             numericValue = (UInt64)activeValuesVect[i].uint64_value();
 
                                         // The four per-attribute maps always gain a key together.
@@ -576,7 +572,7 @@ namespace PELMEDEX.LogViewer
                         // non-null attribute when the values were collected.
                         BinLogContextAttribute pAttrib = LookupContextAttributeForId((UInt16)attribId);
                         AddFilterMenuItem addCtxAttribFilterMenuItem = new AddFilterMenuItem();
-                        if ((pAttrib.type() == EContextAttributeType.eString) || (pAttrib.type() == EContextAttributeType.eText))
+                        if ((pAttrib.type() == EContextAttributeType.eCAT_String) || (pAttrib.type() == EContextAttributeType.eCAT_UUID))
                         {
                             addCtxAttribFilterMenuItem.filterCriteria = new LogFilterOnStringContextAttribute(attribIdToNameMap[attribId], attribIdToStringValueListMap[attribId]);
                             addCtxAttribFilterMenuItem.Text = String.Format("Add Context Attribute \"{0}\" Value{1} '{2}' to Current Filter", attribIdToNameMap[attribId], (attribIdToStringValueListMap[attribId].Count > 1) ? "s" : "", Helpers.Ellipsesify(attribIdToValueListStringMap[attribId].ToString(), true, 80));
@@ -594,7 +590,7 @@ namespace PELMEDEX.LogViewer
                         contextMenuStrip.Items.Add(addCtxAttribFilterMenuItem);
 
                         addCtxAttribFilterMenuItem = new AddFilterMenuItem();
-                        if ((pAttrib.type() == EContextAttributeType.eString) || (pAttrib.type() == EContextAttributeType.eText))
+                        if ((pAttrib.type() == EContextAttributeType.eCAT_String) || (pAttrib.type() == EContextAttributeType.eCAT_UUID))
                         {
                             addCtxAttribFilterMenuItem.filterCriteria = new LogFilterOperatorNot(new LogFilterOnStringContextAttribute(attribIdToNameMap[attribId], attribIdToStringValueListMap[attribId]));
                             addCtxAttribFilterMenuItem.Text = String.Format("Exclude Context Attribute \"{0}\" Value{1} '{2}' to Current Filter", attribIdToNameMap[attribId], (attribIdToStringValueListMap[attribId].Count > 1) ? "s" : "", Helpers.Ellipsesify(attribIdToValueListStringMap[attribId].ToString(), true, 80));

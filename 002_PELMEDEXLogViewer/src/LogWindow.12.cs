@@ -26,7 +26,7 @@ namespace PELMEDEX.LogViewer {
 									// Enabled is flipped only while the menu item's Tag is
 									// serialised, so the stored XML is the filter as it would be
 									// after a click; line 38 restores it.
-									group_sub.enabled = !bWasEnabled;
+									group_sub.set_enabled(!bWasEnabled);
 
 									ToolStripMenuItem tsmi1 = new ToolStripMenuItem(label, null, new System.EventHandler(this.filterApplySavedFilterCommonToolStripMenuItem_Click));
 									tsmi1.Checked = bWasEnabled;
@@ -37,7 +37,7 @@ namespace PELMEDEX.LogViewer {
 
 									tsmi.DropDownItems.Add(tsmi1);
 
-									group_sub.enabled = bWasEnabled;
+									group_sub.set_enabled(bWasEnabled);
 								}
 							} else if(group_sub is LogFilterOperatorNot) {
 								ILogFilter nested_group = (group_sub as LogFilterOperatorNot).sub_operation;
@@ -45,7 +45,7 @@ namespace PELMEDEX.LogViewer {
 									string label = (nested_group as ILogFilterContainer).label;
 									bool bWasEnabled = (nested_group as ILogFilterContainer).is_enabled();
 									if(!string.IsNullOrEmpty(label)) {
-										nested_group.enabled = !bWasEnabled;
+										nested_group.set_enabled(!bWasEnabled);
 
 										ToolStripMenuItem tsmi1 = new ToolStripMenuItem(label, null, new System.EventHandler(this.filterApplySavedFilterCommonToolStripMenuItem_Click));
 										tsmi1.Checked = bWasEnabled;
@@ -53,7 +53,7 @@ namespace PELMEDEX.LogViewer {
 
 										tsmi.DropDownItems.Add(tsmi1);
 
-										nested_group.enabled = bWasEnabled;
+										nested_group.set_enabled(bWasEnabled);
 									}
 								}
 							}
@@ -77,7 +77,7 @@ namespace PELMEDEX.LogViewer {
 								string label = (group_sub as ILogFilterContainer).label;
 								bool bWasEnabled = (group_sub as ILogFilterContainer).is_enabled();
 								if(!string.IsNullOrEmpty(label)) {
-									group_sub.enabled = !bWasEnabled;
+									group_sub.set_enabled(!bWasEnabled);
 
 									ToolStripMenuItem tsmi1 = new ToolStripMenuItem(label, null, new System.EventHandler(this.filterApplySavedFilterCommonToolStripMenuItem_Click));
 									tsmi1.Checked = bWasEnabled;
@@ -85,7 +85,7 @@ namespace PELMEDEX.LogViewer {
 
 									tsmi.DropDownItems.Add(tsmi1);
 
-									group_sub.enabled = bWasEnabled;
+									group_sub.set_enabled(bWasEnabled);
 								}
 							} else if(group_sub is LogFilterOperatorNot) {
 								ILogFilter nested_group = (group_sub as LogFilterOperatorNot).sub_operation;
@@ -93,7 +93,7 @@ namespace PELMEDEX.LogViewer {
 									string label = (nested_group as ILogFilterContainer).label;
 									bool bWasEnabled = (nested_group as ILogFilterContainer).is_enabled();
 									if(!string.IsNullOrEmpty(label)) {
-										nested_group.enabled = !bWasEnabled;
+										nested_group.set_enabled(!bWasEnabled);
 
 										ToolStripMenuItem tsmi1 = new ToolStripMenuItem(label, null, new System.EventHandler(this.filterApplySavedFilterCommonToolStripMenuItem_Click));
 										tsmi1.Checked = bWasEnabled;
@@ -101,7 +101,7 @@ namespace PELMEDEX.LogViewer {
 
 										tsmi.DropDownItems.Add(tsmi1);
 
-										nested_group.enabled = bWasEnabled;
+										nested_group.set_enabled(bWasEnabled);
 									}
 								}
 							}
@@ -168,7 +168,7 @@ namespace PELMEDEX.LogViewer {
 
 
 			LogMessage logMsg = null;
-			IEnumerator<LogMessage> iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eForward);
+			IEnumerator<LogMessage> iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
 			if(iter.MoveNext())
 			{
 				// for now a stupid loop approach works fine
@@ -336,7 +336,7 @@ namespace PELMEDEX.LogViewer {
 							lf__.label = DEFAULT_FILTER_NAME;
 							subs.Add(lf__);
 
-							lfcOld.sub_operations = subs;
+							lfcOld.set_sub_operations(subs);
 
 							lfc = lf__;
 							break;
@@ -384,7 +384,7 @@ namespace PELMEDEX.LogViewer {
 
 										subs.Add(lf__);
 
-										lfcOld.sub_operations = subs;
+										lfcOld.set_sub_operations(subs);
 
 										lfc = lf__;
 									}
@@ -416,7 +416,7 @@ namespace PELMEDEX.LogViewer {
 
 										subs.Add(lf__);
 
-										lfcOld.sub_operations = subs;
+										lfcOld.set_sub_operations(subs);
 
 										lfc = lf__;
 									}
@@ -434,8 +434,8 @@ namespace PELMEDEX.LogViewer {
 				{
 					lfc = new LogFilterOperatorAnd();
 					lfc.label = DEFAULT_FILTER_NAME;
-					subs.Add(lfc);
-					lfcOld.sub_operations = subs;
+					subs.Add((ILogFilter)lfc);
+					lfcOld.set_sub_operations(subs);
 				}
 
 
@@ -448,9 +448,9 @@ namespace PELMEDEX.LogViewer {
 					// A disabled default group is enabled with its old members disabled, so only
 					// the new criterion takes effect.
 					foreach(ILogFilter subHate in subs2)
-						subHate.enabled = false;
+						subHate.set_enabled(false);
 					
-					lfc.enabled = true;
+					lfc.set_enabled(true);
 				}
 
 				bool bHadDupe = false;
@@ -460,7 +460,7 @@ namespace PELMEDEX.LogViewer {
 					// instead of being added as a duplicate.
 					if(Helpers.merge_into(fi, ifc, useAlternateMergeBehavior))
 					{
-						fi.enabled = true;
+						fi.set_enabled(true);
 						bHadDupe = true;
 						break;
 					}
@@ -469,7 +469,7 @@ namespace PELMEDEX.LogViewer {
 				if(!bHadDupe)
 				{
 					subs2.Add(ifc);
-					lfc.sub_operations = subs2;
+					lfc.set_sub_operations(subs2);
 				}
 
 				// lfOld was changed in place above, so this pushes the updated ad-hoc XML; the
@@ -638,7 +638,7 @@ namespace PELMEDEX.LogViewer {
 			{
 				int iLoadingMessageOffset = IsShowingLeadingLoadingItem() ? 1 : 0;
 
-				IEnumerator<LogMessage> iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eForward);
+				IEnumerator<LogMessage> iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
 				if(iter.MoveNext())
 				{
 					// The loop uses <=, so it covers one row past the visible count to catch a
@@ -877,7 +877,7 @@ namespace PELMEDEX.LogViewer {
 			LogMessage lastCurrentItem = m_firstVisibleMsg;
 			IEnumerator<LogMessage> iter = m_LoadedEntries.GetEnumeratorAt(
 				lastCurrentItem,
-				iScrollAmount < 0 ? FilteredReader.EScanDirection.eLeft : FilteredReader.EScanDirection.eForward);
+				iScrollAmount < 0 ? FilteredReader.EScanDirection.eScanDirection_Backward : FilteredReader.EScanDirection.eScanDirection_Forward);
 
 			// The first MoveNext lands on the current top entry; each later MoveNext moves one
 			// row.

@@ -40,7 +40,7 @@ namespace PELMEDEX.LogViewer
             // message sits one row lower.
             int impliedOffset = IsShowingLeadingLoadingItem() ? 1 : 0;
 
-            IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanForward);
+            IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
             if (it.MoveNext())
             {
                 // This uses <= because painting draws one extra, partly visible row beyond
@@ -339,12 +339,12 @@ namespace PELMEDEX.LogViewer
 
         private void searchNextBookmarkToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonBookmarkToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanForward);
+            searchCommonBookmarkToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         private void searchPrevBookmarkToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonBookmarkToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanBackward);
+            searchCommonBookmarkToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 		
         private void searchCommonBookmarkToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
@@ -457,7 +457,7 @@ namespace PELMEDEX.LogViewer
                 newBookmark.message = string.Format("{0} {1}", firstColVal, secondColVal).Trim();
 
                 this.m_userBookmarks.Add(newBookmark);
-                this.m_interfaceRawLogFile.persisted_bookmark += newBookmark;
+                this.m_interfaceRawLogFile.add_persisted_bookmark(newBookmark);
                 InvalidateItem(msgFocused);
             }
 
@@ -922,7 +922,7 @@ namespace PELMEDEX.LogViewer
                     }
 
                     BinLogBookmark lastBookmark = null;
-                    IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanForward);
+                    IEnumerator<LogMessage> it = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
 
                     if (it.MoveNext())
                     {
@@ -1060,7 +1060,7 @@ namespace PELMEDEX.LogViewer
                 string filter_combo_id = string.Empty;
                 foreach (NamedLogFilter pair in  m_ColoringFilters)
                 {
-                    ILogFilter filter_object = pair.filter;
+                    ILogFilter filter_object = pair.get_filter();
                     if (filter_object != null && filter_object.does_match(m_interfaceLogReader, msg))
                     {
                         filter_combo_id += pair.name();
@@ -1174,7 +1174,7 @@ namespace PELMEDEX.LogViewer
         internal string RenderLogColumnTextForColoring(ColumnDef col, LogMessage msg)
         {
             string fieldValue = string.Empty;
-            if ((uint)LogViewerColumnType.e_type_timestamp == col.m_type)
+            if ((uint)ColumnManagement.EColType.eColType_Timestamp == col.m_type)
             {
                 // Time colouring uses only the position inside the hour. The milliseconds since
                 // the hour boundary are grouped into buckets of TimeColorInterval. With an
@@ -1186,7 +1186,7 @@ namespace PELMEDEX.LogViewer
 
                 fieldValue = (timeDeltaMs / ((MDIMainForm)this.MdiParent).Config.logWindowConfig.TimeColorInterval).ToString();
             }
-            else if ((uint)LogViewerColumnType.e_type_type == col.m_type)
+            else if ((uint)ColumnManagement.EColType.eColType_MsgType == col.m_type)
             {
                 // The type column is coloured from text rendered with a fixed type definition
                 // rather than from the clicked column's own definition.

@@ -8,54 +8,7 @@ using Microsoft.Win32;
 
 namespace PELMEDEX.LogViewer {
     public partial class LogWindow : Form {
-        internal const int IMAGE_CTRL_ADDTOPIC = 10;
-        internal const int IMAGE_USER_CORRUPTMSG = 11;
-
-        // General log file attributes
-        private ILogReader m_interfaceRawLogFile;
-        private MessageCache m_LoadedEntries;
-        private int m_EffectiveZoneOffset;
-
-        private ColumnManagement m_colInfo;
-
-        /// <summary>
-        /// While true, column auto-size requests are ignored.
-        /// </summary>
-        private bool m_bInColumnReconfig;
-
         private LogSeekDataBoundsHandler m_SeekDataBoundsDelgt;
-
-        private LogListView listView1;
-
-        /// <summary>
-        /// The message auto-size starts measuring from.
-        /// </summary>
-        internal LogMessage m_firstVisibleMsg;
-
-        private Font bookmarkFont;
-
-        // Copy of vector of message channels associated with this log file
-        internal List<Topic> m_logTopics;
-
-        // Copy of vector of context attributes associated with this log file
-        internal List<BinLogContextAttribute> m_logContextAttributeDefs;
-
-        /// <summary>
-        /// Auto-size measures this many rows plus one.
-        /// </summary>
-        internal int m_iNumberOfVisibleRows;
-
-        // container containing users bookmarks
-        internal BookmarkCabinet m_userBookmarks;
-
-        private bool m_bShowFunctionName;
-
-        private int m_iFontHeight;
-
-        /// <summary>
-        /// Caches the file name per nested log source id for the log file column.
-        /// </summary>
-        private Dictionary<ushort, string> m_cachedLogHeaderMap;
 
         #region RENDERING
 
@@ -597,7 +550,7 @@ namespace PELMEDEX.LogViewer {
             // locate bookmark
             PersistedBookmark existingBookmark = m_userBookmarks.find_bookmark( msg.timestamp() );
             if ( existingBookmark != null )
-                return existingBookmark.message();
+                return existingBookmark.message;
 
             return string.Empty;
         }
@@ -1255,7 +1208,7 @@ namespace PELMEDEX.LogViewer {
             else
             {
                 IEnumerator<LogMessage> logEnumerator = m_LoadedEntries.GetEnumeratorAt( m_firstVisibleMsg,
-                                                                                         FilteredReader.EScanDirection.eScanForward );
+                                                                                         FilteredReader.EScanDirection.eScanDirection_Forward );
                 if ( logEnumerator.MoveNext() )
                 {
                     using ( Graphics gfx = Graphics.FromHwnd( listView1.Handle ) )

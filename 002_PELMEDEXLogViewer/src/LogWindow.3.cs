@@ -428,14 +428,14 @@ namespace PELMEDEX.LogViewer
             IList<ILogFilter> subOps = new List<ILogFilter>();
             and.get_sub_operations(subOps);
             subOps.Add(onTimeFilter);
-            and.sub_operations = subOps;
+            and.set_sub_operations(subOps);
           }
         }
         NamedLogFilters filters = new NamedLogFilters();
         IList<NamedLogFilter> subs = new List<NamedLogFilter>();
         // The name given here must match the "--filter exportFilter" argument below.
         subs.Add(new NamedLogFilter("exportFilter", filter));
-        filters.filters = subs;
+        filters.set_filters(subs);
         // Setting union to "No" makes the tool apply the named filter as it is rather than
         // unioning filters.
         filters.set_property(FILTER_PROP_USE_UNION, "No");
@@ -820,11 +820,11 @@ namespace PELMEDEX.LogViewer
         dlg.DisableDirectionControls();
         dlg.SearchText = m_SearchDlgLastText;
         dlg.filterModeFlags = m_SearchDlgLastFlags;
-        dlg.DisableControls(LogFilterOnString.EMatchModeFlag.kMatch_CombineIsAnd);
+        dlg.DisableControls(LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread);
         // The match format follows whether function names are shown. Only the
         // ignore-invalid-parse-state bit is carried over from the last search.
-        iFilterFormatFlags = m_bShowFunctionName ? LogFilterOnString.EMatchFormatFlag.kMatch_OnFullyFormatted : LogFilterOnString.EMatchFormatFlag.kMatch_OnBareBonesFormat;
-        iFilterFormatFlags |= (m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.kMatch_IgnoreInvalidParseState);
+        iFilterFormatFlags = m_bShowFunctionName ? LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName : LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_Default;
+        iFilterFormatFlags |= (m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq);
         dlg.filterFormatFlags = iFilterFormatFlags;
 
         // An empty search text does nothing and leaves the remembered search settings unchanged.
@@ -837,9 +837,9 @@ namespace PELMEDEX.LogViewer
 
           try
           {
-            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgICase = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.kMatch_CaseInsensitive) > 0);
-            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgRegExp = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.kMatch_RegExp) > 0);
-            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgIgnoreInvalidSeq = ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.kMatch_IgnoreInvalidParseState) > 0);
+            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgICase = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0);
+            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgRegExp = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0);
+            (MdiParent as MDIMainForm).Config.logWindowConfig.FindDlgIgnoreInvalidSeq = ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0);
           }
           catch (Exception) { } // Nice-to-have
 
@@ -945,7 +945,7 @@ namespace PELMEDEX.LogViewer
                     // The filter's enabled flag is flipped for a moment, so that the XML stored in
                     // the tag below describes the filter after this item toggles it. The flag is
                     // restored right after, so the live filter stays the same.
-                    sub.enabled = (toggle ? false : true);
+                    sub.set_enabled((toggle ? false : true));
 
                     ToolStripMenuItem item = new ToolStripMenuItem(strLabel,
                         (toggle ? m_imageChecked : m_imageUnchecked),
@@ -958,7 +958,7 @@ namespace PELMEDEX.LogViewer
                     this.filterConfigDropDown.Items.Add(item);
                     bShouldAddProjectOnlyMenuItem = true;
 
-                    sub.enabled = toggle; // #236. Need to restore the xml
+                    sub.set_enabled(toggle); // #236. Need to restore the xml
                   }
                 }
                 else if (sub is LogFilterOperatorNot)
@@ -973,7 +973,7 @@ namespace PELMEDEX.LogViewer
 
                     if (!String.IsNullOrEmpty(strLabel))
                     {
-                      invert.enabled = (toggle ? false : true);
+                      invert.set_enabled((toggle ? false : true));
 
                       ToolStripMenuItem item = new ToolStripMenuItem(strLabel,
                           (toggle ? m_imageChecked : m_imageUnchecked),
@@ -984,7 +984,7 @@ namespace PELMEDEX.LogViewer
                       this.filterConfigDropDown.Items.Add(item);
                       bShouldAddProjectOnlyMenuItem = true;
 
-                      invert.enabled = toggle; // #236. Need to restore the xml
+                      invert.set_enabled(toggle); // #236. Need to restore the xml
                     }
                   }
                 }
@@ -1012,7 +1012,7 @@ namespace PELMEDEX.LogViewer
 
                   if (!String.IsNullOrEmpty(strLabel))
                   {
-                    sub.enabled = (toggle ? false : true);
+                    sub.set_enabled((toggle ? false : true));
 
                     ToolStripMenuItem item = new ToolStripMenuItem(strLabel,
                         (toggle ? m_imageChecked : m_imageUnchecked),
@@ -1025,7 +1025,7 @@ namespace PELMEDEX.LogViewer
                     this.filterConfigDropDown.Items.Add(item);
                     bShouldAddProjectOnlyMenuItem = true;
 
-                    sub.enabled = toggle; // #236. Need to restore the xml
+                    sub.set_enabled(toggle); // #236. Need to restore the xml
                   }
                 }
                 else if (sub is LogFilterOperatorNot)
@@ -1038,7 +1038,7 @@ namespace PELMEDEX.LogViewer
 
                     if (!String.IsNullOrEmpty(strLabel))
                     {
-                      invert.enabled = (toggle ? false : true);
+                      invert.set_enabled((toggle ? false : true));
 
                       ToolStripMenuItem item = new ToolStripMenuItem(strLabel,
                           (toggle ? m_imageChecked : m_imageUnchecked),
@@ -1049,7 +1049,7 @@ namespace PELMEDEX.LogViewer
                       this.filterConfigDropDown.Items.Add(item);
                       bShouldAddProjectOnlyMenuItem = true;
 
-                      invert.enabled = toggle; // #236. Need to restore the xml
+                      invert.set_enabled(toggle); // #236. Need to restore the xml
                     }
                   }
                 }

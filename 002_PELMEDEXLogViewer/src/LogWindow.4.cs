@@ -119,7 +119,7 @@ namespace PELMEDEX.LogViewer
                     ((ILogFilterContainer)namedFilters).get_sub_operations(v);
                     foreach (ILogFilter i in v)
                     {
-                        i.enabled = false;
+                        i.set_enabled(false);
                     }
                 }
 
@@ -408,7 +408,7 @@ namespace PELMEDEX.LogViewer
                 else
                 {
                     LogMessage m = new LogMessage();
-                    if (m_interfaceSearchThreadCtrl.do_search(m_interfaceLogReader, null, m, false, FilteredReader.EScanDirection.eScanForward))
+                    if (m_interfaceSearchThreadCtrl.do_search(m_interfaceLogReader, null, m, false, FilteredReader.EScanDirection.eScanDirection_Forward))
                         seekItem = m.bookmark().clone();
                 }
                 if (seekItem == null)
@@ -528,7 +528,7 @@ namespace PELMEDEX.LogViewer
                 else
                 {
                     LogMessage m = new LogMessage();
-                    if (m_interfaceSearchThreadCtrl.do_search(m_interfaceLogReader, null, m, false, FilteredReader.EScanDirection.eScanBackward))
+                    if (m_interfaceSearchThreadCtrl.do_search(m_interfaceLogReader, null, m, false, FilteredReader.EScanDirection.eScanDirection_Backward))
                         seekItem = m.bookmark().clone();
                 }
                 if (seekItem == null)
@@ -543,12 +543,12 @@ namespace PELMEDEX.LogViewer
 
         internal void searchForwardToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanForward);
+            searchCommonToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         internal void searchBackwardToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanBackward);
+            searchCommonToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         /// <summary>
@@ -573,14 +573,14 @@ namespace PELMEDEX.LogViewer
                 dlg.filterModeFlags = m_SearchDlgLastFlags;
                 // The function-name format flag follows the current display setting. Only
                 // ignore-bad-utf8 is carried over from the last search.
-                dlg.filterFormatFlags = m_bShowFunctionName ? LogFilterOnString.EMatchFormatFlag.eFunc : 0;
-                if ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eIgnoreBadUtf8) > 0)
-                    dlg.filterFormatFlags |= LogFilterOnString.EMatchFormatFlag.eIgnoreBadUtf8;
+                dlg.filterFormatFlags = m_bShowFunctionName ? LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName : 0;
+                if ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0)
+                    dlg.filterFormatFlags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
                 // No focused message gives a thread id of 0, so the same-thread option is
                 // disabled.
                 if (currentThreadId == 0)
                 {
-                    dlg.DisableControls(LogFilterOnString.EMatchModeFlag.eSameThreadOnly);
+                    dlg.DisableControls(LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread);
                 }
                 DialogResult rc = dlg.ShowDialog();
                 // Cancel, or OK with empty text, changes nothing, and the last text and flags are
@@ -600,9 +600,9 @@ namespace PELMEDEX.LogViewer
                     // A missing parent or config only skips saving the find preferences.
                     try
                     {
-                        parent.Config.logWindowConfig.FindDlgICase = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eICase) > 0);
-                        parent.Config.logWindowConfig.FindDlgRegExp = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eRegExp) > 0);
-                        parent.Config.logWindowConfig.FindDlgIgnoreInvalidSeq = ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eIgnoreBadUtf8) > 0);
+                        parent.Config.logWindowConfig.FindDlgICase = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0);
+                        parent.Config.logWindowConfig.FindDlgRegExp = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0);
+                        parent.Config.logWindowConfig.FindDlgIgnoreInvalidSeq = ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0);
                     }
                     catch (Exception) { }
 
@@ -611,7 +611,7 @@ namespace PELMEDEX.LogViewer
                     ILogFilter filter;
                     // Same-thread is applied only with a non-zero thread id from the focused
                     // message at the time the dialog opened.
-                    if (((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eSameThreadOnly) > 0) &&
+                    if (((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread) > 0) &&
                         (currentThreadId > 0))
                     {
                         filter = new LogFilterOperatorAnd(new LogFilterOnString((string)dlg.SearchText, (LogFilterOnString.EMatchModeFlag)dlg.filterModeFlags, (LogFilterOnString.EMatchFormatFlag)dlg.filterFormatFlags),
@@ -634,12 +634,12 @@ namespace PELMEDEX.LogViewer
 
         internal void searchForwardAgainToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonAgainToolStripMenuItem_Click(sender, null, true, FilteredReader.EScanDirection.eScanForward);
+            searchCommonAgainToolStripMenuItem_Click(sender, null, true, FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         internal void searchBackwardAgainToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonAgainToolStripMenuItem_Click(sender, null, true, FilteredReader.EScanDirection.eScanBackward);
+            searchCommonAgainToolStripMenuItem_Click(sender, null, true, FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         /// <summary>

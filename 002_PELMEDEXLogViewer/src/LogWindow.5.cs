@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using PELMEDEX.IceLib.TraceReader;
 
 namespace PELMEDEX.LogViewer
 {
@@ -120,7 +119,7 @@ namespace PELMEDEX.LogViewer
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
@@ -160,7 +159,7 @@ namespace PELMEDEX.LogViewer
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while configuring decryption info");
+            ShowStandardException(ex, "An error occurred while configuring decryption info");
          }
       }
 
@@ -169,7 +168,7 @@ namespace PELMEDEX.LogViewer
          // time range has potentially changed, we may need to construct or dispose the time range reader so that its begin and end are correct
          var tlo = new MessageTimestamp(m_tmWholeLogStart);
          var thi = new MessageTimestamp(m_tmWholeLogEnd);
-         Helpers.ComputeTimeRangeOfFilter(m_interfaceLogReader.filter(), m_tmGlobalTimeClampLo, m_tmGlobalTimeClampHi, ref tlo, ref thi);
+         Helpers.ComputeTimeRangeOfFilter(m_interfaceLogReader.filter, m_tmGlobalTimeClampLo, m_tmGlobalTimeClampHi, ref tlo, ref thi);
          // A TimeRangeReader is put between the raw file and the log reader only when the filter
          // actually narrows the whole-log span. Otherwise the raw file is read directly.
          if (tlo.is_greater_than(m_tmWholeLogStart) || thi.is_less_than(m_tmWholeLogEnd))
@@ -204,7 +203,7 @@ namespace PELMEDEX.LogViewer
       {
          // we need to convert from the object model to intermediate strings since, you know, deadlocks on STAs see
          // http://stackoverflow.com/questions/5808960/whats-the-deal-with-comexception-not-implemented-exceptions
-         ILogFilter oneFilter = m_interfaceLogReader.filter();
+         ILogFilter oneFilter = m_interfaceLogReader.filter;
          // The worker thread gets XML text rather than the filter object. With no filter, an empty
          // AND is serialized, so the worker always receives a parseable filter.
          m_workerThreadNewFilterXml = (null != oneFilter) ? oneFilter.to_xml() : (new LogFilterOperatorAnd()).to_xml();
@@ -214,8 +213,8 @@ namespace PELMEDEX.LogViewer
             // The bounds are copied into new timestamps, so the worker's values do not follow
             // later changes to the time range reader. When there is no time range reader, the
             // previous worker bounds are left as they were.
-            m_workerThreadNewFilterTimeLo = new MessageTimestamp(m_interfaceTimeRangeReader.begin_timestamp());
-            m_workerThreadNewFilterTimeHi = new MessageTimestamp(m_interfaceTimeRangeReader.end_timestamp());
+            m_workerThreadNewFilterTimeLo = new MessageTimestamp(m_interfaceTimeRangeReader.begin_timestamp);
+            m_workerThreadNewFilterTimeHi = new MessageTimestamp(m_interfaceTimeRangeReader.end_timestamp);
          }
       }
 
@@ -380,13 +379,13 @@ namespace PELMEDEX.LogViewer
             {
                return;
             }
-            FilteredReader.EScanDirection dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD;
+            FilteredReader.EScanDirection dir = FilteredReader.EScanDirection.eScanDirection_Forward;
 
             ILogFilter iLogFilter = null;
             LogMessage msg = m_focusedMessage;
             // Only user messages get a pairing filter. Any other type leaves the filter null and
             // returns silently without a beep.
-            if (msg.msg_type() == EMsgType.MSG_TYPE_USER)
+            if (msg.msg_type() == EMsgType.msg_type_user)
             {
                EUserMsgSubtype utype = msg.user_msg_type();
                switch (utype)
@@ -394,45 +393,45 @@ namespace PELMEDEX.LogViewer
                   // Begin and end of a call are paired on the same thread, function name and call
                   // level, so a recursive call of the same function at another depth is not taken
                   // as the match.
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_BEGIN_CALL:
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD;
+                  case EUserMsgSubtype.user_msg_type_scope_enter:
+                     dir = FilteredReader.EScanDirection.eScanDirection_Forward;
                      iLogFilter = new LogFilterOperatorAnd(
-new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_END_CALL),
+new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_scope_exit),
 new LogFilterOnThreadId(msg.thread_id()),
 new LogFilterOnFunctionName(msg.function_name()),
 new LogFilterOnCallLevel(msg.call_level()));
                      break;
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_END_CALL:
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD;
+                  case EUserMsgSubtype.user_msg_type_scope_exit:
+                     dir = FilteredReader.EScanDirection.eScanDirection_Backward;
                      iLogFilter = new LogFilterOperatorAnd(
-new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_BEGIN_CALL),
+new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_scope_enter),
 new LogFilterOnThreadId(msg.thread_id()),
 new LogFilterOnFunctionName(msg.function_name()),
 new LogFilterOnCallLevel(msg.call_level()));
                      break;
                   // Construction and deletion of an object are paired only by the this pointer
                   // taken from the context attributes.
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_NEW_OBJECT:
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD;
+                  case EUserMsgSubtype.user_msg_type_generic_ctor:
+                     dir = FilteredReader.EScanDirection.eScanDirection_Forward;
                      iLogFilter = new LogFilterOperatorAnd(
-new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_DELETE_OBJECT),
+new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_generic_dtor),
 new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, msg)));
                      break;
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_DELETE_OBJECT:
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD;
+                  case EUserMsgSubtype.user_msg_type_generic_dtor:
+                     dir = FilteredReader.EScanDirection.eScanDirection_Backward;
                      iLogFilter = new LogFilterOperatorAnd(
-new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_NEW_OBJECT),
+new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_generic_ctor),
 new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, msg)));
                      break;
                   // Timestamp-only and sequence-number-offset entries are paired with each other:
                   // forward from the timestamp entry, backward from the offset entry.
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_LOG_TIMESTAMP_ONLY:
-                     iLogFilter = new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_LOG_SEQNO_OFFSET);
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD;
+                  case EUserMsgSubtype.user_msg_type_start_logging:
+                     iLogFilter = new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_stop_logging);
+                     dir = FilteredReader.EScanDirection.eScanDirection_Forward;
                      break;
-                  case EUserMsgSubtype.USER_MSG_SUBTYPE_LOG_SEQNO_OFFSET:
-                     iLogFilter = new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_LOG_TIMESTAMP_ONLY);
-                     dir = FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD;
+                  case EUserMsgSubtype.user_msg_type_stop_logging:
+                     iLogFilter = new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_start_logging);
+                     dir = FilteredReader.EScanDirection.eScanDirection_Backward;
                      break;
                   default:
                      System.Media.SystemSounds.Beep.Play();
@@ -460,17 +459,17 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
       void searchNextSameThreadToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameThreadToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonSameThreadToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchPrevSameThreadToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameThreadToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonSameThreadToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchCommonSameThreadToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -481,7 +480,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -496,14 +495,14 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
             // A failed search gets a beep. The focus stays where it was.
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: true, eDirection: eDirection))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: true, eDirection: eDirection))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
@@ -522,7 +521,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             }
             ulong dwThreadIdToMagnetize = 0;
             LogMessage msg = m_focusedMessage;
-            if (msg.msg_type() == IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (msg.msg_type() == EMsgType.msg_type_user)
             {
                dwThreadIdToMagnetize = msg.thread_id();
             }
@@ -541,7 +540,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             else
             {
                LogMessage pMsgAtEnd = new LogMessage();
-               if (this.m_interfaceSearchThreadCtrl.do_search(this.m_interfaceLogReader, null, pMsgAtEnd, false, FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD))
+               if (this.m_interfaceSearchThreadCtrl.do_search(this.m_interfaceLogReader, null, pMsgAtEnd, false, FilteredReader.EScanDirection.eScanDirection_Backward))
                {
                   bmAtEnd = pMsgAtEnd.bookmark().clone();
                }
@@ -561,24 +560,24 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
 
             // The backward search starts at the end bookmark rather than at the focused row, so it
             // finds the thread's last entry in the log.
-            if (!searchInInterfaceThread(searchReader, bmAtEnd, false, FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD))
+            if (!searchInInterfaceThread(searchReader, bmAtEnd, false, FilteredReader.EScanDirection.eScanDirection_Backward))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while seeking");
+            ShowStandardException(ex, "An error occurred while seeking");
          }
       }
 
       void searchNextSameTopicToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameTopicToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonSameTopicToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchPrevSameTopicToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameTopicToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonSameTopicToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchCommonSameTopicToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -589,7 +588,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -612,24 +611,24 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader = new FilteredReader();
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: true, eDirection: eDirection))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: true, eDirection: eDirection))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
       void searchNextSameFunctionToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameFunctionToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonSameFunctionToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchPrevSameFunctionToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameFunctionToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonSameFunctionToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchCommonSameFunctionToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -640,7 +639,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -660,24 +659,24 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader = new FilteredReader();
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: true, eDirection: eDirection))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: true, eDirection: eDirection))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
       void searchNextSameFileLineToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameFileLineToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonSameFileLineToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchPrevSameFileLineToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonSameFileLineToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonSameFileLineToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchCommonSameFileLineToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -688,7 +687,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -708,14 +707,14 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader = new FilteredReader();
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: true, eDirection: eDirection))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: true, eDirection: eDirection))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
@@ -723,12 +722,12 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
       {
          // The attribute id is read back from the item's Tag as a byte.
          byte attrib_id = (byte)(sender as ToolStripMenuItem).Tag;
-         searchCommonSameContextAttributeToolStripMenuItem_Click(attrib_id, FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonSameContextAttributeToolStripMenuItem_Click(attrib_id, FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchPrevSameContextAttributeToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
          byte attrib_id = (byte)(sender as ToolStripMenuItem).Tag;
-         searchCommonSameContextAttributeToolStripMenuItem_Click(attrib_id, FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonSameContextAttributeToolStripMenuItem_Click(attrib_id, FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchCommonSameContextAttributeToolStripMenuItem_Click(byte attribId, FilteredReader.EScanDirection eDirection)
       {
@@ -739,7 +738,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -782,11 +781,11 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             ILogFilter iLogFilter = null;
             // String and UUID attributes are both matched on their string form. Every other
             // attribute type is matched on its 64-bit integer value.
-            if (binLogContextAttrib.type() == EContextAttributeType.BIN_LOG_CONTEXT_ATTRIBUTE_TYPE_STRING)
+            if (binLogContextAttrib.type() == EContextAttributeType.eCAT_String)
             {
                iLogFilter = new LogFilterOnStringContextAttribute(binLogContextAttrib.name(), value.string_value());
             }
-            else if (binLogContextAttrib.type() == EContextAttributeType.BIN_LOG_CONTEXT_ATTRIBUTE_TYPE_UUID)
+            else if (binLogContextAttrib.type() == EContextAttributeType.eCAT_UUID)
             {
                value.uuid_value();
                iLogFilter = new LogFilterOnStringContextAttribute(binLogContextAttrib.name(), value.string_value());
@@ -803,14 +802,14 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader = new FilteredReader();
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: true, eDirection: eDirection))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: true, eDirection: eDirection))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
@@ -823,7 +822,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -838,7 +837,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                return;
             }
 
-            ILogFilter iLogFilter = new LogFilterOperatorAnd(new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_NEW_OBJECT), new LogFilterOnThisPointer(dwThisPointer));
+            ILogFilter iLogFilter = new LogFilterOperatorAnd(new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_generic_ctor), new LogFilterOnThisPointer(dwThisPointer));
             if (null == iLogFilter)
             {
                return;
@@ -849,14 +848,14 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader.filter = iLogFilter;
             // Object searches pass false to keep a pending cancel request, unlike the same-thread,
             // topic, function and file-line searches.
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: false, eDirection: FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: false, eDirection: FilteredReader.EScanDirection.eScanDirection_Backward))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
       void searchForwardObjectDestructionToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
@@ -868,7 +867,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -881,7 +880,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                return;
             }
 
-            ILogFilter iLogFilter = new LogFilterOperatorAnd(new LogFilterOnUserMsgType(EUserMsgSubtype.USER_MSG_SUBTYPE_DELETE_OBJECT), new LogFilterOnThisPointer(dwThisPointer));
+            ILogFilter iLogFilter = new LogFilterOperatorAnd(new LogFilterOnUserMsgType(EUserMsgSubtype.user_msg_type_generic_dtor), new LogFilterOnThisPointer(dwThisPointer));
             if (null == iLogFilter)
             {
                return;
@@ -890,24 +889,24 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
             m_interfaceSearchReader = new FilteredReader();
             m_interfaceSearchReader.source = m_interfaceLogReader;
             m_interfaceSearchReader.filter = iLogFilter;
-            if (!searchInInterfaceThread(m_interfaceSearchReader, what_line: null, clear_CTRL_received: false, eDirection: FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD))
+            if (!searchInInterfaceThread(m_interfaceSearchReader, searchStart: null, dontMatchCurrentMessage: false, eDirection: FilteredReader.EScanDirection.eScanDirection_Forward))
             {
                System.Media.SystemSounds.Beep.Play();
             }
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
       void searchStepOverForwardCallLevelToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchStepOverCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchStepOverCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchStepOverBackwardCallLevelToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchStepOverCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchStepOverCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchStepOverCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -918,7 +917,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -939,7 +938,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
 
@@ -956,11 +955,11 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
 
       void searchStepOutBackwardCallLevelToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchStepOutCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchStepOutCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
       void searchStepOutForwardCallLevelToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchStepOutCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchStepOutCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchStepOutCommonCallLevelToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
       {
@@ -971,7 +970,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                System.Media.SystemSounds.Beep.Play();
                return;
             }
-            if (m_focusedMessage.msg_type() != IceLib.TraceReader.EMsgType.MSG_TYPE_USER)
+            if (m_focusedMessage.msg_type() != EMsgType.msg_type_user)
             {
                System.Media.SystemSounds.Beep.Play();
                return;
@@ -992,7 +991,7 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
          }
          catch (System.Exception ex)
          {
-            this.ShowStandardException(ex, "An error occurred while searching for the item");
+            ShowStandardException(ex, "An error occurred while searching for the item");
          }
       }
       void searchJumpCommonCallLevelToolStripMenuItem_Click(ILogFilter ptrFilterObject, FilteredReader.EScanDirection eDirection)
@@ -1034,17 +1033,17 @@ new LogFilterOnThisPointer(Helpers.get_this_pointer(m_logContextAttributeDefs, m
                return; // ehh don't bother to warn them at this point
             }
             MessageTimestamp ts = ttiDlg.TimestampCurrent;
-            JumpToTimestamp(ts, searchForward: true);
+            JumpToTimestamp(ts, moveSelectionThere: true);
          }
       }
 
       void searchForwardOnColorFilterToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonOnColorFilterToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_FORWARD);
+         searchCommonOnColorFilterToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
       }
       void searchBackwardOnColorFilterToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
       {
-         searchCommonOnColorFilterToolStripMenuItem_Click(FilteredReader.EScanDirection.SEARCH_DIRECTION_BACKWARD);
+         searchCommonOnColorFilterToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
       }
 
       #endregion

@@ -30,7 +30,7 @@ namespace PELMEDEX.LogViewer
                 LogMessage focusedItem = m_focusedMessage;
                 // Only ordinary entries carry a colour key; other message types cannot be a search
                 // origin.
-                if (focusedItem.msg_type() != EMsgType.LOGMSG_ENTRY)
+                if (focusedItem.msg_type() != EMsgType.msg_type_user)
                 {
                     System.Media.SystemSounds.Beep.Play();
                     return;
@@ -65,7 +65,7 @@ namespace PELMEDEX.LogViewer
                 {
                     foreach (NamedLogFilter colorByFilter in m_ColoringFilters)
                     {
-                        ILogFilter filter = colorByFilter.filter;
+                        ILogFilter filter = colorByFilter.get_filter();
                         if (filter != null)
                         {
                             if (filter.does_match(m_interfaceLogReader, focusedItem))
@@ -120,7 +120,7 @@ namespace PELMEDEX.LogViewer
                                     {
                                         foreach (NamedLogFilter colorByFilter in m_ColoringFilters)
                                         {
-                                            ILogFilter filter = colorByFilter.filter;
+                                            ILogFilter filter = colorByFilter.get_filter();
                                             if (filter != null)
                                             {
                                                 if (filter.does_match(m_interfaceLogReader, logMessage))
@@ -164,8 +164,8 @@ namespace PELMEDEX.LogViewer
 
                     // Once the cache holds the edge of the data in the scan direction, a miss in
                     // memory is final and the file is not searched.
-                    if ((direction == FilteredReader.EScanDirection.SCAN_FORWARDS && m_LoadedEntries.IsLoadedEOD) ||
-                        (direction == FilteredReader.EScanDirection.SCAN_BACKWARDS && m_LoadedEntries.IsLoadedBOD))
+                    if ((direction == FilteredReader.EScanDirection.eScanDirection_Forward && m_LoadedEntries.IsLoadedEOD) ||
+                        (direction == FilteredReader.EScanDirection.eScanDirection_Backward && m_LoadedEntries.IsLoadedBOD))
                     {
                         SetStatusBarLabel("Match not found");
                         System.Media.SystemSounds.Beep.Play();
@@ -178,7 +178,7 @@ namespace PELMEDEX.LogViewer
                 {
                     // A file search resumes past the cached block: forwards from its last
                     // bookmark, backwards from its first.
-                    BinLogBookmark newSearchStartingBookmark = (direction == FilteredReader.EScanDirection.SCAN_FORWARDS) ?
+                    BinLogBookmark newSearchStartingBookmark = (direction == FilteredReader.EScanDirection.eScanDirection_Forward) ?
                         m_LoadedEntries.bookmark_back() : m_LoadedEntries.bookmark_front();
                     bool bSuccess = m_interfaceSearchThreadCtrl.do_color_search(
                         m_interfaceLogReader,
@@ -275,12 +275,12 @@ namespace PELMEDEX.LogViewer
 
         private void searchForwardOnNamedFilterToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
         {
-            searchCommonOnNamedFilterToolStripMenuItem_DropDownOpening(sender, e, FilteredReader.EScanDirection.SCAN_FORWARDS);
+            searchCommonOnNamedFilterToolStripMenuItem_DropDownOpening(sender, e, FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         private void searchBackwardOnNamedFilterToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
         {
-            searchCommonOnNamedFilterToolStripMenuItem_DropDownOpening(sender, e, FilteredReader.EScanDirection.SCAN_BACKWARDS);
+            searchCommonOnNamedFilterToolStripMenuItem_DropDownOpening(sender, e, FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         private void searchCommonOnNamedFilterToolStripMenuItem_DropDownOpening(object sender, EventArgs e, FilteredReader.EScanDirection direction)
@@ -315,7 +315,7 @@ namespace PELMEDEX.LogViewer
                                 {
                                     // The filter is enabled before serialising, so a disabled
                                     // named filter can still be searched for.
-                                    filter.enabled = true;
+                                    filter.set_enabled(true);
 
                                     ToolStripMenuItem submenuitem = new ToolStripMenuItem(filterName);
                                     // The serialised filter is stored in the shortcut text, with
@@ -323,7 +323,7 @@ namespace PELMEDEX.LogViewer
                                     // without another lookup.
                                     submenuitem.ShortcutKeyDisplayString = filter.to_xml();
                                     submenuitem.ShowShortcutKeys = false;
-                                    if (direction == FilteredReader.EScanDirection.SCAN_FORWARDS)
+                                    if (direction == FilteredReader.EScanDirection.eScanDirection_Forward)
                                         submenuitem.Click += new EventHandler(searchForwardOnNamedFilterToolStripMenuItem_Click);
                                     else
                                         submenuitem.Click += new EventHandler(searchBackwardOnNamedFilterToolStripMenuItem_Click);
@@ -341,13 +341,13 @@ namespace PELMEDEX.LogViewer
                                     {
                                         // Both the NOT and its child are enabled so that the
                                         // stored XML searches with the negation in force.
-                                        filter.enabled = true;
-                                        filter2.enabled = true;
+                                        filter.set_enabled(true);
+                                        filter2.set_enabled(true);
 
                                         ToolStripMenuItem submenuitem = new ToolStripMenuItem(filterName);
                                         submenuitem.ShortcutKeyDisplayString = filter.to_xml();
                                         submenuitem.ShowShortcutKeys = false;
-                                        if (direction == FilteredReader.EScanDirection.SCAN_FORWARDS)
+                                        if (direction == FilteredReader.EScanDirection.eScanDirection_Forward)
                                             submenuitem.Click += new EventHandler(searchForwardOnNamedFilterToolStripMenuItem_Click);
                                         else
                                             submenuitem.Click += new EventHandler(searchBackwardOnNamedFilterToolStripMenuItem_Click);
@@ -373,12 +373,12 @@ namespace PELMEDEX.LogViewer
         
         private void searchForwardOnNamedFilterToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonOnNamedFilterToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.SCAN_FORWARDS);
+            searchCommonOnNamedFilterToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanDirection_Forward);
         }
         
         private void searchBackwardOnNamedFilterToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchCommonOnNamedFilterToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.SCAN_BACKWARDS);
+            searchCommonOnNamedFilterToolStripMenuItem_Click(sender, e, FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         private void searchCommonOnNamedFilterToolStripMenuItem_Click(object sender, EventArgs e, FilteredReader.EScanDirection direction)
@@ -589,11 +589,11 @@ namespace PELMEDEX.LogViewer
 
 					// Search Dlg Options.
 					if (parentForm.Config.logWindowConfig.FindDlgICase)
-						m_SearchDlgLastFlags |= LogFilterOnString.EMatchModeFlag.CASE_INSENSITIVE;
+						m_SearchDlgLastFlags |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive;
 					if (parentForm.Config.logWindowConfig.FindDlgRegExp)
-						m_SearchDlgLastFlags |= LogFilterOnString.EMatchModeFlag.REGEX;
+						m_SearchDlgLastFlags |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp;
 					if (parentForm.Config.logWindowConfig.FindDlgIgnoreInvalidSeq)
-						m_SearchDlgLastFlags2 |= LogFilterOnString.EMatchFormatFlag.IGNORE_NONMATCHING_MESSAGE_SEQ_VALUE;
+						m_SearchDlgLastFlags2 |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
 				}
                 ConfigurationLogWindow logWinConfig;
                 try

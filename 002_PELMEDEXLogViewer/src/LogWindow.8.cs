@@ -218,6 +218,11 @@ namespace PELMEDEX.LogViewer
             }
         }
 
+        private LogSeekDataReady3Handler s;
+        private LogSeekDataBoundsHandler u;
+        private LogSeekDataEmptyHandler v;
+        private LogLookupReaderThreadInfoHandler w;
+        private LogDisplayStringHandler z;
         // LogReadingThread() helper
         event LogSeekDataReady3Handler m_LogSeekDataReady3
         {
@@ -292,7 +297,7 @@ namespace PELMEDEX.LogViewer
                         if (m_cachedCryptoKeys == null)
                         {
                             LogReaderContext lrContext = (MdiParent as MDIMainForm).LogContext;
-                            CryptoKeyIdVect_t keysContext = lrContext.keyed_crypto_key_ids;
+                            CryptoKeyIdVect_t keysContext = lrContext.get_keyed_crypto_key_ids();
                             this.m_cachedCryptoKeys = new List<string>();
                             foreach (CryptoKeyId ckid in keysContext)
                                 this.m_cachedCryptoKeys.Add(string.Format("{0}{1}{2}", ckid.category(), separatorPattern, ckid.instance()));

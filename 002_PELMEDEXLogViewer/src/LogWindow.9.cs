@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using PELMEDEX.Logging.Reader;
 
 namespace PELMEDEX.LogViewer
 {
@@ -73,7 +72,7 @@ namespace PELMEDEX.LogViewer
                 rawReader.clear_persisted_bookmarks();
                 foreach( PersistedBookmark pb in threadInfo.newBookmarkList )
                 {
-                    rawReader.persisted_bookmark += pb;
+                    rawReader.add_persisted_bookmark(pb);
                 }
             }
             catch (Exception)
@@ -887,8 +886,8 @@ namespace PELMEDEX.LogViewer
         #endregion
 
         #region ADD ADDITIONAL PUBLIC FUNCTIONS
-        public PELMEDEX.Logging.Reader.AbsoluteTime TimestampMinimum { get { return m_timestampBegin.m_time; } }
-        public PELMEDEX.Logging.Reader.AbsoluteTime TimestampMaximum { get { return m_timestampEnd.m_time; } }
+        public AbsoluteTime TimestampMinimum { get { return m_timestampBegin.m_time; } }
+        public AbsoluteTime TimestampMaximum { get { return m_timestampEnd.m_time; } }
         #endregion
 
         public void newConfigAvailable(Configuration oldConfig, Configuration newConfig)
@@ -1028,18 +1027,18 @@ namespace PELMEDEX.LogViewer
                 }
 
                 LogMessage msg = m_focusedMessage;
-                if (EMsgType.eMsg == msg.msg_type())
+                if (EMsgType.msg_type_user == msg.msg_type())
                 {
                     // The jump is offered only for user messages of the listed subtypes. Any
                     // failure here reports false.
                     switch (msg.user_msg_type())
                     {
-                        case EUserMsgSubtype.eUserMsgSubtypeBeginFunctionScope:
-                        case EUserMsgSubtype.eUserMsgSubtypeEndFunctionScope:
-                        case EUserMsgSubtype.eUserMsgSubtypeBrioConsoleVersion:
-                        case EUserMsgSubtype.eUserMsgSubtypeBrioInstallStarting:
-                        case EUserMsgSubtype.eUserMsgSubtypeBrioInstallSuccess:
-                        case EUserMsgSubtype.eUserMsgSubtypeBrioInstallStopping:
+                        case EUserMsgSubtype.user_msg_type_scope_enter:
+                        case EUserMsgSubtype.user_msg_type_scope_exit:
+                        case EUserMsgSubtype.user_msg_type_generic_ctor:
+                        case EUserMsgSubtype.user_msg_type_start_logging:
+                        case EUserMsgSubtype.user_msg_type_generic_dtor:
+                        case EUserMsgSubtype.user_msg_type_stop_logging:
                             isValid = true;
                             break;
                     }

@@ -367,11 +367,11 @@ namespace PELMEDEX.LogViewer
 			#region Event Registration
 			// These delegates are private to the window. Adding a handler here is the only place
 			// in this constructor that gives them a target.
-			this.m_logSeekDataReady3 += HandleLogEntryAvailable3;
-			this.m_logSeekDataBounds += HandleLogSeekDataBounds;
-			this.m_logSeekDataEmpty += HandleLogSeekDataEmpty;
-			this.m_logLookupReaderThreadInfo += HandleLogLookupReaderThreadInfo;
-			this.m_logDisplayString += new LogDisplayStringHandler(HandleLogDisplayString);
+			this.m_LogSeekDataReady3 += HandleLogEntryAvailable3;
+			this.m_LogSeekDataBounds += HandleLogSeekDataBounds;
+			this.m_LogSeekDataEmpty += HandleLogSeekDataEmpty;
+			this.m_LogLookupReaderThreadInfo += HandleLogLookupReaderThreadInfo;
+			this.m_LogDisplayString += new LogDisplayStringHandler(HandleLogDisplayString);
 			// HandleCreated is hooked after InitializeComponent. If the window handle were created
 			// before this line, this handler would not run for that creation.
 			this.HandleCreated += new EventHandler(this.LogWindow_HandleCreated);

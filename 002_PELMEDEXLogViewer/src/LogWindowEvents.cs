@@ -61,7 +61,7 @@ namespace PELMEDEX.LogViewer
 
                 // The walk runs from the focus up to the first message. Anything below the anchor
                 // is cleared, except the first message itself, which ends up as the new focus.
-                IEnumerator<LogMessage> selIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.backwards);
+                IEnumerator<LogMessage> selIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Backward);
                 while (selIter.MoveNext())
                 {
                     LogMessage msg = selIter.Current;
@@ -196,7 +196,7 @@ namespace PELMEDEX.LogViewer
             index = Math.Min(index, m_iNumberOfVisibleRows - 1);
 
             {
-                IEnumerator<LogMessage> iter = (m_LoadedEntries.GetEnumeratorAt(pre_focused_msg, FilteredReader.EScanDirection.backwards));
+                IEnumerator<LogMessage> iter = (m_LoadedEntries.GetEnumeratorAt(pre_focused_msg, FilteredReader.EScanDirection.eScanDirection_Backward));
 
                 // Move to the 0th element
                 iter.MoveNext();
@@ -218,7 +218,7 @@ namespace PELMEDEX.LogViewer
             if (shift == true)
             {
                 // Shift-Selection
-                IEnumerator<LogMessage> shiftIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.backwards);
+                IEnumerator<LogMessage> shiftIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, FilteredReader.EScanDirection.eScanDirection_Backward);
                 while (shiftIter.MoveNext())
                 {
                     LogMessage msg = shiftIter.Current;
@@ -391,7 +391,7 @@ namespace PELMEDEX.LogViewer
             // Always redraw focus
             InvalidateItem(m_focusedMessage);
 
-            var iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.forwards);
+            var iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
 
             // The loop runs one row past the visible count, so that a partly shown bottom row is
             // also repainted when it is selected.
@@ -417,7 +417,7 @@ namespace PELMEDEX.LogViewer
             // Always redraw focus
             InvalidateItem(m_focusedMessage);
 
-            var iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.forwards);
+            var iter = m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward);
 
             // The loop runs one row past the visible count for the same reason as on gaining
             // focus.
@@ -493,7 +493,7 @@ namespace PELMEDEX.LogViewer
 
             LogMessage pre_focused_msg = m_focusedMessage;
             {
-                var iter = (m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.forwards));
+                var iter = (m_LoadedEntries.GetEnumeratorAt(m_firstVisibleMsg, FilteredReader.EScanDirection.eScanDirection_Forward));
 
                 if (iter.MoveNext())
                 {
@@ -549,7 +549,7 @@ namespace PELMEDEX.LogViewer
                 // when the clicked message is above the focus and forwards otherwise. Each message
                 // passed is selected when it lies between the anchor and the clicked message, and
                 // cleared otherwise.
-                IEnumerator<LogMessage> selIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, (start_selection_at_focus == true) ? FilteredReader.EScanDirection.backwards : FilteredReader.EScanDirection.forwards);
+                IEnumerator<LogMessage> selIter = m_LoadedEntries.GetEnumeratorAt(m_focusedMessage, (start_selection_at_focus == true) ? FilteredReader.EScanDirection.eScanDirection_Backward : FilteredReader.EScanDirection.eScanDirection_Forward);
                 while (selIter.MoveNext())
                 {
                     LogMessage msg = selIter.Current;

@@ -1502,23 +1502,23 @@ namespace PELMEDEX.LogViewer
 
         void textMessageDetail_searchForwardToolStripMenuItem_Click(Object sender, System.EventArgs e)
         {
-            textMessageDetail_searchCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirectionForward);
+            textMessageDetail_searchCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         void textMessageDetail_searchBackwardToolStripMenuItem_Click(Object sender, System.EventArgs e)
         {
-            textMessageDetail_searchCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirectionBackward);
+            textMessageDetail_searchCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
 
         void textMessageDetail_searchForwardAgainToolStripMenuItem_Click(Object sender, System.EventArgs e)
         {
-            textMessageDetail_searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirectionForward);
+            textMessageDetail_searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
         }
 
         void textMessageDetail_searchBackwardAgainToolStripMenuItem_Click(Object sender, System.EventArgs e)
         {
-            textMessageDetail_searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirectionBackward);
+            textMessageDetail_searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
 

@@ -44,7 +44,7 @@ namespace PELMEDEX.LogViewer
                 // This line does nothing, but allows us to wrap the PInvoke static initializer in a try block.
                 // If the init fails somehow, we get a very nice error message without crashing the application.
                 // So, uncalled-for-code-warnings be damned: This line is needed.
-                object trash = PELMEDEX.LogViewer.i3trace_dotnet_reader_interop.trace_path;
+                object trash = global::i3trace_dotnet_reader_interop.trace_path;
             }
             catch (System.TypeInitializationException invalidinit)
             {
@@ -77,8 +77,8 @@ namespace PELMEDEX.LogViewer
             // loop.
             if (!ExitEarly)
             {
-                // The main window opens only when the early command-line pass returns true.
-                if (MDIMainForm.ProcessEarlyCommandLine(Args))
+                // The main window opens only when the early command-line pass returns false (no -h/-v handled).
+                if (!MDIMainForm.ProcessEarlyCommandLine(Args))
                 {                
                     MDIMainForm Form = new MDIMainForm(Args);
 

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Threading;
 
-using PELMEDEX.IceLib.Interop;
 
 namespace PELMEDEX.LogViewer
 {
@@ -912,7 +911,7 @@ namespace PELMEDEX.LogViewer
 
         internal void searchFindValueBackToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchFindValueCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Back);
+            searchFindValueCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         internal void searchFindValueToolStripMenuItem_Click(object sender, EventArgs e)
@@ -935,9 +934,9 @@ namespace PELMEDEX.LogViewer
                 dlg.filterFormatFlags = m_SearchDlgLastFlags2;
 
                 // disable certain search controls not germane to context attributes
-                dlg.DisableControls(LogFilterOnString.EMatchFormatFlag.eWholeWord);
-                dlg.DisableControls(LogFilterOnString.EMatchModeFlag.eMatchModeFlags_IncludedExcluded);
-                dlg.UpdateControlText(LogFilterOnString.EMatchFormatFlag.eWholeObject, "match &whole word");
+                dlg.DisableControls(LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName);
+                dlg.DisableControls(LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread);
+                dlg.UpdateControlText(LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq, "match &whole word");
 
                 if
                 (
@@ -953,21 +952,21 @@ namespace PELMEDEX.LogViewer
 
                     // just compile the regex each time - the search speed is effectively the same for a single
                     // regex as a regular search string
-                    if((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlags_Regex) > 0)
+                    if((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0)
                     {
                         // RegexOptions.Compiled makes each new search slower to start but faster
                         // to match. The regex is rebuilt on every Find.
                         RegexOptions    regexFlags  =   RegexOptions.Compiled|RegexOptions.Singleline; 
 
-                        if((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlags_Insensitive) > 0)
+                        if((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0)
                         {
                             regexFlags |= RegexOptions.IgnoreCase;
                         }
 
                         String      strFinder   = m_SearchDlgLastText;
 
-                        // insert wotd (LogFilterOnString.EMatchFormatFlag.eWholeObject): 'wotd' == 'whole object'
-                        if((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eWholeObject) > 0)
+                        // insert wotd (LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq): 'wotd' == 'whole object'
+                        if((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0)
                         {
                             // The whole-value match wraps the pattern in ^...$ unless it already
                             // has those anchors. The text is known to be non-empty because the
@@ -1005,7 +1004,7 @@ namespace PELMEDEX.LogViewer
 
         internal void searchFindAgainBackToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            searchFindAgainCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Back);
+            searchFindAgainCommonToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
         }
 
         private void searchFindAgainCommonToolStripMenuItem_Click(FilteredReader.EScanDirection eDirection)
@@ -1077,14 +1076,14 @@ namespace PELMEDEX.LogViewer
 
             // With regex mode, the whole-value option is already built into the compiled pattern,
             // so it is not checked again here.
-            if ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlags_Regex) > 0)
+            if ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp) > 0)
             {
                 // we have already decorated with wotd if necessary.
                 bFound = m_SearchDlgLastRegex.IsMatch(str);
             }
-            else if ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eWholeObject) > 0)
+            else if ((m_SearchDlgLastFlags2 & LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq) > 0)
             {
-                bool bCI = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlags_Insensitive) > 0);
+                bool bCI = ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0);
                 // The whole-value match compares by culture, with case-insensitivity taken from
                 // the match mode flag.
                 bFound =
@@ -1093,7 +1092,7 @@ namespace PELMEDEX.LogViewer
             else
             {
                 StringComparison    eComp = StringComparison.CurrentCulture;
-                if ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlags_Insensitive) > 0)
+                if ((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_CaseInsensitive) > 0)
                 {
                     eComp = StringComparison.CurrentCultureIgnoreCase;
                 }
@@ -1173,8 +1172,8 @@ namespace PELMEDEX.LogViewer
                     // if none parse, no filter is added.
                     switch (m_contextAttribute.type())
                     {
-                        case EContextAttributeType.CHAR_ENUM:
-                        case EContextAttributeType.STRING_ENUM:
+                        case EContextAttributeType.eCAT_UUID:
+                        case EContextAttributeType.eCAT_String:
                             {
                                 StringVector_t  vect = new StringVector_t();
                                 foreach (DataListViewItem item in listView1.SelectedItems)

@@ -1235,24 +1235,24 @@ namespace PELMEDEX.LogViewer
                     // filter would show different messages from what the bars count.
                     if (m_settings.showErrors)
                     {
-                        vector.Add(EUserMsgSubtype.C_USER_HMMM_KIND_OF_BAD); 
-                        vector.Add(EUserMsgSubtype.C_USER_KIND_OF_BAD);
+                        vector.Add(EUserMsgSubtype.user_msg_type_error); 
+                        vector.Add(EUserMsgSubtype.user_msg_type_assert);
                     }
                     if (m_settings.showWarnings)
                     {
-                        vector.Add(EUserMsgSubtype.C_USER_OK);
+                        vector.Add(EUserMsgSubtype.user_msg_type_warning);
                     }
                     if (m_settings.showNotes)
                     {
-                        vector.Add(EUserMsgSubtype.C_USER_PREPARING_TO_DIE);
-                        vector.Add(EUserMsgSubtype.C_USER_START);
-                        vector.Add(EUserMsgSubtype.C_USER_STOP);
-                        vector.Add(EUserMsgSubtype.C_USER_FYI);
-                        vector.Add(EUserMsgSubtype.C_USER_INTERESTING);
-                        vector.Add(EUserMsgSubtype.C_USER_BORING);
-                        vector.Add(EUserMsgSubtype.C_USER_BORING_DEBUG);
+                        vector.Add(EUserMsgSubtype.user_msg_type_generic_dtor);
+                        vector.Add(EUserMsgSubtype.user_msg_type_start_logging);
+                        vector.Add(EUserMsgSubtype.user_msg_type_stop_logging);
+                        vector.Add(EUserMsgSubtype.user_msg_type_note);
+                        vector.Add(EUserMsgSubtype.user_msg_type_scope_enter);
+                        vector.Add(EUserMsgSubtype.user_msg_type_scope_exit);
+                        vector.Add(EUserMsgSubtype.user_msg_type_generic_ctor);
                     }
-                    filterUt.user_msgtypes = vector;
+                    filterUt.set_user_msgtypes(vector);
                     m_OwnerLogWindow.add_current_message_to_filter_common(new LogFilterOperatorAnd(filterTr, filterUt));
                 }
             }
@@ -1432,7 +1432,7 @@ namespace PELMEDEX.LogViewer
                 int Notes = 0;
                 do
                 {
-                    if (logMsg.msg_type() == EMsgType.C_MSG_TYPE_USER)
+                    if (logMsg.msg_type() == EMsgType.msg_type_user)
                     {
                         // stuff bucket with counts
                         ulong nsFromStartTime = logMsg.timestamp().m_time.m_TimeValue;
@@ -1473,20 +1473,20 @@ namespace PELMEDEX.LogViewer
 
                         switch (logMsg.user_msg_type())
                         {
-                            case EUserMsgSubtype.C_USER_HMMM_KIND_OF_BAD:
-                            case EUserMsgSubtype.C_USER_KIND_OF_BAD:
+                            case EUserMsgSubtype.user_msg_type_error:
+                            case EUserMsgSubtype.user_msg_type_assert:
                                 Errors++;
                                 break;
-                            case EUserMsgSubtype.C_USER_OK:
+                            case EUserMsgSubtype.user_msg_type_warning:
                                 Warnings++;
                                 break;
-                            case EUserMsgSubtype.C_USER_PREPARING_TO_DIE:
-                            case EUserMsgSubtype.C_USER_START:
-                            case EUserMsgSubtype.C_USER_STOP:
-                            case EUserMsgSubtype.C_USER_FYI:
-                            case EUserMsgSubtype.C_USER_INTERESTING:
-                            case EUserMsgSubtype.C_USER_BORING:
-                            case EUserMsgSubtype.C_USER_BORING_DEBUG:
+                            case EUserMsgSubtype.user_msg_type_generic_dtor:
+                            case EUserMsgSubtype.user_msg_type_start_logging:
+                            case EUserMsgSubtype.user_msg_type_stop_logging:
+                            case EUserMsgSubtype.user_msg_type_note:
+                            case EUserMsgSubtype.user_msg_type_scope_enter:
+                            case EUserMsgSubtype.user_msg_type_scope_exit:
+                            case EUserMsgSubtype.user_msg_type_generic_ctor:
                             // Any subtype not listed counts as a note, so a new subtype can never
                             // be dropped.
                             default:

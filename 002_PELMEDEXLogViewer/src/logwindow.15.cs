@@ -236,7 +236,7 @@ namespace PELMEDEX.LogViewer
             m_interfaceRawLogFile.clear_persisted_bookmarks();
             foreach (PersistedBookmark bm in m_userBookmarks)
             {
-                m_interfaceRawLogFile.persisted_bookmark += bm;
+                m_interfaceRawLogFile.add_persisted_bookmark(bm);
             }
             InvalidateAllItems();
             // Marked dirty so the restored bookmarks are saved again.
@@ -302,6 +302,8 @@ namespace PELMEDEX.LogViewer
         {
             private int m_relativeOffest;
             private LogMessage m_relativeMsg;
+
+            public SpecialLogMessageRelativeLoaded(LogMessage relativeMessage) : this(relativeMessage, 0) { }
 
             public SpecialLogMessageRelativeLoaded(LogMessage relativeMessage, int relativeOffset)
             {
@@ -542,14 +544,14 @@ namespace PELMEDEX.LogViewer
         {
             if (msg != null)
             {
-                if (msg.msg_type() == EMsgType.eMsgMessage)
+                if (msg.msg_type() == EMsgType.msg_type_user)
                 {
                     switch (msg.user_msg_type())
                     {
-                        case EUserMsgSubtype.eErrorMessage: // yellow background for warnings
+                        case EUserMsgSubtype.user_msg_type_warning: // yellow background for warnings
                             sb.Append("<tr bgColor='#ecec00'>"); // clrMsgUser
                             break;
-                        case EUserMsgSubtype.eFatalMessage: // red background for errors
+                        case EUserMsgSubtype.user_msg_type_error: // red background for errors
                             sb.Append("<tr bgColor='#c10000'>"); // clrMsgFatal
                             break;
                         default: // green background for info messages
@@ -557,7 +559,7 @@ namespace PELMEDEX.LogViewer
                             break;
                     }
                 }
-                else if (msg.msg_type() == EMsgType.eMsgException)
+                else if (msg.msg_type() == EMsgType.msg_type_corrupt)
                 {
                     sb.Append("<tr bgColor='#c10000'>"); // clrMsgFatal
                 }
@@ -616,19 +618,19 @@ namespace PELMEDEX.LogViewer
             if (msg != null)
             {
                 int row_color = 3; // green background for info messages
-                if (msg.msg_type() == EMsgType.eMsgMessage)
+                if (msg.msg_type() == EMsgType.msg_type_user)
                 {
                     switch (msg.user_msg_type())
                     {
-                        case EUserMsgSubtype.eErrorMessage: // yellow background for warnings
+                        case EUserMsgSubtype.user_msg_type_warning: // yellow background for warnings
                             row_color = 4; // clrMsgUser
                             break;
-                        case EUserMsgSubtype.eFatalMessage: // red background for errors
+                        case EUserMsgSubtype.user_msg_type_error: // red background for errors
                             row_color = 5; // clrMsgFatal
                             break;
                     }
                 }
-                else if (msg.msg_type() == EMsgType.eMsgException)
+                else if (msg.msg_type() == EMsgType.msg_type_corrupt)
                 {
                     row_color = 5; // clrMsgFatal
                 }
@@ -669,14 +671,14 @@ namespace PELMEDEX.LogViewer
         {
             if (msg != null)
             {
-                if (msg.msg_type() == EMsgType.eMsgMessage)
+                if (msg.msg_type() == EMsgType.msg_type_user)
                 {
                     switch (msg.user_msg_type())
                     {
-                        case EUserMsgSubtype.eFatalMessage:
+                        case EUserMsgSubtype.user_msg_type_error:
                             sb.Append("E ");
                             break;
-                        case EUserMsgSubtype.eErrorMessage:
+                        case EUserMsgSubtype.user_msg_type_warning:
                             sb.Append("W ");
                             break;
                         default:

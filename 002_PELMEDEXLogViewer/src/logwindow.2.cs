@@ -7,9 +7,6 @@ using System.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using PELMEDEX.IceLibrary.Diagnostics;
-using PELMEDEX.IceLibrary.Svc.Time;
-using PELMEDEX.IceLibrary.Trace;
 
 #endregion
 
@@ -407,7 +404,7 @@ namespace PELMEDEX.LogViewer
                     m_interfaceRawLogFile.clear_persisted_bookmarks();
                     foreach (PersistedBookmark pb in m_userBookmarks)
                     {
-                        m_interfaceRawLogFile.persisted_bookmark += pb;
+                        m_interfaceRawLogFile.add_persisted_bookmark(pb);
                     }
 
                     // Cause a refresh wo take determine the set of bookmarked messages up to date on a render.
@@ -451,14 +448,14 @@ namespace PELMEDEX.LogViewer
                 // with what the user sees.
                 if (m_bShowFunctionName)
                 {
-                    mff |= LogFilterOnString.EMatchFormatFlag.InCludeFunctionName;
+                    mff |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IncludeFuncName;
                 }
-                if ((m_SearchDlgLastFlags2 & (int)SearchDialog.SearchFlags.SpecialStrInRawField) > 0)
+                if (((int)m_SearchDlgLastFlags2 & (int)SearchDialog.SearchFlags.SpecialStrInRawField) > 0)
                 {
-                    mff |= LogFilterOnString.EMatchFormatFlag.InCludeSpecialStringsInRaw;
+                    mff |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
                 }
 
-                ILogFilter filter = new LogFilterOnString(SearchText, LogFilterOnString.EMatchModeFlag.ModeIsIntelligent, mff);
+                ILogFilter filter = new LogFilterOnString(SearchText, LogFilterOnString.EMatchModeFlag.eMatchModeFlag_Default, mff);
 
                 // Add it on top of the last layer without the user having to see the colum filter dialog.
                 add_current_message_to_filter_common(filter);

@@ -20,68 +20,68 @@ namespace PELMEDEX.LogViewer
             // Each message type gets three items: a forward search, a backward search, and a
             // type-selector entry. The selector's Tag holds the EUserMsgSubtype name as a string.
             try {
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Start Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_START], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ACTIVITY_START, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Start Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_START], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ACTIVITY_START, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Start Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_START], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_start_logging, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Start Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_START], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_start_logging, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Start Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_START], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.ACTIVITY_START.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_start_logging.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Stop Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_STOP], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ACTIVITY_STOP, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Stop Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_STOP], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ACTIVITY_STOP, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Stop Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_STOP], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_stop_logging, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Stop Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_STOP], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_stop_logging, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Stop Tracing", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ACTIVITY_STOP], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.ACTIVITY_STOP.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_stop_logging.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Note", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NOTE], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NOTE, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Note", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NOTE], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NOTE, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Note", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NOTE], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_note, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Note", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NOTE], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_note, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Note", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NOTE], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.NOTE.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_note.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Warning", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.WARNING], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.WARNING, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Warning", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.WARNING], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.WARNING, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Warning", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.WARNING], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_warning, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Warning", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.WARNING], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_warning, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Warning", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.WARNING], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.WARNING.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_warning.ToString();
                 }
 
                 // Only the Error search items pass the extra true argument.
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Error", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ERROR], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ERROR, FilteredReader.EScanDirection.SCAN_FORWARD, true));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Error", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ERROR], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.ERROR, FilteredReader.EScanDirection.SCAN_BACKWARD, true));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Error", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ERROR], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_error, FilteredReader.EScanDirection.eScanDirection_Forward, true));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Error", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ERROR], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_error, FilteredReader.EScanDirection.eScanDirection_Backward, true));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Error", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.ERROR], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.ERROR.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_error.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Enter Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_ENTER], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NON_LOCAL_ENTER, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Enter Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_ENTER], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NON_LOCAL_ENTER, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Enter Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_ENTER], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_scope_enter, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Enter Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_ENTER], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_scope_enter, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Enter Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_ENTER], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.NON_LOCAL_ENTER.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_scope_enter.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Exit Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_EXIT], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NON_LOCAL_EXIT, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Exit Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_EXIT], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.NON_LOCAL_EXIT, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Exit Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_EXIT], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_scope_exit, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Exit Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_EXIT], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_scope_exit, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Exit Scope", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.NLI_EXIT], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.NON_LOCAL_EXIT.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_scope_exit.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Construction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.CTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.CTAI, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Construction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.CTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.CTAI, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Construction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.CTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_generic_ctor, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Construction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.CTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_generic_ctor, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Object Construction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.CTAI], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.CTAI.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_generic_ctor.ToString();
                 }
 
-                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Destruction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.DTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.DTAI, FilteredReader.EScanDirection.SCAN_FORWARD));
-                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Destruction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.DTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.DTAI, FilteredReader.EScanDirection.SCAN_BACKWARD));
+                searchForwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Destruction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.DTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_generic_dtor, FilteredReader.EScanDirection.eScanDirection_Forward));
+                searchBackwardOnMsgTypeFilterToolStripMenuItem.DropDownItems.Add(new SearchMsgTypeToolStripMenuItem("Object Destruction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.DTAI], (System.EventHandler)this.searchOnMsgTypeToolStripMenuItem_Click, EUserMsgSubtype.user_msg_type_generic_dtor, FilteredReader.EScanDirection.eScanDirection_Backward));
                 {
                     int id = this.searchMsgTypeToolStripDropDown.Items.Add(new ToolStripMenuItem("Object Destruction", listView1.imagesMessageTypes.Images[(int)LogListView.NMSG_IMAGE_ID.DTAI], (EventHandler)this.searchOnMsgTypeSetTypeToolStripMenuItem_Click));
-                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.DTAI.ToString();
+                    this.searchMsgTypeToolStripDropDown.Items[id].Tag = EUserMsgSubtype.user_msg_type_generic_dtor.ToString();
                 }
 
                 // The toolbar button shows the Error icon by default.
@@ -448,7 +448,7 @@ namespace PELMEDEX.LogViewer
             }
 
             NamedLogFilters namedFilters = new NamedLogFilters();
-            namedFilters.filters = list;
+            namedFilters.set_filters(list);
             namedFilters.set_property(FILTER_PROP_USE_UNION, (tree is LogFilterOperatorOr) ? "Yes" : "No");
 
             // serialize the object
@@ -507,7 +507,7 @@ namespace PELMEDEX.LogViewer
             NamedLogFilters namedFilters = new NamedLogFilters();
             NamedLogFilters.get_filters_from_xml(data, namedFilters);
 
-            IList<NamedLogFilter> list = namedFilters.filters;
+            IList<NamedLogFilter> list = namedFilters.get_filters();
 
             List<ILogFilter> andlist = new List<ILogFilter>();
 
@@ -519,7 +519,7 @@ namespace PELMEDEX.LogViewer
                 }
 
                 // CR23114: all the way up top-level filters on user boxes need to be 'and'
-                ILogFilter filter = ifilter.filter;
+                ILogFilter filter = ifilter.get_filter();
 
                 // Entries with a null filter are dropped without notice.
                 if (filter != null) {
@@ -559,7 +559,7 @@ namespace PELMEDEX.LogViewer
                     }
 
                     // don't evaluate any user filter until the user clicks on the enabled-marker
-                    filter.enabled = false;
+                    filter.set_enabled(false);
                     // Children keep the order they had in the file.
                     andlist.Add(filter);
                 }

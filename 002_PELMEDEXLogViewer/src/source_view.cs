@@ -183,19 +183,19 @@ namespace PELMEDEX.LogViewer
     //
     internal void searchForwardToolStripMenuItem_Click(object sender, System.EventArgs e)
     {
-      searchCommonToolStripMenuItem(FilteredReader.EScanDirection.EScanDirection_Forward);
+      searchCommonToolStripMenuItem(FilteredReader.EScanDirection.eScanDirection_Forward);
     }
     internal void searchBackwardToolStripMenuItem_Click(object sender, System.EventArgs e)
     {
-      searchCommonToolStripMenuItem(FilteredReader.EScanDirection.EScanDirection_Reverse);
+      searchCommonToolStripMenuItem(FilteredReader.EScanDirection.eScanDirection_Backward);
     }
     internal void searchForwardAgainToolStripMenuItem_Click(object sender, System.EventArgs e)
     {
-      searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.EScanDirection_Forward);
+      searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Forward);
     }
     internal void searchBackwardAgainToolStripMenuItem_Click(object sender, System.EventArgs e)
     {
-      searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.EScanDirection_Reverse);
+      searchCommonAgainToolStripMenuItem_Click(FilteredReader.EScanDirection.eScanDirection_Backward);
     }
     private void searchCommonToolStripMenuItem(FilteredReader.EScanDirection direction)
     {

@@ -8,8 +8,7 @@ public interface ILogFilterContainer {
   void set_sub_operations(IList<ILogFilter> subOperations);
   void clear();
   uint size();
-  string get_label();
-  void set_label(string label);
+  string label { get; set; }
   bool is_enabled();
   void set_enabled(bool enabled);
   string to_xml();

@@ -68,16 +68,16 @@ public class LogFilterOnTimeRange : ILogFilter {
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
   }
 
-  public LogFilterOnTimeRange.EMode get_mode() {
+  public LogFilterOnTimeRange.EMode mode { get {
     LogFilterOnTimeRange.EMode ret = (LogFilterOnTimeRange.EMode)norsavio_interopPINVOKE.LogFilterOnTimeRange_get_mode(swigCPtr);
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
 
-  public void set_mode(LogFilterOnTimeRange.EMode mode) {
-    norsavio_interopPINVOKE.LogFilterOnTimeRange_set_mode(swigCPtr, (int)mode);
+  set {
+    norsavio_interopPINVOKE.LogFilterOnTimeRange_set_mode(swigCPtr, (int)value);
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
   public MessageTimestamp get_abs_time_start() {
     // The new wrapper is created owning the returned native timestamp, so disposing it frees that

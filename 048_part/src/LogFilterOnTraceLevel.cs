@@ -45,7 +45,7 @@ public class LogFilterOnTraceLevel : ILogFilter {
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
   }
 
-  public byte get_trace_level() {
+  public byte trace_level { get {
     byte ret = i3trace_dotnet_reader_interopPINVOKE.LogFilterOnTraceLevel_get_trace_level(swigCPtr);
     // When a native error is pending, the byte just read is discarded and the exception is thrown
     // instead.
@@ -53,9 +53,9 @@ public class LogFilterOnTraceLevel : ILogFilter {
     return ret;
   }
 
-  public void set_trace_level(byte level) {
-    i3trace_dotnet_reader_interopPINVOKE.LogFilterOnTraceLevel_set_trace_level(swigCPtr, level);
+  set {
+    i3trace_dotnet_reader_interopPINVOKE.LogFilterOnTraceLevel_set_trace_level(swigCPtr, value);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
 }

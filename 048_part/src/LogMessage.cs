@@ -190,17 +190,17 @@ public class LogMessage : IDisposable {
     return ret;
   }
 
-  public ActiveAttributesVect_t get_active_context_attributes() {
+  public ActiveAttributesVect_t active_context_attributes { get {
     ActiveAttributesVect_t ret = new ActiveAttributesVect_t(i3trace_dotnet_reader_interopPINVOKE.LogMessage_get_active_context_attributes(swigCPtr), true);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
-  }
+  } }
 
-  public ActiveAttributeValuesVect_t get_active_context_attribute_values() {
+  public ActiveAttributeValuesVect_t active_context_attribute_values { get {
     ActiveAttributeValuesVect_t ret = new ActiveAttributeValuesVect_t(i3trace_dotnet_reader_interopPINVOKE.LogMessage_get_active_context_attribute_values(swigCPtr), true);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
-  }
+  } }
 
   public bool is_encrypted() {
     bool ret = i3trace_dotnet_reader_interopPINVOKE.LogMessage_is_encrypted(swigCPtr);

@@ -24,7 +24,7 @@ public class LogFilterOperatorAnd : ILogFilter, ILogFilterContainer {
     internal_set_sub_operations(listArg);
   }
 
-  public LogFilterOperatorAnd( ILogFilter[] subfilters) : this() {
+  public LogFilterOperatorAnd( params ILogFilter[] subfilters) : this() {
     ILogFilterListPtr_t listArg = new ILogFilterListPtr_t();
     foreach( ILogFilter filter in subfilters)
     {
@@ -137,16 +137,16 @@ public class LogFilterOperatorAnd : ILogFilter, ILogFilterContainer {
     i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorAnd_internal_get_sub_operations(swigCPtr, ILogFilterListPtr_t.getCPtr(subOperations));if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
   }
 
-  public string get_label() {
+  public string label { get {
     string ret = i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorAnd_get_label(swigCPtr);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
 
-  public void set_label(string label) {
-    i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorAnd_set_label(swigCPtr, label);
+  set {
+    i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorAnd_set_label(swigCPtr, value);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
   internal   void internal_clear() {
     i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorAnd_internal_clear(swigCPtr);if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
@@ -268,16 +268,16 @@ public class LogFilterOperatorOr : ILogFilter, ILogFilterContainer {
     i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorOr_internal_get_sub_operations(swigCPtr, ILogFilterListPtr_t.getCPtr(subOperations));if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
   }
 
-  public string get_label() {
+  public string label { get {
     string ret = i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorOr_get_label(swigCPtr);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
 
-  public void set_label(string label) {
-    i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorOr_set_label(swigCPtr, label);
+  set {
+    i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorOr_set_label(swigCPtr, value);
     if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
   internal   void internal_clear() {
     i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorOr_internal_clear(swigCPtr);if (i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Pending) throw i3trace_dotnet_reader_interopPINVOKE.SWIGPendingException.Retrieve();
@@ -304,16 +304,16 @@ public class LogFilterOperatorNot : ILogFilter {
     internal_set_sub_operation(subfilter);
   }
 
-  public ILogFilter get_sub_operation() {
+  public ILogFilter sub_operation { get {
     return m_filter;
   }
   /// <summary>
   /// The getter reads only m_filter, so both sides must be set here.
   /// </summary>
-  public void set_sub_operation(ILogFilter subOperation) {
-    m_filter = subOperation;
-    internal_set_sub_operation(subOperation);
-  }
+  set {
+    m_filter = value;
+    internal_set_sub_operation(value);
+  } }
 
   internal LogFilterOperatorNot(IntPtr cPtr, bool cMemoryOwn) : base(i3trace_dotnet_reader_interopPINVOKE.LogFilterOperatorNotUpcast(cPtr), cMemoryOwn) {
     swigCPtr = new HandleRef(this, cPtr);
@@ -659,16 +659,16 @@ public class LogFilterOnSurroundingContext : ILogFilter {
     set_trailing_context(trailingContext);
   }
 
-  public ILogFilter get_sub_operation() {
+  public ILogFilter sub_operation { get {
     return m_subOp;
   }
   /// <summary>
   /// get_sub_operation reads only m_subOp, so both sides must be set here.
   /// </summary>
-  public void set_sub_operation(ILogFilter op) {
-    m_subOp = op;
-    internal_set_sub_operation(op);
-  }
+  set {
+    m_subOp = value;
+    internal_set_sub_operation(value);
+  } }
 
 
   internal LogFilterOnSurroundingContext(IntPtr cPtr, bool cMemoryOwn) : base(i3trace_dotnet_reader_interopPINVOKE.LogFilterOnSurroundingContextUpcast(cPtr), cMemoryOwn) {

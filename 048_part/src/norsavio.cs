@@ -419,16 +419,16 @@ public class ILogReader : IDisposable {
     return ret;
   }
 
-  public RelativeTime get_log_time_offset() {
+  public RelativeTime log_time_offset { get {
     RelativeTime ret = new RelativeTime(norsavio_interopPINVOKE.ILogReader_get_log_time_offset(swigCPtr), true);
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
 
-  public void set_log_time_offset(RelativeTime offset) {
-    norsavio_interopPINVOKE.ILogReader_set_log_time_offset(swigCPtr, RelativeTime.getCPtr(offset));
+  set {
+    norsavio_interopPINVOKE.ILogReader_set_log_time_offset(swigCPtr, RelativeTime.getCPtr(value));
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
   /// <summary>
   /// The persisted bookmark methods act on the native reader's list. Adding, removing or clearing
@@ -519,31 +519,31 @@ public class FilteredReader : ILogReader {
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
   }
 
-  public void set_source(ILogReader newSource) {
-    norsavio_interopPINVOKE.FilteredReader_set_source(swigCPtr, ILogReader.getCPtr(newSource));
+  public ILogReader source { set {
+    norsavio_interopPINVOKE.FilteredReader_set_source(swigCPtr, ILogReader.getCPtr(value));
     if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
-  }
+  } }
 
-  public void set_filter(ILogFilter filter) {
+  public ILogFilter filter { set {
 		// Holding the managed wrapper here keeps it reachable while this reader uses it. If it
 		// were collected, its finalizer could delete a native filter it owns. Passing null sends a
 		// zero pointer to native code.
-		m_filter = filter;
-		internal_set_filter(filter);
-  }
-
-  internal void internal_set_filter(ILogFilter filter) {
-    norsavio_interopPINVOKE.FilteredReader_internal_set_filter(swigCPtr, ILogFilter.getCPtr(filter));
-    if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
+		m_filter = value;
+		internal_set_filter(value);
   }
 
   /// <summary>
   /// Returns only what was last passed to set_filter. It does not query native state, so a filter
   /// set some other way is not reflected here.
   /// </summary>
-  public ILogFilter filter() {
+  get {
 		return m_filter;
-	}
+	} }
+
+  internal void internal_set_filter(ILogFilter filter) {
+    norsavio_interopPINVOKE.FilteredReader_internal_set_filter(swigCPtr, ILogFilter.getCPtr(filter));
+    if (norsavio_interopPINVOKE.SWIGPendingException.Pending) throw norsavio_interopPINVOKE.SWIGPendingException.Retrieve();
+  }
 
   public bool search_bookmark(BinLogBookmark bookmark, LogMessage msg, FilteredReader.EScanDirection direction, ReaderControl readerControl) {
     bool ret = norsavio_interopPINVOKE.FilteredReader_search_bookmark(swigCPtr, BinLogBookmark.getCPtr(bookmark), LogMessage.getCPtr(msg), (int)direction, ReaderControl.getCPtr(readerControl));

@@ -233,6 +233,9 @@ struct Reader : Obj {
     bool last(Msg &m, Rec *ctl) { return before({~0ull, 1 << 30, 0}, m, ctl); }
     bool next(Msg &m, Rec *ctl) { return after(keyOf(m), m, ctl); }
     bool prev(Msg &m, Rec *ctl) { return before(keyOf(m), m, ctl); }
+    Key pos{0, -2, 0};  // the reader's cursor: the message last read through the API
+    bool has = false;
+    bool at(bool found, const Msg &m) { if (found) { pos = keyOf(m); has = true; } return found; }
 };
 static Reader *RD(H *h) { return h && *h ? dynamic_cast<Reader *>(h->get()) : nullptr; }
 
@@ -1012,20 +1015,21 @@ E int FilteredReader_search_bookmark(H *h, Rec *bm, Msg *m, int forward, Rec *ct
     if (!r->s() || !r->s()->seekBm(*bm, c, ctl)) return 0;
     while (!r->ok(c, ctl)) if (cancelled(ctl) || !(forward ? r->s()->next(c, ctl) : r->s()->prev(c, ctl))) return 0;
     *m = c;
+    r->at(true, c);
     return 1;
 }
 E int ILogReader_refresh_log(H *h) { R(h) 0; } return r->refresh(); }
-E int ILogReader_seek_first(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->first(*m, ctl); }
-E int ILogReader_seek_last(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->last(*m, ctl); }
-E int ILogReader_next(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->next(*m, ctl); }
-E int ILogReader_prev(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->prev(*m, ctl); }
+E int ILogReader_seek_first(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->at(r->first(*m, ctl), *m); }
+E int ILogReader_seek_last(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->at(r->last(*m, ctl), *m); }
+E int ILogReader_next(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->at(r->has ? r->after(r->pos, *m, ctl) : r->first(*m, ctl), *m); }
+E int ILogReader_prev(H *h, Msg *m, Rec *ctl) { R(h) 0; } return m && r->at(r->has ? r->before(r->pos, *m, ctl) : r->last(*m, ctl), *m); }
 E int ILogReader_bookmark(H *h, Msg *m, Rec *bm) { if (!m || !bm) return 0; bm->u[0] = m->ts.u[0]; bm->u[1] = m->ts.u[1]; bm->u[2] = (uint64_t)m->src(); return m->log != nullptr; }
 E int ILogReader_seek_timestamp(H *h, Rec *ts, Msg *m, Rec *ctl) {
     R(h) 0; }
     if (!ts || !m) return 0;
-    return r->after({ts->u[0], -1, 0}, *m, ctl);
+    return r->at(r->after({ts->u[0], -1, 0}, *m, ctl), *m);
 }
-E int ILogReader_seek_bookmark(H *h, Rec *bm, Msg *m, Rec *ctl) { R(h) 0; } return bm && m && r->seekBm(*bm, *m, ctl); }
+E int ILogReader_seek_bookmark(H *h, Rec *bm, Msg *m, Rec *ctl) { R(h) 0; } return bm && m && r->at(r->seekBm(*bm, *m, ctl), *m); }
 static std::vector<LogReader *> logsOf(Reader *r) { std::vector<LogReader *> v; if (r) r->logs(v); return v; }
 E uint32_t ILogReader_nested_log_count(H *h) { R(h) 0; } return (uint32_t)logsOf(r).size(); }
 static Vec *header(LogReader *l) {

@@ -65,9 +65,28 @@ namespace PELMEDEX.Tests.Part048
         static FilteredReader Filtered(ILogReader source, ILogFilter filter)
         {
             var fr = new FilteredReader();
-            fr.set_source(source);
-            fr.set_filter(filter);
+            fr.source = source;
+            fr.filter = filter;
             return fr;
+        }
+
+        [Fact] // the viewer's worker reads the next message into a fresh LogMessage after a seek
+        public void NextContinuesFromTheReadersPosition()
+        {
+            FilteredReader fr = Filtered(reader, null);
+            var first = new LogMessage();
+            Assert.True(fr.seek_bookmark(reader_bookmark_of(2), first, new ReaderControl()));
+            var next = new LogMessage();
+            Assert.True(fr.next(next, new ReaderControl()));
+            Assert.Equal(40u, next.line_number());
+        }
+
+        BinLogBookmark reader_bookmark_of(int n)
+        {
+            var m = new LogMessage();
+            reader.seek_first(m, new ReaderControl());
+            for (int i = 0; i < n; i++) reader.next(m, new ReaderControl());
+            return m.bookmark().clone();
         }
 
         [Fact]
@@ -111,8 +130,8 @@ namespace PELMEDEX.Tests.Part048
             Assert.Equal("Hello world", msg.expand_format_message());
             reader.next(msg, null);
             Assert.Equal(EUserMsgSubtype.user_msg_type_scope_enter, msg.user_msg_type());
-            Assert.Equal(new[] { "alice", "0x10" }, msg.get_active_context_attribute_values().Select(v => v.ToString()));
-            BinLogContextAttribute user = reader.context_attribute_for_id((byte)msg.get_active_context_attributes()[0].attrib_id());
+            Assert.Equal(new[] { "alice", "0x10" }, msg.active_context_attribute_values.Select(v => v.ToString()));
+            BinLogContextAttribute user = reader.context_attribute_for_id((byte)msg.active_context_attributes[0].attrib_id());
             Assert.Equal("User", user.name());
             reader.next(msg, null);
             Assert.Equal(8UL, msg.thread_id());
@@ -140,14 +159,14 @@ namespace PELMEDEX.Tests.Part048
         public void SavesAndLoadsFiltersAsXml()
         {
             var and = new LogFilterOperatorAnd(new LogFilterOnTopicName("", "Db"), new LogFilterOperatorNot(new LogFilterOnCallLevel(1)));
-            and.set_label("db top level");
+            and.label = "db top level";
             ILogFilter loaded = ILogFilter.create_from_xml(and.to_xml());
             var typed = Assert.IsType<LogFilterOperatorAnd>(loaded);
-            Assert.Equal("db top level", typed.get_label());
+            Assert.Equal("db top level", typed.label);
             var subs = new List<ILogFilter>();
             typed.get_sub_operations(subs);
             Assert.IsType<LogFilterOnTopicName>(subs[0]);
-            Assert.IsType<LogFilterOnCallLevel>(((LogFilterOperatorNot)subs[1]).get_sub_operation());
+            Assert.IsType<LogFilterOnCallLevel>(((LogFilterOperatorNot)subs[1]).sub_operation);
             Assert.Equal(new[] { "Secret:60" }, All(Filtered(reader, loaded)));
 
             var named = new NamedLogFilters();
@@ -157,7 +176,7 @@ namespace PELMEDEX.Tests.Part048
             NamedLogFilters.get_filters_from_xml(NamedLogFilters.get_xml_from_filters(named), back);
             Assert.Equal("1", back.get_property("version"));
             Assert.Equal("Errors", back.get_filters()[0].name());
-            Assert.Equal((byte)20, ((LogFilterOnTraceLevel)back.get_filters()[0].get_filter()).get_trace_level());
+            Assert.Equal((byte)20, ((LogFilterOnTraceLevel)back.get_filters()[0].get_filter()).trace_level);
         }
 
         [Fact]
@@ -208,10 +227,10 @@ namespace PELMEDEX.Tests.Part048
             BinLogHeader header = reader.nested_log_header_at_idx(0);
             Assert.Contains(Enumerable.Range(0, (int)header.num_header_entries()).Select(i => header.header_entry_at((uint)i)), e => e.name() == "TZOFFSET");
             var msg = new LogMessage();
-            reader.set_log_time_offset(RelativeTime.milliseconds(1500));
+            reader.log_time_offset = RelativeTime.milliseconds(1500);
             reader.seek_first(msg, null);
             Assert.Equal(1000000000UL + 1500000000UL, msg.timestamp().m_time.m_TimeValue);
-            Assert.Equal(1500, reader.get_log_time_offset().as_msec());
+            Assert.Equal(1500, reader.log_time_offset.as_msec());
             var props = new LogProperties();
             props.set_property(new Property("evt-type", "System"));
             Assert.Equal("System", props.get_property("evt-type").value());
