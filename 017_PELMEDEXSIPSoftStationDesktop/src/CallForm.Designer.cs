@@ -80,7 +80,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 
             this._DialPad.ButtonRenderer = null;
             this._DialPad.ButtonSize = new System.Drawing.Size(36, 36);
-            this._DialPad.ButtonStyle = PELMEDEX.Common.UI.CustomControls.DialPad.ButtonRenderStyle.Rounded;
+            this._DialPad.ButtonStyle = PELMEDEX.Common.UI.CustomControls.DialPad.ButtonRenderStyle.GelButton;
             resources.ApplyResources(this._DialPad, "_DialPad");
             this._DialPad.Name = "_DialPad";
             this._DialPad.ButtonPushed += new PELMEDEX.Common.UI.CustomControls.DialPad.ButtonPushed(this._DialPad_ButtonPushed);

@@ -1167,51 +1167,51 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 
             switch (button)
             {
-                case DialPadButton.Button1:
+                case DialPadButton.OneButton:
                     s = "1";
                     break;
 
-                case DialPadButton.Button2:
+                case DialPadButton.TwoButton:
                     s = "2";
                     break;
 
-                case DialPadButton.Button3:
+                case DialPadButton.ThreeButton:
                     s = "3";
                     break;
 
-                case DialPadButton.Button4:
+                case DialPadButton.FourButton:
                     s = "4";
                     break;
 
-                case DialPadButton.Button5:
+                case DialPadButton.FiveButton:
                     s = "5";
                     break;
 
-                case DialPadButton.Button6:
+                case DialPadButton.SixButton:
                     s = "6";
                     break;
 
-                case DialPadButton.Button7:
+                case DialPadButton.SevenButton:
                     s = "7";
                     break;
 
-                case DialPadButton.Button8:
+                case DialPadButton.EightButton:
                     s = "8";
                     break;
 
-                case DialPadButton.Button9:
+                case DialPadButton.NineButton:
                     s = "9";
                     break;
 
-                case DialPadButton.Button0:
+                case DialPadButton.ZeroButton:
                     s = "0";
                     break;
 
-                case DialPadButton.ButtonAsterisk:
+                case DialPadButton.StarButton:
                     s = "*";
                     break;
 
-                case DialPadButton.ButtonPound:
+                case DialPadButton.PoundButton:
                     s = "#";
                     break;
             }

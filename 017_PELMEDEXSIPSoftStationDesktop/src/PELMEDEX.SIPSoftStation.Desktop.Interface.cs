@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Security.Cryptography;
 using PELMEDEX.Interop.Windows;
-using i3.ClientFramework;
+// using i3.ClientFramework;  // binds nothing in the tree
 using PELMEDEX.SIPSoftStation.Internal;
 
 #pragma warning disable 1591

@@ -1,12 +1,12 @@
 using System;
 using System.Net.NetworkInformation;
-using i3.ClientFramework;
+// using i3.ClientFramework;  // binds nothing in the tree
 using PELMEDEX.Interop.Windows;
 using PELMEDEX.Interop.SoftphoneEngine;
-using PELMEDEX.Interop.Dhcpcsvc;
+// using PELMEDEX.Interop.Dhcpcsvc;  // binds nothing in the tree
 using PELMEDEX.SIPSoftStation.Internal;
 using PELMEDEX.SIPSoftStation.Provision;
-using PELMEDEX.SIPSoftStation.Provision.Helpers;
+// using PELMEDEX.SIPSoftStation.Provision.Helpers;  // binds nothing in the tree
 
 namespace PELMEDEX.SIPSoftStation.Desktop
 {
@@ -20,6 +20,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
         DeviceRemoved
     }
 
+#if DEVICE_ENUMS_OF_INTERNAL // kept out: ToastMonitor.cs holds DeviceAdded/DeviceRemoved as bit values (1, 2) that callers combine
     /// <summary>
     /// Indicates that these notification events have a new device added.
     /// </summary>
@@ -47,6 +48,8 @@ namespace PELMEDEX.SIPSoftStation.Desktop
         MicrophoneRemoved,
         SpeakersRemoved
     }    
+
+#endif
 
     /// <summary>
     /// Occurs when an audio device has changed.

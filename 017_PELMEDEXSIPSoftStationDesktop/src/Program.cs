@@ -1,12 +1,12 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using Microsoft.Win32;
 using PELMEDEX.SIPSoftStation.Provision;
 using System.Net.NetworkInformation;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Client.Common.Remoting;
+// using PELMEDEX.Client.Common.Remoting;  // binds nothing in the tree
 using System.Threading;
 using PELMEDEX.SIPSoftStation.Internal;
 using System.Globalization;
@@ -108,6 +108,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             // thread exceptions are logged and shut the client down.
             Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
             Application.Run(_App);
+            _App.Dispose();  // Mono's Application.Exit leaves the form undisposed (.NET disposes it)
 
             return true;
         }

@@ -23,7 +23,7 @@ using PELMEDEX.Interop.Windows ;
 using PELMEDEX.Client.Common;
 using PELMEDEX.Client.Common.UI ;
 
-using PELMEDEX.Logging;
+// using PELMEDEX.Logging;  // binds nothing in the tree
 
 using PELMEDEX.SIPSoftStation.Internal ;
 
@@ -626,8 +626,8 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 
 							key.SetValue( "Host", ssphReg.ServerName, RegistryValueKind.String ) ;
 							key.SetValue( "Station", ssphReg.StationName, RegistryValueKind.String ) ;
-							key.SetValue( "Selected Audio Input Device", form.SelectedMicrophoneDevice, RegistryValueKind.String ) ;
-							key.SetValue( "Selected Audio Output Device", form.SelectedSpeakersDevice, RegistryValueKind.String ) ;
+							key.SetValue( "Selected Audio Input Device", form.SelectedMicrophoneDevice.ToString(), RegistryValueKind.String ) ;
+							key.SetValue( "Selected Audio Output Device", form.SelectedSpeakersDevice.ToString(), RegistryValueKind.String ) ;
 
 							key.Close() ;
 						}
@@ -738,6 +738,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 				{
 					components.Dispose();
 				}
+				if ( _NotifyIcon != null ) _NotifyIcon.Dispose();  // Mono's NotifyIcon(IContainer) does not join components
 			}
 			base.Dispose( disposing );
 		}

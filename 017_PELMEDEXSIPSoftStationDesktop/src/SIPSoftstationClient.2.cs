@@ -23,12 +23,12 @@ using PELMEDEX.Interop.SoftphoneEngine;
 using PELMEDEX.Interop.Windows;
 using PELMEDEX.Client.Common;
 using PELMEDEX.Client.Common.UI;
-using PELMEDEX.Client.Common.UI.CustomControls;
-using PELMEDEX.Client.Common.UI.CustomControls.DialPad;
+// using PELMEDEX.Client.Common.UI.CustomControls;  // binds nothing in the tree
+// using PELMEDEX.Client.Common.UI.CustomControls.DialPad;  // binds nothing in the tree
 using PELMEDEX.SIPSoftStation;
 using PELMEDEX.SIPSoftStation.Internal;
 using PELMEDEX.SIPSoftStation.Provision;
-using PELMEDEX.Windows.Forms.Controls;
+// using PELMEDEX.Windows.Forms.Controls;  // binds nothing in the tree
 
 namespace PELMEDEX.SIPSoftStation.Desktop
 {
@@ -210,7 +210,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                 {
                     ReadOnlyCollection<string> devices = args.DeviceNames;
 
-                    if (args.EventType == DeviceChangedEventType.Added)
+                    if (args.EventType == DeviceEventType.DeviceAdded)
                     {
                         string[] file = new string[devices.Count];
                         devices.CopyTo(file, 0);
@@ -567,7 +567,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
         private void AnimateWindow()
         {
             //Animate the form to indicate that it has been popped.
-            FLASHWINFO info = new FLASHWINFO();
+            PELMEDEX.Interop.Windows.FLASHWINFO info = new PELMEDEX.Interop.Windows.FLASHWINFO();
             info.hwnd = this.Handle;
             // FlashWindowEx needs cbSize set to the size of the marshalled structure.
             info.cbSize = (uint)Marshal.SizeOf(typeof(FLASHWINFO));
@@ -621,7 +621,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             foreach (KeyValuePair<string, IntPtr> pair in _Lines)
             {
                 // The same empty input property collection is handed to every destroy call.
-                SoftphoneEngine.spe_destroy_line(pair.Value, new ReadOnlyCollection<SpeProperty>(inputProp), ref properties, ref eo);
+                SoftphoneEngine.spe_destroy_line(pair.Value, new ReadOnlyCollection<SpeProperty>(inputProp), out properties, out eo);
                 if (eo != null)
                 {
                     TraceTopics.Application.error("An error occurred calling spe_destroy_line. \nError = {} [{}]", eo.ErrorCode, eo.ErrorMessage);
@@ -635,7 +635,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             if (_StationHandle != IntPtr.Zero)
             {
                 //Destroy the station. 
-                SoftphoneEngine.spe_destroy_station(_StationHandle, null, ref properties, ref eo);
+                SoftphoneEngine.spe_destroy_station(_StationHandle, null, out properties, out eo);
                 if (eo != null)
                 {
                     TraceTopics.Application.error("An error occurred calling spe_destroy_station. \nError = {} [{}]", eo.ErrorCode, eo.ErrorMessage);

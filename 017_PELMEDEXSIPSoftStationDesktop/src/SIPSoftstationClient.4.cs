@@ -7,12 +7,12 @@ using PELMEDEX.Interop.SoftphoneEngine;
 using PELMEDEX;
 using System.Text;
 using System.Collections.ObjectModel;
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.Client.Common;
 using PELMEDEX.SIPSoftStation.Internal;
 using System.Reflection;
 using System.Resources;
-using PELMEDEX.Client.Common.Net.ProtocolSettingsObjects;
+// using PELMEDEX.Client.Common.Net.ProtocolSettingsObjects;  // binds nothing in the tree
 using PELMEDEX.Client.Common.UI;
 
 namespace PELMEDEX.SIPSoftStation.Desktop

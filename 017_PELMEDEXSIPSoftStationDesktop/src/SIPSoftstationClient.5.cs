@@ -645,7 +645,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                         // logged and the buffer's contents still become the station id.
                         StringBuilder computerName = new StringBuilder(256);
                         uint computerNameSize = 256;
-                        if (false == Win32.GetComputerNameEx(COMPUTER_NAME_FORMAT.ComputerNameDnsFullyQualified, computerName, out computerNameSize))                        
+                        if (false == Win32.GetComputerNameEx(COMPUTER_NAME_FORMAT.ComputerNameDnsFullyQualified, computerName, ref computerNameSize))                        
                             TraceTopics.Application.error("Failed to get the computer's fully-qualifed domain name!");
                         
                         TraceTopics.Application.status("Setting our station id to ({}).", computerName.ToString());

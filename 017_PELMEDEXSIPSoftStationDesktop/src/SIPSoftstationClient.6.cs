@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Net.NetworkInformation;
 using System.Runtime.Remoting;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.SIPSoftStation.Internal;
 using PELMEDEX.Collections;
 using PELMEDEX.SIPSoftStation.Provision;
@@ -84,7 +84,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 					// The response body goes into responseContent and any error text into
 					// exceptionContent. The WebException is returned by reference so its status
 					// can be checked below.
-					if(true == request.DownloadSynchronous(responseContent, exceptionContent, ref webexception))
+					if(true == request.DownloadSynchronous(responseContent, exceptionContent, out webexception))
 					{
 						TraceTopics.Application.verbose("Configuration file content: {}", responseContent.ToString());
 
@@ -475,7 +475,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 					IPHostEntry hostEntry = System.Net.Dns.GetHostEntry(strIPAddress);
 					foreach(IPAddress sipIPAddress in hostEntry.AddressList)
 					{
-                        string hostNameTest = PELMEDEX.SIPSoftStation.Internal.Network.IPAddressToFQDN(sipIPAddress, ref nameResolved);
+                        string hostNameTest = PELMEDEX.SIPSoftStation.Internal.Network.IPAddressToFQDN(sipIPAddress, out nameResolved);
 						if(true==nameResolved)
 						{
 							hostName = hostNameTest;
@@ -650,7 +650,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 						{
 							SoftphoneEngine.spe_destroy_line(line.Value, 
 								new ReadOnlyCollection<SpeProperty>(properties), 
-								ref returnProperties, ref stationErrorInfo);
+								out returnProperties, out stationErrorInfo);
 							if(null!=stationErrorInfo)
 							{
 								TraceTopics.Application.error("spe_configure_line returns an error: ({}) - {}.",

@@ -500,6 +500,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
         /// Shutdown, removal from the Running Object Table, release of the USB listener and
         /// Application.Exit always run, in that order.
         /// </summary>
+        private static bool _Exiting;
         protected override void OnClosing(CancelEventArgs e)
         {
             if (this.CallInProgress())
@@ -573,7 +574,8 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             _USBDeviceListener.ReleaseHandle();
             _USBDeviceListener.DestroyHandle();
 
-            Application.Exit();
+            // .NET ignores an Application.Exit nested in the closing that Exit raises; Mono would re-enter here without end.
+            if (!_Exiting) { _Exiting = true; Application.Exit(); }
 
             base.OnClosing(e);
         }

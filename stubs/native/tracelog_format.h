@@ -6,7 +6,8 @@
 // In every field TAB, LF, CR, backslash and NUL are written as \t, \n, \r, \\ and \0.
 //
 //   line 1:  I3TRACELOG<TAB>1
-//   H  <key> <value>                     header entry (app, pid, host, start, and I3Trace::header_entry)
+//   H  <key> <value>                     header entry (app, pid, host, start, TZOFFSET (minutes east of
+//                                        UTC), TZNAME, FILENAME, UUID, and I3Trace::header_entry)
 //   T  <hash> <topic name> <level>       a topic, written once before its first message
 //   M  <fields below>                    one trace message
 //

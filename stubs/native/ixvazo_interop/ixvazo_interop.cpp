@@ -144,6 +144,13 @@ static void startSinks(const char *app) {
     writeHeader("pid", std::to_string(getpid()));
     writeHeader("host", host);
     writeHeader("start", date(now, "%Y-%m-%d %H:%M:%S"));
+    struct tm lt; localtime_r(&now, &lt);
+    writeHeader("TZOFFSET", std::to_string(lt.tm_gmtoff / 60));  // minutes east of UTC
+    writeHeader("TZNAME", lt.tm_zone ? lt.tm_zone : "");
+    writeHeader("FILENAME", path);
+    std::ifstream uuid("/proc/sys/kernel/random/uuid");
+    string id; std::getline(uuid, id);
+    writeHeader("UUID", id);
     for (auto &h : g_headers) writeHeader(h.first, h.second);
     fflush(g_file);
 }

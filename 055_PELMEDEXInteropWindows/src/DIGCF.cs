@@ -1,0 +1,4 @@
+namespace PELMEDEX.Interop.Windows
+{
+    public enum DIGCF : uint { DIGCF_DEFAULT = 1, DIGCF_PRESENT = 2, DIGCF_ALLCLASSES = 4, DIGCF_PROFILE = 8, DIGCF_DEVICEINTERFACE = 16 }
+}

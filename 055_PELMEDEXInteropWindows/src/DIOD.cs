@@ -1,0 +1,4 @@
+namespace PELMEDEX.Interop.Windows
+{
+    public enum DIOD : uint { DIOD_INHERIT_CLASSDRVS = 2, DIOD_CANCEL_REMOVE = 4 }
+}

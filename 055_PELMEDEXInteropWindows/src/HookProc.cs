@@ -1,0 +1,6 @@
+using System;
+
+namespace PELMEDEX.Interop.Windows
+{
+    public delegate IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam);
+}

@@ -1,0 +1,4 @@
+namespace PELMEDEX.Interop.Windows
+{
+    public enum SPDRP : uint { SPDRP_DEVICEDESC = 0, SPDRP_HARDWAREID = 1, SPDRP_SERVICE = 4, SPDRP_CLASS = 7, SPDRP_DRIVER = 9, SPDRP_FRIENDLYNAME = 12 }
+}

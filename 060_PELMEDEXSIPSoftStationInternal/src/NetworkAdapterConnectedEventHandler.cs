@@ -1,0 +1,4 @@
+namespace PELMEDEX.SIPSoftStation.Internal
+{
+    public delegate void NetworkAdapterConnectedEventHandler(object sender, NetworkAdapterConnectedEventArgs args);
+}

@@ -1,0 +1,4 @@
+namespace PELMEDEX.SIPSoftStation.Internal
+{
+    public delegate void NetworkAdapterDisconnectedEventHandler(object sender, NetworkAdapterDisconnectedEventArgs args);
+}

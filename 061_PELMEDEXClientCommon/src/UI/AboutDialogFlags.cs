@@ -1,0 +1,10 @@
+namespace PELMEDEX.Client.Common
+{
+    /// <summary>What the About dialog lists besides the product.</summary>
+    [System.Flags]
+    public enum AboutDialogFlags
+    {
+        None = 0, InteractionAttendant = 1, WindowsOS = 2, Comm = 4, ProcessorInfo = 8, MemInfo = 16, DiskInfo = 32,
+        ShowCopyright = 64, ShowClipboard = 128, ShowStatusBar = 256, NoLayout = 512  // NoLayout: keep the fixed size
+    }
+}
