@@ -54,7 +54,7 @@ namespace PELMEDEX.ThinClient.Common
             // directly in the event handler.
             context.Execute(delegate(object s)
             {
-                if (_Connection.ConnectionState == ConnectionState.Down)
+                if (_Connection.ConnectionState == Services.ConnectionState.Down)
                 {
                     HandleStateIsDown();
                 }
@@ -94,7 +94,7 @@ namespace PELMEDEX.ThinClient.Common
                 return;
             }
 
-            if (_Connection.ConnectionState == ConnectionState.Down)
+            if (_Connection.ConnectionState == Services.ConnectionState.Down)
             {
                 HandleStateIsDown();
             }

@@ -23,9 +23,9 @@ namespace PELMEDEX.ThinClient.Common
 
             // The base handling must run first; only its activate-and-eat answer is replaced, so
             // the click is not swallowed.
-            if (clickThrough && m.Msg == (int)MessageDef.WM_MOUSEACTIVATE && m.Result == (IntPtr)Win32.WMMOUSEACTIVATE_ACTIVATEANDEAT)
+            if (clickThrough && m.Msg == (int)MessageDef.WM_MOUSEACTIVATE && m.Result == (IntPtr)Win32.PInvoke.WMMOUSEACTIVATE_ACTIVATEANDEAT)
             {
-                m.Result = (IntPtr)Win32.WMMOUSEACTIVATE_ACTIVATE;
+                m.Result = (IntPtr)Win32.PInvoke.WMMOUSEACTIVATE_ACTIVATE;
             }
         }
     }

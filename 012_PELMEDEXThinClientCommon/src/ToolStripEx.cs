@@ -23,9 +23,9 @@ namespace PELMEDEX.ThinClient.Common
 
             // Only the activate-and-eat answer that the base class produced is turned into plain
             // activate, so any other reply to WM_MOUSEACTIVATE is left as it was.
-            if (clickThrough && m.Msg == (int)MessageDef.WM_MOUSEACTIVATE && m.Result == (IntPtr)Win32.WMMOUSEACTIVATE_ACTIVATEANDEAT)
+            if (clickThrough && m.Msg == (int)MessageDef.WM_MOUSEACTIVATE && m.Result == (IntPtr)Win32.PInvoke.WMMOUSEACTIVATE_ACTIVATEANDEAT)
             {
-                m.Result = (IntPtr)Win32.WMMOUSEACTIVATE_ACTIVATE;
+                m.Result = (IntPtr)Win32.PInvoke.WMMOUSEACTIVATE_ACTIVATE;
             }
         }
     }

@@ -6,7 +6,7 @@ using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  (ControlRedrawLock is PELMEDEX.ThinClient.Common.ControlRedrawLock, imported above)
 
 namespace PELMEDEX.ThinClient.Docking
 {

@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 using PELMEDEX.ThinClient.Common.Win32;
-using PELMEDEX.ThinClient.Common.Win32.Defines;
-using PELMEDEX.ThinClient.Common.Win32.Structures;
+// using PELMEDEX.ThinClient.Common.Win32.Defines;  (absent namespace; nothing used from it)
+// using PELMEDEX.ThinClient.Common.Win32.Structures;  (absent namespace; nothing used from it)
 
 namespace PELMEDEX.ThinClient.Docking
 {

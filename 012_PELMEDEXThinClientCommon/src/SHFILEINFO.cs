@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PELMEDEX.ThinClient.Common
+{
+	/// <summary>Shell file information returned by SHGetFileInfo.</summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+	public struct SHFILEINFO
+	{
+		public IntPtr hIcon;
+		public int iIcon;
+		public uint dwAttributes;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)] public string szDisplayName;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)] public string szTypeName;
+	}
+}
