@@ -1075,7 +1075,7 @@ namespace PELMEDEX.LogViewer
 			{
 				components.Dispose();
 			}			
-			if (disposing)
+			if (disposing && !IsDisposed) // Mono disposes a closed MDI child twice
 			{
                 if (null != m_interfaceSearchThreadCtrl)
                 {

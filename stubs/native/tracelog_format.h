@@ -36,7 +36,7 @@
 // the bytes are XORed with the keystream of tracelog_keystream() below, seeded by that hash and the
 // message number (fields 13 and 14 each from the start of the keystream).
 //
-// Log files: <trace dir>/<yyyy-mm-dd>/<app>_<pid>.i3tlog, where the trace dir is the environment
+// Log files: <trace dir>/<yyyy-mm-dd>/<app>_<pid>.ininlog, where the trace dir is the environment
 // variable PELMEDEX_TRACE_DIR, else $HOME/.pelmedex/logs.
 #pragma once
 #include <cstdint>

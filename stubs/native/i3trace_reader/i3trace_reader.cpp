@@ -985,7 +985,7 @@ E void LogReader_open_log(H *h, const char *file, Props *) {
 E void LogReader_close(H *h) { LOCK if (LogReader *r = LR(h)) { r->log.reset(); r->bms.clear(); } }
 E int LogReader_is_open(H *h) { LogReader *r = LR(h); return r && r->log; }
 E char *LogReader_filename(H *h) { LogReader *r = LR(h); return dup(r && r->log ? r->log->path : ""); }
-E Vec *LogReader_registered_sources() { Vec *v = new Vec; Rec r; r.s[0] = "PELMEDEX trace logs"; r.s[1] = ".i3tlog"; v->r.push_back(r); return v; }
+E Vec *LogReader_registered_sources() { Vec *v = new Vec; Rec r; r.s[0] = "PELMEDEX trace logs"; r.s[1] = ".ininlog"; v->r.push_back(r); return v; }
 E H *new_MergingLogReader() { return new H(std::make_shared<MergingReader>()); }
 static MergingReader *MR(H *h) { return h && *h ? dynamic_cast<MergingReader *>(h->get()) : nullptr; }
 E void MergingLogReader_set_sources(H *h, Vec *v) { LOCK if (MergingReader *m = MR(h)) { m->src.clear(); if (v) for (auto &p : v->p) if (RD(&p)) m->src.push_back(p); } }
@@ -1013,7 +1013,7 @@ E int FilteredReader_search_bookmark(H *h, Rec *bm, Msg *m, int forward, Rec *ct
     if (!r || !bm || !m) { raise(2, "argument"); return 0; }
     Msg c;
     if (!r->s() || !r->s()->seekBm(*bm, c, ctl)) return 0;
-    while (!r->ok(c, ctl)) if (cancelled(ctl) || !(forward ? r->s()->next(c, ctl) : r->s()->prev(c, ctl))) return 0;
+    do if (cancelled(ctl) || !(forward ? r->s()->next(c, ctl) : r->s()->prev(c, ctl))) return 0; while (!r->ok(c, ctl));
     *m = c;
     r->at(true, c);
     return 1;

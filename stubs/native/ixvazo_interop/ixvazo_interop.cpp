@@ -127,7 +127,7 @@ static void startSinks(const char *app) {
     }
     time_t now = time(nullptr);
     fs::path dir = fs::path(traceDir()) / date(now);
-    string path = (dir / (g_app + "_" + std::to_string(getpid()) + ".i3tlog")).string();
+    string path = (dir / (g_app + "_" + std::to_string(getpid()) + ".ininlog")).string();
     if (g_file && path == g_path) return;
     if (g_file) fclose(g_file);
     std::error_code ec;

@@ -11,7 +11,7 @@ namespace PELMEDEX.Tests.LogViewer
             FileWithData f = FileWithData.from_string(new FileWithData("/logs/a.evt", "System").decorated_filename);
             Assert.Equal("/logs/a.evt", f.filename);
             Assert.Equal("System", f.extraData);
-            Assert.Null(FileWithData.from_string("/logs/b.i3tlog").extraData);
+            Assert.Null(FileWithData.from_string("/logs/b.ininlog").extraData);
         }
 
         [Fact] // job 3: filter undo/redo, a new filter drops the redo states
@@ -46,6 +46,21 @@ namespace PELMEDEX.Tests.LogViewer
             Assert.Equal("u1", back.uuids[0]);
             Assert.Equal("<x/>", back.filter_named);
             Assert.ThrowsAny<System.Exception>(() => new LogWindowSnapshot("2024-01-02 03:04:05"));
+        }
+
+        [Fact] // job 3: imported named filters come back under one AND, each labelled with its name
+        public void ImportedFiltersAreLabelledByName()
+        {
+            string f = System.IO.Path.GetTempFileName();
+            NamedLogFilters nf = new NamedLogFilters();
+            nf.set_filters(new System.Collections.Generic.List<NamedLogFilter> { new NamedLogFilter("Queue", new LogFilterOnFunctionName("P.Work")), new NamedLogFilter("", new LogFilterOnThreadId(7)) });
+            System.IO.File.WriteAllText(f, NamedLogFilters.get_xml_from_filters(nf));
+            ILogFilter root = (ILogFilter)typeof(LogWindow).GetMethod("import_saved_filters", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { f });
+            System.IO.File.Delete(f);
+            System.Collections.Generic.IList<ILogFilter> subs = new System.Collections.Generic.List<ILogFilter>();
+            ((LogFilterOperatorAnd)root).get_sub_operations(subs);
+            Assert.Equal(new[] { "Queue", "Unnamed Filter" }, System.Linq.Enumerable.Select(subs, s => ((ILogFilterContainer)s).label));
+            Assert.All(subs, s => Assert.False(s.is_enabled()));
         }
 
         [Fact] // job 2: rows of one value share one colour, the empty value stays white

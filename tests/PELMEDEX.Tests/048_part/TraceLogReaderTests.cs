@@ -38,7 +38,7 @@ namespace PELMEDEX.Tests.Part048
         public TraceLogReaderTests()
         {
             Directory.CreateDirectory(dir);
-            path = Path.Combine(dir, "App_1.i3tlog");
+            path = Path.Combine(dir, "App_1.ininlog");
             ulong ph = Fnv64(Pass);
             File.WriteAllText(path, "I3TRACELOG\t1\nH\tapp\tApp\nH\tTZOFFSET\t0\nT\t" + Fnv32("Net") + "\tNet\t60\nT\t" + Fnv32("Db") + "\tDb\t80\n"
                 + M(0, 7, "Net", 60, 0, 0, "Main", 10, "", "", "Hello {}", "world\\0")
@@ -94,9 +94,9 @@ namespace PELMEDEX.Tests.Part048
         {
             Assert.True(reader.is_open());
             Assert.Equal(path, reader.filename());
-            Assert.Contains(LogReader.registered_sources(), s => s.file_extensions().Contains(".i3tlog"));
+            Assert.Contains(LogReader.registered_sources(), s => s.file_extensions().Contains(".ininlog"));
             var other = new LogReader(ctx);
-            Assert.Throws<FileNotFoundException>(() => other.open_log(Path.Combine(dir, "none.i3tlog"), null));
+            Assert.Throws<FileNotFoundException>(() => other.open_log(Path.Combine(dir, "none.ininlog"), null));
             Assert.False(other.is_open());
             reader.close();
             Assert.False(reader.is_open());
@@ -139,6 +139,19 @@ namespace PELMEDEX.Tests.Part048
             Assert.Equal(EUserMsgSubtype.user_msg_type_warning, msg.user_msg_type());
             reader.next(msg, null);
             Assert.Equal(EUserMsgSubtype.user_msg_type_error, msg.user_msg_type());
+        }
+
+        [Fact] // the viewer's "next/previous same thread" search starts beside the focused message
+        public void SearchFromBookmarkSkipsTheStartMessage()
+        {
+            var msg = new LogMessage();
+            reader.seek_first(msg, new ReaderControl());
+            var fr = Filtered(reader, new LogFilterOnThreadId(7));
+            Assert.True(fr.search_bookmark(msg.bookmark(), msg, FilteredReader.EScanDirection.eScanDirection_Forward, new ReaderControl()));
+            Assert.Equal("Work:20", msg.function_name() + ":" + msg.line_number());
+            Assert.True(fr.search_bookmark(msg.bookmark(), msg, FilteredReader.EScanDirection.eScanDirection_Backward, new ReaderControl()));
+            Assert.Equal("Main:10", msg.function_name() + ":" + msg.line_number());
+            Assert.False(fr.search_bookmark(msg.bookmark(), msg, FilteredReader.EScanDirection.eScanDirection_Backward, new ReaderControl()));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace PELMEDEX.Tests.Swighelper
         {
             string old = Path.Combine(Dir, "2000-01-01"), recent = Path.Combine(Dir, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
             Directory.CreateDirectory(old);
-            File.WriteAllText(Path.Combine(old, "x.i3tlog"), "x");
+            File.WriteAllText(Path.Combine(old, "x.ininlog"), "x");
             Directory.CreateDirectory(recent);
             using (NestedErrorInfoList failures = ixvazo_interop.cleanup_log_dirs())
                 Assert.Equal(0u, failures.size());
