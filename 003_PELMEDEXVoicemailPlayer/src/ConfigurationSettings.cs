@@ -9,7 +9,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.IceLib.UnifiedMessaging.Configuration;
+// using PELMEDEX.IceLib.UnifiedMessaging.Configuration;  // binds nothing in the tree
 using PELMEDEX.ThinBridge;
 using Interop.Dpapi;
 

@@ -2619,7 +2619,7 @@ namespace PELMEDEX.Voicemail.Player
                         infoTooltip = string.Format(Localization.LoadString("CONN_UP_TOOLTIP"), ServerSIC);
                         infoIcon = Icons.ConnectionUp;
                         break;
-                    case ConnectionState.AttemptingToConnect:
+                    case ConnectionState.Attempting:
                         infoMessage = Localization.LoadString("CONN_ATTEMPTING_STATUS");
                         infoTooltip = string.Format(Localization.LoadString("CONN_ATTEMPTING_TOOLTIP"), ServerSIC);
                         infoIcon = Icons.ConnectionAttempting;
@@ -2681,7 +2681,7 @@ namespace PELMEDEX.Voicemail.Player
             using (TraceTopics.VoicemailPlayer.scope("MainForm.AttemptConnect"))
             {
                 // Don't let this try while we are already connecting
-                if (SessionManager.Instance.Session.ConnectionState == ConnectionState.AttemptingToConnect )
+                if (SessionManager.Instance.Session.ConnectionState == ConnectionState.Attempting )
                 {
                     return;
                 }

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Client.Common.Localization;
+// using PELMEDEX.Client.Common.Localization;  // binds nothing in the tree
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.Client.Common.UI;
-using PELMEDEX.Logging;
+// using PELMEDEX.Logging;  // binds nothing in the tree
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.Connection;
 

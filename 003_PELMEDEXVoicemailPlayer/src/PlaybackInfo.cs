@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.Voicemail;
 using PELMEDEX.IceLib.Connection;
 

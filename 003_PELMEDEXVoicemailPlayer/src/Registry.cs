@@ -118,7 +118,7 @@ namespace PELMEDEX.Voicemail.Player
 
                     // The backup is never set to one of this program's own classes, so repeated
                     // association cannot lose the real previous handler.
-                    if (string.Compare(oldBackupPlayer, PLAYER_CLASS, true, System.Globalization.CultureInfo.InvariantCulture) != 0 &&
+                    if (oldBackupPlayer != null && string.Compare(oldBackupPlayer, PLAYER_CLASS, true, System.Globalization.CultureInfo.InvariantCulture) != 0 &&
                         string.Compare(oldBackupPlayer, LAUNCHER_CLASS, true, System.Globalization.CultureInfo.InvariantCulture) != 0)
                     {
                         rkWAVExt.SetValue(BACKUP_PLAYER, oldBackupPlayer);

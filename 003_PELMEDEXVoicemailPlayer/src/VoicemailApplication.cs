@@ -25,6 +25,7 @@ namespace PELMEDEX.Voicemail.Player
         public static string PopFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Interactive Intelligence\\Interaction Voicemail");
         public static string PopFile = Path.Combine(PopFilePath, "Voicemail.pop");
 		static Mutex m_Mutex;
+		static FileStream m_Lock;
 
 		/// <summary>
 		/// Runs a new application.
@@ -103,6 +104,10 @@ namespace PELMEDEX.Voicemail.Player
 						// A zero timeout makes this a non-blocking try. The mutex is kept for the
 						// process lifetime and released in OnExit.
 						_isFirstInstance = m_Mutex.WaitOne(TimeSpan.Zero, false);
+						// Under Mono a named mutex is local to the process; a lock on a file beside the pop file holds across processes.
+						if (_isFirstInstance && Type.GetType("Mono.Runtime") != null)
+							try { Directory.CreateDirectory(PopFilePath); m_Lock = new FileStream(Path.Combine(PopFilePath, "Voicemail.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite); m_Lock.Lock(0, 1); }
+							catch (IOException) { _isFirstInstance = false; }
 						_mustCheckForFirstInstance = false;
 
                         TraceTopics.VoicemailPlayer.always("IsFirstInstance = {}",_isFirstInstance.ToString());

@@ -20,7 +20,7 @@ namespace PELMEDEX.ThinClient.Desktop
             {
                 // Sorting defaults to code order when the connection is down or the setting is
                 // missing.
-                if (ConnManager.Up && ConnManager.UserSettings.UserSettingsGetValue(UserSettings.ACCOUNT_CODE_SORT_BY_NUMBER, out var ddData))
+                if (ConnManager.Up && ConnManager.UserSettings.UserSettingsGetValue(UserSettings.ACCOUNT_CODE_SORT_BY_NUMBER, out string ddData))
                 {
                     _bSortByCode = UserSettings.IsValueTrue(ddData, _bSortByCode);
                 }

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.QualityManagement;
-using PELMEDEX.ThinClient.ClientServicesHelpers;
-using PELMEDEX.ThinClient.Desktop.Properties;
-using PELMEDEX.ThinClient.Interactions.Common;
-using PELMEDEX.ThinClient.Workspace.ClientInteractions.Outbound;
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Desktop

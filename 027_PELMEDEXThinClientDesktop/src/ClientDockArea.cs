@@ -15,7 +15,6 @@ using PELMEDEX.Client.Common.UI.DynamicGridView;
 using Infragistics.Excel;
 
 using PELMEDEX.ThinBridge.Types;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common;
@@ -454,7 +453,7 @@ namespace PELMEDEX.ThinClient.Desktop
 			{
 				// Key handling runs only inside the client process. Otherwise every key goes to
 				// the base handler.
-				if (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.IS_PELMEDEX)
+				if (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.YES)
 				{
 					// ALT + (ARROW KEY) to move focus (only works for main window)...
 					if ((ModifierKeys & Keys.Alt) == Keys.Alt)
@@ -465,10 +464,10 @@ namespace PELMEDEX.ThinClient.Desktop
 						// is detected through ModifierKeys above.
 						switch (keyData & ~Keys.Alt)
 						{
-							case Keys.Left:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.Left,  DockZone.FindDirection.Left)	as ClientDockZoneTabControl; break;
-							case Keys.Right:	newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.Right, DockZone.FindDirection.Right)	as ClientDockZoneTabControl; break;
-							case Keys.Up:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.Up,    DockZone.FindDirection.Up)		as ClientDockZoneTabControl; break;
-							case Keys.Down:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.Down,  DockZone.FindDirection.Down)	as ClientDockZoneTabControl; break;
+							case Keys.Left:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.MiddleLeft,  DockZone.FindDirection.Left)	as ClientDockZoneTabControl; break;
+							case Keys.Right:	newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.MiddleRight, DockZone.FindDirection.Right)	as ClientDockZoneTabControl; break;
+							case Keys.Up:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.UpperMiddle,    DockZone.FindDirection.Up)		as ClientDockZoneTabControl; break;
+							case Keys.Down:		newDZ	= this.FindNextDockZoneForActiveDockZone(DockZone.FindStartPosition.LowerMiddle,  DockZone.FindDirection.Down)	as ClientDockZoneTabControl; break;
 						}
 						// Move (I'm not worried about removing the MoveFocus function yet)...
 						if (newDZ != null)
@@ -1395,7 +1394,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					}//for(int i = 0; i < 4; i++)
 
 					// Listen for changes...
-					LocalSettings.Events.ValueChanged += new PELMEDEX.ThinClient.Common.LocalSettings.ValueChangedDelegate(Events_ValueChanged);
+					LocalSettings.Events.ValueChanged += new LocalSettings.ValueChangedDelegate(Events_ValueChanged);
 				}//using
 			}//try
 			catch (Exception ex)
@@ -1865,7 +1864,7 @@ namespace PELMEDEX.ThinClient.Desktop
 								{
 									foreach (DirectoryInfo di in di2)
 									{
-										if (di.Category == DirectoryCategoryType.CompanyDirectory)
+										if (di.Category == DirectoryCategoryType.eDirectoryCategoryCompany)
 										{
 											// Mark run once...
 											LocalSettings.SetValue("RunOnce", true);
@@ -2240,7 +2239,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				s_clientDockAreas.Add(this);
 			}//lock
 
-			LocalSettings.Events.ValueChanged += new PELMEDEX.ThinClient.Common.LocalSettings.ValueChangedDelegate(Events_ValueChanged);
+			LocalSettings.Events.ValueChanged += new LocalSettings.ValueChangedDelegate(Events_ValueChanged);
 
 			// Applies the current lock state to the splitters as soon as an area exists.
 			UpdateLockSplitters();

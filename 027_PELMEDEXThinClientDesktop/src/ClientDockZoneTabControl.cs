@@ -171,7 +171,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				// The tab icon is hidden when hosted inside Outlook. The setter ignores its value,
 				// so this is always computed from the host process.
 				ProcessInfo.RIPResult state = ProcessInfo.RunningInOutlookClient();
-				if(state == ProcessInfo.RIPResult.InOutlook)
+				if(state == ProcessInfo.RIPResult.YES)
 				{
 					return false;
 				}

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.Wrappers;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.Windows.Forms;
@@ -82,7 +81,7 @@ namespace PELMEDEX.ThinClient.Desktop
       private static bool _bHasVermillionLicense = false;
       private static bool _bHasOperatorLicense = false;
 
-      private static Client.ClientTypes.ConnectionState _downstate = Client.ClientTypes.ConnectionState.Down;
+      private static ConnectionState _downstate = ConnectionState.Down;
       private static String _strDownStateReason = String.Empty;
       private static String _strLastUserID = String.Empty;
       private static String _strLastICServer = String.Empty;
@@ -298,18 +297,18 @@ namespace PELMEDEX.ThinClient.Desktop
           
               switch (e.State)
               {
-                  case ConnectionState.Attempting:
+                  case IceLib.Connection.ConnectionState.Attempting:
                       // Sets _bConnectionInProgress, so a manual Connect or Disconnect is refused
                       // while IceLib itself is reconnecting.
                       PerformStartNewConnectionCallbacks();
                       break;
 
-                  case ConnectionState.Up:
+                  case IceLib.Connection.ConnectionState.Up:
                       // Creates the wrapper session on reconnects too, when Connect was not the
                       // caller. On a normal Connect, _session already exists and this does
                       // nothing.
                       CreateSession();
-                      _session.ConnectionState = Client.ClientTypes.ConnectionState.Up;
+                      _session.ConnectionState = ConnectionState.Up;
                       InitializeStatusMessageList();
                       InitializeUserRightsSettings();
                       // Only a fresh successful connect fires the up callbacks. Up events with any
@@ -320,42 +319,42 @@ namespace PELMEDEX.ThinClient.Desktop
                       }
                       break;
 
-                  case ConnectionState.Down:
+                  case IceLib.Connection.ConnectionState.Down:
                       TearDownStatusMessageList();
                       TearDownUserRightsSettings();
                       // Any reason not listed below, and BadLoginState too, is reported as a plain
                       // Down.
-                      Client.ClientTypes.ConnectionState originalState = Client.ClientTypes.ConnectionState.Down; // default to 'Down'
+                      ConnectionState originalState = ConnectionState.Down; // default to 'Down'
                       switch (e.Reason) 
                       {
                           case ConnectionStateReason.ConnectTimeout:
-                              originalState = Client.ClientTypes.ConnectionState.ConnectionTimeout;
+                              originalState = ConnectionState.ConnectionTimeout;
                               break;
                           case ConnectionStateReason.NotLicensed:
-                              originalState = Client.ClientTypes.ConnectionState.NoLicense;
+                              originalState = ConnectionState.NoLicense;
                               break;
                           case ConnectionStateReason.NoUserInService:
-                              originalState = Client.ClientTypes.ConnectionState.NoUserInService;
+                              originalState = ConnectionState.NoUserInService;
                               break;
                           case ConnectionStateReason.UserRejected:
                               // A rejected user is shown as an approval timeout, not as its own
                               // state.
-                              originalState = Client.ClientTypes.ConnectionState.ApproveTimeout;
+                              originalState = ConnectionState.ApproveTimeout;
                               break;
                           case ConnectionStateReason.BadServerAddress:
-                              originalState = Client.ClientTypes.ConnectionState.BadServerAddress;
+                              originalState = ConnectionState.BadServerAddress;
                               break;
                           case ConnectionStateReason.UnsupportedClient:
-                              originalState = Client.ClientTypes.ConnectionState.UnsupportedClient;
+                              originalState = ConnectionState.UnsupportedClient;
                               break;
                           case ConnectionStateReason.UserAccessDenied:
-                              originalState = Client.ClientTypes.ConnectionState.WrongUserIDorPW;
+                              originalState = ConnectionState.WrongUserIDorPW;
                               break;
                           case ConnectionStateReason.BadStationAddress:
-                              originalState = Client.ClientTypes.ConnectionState.BadStationAddress;
+                              originalState = ConnectionState.BadStationAddress;
                               break;
                           case ConnectionStateReason.BadLoginState:
-                              originalState = Client.ClientTypes.ConnectionState.Down;
+                              originalState = ConnectionState.Down;
                               break;
                       }
                       // Guarded because a down event can arrive after EmptySession has already
@@ -656,7 +655,7 @@ namespace PELMEDEX.ThinClient.Desktop
                   var identityDetail = "YOUR_NET_EDITION_IDENTITY_ID";
                   var productName = "Interaction Client .NET Edition";
 
-                  if (PELMEDEX.ThinClient.Common.ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.True)
+                  if (PELMEDEX.ThinClient.Common.ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES)
                   {
                      identityDetail = "YOUR_OUTLOOK_EDITION_IDENTITY_ID";
                      productName = "Interaction Client Outlook Edition";
@@ -666,10 +665,10 @@ namespace PELMEDEX.ThinClient.Desktop
                   _customParameters["identitydetail"] = identityDetail;
                   var sessionSettings = new SessionSettings(_customParameters)
                   {
-                     ClassOfService = ClassOfService.Default,
+                     ClassOfService = IceLib.Connection.ClassOfService.Default,
                      ApplicationName = productName,
                      IsoLanguage = CultureInfo.CurrentUICulture.Name,
-                     DeviceType = DeviceType.Cic,
+                     DeviceType = IceLib.Connection.DeviceType.Cic,
                   };
 
                   // Clears the IceLib flag from ReadyForInteractions, so the session does not
@@ -730,7 +729,7 @@ namespace PELMEDEX.ThinClient.Desktop
                       // connect still succeeds.
                       var storedCredentials = new StoredCredentials(_customParameters["product"], sessionSettings, hostSettings, authSettings, stationSettings, DocSettings.SavePassword);
                       // Set credentials differently depending on Client
-                      if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.True)
+                      if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES)
                       {
                           // The second argument differs for the Outlook host. Its meaning belongs
                           // to CommonCredentials.
@@ -1212,7 +1211,7 @@ namespace PELMEDEX.ThinClient.Desktop
          get { return _Instance.m_IceLibSession.IsEncrypted; }
       }
 
-      public static Client.ClientTypes.ConnectionState DownState
+      public static ConnectionState DownState
       {
          get { return _downstate; }
       }
@@ -1222,7 +1221,7 @@ namespace PELMEDEX.ThinClient.Desktop
          get { return _strDownStateReason; }
       }
 
-      private static void UpdateDownState(Client.ClientTypes.ConnectionState p_DownState, String p_Msg)
+      private static void UpdateDownState(ConnectionState p_DownState, String p_Msg)
       {
          _downstate = p_DownState;
          // A null message is stored as empty, so DownStateReason is never null.
@@ -1232,7 +1231,7 @@ namespace PELMEDEX.ThinClient.Desktop
       private static void ClearDownState()
       {
          // Clearing the down state sets it to Up, so DownState doubles as the last known state.
-         _downstate = Client.ClientTypes.ConnectionState.Up;
+         _downstate = ConnectionState.Up;
          _strDownStateReason = String.Empty;
       }
 
@@ -1298,7 +1297,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
                       // Turned off only when the process check answers False for the .NET client.
                       // Any other answer leaves the console on.
-                      if (oc && (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.False))
+                      if (oc && (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.NO))
                       {
                           TraceTopics.Desktop.always("The OperatorConsole license is enabled but since this is not the Interaction Client .Net Edition, the operator console functionality is being turned off. ");
                           oc = false;
@@ -2018,7 +2017,7 @@ namespace PELMEDEX.ThinClient.Desktop
       /// </summary>
       /// <param name="p_DownState">connection state</param>
       /// <param name="p_Msg">a descriptive message</param>
-      public void ConnectionDown(Client.ClientTypes.ConnectionState p_DownState, string p_Msg)
+      public void ConnectionDown(ConnectionState p_DownState, string p_Msg)
       {
          using (TraceTopics.Desktop.scope("ConnManger.ConnectionDown"))
          {

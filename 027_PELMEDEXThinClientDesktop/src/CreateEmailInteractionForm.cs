@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.QualityManagement;
-using PELMEDEX.ThinClient.ClientServicesHelpers;
-using PELMEDEX.ThinClient.Desktop.Properties;
-using PELMEDEX.ThinClient.Interactions.Common;
-using PELMEDEX.ThinClient.Workspace.ClientInteractions.Outbound;
 
 namespace PELMEDEX.ThinClient.Desktop
 {
@@ -17,7 +12,7 @@ namespace PELMEDEX.ThinClient.Desktop
     /// </summary>
     public class CreateEmailInteractionForm : Form
     {
-        private static Bitmap _FormIcon = global::PELMEDEX.ThinClient.Desktop.Properties.Resources.EmailNormal32nm;
+        private static Bitmap _FormIcon = global::PELMEDEX.ThinClient.Desktop.Resources.EmailNormal32nm;
         private ImageList _imageList;
 
         #region Constructors
@@ -285,9 +280,9 @@ namespace PELMEDEX.ThinClient.Desktop
 
                 Bitmap[] bitmaps =
                     {
-                        global::PELMEDEX.ThinClient.Desktop.Properties.Resources.Workgroup32nm,
-                        global::PELMEDEX.ThinClient.Desktop.Properties.Resources.EmailNormal32nm,
-                        global::PELMEDEX.ThinClient.Desktop.Properties.Resources.AccountCode24nm,
+                        global::PELMEDEX.ThinClient.Desktop.Resources.Workgroup32nm,
+                        global::PELMEDEX.ThinClient.Desktop.Resources.EmailNormal32nm,
+                        global::PELMEDEX.ThinClient.Desktop.Resources.AccountCode24nm,
                     };
 
                 foreach (Bitmap imageItem in bitmaps)

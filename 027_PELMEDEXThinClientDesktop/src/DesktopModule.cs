@@ -4,8 +4,6 @@ using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Directories;
 
-using PELMEDEX.ThinClient.Core;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Services;
 using PELMEDEX.ThinClient.Desktop.Addin;
 using PELMEDEX.ThinClient.Desktop.AddIn;

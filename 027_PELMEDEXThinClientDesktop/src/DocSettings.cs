@@ -116,7 +116,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				else
 				{
 					//Protect the Password from other users... Uses Windows 2000/XP User-specific key  This is "CryptProtectData"
-					Interop.Dpapi.DataProtector dpProtector = new Interop.Dpapi.DataProtector(Interop.Dpapi.Store.USE_CURRENT_USER);
+					global::Interop.Dpapi.DataProtector dpProtector = new global::Interop.Dpapi.DataProtector(global::Interop.Dpapi.Store.USE_USER_STORE);
 					string strEncryptedPassword = GetValue("Password");
 					if ((strEncryptedPassword != null) && (strEncryptedPassword.Length > 0))
 					{
@@ -147,7 +147,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					else
 					{
 						//Protect the Password from other users... Uses Windows 2000/XP User-specific key  This is "CryptProtectData"
-						Interop.Dpapi.DataProtector dpProtector = new Interop.Dpapi.DataProtector(Interop.Dpapi.Store.USE_CURRENT_USER);
+						global::Interop.Dpapi.DataProtector dpProtector = new global::Interop.Dpapi.DataProtector(global::Interop.Dpapi.Store.USE_USER_STORE);
 						string strEncryptedPassword = dpProtector.Encrypt(value);
 						SetValue("Password", strEncryptedPassword);
 						_strPasswordPlainText = null;

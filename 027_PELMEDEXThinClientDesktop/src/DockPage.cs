@@ -182,7 +182,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			get
 			{
-				return PELMEDEX.ThinClient.Docking.ControlInitializer.InitializationType.OverThreadLimit;
+				return PELMEDEX.ThinClient.Docking.ControlInitializer.InitializationType.OnIdle;
 			}
 		}
 

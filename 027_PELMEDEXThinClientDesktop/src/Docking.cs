@@ -57,11 +57,11 @@ namespace PELMEDEX.ThinClient.Desktop
     /// <param name="NewPageLabel">Label to set PageDescription to.</param>
     public void SetPageLabel(PageDescription pd, string NewPageLabel)
     {
-      using (TraceTopics.Desktop.Scope("ClientDockAreaArrayList.SetPageLabel"))
+      using (TraceTopics.Desktop.scope("ClientDockAreaArrayList.SetPageLabel"))
       {
         try
         {
-          TraceTopics.Desktop.Note("Processing {} client dock area(s).", Count);
+          TraceTopics.Desktop.note("Processing {} client dock area(s).", Count);
           // An exception from one dock area stops the loop, so the areas after it keep the old
           // label. The exception is logged and not rethrown.
           for (int i = 0; i < Count; ++i)
@@ -69,7 +69,7 @@ namespace PELMEDEX.ThinClient.Desktop
         }
         catch (Exception exc)
         {
-          TraceTopics.Desktop.Exception(exc, "Exception caught updating page labels");
+          TraceTopics.Desktop.exception(exc, "Exception caught updating page labels");
         }
       }
     }
@@ -82,28 +82,28 @@ namespace PELMEDEX.ThinClient.Desktop
     /// <returns>The number of pages removed.</returns>
     public int RemovePageForPageDescription(PageDescription PageToRemove)
     {
-      using (TraceTopics.Desktop.Scope("ClientDockAreaArrayList.RemovePageForPageDescription"))
+      using (TraceTopics.Desktop.scope("ClientDockAreaArrayList.RemovePageForPageDescription"))
       {
         int retval = 0;
         // A null description removes nothing and returns 0.
         if (PageToRemove != null)
         {
           int removedPageCount = 0;
-          TraceTopics.Desktop.Note("Removing page with PageDescription of '{}' if it exists.  " +
+          TraceTopics.Desktop.note("Removing page with PageDescription of '{}' if it exists.  " +
             "Processing {} client dock area(s).", PageToRemove.ToString(), Count);
           foreach (ClientDockArea da in ClientDockArea.DockAreas)
           {
             // Each area removes every page whose tag equals PageToRemove, so duplicates are all
             // removed and counted.
             removedPageCount = da.RemoveDockZoneItemsForTag(PageToRemove, true);
-            TraceTopics.Desktop.Note("In ClientDockArea ( ID : '{}' ), removed {} page(s)", 
+            TraceTopics.Desktop.note("In ClientDockArea ( ID : '{}' ), removed {} page(s)", 
               da.ID, removedPageCount);
             retval += removedPageCount;
           }
         }
         else
-          TraceTopics.Desktop.Warning("null PageToRemove passed in to RemovePageForPageDescription.  Nothing to do.");
-        TraceTopics.Desktop.Verbose("Return: {}", retval);
+          TraceTopics.Desktop.warning("null PageToRemove passed in to RemovePageForPageDescription.  Nothing to do.");
+        TraceTopics.Desktop.verbose("Return: {}", retval);
         return retval;
       }
     }
@@ -171,7 +171,7 @@ namespace PELMEDEX.ThinClient.Desktop
       {
         // Exceptions are logged and swallowed, so a read error also produces null rather than
         // propagating.
-        TraceTopics.Desktop.Exception(exc, "Exception caught in CreateDockCoreInstanceFromCustomXML");
+        TraceTopics.Desktop.exception(exc, "Exception caught in CreateDockCoreInstanceFromCustomXML");
       }
       return retval;
     }
@@ -383,7 +383,7 @@ namespace PELMEDEX.ThinClient.Desktop
       }
       catch (Exception exc)
       {
-        TraceTopics.Desktop.Exception(exc, "Exception caught updating a client page PageDescription");
+        TraceTopics.Desktop.exception(exc, "Exception caught updating a client page PageDescription");
       }
 
       return retval;
@@ -408,7 +408,7 @@ namespace PELMEDEX.ThinClient.Desktop
     {
       if (xtr == null)
       {
-        TraceTopics.Desktop.Error("Unable to configure DockTabPageContents because DockXmlTextReader passed in was null.");
+        TraceTopics.Desktop.error("Unable to configure DockTabPageContents because DockXmlTextReader passed in was null.");
         return false;
       }
 
@@ -453,17 +453,17 @@ namespace PELMEDEX.ThinClient.Desktop
                 retval = true;
               }
               else
-                TraceTopics.Desktop.Warning("The DockPageFactory could not create the page with the description '{}'.  " +
+                TraceTopics.Desktop.warning("The DockPageFactory could not create the page with the description '{}'.  " +
                   "This page will not be displayed in the client.", pd.ToString());
             }
             else
-              TraceTopics.Desktop.Error("No page factory available to construct client page.");
+              TraceTopics.Desktop.error("No page factory available to construct client page.");
           }
           else
-            TraceTopics.Desktop.Error("No client dock area specified for adding the client page to.");
+            TraceTopics.Desktop.error("No client dock area specified for adding the client page to.");
 	      }
 	      else
-		      TraceTopics.Desktop.Error("No PageDescription found in XML.");
+		      TraceTopics.Desktop.error("No PageDescription found in XML.");
 
 	      // When the reader landed on a PageDescription start element, read on to its end element
 	      // so the outer layout reader resumes after this page's block. This also applies when
@@ -472,7 +472,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		      xtr.ReadToNextEndElement("PageDescription");      }
       catch (Exception exc)
       {
-        TraceTopics.Desktop.Exception(exc, "Exception caught in ConfigureDockTabPageContentsFromCustomXML");
+        TraceTopics.Desktop.exception(exc, "Exception caught in ConfigureDockTabPageContentsFromCustomXML");
       }
 
       return retval;
@@ -507,7 +507,7 @@ namespace PELMEDEX.ThinClient.Desktop
       }
       catch (Exception exc)
       {
-        TraceTopics.Desktop.Exception(exc, "Exception caught in SaveDockTabPageContentsToCustomDataXML");
+        TraceTopics.Desktop.exception(exc, "Exception caught in SaveDockTabPageContentsToCustomDataXML");
         retval = false;
       }
 
@@ -526,7 +526,7 @@ namespace PELMEDEX.ThinClient.Desktop
       // First check whether the work we need to do should take place on a different thread than the caller.
       if (this.InvokeRequired)
       {
-        TraceTopics.Desktop.Note("ClientDockPage.UpdateToolTip (invoke)");
+        TraceTopics.Desktop.note("ClientDockPage.UpdateToolTip (invoke)");
         // BeginInvoke queues the call and returns at once, so the tooltip is set later on the
         // control's thread, where this same method runs again and takes the path below.
         this.BeginInvoke(new MethodInvoker(this.UpdateToolTip));
@@ -534,7 +534,7 @@ namespace PELMEDEX.ThinClient.Desktop
       }
 
       // If we're here, then the execution needs to take place on main thread.
-      using ( TraceTopics.Desktop.Scope( "ClientDockPage.UpdateToolTip" ) )
+      using ( TraceTopics.Desktop.scope( "ClientDockPage.UpdateToolTip" ) )
       {
         string toolTip = String.Empty;
 
@@ -550,7 +550,7 @@ namespace PELMEDEX.ThinClient.Desktop
             if ( LocalSettings.GetConfigValue( "EnableQuickKeys", true ) && ConnManager.OperatorConsole)
             {
               // Check to see if the quick key manager has an assigned key for this page.
-              TraceTopics.Desktop.Verbose( "Looking up key in QuickKeyManager for PageDescription '{}'", desc.ToString() );
+              TraceTopics.Desktop.verbose( "Looking up key in QuickKeyManager for PageDescription '{}'", desc.ToString() );
               // A key from QuickKeyManager takes precedence. The description's own Shortcut is
               // consulted only when this returns Keys.None.
               Keys k = QuickKeyManager.Get( desc );
@@ -560,12 +560,12 @@ namespace PELMEDEX.ThinClient.Desktop
                 // The page isn't in the quick key manager - it wasn't a special page
                 // that they had a key for.  Let's see if the page has a shortcut assigned in its page
                 // description.
-                TraceTopics.Desktop.Verbose( "No key found in QuickKeyManager.  Checking PageDescription itself." );
+                TraceTopics.Desktop.verbose( "No key found in QuickKeyManager.  Checking PageDescription itself." );
                 if ( ( desc.Shortcut != null ) && ( desc.Shortcut.Length > 0 ) )
                 {
                   try
                   {
-                    TraceTopics.Desktop.Verbose( "Attempting to cast shortcut to Keys value." );
+                    TraceTopics.Desktop.verbose( "Attempting to cast shortcut to Keys value." );
                     // The parse ignores case and accepts comma-separated flag names, such as
                     // "control, F5". Any unparsable text falls back to Keys.None, so the tooltip
                     // then shows no shortcut.
@@ -573,7 +573,7 @@ namespace PELMEDEX.ThinClient.Desktop
                   }
                   catch ( Exception )
                   {
-                    TraceTopics.Desktop.Warning( "DockZone.AddPage Unable to parse PageDescription shortcut [{}] into Keys enum", desc.Shortcut);
+                    TraceTopics.Desktop.warning( "DockZone.AddPage Unable to parse PageDescription shortcut [{}] into Keys enum", desc.Shortcut);
                     k = Keys.None;
                   }
                 }
@@ -590,17 +590,17 @@ namespace PELMEDEX.ThinClient.Desktop
             // The page text is combined with the shortcut part, which may be an empty string when
             // there is no key.
             toolTip = String.Format( str2, page.Text, toolTip);
-            TraceTopics.Desktop.Note( "Setting client dock tab page tooltip to '{}'", toolTip );
+            TraceTopics.Desktop.note( "Setting client dock tab page tooltip to '{}'", toolTip );
           }
           else
-            TraceTopics.Desktop.Warning( "The contained DockPage's PageDescription is null.  No tooltip text to set." );
+            TraceTopics.Desktop.warning( "The contained DockPage's PageDescription is null.  No tooltip text to set." );
         }
         else
-          TraceTopics.Desktop.Note( "Contained DockPage is null.  No tooltip text to set." );
+          TraceTopics.Desktop.note( "Contained DockPage is null.  No tooltip text to set." );
 
         // Last but not least, set the tool tip.
         this.ToolTipText = toolTip.Trim(); //remove spaces for a page with no shortcut
-        TraceTopics.Desktop.Status( "Setting tooltip to '{}'", this.ToolTipText );
+        TraceTopics.Desktop.status( "Setting tooltip to '{}'", this.ToolTipText );
       }
     }
 
@@ -617,16 +617,16 @@ namespace PELMEDEX.ThinClient.Desktop
 
     static void ClientDockTabPageAdded( ClientDockTabPage NewDockTabPage )
     {
-      using ( TraceTopics.Desktop.Scope("ClientDockTabPage.ClientDockTabPageAdded" ) )
+      using ( TraceTopics.Desktop.scope("ClientDockTabPage.ClientDockTabPageAdded" ) )
       {
         // A null page is only logged. No tooltip update is attempted.
         if ( NewDockTabPage != null )
         {
-          TraceTopics.Desktop.Note( "Calling UpdateToolTip to update ClientDockTabPage's tooltip text." );
+          TraceTopics.Desktop.note( "Calling UpdateToolTip to update ClientDockTabPage's tooltip text." );
           NewDockTabPage.UpdateToolTip();
         }
         else
-          TraceTopics.Desktop.Warning( "null DockTabPage passed in to ClientDockTabPage.ClientDockTabPageAdded" );
+          TraceTopics.Desktop.warning( "null DockTabPage passed in to ClientDockTabPage.ClientDockTabPageAdded" );
       }
     }
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using PELMEDEX.Client.Common.Interactions;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.Windows.Forms;
 

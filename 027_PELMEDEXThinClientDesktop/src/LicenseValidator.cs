@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PELMEDEX.Diagnostics;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.Attributes;
 using System.Reflection;
@@ -28,7 +27,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
             // If the session is not up yet, _LicenseProvider stays null; any uncached check then
             // throws inside Validate and is reported as false.
-            if (_Session.ConnectionState == ConnectionState.Up)
+            if (_Session.ConnectionState == IceLib.Connection.ConnectionState.Up)
                 InitializeLicenseProvider();
 
             _Session.ConnectionStateChanged += OnConnectionStateChanged;
@@ -43,7 +42,7 @@ namespace PELMEDEX.ThinClient.Desktop
             // provider.
             switch (_Session.ConnectionState)
             {
-                case ConnectionState.Up:
+                case IceLib.Connection.ConnectionState.Up:
                     InitializeLicenseProvider();
                     break;
             }

@@ -370,7 +370,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			if (LocalSettings._shownSetError == false)
 			{
-				PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(PELMEDEX.Localization.LoadString("REG_WRITE_ERROR"), PELMEDEX.Localization.LoadString("APP_TITLE"));
+				PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(PELMEDEX.ThinClient.Localization.LoadString("REG_WRITE_ERROR"), PELMEDEX.ThinClient.Localization.LoadString("APP_TITLE"));
 				LocalSettings._shownSetError = true;
 			}
 		}
@@ -518,7 +518,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			if (LocalSettings._bShownGetError == false)
 			{
-				PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(PELMEDEX.Localization.LoadString("REG_READ_ERROR"), PELMEDEX.Localization.LoadString("APP_TITLE"));
+				PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(PELMEDEX.ThinClient.Localization.LoadString("REG_READ_ERROR"), PELMEDEX.ThinClient.Localization.LoadString("APP_TITLE"));
 				LocalSettings._bShownGetError = true;
 			}
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using Interactions = PELMEDEX.IceLib.Interactions;
+using Interactions = PELMEDEX.ThinClient;
 
 namespace PELMEDEX.ThinClient.Desktop
 {

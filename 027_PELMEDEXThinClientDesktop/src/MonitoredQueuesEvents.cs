@@ -8,23 +8,15 @@ using System.Collections;
 using System.Threading;
 
 using PELMEDEX.IceLib.Configuration;
-using PELMEDEX.IceLib.Common;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Directories;
-using PELMEDEX.IceLib.Statistics;
 
-using PELMEDEX.ThinClient.Common.Communication;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.InteractionManagement;
-using PELMEDEX.ThinClient.Desktop.Controls;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.Windows.Forms;
 
-using QueueWatchEventArgs = PELMEDEX.IceLib.Interactions.QueueWatchEventArgs;
-using Queue = PELMEDEX.IceLib.Interactions.Queue;
 using System.Runtime.CompilerServices;
 using PELMEDEX.IceLib.People;
 
@@ -487,11 +479,11 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			IntcHelpers intcHelp = new IntcHelpers(ConnManager.Interactions);
 
-			if (IntcHelpers.InteractionDirection.Outbound == intcHelp.Direction(interaction))
+			if (IntcHelpers.InteractionDirection.eOutgoing == intcHelp.Direction(interaction))
 			{
 				this.UpdatedOutboundInteractionEvent(interaction);
 			}
-			else if (IntcHelpers.InteractionDirection.Inbound == intcHelp.Direction(interaction))
+			else if (IntcHelpers.InteractionDirection.eIncoming == intcHelp.Direction(interaction))
 			{
 				this.UpdatedInboundInteractionEvent(interaction);
 			}
@@ -704,7 +696,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				try
 				{
 					IntcHelpers helper = new IntcHelpers(ConnManager.Interactions);
-					if (IntcHelpers.InteractionDirection.Inbound == helper.Direction(interaction))
+					if (IntcHelpers.InteractionDirection.eIncoming == helper.Direction(interaction))
 					{
 						lock (_arrInboundInterations)
 						{
@@ -1204,7 +1196,7 @@ namespace PELMEDEX.ThinClient.Desktop
 			lock (_arrOutboundInterations)
 			{
 				IntcHelpers helper = new IntcHelpers(ConnManager.Interactions);
-				if (IntcHelpers.InteractionDirection.Outbound == helper.Direction(interaction))
+				if (IntcHelpers.InteractionDirection.eOutgoing == helper.Direction(interaction))
 				{
 					// fire new event off
 					MonitoredInteraction intcNew = new MonitoredInteraction(interaction, scopedQueueName);

@@ -4,12 +4,11 @@ namespace PELMEDEX.ThinClient.Desktop
     using System.Collections;
     using System.Collections.Generic;
     using System.IO;
+    using DirectoryInfo = PELMEDEX.ThinClient.DirectoryInfo;
     using System.Diagnostics;
     using PELMEDEX.IceLib.Directories;
-    using PELMEDEX.IceLib.Connection;
-    using PELMEDEX.ThinClient.Core.Logging;
-    using PELMEDEX.ThinClient.ClientTypes;
     using PELMEDEX.ThinBridge;
+    using StationSettings = PELMEDEX.IceLib.Connection.StationSettings;
 
     /// <summary>
     /// Specialized no-op session used to allow the thin clients to run for administrative

@@ -61,7 +61,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			PageDescription pdTmp = PageDescription.CreateDirectoryPageDescription(SpeedDialIdentifier, SpeedDialIsLocked, SpeedDialLabel);
 			
-			pdTmp.CategoryEx = DirectoryCategoryType.SpeedDial.ToString();
+			pdTmp.CategoryEx = DirectoryCategoryType.eDirectoryCategorySpeedDial.ToString();
 			// Overrides the pipe string set by CreateDirectoryPageDescription, so speed dial pages
 			// carry an empty original description.
 			pdTmp.OriginalDescrption = string.Empty;		// no original description since this isn't passed to connect anymore.
@@ -231,7 +231,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					{
 						foreach (DirectoryInfo di in diAvailableDirectories)
 						{
-							if (di.Category == DirectoryCategoryType.CompanyDirectory)
+							if (di.Category == DirectoryCategoryType.eDirectoryCategoryCompany)
 							{
 								PageDescription pd = CreateDirectoryPageDescription(di);
                                 pd.Shortcut = System.Windows.Forms.Keys.F3.ToString();
@@ -515,7 +515,7 @@ namespace PELMEDEX.ThinClient.Desktop
 							// parse category ex (if fails, throw and return false in the catch)
 							DirectoryCategoryType dct = (DirectoryCategoryType)Enum.Parse(typeof(DirectoryCategoryType), this.CategoryEx, true);
 
-							return dct == DirectoryCategoryType.SpeedDial;
+							return dct == DirectoryCategoryType.eDirectoryCategorySpeedDial;
 						} // end if
 					} // end try
 					catch

@@ -3,7 +3,6 @@ using PELMEDEX.ThinClient.Desktop;
 using System.Collections;
 using System.Collections.Generic;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.IceLib.Profile;
 using System.Timers;
 using System.Threading;
 

@@ -51,7 +51,7 @@ namespace PELMEDEX.ThinClient.Desktop
 						{
                             TraceTopics.Desktop.note("Saving off updated dock area layout.");
 							// Settings are saved through the first area only.
-							rgClientDockAreas[0].SaveSettings();
+							((ClientDockArea)rgClientDockAreas[0]).SaveSettings();
 						}
 						
 					}

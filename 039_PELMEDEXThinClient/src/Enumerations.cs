@@ -7,6 +7,7 @@ namespace PELMEDEX.ThinClient
     ///</summary>
     public enum ConnectionState
     {
+        None = 0,
         /// <summary>
         /// A connection is up
         /// </summary>
@@ -290,7 +291,7 @@ namespace PELMEDEX.ThinClient
         /// LAST
         /// </summary>
         eDeviceTypeLast,
-        Full, Win, WinCE, PDA, Telephony, Web, Unknown, MobileDevice
+        Full, Win, WinCE, PDA, Telephony, Web, Unknown, MobileDevice, NoOp
     }
 
     /// <summary>
@@ -312,7 +313,7 @@ namespace PELMEDEX.ThinClient
         /// SparselyAvailable ClassOfService
         /// </summary>
         eClassOfServiceSparselyAvailable,
-        Supervisor, Agent, Scripter
+        Supervisor, Agent, Scripter, NoOp
     }
 
     #region EmailImportance

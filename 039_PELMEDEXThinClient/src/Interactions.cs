@@ -11,6 +11,8 @@ namespace PELMEDEX.ThinClient
         /// </summary>
         eModeSyncCallAllocd = 33,
         eModeSyncCallStarted = 34,
-        eModeSyncCallCompleted = 35
+        eModeSyncCallCompleted = 35,
+        // Call options (flags above the native values).
+        UserInitiated = 0x100, NoNodeRouting = 0x200, EnableRinging = 0x400, AutoAnswer = 0x800, StartMuted = 0x1000
     }
 }

@@ -159,7 +159,7 @@ namespace PELMEDEX.ThinClient.Desktop.Reminders
       this.Controls.Add( this.listWorkItems );
       this.Controls.Add( this.lblDueDate );
       this.Controls.Add( this.lblDescription );
-      this.DisconnectedBehavior = DisconnectedBehavior.Close;
+      this.DisconnectedBehavior = PELMEDEX.ThinClient.Controls.DisconnectedBehavior.Close;
       this.FormBorderStyle = FormBorderStyle.FixedDialog;
       this.MaximizeBox = false;
       this.Name = "ReminderForm";

@@ -10,5 +10,14 @@ namespace PELMEDEX.Reflection
             object[] attributes = provider.GetCustomAttributes(typeof(T), true);
             return attributes.Length > 0 ? (T)attributes[0] : null;
         }
+
+        /// <summary>All attributes of type T on the assembly, type or member.</summary>
+        public static T[] GetCustomAttributes<T>(ICustomAttributeProvider provider, bool inherit) where T : class
+        {
+            object[] attributes = provider.GetCustomAttributes(typeof(T), inherit);
+            T[] result = new T[attributes.Length];
+            attributes.CopyTo(result, 0);
+            return result;
+        }
     }
 }

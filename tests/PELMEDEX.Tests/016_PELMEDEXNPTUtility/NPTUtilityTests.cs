@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -80,7 +81,10 @@ namespace PELMEDEX.Tests.NPTUtility
             File.SetAttributes(dir + "cache/sub/a.msp", FileAttributes.ReadOnly);
 
             Call("RemoveRegistryAdditionsToI3Products", Server, Npt);
-            Assert.True((bool)Call("FindAndKillProcess", "PelmedexInstallTmpFileLocker"));
+            // Other processes may end while the program walks the process list (it then throws): try again.
+            bool killed = false;
+            for (int i = 0; i < 10 && !killed; i++) { try { killed = (bool)Call("FindAndKillProcess", "PelmedexInstallTmpFileLocker"); } catch (TargetInvocationException) { } if (!killed) Thread.Sleep(200); }
+            Assert.True(killed);
             Call("DeleteFilesInCacheDir", new DirectoryInfo(dir + "cache"));
 
             Assert.Null(Registry.LocalMachine.OpenSubKey(Uninstall + Npt + "-I3"));

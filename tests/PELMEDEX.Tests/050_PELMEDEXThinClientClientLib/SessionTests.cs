@@ -115,7 +115,7 @@ namespace PELMEDEX.Tests.ClientLib
             Assert.Equal(DirectoryResult.Contacts, result);
             Assert.Equal("c1", Assert.Single(rows).Key);
             Assert.True(more);
-            Assert.Equal(5, customers.Schema.Columns.Length);
+            Assert.Equal(6, customers.Schema.Columns.Length); // the attributes of the contacts in the data file
         }
 
         [Fact]

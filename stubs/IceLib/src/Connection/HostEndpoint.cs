@@ -4,6 +4,7 @@ namespace PELMEDEX.IceLib.Connection
     public class HostEndpoint
     {
         public const int DefaultPort = 3952;
+        public const string DefaultHost = "localhost";
 
         public HostEndpoint(string host) : this(host, DefaultPort) { }
 

@@ -1,7 +1,7 @@
 // Stand-in for the vendor client SDK (PELMEDEX.IceLib): user name and password credentials.
 namespace PELMEDEX.IceLib.Connection
 {
-    public class ICAuthSettings : AuthSettings
+    public partial class ICAuthSettings : AuthSettings
     {
         public ICAuthSettings(string userId, string password)
         {

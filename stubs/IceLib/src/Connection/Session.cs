@@ -37,6 +37,26 @@ namespace PELMEDEX.IceLib.Connection
         public string ICServer { get { return StandInServer.Instance.Data.ServerName; } }
         public TimeSpan ClockSkew { get { return TimeSpan.Zero; } }
         public bool AutoReconnectEnabled { get; set; }
+        public int AutoReconnectInterval { get; private set; }
+        public int AutoReconnectMaximum { get; private set; }
+        public bool IsReadyForInteractions { get; private set; }
+
+        public void SetAutoReconnectInterval(int seconds) { SetAutoReconnectInterval(seconds, -1); }
+        public void SetAutoReconnectInterval(int seconds, int maximumSeconds) { AutoReconnectInterval = seconds; AutoReconnectMaximum = maximumSeconds; }
+
+        /// <summary>Tells the server the client can take interactions now (needs a connected session).</summary>
+        public void SetReadyForInteractionsAsync(System.ComponentModel.AsyncCompletedEventHandler completed, object userState)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate
+            {
+                Exception error = null;
+                try { CheckSession(); IsReadyForInteractions = true; }
+                catch (Exception e) { error = e; }
+                if (completed != null) completed(this, new System.ComponentModel.AsyncCompletedEventArgs(error, false, userState));
+            });
+        }
+        /// <summary>The stand-in server runs in this process: nothing goes over a network, nothing is encrypted.</summary>
+        public bool IsEncrypted { get { return false; } }
 
         public void Connect(SessionSettings sessionSettings, HostSettings hostSettings, AuthSettings authSettings, StationSettings stationSettings)
         {
@@ -47,7 +67,8 @@ namespace PELMEDEX.IceLib.Connection
             {
                 StandInServer server = StandInServer.Instance;
                 ICAuthSettings ic = authSettings as ICAuthSettings;
-                ServerUser user = ic != null ? server.Logon(ic.UserId, ic.Password) : server.LogonWindows(Environment.UserName);
+                AlternateWindowsAuthSettings alt = authSettings as AlternateWindowsAuthSettings;
+                ServerUser user = ic != null ? server.Logon(ic.UserId, ic.Password) : alt != null ? server.Logon(alt.AccountName, alt.Password) : server.LogonWindows(Environment.UserName);
                 CheckStation(stationSettings);
                 m_SessionSettings = sessionSettings;
                 m_HostSettings = hostSettings;
@@ -63,7 +84,7 @@ namespace PELMEDEX.IceLib.Connection
                 SetState(ConnectionState.Down, ConnectionStateReason.LogOnFailed, e.Message);
                 throw;
             }
-            SetState(ConnectionState.Up, ConnectionStateReason.LogOn, "Logged on");
+            SetState(ConnectionState.Up, ConnectionStateReason.ConnectSucceeded, "Logged on");
         }
 
         public void Disconnect()

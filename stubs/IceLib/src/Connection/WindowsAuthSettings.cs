@@ -1,7 +1,7 @@
 // Stand-in for the vendor client SDK (PELMEDEX.IceLib): single sign-on as the Windows user running the process.
 namespace PELMEDEX.IceLib.Connection
 {
-    public class WindowsAuthSettings : AuthSettings
+    public partial class WindowsAuthSettings : AuthSettings
     {
     }
 }

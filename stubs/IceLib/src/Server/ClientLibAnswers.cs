@@ -286,7 +286,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 string name = r.ReadString();
                 int flags = r.ReadInt32();
-                w.Write((flags & 1) == 0 || m_Server.RequestLicense(UserId, name) ? Constants.S_OK : Constants.E_NOLICENSE);
+                w.Write(m_Server.RequestLicense(UserId, name) ? Constants.S_OK : Constants.E_NOLICENSE);
             }
         }
 

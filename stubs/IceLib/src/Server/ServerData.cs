@@ -40,14 +40,14 @@ namespace PELMEDEX.IceLib.Server
             {
                 ServerUser u = new ServerUser { Id = A(e, "id"), Password = A(e, "password"), DisplayName = A(e, "name", A(e, "id")), Extension = A(e, "extension"),
                     StatusId = A(e, "status", "Available"), Notes = A(e, "notes"), ForwardNumber = A(e, "forward"), LoggedIn = B(e, "loggedIn"), OnPhone = B(e, "onPhone"),
-                    Workgroups = L(A(e, "workgroups")) };
+                    Workgroups = L(A(e, "workgroups")), Stations = L(A(e, "stations")) };
                 foreach (XElement s in e.Elements("Setting")) u.Settings[A(s, "name")] = s.Attribute("value") != null ? A(s, "value") : s.Value;
                 foreach (XElement s in e.Elements("Profile")) u.Profile[A(s, "name")] = A(s, "value");
                 d.Users.Add(u);
             }
             foreach (XElement e in All(root, "Workgroups", "Workgroup"))
             {
-                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")) };
+                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")), Mailboxes = L(A(e, "mailboxes")), QueueType = A(e, "queueType", "ACD") };
                 w.Members = d.Users.Where(u => u.Workgroups.Contains(w.Id, StringComparer.OrdinalIgnoreCase)).Select(u => u.Id).ToList();
                 d.Workgroups.Add(w);
             }

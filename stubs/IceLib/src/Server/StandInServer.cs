@@ -85,9 +85,10 @@ namespace PELMEDEX.IceLib.Server
                 ServerUser o = old.Users.Find(x => Same(x.Id, f.Id)), u = FindUser(f.Id);
                 if (u == null) { d.Users.Add(u = f); Raise(ServerChange.UserStatusChanged, null, u); continue; }
                 u.Password = f.Password; u.DisplayName = f.DisplayName; u.Extension = f.Extension; u.Workgroups = f.Workgroups;
-                if (o == null || o.StatusId != f.StatusId || o.Notes != f.Notes || o.ForwardNumber != f.ForwardNumber || o.LoggedIn != f.LoggedIn)
+                if (o == null || o.StatusId != f.StatusId || o.Notes != f.Notes || o.ForwardNumber != f.ForwardNumber || o.LoggedIn != f.LoggedIn || !o.Stations.SequenceEqual(f.Stations))
                 {
-                    u.StatusId = f.StatusId; u.Notes = f.Notes; u.ForwardNumber = f.ForwardNumber; u.LoggedIn = f.LoggedIn;
+                    if (u.StatusId != f.StatusId) u.StatusChanged = DateTime.Now;
+                    u.StatusId = f.StatusId; u.Notes = f.Notes; u.ForwardNumber = f.ForwardNumber; u.LoggedIn = f.LoggedIn; u.Stations = f.Stations;
                     Raise(ServerChange.UserStatusChanged, null, u);
                 }
                 foreach (KeyValuePair<string, string> s in f.Settings)
@@ -209,6 +210,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 ServerUser u = User(userId);
                 u.StatusId = (FindStatus(statusId) ?? Fail<ServerStatus>("Unknown status '" + statusId + "'.")).Id;
+                u.StatusChanged = DateTime.Now;
                 Raise(ServerChange.UserStatusChanged, null, u);
             });
         }

@@ -1,0 +1,10 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): ContactPhoneNumber.
+namespace PELMEDEX.IceLib.Directories
+{
+    public class ContactPhoneNumber
+    {
+        public ContactPhoneNumber(string number) { PhoneNumber = number ?? string.Empty; }
+        public string PhoneNumber { get; private set; }
+        public override string ToString() { return PhoneNumber; }
+    }
+}

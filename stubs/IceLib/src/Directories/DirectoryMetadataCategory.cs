@@ -1,0 +1,5 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): DirectoryMetadataCategory.
+namespace PELMEDEX.IceLib.Directories
+{
+    public enum DirectoryMetadataCategory { Shared, Custom, SpeedDial, Private }
+}
