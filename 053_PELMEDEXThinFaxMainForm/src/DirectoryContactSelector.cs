@@ -13,13 +13,13 @@ using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.Connection;
 
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.Controls;
+// using PELMEDEX.ThinClient.Common.Controls;  (no such namespace; nothing of it is used here)
 
 using PELMEDEX.ThinFax.Desktop;
 using PELMEDEX.ThinFax.Framework;
 using PELMEDEX.ThinFax.Login;
 using PELMEDEX.ThinFax.Resources;
-using PELMEDEX.ThinFax.ExternalIntegration;
+// using PELMEDEX.ThinFax.ExternalIntegration;  (nothing of it is used here)
 
 namespace PELMEDEX.ThinFax.MainForm
 {

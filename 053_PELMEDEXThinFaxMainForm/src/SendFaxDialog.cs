@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-
+using System.Drawing;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.Interactions;

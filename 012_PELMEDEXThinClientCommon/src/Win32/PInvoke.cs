@@ -158,6 +158,25 @@ namespace PELMEDEX.ThinClient.Common.Win32
 			return IsWindows && NativeAttachThreadInput(idAttach, idAttachTo, fAttach);
 		}
 
+		[DllImport("user32.dll", EntryPoint = "IsIconic")] static extern bool NativeIsIconic(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "SetForegroundWindow")] static extern bool NativeSetForegroundWindow(IntPtr hWnd);
+
+		public static bool IsIconic(IntPtr hWnd)
+		{
+			if (IsWindows) return NativeIsIconic(hWnd);
+			Form f = Control.FromHandle(hWnd) as Form;
+			return f != null && f.WindowState == FormWindowState.Minimized;
+		}
+
+		public static bool SetForegroundWindow(IntPtr hWnd)
+		{
+			if (IsWindows) return NativeSetForegroundWindow(hWnd);
+			Form f = Control.FromHandle(hWnd) as Form;
+			if (f == null) return false;
+			f.Activate();
+			return true;
+		}
+
 		public static bool BringWindowToTop(IntPtr hWnd)
 		{
 			if (IsWindows) return NativeBringWindowToTop(hWnd);

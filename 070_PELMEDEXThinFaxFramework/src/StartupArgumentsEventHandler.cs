@@ -1,0 +1,4 @@
+namespace PELMEDEX.ThinFax.Framework
+{
+	public delegate void StartupArgumentsEventHandler(object sender, StartupArgumentsEventArgs e);
+}

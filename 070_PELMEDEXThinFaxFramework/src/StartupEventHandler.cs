@@ -1,0 +1,4 @@
+namespace PELMEDEX.ThinFax.Framework
+{
+	public delegate void StartupEventHandler(object sender, StartupEventArgs e);
+}

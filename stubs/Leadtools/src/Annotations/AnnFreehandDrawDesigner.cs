@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: AnnFreehandDrawDesigner.
+namespace Leadtools.Annotations
+{
+    public class AnnFreehandDrawDesigner : AnnDrawDesigner { }
+}

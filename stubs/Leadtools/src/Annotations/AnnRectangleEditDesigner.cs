@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: AnnRectangleEditDesigner.
+namespace Leadtools.Annotations
+{
+    public class AnnRectangleEditDesigner : AnnEditDesigner { }
+}

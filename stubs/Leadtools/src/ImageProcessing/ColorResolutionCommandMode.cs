@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: ColorResolutionCommandMode.
+namespace Leadtools.ImageProcessing
+{
+    public enum ColorResolutionCommandMode { InPlace, CreateDestinationImage }
+}

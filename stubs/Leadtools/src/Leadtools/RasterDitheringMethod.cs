@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: RasterDitheringMethod.
+namespace Leadtools
+{
+    public enum RasterDitheringMethod { None, FloydStein, Stucki }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: RasterRegionCombineMode.
+namespace Leadtools
+{
+    public enum RasterRegionCombineMode { Set, And, Or, Xor }
+}

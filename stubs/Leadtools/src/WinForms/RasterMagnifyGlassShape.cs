@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: RasterMagnifyGlassShape.
+namespace Leadtools.WinForms
+{
+    public enum RasterMagnifyGlassShape { Rectangle, RoundRectangle, Ellipse }
+}

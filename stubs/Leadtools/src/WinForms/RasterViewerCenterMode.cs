@@ -1,0 +1,5 @@
+// Stand-in for the Leadtools imaging toolkit: RasterViewerCenterMode.
+namespace Leadtools.WinForms
+{
+    public enum RasterViewerCenterMode { None, Horizontal, Vertical, Both }
+}
