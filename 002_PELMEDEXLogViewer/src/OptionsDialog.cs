@@ -11,7 +11,7 @@ namespace PELMEDEX.LogViewer
     {
         private TabControl m_tabs = new TabControl();
         private NumericUpDown m_mru = new NumericUpDown { Maximum = 35 };
-        private NumericUpDown m_refresh = new NumericUpDown { Maximum = 3600000, Increment = 500 };
+        private NumericUpDown m_refresh = new NumericUpDown { Minimum = 1, Maximum = 3600 };
         private NumericUpDown m_colorInterval = new NumericUpDown { Minimum = 1, Maximum = 3600000 };
         private TextBox m_font = new TextBox();
         private NumericUpDown m_fontSize = new NumericUpDown { Minimum = 4, Maximum = 72, DecimalPlaces = 1 };
@@ -21,7 +21,7 @@ namespace PELMEDEX.LogViewer
         public OptionsDialog()
         {
             TabPage general = new TabPage("General");
-            general.Controls.Add(DialogLayout.Grid("Recent files:", m_mru, "Auto refresh (ms):", m_refresh, "Time colour interval (ms):", m_colorInterval,
+            general.Controls.Add(DialogLayout.Grid("Recent files:", m_mru, "Auto refresh (s):", m_refresh, "Time colour interval (ms):", m_colorInterval,
                 "Font:", m_font, "Font size:", m_fontSize, "", m_menuFix, "", m_sourceView));
             general.Controls[0].Dock = DockStyle.Fill;
             m_tabs.TabPages.Add(general);

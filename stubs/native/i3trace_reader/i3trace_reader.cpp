@@ -965,6 +965,7 @@ E Vec *LogProperties_properties(Props *p) { Vec *v = new Vec; if (p) for (auto &
 static LogReader *LR(H *h) { return h && *h ? dynamic_cast<LogReader *>(h->get()) : nullptr; }
 #define R(h) LOCK Reader *r = RD(h); if (!r) { raise(2, "reader"); return
 E H *new_LogReader(H *ctx) { auto r = std::make_shared<LogReader>(); if (ctx && *ctx) r->ctx = std::dynamic_pointer_cast<Ctx>(*ctx); return new H(r); }
+E int ILogReader_refresh_persisted_bookmarks(H *h);
 E void LogReader_open_log(H *h, const char *file, Props *) {
     LOCK LogReader *r = LR(h);
     if (!r || !file) { raise(2, "reader or file"); return; }
@@ -981,6 +982,7 @@ E void LogReader_open_log(H *h, const char *file, Props *) {
     readMore(*L);
     r->log = L;
     r->bms.clear();
+    ILogReader_refresh_persisted_bookmarks(h);  // the bookmarks saved beside the log come back with it
 }
 E void LogReader_close(H *h) { LOCK if (LogReader *r = LR(h)) { r->log.reset(); r->bms.clear(); } }
 E int LogReader_is_open(H *h) { LogReader *r = LR(h); return r && r->log; }
