@@ -11,7 +11,7 @@ using DirectoryInfo = PELMEDEX.ThinClient.DirectoryInfo;
 namespace PELMEDEX.Tests.ClientLib
 {
     /// <summary>Drives part 050's Session over the bridge against the stand-in server (a copy of its data file).</summary>
-    public class SessionTests
+    public partial class SessionTests
     {
         static SessionTests()
         {

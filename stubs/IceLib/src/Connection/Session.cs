@@ -179,6 +179,13 @@ namespace PELMEDEX.IceLib.Connection
             EventHandler<MessageReceivedEventArgs> h;
             lock (m_Handlers) m_Handlers.TryGetValue(e.Message.MessageType, out h);
             if (h != null) h(this, new MessageReceivedEventArgs(e.Message));
+            if (e.Message.MessageType == (long)Message.Type.Connection_Event && e.Message.EventID == 3 && ConnectionState == ConnectionState.Up)
+            {   // the server logged this session off
+                m_Bridge.MessageReceived -= OnBridgeMessage;
+                e.Message.Payload.Reset();
+                e.Message.Payload.Reader.ReadUInt32();
+                SetState(ConnectionState.Down, ConnectionStateReason.AdminLogoff, e.Message.Payload.Reader.ReadString());
+            }
         }
 
         // ---- time ----

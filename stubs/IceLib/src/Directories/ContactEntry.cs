@@ -16,6 +16,25 @@ namespace PELMEDEX.IceLib.Directories
             BusinessPhone = new ContactPhoneNumber(c["BusinessPhone"]);
             BusinessPhone2 = new ContactPhoneNumber(c["BusinessPhone2"]);
             DisplayTypeId = c["DisplayTypeId"];
+            Extension = c["Extension"];
+            StatusUri = c["StatusUri"].Length > 0 ? c["StatusUri"] : UserOfExtension(Extension);
+        }
+
+        // The user whose status this contact shows: the StatusUri field, else the user with the contact's extension.
+        static string UserOfExtension(string ext)
+        {
+            if (ext.Length == 0) return string.Empty;
+            ServerUser u; lock (StandInServer.Instance.SyncRoot) u = StandInServer.Instance.Data.Users.Find(x => x.Extension == ext);
+            return u == null ? string.Empty : u.Id;
+        }
+
+        public string Extension { get; private set; }
+        public string StatusUri { get; private set; }
+        public ContactPhoneNumber GetDefaultPhoneNumber() { return BusinessPhone.PhoneNumber.Length > 0 ? BusinessPhone : BusinessPhone2; }
+        public string GetDisplayableIdentifier()
+        {
+            string s = DisplayName.Length > 0 ? DisplayName : GetDefaultPhoneNumber().PhoneNumber;
+            return s.Length > 0 ? s : Id;
         }
 
         public string Id { get; private set; }

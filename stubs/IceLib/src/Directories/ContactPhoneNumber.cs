@@ -5,6 +5,7 @@ namespace PELMEDEX.IceLib.Directories
     {
         public ContactPhoneNumber(string number) { PhoneNumber = number ?? string.Empty; }
         public string PhoneNumber { get; private set; }
+        public string DialString { get { return PhoneNumber; } }
         public override string ToString() { return PhoneNumber; }
     }
 }

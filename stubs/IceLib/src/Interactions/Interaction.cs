@@ -39,10 +39,19 @@ namespace PELMEDEX.IceLib.Interactions
             m_Watched = (m_Watched ?? new string[0]).Union(attributeNames).ToArray();
         }
 
+        public bool IsWatching() { return m_Watched != null; }
+
         public void StopWatching()
         {
             StandInServer.Instance.Changed -= OnServerChanged;
             m_Watched = null;
+        }
+
+        /// <summary>Holds or resumes a connected interaction.</summary>
+        public void Hold(bool on)
+        {
+            InteractionsManager.Session.CheckSession();
+            StandInServer.Instance.Hold(InteractionId.Id, on);
         }
 
         public void Disconnect()

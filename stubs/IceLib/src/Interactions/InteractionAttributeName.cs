@@ -5,5 +5,7 @@ namespace PELMEDEX.IceLib.Interactions
     {
         public const string State = "Eic_State";
         public const string RemoteName = "Eic_RemoteName";
+        public const string InteractionType = "Eic_ObjectType";
+        public const string ConferenceId = "Eic_ConferenceId";
     }
 }

@@ -45,7 +45,8 @@ namespace PELMEDEX.IceLib.Interactions
                 if (!m_Interactions.TryGetValue(id, out i))
                 {
                     ServerInteraction si = StandInServer.Instance.Find(id);
-                    i = si != null && si.Kind == InteractionKind.Call ? new CallInteraction(this, new InteractionId(id)) : new Interaction(this, new InteractionId(id));
+                    i = si != null && si.Kind == InteractionKind.Call ? new CallInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.WorkItem ? new ProcessAutomation.WorkItemInteraction(this, new InteractionId(id)) : new Interaction(this, new InteractionId(id));
                     m_Interactions[id] = i;
                 }
                 return i;

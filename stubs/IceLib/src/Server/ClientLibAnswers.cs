@@ -40,6 +40,7 @@ namespace PELMEDEX.IceLib.Server
         {
             m_Client = client;
             m_Server.Changed += OnServerChanged;
+            m_Server.Changed += OnServerChanged3;
         }
 
         public Message Answer(Message request)
@@ -390,6 +391,7 @@ namespace PELMEDEX.IceLib.Server
             e.Payload.Writer.Write(Constants.S_OK).Write("Played " + file).Write(id).Write(attachment);
             m_Client.Raise(e);
             if (m_WatchVoicemail) PushVoicemails();
+            PushLight();
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Xml.Linq;
 
 namespace PELMEDEX.IceLib.Server
 {
-    public class ServerData
+    public partial class ServerData
     {
         public string ServerName = "localhost";
         public List<ServerUser> Users = new List<ServerUser>();
@@ -21,6 +21,12 @@ namespace PELMEDEX.IceLib.Server
         public Dictionary<string, string> Parameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         /// <summary>Interactions listed in the file, by their key (id attribute), not yet created.</summary>
         public Dictionary<string, XElement> IncomingInteractions = new Dictionary<string, XElement>();
+        /// <summary>Client memos (general messages), past calls, the plug-in list and files for download (name to element).</summary>
+        public List<ServerMemo> Memos = new List<ServerMemo>();
+        public List<ServerInteraction> CallHistory = new List<ServerInteraction>();
+        public List<XElement> Plugins = new List<XElement>();
+        public Dictionary<string, XElement> Files = new Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
+        public string Folder = string.Empty;
 
         /// <summary>Reads the company from the data file's document; relative file names are taken from the file's folder.</summary>
         public static ServerData Parse(XDocument doc, string path)
@@ -71,6 +77,7 @@ namespace PELMEDEX.IceLib.Server
             }
             foreach (XElement e in All(root, "Interactions", "Interaction"))
                 d.IncomingInteractions[A(e, "id", e.ToString())] = e;
+            ParseClientLib(root, d, dir);
             return d;
         }
 

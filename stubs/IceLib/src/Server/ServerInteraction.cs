@@ -10,6 +10,8 @@ namespace PELMEDEX.IceLib.Server
         public InteractionKind Kind;
         public long PeerId;
         public List<string> Queues = new List<string>();
+        /// <summary>Every queue the interaction has been on (call history of users).</summary>
+        public List<string> Visited = new List<string>();
         public Dictionary<string, string> Attributes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>A alerting, O offering, R proceeding, C connected, H held, P parked, S system, I/E disconnected here/far end.</summary>
@@ -21,7 +23,19 @@ namespace PELMEDEX.IceLib.Server
 
         public string this[string name]
         {
-            get { string v; return Attributes.TryGetValue(name, out v) ? v : string.Empty; }
+            get { string v; return Attributes.TryGetValue(name, out v) ? v : string.Equals(name, "Eic_Capabilities", StringComparison.OrdinalIgnoreCase) ? Capabilities().ToString() : string.Empty; }
+        }
+
+        /// <summary>Eic_Capabilities bits: what the state allows (1 consult, 2 disconnect, 4 hold, 16 voicemail, 32 mute, 64 park, 128 pause, 256 pick up, 512 private, 1024 record, 2048 assistance, 4096 transfer).</summary>
+        uint Capabilities()
+        {
+            switch (State)
+            {
+                case "A": case "O": case "H": return 256 | 2 | 4 | 16 | 4096;
+                case "P": return 256 | 2 | 16 | 4096;
+                case "C": return 1 | 2 | 4 | 16 | 32 | 64 | 512 | 1024 | 2048 | 4096 | (Recorded ? 128u : 0u);
+                default: return 0;
+            }
         }
 
         public override string ToString() { return Kind + " " + Id + " [" + State + "] " + string.Join(",", Queues.ToArray()); }

@@ -11,7 +11,7 @@ using System.Xml.Linq;
 
 namespace PELMEDEX.IceLib.Server
 {
-    public class StandInServer
+    public partial class StandInServer
     {
         private static readonly object s_Lock = new object();
         private static StandInServer s_Instance;
@@ -118,6 +118,7 @@ namespace PELMEDEX.IceLib.Server
                 if (!old.Voicemails.Exists(x => x.Id == v.Id)) { d.Voicemails.Add(v); Raise(ServerChange.VoicemailAdded, v.UserId, v); }
             foreach (KeyValuePair<string, XElement> e in file.IncomingInteractions)
                 if (!old.IncomingInteractions.ContainsKey(e.Key)) CreateFromFile(e.Value);
+            MergeClientLib(old, file);
         }
 
         private void CreateFromFile(XElement e)
@@ -161,6 +162,8 @@ namespace PELMEDEX.IceLib.Server
                 if (colon > 0)
                 {
                     string kind = target.Substring(0, colon), id = target.Substring(colon + 1);
+                    if (kind.EndsWith(" Queue", StringComparison.OrdinalIgnoreCase)) kind = kind.Substring(0, kind.Length - 6); // the client's scoped names "User Queue:x", "Workgroup Queue:x"
+                    if (Same(kind, "System")) kind = "User"; // "System Queue:x" is user x's own queue
                     if (Same(kind, "User") && FindUser(id) != null) return FindUser(id).QueueId;
                     if (Same(kind, "Workgroup") && FindWorkgroup(id) != null) return FindWorkgroup(id).QueueId;
                     if (Same(kind, "Station") && FindStation(id) != null) return "Station:" + FindStation(id).Id;
@@ -420,7 +423,7 @@ namespace PELMEDEX.IceLib.Server
             ServerInteraction i = new ServerInteraction { Id = ++m_NextId, Kind = kind };
             if (attrs != null) foreach (KeyValuePair<string, string> a in attrs) i.Attributes[a.Key] = a.Value;
             i.Attributes["Eic_CallId"] = i.Id.ToString();
-            i.Attributes["Eic_ObjectType"] = kind.ToString();
+            i.Attributes["Eic_ObjectType"] = kind == InteractionKind.WorkItem ? "Work Item" : kind.ToString();
             i.Attributes["Eic_CallDirection"] = direction;
             i.Attributes["Eic_InitiationTime"] = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
             Data.Interactions.Add(i);
@@ -431,6 +434,7 @@ namespace PELMEDEX.IceLib.Server
         {
             if (i.Queues.Contains(q)) return;
             i.Queues.Add(q);
+            if (!i.Visited.Contains(q)) i.Visited.Add(q);
             if (q.StartsWith("Workgroup:")) i.Attributes["Eic_WorkgroupName"] = q.Substring(10);
             Raise(ServerChange.InteractionAdded, q, i);
         }

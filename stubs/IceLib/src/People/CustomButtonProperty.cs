@@ -1,0 +1,12 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): properties of a server-defined custom button.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using PELMEDEX.IceLib.Connection;
+using PELMEDEX.IceLib.Server;
+
+namespace PELMEDEX.IceLib.People
+{
+    public enum CustomButtonProperty { Id, Label, ToolTip, Icon, HandlerName, Visible }
+}
