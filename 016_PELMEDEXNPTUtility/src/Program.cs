@@ -111,7 +111,10 @@ namespace PELMEDEX.NPTUtility
         {
             foreach (Process clsProcess in Process.GetProcesses())
             {
-                if (clsProcess.ProcessName.StartsWith(name))
+                string processName;
+                try { processName = clsProcess.ProcessName; }
+                catch (InvalidOperationException) { continue; } // the process ended after the list was taken
+                if (processName.StartsWith(name))
                 {
                     try
                     {

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -81,10 +80,7 @@ namespace PELMEDEX.Tests.NPTUtility
             File.SetAttributes(dir + "cache/sub/a.msp", FileAttributes.ReadOnly);
 
             Call("RemoveRegistryAdditionsToI3Products", Server, Npt);
-            // Other processes may end while the program walks the process list (it then throws): try again.
-            bool killed = false;
-            for (int i = 0; i < 10 && !killed; i++) { try { killed = (bool)Call("FindAndKillProcess", "PelmedexInstallTmpFileLocker"); } catch (TargetInvocationException) { } if (!killed) Thread.Sleep(200); }
-            Assert.True(killed);
+            Assert.True((bool)Call("FindAndKillProcess", "PelmedexInstallTmpFileLocker"));
             Call("DeleteFilesInCacheDir", new DirectoryInfo(dir + "cache"));
 
             Assert.Null(Registry.LocalMachine.OpenSubKey(Uninstall + Npt + "-I3"));
