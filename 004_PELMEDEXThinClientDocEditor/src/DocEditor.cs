@@ -781,7 +781,7 @@ namespace PELMEDEX.ThinClient.DocEditor
 
         private void optionsHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            InteractionHelp.ShowHelp( this, HelpFileName, InteractionHelp.HelpIds.ClientOptionsDialog );
+            InteractionHelp.ShowHelp( this, HelpFileName, InteractionHelp.HelpIds.StartConfigEdOptions );
         }
 
 

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 

@@ -34,7 +34,7 @@ namespace PELMEDEX.ThinClient.Rules {
         /// The definition is required because Datatype is copied from it here and ToString reads
         /// its Label when there are no values. A null values array leaves the list empty.
         /// </summary>
-        public Parameter(ParameterDef p_Def, ParameterValue[] p_ParameterValues) {
+        public Parameter(ParameterDef p_Def, params ParameterValue[] p_ParameterValues) {
             if ((p_Def == null)) {
                 throw new System.ArgumentNullException("p_Def");
             }
@@ -404,7 +404,7 @@ namespace PELMEDEX.ThinClient.Rules {
         /// The value must be non-empty, so a value can never be constructed with empty text. Null
         /// extended properties leave the list empty.
         /// </summary>
-        public ParameterValue(string p_Value, ExtendedProperty[] p_ExtendedProperties) {
+        public ParameterValue(string p_Value, params ExtendedProperty[] p_ExtendedProperties) {
             if ((p_Value == null)) {
                 throw new System.ArgumentNullException("p_Value");
             }

@@ -7,7 +7,6 @@ using System.Globalization;
 
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;

@@ -158,6 +158,7 @@ namespace PELMEDEX.ThinClient.Common
 			SendTextMessage = 11,
 			SendTextMessageToMultipleNumbers,
 			SendTextMessageToWorkgroupDirectories,
+			InteractionQueue,
 		}
 	}
 }

@@ -1,5 +1,5 @@
 using PELMEDEX.IceLib.Connection;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using System.Collections.Generic;
 using System.Resources;
 using System.Windows.Forms;

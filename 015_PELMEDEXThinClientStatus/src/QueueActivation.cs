@@ -386,7 +386,7 @@ public class QueueActivation : Form, IConnManagerCallback, IUserSettingsCallback
     string[] permissions = null;
     // On failure permissions stays null and the loop below disables every item.
     if ((!ConnManager.Up) ||
-        (!ConnManager.UserSettings.UserSettingsGetValue(Permissions.WORKGROUP_ACTIVATE_SELF, ref permissions)) ||
+        (!ConnManager.UserSettings.UserSettingsGetValue(Permissions.WORKGROUP_ACTIVATE_SELF, out permissions)) ||
         permissions == null)
     {
       TraceTopics.Status.warning("Failed to get active self permissions");

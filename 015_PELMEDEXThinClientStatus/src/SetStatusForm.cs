@@ -14,6 +14,7 @@ using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Status
 {
+	using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
     /// <summary>
     /// Set Status UI for an individual user.
     /// May optioanlly be passed the screen location to display at via a Point.  If a Point is passed
@@ -170,7 +171,7 @@ namespace PELMEDEX.ThinClient.Status
             ConnManager.IceLibSession.ConnectionStateChanged += new EventHandler<ConnectionStateChangedEventArgs>(OnConnectionStateChanged);
             // Both handlers are removed again in Dispose; without that, the session event would
             // keep a closed form reachable.
-            this._userStatusList.WatchedObjectsChanged += new EventHandler<PELMEDEX.IceLib.People.WatchedObjectsEventArgs<UserStatusProperty>>(_userStatusList_WatchedObjectsChanged);
+            this._userStatusList.WatchedObjectsChanged += new EventHandler<PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<UserStatusProperty>>(_userStatusList_WatchedObjectsChanged);
         }
 
         /// <summary>
@@ -459,7 +460,7 @@ namespace PELMEDEX.ThinClient.Status
                 ConnManager.IceLibSession.ConnectionStateChanged -= new EventHandler<ConnectionStateChangedEventArgs>(OnConnectionStateChanged);
 
                 // dispose of the status list watching
-                this._userStatusList.WatchedObjectsChanged -= new EventHandler<PELMEDEX.IceLib.People.WatchedObjectsEventArgs<UserStatusProperty>>(_userStatusList_WatchedObjectsChanged);
+                this._userStatusList.WatchedObjectsChanged -= new EventHandler<PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<UserStatusProperty>>(_userStatusList_WatchedObjectsChanged);
                 // Cleared so later calls see null; StopWatchingStatus checks for null, while
                 // WatchStatus does not and relies on its catch.
                 this._userStatusList = null;
@@ -678,7 +679,7 @@ namespace PELMEDEX.ThinClient.Status
         /// </summary>
         /// <param name="sender">Object, sender, not used.</param>
         /// <param name="e">WatchedObjectsEventArgs&lt;UserStatusProperty&gt;, containing information about changed properties and as well, the underlying user status itself.</param>
-        void _userStatusList_WatchedObjectsChanged(object sender, PELMEDEX.IceLib.People.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.UserStatusProperty> e)
+        void _userStatusList_WatchedObjectsChanged(object sender, PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.UserStatusProperty> e)
         {
         }
 

@@ -6,7 +6,7 @@ using System.Resources;
 
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.Resources;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.IceLib.People;
 

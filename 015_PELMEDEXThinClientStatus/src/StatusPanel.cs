@@ -13,6 +13,7 @@ using PELMEDEX.ThinClient.ClientHelpers;
 
 namespace PELMEDEX.ThinClient.Status
 {
+	using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
 	public class StatusPanel : UserControl
 	{
 		private System.Windows.Forms.Panel _panelUntil;

@@ -320,7 +320,7 @@ namespace PELMEDEX.ThinClient.Status
 			// Attempt to do smaller icon for smaller display area, if possible
 			if ( bOnPhone )
 			{
-				this._pbOnPhone.Image = InteractionIcons.GetImage( eIntcType.Phone, eIntcState.In_Progress, eIntcSize.Small );
+				this._pbOnPhone.Image = InteractionIcons.GetImage( eIntcType.eCall, eIntcState.eConnected, eIntcSize.e16 );
 			}
 			else
 			{

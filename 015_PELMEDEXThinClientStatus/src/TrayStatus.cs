@@ -15,6 +15,7 @@ using PELMEDEX.IceLib.People;
 
 namespace PELMEDEX.ThinClient.Status
 {
+	using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
 	public class TrayStatus : IDisposable, IUserSettingsCallback
 	{
 		/// <summary>
@@ -236,7 +237,7 @@ namespace PELMEDEX.ThinClient.Status
 				if( ConnManager.UserSettings.UserSettingsGetValue( UserSettings.SHOW_ICON_SYSTRAY, out sSync ) == true )
 					_bShowActualStatusIcon = ( sSync == UserSettings.VALUE_TRUE );
 				
-				ConnManager.UserSettings.WatchUserSettingsChanges( (IUserSettingsCallback) this, true );
+				ConnManager.UserSettings.WatchUserSettingsChanges( (IUserSettingsCallback) this, true, false );
 			}
 		}
 
@@ -623,7 +624,7 @@ namespace PELMEDEX.ThinClient.Status
 			// inside the Outlook client.
 			services.GetInstance<IEventBroker>().Raise<CancelEventArgs>( "event:TrayStatus.ShouldDisplayExit", this, ea );
 			// Show exit only if we are in outlook client (main client should not show this) and events weren't canceled
-			return ( ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.Yes && ea.Cancel == false );
+			return ( ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES && ea.Cancel == false );
 		}
 
 		public void notifyicon_MouseUp(object sender, MouseEventArgs e)

@@ -3,11 +3,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.Status
 {
+	using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
 	/// <summary>
 	/// Borderless pop-up placed beside a control. It follows the owner form and enables OK only
 	/// while connected and a status is set.

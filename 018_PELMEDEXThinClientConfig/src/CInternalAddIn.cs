@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using PELMEDEX.Localization;
 using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.Config

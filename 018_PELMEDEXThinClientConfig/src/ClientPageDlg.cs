@@ -24,8 +24,8 @@ namespace PELMEDEX.ThinClient.Config
 		static private string s_privatePageFormat = string.Empty;
 		static ClientPageDlg()
 		{
-			s_pageLockedDown = Resources.Localization.LoadString("PAGE_LOCKED_DOWN");
-			s_privatePageFormat = Resources.Localization.LoadString("PRIVATE_CLIENT_PAGE");
+			s_pageLockedDown = Localization.LoadString("PAGE_LOCKED_DOWN");
+			s_privatePageFormat = Localization.LoadString("PRIVATE_CLIENT_PAGE");
 			// A missing or empty PRIVATE_CLIENT_PAGE resource falls back to "{0}", so private
 			// pages show their plain label and string.Format still has a placeholder.
 			if((s_privatePageFormat == null) || (s_privatePageFormat.Length == 0)) s_privatePageFormat = "{0}";
@@ -1294,9 +1294,9 @@ namespace PELMEDEX.ThinClient.Config
 							if( ((ArrayList)m_pagesThatCannotBeRemoved).Contains( ClientPage ) )
 							{
 								if( ClientPage.ClientPageDescription.IsMyInteractions )
-									LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Resources.Localization.LoadString("CANNOT_REMOVE_MY_INTERACTIONS"), SettingsMain.MessageBoxTitle );
+									LocalizedMessageBox.Show(this, Localization.LoadString("CANNOT_REMOVE_MY_INTERACTIONS"), SettingsMain.MessageBoxTitle );
 								else
-									LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Resources.Localization.LoadString("PAGE_CANNOT_BE_REMOVED"), SettingsMain.MessageBoxTitle );
+									LocalizedMessageBox.Show(this, Localization.LoadString("PAGE_CANNOT_BE_REMOVED"), SettingsMain.MessageBoxTitle );
 								
 								// This page cannot be removed.
 								e.NewValue = CheckState.Checked;
@@ -1435,7 +1435,7 @@ namespace PELMEDEX.ThinClient.Config
 											DockPage page = null;
 										
 											TraceTopics.UserSettings.note("Creating new page with description of '{}'", pageDescToAdd.ClientPageDescription.Description );
-											ClientDockArea.ClientPageSupport.CreateDockPage( pageDescToAdd.ClientPageDescription, ref page );
+											ClientDockArea.ClientPageSupport.CreateDockPage( pageDescToAdd.ClientPageDescription, out page );
 										
 											if (null != page)
 											{
@@ -1459,7 +1459,7 @@ namespace PELMEDEX.ThinClient.Config
 												// is open, instead of the hourglass, and the
 												// hourglass is put back afterwards.
 												this.Cursor = Cursors.Default;
-												PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, string.Format(PELMEDEX.ThinClient.Resources.Localization.LoadString("UNABLE_TO_CREATE_PAGE_TO_ADD"), pageDescToAdd.ClientPageDescription.Label ), SettingsMain.MessageBoxTitle);
+												PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, string.Format(Localization.LoadString("UNABLE_TO_CREATE_PAGE_TO_ADD"), pageDescToAdd.ClientPageDescription.Label ), SettingsMain.MessageBoxTitle);
 												this.Cursor = oldCursor;
 											}
 										}
@@ -1490,7 +1490,7 @@ namespace PELMEDEX.ThinClient.Config
 							else if( PagesToAdd != null && PagesToAdd.Count > 0 )
 							{
 								TraceTopics.UserSettings.error("Unable to find docking zone in DotNetClientDockArea.  We are not able to add the new client pages since no ClientDockZone could be found.");
-								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Resources.Localization.LoadString("UNABLE_TO_FIND_PAGE_DOCK_ZONE"), SettingsMain.MessageBoxTitle );
+								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Localization.LoadString("UNABLE_TO_FIND_PAGE_DOCK_ZONE"), SettingsMain.MessageBoxTitle );
 							}
 
 							// Removal runs for every dock area, even one with no reference zone.
@@ -1613,7 +1613,7 @@ namespace PELMEDEX.ThinClient.Config
 							catch(Exception e1)
 							{
 								TraceTopics.UserSettings.exception(e1, "Exception caught running the create dialog!");
-								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Resources.Localization.LoadString("CREATE_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle); 
+								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Localization.LoadString("CREATE_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle); 
 							}
 
 							if( newPage != null )
@@ -1647,7 +1647,7 @@ namespace PELMEDEX.ThinClient.Config
 					}
 					else
 					{
-						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Resources.Localization.LoadString("SELECTED_CATEGORY_DOES_NOT_ALLOW_PAGE_CREATION"), Config.SettingsMain.MessageBoxTitle );
+						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Localization.LoadString("SELECTED_CATEGORY_DOES_NOT_ALLOW_PAGE_CREATION"), Config.SettingsMain.MessageBoxTitle );
 					}
 				}
 				catch(Exception ex)
@@ -1688,7 +1688,7 @@ namespace PELMEDEX.ThinClient.Config
 									catch(Exception e1)
 									{
 										TraceTopics.UserSettings.exception(e1, "Exception caught running the delete dialog!");
-										PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.Localization.LoadString("DELETE_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle); 
+										PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Localization.LoadString("DELETE_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle); 
 									}
 
 									if( bPageDeleted )
@@ -1737,7 +1737,7 @@ namespace PELMEDEX.ThinClient.Config
 					}
 					else
 					{
-						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Resources.Localization.LoadString("PAGE_CANNOT_BE_DELETED"), Config.SettingsMain.MessageBoxTitle );
+						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Localization.LoadString("PAGE_CANNOT_BE_DELETED"), Config.SettingsMain.MessageBoxTitle );
 					}
 				}
 				catch(Exception ex)
@@ -1778,7 +1778,7 @@ namespace PELMEDEX.ThinClient.Config
 								catch(Exception e1)
 								{
 									TraceTopics.UserSettings.exception(e1, "Exception caught running the edit dialog!");
-									PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.Localization.LoadString("EDIT_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle ); 
+									PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Localization.LoadString("EDIT_DIALOG_FAILURE"), SettingsMain.MessageBoxTitle ); 
 								}
 
 								if( bPageEdited )
@@ -1802,7 +1802,7 @@ namespace PELMEDEX.ThinClient.Config
 					}
 					else
 					{
-						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Resources.Localization.LoadString("PAGE_CANNOT_BE_EDITED"), Config.SettingsMain.MessageBoxTitle );
+						PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( Localization.LoadString("PAGE_CANNOT_BE_EDITED"), Config.SettingsMain.MessageBoxTitle );
 					}
 				}
 				catch(Exception ex)
@@ -1838,7 +1838,7 @@ namespace PELMEDEX.ThinClient.Config
 							if( ((ArrayList)m_pagesToAdd).Contains( ClientPage ) )
 							{
 								TraceTopics.UserSettings.status("Page is in to be added list.  It cannot when it has been deleted so we're gong to inform the user of that.");
-								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( this, string.Format(PELMEDEX.ThinClient.Resources.Localization.LoadString("PAGE_SLATED_TO_BE_ADDED_REMOVED"), ClientPage.Label), SettingsMain.MessageBoxTitle );
+								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( this, string.Format(Localization.LoadString("PAGE_SLATED_TO_BE_ADDED_REMOVED"), ClientPage.Label), SettingsMain.MessageBoxTitle );
 								((ArrayList)m_pagesToAdd).Remove( ClientPage );
 							}
 						}

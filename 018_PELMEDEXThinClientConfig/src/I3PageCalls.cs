@@ -11,16 +11,12 @@ using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.Config.WinConfig;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Config.DataManager;
-using PELMEDEX.ThinClient.Config.Controls;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.Windows.Forms;
 
-using PELMEDEX.ThinClient.Plugin;
-using PELMEDEX.ThinClient.Plugin.Manager;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Common;
 
-using PELMEDEX.ThinClient.Common.Config;
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.ClientHelpers;
@@ -50,7 +46,7 @@ namespace PELMEDEX.ThinClient.Config
 				PhoneNumberInfo[] pNumbers = new PhoneNumberInfo[1];
 				// One number is sent, so on success the first entry describes it. A failed query
 				// counts as invalid rather than letting the value through unchecked.
-				if (ConnManager.Connection.QueryNumberDetails(numbers, ref pNumbers))
+				if (ConnManager.Connection.QueryNumberDetails(numbers, out pNumbers))
 				{
 					// A successful query that returns no entries still rejects the number, with
 					// its own message.

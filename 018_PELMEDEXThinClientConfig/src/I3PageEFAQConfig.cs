@@ -2,11 +2,9 @@
 using System;
 using System.Windows.Forms;
 
-using PELMEDEX.ClientHelpers.Auth;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Core;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.Windows.Forms.SpellCheck;
-using PELMEDEX.IceLib.ServiceDiscovery;
 
 namespace PELMEDEX.ThinClient.Config
 {

@@ -3,17 +3,10 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Collections.Generic;
 using PELMEDEX.IceLib.Interactions; 
-using PELMEDEX.ThinClient.Common.Biff;
 using PELMEDEX.ThinClient.Config.DataManager;
 using PELMEDEX.ThinClient.Config.WinConfig;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.Biff;
-using PELMEDEX.ThinClient.Desktop.Common;
-using PELMEDEX.ThinClient.Docking.ThinClient;
-using PELMEDEX.ThinClient.Status.StatusDetectors;
-using PELMEDEX.ThinClient.PluginSocket;
-using PELMEDEX.ThinClient.Status;
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Config
@@ -204,7 +197,7 @@ namespace PELMEDEX.ThinClient.Config
 
             // Load up the default alerting values.
             if ((ConnManager.Connection != null) && (ConnManager.Connection.IsConnectionUp() == true) &&
-                (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_PHONE, ref strValue) == true))
+                (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_PHONE, out strValue) == true))
             {
                 bool bValue = false;
                 // bValue is reset before each conversion, so a value that fails to convert reads
@@ -219,26 +212,26 @@ namespace PELMEDEX.ThinClient.Config
                     m_defaultMonitoredQueue.RingPhone = true;
                 }
 
-                if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_COMPUTER, ref strValue) == true)
+                if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_COMPUTER, out strValue) == true)
                 {
                     bValue = false;
                     CDSSetting.ConvertStringToBool(strValue, out bValue);
                     m_defaultMonitoredQueue.RingPC = bValue;
 
-                    if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_WHEN_ON_PHONE, ref strValue) == true)
+                    if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_RING_WHEN_ON_PHONE, out strValue) == true)
                     {
                         bValue = false;
                         CDSSetting.ConvertStringToBool(strValue, out bValue);
                         m_defaultMonitoredQueue.RingWhenOnPhone = bValue;
 
-                        if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_POP_CLIENT, ref strValue) == true)
+                        if (ConnManager.UserSettings.UserSettingsGetValue(ALERTING_POP_CLIENT, out strValue) == true)
                         {
                             bValue = false;
                             CDSSetting.ConvertStringToBool(strValue, out bValue);
 
                             m_defaultMonitoredQueue.PopClient = bValue;
 
-                            if (ConnManager.UserSettings.UserSettingsGetValue(DESKTOP_ALERT_DISPLAY, ref strValue) == true)
+                            if (ConnManager.UserSettings.UserSettingsGetValue(DESKTOP_ALERT_DISPLAY, out strValue) == true)
                             {
                                 bValue = false;
                                 CDSSetting.ConvertStringToBool(strValue, out bValue);
@@ -780,7 +773,7 @@ namespace PELMEDEX.ThinClient.Config
             this.monitoredQueuesList.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
             this.monitoredQueuesList.HideSelection = false;
             this.monitoredQueuesList.Name = "monitoredQueuesList";
-            this.monitoredQueuesList.SettingType = PELMEDEX.ThinClient.Config.DataManager.ControlSettingType.DSAttribute;
+            this.monitoredQueuesList.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.monitoredQueuesList.Tag = "";
             this.monitoredQueuesList.UseCompatibleStateImageBehavior = false;
             this.monitoredQueuesList.View = System.Windows.Forms.View.Details;
@@ -845,7 +838,7 @@ namespace PELMEDEX.ThinClient.Config
             this.callRingSound.InvalidPathIsError = true;
             this.callRingSound.Name = "callRingSound";
             this.callRingSound.SettingName = "";
-            this.callRingSound.SettingType = PELMEDEX.ThinClient.Config.DataManager.ControlSettingType.None;
+            this.callRingSound.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.None;
             this.callRingSound.ShowModified = true;
             this.callRingSound.TraceSettingValues = true;
             this.callRingSound.ControlValueChanged += new System.EventHandler(this.OnControlChanged);

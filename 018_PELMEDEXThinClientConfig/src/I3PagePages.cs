@@ -237,7 +237,7 @@ namespace PELMEDEX.ThinClient.Config
                             // Settings are saved through the first dock area only, and only when
                             // Apply reports success; with no dock areas nothing is saved.
                             if (template.Apply() && ClientDockArea.DockAreas.Count > 0)
-                                ClientDockArea.DockAreas[0].SaveSettings();
+                                ClientDockArea.DockAreas.Item(0).SaveSettings();
                         }
                     }
 

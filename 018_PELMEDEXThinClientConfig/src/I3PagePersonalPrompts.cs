@@ -175,7 +175,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.outOfOfficePrompt, "outOfOfficePrompt");
             this.outOfOfficePrompt.Name = "outOfOfficePrompt";
             this.outOfOfficePrompt.SettingName = "";
-            this.outOfOfficePrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptExtendedAbsence;
+            this.outOfOfficePrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeOutOfOffice;
             this.outOfOfficePrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // noAnswerPrompt
@@ -183,7 +183,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.noAnswerPrompt, "noAnswerPrompt");
             this.noAnswerPrompt.Name = "noAnswerPrompt";
             this.noAnswerPrompt.SettingName = "";
-            this.noAnswerPrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptCfnaFollowme;
+            this.noAnswerPrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeNoAnswer;
             this.noAnswerPrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // followMePrompt
@@ -191,7 +191,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.followMePrompt, "followMePrompt");
             this.followMePrompt.Name = "followMePrompt";
             this.followMePrompt.SettingName = "";
-            this.followMePrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptFollowMe;
+            this.followMePrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeFollowMe;
             this.followMePrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // namePrompt
@@ -199,7 +199,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.namePrompt, "namePrompt");
             this.namePrompt.Name = "namePrompt";
             this.namePrompt.SettingName = "";
-            this.namePrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptName;
+            this.namePrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeName;
             this.namePrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // agentGreetingPrompt
@@ -207,7 +207,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.agentGreetingPrompt, "agentGreetingPrompt");
             this.agentGreetingPrompt.Name = "agentGreetingPrompt";
             this.agentGreetingPrompt.SettingName = "";
-            this.agentGreetingPrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptCallCenterGreeting;
+            this.agentGreetingPrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeGreeting;
             this.agentGreetingPrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // availableFollowMePrompt
@@ -215,7 +215,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.availableFollowMePrompt, "availableFollowMePrompt");
             this.availableFollowMePrompt.Name = "availableFollowMePrompt";
             this.availableFollowMePrompt.SettingName = "";
-            this.availableFollowMePrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptAvailableFollowMe;
+            this.availableFollowMePrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeAvailableForward;
             this.availableFollowMePrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // quickHoldPrompt
@@ -223,7 +223,7 @@ namespace PELMEDEX.ThinClient.Config
             resources.ApplyResources(this.quickHoldPrompt, "quickHoldPrompt");
             this.quickHoldPrompt.Name = "quickHoldPrompt";
             this.quickHoldPrompt.SettingName = "";
-            this.quickHoldPrompt.SettingPrompt = PELMEDEX.ThinClient.ClientLib.VoicePromptType.PromptQuickHold;
+            this.quickHoldPrompt.SettingPrompt = PELMEDEX.ThinClient.VoicePromptType.eVoicePromptTypeQuickHold;
             this.quickHoldPrompt.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             // 
             // softPhoneHelp
@@ -273,17 +273,17 @@ namespace PELMEDEX.ThinClient.Config
 
 		private void recordOutOfOffice_Click(object sender, System.EventArgs e)
 		{
-			StartRecord(VoicePromptType .PromptExtendedAbsence);
+			StartRecord(VoicePromptType .eVoicePromptTypeOutOfOffice);
 		}
 
 		private void previewOutOfOfficeMessage_Click(object sender, System.EventArgs e)
 		{
-			StartPreview(VoicePromptType .PromptExtendedAbsence);
+			StartPreview(VoicePromptType .eVoicePromptTypeOutOfOffice);
 		}
 
 		private void resetOutOfOffice_Click(object sender, System.EventArgs e)
 		{
-			StartReset(VoicePromptType .PromptExtendedAbsence);
+			StartReset(VoicePromptType .eVoicePromptTypeOutOfOffice);
 		}
 
 		

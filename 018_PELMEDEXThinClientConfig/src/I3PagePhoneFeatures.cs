@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Status;
 
 namespace PELMEDEX.ThinClient.Config
 {
@@ -108,7 +107,7 @@ namespace PELMEDEX.ThinClient.Config
 			this.dndButtonAvailableStatus.MRUTimerInterval = 2000;
 			this.dndButtonAvailableStatus.Name = "dndButtonAvailableStatus";
 			this.dndButtonAvailableStatus.SettingName = "DND Button-Available Status";
-			this.dndButtonAvailableStatus.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+			this.dndButtonAvailableStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
 			this.dndButtonAvailableStatus.ShowAvailableStatuses = true;
 			this.dndButtonAvailableStatus.ShowDoNotDisturbStatuses = false;
 			this.dndButtonAvailableStatus.ShowUnselectableStatuses = false;
@@ -120,7 +119,7 @@ namespace PELMEDEX.ThinClient.Config
             this.doNotUseLastAvailableStatus.Name = "doNotUseLastAvailableStatus";
             this.doNotUseLastAvailableStatus.SettingIndex = -1;
             this.doNotUseLastAvailableStatus.SettingStringSourceControl = this.dndUsePreviousStatusWhenSwitchingBack;
-            this.doNotUseLastAvailableStatus.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.StringSource;
+            this.doNotUseLastAvailableStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.doNotUseLastAvailableStatus.StringSourceSettingValue = "No";
             this.doNotUseLastAvailableStatus.UseVisualStyleBackColor = true;
             this.doNotUseLastAvailableStatus.CheckedChanged += new System.EventHandler(this.doNotUseLastAvailableStatus_CheckedChanged);
@@ -129,7 +128,7 @@ namespace PELMEDEX.ThinClient.Config
 			// 
 			this.dndUsePreviousStatusWhenSwitchingBack.DefaultValue = "Yes";
 			this.dndUsePreviousStatusWhenSwitchingBack.SettingName = "DND Button-Use Last Available Status";
-			this.dndUsePreviousStatusWhenSwitchingBack.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+			this.dndUsePreviousStatusWhenSwitchingBack.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
 			this.dndUsePreviousStatusWhenSwitchingBack.StringSeparator = "";
 			this.dndUsePreviousStatusWhenSwitchingBack.TraceSettingValues = true;
 			// 
@@ -141,7 +140,7 @@ namespace PELMEDEX.ThinClient.Config
 			this.useLastAvailableStatus.Name = "useLastAvailableStatus";
 			this.useLastAvailableStatus.SettingIndex = -1;
 			this.useLastAvailableStatus.SettingStringSourceControl = this.dndUsePreviousStatusWhenSwitchingBack;
-			this.useLastAvailableStatus.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.StringSource;
+			this.useLastAvailableStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
 			this.useLastAvailableStatus.StringSourceSettingValue = "Yes";
 			this.useLastAvailableStatus.TabStop = true;
 			this.useLastAvailableStatus.UseVisualStyleBackColor = true;
@@ -168,7 +167,7 @@ namespace PELMEDEX.ThinClient.Config
 			this.dndButtonDNDStatus.MRUTimerInterval = 2000;
 			this.dndButtonDNDStatus.Name = "dndButtonDNDStatus";
 			this.dndButtonDNDStatus.SettingName = "DND Button-DND Status";
-			this.dndButtonDNDStatus.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+			this.dndButtonDNDStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
 			this.dndButtonDNDStatus.ShowAvailableStatuses = false;
 			this.dndButtonDNDStatus.ShowDoNotDisturbStatuses = true;
 			this.dndButtonDNDStatus.ShowUnselectableStatuses = false;

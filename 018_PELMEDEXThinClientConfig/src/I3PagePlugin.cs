@@ -83,7 +83,7 @@ namespace PELMEDEX.ThinClient.Config
 			resources.ApplyResources(this.pluginListview, "pluginListview");
 			this.pluginListview.Name = "pluginListview";
 			this.pluginListview.SettingName = "";
-            this.pluginListview.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.Callback;
+            this.pluginListview.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.Callback;
 			this.pluginListview.Sorting = System.Windows.Forms.SortOrder.Ascending;
 			this.pluginListview.TraceSettingValues = true;
 			this.pluginListview.UseCompatibleStateImageBehavior = false;

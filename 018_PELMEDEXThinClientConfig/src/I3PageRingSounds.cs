@@ -93,7 +93,7 @@ namespace PELMEDEX.ThinClient.Config
             this.callSoundFile.InvalidPathIsError = false;
             this.callSoundFile.Name = "callSoundFile";
             this.callSoundFile.SettingName = "Call Sound";
-            this.callSoundFile.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+            this.callSoundFile.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.callSoundFile.ShowModified = true;
             this.callSoundFile.TraceSettingValues = true;
             // 
@@ -112,7 +112,7 @@ namespace PELMEDEX.ThinClient.Config
             this.chatSoundFile.InvalidPathIsError = false;
             this.chatSoundFile.Name = "chatSoundFile";
             this.chatSoundFile.SettingName = "Chat Sound";
-            this.chatSoundFile.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+            this.chatSoundFile.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.chatSoundFile.ShowModified = true;
             this.chatSoundFile.TraceSettingValues = true;
             // 
@@ -131,7 +131,7 @@ namespace PELMEDEX.ThinClient.Config
             this.emailSoundFile.InvalidPathIsError = false;
             this.emailSoundFile.Name = "emailSoundFile";
             this.emailSoundFile.SettingName = "Email Sound";
-            this.emailSoundFile.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+            this.emailSoundFile.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.emailSoundFile.ShowModified = true;
             this.emailSoundFile.TraceSettingValues = true;
             // 
@@ -150,7 +150,7 @@ namespace PELMEDEX.ThinClient.Config
             this.otherSoundFile.InvalidPathIsError = false;
             this.otherSoundFile.Name = "otherSoundFile";
             this.otherSoundFile.SettingName = "Other Sound";
-            this.otherSoundFile.SettingType = PELMEDEX.ThinClient.Common.ControlSettingType.DSAttribute;
+            this.otherSoundFile.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.otherSoundFile.ShowModified = true;
             this.otherSoundFile.TraceSettingValues = true;
             // 

@@ -180,7 +180,7 @@ namespace PELMEDEX.ThinClient.Config
             this.receiveFax.SettingIndex = -1;
             this.receiveFax.SettingName = "Alert on Fax";
             this.receiveFax.SettingStringSourceControl = null;
-            this.receiveFax.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.receiveFax.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.receiveFax.StringSourceCheckedSettingValue = "";
             this.receiveFax.StringSourceUncheckedSettingValue = "";
             this.receiveFax.TraceSettingValues = true;
@@ -192,7 +192,7 @@ namespace PELMEDEX.ThinClient.Config
             this.urgentVM.Name = "urgentVM";
             this.urgentVM.SettingIndex = 1;
             this.urgentVM.SettingStringSourceControl = this.alertReasonVMGroupSource;
-            this.urgentVM.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.urgentVM.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.urgentVM.StringSourceSettingValue = "Urgent";
             this.urgentVM.CheckedChanged += new System.EventHandler(this.urgentVM_CheckedChanged);
             // 
@@ -200,7 +200,7 @@ namespace PELMEDEX.ThinClient.Config
             // 
             this.alertReasonVMGroupSource.DefaultValue = "";
             this.alertReasonVMGroupSource.SettingName = "Alert on Voicemail";
-            this.alertReasonVMGroupSource.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertReasonVMGroupSource.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertReasonVMGroupSource.StringSeparator = "|";
             this.alertReasonVMGroupSource.TraceSettingValues = true;
             // 
@@ -211,7 +211,7 @@ namespace PELMEDEX.ThinClient.Config
             this.anyVM.Name = "anyVM";
             this.anyVM.SettingIndex = 1;
             this.anyVM.SettingStringSourceControl = this.alertReasonVMGroupSource;
-            this.anyVM.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.anyVM.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.anyVM.StringSourceSettingValue = "All";
             this.anyVM.CheckedChanged += new System.EventHandler(this.anyVM_CheckedChanged);
             // 
@@ -223,7 +223,7 @@ namespace PELMEDEX.ThinClient.Config
             this.receiveVM.SettingIndex = 0;
             this.receiveVM.SettingName = "";
             this.receiveVM.SettingStringSourceControl = this.alertReasonVMGroupSource;
-            this.receiveVM.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.receiveVM.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.receiveVM.StringSourceCheckedSettingValue = "Yes";
             this.receiveVM.StringSourceUncheckedSettingValue = "No";
             this.receiveVM.TraceSettingValues = true;
@@ -254,14 +254,14 @@ namespace PELMEDEX.ThinClient.Config
             this.pagerCarrier.Name = "pagerCarrier";
             this.pagerCarrier.SettingIndex = -1;
             this.pagerCarrier.SettingStringSourceControl = this.alertTypeRadioGroupSource;
-            this.pagerCarrier.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.pagerCarrier.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.pagerCarrier.StringSourceSettingValue = "Carrier";
             // 
             // alertTypeRadioGroupSource
             // 
             this.alertTypeRadioGroupSource.DefaultValue = "";
             this.alertTypeRadioGroupSource.SettingName = "Alert Type";
-            this.alertTypeRadioGroupSource.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertTypeRadioGroupSource.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertTypeRadioGroupSource.StringSeparator = "";
             this.alertTypeRadioGroupSource.TraceSettingValues = true;
             // 
@@ -273,7 +273,7 @@ namespace PELMEDEX.ThinClient.Config
             this.pagerID.Name = "pagerID";
             this.pagerID.SettingIsPhoneNumber = false;
             this.pagerID.SettingName = "";
-            this.pagerID.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.Callback;
+            this.pagerID.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.Callback;
             this.pagerID.TraceSettingValues = true;
             this.pagerID.TextChanged += new System.EventHandler(this.pagerID_TextChanged_1);
             // 
@@ -291,7 +291,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertPagerNumber.Name = "alertPagerNumber";
             this.alertPagerNumber.SettingIsPhoneNumber = true;
             this.alertPagerNumber.SettingName = "Alert Pager";
-            this.alertPagerNumber.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertPagerNumber.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertPagerNumber.TraceSettingValues = true;
             this.alertPagerNumber.TextChanged += new System.EventHandler(this.alertPagerNumber_TextChanged);
             // 
@@ -302,7 +302,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertPager.Name = "alertPager";
             this.alertPager.SettingIndex = -1;
             this.alertPager.SettingStringSourceControl = this.alertTypeRadioGroupSource;
-            this.alertPager.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.alertPager.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.alertPager.StringSourceSettingValue = "Pager";
             this.alertPager.CheckedChanged += new System.EventHandler(this.alertPager_CheckedChanged);
             // 
@@ -314,7 +314,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertTelephoneNumber.Name = "alertTelephoneNumber";
             this.alertTelephoneNumber.SettingIsPhoneNumber = true;
             this.alertTelephoneNumber.SettingName = "Alert Phone";
-            this.alertTelephoneNumber.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertTelephoneNumber.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertTelephoneNumber.TraceSettingValues = true;
             // 
             // alertTelephone
@@ -324,7 +324,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertTelephone.Name = "alertTelephone";
             this.alertTelephone.SettingIndex = -1;
             this.alertTelephone.SettingStringSourceControl = this.alertTypeRadioGroupSource;
-            this.alertTelephone.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.alertTelephone.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.alertTelephone.StringSourceSettingValue = "Phone";
             this.alertTelephone.CheckedChanged += new System.EventHandler(this.alertTelephone_CheckedChanged);
             // 
@@ -336,7 +336,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertEMailAddress.Name = "alertEMailAddress";
             this.alertEMailAddress.SettingIsPhoneNumber = false;
             this.alertEMailAddress.SettingName = "Alert Email";
-            this.alertEMailAddress.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertEMailAddress.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertEMailAddress.TraceSettingValues = true;
 
             // 
@@ -347,7 +347,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertEMail.Name = "alertEMail";
             this.alertEMail.SettingIndex = -1;
             this.alertEMail.SettingStringSourceControl = this.alertTypeRadioGroupSource;
-            this.alertEMail.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.alertEMail.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.alertEMail.StringSourceSettingValue = "Email";
             this.alertEMail.CheckedChanged += new System.EventHandler(this.alertEMail_CheckedChanged);
             // 
@@ -358,7 +358,7 @@ namespace PELMEDEX.ThinClient.Config
             this.alertNone.Name = "alertNone";
             this.alertNone.SettingIndex = -1;
             this.alertNone.SettingStringSourceControl = this.alertTypeRadioGroupSource;
-            this.alertNone.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.alertNone.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.alertNone.StringSourceSettingValue = "None";
             this.alertNone.CheckedChanged += new System.EventHandler(this.alertNone_CheckedChanged);
             // 
@@ -382,7 +382,7 @@ namespace PELMEDEX.ThinClient.Config
             this.endTime.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.endTime.Name = "endTime";
             this.endTime.SettingName = "Alert End";
-            this.endTime.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.endTime.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.endTime.ShowUpDown = true;
             this.endTime.TraceSettingValues = true;
             this.endTime.ValueChanged += new System.EventHandler(this.endTime_ValueChanged);
@@ -394,7 +394,7 @@ namespace PELMEDEX.ThinClient.Config
             this.startTime.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.startTime.Name = "startTime";
             this.startTime.SettingName = "Alert Start";
-            this.startTime.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.startTime.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.startTime.ShowUpDown = true;
             this.startTime.TraceSettingValues = true;
             this.startTime.ValueChanged += new System.EventHandler(this.startTime_ValueChanged);
@@ -416,7 +416,7 @@ namespace PELMEDEX.ThinClient.Config
             this.onlyBetween.Name = "onlyBetween";
             this.onlyBetween.SettingIndex = -1;
             this.onlyBetween.SettingStringSourceControl = this.alertingTimeSource;
-            this.onlyBetween.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.onlyBetween.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.onlyBetween.StringSourceSettingValue = "Restricted";
             this.onlyBetween.CheckedChanged += new System.EventHandler(this.onlyBetween_CheckedChanged);
             // 
@@ -424,7 +424,7 @@ namespace PELMEDEX.ThinClient.Config
             // 
             this.alertingTimeSource.DefaultValue = "";
             this.alertingTimeSource.SettingName = "Alert Range";
-            this.alertingTimeSource.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.DSAttribute;
+            this.alertingTimeSource.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.DSAttribute;
             this.alertingTimeSource.StringSeparator = "";
             this.alertingTimeSource.TraceSettingValues = true;
             // 
@@ -435,7 +435,7 @@ namespace PELMEDEX.ThinClient.Config
             this.anyTime.Name = "anyTime";
             this.anyTime.SettingIndex = -1;
             this.anyTime.SettingStringSourceControl = this.alertingTimeSource;
-            this.anyTime.SettingType = PELMEDEX.ThinClient.ClientHelpers.ControlSettingType.StringSource;
+            this.anyTime.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.StringSource;
             this.anyTime.StringSourceSettingValue = "All Day";
 
             // 

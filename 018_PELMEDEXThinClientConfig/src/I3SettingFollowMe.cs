@@ -837,7 +837,7 @@ namespace PELMEDEX.ThinClient.Config
                                     // When the server knows the number, its display form replaces
                                     // both the stored part and the editor text. Any exception is
                                     // traced and the edit keeps the typed text.
-                                    if (tmpConnection.QueryNumberDetails(tmpNumbers, ref tmpResults) && tmpResults.GetLength(0) > 0)
+                                    if (tmpConnection.QueryNumberDetails(tmpNumbers, out tmpResults) && tmpResults.GetLength(0) > 0)
                                     {
                                         m_phoneNumbers.UpdateStringAtIndex(tmpListViewItem.Index, tmpResults[0].DisplayNumber);
                                         m_ctrlChooser.Text = tmpResults[0].DisplayNumber;

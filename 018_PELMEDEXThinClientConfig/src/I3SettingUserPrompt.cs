@@ -26,7 +26,7 @@ namespace PELMEDEX.ThinClient.Config
         /// <summary>
         /// The TypeOfPrompt that we are going to work with when the various action comands are entered
         /// </summary>
-        private VoicePromptType m_promptType = VoicePromptType.UNKNOWN;
+        private VoicePromptType m_promptType = default(VoicePromptType);
         private bool m_bActionPending = false;
         private bool m_bActionPerformed = false;
 
@@ -48,25 +48,25 @@ namespace PELMEDEX.ThinClient.Config
                     string ResourceID;
                     switch (m_promptType)
                     {
-                        case VoicePromptType.OutOfOfficePrompt:
+                        case VoicePromptType.eVoicePromptTypeOutOfOffice:
                             ResourceID = @"RECORD_OUT_OF_OFFICE";
                             break;
-                        case VoicePromptType.NoAnswerPrompt:
+                        case VoicePromptType.eVoicePromptTypeNoAnswer:
                             ResourceID = @"RECORD_NO_ANSWER";
                             break;
-                        case VoicePromptType.FollowMePrompt:
+                        case VoicePromptType.eVoicePromptTypeFollowMe:
                             ResourceID = @"RECORD_FOLLOW_ME";
                             break;
-                        case VoicePromptType.NamePrompt:
+                        case VoicePromptType.eVoicePromptTypeName:
                             ResourceID = @"RECORD_NAME";
                             break;
-                        case VoicePromptType.AgentGreetingPrompt:
+                        case VoicePromptType.eVoicePromptTypeGreeting:
                             ResourceID = @"RECORD_AGENT_GREETING";
                             break;
-                        case VoicePromptType.AvailableForwardPrompt:
+                        case VoicePromptType.eVoicePromptTypeAvailableForward:
                             ResourceID = @"RECORD_AVAILABLE_FORWARD";
                             break;
-                        case VoicePromptType.QuickHoldPrompt:
+                        case VoicePromptType.eVoicePromptTypeQuickHold:
                             ResourceID = @"RECORD_QUICK_HOLD";
                             break;
                         default:
@@ -204,7 +204,7 @@ namespace PELMEDEX.ThinClient.Config
             {
                 if (ModifiedString != null)
                 {
-                    ModifiedString = PELMEDEX.ThinClient.Config.Localization.LoadString("USER_PROMPT_CHANGED");
+                    ModifiedString = Localization.LoadString("USER_PROMPT_CHANGED");
                 }
                 return true;
             }
@@ -326,7 +326,7 @@ namespace PELMEDEX.ThinClient.Config
         {
             // A prompt type must have been chosen. No other validation applies, and ErrorReason is
             // left untouched.
-            return m_promptType != VoicePromptType.UNKNOWN;
+            return m_promptType != default(VoicePromptType);
         }//end method ValueIsValid
 
         /// <summary>
@@ -356,7 +356,7 @@ namespace PELMEDEX.ThinClient.Config
                 {
                     // This checks the control's prompt type rather than the Prompt argument,
                     // although all callers pass that same field.
-                    if (m_promptType != VoicePromptType.UNKNOWN)
+                    if (m_promptType != default(VoicePromptType))
                     {
                         // Only one prompt action may be outstanding. A second request while one is
                         // running is refused with a message rather than queued.
@@ -369,17 +369,17 @@ namespace PELMEDEX.ThinClient.Config
                         }
                         else
                         {
-                            LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_ACTION_PENDING"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                            LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_ACTION_PENDING"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                         }
                     }
                     else
                     {
-                        LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_ACTION_CANNOT_COMPLETE_NO_PROMPT_SELECTED"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                        LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_ACTION_CANNOT_COMPLETE_NO_PROMPT_SELECTED"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                     }
                 }
                 else
                 {
-                    LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_ACTION_NO_CONNECTION"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                    LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_ACTION_NO_CONNECTION"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                 }
             }
             catch (Exception e)
@@ -433,18 +433,18 @@ namespace PELMEDEX.ThinClient.Config
                             }//end if successfully ran the prompt action
                             else
                             {
-                                LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_ACTION_NO_COMPLETE"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                                LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_ACTION_NO_COMPLETE"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                             }
                         }//end there is a connection
                         else
                         {
-                            LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_ACTION_NO_CONNECTION"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                            LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_ACTION_NO_CONNECTION"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                         }
                     }
                     catch (Exception e)
                     {
                         TraceTopics.UserSettings.exception(e, "Exception caught in prompt action.");
-                        LocalizedMessageBox.Show(this, PELMEDEX.ThinClient.Config.Localization.LoadString("ERROR_PROMPT_EXCEPTION_CAUGHT"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
+                        LocalizedMessageBox.Show(this, Localization.LoadString("ERROR_PROMPT_EXCEPTION_CAUGHT"), PELMEDEX.ThinClient.Config.SettingsMain.MessageBoxTitle);
                     }
                     // The pending flag is cleared whatever the outcome, including failure or an
                     // exception, so the user can start another action.

@@ -1,5 +1,4 @@
 using System.Drawing;
-using PELMEDEX.ThinClient.Status.Types;
 using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.Config 

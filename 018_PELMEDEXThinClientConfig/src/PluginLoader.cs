@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using PELMEDEX.Localization;
 using System.Collections;
 using System.Collections.Specialized;
 using PELMEDEX.ThinClient.Plugins;

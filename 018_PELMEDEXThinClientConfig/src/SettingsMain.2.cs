@@ -6,9 +6,7 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Config.DataHelper;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Win32;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.IceLib.Admin.Change;
 
 
 namespace PELMEDEX.ThinClient.Config

@@ -11,12 +11,10 @@ using System.IO;
 using System.Reflection;
 
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.ThinClient.Win32;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Plugins;
 using PELMEDEX.ThinClient.Config.DataHelper;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
-using PELMEDEX.IceLib.Admin.Change;
 
 #endregion
 
@@ -637,13 +635,13 @@ namespace PELMEDEX.ThinClient.Config
 					// Station details are queried only once per window. A query that fails or
 					// returns nothing leaves m_bStationInfoFetched false, so the next property
 					// read tries again.
-					if (ConnManager.Connection.QueryStationDetails(new string[] {ConnManager.Connection.StationId}, ref siStationInfo) &&
+					if (ConnManager.Connection.QueryStationDetails(new string[] {ConnManager.Connection.StationId}, out siStationInfo) &&
 						(siStationInfo.GetLength(0) > 0) )
 					{
 						// Only the first entry returned is used. The Is... properties are false
 						// whenever the fetch fails.
-						m_bIsTapi = siStationInfo[0].Type == StationType.Tapi;
-						m_bIsRemote = siStationInfo[0].Type == StationType.Phone;
+						m_bIsTapi = siStationInfo[0].Type == StationType.eStationTypeTAPI;
+						m_bIsRemote = siStationInfo[0].Type == StationType.eStationTypeRemote;
 						m_bRingAlways = siStationInfo[0].RingAlways;
 
 						TraceTopics.UserSettings.note("STATION_INFORMATION_FETCHED( IsTapi={0} | IsRemote={1} | RingAlways={2} )", m_bIsTapi, m_bIsRemote, m_bRingAlways);
@@ -1092,7 +1090,7 @@ namespace PELMEDEX.ThinClient.Config
 			if(!CanDisplayDialog())
 			{
 				TraceTopics.UserSettings.warning("SettingsMain.ShowSettingsDialog can't dispaly dialog because user doesn't have access");
-				return ConfigManager.ShowSettingsResult.ACCESS_DENIED;
+				return ConfigManager.ShowSettingsResult.PERMISSIONS_DENIED_CONFIG;
 			}
 		
 			ConfigManager.ShowSettingsResult ret = ConfigManager.ShowSettingsResult.SUCCESS;
@@ -1215,7 +1213,7 @@ namespace PELMEDEX.ThinClient.Config
 					}
 					s_mutex.ReleaseMutex();
 				}
-				ret = ConfigManager.ShowSettingsResult.EXCEPTION;
+				ret = ConfigManager.ShowSettingsResult.EXCEPTION_CAUGHT;
 				TraceTopics.UserSettings.exception(e, "Exception caught in ShowSettingsDialog");
 			}
 

@@ -1,15 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using PELMEDEX.Alerting;
-using PELMEDEX.Diagnostics;
 using PELMEDEX.IceLib.Configuration;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Config;
-using PELMEDEX.ThinClient.Config.Exceptions;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.Docking;
-using PELMEDEX.ThinClient.Config.Properties;
+using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Config
 {
@@ -121,7 +117,7 @@ namespace PELMEDEX.ThinClient.Config
 			// A missing or unreadable setting counts as false because of the default passed to
 			// IsValueTrue.
 			ConnManager.UserSettings.UserSettingsGetValue(UserSettings.DIRECTORY_ADMIN,
-				ref UserSettingValue);
+				out UserSettingValue);
 			return UserSettings.IsValueTrue(UserSettingValue, false);
 		}
 

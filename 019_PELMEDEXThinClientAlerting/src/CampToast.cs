@@ -19,6 +19,7 @@ using PELMEDEX.IceLib.Interactions;
 
 namespace PELMEDEX.ThinClient.Alerting
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
 	/// <summary>
 	/// Summary description for CampToast.
 	/// </summary>

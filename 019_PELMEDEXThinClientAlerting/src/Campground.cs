@@ -6,11 +6,12 @@ using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Common.Tracing;
+// using PELMEDEX.ThinClient.Common.Tracing;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientHelpers;
 
 namespace PELMEDEX.ThinClient.Alerting
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;  // the session's state, not 039's
     /// <summary>
     /// Campground handles camping to a user's status. When a user
     /// camps tot he status of a ContactEntry, a toast is shown
@@ -360,7 +361,7 @@ namespace PELMEDEX.ThinClient.Alerting
 
                 // The toast pops when the person becomes available, or on any change when the
                 // always-pop setting is on. Otherwise an open toast is only updated.
-                if (_bAlwaysPopOnStatusChange || Status.IsUserAvailable(_contactEntry.StatusUri, status))
+                if (_bAlwaysPopOnStatusChange || ClientHelpers.Status.IsUserAvailable(_contactEntry.StatusUri, status))
                 {
                     Show();
                     return;

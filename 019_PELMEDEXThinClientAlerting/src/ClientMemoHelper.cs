@@ -37,7 +37,7 @@ namespace PELMEDEX.ThinClient.Alerting
 
                             // Async returns at once without waiting for the sound to finish; the
                             // result is only traced.
-                            bool result = WinMM.PlaySound( fullSoundPath, System.IntPtr.Zero, WinMM.SoundFlags.Async | WinMM.SoundFlags.FileName );
+                            bool result = WinMM.PlaySound( fullSoundPath, System.IntPtr.Zero, WinMM.SoundFlags.SND_ASYNC | WinMM.SoundFlags.SND_FILENAME );
 
 							TraceTopics.Alerting.status("PlaySound returned {}", result );
 						}

@@ -2,7 +2,7 @@ using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 
-using Intc = PELMEDEX.IceLib.Interactions.Interaction;
+using Intc = PELMEDEX.ThinClient.Interaction;  // 039's Interaction, as ConnManager.Interactions and MonitoredQueuesEvents take
 
 namespace PELMEDEX.ThinClient.Alerting
 {
@@ -33,7 +33,7 @@ namespace PELMEDEX.ThinClient.Alerting
 		{
 			get 
 			{
-				return ActionIcons.GetImage(eActnType.actnType_hold, eActnSize.small16x16);
+				return ActionIcons.GetImage(eActnType.eHold, eActnSize.e16);
 			}
 		}
 

@@ -55,7 +55,7 @@ namespace PELMEDEX.ThinClient.Alerting
         {
             get
             {
-                return ActionIcons.GetImage(Resources.eActnType.Hold, Resources.eActnSize.Large);
+                return ActionIcons.GetImage(Resources.eActnType.eHold, Resources.eActnSize.e24);
             }
         }
 

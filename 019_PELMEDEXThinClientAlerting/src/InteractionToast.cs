@@ -6,7 +6,7 @@ using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 
-using Intc = PELMEDEX.IceLib.Interactions.Interaction;
+using Intc = PELMEDEX.ThinClient.Interaction;  // 039's Interaction, as ConnManager.Interactions and MonitoredQueuesEvents take
 
 namespace PELMEDEX.ThinClient.Alerting
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-using Intc = PELMEDEX.IceLib.Interactions.Interaction;
+using Intc = PELMEDEX.ThinClient.Interaction;  // 039's Interaction, as ConnManager.Interactions and MonitoredQueuesEvents take
 
 namespace PELMEDEX.ThinClient.Alerting
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-using PELMEDEX.ThinClient.Common.Tracing;
+// using PELMEDEX.ThinClient.Common.Tracing;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.InteractionClient.AddIn;
 

@@ -9,7 +9,7 @@ using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientHelpers;
 
-using Intc = PELMEDEX.IceLib.Interactions.Interaction;
+using Intc = PELMEDEX.ThinClient.Interaction;  // 039's Interaction, as ConnManager.Interactions and MonitoredQueuesEvents take
 
 namespace PELMEDEX.ThinClient.Alerting
 {

@@ -5,7 +5,7 @@ using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 
-using Intc = PELMEDEX.IceLib.Interactions.Interaction;
+using Intc = PELMEDEX.ThinClient.Interaction;  // 039's Interaction, as ConnManager.Interactions and MonitoredQueuesEvents take
 
 namespace PELMEDEX.ThinClient.Alerting
 {
@@ -40,7 +40,7 @@ namespace PELMEDEX.ThinClient.Alerting
 		{
 			get 
 			{
-				return ActionIcons.GetImage(eActnType.actnType_pickup, eActnSize.small16x16);
+				return ActionIcons.GetImage(eActnType.ePickup, eActnSize.e16);
 			}
 		}
 

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.ThinClient.ClientHelpers;

@@ -159,7 +159,7 @@ namespace PELMEDEX.ThinClient.Alerting
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ComponentResourceManager resources = new System.Resources.ComponentResourceManager(typeof (Toast));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof (Toast));
 			this.SuspendLayout();
 			// 
 			// Toast

@@ -14,7 +14,7 @@ using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Common.Win32;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Services;
 

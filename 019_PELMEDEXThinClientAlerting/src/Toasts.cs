@@ -7,7 +7,7 @@ using PELMEDEX.IceLib.Directories;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Actions;
+// using PELMEDEX.ThinClient.Actions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.Windows.Forms;
@@ -210,7 +210,7 @@ namespace PELMEDEX.ThinClient.Alerting
         {
             try
             {
-                Text = _strTitle;
+                if (Text.Length == 0) Text = _strTitle; // keep a title the creator gave (parked, work item)
                 // Runs before the client message is added. The queue panel docks at the top, and
                 // the message docks at the bottom below it.
                 AddMonitoredQueueLabel();
@@ -363,7 +363,7 @@ namespace PELMEDEX.ThinClient.Alerting
 
             try
             {
-                _pbIntc.Image = InteractionIcons.GetImage(_intc, eIntcSize.Small);
+                _pbIntc.Image = InteractionIcons.GetImage(_intc, eIntcSize.e16);
             }
             catch (Exception exc) { TraceTopics.Alerting.exception(exc, "InteractionToast.UpdateDisplay"); }
         }

@@ -159,7 +159,7 @@ namespace PELMEDEX.ThinClient.Alerting
 
                 // A generic work item icon is used because no single interaction stands for the
                 // group.
-                InteractionIcon = Resources.InteractionIcons.GetImage(Resources.eIntcType.WorkItem, Resources.eIntcState.None, Resources.eIntcSize.Standard);
+                InteractionIcon = Resources.InteractionIcons.GetImage(Resources.eIntcType.eWorkItem, Resources.eIntcState.eNormal, Resources.eIntcSize.e32);
                 AddNewToastAdornment(_openMyWorkItemsAction);
                 RemoveToastAdornment(_pickupAction, true);
                 RemoveToastAdornment(_holdAction, true);
@@ -184,7 +184,7 @@ namespace PELMEDEX.ThinClient.Alerting
                 Text = Localization.LoadString("WORK_ITEM_TOAST_TITLE");
                 // Uses the current Interaction, which ProcessUpdatedInteraction does not change,
                 // so the icon can belong to an earlier item.
-                InteractionIcon = Resources.InteractionIcons.GetImage(Interaction, Resources.eIntcSize.Standard);
+                InteractionIcon = Resources.InteractionIcons.GetImage(Interaction, Resources.eIntcSize.e32);
                 RemoveToastAdornment(_openMyWorkItemsAction, true);
                 AddNewToastAdornment(_pickupAction);
                 AddNewToastAdornment(_holdAction);
@@ -251,7 +251,7 @@ namespace PELMEDEX.ThinClient.Alerting
                         strName = Localization.LoadString("WORK_ITEM_NO_CATEGORY");
                     }
                     //Updating the toast for single work item.
-                    InteractionIcon = Resources.InteractionIcons.GetImage(Interaction, Resources.eIntcSize.Standard);
+                    InteractionIcon = Resources.InteractionIcons.GetImage(Interaction, Resources.eIntcSize.e32);
                     FromText = strName;
                     NumberText = strNumber;
                     AutoSizeToast(false);
@@ -259,7 +259,7 @@ namespace PELMEDEX.ThinClient.Alerting
                 }
                 else
                 {
-                    InteractionIcon = Resources.InteractionIcons.GetImage(Resources.eIntcType.WorkItem, Resources.eIntcState.None, Resources.eIntcSize.Standard);
+                    InteractionIcon = Resources.InteractionIcons.GetImage(Resources.eIntcType.eWorkItem, Resources.eIntcState.eNormal, Resources.eIntcSize.e32);
                 }
             }
         }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Common.UI;
 
 namespace PELMEDEX.ThinClient.eFAQ
 {

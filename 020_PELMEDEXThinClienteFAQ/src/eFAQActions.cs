@@ -713,7 +713,7 @@ namespace PELMEDEX.ThinClient.eFAQ
 
                         string[][] fetchedValues = null;
 
-                        if (!ConnManager.UserSettings.UserSettingsGetValues(keys, ref fetchedValues))
+                        if (!ConnManager.UserSettings.UserSettingsGetValues(keys, out fetchedValues))
                         {
                             TraceTopics.eFAQ.always("call to UserSettingsGetValues failed; return false");
                             return false;

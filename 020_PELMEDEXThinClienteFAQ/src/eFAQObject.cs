@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using PELMEDEX.ThinClient.Common.Utility;
 using PELMEDEX.IceLib.EFaq;
 
 namespace PELMEDEX.ThinClient.eFAQ

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.IceLib.Common;
+// using PELMEDEX.IceLib.Common;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Common.Win32;
 using PELMEDEX.ThinClient.Desktop;
@@ -489,7 +489,7 @@ namespace PELMEDEX.ThinClient.Login
 
 		private void btChangePasswdHelp_Click(object sender, System.EventArgs e)
 		{
-			PrimeForm.ShowHelp(PELMEDEX.ThinClient.Common.InteractionHelp.HelpIds.ChangePasswordDialog);
+			PrimeForm.ShowHelp(PELMEDEX.ThinClient.Common.InteractionHelp.HelpIds.ChangePassword);
 		}
 
 		/// <summary>

@@ -54,7 +54,7 @@ namespace PELMEDEX.ThinClient.Login
 			//
 			InitializeComponent();
 
-            _pbStationIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(PELMEDEX.ThinClient.Resources.eIntcType.IntcPhone, PELMEDEX.ThinClient.Resources.eIntcState.IntcRegular, PELMEDEX.ThinClient.Resources.eIntcSize.IntcSmall);
+            _pbStationIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(PELMEDEX.ThinClient.Resources.eIntcType.eCall, PELMEDEX.ThinClient.Resources.eIntcState.eNormal, PELMEDEX.ThinClient.Resources.eIntcSize.e16);
 			_pbStationIcon.BorderStyle = BorderStyle.None;
 
 			// Without a connection, every control is disabled except Cancel, so the user can only

@@ -43,7 +43,7 @@ namespace PELMEDEX.ThinClient.Login
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
-            _pbStationIcon.Image = InteractionIcons.GetImage(eIntcType.Phone, eIntcState.Free, eIntcSize.Size32);
+            _pbStationIcon.Image = InteractionIcons.GetImage(eIntcType.eCall, eIntcState.eNormal, eIntcSize.e32);
             _pbStationIcon.BorderStyle = BorderStyle.None;
 
             if (_station.SIPPhoneHost != String.Empty)
@@ -433,7 +433,7 @@ namespace PELMEDEX.ThinClient.Login
 		#endregion
 		private void connectionHelp_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			InteractionHelp.ShowHelp(this, HelpFileName, InteractionHelp.HelpIds.CONNECT);
+			InteractionHelp.ShowHelp(this, HelpFileName, InteractionHelp.HelpIds.StartConfigEdConnection);
 		}
 	}
 }

@@ -18,5 +18,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		Workgroup,
 		System,
 		WorkItems,
+		WorkgroupIncomingInteractionQueue,
+		IdenticalMediaType,
 	}
 }

@@ -79,6 +79,7 @@ namespace PELMEDEX.ThinClient.Resources
         //Email
         eAccountCode = 55,
         eNewEmailInteraction = 56,
+		eLaunchProcess = 57,
 
 		/// <summary>
 		/// eLast equals eTrackerResolveBy (52), so a range from 0 to eLast covers 0 through 52 and

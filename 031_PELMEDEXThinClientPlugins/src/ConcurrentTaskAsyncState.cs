@@ -26,12 +26,12 @@ namespace PELMEDEX.ThinClient.Plugins
         /// <exception cref="ArgumentNullException">helper is null.</exception>
         internal ConcurrentTaskAsyncState(ConcurrentTaskHelper<T> helper, T state)
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskAsyncState constructor"))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskAsyncState constructor"))
             {
                 if (helper == null)
                 {
                     var ex = new ArgumentNullException("helper");
-                    TraceTopics.PluginSocket.Error(ex.Message);
+                    TraceTopics.PluginSocket.error(ex.Message);
                     throw ex;
                 }
 
@@ -65,7 +65,7 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         public void NotifyTaskCompleted()
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskAsyncState.NotifyTaskCompleted()"))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskAsyncState.NotifyTaskCompleted()"))
             {
                 // This method is public, and therefore out of our control. By using Interlocked.Increment
                 // here, we don't really need to do anything other than log a warning if someone calls NotifyTaskCompleted
@@ -73,7 +73,7 @@ namespace PELMEDEX.ThinClient.Plugins
 
                 int newNotifyCounter = Interlocked.Increment(ref _notifyCounter);
 
-                TraceTopics.PluginSocket.Verbose("Notify counter has been incremented to {}.", newNotifyCounter);
+                TraceTopics.PluginSocket.verbose("Notify counter has been incremented to {}.", newNotifyCounter);
 
                 // Only the caller that raises the counter from 0 to 1 gets through. For example,
                 // three calls give 1, 2 and 3, and only the first reaches the helper.
@@ -82,7 +82,7 @@ namespace PELMEDEX.ThinClient.Plugins
                     string error = string.Format("The notifyCounter was expected to be 1, but is {0}.",
                                                  newNotifyCounter);
 
-                    TraceTopics.PluginSocket.Warning(error);
+                    TraceTopics.PluginSocket.warning(error);
                 }
                 else
                 {

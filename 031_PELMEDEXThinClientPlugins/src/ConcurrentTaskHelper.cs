@@ -48,10 +48,10 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         public ConcurrentTaskHelper()
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper constructor"))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper constructor"))
             {
                 _id = ConcurrentTaskHelperStatics.GetNextId();
-                TraceTopics.PluginSocket.Verbose("ConcurrentTaskHelper #{}: Id assigned.", _id);
+                TraceTopics.PluginSocket.verbose("ConcurrentTaskHelper #{}: Id assigned.", _id);
 
                 // Starting as true keeps the event from firing before the caller has created every
                 // task. The caller must set Configuring to false afterwards, or completion is
@@ -77,7 +77,7 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         public void Dispose()
         {
-            TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}:Dispose()", _id);
+            TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}:Dispose()", _id);
             Dispose(true);
         }
 
@@ -128,11 +128,11 @@ namespace PELMEDEX.ThinClient.Plugins
         {
             get
             {
-                using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: Configuring getter", _id))
+                using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: Configuring getter", _id))
                 {
                     CheckIfDisposed();
 
-                    TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                    TraceTopics.PluginSocket.verbose("Waiting for lock...");
                     lock (_configurationLock)
                     {
                         return _configuring;
@@ -142,17 +142,17 @@ namespace PELMEDEX.ThinClient.Plugins
 
             set
             {
-                using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: Configuring setter", _id))
+                using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: Configuring setter", _id))
                 {
                     CheckIfDisposed();
 
-                    TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                    TraceTopics.PluginSocket.verbose("Waiting for lock...");
                     lock (_configurationLock)
                     {
-                        TraceTopics.PluginSocket.Verbose("Lock acquired.");
+                        TraceTopics.PluginSocket.verbose("Lock acquired.");
                         bool oldValue = _configuring;
                         _configuring = value;
-                        TraceTopics.PluginSocket.Verbose("Value changed from {} to {}.", oldValue, _configuring);
+                        TraceTopics.PluginSocket.verbose("Value changed from {} to {}.", oldValue, _configuring);
 
                         // starting a new configuration? if so reset while the lock is held.
                         if (_configuring && !oldValue)
@@ -188,16 +188,16 @@ namespace PELMEDEX.ThinClient.Plugins
         /// <returns>A ConcurrentTaskAsyncState object to use to inform the ConcurrentTaskHelper when a task has completed. NotifyTaskCompleted must be called once and only once.</returns>
         public ConcurrentTaskAsyncState<T> CreateAsyncState (T state)
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: CreateAsyncState()", _id))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: CreateAsyncState()", _id))
             {
                 CheckIfDisposed();
 
-                TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                TraceTopics.PluginSocket.verbose("Waiting for lock...");
                 // The lock is taken again by the Configuring setter inside. Monitor is reentrant,
                 // so this does not deadlock.
                 lock (_configurationLock)
                 {
-                    TraceTopics.PluginSocket.Verbose("Lock acquired.");
+                    TraceTopics.PluginSocket.verbose("Lock acquired.");
 
                     // always reset the event since a task has been created
                     Configuring = true;
@@ -205,7 +205,7 @@ namespace PELMEDEX.ThinClient.Plugins
                     // assuming NotifyTaskCompleted is called again for this newly created task, the counter will go back to zero.
                     _taskCounter++;
 
-                    TraceTopics.PluginSocket.Verbose("Incremented task counter to {}.", _taskCounter);
+                    TraceTopics.PluginSocket.verbose("Incremented task counter to {}.", _taskCounter);
                 }
 
                 // return the new object that has a reference back to this object.
@@ -220,19 +220,19 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         internal void NotifyTaskCompleted ()
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: NotifyTaskCompleted()", _id))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: NotifyTaskCompleted()", _id))
             {
                 CheckIfDisposed();
                 
-                TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                TraceTopics.PluginSocket.verbose("Waiting for lock...");
                 lock (_configurationLock)
                 {
-                    TraceTopics.PluginSocket.Verbose("Lock acquired.");
+                    TraceTopics.PluginSocket.verbose("Lock acquired.");
                     // The lock keeps this decrement in step with the increment in CreateAsyncState
                     // and with the Configuring check below.
                     _taskCounter--;
 
-                    TraceTopics.PluginSocket.Verbose("Decremented task counter to {}.", _taskCounter);
+                    TraceTopics.PluginSocket.verbose("Decremented task counter to {}.", _taskCounter);
 
                     // While Configuring is true, reaching zero does not fire. Firing is left to
                     // the setter when it changes to false.
@@ -243,7 +243,7 @@ namespace PELMEDEX.ThinClient.Plugins
                     else if (_taskCounter < 0)
                     {
                         const string warning = "The task counter is negative!";
-                        TraceTopics.PluginSocket.Warning(warning);
+                        TraceTopics.PluginSocket.warning(warning);
                     }
                 }
             }
@@ -257,15 +257,15 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         public void WaitForAllTasksToComplete ()
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: WaitForAllTasksToComplete()", _id))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: WaitForAllTasksToComplete()", _id))
             {
                 CheckIfDisposed();
 
-                TraceTopics.PluginSocket.Verbose("Waiting for event to signal...");
+                TraceTopics.PluginSocket.verbose("Waiting for event to signal...");
                 // There is no timeout. If a task never notifies, or Configuring is left true, this
                 // blocks until Dispose sets the event.
                 _taskCompletedEvent.WaitOne();
-                TraceTopics.PluginSocket.Verbose("Event signaled.");
+                TraceTopics.PluginSocket.verbose("Event signaled.");
 
                 // The wake-up may come from Dispose rather than from completion, so disposal is
                 // checked again here.
@@ -282,17 +282,17 @@ namespace PELMEDEX.ThinClient.Plugins
         {
             add
             {
-                using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: AllTasksCompleted adder", _id))
+                using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: AllTasksCompleted adder", _id))
                 {
                     CheckIfDisposed();
 
-                    TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                    TraceTopics.PluginSocket.verbose("Waiting for lock...");
                     lock (_configurationLock)
                     {
-                        TraceTopics.PluginSocket.Verbose("Lock acquired.");
+                        TraceTopics.PluginSocket.verbose("Lock acquired.");
                         if (value == null)
                         {
-                            TraceTopics.PluginSocket.Warning("Nothing to do because value is null.");
+                            TraceTopics.PluginSocket.warning("Nothing to do because value is null.");
                             return;
                         }
 
@@ -304,17 +304,17 @@ namespace PELMEDEX.ThinClient.Plugins
 
             remove
             {
-                using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: AllTasksCompleted remover", _id))
+                using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: AllTasksCompleted remover", _id))
                 {
                     CheckIfDisposed();
 
-                    TraceTopics.PluginSocket.Verbose("Waiting for lock...");
+                    TraceTopics.PluginSocket.verbose("Waiting for lock...");
                     lock (_configurationLock)
                     {
-                        TraceTopics.PluginSocket.Verbose("Lock acquired.");
+                        TraceTopics.PluginSocket.verbose("Lock acquired.");
                         if (value == null)
                         {
-                            TraceTopics.PluginSocket.Warning("Nothing to do because value is null.");
+                            TraceTopics.PluginSocket.warning("Nothing to do because value is null.");
                             return;
                         }
 
@@ -326,14 +326,14 @@ namespace PELMEDEX.ThinClient.Plugins
 
         private void OnAllTasksCompleted()
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: OnAllTasksCompleted()", _id))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: OnAllTasksCompleted()", _id))
             {
                 // Both callers check for false first, so this throw only guards against a new
                 // caller that does not.
                 if (_configuring)
                 {
                     var ex = new InvalidOperationException("Cannot call OnAllTasksCompleted while Configuring is true.");
-                    TraceTopics.PluginSocket.Error(ex.Message);
+                    TraceTopics.PluginSocket.error(ex.Message);
                     throw ex;
                 }
 
@@ -343,7 +343,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 // check to see if there's an event handler
                 if (_allTasksCompleted == null)
                 {
-                    TraceTopics.PluginSocket.Verbose("There are no watchers for the AllTasksCompleted event.");
+                    TraceTopics.PluginSocket.verbose("There are no watchers for the AllTasksCompleted event.");
                     return;
                 }
 
@@ -351,7 +351,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 var delegates = _allTasksCompleted.GetInvocationList();
                 var args = new EventArgs();
 
-                TraceTopics.PluginSocket.Verbose("Calling {} attached event handlers for the AllTasksCompleted event.", delegates.Length);
+                TraceTopics.PluginSocket.verbose("Calling {} attached event handlers for the AllTasksCompleted event.", delegates.Length);
 
                 foreach (var del in delegates)
                 {
@@ -368,16 +368,16 @@ namespace PELMEDEX.ThinClient.Plugins
         /// </summary>
         private void OnAllTasksCompleted(EventHandler handler, EventArgs args)
         {
-            using (TraceTopics.PluginSocket.Scope("ConcurrentTaskHelper #{}: OnAllTasksCompleted(handler, args)", _id))
+            using (TraceTopics.PluginSocket.scope("ConcurrentTaskHelper #{}: OnAllTasksCompleted(handler, args)", _id))
             {
                 try
                 {
-                    TraceTopics.PluginSocket.Verbose("Calling event handler.");
+                    TraceTopics.PluginSocket.verbose("Calling event handler.");
                     handler(this, args);
                 }
                 catch (Exception ex)
                 {
-                    TraceTopics.PluginSocket.Exception(ex,
+                    TraceTopics.PluginSocket.exception(ex,
                                         "An exception occurred while calling a handler for the AllTasksCompletedEvent.");
                     throw;
                 }

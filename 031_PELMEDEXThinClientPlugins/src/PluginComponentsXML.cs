@@ -54,7 +54,7 @@ namespace PELMEDEX.ThinClient.Plugins
         /// <returns>Plugin section of the Application XML</returns>
         internal static PluginComponentsXML ParseXMLStream(XmlTextReader reader)
         {
-            using (TraceTopics.PluginSocket.Scope("PluginComponentsXML.ParseXMLStream"))
+            using (TraceTopics.PluginSocket.scope("PluginComponentsXML.ParseXMLStream"))
             {
                 try
                 {
@@ -95,7 +95,7 @@ namespace PELMEDEX.ThinClient.Plugins
                                     // Unknown attributes are logged and skipped, so files that
                                     // carry extra attributes still load.
                                     default:
-                                        TraceTopics.PluginSocket.Status("Ignoring attribute = {}, value = {}", reader.Name, reader.Value);
+                                        TraceTopics.PluginSocket.status("Ignoring attribute = {}, value = {}", reader.Name, reader.Value);
                                         break;
                                 }
                             }
@@ -108,7 +108,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 }
                 catch (Exception ex)
                 {
-                    TraceTopics.PluginSocket.Exception(ex);
+                    TraceTopics.PluginSocket.exception(ex);
                     // The exception is rethrown so that the Load methods decide the fallback.
                     throw;
                 }
@@ -117,11 +117,11 @@ namespace PELMEDEX.ThinClient.Plugins
 
         internal static PluginComponentsXML LoadXMLFile(string xmlFileName)
         {
-            using (TraceTopics.PluginSocket.Scope("PluginComponentsXML.LoadXMLFile"))
+            using (TraceTopics.PluginSocket.scope("PluginComponentsXML.LoadXMLFile"))
             {
                 try
                 {
-                    TraceTopics.PluginSocket.Status("Loading xml file - '{}'", xmlFileName);
+                    TraceTopics.PluginSocket.status("Loading xml file - '{}'", xmlFileName);
 
                     using (var fs = new FileStream(xmlFileName, FileMode.Open, FileAccess.Read))
                     using (var reader = new XmlTextReader(fs) { XmlResolver = null })
@@ -136,7 +136,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 {
                     // Any failure, such as a missing file or bad XML, is logged and turns into an
                     // empty list with an empty FileName rather than an exception.
-                    TraceTopics.PluginSocket.Exception(ex);
+                    TraceTopics.PluginSocket.exception(ex);
                 }
             }
 
@@ -145,12 +145,12 @@ namespace PELMEDEX.ThinClient.Plugins
 
         internal static PluginComponentsXML LoadXMLString(string xmlString)
         {
-            using (TraceTopics.PluginSocket.Scope("PluginComponentsXML.LoadXMLString"))
+            using (TraceTopics.PluginSocket.scope("PluginComponentsXML.LoadXMLString"))
             {
                 try
                 {
                     // The whole XML string is written to the trace log.
-                    TraceTopics.PluginSocket.Status("Loading xml string\n{}", xmlString);
+                    TraceTopics.PluginSocket.status("Loading xml string\n{}", xmlString);
                     using (var sr = new StringReader(xmlString))
                     using (var reader = new XmlTextReader(sr) { XmlResolver = null })
                     {
@@ -161,7 +161,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 {
                     // As in LoadXMLFile, a failure gives an empty list and FileName is never set
                     // here.
-                    TraceTopics.PluginSocket.Exception(ex);
+                    TraceTopics.PluginSocket.exception(ex);
                 }
             }
 
@@ -170,11 +170,11 @@ namespace PELMEDEX.ThinClient.Plugins
 
         public static void StoreXMLFile(string xmlFile, PluginComponentsXML componentXML)
         {
-            using (TraceTopics.PluginSocket.Scope("PluginComponentsXML.LoadXMLFile"))
+            using (TraceTopics.PluginSocket.scope("PluginComponentsXML.LoadXMLFile"))
             {
                 try
                 {
-                    TraceTopics.PluginSocket.Status("Storing xml file - '{}'", xmlFile);
+                    TraceTopics.PluginSocket.status("Storing xml file - '{}'", xmlFile);
 
 
                     // Define the settings for the xml
@@ -227,7 +227,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 }
                 catch (Exception ex)
                 {
-                    TraceTopics.PluginSocket.Exception(ex);
+                    TraceTopics.PluginSocket.exception(ex);
                 }
             }
         }

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.Utility;
+// using PELMEDEX.ThinClient.Common.Utility;  (absent namespace; nothing is used from it)
 using PELMEDEX.ThinClient.Desktop;
 
 // ReSharper disable once CheckNamespace

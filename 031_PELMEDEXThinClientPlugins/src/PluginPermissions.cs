@@ -613,7 +613,7 @@ namespace PELMEDEX.ThinClient.Plugins
 
                 /////////////////////
                 // Load the granular level plugin settings
-                allKnownPlugins = Impl.GetAllKnownPlugins();
+                allKnownPlugins = PluginSocket.Impl.GetAllKnownPlugins();
 
                 // Clear all loaded plugins so that we will get updated versions (if updates exist)
                 m_PluginSocket.ClearStoredPlugins();

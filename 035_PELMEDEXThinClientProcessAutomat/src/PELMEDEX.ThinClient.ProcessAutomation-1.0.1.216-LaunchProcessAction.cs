@@ -20,7 +20,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             TitleShort = Resources.ACTION_LAUNCH_PROCESS_SHORT;
             TitleLong = Resources.ACTION_LAUNCH_PROCESS_LONG;
             ToolTip = Resources.ACTION_LAUNCH_PROCESS_TOOLTIP;
-            Image24 = PELMEDEX.ThinClient.Resources.ActionIcons.GetImage(PELMEDEX.ThinClient.Resources.eActnType.LaunchProcess, PELMEDEX.ThinClient.Resources.eActnSize.s24);
+            Image24 = PELMEDEX.ThinClient.Resources.ActionIcons.GetImage(PELMEDEX.ThinClient.Resources.eActnType.eLaunchProcess, PELMEDEX.ThinClient.Resources.eActnSize.e24);
 
             // If the services are not available yet, no subscription is made, and the enabled
             // state is set only once, here.

@@ -11,7 +11,9 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
     using PELMEDEX.IceLib.ProcessAutomation;
     using PELMEDEX.ProcessAutomation.Forms.Runtime;
     using PELMEDEX.ProcessAutomation.Forms.Types;
+#if WORKFLOW_MAIN // needs: 047 builds (WorkflowDefinition)
     using PELMEDEX.ProcessAutomation.Workflow.Main;
+#endif
     using PELMEDEX.ThinClient.Alerting;
     using PELMEDEX.ThinClient.ClientHelpers;
     using PELMEDEX.ThinClient.Desktop;
@@ -110,12 +112,12 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
         /// Raised when the user holds a work item from the toaster; the hold goes through the same
         /// invalid controls check as any other hold.
         /// </summary>
-        private void Toaster_WorkItemHeld(object sender, InteractionEventArgs e)
+        private void Toaster_WorkItemHeld(object sender, Alerting.InteractionEventArgs e)
         {
             HoldWorkItem(e.Interaction);
         }
 
-        public void HoldWorkItem(PELMEDEX.ThinClient.Desktop.Interaction intc)
+        public void HoldWorkItem(PELMEDEX.ThinClient.Interaction intc)
         {
             // Nothing happens when there is no current session, and the item is not held.
             var session = ScripterServices.CurrentSession;
@@ -526,7 +528,9 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             }
         }
 
+#if WORKFLOW_MAIN // needs: 047 builds (WorkflowDefinition)
         private delegate ReadOnlyCollection<WorkflowDefinition> GetAvailableProcessesDelegate();
+#endif
 
         private void ShowPageLoadError(ShowPageEventArgs e, ReadOnlyCollection<PageLoadError> pageLoadErrors)
         {

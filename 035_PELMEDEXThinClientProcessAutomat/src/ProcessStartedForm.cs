@@ -377,7 +377,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             try
             {
                 // Close() is not thread-safe, so Close must be BeginInvoked to run on the UI thread.
-                if (e.State == ConnectionState.Down)
+                if (e.State == IceLib.Connection.ConnectionState.Down)
                 {
                     if (this.InvokeRequired)
                         this.BeginInvoke(new MethodInvoker(this.Close));

@@ -712,7 +712,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 {
                     // Only a connection that goes Down closes the form. Other state changes are
                     // ignored.
-                    if (e.State == ConnectionState.Down)
+                    if (e.State == IceLib.Connection.ConnectionState.Down)
                     {
                         TraceTopics.ProcessAutomation.note("Closing the ScriptPageViewerForm because the connection is down.");
                         ProgrammaticClose();

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.ProcessAutomation;
-using PELMEDEX.ProcessAutomation.Interface;
+// using PELMEDEX.ProcessAutomation.Interface;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ProcessAutomation.Properties;
@@ -209,7 +209,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 // by then, so the message box is its only feedback.
                 if (!ReconcileAvailableProcesses())
                 {
-                    LocalizedMessageBox.Show(this, Resources.StartAvailableProcessForm_NoProcesses_Message, Resources.StartAvailableProcessForm_NoProcesses_Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    LocalizedMessageBox.Show(this, Properties.Resources.StartAvailableProcessForm_NoProcesses_Message, Properties.Resources.StartAvailableProcessForm_NoProcesses_Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
             catch (Exception)
@@ -402,7 +402,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
         {
             try
             {
-                if (e.State == ConnectionState.Down)
+                if (e.State == IceLib.Connection.ConnectionState.Down)
                 {
                   CloseForm(_session);
                 }

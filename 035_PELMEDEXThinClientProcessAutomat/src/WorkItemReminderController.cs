@@ -27,7 +27,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 
         static WorkItemReminderController()
         {
-            _WorkItemImage = InteractionIcons.GetImage(eIntcType.WorkItem, eIntcState.Active, eIntcSize.medium);
+            _WorkItemImage = InteractionIcons.GetImage(eIntcType.eWorkItem, eIntcState.eNormal, eIntcSize.e32);
 
             // Date format that strips trailing milliseconds
             _DateTimeEncodingFormat = @"yyyyMMddHHmmss\Z";
@@ -61,7 +61,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 // and GetAttribute reads them.
                 return new[]
                     {
-                        InteractionAttributes.InteractionType,
+                        PELMEDEX.InteractionClient.AddIn.InteractionAttributes.InteractionType,
                         "Eic_State",
                         "Eic_WorkItemDescription",
                         "Eic_WorkItemCategory",
@@ -129,7 +129,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 
         private static bool IsWorkItem(IInteraction interaction)
         {
-            return string.Equals(interaction.GetAttribute(InteractionAttributes.InteractionType), InteractionAttributeValues.InteractionType.WorkItem, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(interaction.GetAttribute(PELMEDEX.InteractionClient.AddIn.InteractionAttributes.InteractionType), InteractionAttributeValues.InteractionType.WorkItem, StringComparison.OrdinalIgnoreCase);
         }
 
         private static string GetReminderId(IInteraction interaction)

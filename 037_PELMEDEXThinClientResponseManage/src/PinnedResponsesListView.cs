@@ -257,7 +257,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 						// A document whose file exists on disk is offered as a file drop list, so
 						// drop targets that accept files receive the file itself; other items
 						// carry their value as text.
-						if (responseItem.ResponseItemType == ResponseItemType.Document &&
+						if (responseItem.ResponseItemType == ResponseItemType.File &&
 						    System.IO.File.Exists(responseItem.Value))
 						{
 							System.Collections.Specialized.StringCollection fileList =
@@ -527,16 +527,16 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 
 			switch (item.ResponseItemType)
 			{
-				case ResponseItemType.Document:
+				case ResponseItemType.File:
 					lvItem.ImageKey = "DocumentPinned";
 					break;
-				case ResponseItemType.Text:
+				case ResponseItemType.Message:
 					lvItem.ImageKey = "TextPinned";
 					break;
-				case ResponseItemType.Link:
+				case ResponseItemType.Url:
 					lvItem.ImageKey = "LinkPinned";
 					break;
-				case ResponseItemType.Folder:
+				case ResponseItemType.Root:
 					// Falls back to no image key for types not listed; this key has no matching
 					// name in the image list set up below.
 					lvItem.ImageKey = "Folder ClosedPinned";

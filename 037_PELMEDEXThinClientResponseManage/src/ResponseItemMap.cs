@@ -138,7 +138,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                 {
                     switch (Desktop.ConnManager.IceLibSession.ConnectionState)
                     {
-                        case ConnectionState.Up:
+                        case IceLib.Connection.ConnectionState.Up:
                             // The IsWatching guards keep repeated Up or Down notifications from
                             // starting or stopping watching twice.
                             if (!_responseManager.IsWatching())
@@ -150,7 +150,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                             GetResponses();
                             break;
 
-                        case ConnectionState.Down:
+                        case IceLib.Connection.ConnectionState.Down:
                             if (_responseManager.IsWatching())
                             {
                                 _responseManager.StopWatching();
@@ -221,7 +221,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                     string hash;
                     switch (e.ChangedResponseType)
                     {
-                        case ChangedResponseType.ResponseItem:
+                        case ChangedResponseType.SingleResponse:
                             hash = ResponseItemUtilities.ComputeItemHash(e.ResponseItem);
                             if (_responseItemMap.ContainsKey(hash))
                             {
@@ -229,11 +229,11 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                             }
                             break;
 
-                        case ChangedResponseType.ServerDocument:
+                        case ChangedResponseType.AllUserResponses:
                             RemoveResponseNodeItemsFromMap(e.ServerDocument);
                             break;
 
-                        case ChangedResponseType.UserDocument:
+                        case ChangedResponseType.UserResponses:
                             RemoveResponseNodeItemsFromMap(e.UserDocument);
                             break;
                     }
@@ -260,15 +260,15 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                     var itemList = new List<ResponseItem>();
                     switch (e.ChangedResponseType)
                     {
-                        case ChangedResponseType.ResponseItem:
+                        case ChangedResponseType.SingleResponse:
                             SingleItemChanged(e.ResponseItem);
                             break;
 
-                        case ChangedResponseType.ServerDocument:
+                        case ChangedResponseType.AllUserResponses:
                             OnResponseItemChanged(new ResponseItemChangedEventArgs(FillResponseItemList(e.ServerDocument, itemList)));
                             break;
 
-                        case ChangedResponseType.UserDocument:
+                        case ChangedResponseType.UserResponses:
                             OnResponseItemChanged(new ResponseItemChangedEventArgs(FillResponseItemList(e.UserDocument, itemList)));
                             break;
                     }
@@ -317,7 +317,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                 {
                     switch (e.ChangedResponseType)
                     {
-                        case ChangedResponseType.ResponseItem:
+                        case ChangedResponseType.SingleResponse:
                             var hash = ResponseItemUtilities.ComputeItemHash(e.ResponseItem);
                             // When two items share a hash, the first one added is kept and later
                             // ones are ignored.
@@ -327,11 +327,11 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                             }
                             break;
 
-                        case ChangedResponseType.ServerDocument:
+                        case ChangedResponseType.AllUserResponses:
                             AddResponseNodeItemsToMap(e.ServerDocument);
                             break;
 
-                        case ChangedResponseType.UserDocument:
+                        case ChangedResponseType.UserResponses:
                             AddResponseNodeItemsToMap(e.UserDocument);
                             break;
                     }

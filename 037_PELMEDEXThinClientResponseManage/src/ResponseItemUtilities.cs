@@ -18,7 +18,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
         /// such keys must not be persisted. Null gives String.Empty; if hashing throws,
         /// String.Empty is returned as well.
         /// </summary>
-        public static string ComputeItemHash(ResponseItem item)
+        public static string ComputeItemHash(this ResponseItem item)
         {
             if (item == null)
             {
@@ -52,7 +52,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
         /// Fallback adds the name's hash and the child counts, e.g. 500 + 3 items + 2 nodes gives
         /// "505". A null Name throws and yields String.Empty.
         /// </summary>
-        public static string ComputeNodeHash(ResponseNode node)
+        public static string ComputeNodeHash(this ResponseNode node)
         {
             if (node == null)
             {

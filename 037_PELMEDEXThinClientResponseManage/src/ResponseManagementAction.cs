@@ -22,13 +22,13 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 		{
 		    // The shortcut is hidden only when this check returns RIPR_NO; any other result leaves
 		    // ShowShortcut at its inherited value.
-		    if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.RIPR_NO)
+		    if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.NO)
 			{
 				ShowShortcut = false;
 			}
 
 			// Set image for 24 pixels
-			Image24 = ActionIcons.GetImage(eActnType.ResponseManagement, eActnSize.Size24);
+			Image24 = ActionIcons.GetImage(eActnType.eResponseManagement, eActnSize.e24);
 			Enabled = true;
 
 			TitleLong = Properties.Strings.RESPONSE_MANAGEMENT_ACTION_LONG;

@@ -336,7 +336,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                     {
                         var item = node.Tag as ResponseItem;                        
                         // If the item is a file that exists, we'll also throw a drag in there...
-						if (item.ResponseItemType == ResponseItemType.Document && File.Exists(item.Value))
+						if (item.ResponseItemType == ResponseItemType.File && File.Exists(item.Value))
                         {
                             var tempStringCollection = new StringCollection();
                             tempStringCollection.Add(item.Value);
@@ -1365,11 +1365,11 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 			
 			switch (type)
 			{
-				case ResponseItemType.Document:
+				case ResponseItemType.File:
 					node.ImageKey = "Document";
 					node.SelectedImageKey = "Document";
 					break;
-				case ResponseItemType.Text:
+				case ResponseItemType.Message:
 					node.ImageKey = "Text";
 					node.SelectedImageKey = "Text";
 					break;

@@ -1,6 +1,6 @@
 using System;
 using PELMEDEX.ThinClient.Plugins;
-using PELMEDEX.ThinClient.Plugins.Interactions;
+// using PELMEDEX.ThinClient.Plugins.Interactions; (nothing of it is used)
 using PELMEDEX.ThinClient.Common;
 using Action = PELMEDEX.ThinClient.Common.Action;
 

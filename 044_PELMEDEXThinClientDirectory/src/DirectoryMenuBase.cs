@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions; (nothing of it is used)
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.IceLib.Directories;
 

@@ -37,6 +37,7 @@ namespace PELMEDEX.Client.Common
 
         public event EventHandler<StationRegistrationCompleteEventArgs> StationRegistrationComplete;
         public event EventHandler SoftStationQuit;
+        public event EventHandler<CallStateChangedEventArgs> CallStateChanged;
 
         public bool IsValid { get { return _Station != null; } }
 

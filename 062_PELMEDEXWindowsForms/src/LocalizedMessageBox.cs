@@ -26,6 +26,11 @@ namespace PELMEDEX.Windows.Forms
             return Show(text, caption, buttons, MessageBoxIcon.None);
         }
 
+        public static DialogResult Show(IWin32Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.None);
+        }
+
         public static DialogResult Show(IWin32Window owner, string text, string caption)
         {
             return Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.None);
@@ -39,6 +44,11 @@ namespace PELMEDEX.Windows.Forms
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
             return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton, Options);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
+        {
+            return Show(null, text, caption, buttons, icon, defaultButton);
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)

@@ -17,6 +17,8 @@ namespace Infragistics.Win
         public GradientStyle BackGradientStyle { get; set; }
         public Alpha ThemedElementAlpha { get; set; }
         public HAlign TextHAlign { get; set; }
+        public object Image { get; set; }
+        public TextTrimming TextTrimming { get; set; }
     }
 
     /// <summary>An element of a control's surface; the grid answers hit tests with these.</summary>
@@ -31,6 +33,20 @@ namespace Infragistics.Win
         public UIElement ElementFromPoint(Point point)
         {
             return _hitTest != null ? _hitTest(point) : (Rect.Contains(point) ? this : null);
+        }
+
+        public System.Collections.Generic.List<UIElement> ChildElements = new System.Collections.Generic.List<UIElement>();
+
+        /// <summary>The first element below this one of the type, depth first.</summary>
+        public UIElement GetDescendant(Type type)
+        {
+            foreach (UIElement c in ChildElements)
+            {
+                if (type.IsInstanceOfType(c)) return c;
+                UIElement d = c.GetDescendant(type);
+                if (d != null) return d;
+            }
+            return null;
         }
 
         public UIElement GetAncestor(Type type)

@@ -8,14 +8,8 @@ using System.Windows.Forms;
 using PELMEDEX.Windows.Forms;
 
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.IceLib;
-using PELMEDEX.ThinClient.Common.Runtime;
-using PELMEDEX.ThinClient.Common.TraceRecorder;
-using PELMEDEX.ThinClient.Common.Windows.Forms;
-using PELMEDEX.ThinClient.Common.Windows.Runtime;
 using PELMEDEX.ThinClient.Rules.Controls;
 using PELMEDEX.ThinClient.Rules.DataHelpers;
-using PELMEDEX.ThinClient.Rules.WildcardRules;
 
 namespace PELMEDEX.ThinClient.Rules.UI
 {

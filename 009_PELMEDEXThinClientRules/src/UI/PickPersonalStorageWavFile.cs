@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 using PELMEDEX.Windows.Forms;
 
-using PELMEDEX.ThinClient.Common.TraceRecorder;
 using PELMEDEX.ThinClient.Rules.Controls;
 using PELMEDEX.ThinClient.Rules.DataHelpers;
 
@@ -162,7 +161,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 			try
 			{
 				string PersonalStoragePath = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\PersonalStorage";
-				DirectoryInfo di = new DirectoryInfo(PersonalStoragePath);
+				System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(PersonalStoragePath);
 				FileInfo[] fia = di.GetFiles("*.wav");
 				lv.Items.Clear();
 				for (int i = 0; i < fia.Length; ++i)

@@ -5,11 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 //////////////////////////////////////////////////////////////////////////////////////////
-using PELMEDEX.ThinClient.Common.Interaction.RuleEngine;
-using PELMEDEX.ThinClient.Common.Interaction.RuleEngine.PabRules;
-using PELMEDEX.ThinClient.Common.Interaction.RuleEngine.IB3PabRules;
-using PELMEDEX.ThinClient.Common.Interaction.RuleEditor.PabEditor;
-using PELMEDEX.ThinClient.Common.Interaction.RuleEditor.PabEditor.UI;
 //////////////////////////////////////////////////////////////////////////////////////////
 namespace PELMEDEX.ThinClient.Rules.UI
 {

@@ -12,7 +12,6 @@ using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.Windows.Forms;
 
-using PELMEDEX.ThinClient.Rules.ClientSupportLib;
 
 namespace PELMEDEX.ThinClient.Rules.UI
 {
@@ -84,7 +83,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
         {
             using (ScopeTrace scopeTrace = TraceTopics.PersonalRules.scope("RulesMain.CreateRulesMain"))
             {
-                string sCatalogFile = UI.Catalog.DefaultCatalogFileName;
+                string sCatalogFile = Catalog.DefaultCatalogFileName;
 
                 if (sCatalogFile == null)
                 {
@@ -152,7 +151,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 
         private System.Windows.Forms.ImageList rulePics;
         private System.ComponentModel.IContainer components;
-        private UI.Catalog m_catalog;
+        private Catalog m_catalog;
         private System.Windows.Forms.Panel okApplyPanel;
         private System.Windows.Forms.Panel ruleDetailPanel;
         private RuleListBoxContainer ruleDetails;
@@ -216,7 +215,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 
                 try
                 {
-                    m_catalog = new UI.Catalog(catalogXmlPath);
+                    m_catalog = new Catalog(catalogXmlPath);
                     m_catalogXmlPath = catalogXmlPath;
                 }
                 catch (Exception e)

@@ -879,14 +879,14 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
                     if ( this.CategoryIdentifier == "Directory" )
                     {
                         // Does the category contain directories?
-                        if ( this.CategoryEx != DirectoryCategoryType.None.ToString() )
+                        if ( this.CategoryEx != "None" )
                         {
                             // See if we have the ability to get the split
                             if ( PELMEDEX.ThinClient.Desktop.ConnManager.Directories != null )
                             {
                                 // Get the directories
                                 DirectoryInfo[] Directories = null;
-                                if ( PELMEDEX.ThinClient.Desktop.ConnManager.Directories.GetAvailableDirectories( ref Directories ) )
+                                if ( PELMEDEX.ThinClient.Desktop.ConnManager.Directories.GetAvailableDirectories( out Directories ) )
                                 {
                                     // Parse the directory enum
                                     DirectoryCategoryType dt = (DirectoryCategoryType)Enum.Parse( typeof( DirectoryCategoryType ), this.CategoryEx );
@@ -897,10 +897,10 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
                                             // Add it..
                                             AddClientPageFromDirectoryDef( di );
                                         }
-                                        else if ( di.Category == DirectoryCategoryType.Shared && dt == DirectoryCategoryType.Managed )
-                                        {
-                                            AddClientPageFromDirectoryDef( di );
-                                        }
+//                                        else if ( di.Category == DirectoryCategoryType.Shared && dt == DirectoryCategoryType.Managed )  // 039 has no Shared/Managed categories
+//                                        {
+//                                            AddClientPageFromDirectoryDef( di );
+//                                        }
                                     }
                                 }
                             }
@@ -966,9 +966,9 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
                                 // Queue lists come from the user setting behind the view
                                 // permission. When that read fails the category stays empty; the
                                 // modify list is optional.
-                                if ( PELMEDEX.ThinClient.Desktop.ConnManager.UserSettings.UserSettingsGetValue( userSettingPermission, ref Queues ) )
+                                if ( PELMEDEX.ThinClient.Desktop.ConnManager.UserSettings.UserSettingsGetValue( userSettingPermission, out Queues ) )
                                 {
-                                    PELMEDEX.ThinClient.Desktop.ConnManager.UserSettings.UserSettingsGetValue( configSettingPermission, ref removeQueues);
+                                    PELMEDEX.ThinClient.Desktop.ConnManager.UserSettings.UserSettingsGetValue( configSettingPermission, out removeQueues);
                                     // Both lists are merged case-insensitively: every viewable
                                     // queue is kept in order, then the modify-only queues are
                                     // appended. With view {A, B} and modify {b, C}, the result is

@@ -4,16 +4,9 @@ using System.Drawing;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.UIHelpers;
-using PELMEDEX.ThinClient.Config.Properties;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.Docking;
-using PELMEDEX.ThinClient.Diagnostics;
-using PELMEDEX.ThinClient.PluginSocket;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.Status;
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Config.DataHelper

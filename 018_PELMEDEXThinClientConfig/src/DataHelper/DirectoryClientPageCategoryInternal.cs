@@ -1,21 +1,14 @@
 using System;
 using System.Drawing;
 
-using PELMEDEX.Alerting;
-using PELMEDEX.Diagnostics;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.UIHelpers;
 using PELMEDEX.ThinClient.Config;
-using PELMEDEX.ThinClient.Config.Properties;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.Docking;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.Status;
 using PELMEDEX.Windows.Forms;
 
 
@@ -33,7 +26,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 		/// against a page's CategoryEx, so it must match the DirType.ToString() passed to the base
 		/// constructor.
 		/// </summary>
-		private DirectoryCategoryType m_dirType = DirectoryCategoryType.Unknown;
+		private DirectoryCategoryType m_dirType = default(DirectoryCategoryType);
 
 		#region DirectoryContentsChanged event
 		/// <summary>

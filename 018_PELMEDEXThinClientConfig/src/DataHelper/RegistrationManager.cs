@@ -7,10 +7,7 @@ using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
 
-using PELMEDEX.ThinClient.Client.Types;
-using PELMEDEX.ThinClient.Common.Directory;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.SpeedDial;
 
 namespace PELMEDEX.ThinClient.Config.DataHelper
 {
@@ -104,7 +101,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 						// Both settings are read together and used only when exactly two results
 						// come back: index 0 for directories, index 1 for queues. Only the first
 						// value of each is read.
-						if (ConnManager.UserSettings.UserSettingsGetValues(asettings, ref sabtnitemWorkgroup) && sabtnitemWorkgroup.Length == 2)
+						if (ConnManager.UserSettings.UserSettingsGetValues(asettings, out sabtnitemWorkgroup) && sabtnitemWorkgroup.Length == 2)
 						{
 							bool bDisableDirectoryEditing;
 							if (PELMEDEX.ThinClient.Config.DataManager.CDSSetting.ConvertStringToBool(sabtnitemWorkgroup[0][0], out bDisableDirectoryEditing))
@@ -214,17 +211,17 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 
 						switch ( CatType )
 						{
-							case DirectoryCategoryType.DirectoryCategoryTypeCompanyDirectory:
+							case DirectoryCategoryType.eDirectoryCategoryCompany:
 								strCategoryLSID="CATEGORY_COMPANY_DIRECTORIES";
 								// Company directories get no default category here.
 								bAddDefaultDirCategory=false;
 								break;
 							
-							case DirectoryCategoryType.DirectoryCategoryTypeGeneralDirectories:
+							case DirectoryCategoryType.eDirectoryCategoryGeneral:
 								strCategoryLSID="CATEGORY_GENERAL_DIRECTORIES";
 								break;
 							
-							case DirectoryCategoryType.DirectoryCategoryTypeSpeedDial:
+							case DirectoryCategoryType.eDirectoryCategorySpeedDial:
 								strCategoryLSID="CATEGORY_SPEEDDIAL_DIRECTORIES";
 								// A speed dial page manager is attached only for servers at
 								// Vermillion level or higher. Older servers get the category with
@@ -236,19 +233,19 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 								break;
 							
 							
-							case DirectoryCategoryType.DirectoryCategoryTypeStationGroups:
+							case DirectoryCategoryType.eDirectoryCategoryStationGroup:
 								strCategoryLSID="CATEGORY_STATIONGROUP_DIRECTORIES";
 								break;
 							
-							case DirectoryCategoryType.DirectoryCategoryTypeWorkgroup:
+							case DirectoryCategoryType.eDirectoryCategoryWorkgroup:
 								strCategoryLSID="CATEGORY_WORKGROUP_DIRECTORIES";
 								break;
 
-							case DirectoryCategoryType.DirectoryCategoryTypeGroupsAndProfiles:
+							case DirectoryCategoryType.eDirectoryCategoryGroupAndProfile:
 								strCategoryLSID="CATEGORY_GROUPANDPROFILE_DIRECTORIES";
 								break;
 
-							case DirectoryCategoryType.DirectoryCategoryTypeGroupsAndProfilesSearch:
+							case DirectoryCategoryType.eDirectoryCategoryTracker:  // 039 has no search type; Tracker pages are made by the Tracker plug-in
 								// No default category is made for this type, so the label resource
 								// is not needed.
 								bAddDefaultDirCategory = false;
@@ -455,7 +452,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 		#endregion
 		#region ISettingConfiguration2 Members
 
-		public bool AddConfigPage(PELMEDEX.ThinClient.Config.UIStructure.ConfigPage SettingPage)
+		public bool AddConfigPage(ConfigPage SettingPage)
 		{
 			using( ScopeTrace scope =  TraceTopics.UserSettings.scope( "AddConfigPage" ) )
 			{
@@ -469,7 +466,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 							// Check to see if it already exists
 							for (int i=0; i <  m_settingPages.Count; i++)
 							{
-								PELMEDEX.ThinClient.Config.UIStructure.ConfigPage Page=(PELMEDEX.ThinClient.Config.UIStructure.ConfigPage) m_settingPages[i];
+								ConfigPage Page=(ConfigPage) m_settingPages[i];
 
 								// Pages are unique by PageIdentifier. A duplicate is not added.
 								if (Page.PageIdentifier == SettingPage.PageIdentifier)
@@ -495,7 +492,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 			}
 		}
 
-		public bool RemoveConfigPage(PELMEDEX.ThinClient.Config.UIStructure.ConfigPage SettingPage)
+		public bool RemoveConfigPage(ConfigPage SettingPage)
 		{
 			using( ScopeTrace scope =  TraceTopics.UserSettings.scope( "RemoveConfigPage" ) )
 			{
@@ -509,7 +506,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 							// Find and remove this thing...
 							for (int i=0; i <  m_settingPages.Count; i++)
 							{
-								PELMEDEX.ThinClient.Config.UIStructure.ConfigPage Page=(PELMEDEX.ThinClient.Config.UIStructure.ConfigPage) m_settingPages[i];
+								ConfigPage Page=(ConfigPage) m_settingPages[i];
 
 								if (Page.PageIdentifier == SettingPage.PageIdentifier)
 								{

@@ -9,7 +9,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager
     /// Moves every setting to and from the server as a string array through
     /// ConnManager.UserSettings and converts it according to the buffer's DataType.
     /// </summary>
-    public class CDSSetting : PELMEDEX.ThinClient.Common.IDataManager
+    public class CDSSetting : PELMEDEX.ThinClient.Config.IDataManager
     {
         // This one is a handy IDataManager function that will tell us what the user settings
         // looked like prior to us changing them.  If we store this away, then we can flesh out
@@ -43,7 +43,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager
 
                 if (bSuccess)
                 {
-                    if (ConnManager.UserSettings.UserSettingsGetValue(SettingInfo.SettingName, ref values))
+                    if (ConnManager.UserSettings.UserSettingsGetValue(SettingInfo.SettingName, out values))
                     {
                         // A copy is kept because the String[] case hands the same array back as
                         // CurrentValue. Only the most recent successful read is retained per

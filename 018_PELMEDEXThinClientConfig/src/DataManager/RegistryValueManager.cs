@@ -1,4 +1,3 @@
-using PELMEDEX.ThinClient.Config.ConfigManagers;
 using Microsoft.Win32;
 
 namespace PELMEDEX.ThinClient.Config.DataManager

@@ -10,7 +10,7 @@ using Infragistics.Win.UltraWinStatusBar;
 
 
 using PELMEDEX.IceLib;
-using PELMEDEX.ProcessAutomation.Types;
+// using PELMEDEX.ProcessAutomation.Types;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ThinClient.ProcessAutomation.Properties;
 
 #endregion

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.ProcessAutomation;
-using PELMEDEX.ProcessAutomation.Types;
+// using PELMEDEX.ProcessAutomation.Types;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ProcessAutomation.Properties;
 
@@ -12,6 +12,7 @@ using PELMEDEX.ThinClient.ProcessAutomation.Properties;
 
 namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 {
+#if DUPLICATE_IADVANCEDSEARCHCONTROL // declared twice: the fuller one (with getters) in IAdvancedSearchControl.cs is built
 	public interface IAdvancedSearchControl
 	{
 		DateTime FromDate { get; set; }
@@ -22,6 +23,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 		ProcessInstanceSearchDateRangeType InitiatedDateRangeType { set; get; }
 		string StatusBarText { get; set; }
 	}
+#endif
 
 	public partial class AdvancedSearchControl : UserControl, IAdvancedSearchControl
 	{

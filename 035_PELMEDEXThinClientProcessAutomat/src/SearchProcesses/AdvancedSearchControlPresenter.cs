@@ -3,8 +3,8 @@
 using System;
 using System.Collections.Generic;
 using PELMEDEX.IceLib.ProcessAutomation;
-using PELMEDEX.Logging.Logs;
-using PELMEDEX.ProcessAutomation.Types;
+// using PELMEDEX.Logging.Logs;  needs: nothing of it is used here, and no assembly holds it yet
+// using PELMEDEX.ProcessAutomation.Types;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ThinClient.ProcessAutomation.Properties;
 
 #endregion

@@ -10,6 +10,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
     using System.Windows.Forms;
     using PELMEDEX.IceLib.Connection;
     using PELMEDEX.IceLib.Interactions;
+    using Interaction = PELMEDEX.ThinClient.Interaction; // the drag data is the client's interaction, not IceLib's
     using PELMEDEX.ProcessAutomation.ProcessMonitor.Module;
     using PELMEDEX.ThinClient.ClientHelpers;
     using PELMEDEX.ThinClient.Common;

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
-using PELMEDEX.ThinClient.Client.ClientLib;
+// using PELMEDEX.ThinClient.Client.ClientLib;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses;
 
 namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses

@@ -61,7 +61,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
             this.m_StatusBar.SizeGripVisible = Infragistics.Win.DefaultableBoolean.False;
             this.m_StatusBar.TabIndex = 4;
             // Starts by showing zero results until the first search reports a count.
-            this.m_StatusBar.Text = string.Format(Resources.SEARCH_NUMBER_OF_RESULTS, 0);
+            this.m_StatusBar.Text = string.Format(Properties.Resources.SEARCH_NUMBER_OF_RESULTS, 0);
             this.m_StatusBar.Dock = System.Windows.Forms.DockStyle.Bottom;           
             this.Controls.Add(this.m_StatusBar);
 

@@ -36,7 +36,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
             m_SearchProcessesControl1.Visible = true;
             m_SearchProcessesControl1.SettingsNamespace = m_SettingsNamespace;
             SetInteraction(interaction);
-            m_StatusLabel.Text = string.Format(Resources.SEARCH_NUMBER_OF_RESULTS, 0);
+            m_StatusLabel.Text = string.Format(Properties.Resources.SEARCH_NUMBER_OF_RESULTS, 0);
             AcceptButton = m_SearchProcessesControl1.SearchButton;
 
             LoadWindowSettings();
@@ -98,7 +98,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
                 // These controls are only visible when the SearchProcessesForm
                 // is invoked via push-integration.
                 m_AssociateButton.Visible = true;
-                m_CloseButton.Text = Resources.CANCEL;
+                m_CloseButton.Text = Properties.Resources.CANCEL;
             }
 
             m_SearchProcessesControl1.Focus();

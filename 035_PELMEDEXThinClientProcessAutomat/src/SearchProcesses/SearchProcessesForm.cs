@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
 using PELMEDEX.ProcessAutomation.ProcessMonitor.Module;
-using PELMEDEX.ThinClient.Client.ClientLib;
+// using PELMEDEX.ThinClient.Client.ClientLib;  needs: nothing of it is used here, and no assembly holds it yet
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ProcessAutomation.Properties;
 using PELMEDEX.IceLib.Connection;
@@ -142,7 +142,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
             try
             {
                 // Only a Down state closes the form; other state changes are ignored.
-                if (e.State == ConnectionState.Down)
+                if (e.State == IceLib.Connection.ConnectionState.Down)
                 {
                     CloseForm(m_session);
                 }

@@ -142,6 +142,7 @@ namespace PELMEDEX.Tests.ClientLib
             Assert.True(s.DirectoryUpdateContacts("Customers", new[] { new DirectoryContact("c2", new[] { 1L }, new[] { "Evie" }) }));
             Assert.True(Until(() => (eve()[new ColumnInfo(1L).Name] as string) == "Evie")); // field 1: FirstName
             Assert.False(s.DirectoryDeleteContacts("Customers", new[] { "nobody" }));
+            s.DirectoryUpdateContacts("Customers", new[] { new DirectoryContact("c2", new[] { 1L }, new[] { "Eve" }) }); // other tests share the server
         }
     }
 }

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Reflection;
 using PELMEDEX.ThinClient.Config.DataBuffer;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.IceLib.Config;
 using PELMEDEX.IceLib.Interactions;
 
 

@@ -5,7 +5,7 @@ using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.IceLib.Interactions
 {
-    public class Interaction
+    public partial class Interaction
     {
         private string[] m_Watched;
 
@@ -64,6 +64,7 @@ namespace PELMEDEX.IceLib.Interactions
         {
             ServerInteraction i = e.Item as ServerInteraction;
             if (i == null || i.Id != InteractionId.Id || (e.Change != ServerChange.InteractionChanged && e.Change != ServerChange.InteractionRemoved)) return;
+            if (e.Change == ServerChange.InteractionRemoved) OnDeallocated();
             EventHandler<AttributesEventArgs> h = AttributesChanged;
             string[] watched = m_Watched;
             if (h != null && watched != null) h(this, new AttributesEventArgs(watched));

@@ -1,7 +1,7 @@
 // Stand-in for the vendor client SDK (PELMEDEX.IceLib): names of interaction attributes.
 namespace PELMEDEX.IceLib.Interactions
 {
-    public static class InteractionAttributeName
+    public static partial class InteractionAttributeName
     {
         public const string State = "Eic_State";
         public const string RemoteName = "Eic_RemoteName";

@@ -73,6 +73,14 @@ namespace PELMEDEX.IceLib.People
             return info;
         }
 
+        /// <summary>The status of the user a status URI (user id) names, read once without watching; null for an unknown user.</summary>
+        public UserStatus GetUserStatus(string statusUri)
+        {
+            if (StandInServer.Instance.FindUser(statusUri) == null) return null;
+            lock (m_Watched) { if (m_Watched.Contains(statusUri)) return this[statusUri]; m_Watched.Add(statusUri); }
+            try { return this[statusUri]; } finally { lock (m_Watched) m_Watched.Remove(statusUri); }
+        }
+
         /// <exception cref="IceLibException">The user is not watched.</exception>
         public UserStatus this[string userId]
         {

@@ -85,7 +85,11 @@ namespace PELMEDEX.IceLib.Server
                 u.SetAttributeValue("passwordSet", DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
                 u.SetAttributeValue("mustChangePassword", null);
                 lock (Server.SyncRoot) user.Password = newPassword;
-                doc.Save(Server.DataFile);
+                for (int i = 0; ; i++)
+                {
+                    try { doc.Save(Server.DataFile); break; }
+                    catch (IOException) { if (i > 10) throw; System.Threading.Thread.Sleep(100); }
+                }
             }
         }
 

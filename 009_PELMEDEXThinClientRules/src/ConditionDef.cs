@@ -1,0 +1,29 @@
+using System;
+using System.Xml.Serialization;
+
+namespace PELMEDEX.ThinClient.Rules
+{
+    /// <summary>A kind of condition the catalog offers: its label ({n} marks parameter n), parameters and the events it applies to.</summary>
+    [Serializable]
+    public class ConditionDef
+    {
+        [XmlAttribute("name")]
+        public string Name;
+        [XmlAttribute("type")]
+        public string Type;
+        [XmlAttribute("label")]
+        public string Label;
+        /// <summary>Names of the events the condition may be used with; null for every event.</summary>
+        public string[] LimitToEvents;
+
+        internal ParameterDefArrayList ParameterDefList = new ParameterDefArrayList();
+
+        public ParameterDef[] ParameterDefs
+        {
+            get { return ParameterDefList.Count == 0 ? null : (ParameterDef[])ParameterDefList.ToArray(typeof(ParameterDef)); }
+            set { ParameterDefList.Clear(); if (value != null) ParameterDefList.AddRange(value); }
+        }
+
+        public override string ToString() { return Label; }
+    }
+}

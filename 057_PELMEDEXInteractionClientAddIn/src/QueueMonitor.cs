@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+
+namespace PELMEDEX.InteractionClient.AddIn
+{
+    /// <summary>
+    /// Base of add-ins that follow the user's My Interactions queue: Load watches it for the attributes the derived class names
+    /// and turns its events into the overridable InteractionAdded/Changed/Removed calls.
+    /// </summary>
+    public abstract class QueueMonitor : IAddIn
+    {
+        private IQueue _queue;
+
+        protected abstract IEnumerable<string> Attributes { get; }
+        protected IQueue Queue { get { return _queue; } }
+
+        public virtual void Load(IServiceProvider serviceProvider)
+        {
+            var service = (IQueueService)serviceProvider.GetService(typeof(IQueueService));
+            if (service == null) throw new ServiceNotFoundException(typeof(IQueueService).FullName, "The queue service is not available.");
+            _queue = service.GetMyInteractions(Attributes);
+            _queue.InteractionAdded += OnAdded;
+            _queue.InteractionChanged += OnChanged;
+            _queue.InteractionRemoved += OnRemoved;
+            foreach (IInteraction interaction in _queue.Interactions) InteractionAdded(interaction);
+        }
+
+        public virtual void Unload()
+        {
+            if (_queue == null) return;
+            _queue.InteractionAdded -= OnAdded;
+            _queue.InteractionChanged -= OnChanged;
+            _queue.InteractionRemoved -= OnRemoved;
+            _queue = null;
+        }
+
+        private void OnAdded(object sender, InteractionEventArgs e) { InteractionAdded(e.Interaction); }
+        private void OnChanged(object sender, InteractionEventArgs e) { InteractionChanged(e.Interaction); }
+        private void OnRemoved(object sender, InteractionEventArgs e) { InteractionRemoved(e.Interaction); }
+
+        protected virtual void InteractionAdded(IInteraction interaction) { }
+        protected virtual void InteractionChanged(IInteraction interaction) { }
+        protected virtual void InteractionRemoved(IInteraction interaction) { }
+    }
+}
