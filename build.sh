@@ -1,16 +1,25 @@
 #!/usr/bin/env bash
 # Builds every project of PELMEDEX.sln (and the native stand-ins) into out/, then runs the tests.
+# The main client's parts share process-wide state (the connection manager, the service locator, the
+# stand-in server), so each test namespace runs in a test host of its own.
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build PELMEDEX.sln -c Release -nologo -v q -m
-if [ "${1:-}" != "--no-test" ]; then
+[ "${1:-}" = "--no-test" ] && exit 0
+proj=tests/PELMEDEX.Tests/PELMEDEX.Tests.csproj
+spaces=$(dotnet test $proj -c Release --no-build -nologo --list-tests 2>/dev/null | grep -o '^ *PELMEDEX\.Tests\.[A-Za-z0-9_]*\.' | tr -d ' ' | sort -u)
+passed=0 failed=0 rc=0
+for ns in $spaces; do
   set +e
-  xvfb-run -a dotnet test tests/PELMEDEX.Tests/PELMEDEX.Tests.csproj -c Release --no-build -nologo | tee /tmp/pelmedex-test.log
-  rc=${PIPESTATUS[0]}
+  out=$(xvfb-run -a dotnet test $proj -c Release --no-build -nologo --blame-hang-timeout 120s --filter "FullyQualifiedName~$ns" 2>&1)
+  r=$?
   set -e
-  p=$(grep -o 'Passed: *[0-9]*' /tmp/pelmedex-test.log | grep -o '[0-9]*' | tail -1)
-  f=$(grep -o 'Failed: *[0-9]*' /tmp/pelmedex-test.log | grep -o '[0-9]*' | tail -1)
-  echo "${p:-0} passed, ${f:-0} failed"
-  exit $rc
-fi
+  echo "$out" | grep -E '^  Failed |Passed!|Failed!|Error Message|inactivity' || true
+  p=$(echo "$out" | grep -o 'Passed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
+  f=$(echo "$out" | grep -o 'Failed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
+  passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
+  if [ $r -ne 0 ]; then rc=1; echo "$ns: test run failed"; fi
+done
+echo "$passed passed, $failed failed"
+exit $rc

@@ -8,7 +8,7 @@ using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 
 using System.Windows.Forms;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.Interop.Windows;
 
 namespace PELMEDEX.ThinClient.Interactions

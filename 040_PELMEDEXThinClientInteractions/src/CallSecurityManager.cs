@@ -345,7 +345,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
                     // Only Outgoing uses the "to" text. Every other direction, including unknown
                     // ones, gets the "from" text.
-                    if (_direction == IntcHelpers.InteractionDirection.Outgoing)
+                    if (_direction == IntcHelpers.InteractionDirection.eOutgoing)
                     {
                         return String.Format(Localization.LoadString("SECURITY_ALERT_MESSAGE_TO"), remoteName);
                     }

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.eFAQ;
@@ -11,12 +11,12 @@ using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Rules;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.InteractionHelp;
+using static PELMEDEX.ThinClient.Common.InteractionHelp;
 using PELMEDEX.ThinClient.Desktop;
 
 using PELMEDEX.ThinClient.ClientHelpers;
 
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 namespace PELMEDEX.ThinClient.Interactions
 {
  /// <summary>
@@ -304,12 +304,12 @@ namespace PELMEDEX.ThinClient.Interactions
   
   public override eIntcType InteractionIcon
   {
-   get {return eIntcType.Telephony;}
+   get {return eIntcType.eCall;}
   }
   
   public override HelpIds HelpID
   {
-   get {return HelpIds.InteractionHelpCallback;}
+   get {return HelpIds.CallbackForm;}
   }
 
   public override string HelpMenuLabel

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
+using System.Windows.Forms; using PELMEDEX.Interop.Windows;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Collections;
@@ -196,7 +196,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		private System.Windows.Forms.Panel _panelSpacer;
 		private System.Timers.Timer _timerTyping;
 		private System.Timers.Timer _timerLoad;
-		private MultiPageTextPrintDocument _printdocument = new MultiPageTextPrintDocument();
+		private PELMEDEX.Windows.Forms.MultiPageTextPrintDocument _printdocument = new PELMEDEX.Windows.Forms.MultiPageTextPrintDocument();
 		private System.Windows.Forms.OpenFileDialog _sendFileDialog;
 		private AutoHeightRichTextBox _rtbMembers;
 		private System.Windows.Forms.TabPage _responseManagementTab;
@@ -579,7 +579,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			base.SetOwner(form);
 		}
 
-		public override PELMEDEX.IceLib.Interactions.Interaction CreateInteractionObject(PELMEDEX.ThinClient.Interactions.Interaction intc)
+		public override PELMEDEX.IceLib.Interactions.Interaction CreateInteractionObject(PELMEDEX.ThinClient.Interaction intc)
 		{
 			// Unhooks and stops watching any earlier chat before this form is bound to a new
 			// interaction, so events from the old one no longer reach it.
@@ -741,7 +741,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			get
 			{
-				return eIntcType.IM;
+				return eIntcType.eChat;
 			}
 		}
 
@@ -749,7 +749,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			get
 			{
-				return InteractionHelp.HelpIds.Chat;
+				return InteractionHelp.HelpIds.ChatForm;
 			}
 		}
 

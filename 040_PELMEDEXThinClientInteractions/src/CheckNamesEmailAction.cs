@@ -27,7 +27,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			_form = form;
 
-			Image24 = ActionIcons.GetImage(eActnType.AddInCheckNamesEmail, eActnSize.Image24);
+			Image24 = ActionIcons.GetImage(eActnType.eCheckNames, eActnSize.e24);
 
 			TitleShort = TITLE_SHORT; 
 			TitleLong = TITLE_LONG;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Common;
-using IS3.Resources;
+// using IS3.Resources;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Desktop;
 

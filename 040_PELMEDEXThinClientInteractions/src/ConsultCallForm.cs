@@ -8,7 +8,7 @@ using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.ResponseManagement;
-using PELMEDEX.ThinClient.Resources.Graphics;
+// using PELMEDEX.ThinClient.Resources.Graphics;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using Directory = PELMEDEX.ThinClient.ClientHelpers.Directory;
 using Point = System.Drawing.Point;

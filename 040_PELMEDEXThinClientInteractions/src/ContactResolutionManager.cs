@@ -317,7 +317,7 @@ namespace PELMEDEX.ThinClient.Interactions
             _isDisconnected = helper.IsDisconnected(_interaction);
 
             // This is called by interaction inspectors for different types of interactions.
-            if (_direction != IntcHelpers.InteractionDirection.Inbound)  // If this is not an incoming call, then we are not interested.
+            if (_direction != IntcHelpers.InteractionDirection.eIncoming)  // If this is not an incoming call, then we are not interested.
             {
                 TraceTopics.ContactResolution.note("ContactResolutionManager managing incoming call, no actions taken");
                 return;

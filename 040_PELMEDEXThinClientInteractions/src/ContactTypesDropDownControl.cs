@@ -6,7 +6,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Resources;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.ComponentModel;
+// using PELMEDEX.ComponentModel;  // binds nothing in the tree
 
 
 namespace PELMEDEX.ThinClient.Interactions

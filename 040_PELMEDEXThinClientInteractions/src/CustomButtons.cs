@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Collections.Specialized;
 
-using PELMEDEX.IceLib.People;
+using PELMEDEX.IceLib.People; using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 using Action = PELMEDEX.ThinClient.Common.Action;

@@ -6,6 +6,7 @@ using PELMEDEX.Client.Common;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// Provides functionality to relay DDE event through a screen pop.
     /// </summary>

@@ -167,7 +167,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			resources.ApplyResources(this, "$this");
 			this.Controls.Add(this.dialPadControl);
 			this.Name = "DialPadDockPage";
-			this.PreferredDockZone = PELMEDEX.ThinClient.Desktop.DockPage.DefaultDockZone.Right;
+			this.PreferredDockZone = PELMEDEX.ThinClient.Desktop.DockPage.DefaultDockZone.DockZoneRight;
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DialPadDockPage_KeyDown);
 			this.ResumeLayout(false);
 

@@ -1,6 +1,6 @@
 using System;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.IceLib.Interactions.ScreenPop;
+// using PELMEDEX.IceLib.Interactions.ScreenPop;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {

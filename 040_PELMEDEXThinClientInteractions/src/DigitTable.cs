@@ -67,7 +67,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DialPadControl));
-            PELMEDEX.Windows.Forms.GlowGradiantButtonRenderer glowRenderer = new PELMEDEX.Windows.Forms.GlowGradiantButtonRenderer();
+            GlowGradiantButtonRenderer glowRenderer = new GlowGradiantButtonRenderer();
             this.dialPadLayout = new System.Windows.Forms.TableLayoutPanel();
             this.dialButton = new PELMEDEX.ThinClient.Interactions.DialPadButton();
             this.disconnectButton = new PELMEDEX.ThinClient.Interactions.DialPadButton();

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.Platform;
+// using PELMEDEX.ThinClient.Platform;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.Windows.Forms;

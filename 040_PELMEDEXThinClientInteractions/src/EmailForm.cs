@@ -16,7 +16,7 @@ using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.People.ResponseManagement;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.InteractionHelp;
+using static PELMEDEX.ThinClient.Common.InteractionHelp;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ResponseManagement;
@@ -354,7 +354,7 @@ namespace PELMEDEX.ThinClient.Interactions
         {
             try
             {
-				AskEFaqControl askeFAQCtrl = AskEFaqControl.CreateAskEFaqControl(eFAQInteractionFormType.EmailInteractionForm);
+				AskEFaqControl askeFAQCtrl = AskEFaqControl.CreateAskEFaqControl(eFAQInteractionFormType.Email);
 				if (askeFAQCtrl != null)
 				{
 					_eFAQTab = new TabPage(eFAQActions.EFAQTabText);
@@ -904,7 +904,7 @@ namespace PELMEDEX.ThinClient.Interactions
 						IntcHelpers.InteractionDirection intcDir = intcHelpers.Direction(interactionObject);
 						switch (intcDir)
 						{
-							case IntcHelpers.InteractionDirection.Outbound:
+							case IntcHelpers.InteractionDirection.eOutgoing:
 								{
 									if (_outboundMailbox == null)
 									{
@@ -2223,7 +2223,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public override eIntcType InteractionIcon
 		{
-			get { return eIntcType.Email; }
+			get { return eIntcType.eEmail; }
 		}
 
 		public override string StorageSuffix
@@ -2314,7 +2314,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public override HelpIds HelpID
 		{
-			get { return HelpIds.Email; }
+			get { return HelpIds.EmailForm; }
 		}
 
 		public override string HelpMenuLabel
@@ -3578,7 +3578,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
                     if ((item != null) && ActiveTextControl.Enabled)
                     {
-                        if (item.ResponseItemType == ResponseItemType.Attachment &&
+                        if (item.ResponseItemType == ResponseItemType.File &&
                                 System.IO.File.Exists(item.Value))
                         {
                             TraceTopics.Interactions.note("EmailForm.InsertResponse attaching file {} to {}", item.Value, _email);

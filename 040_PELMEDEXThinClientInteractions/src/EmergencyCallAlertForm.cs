@@ -12,6 +12,7 @@ using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// Alert window for active emergency calls, one call shown at a time with paging. Instances are
     /// created only through EmergencyFormInstance, so there is at most one live form.
@@ -608,7 +609,7 @@ namespace PELMEDEX.ThinClient.Interactions
             {
                 // Only when running in the Outlook client, closing is refused while the provider
                 // still reports calls after ValidateCallCount. Elsewhere the close goes ahead.
-                if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.OutlookClient)
+                if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES)
                 {
                     provider.ValidateCallCount();
                     //If there are still emergency calls don't let the user close the windows

@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
 namespace PELMEDEX.ThinClient.Interactions {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// Process-wide singleton that keeps one list of emergency calls from every allowed
     /// classification, with a cursor for browsing and a 1-based position. _ListLock guards the

@@ -9,7 +9,7 @@ using PELMEDEX.Windows.Forms.Html;
 using PELMEDEX.Windows.Forms.SpellCheck;
 using System.IO;
 using System.Globalization;
-using PELMEDEX.Windows.Forms.Html.Gui;
+// using PELMEDEX.Windows.Forms.Html.Gui;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms.Html.Interfaces;
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 

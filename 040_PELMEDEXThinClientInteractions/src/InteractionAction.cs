@@ -26,7 +26,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
         public InteractionAction()
         {
-            if( ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.False )
+            if( ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.NO )
                 ShowShortcut = false;
             
             m_EventBroker = ServiceLocator.Current.GetInstance<PELMEDEX.ThinClient.Services.IEventBroker>();
@@ -39,10 +39,10 @@ namespace PELMEDEX.ThinClient.Interactions
 
         protected internal void SetImage(eActnType type)
         {
-            Image24 = ActionIcons.GetImage(type, eActnSize.sz24);
+            Image24 = ActionIcons.GetImage(type, eActnSize.e24);
         }
 
-		public Interactions.Interaction Interaction 
+		public PELMEDEX.ThinClient.Interaction Interaction 
 		{
 			get 
 			{ 
@@ -61,7 +61,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		}
 
 		public virtual void SetInteractionAndQueue(
-			PELMEDEX.ThinClient.Interactions.Interaction interaction,
+			PELMEDEX.ThinClient.Interaction interaction,
 			string scopedQueueName) 
 		{
 

@@ -31,7 +31,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			// two, so the actions can share one mask without overlap.
 			Capability = 256;
 			PermissionAttribute = Permissions.ALLOW_ACTION_PICKUP;
-			SetImage(eActnType.ElActnPickup);
+			SetImage(eActnType.ePickup);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -88,7 +88,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 512;
 			PermissionAttribute = Permissions.ALLOW_ACTION_PRIVATE;
-			SetImage(eActnType.ElActnPrivate);
+			SetImage(eActnType.ePrivate);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -153,7 +153,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 1024;
 			PermissionAttribute = Permissions.ALLOW_ACTION_RECORD;
-			SetImage(eActnType.ElActnRecord);
+			SetImage(eActnType.eRecord);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -238,7 +238,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			Capability = 4096;
 			PermissionAttribute = Permissions.ALLOW_ACTION_TRANSFER;
-			SetImage(eActnType.ElActnTransfer);
+			SetImage(eActnType.eTransfer);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -279,7 +279,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			Capability = 16;
 			PermissionAttribute = Permissions.ALLOW_ACTION_VOICE_MAIL;
-			SetImage(eActnType.ElActnVoiceMail);
+			SetImage(eActnType.eVoicemail);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -318,7 +318,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public QuickCallRulesInteractionAction()
 		{
-			SetImage(eActnType.ElActnQuickCallRules);
+			SetImage(eActnType.eQuickCallRules);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -389,7 +389,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public PropertiesInteractionAction()
 		{
-			SetImage(eActnType.ElActnProperties);
+			SetImage(eActnType.eProperties);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -509,7 +509,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			// Parking is gated by the transfer permission, not by a park permission of its own.
 			PermissionAttribute = Permissions.ALLOW_ACTION_TRANSFER;
 			Capability = 64;
-			SetImage(eActnType.ElActnOrbitPark);
+			SetImage(eActnType.eParkOrbit);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -659,7 +659,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public TrackerInteractionAction()
 		{
-			SetImage(eActnType.ElActnTracker);
+			SetImage(eActnType.eTracker);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -705,7 +705,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public TrackerInteractionQuickAddContactAction()
 		{
-			SetImage(eActnType.ElActnTrackerAddContact);
+			SetImage(eActnType.eTrackerQuickAddContact);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -767,7 +767,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public TrackerInteractionShowInteractionPropertiesAction()
 		{
-			SetImage(eActnType.ElActnTrackerShowIntcProperties);
+			SetImage(eActnType.eTrackerShowInteractionProperties);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -807,7 +807,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public TrackerInteractionResolveRootAction()
 		{
-			SetImage(eActnType.ElActnTrackerResolve);
+			SetImage(eActnType.eTrackerResolveBy);
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;

@@ -17,7 +17,7 @@ using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.IceLib.Interactions;
-using Interaction = PELMEDEX.ThinClient.ClientTypes.Interaction;
+using Interaction = PELMEDEX.ThinClient.Interaction;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
@@ -55,9 +55,9 @@ namespace PELMEDEX.ThinClient.Interactions
 		private System.Windows.Forms.ToolStripMenuItem _menuItemStatusBar;
 		private System.Windows.Forms.ToolStripMenuItem _menuItemSideBar;
 
-		private static readonly string TITLEBAR_FORMAT_3 = PELMEDEX.ThinClient.Resources.Localization.LoadString("INTERACTION_FORM_TITLEBAR_FORMAT_3");
-		private static readonly string TITLEBAR_FORMAT_2 = PELMEDEX.ThinClient.Resources.Localization.LoadString("INTERACTION_FORM_TITLEBAR_FORMAT_2");
-		private static readonly string PANEL_ID_FORMAT = PELMEDEX.ThinClient.Resources.Localization.LoadString("INTERACTION_FORM_PANEL_ID");
+		private static readonly string TITLEBAR_FORMAT_3 = Localization.LoadString("INTERACTION_FORM_TITLEBAR_FORMAT_3");
+		private static readonly string TITLEBAR_FORMAT_2 = Localization.LoadString("INTERACTION_FORM_TITLEBAR_FORMAT_2");
+		private static readonly string PANEL_ID_FORMAT = Localization.LoadString("INTERACTION_FORM_PANEL_ID");
 		private delegate void AddTabPageDel( System.Windows.Forms.TabPage page );
 
 		private InteractionFormGuts _guts							= null;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
 using System.ComponentModel;
-using PELMEDEX.ThinClient.Common.InteractionHelp;
+using static PELMEDEX.ThinClient.Common.InteractionHelp;
 using PELMEDEX.IceLib.Interactions;
 
 namespace PELMEDEX.ThinClient.Interactions
@@ -149,7 +149,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			// Returns null when the subclass has no icon type, before any image is built.
 			eIntcType type = this.InteractionIcon;
-			if (eIntcType.eT_None == type)
+			if (eIntcType.eNone == type)
 			{
 				return null;
 			}
@@ -169,7 +169,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		public Image GetInteractionImage(InteractionState state)
 		{
 			eIntcType type = this.InteractionIcon;
-			if (eIntcType.eT_None == type)
+			if (eIntcType.eNone == type)
 			{
 				return null;
 			}
@@ -180,17 +180,17 @@ namespace PELMEDEX.ThinClient.Interactions
 			{
 				case InteractionState.Alerting:
 				case InteractionState.Initiating:
-					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eS_Alerting, eIntcSize.eI_Small);
+					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eNormal, eIntcSize.e16);
 					break;
 				case InteractionState.Connected:
-					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eS_Connected, eIntcSize.eI_Small);
+					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eConnected, eIntcSize.e16);
 					break;
 				case InteractionState.Held:
-					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eS_Held, eIntcSize.eI_Small);
+					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eHeld, eIntcSize.e16);
 					break;
 				// Any state not listed above, including an unknown one, uses the idle image.
 				default:
-					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eS_Idle, eIntcSize.eI_Small);
+					auxImage = InteractionIcons.GetImage(this.InteractionIcon, eIntcState.eNormal, eIntcSize.e16);
 					break;
 			}
 
@@ -201,7 +201,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			get
 			{
-				return eIntcType.eT_None;
+				return eIntcType.eNone;
 			}
 		}
 

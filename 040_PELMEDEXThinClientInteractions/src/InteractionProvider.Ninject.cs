@@ -9,6 +9,7 @@ using PELMEDEX.IceLib.Connection;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// A provider used by Ninject to provide Interaction instances.
     /// </summary>

@@ -6,6 +6,6 @@ namespace PELMEDEX.ThinClient.Interactions
 		/// <summary>
 		/// Raised when a watched custom button property changes.
 		/// </summary>
-		void CustomButtonsChanged(object sender, PELMEDEX.IceLib.People.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.CustomButtonProperty> e);
+		void CustomButtonsChanged(object sender, PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.CustomButtonProperty> e);
 	}
 }

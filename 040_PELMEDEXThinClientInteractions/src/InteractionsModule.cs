@@ -3,7 +3,7 @@ using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.InteractionClient.AddIn;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {

@@ -1,4 +1,4 @@
-using PELMEDEX.ThinClient.Common.UI;
+// using PELMEDEX.ThinClient.Common.UI;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Resources;

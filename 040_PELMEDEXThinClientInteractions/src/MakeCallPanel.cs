@@ -56,7 +56,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
             // In the Outlook client the constructor returns here, after registering for emergency
             // alerts, so the anchor setup below is skipped.
-            if(ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.Yes)
+            if(ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES)
             {
                 EmergencyCallAlertProvider.Instance.ShowEmergencyMessage += ShowEmergencyMessage;
                 ShowEmergencyMessage((EmergencyCallAlertProvider.Instance.GetEmergencyCallCount() > 0));

@@ -57,7 +57,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
       protected internal void SetImage(eActnType type)
       {
-         Image24 = ActionIcons.GetImage(type, eActnSize.Size24);
+         Image24 = ActionIcons.GetImage(type, eActnSize.e24);
       }
 
       public MonitoredQueue MonitoredQueue
@@ -87,7 +87,7 @@ namespace PELMEDEX.ThinClient.Interactions
       {
          // A default-constructed queue is expected to report Unknown, which keeps the action
          // disabled until a real queue is set.
-         Enabled = MonitoredQueue.QueueType != MonitoredQueueType.Unknown;
+         Enabled = MonitoredQueue.QueueType != MonitoredQueueType.None;
       }
 
       /// <summary>

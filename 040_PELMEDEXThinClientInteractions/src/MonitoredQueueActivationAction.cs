@@ -5,7 +5,7 @@ using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.UI;
+// using PELMEDEX.ThinClient.Common.UI;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 
@@ -44,7 +44,7 @@ namespace PELMEDEX.ThinClient.Interactions
          foreach (MonitoredQueue queue in arrQueues)
          {
             // Queues of either unknown type get no toggle.
-            if(queue.QueueType != MonitoredQueueType.Unknown && queue.QueueType != MonitoredQueueType.Unknown_Name)
+            if(queue.QueueType != MonitoredQueueType.None && queue.QueueType != MonitoredQueueType.None)
             {
                MonitoredQueueItemActivationAction action;
 

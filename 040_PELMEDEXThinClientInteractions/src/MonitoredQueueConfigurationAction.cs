@@ -7,7 +7,7 @@ using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.Common.UI;
+// using PELMEDEX.ThinClient.Common.UI;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {
@@ -46,7 +46,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
             ConfigPageCustomAttribute[] cca = null;
             // Unknown queues open the settings page with no preselected queue.
-            if(MonitoredQueue.QueueType != MonitoredQueueType.Unknown && MonitoredQueue.QueueType != MonitoredQueueType.Unknown_Name)
+            if(MonitoredQueue.QueueType != MonitoredQueueType.None && MonitoredQueue.QueueType != MonitoredQueueType.None)
             {
                cca = new ConfigPageCustomAttribute[] { 
                   new ConfigPageCustomAttribute("I3", "MONITOREDQUEUES", "SCOPED_QUEUE_NAME", strQueueName) };

@@ -22,7 +22,7 @@ namespace PELMEDEX.ThinClient.Interactions
       {
          HideIfDisabled = false;
 
-         SetImage(eActnType.Consult_Call);
+         SetImage(eActnType.eConsult);
          ToolTip = TitleLong = TITLE;
          TitleShort = TITLE_SHORT;
 

@@ -22,7 +22,7 @@ namespace PELMEDEX.ThinClient.Interactions
       public MonitoredQueueCreateChatAction() :
          base()
       {
-         SetImage(eActnType.Compose_Chat);
+         SetImage(eActnType.eChat);
          ToolTip = TitleLong = TITLE;
          TitleShort = TITLE_SHORT;
 

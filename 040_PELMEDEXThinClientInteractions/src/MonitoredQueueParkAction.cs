@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.Interactions
          // HideIfDisabled is left at its inherited value here, unlike the sibling actions.
          PermissionAttribute = Permissions.ALLOW_ACTION_TRANSFER;
 
-         SetImage(eActnType.Park_Call);
+         SetImage(eActnType.ePark);
          ToolTip = TitleLong = TITLE;
          TitleShort = TITLE_SHORT;
 

@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.Interactions
          PermissionAttribute = Permissions.ALLOW_ACTION_VOICE_MAIL;
          HideIfDisabled = false;
 
-         SetImage(eActnType.SendCallToVmail);
+         SetImage(eActnType.eVoicemail);
          ToolTip = TitleLong = TITLE;
          TitleShort = TITLE_SHORT;
 

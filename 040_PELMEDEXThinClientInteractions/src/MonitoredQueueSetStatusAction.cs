@@ -20,7 +20,7 @@ namespace PELMEDEX.ThinClient.Interactions
       public MonitoredQueueSetStatusAction() :
          base()
       {
-         SetImage(eActnType.RequestStatus);
+         SetImage(eActnType.eStatus);
          TitleShort = TITLE_SHORT;
 
          ToolTip = TitleLong = TITLE;

@@ -23,7 +23,7 @@ namespace PELMEDEX.ThinClient.Interactions
       {
          HideIfDisabled = false;
 
-         SetImage(eActnType.Blind_Xfer);
+         SetImage(eActnType.eTransferBlind);
          ToolTip = TitleLong = TITLE;
          TitleShort = TITLE_SHORT;
 

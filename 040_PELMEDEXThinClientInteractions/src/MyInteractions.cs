@@ -10,12 +10,12 @@ using PELMEDEX.IceLib.Directories;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Rules;
 using PELMEDEX.ThinClient.ClientHelpers;
-using PELMEDEX.ThinClient.LookInFor;
+// using PELMEDEX.ThinClient.LookInFor;  // binds nothing in the tree
 using PELMEDEX.ThinClient.eFAQ;
 using PELMEDEX.ThinClient.Common;
 
 using PELMEDEX.InteractionClient.AddIn;
-using PELMEDEX.ThinClient.Interactions.Queue;
+// using PELMEDEX.ThinClient.Interactions.Queue;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Status;
 
 using Action = PELMEDEX.ThinClient.Common.Action;
@@ -372,10 +372,10 @@ namespace PELMEDEX.ThinClient.Interactions
             // monitored.
             foreach (MonitoredQueue monitoredQueue in queues)
             {
-                if (monitoredQueue.Active && monitoredQueue.QueueType != MonitoredQueueType.Unknown)
+                if (monitoredQueue.Active && monitoredQueue.QueueType != MonitoredQueueType.None)
                 {
                     activeQueues.Add(monitoredQueue);
-                    if (monitoredQueue.QueueType != MonitoredQueueType.MyInteractions)
+                    if (monitoredQueue.QueueType != MonitoredQueueType.System)
                         numOfMonitorQueues++;
                 }
             }
@@ -465,7 +465,7 @@ namespace PELMEDEX.ThinClient.Interactions
                             currentButton.Checked = false;
                         }
 
-                        if (frameworkMonitoredQueue.QueueType == MonitoredQueueType.MyInteractions)
+                        if (frameworkMonitoredQueue.QueueType == MonitoredQueueType.System)
                             selfButton = currentButton;
                     }
 
@@ -584,11 +584,11 @@ namespace PELMEDEX.ThinClient.Interactions
             UpdateQueueUI(monitoredQueue, isValidMonitor);
 
             string scopedQueueName = "";
-            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.MyInteractions)
+            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.System)
                 scopedQueueName = monitoredQueue.ScopedQueueName;
 
             string[] groupedTypes = null;
-            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.MyInteractions)
+            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.System)
                 groupedTypes = new string[] { "Call" };
 
             this.QueueListView.ChangeToNewQueue(scopedQueueName, _MyInteractionsProfileLocation, groupedTypes);
@@ -601,7 +601,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
             // Another user's queue is drawn in the system info colours so it cannot be mistaken
             // for the agent's own list.
-            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.MyInteractions)
+            if (monitoredQueue != null && monitoredQueue.QueueType != MonitoredQueueType.System)
             {
                 backColor = SystemColors.Info;
                 foreColor = SystemColors.InfoText;
@@ -666,7 +666,7 @@ namespace PELMEDEX.ThinClient.Interactions
             if (VerifyDrag(e, out cedi, true) && cedi != null)
             {
                 s_DroppedMonitoredAppearanceUserId = cedi.ContactEntry.UserId;
-                MonitoredQueuesData.Instance.CreateMonitoredQueue(MonitoredQueueType.MonitoredInteractions,
+                MonitoredQueuesData.Instance.CreateMonitoredQueue(MonitoredQueueType.User,
                     cedi.ContactEntry.UserId, cedi.ContactEntry.DisplayName);
             }
         }
@@ -705,7 +705,7 @@ namespace PELMEDEX.ThinClient.Interactions
                 if (ce != null && ce.UserId != null)
                 {
                     // Can't monitor our own queue.
-                    if (MonitoredQueuesData.Instance.CanMonitoredQueueBeCreated(MonitoredQueueType.MonitoredInteractions, ce.UserId) == false)
+                    if (MonitoredQueuesData.Instance.CanMonitoredQueueBeCreated(MonitoredQueueType.User, ce.UserId) == false)
                     {
                         e.Effect = DragDropEffects.None;
                         return false;
@@ -765,7 +765,7 @@ namespace PELMEDEX.ThinClient.Interactions
             {
                 // Only alerts on the agent's own queue may open properties, not alerts from the
                 // queues of monitored users.
-                if (e.MonitoredQueue.QueueType == MonitoredQueueType.MyInteractions)
+                if (e.MonitoredQueue.QueueType == MonitoredQueueType.System)
                     AutoPopInteractionProperties(e.Interaction);
             }
             catch (Exception ex)
@@ -809,7 +809,7 @@ namespace PELMEDEX.ThinClient.Interactions
             IntcHelpers intcHelpers = new IntcHelpers(ConnManager.Interactions);
             if (intcHelpers.IsCall(interaction) == false)
                 return;
-            if (intcHelpers.Direction(interaction) != IntcHelpers.InteractionDirection.Inbound)
+            if (intcHelpers.Direction(interaction) != IntcHelpers.InteractionDirection.eIncoming)
                 return;
 
             if (FirstShow(interaction))

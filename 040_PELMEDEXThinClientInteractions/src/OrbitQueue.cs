@@ -6,11 +6,11 @@ using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.Common.Contacts;
-using TraceTopicFramework;
+// using PELMEDEX.Common.Contacts;  // binds nothing in the tree
+// using TraceTopicFramework;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientHelpers;
 using System.Drawing.Drawing2D;
 using PELMEDEX.ThinClient.Status;
@@ -51,13 +51,13 @@ namespace PELMEDEX.ThinClient.Interactions
 			}
 			else if (!(item is ConferenceChild) && !intchelpers.IsWorkItem(item.ID))
 			{
-				if (intchelpers.Direction(item.ID) == IntcHelpers.InteractionDirection.Inbound)
+				if (intchelpers.Direction(item.ID) == IntcHelpers.InteractionDirection.eIncoming)
 				{
 					// _strFrom and _strTo are format strings with the remote name as argument {0}.
 					// Any direction other than inbound or outbound leaves the raw value.
 					strValue = string.Format(_strFrom, strValue);
 				}
-				else if (intchelpers.Direction(item.ID) == IntcHelpers.InteractionDirection.Outbound)
+				else if (intchelpers.Direction(item.ID) == IntcHelpers.InteractionDirection.eOutgoing)
 				{
 					strValue = string.Format(_strTo, strValue);
 				}

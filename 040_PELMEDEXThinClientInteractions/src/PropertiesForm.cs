@@ -336,7 +336,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		private void AddeFAQTab()
 		{
-			AskEFaqControl eFAQ = AskEFaqControl.CreateAskEFaqControl(eFAQInteractionFormType.PropertiesForm);
+			AskEFaqControl eFAQ = AskEFaqControl.CreateAskEFaqControl(eFAQInteractionFormType.Properties);
 			if (eFAQ != null)
 			{
 				this._eFAQTab = new TabPage(eFAQActions.EFAQTabText);
@@ -786,7 +786,7 @@ namespace PELMEDEX.ThinClient.Interactions
 						case "Eic_State":
 							if (_iceIntc != null)
 							{
-								this._panelIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(new Interaction(_iceIntc.InteractionId.Id), eIntcSize.Small);
+								this._panelIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(new Interaction(_iceIntc.InteractionId.Id), eIntcSize.e16);
 							}
 							else
 							{
@@ -794,7 +794,7 @@ namespace PELMEDEX.ThinClient.Interactions
 						 *  get a chance to run since PropertiesForms is created by the CallControl when it
 						 *  gets the interactionadded event (as the activecall control)
 						 */
-								this._panelIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(eIntcType.Undefined, eIntcState.Alerting, eIntcSize.Small);
+								this._panelIcon.Image = PELMEDEX.ThinClient.Resources.InteractionIcons.GetImage(eIntcType.eNone, eIntcState.eNormal, eIntcSize.e16);
 							}
 							// Forces the status bar to repaint with the new icon.
 							_statusbar.Invalidate();

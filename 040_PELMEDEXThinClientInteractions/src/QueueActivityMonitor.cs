@@ -7,7 +7,7 @@ namespace PELMEDEX.ThinClient.Interactions
     using System.IO;
     using System.Reflection;
     using System.Timers;
-    using PELMEDEX.IceLib.Interactions;
+    using PELMEDEX.IceLib.Interactions; using Interaction = PELMEDEX.ThinClient.Interaction;
     using PELMEDEX.ThinClient.Desktop;
     using PELMEDEX.ThinClient.ClientHelpers;    
 

@@ -8,9 +8,9 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
-using PELMEDEX.IceLib.People;
+using PELMEDEX.IceLib.People; using PELMEDEX.IceLib.Connection;
 
-using PELMEDEX.ThinClient.Chats;
+// using PELMEDEX.ThinClient.Chats;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
@@ -81,9 +81,9 @@ namespace PELMEDEX.ThinClient.Interactions
             // The null test only affects the choice of media types; MonitoredQueue is dereferenced
             // unconditionally a few lines further down, so a null queue still fails in this
             // constructor.
-            if (monitoredQueue != null && monitoredQueue.QueueType != ThinClient.Desktop.MonitoredQueueType.QueueGroup)
+            if (monitoredQueue != null && monitoredQueue.QueueType != ThinClient.Desktop.MonitoredQueueType.None)
             {
-                if (monitoredQueue.QueueType == ThinClient.Desktop.MonitoredQueueType.WorkGroup)
+                if (monitoredQueue.QueueType == ThinClient.Desktop.MonitoredQueueType.Workgroup)
                     mediaTypes = new string[] { "Work Item" };
                 else
                     mediaTypes = new string[] { "Call" };
@@ -106,7 +106,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
             // if this queue has a name that is our UserId, monitor our statusMonitor
             // as a queue can also represent a skill and other stuff...
-            if(_MonitoredQueue.QueueType == MonitoredQueueType.Personal)
+            if(_MonitoredQueue.QueueType == MonitoredQueueType.User)
             {
                 // User Status Monitor
                 _UserStatusMonitor = new UserStatusMonitor();
@@ -378,7 +378,7 @@ namespace PELMEDEX.ThinClient.Interactions
         protected override void OnMouseMove(MouseEventArgs e)
         {
             
-            if (_MonitoredQueue.QueueType == MonitoredQueueType.Personal)
+            if (_MonitoredQueue.QueueType == MonitoredQueueType.User)
             {
                 _hoverPoint.X = e.X;
                 _hoverPoint.Y = e.Y;
@@ -414,7 +414,7 @@ namespace PELMEDEX.ThinClient.Interactions
         protected override void OnMouseLeave(EventArgs e)
         {
             
-            if (_MonitoredQueue.QueueType == MonitoredQueueType.Personal && _hoverform != null)
+            if (_MonitoredQueue.QueueType == MonitoredQueueType.User && _hoverform != null)
             {
                 _hoverform.Hide();
             }

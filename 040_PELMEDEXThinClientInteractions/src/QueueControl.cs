@@ -8,7 +8,7 @@ namespace PELMEDEX.ThinClient.Interactions
 	using Common = PELMEDEX.ThinClient.Common;
 	using Rules = PELMEDEX.ThinClient.Rules;
 	using PELMEDEX.ThinClient.Desktop;
-	using PELMEDEX.IceLib.People;
+	using PELMEDEX.IceLib.People; using PELMEDEX.IceLib.Connection;
 
 	public class QueueControl : DockPage, IConnManagerCallback, IUserSettingsCallback, ICustomButtonsCallback, IHibernator
 	{

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
-using IS3.Resources;
+// using IS3.Resources;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
@@ -10,7 +10,7 @@ using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 using System.Collections.Generic;
 using PELMEDEX.ThinClient.Alerting;
-using PELMEDEX.Common;
+// using PELMEDEX.Common;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {
@@ -536,7 +536,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		/// <returns></returns>
 		public virtual Image GetRowImage()
 		{
-			return InteractionIcons.GetImage( this.ID, eIntcSize.eSmall16 );
+			return InteractionIcons.GetImage( this.ID, eIntcSize.e16 );
 		}
 
 		#region TOOLTIP

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Windows.Forms;
+using System.Windows.Forms; using PELMEDEX.Interop.Windows;
 
 namespace PELMEDEX.ThinClient.Interactions
 {

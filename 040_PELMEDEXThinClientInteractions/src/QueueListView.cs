@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using System.Windows.Forms;
+using System.Windows.Forms; using PELMEDEX.Interop.Windows;
 using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
@@ -2085,7 +2085,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			else if (_bSelectNewOutgoingInteractions)
 			{
 				// Alert on new outbound interactions
-				if (intcHelpers.Direction(p_item.ID) == IntcHelpers.InteractionDirection.Out)
+				if (intcHelpers.Direction(p_item.ID) == IntcHelpers.InteractionDirection.eOutgoing)
 				{
 					itemSelected.Selected = false;
 					p_item.Selected = true;

@@ -4,7 +4,7 @@ using Ninject;
 using Ninject.Core;
 
 // libs
-using System.Windows.Forms;
+using System.Windows.Forms; using PELMEDEX.Interop.Windows;
 
 // Appcore
 using PELMEDEX.ThinClient.Resources;
@@ -19,7 +19,7 @@ using System.Diagnostics;
 
 using System.Drawing;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using System.ComponentModel;
 
 namespace PELMEDEX.ThinClient.Interactions {
@@ -265,7 +265,7 @@ namespace PELMEDEX.ThinClient.Interactions {
                     if (spellCheckAdapter.IsAvailable) {
                         _SpellCheckMenuItem.Text = Localization.LoadString("INTERACTION_ACTION_SPELL_CHECK_LONG");
                         _SpellCheckMenuItem.ToolTipText = Localization.LoadString("INTERACTION_ACTION_SPELL_CHECK_TOOLTIP");
-                        _SpellCheckMenuItem.Image = ActionIcons.GetImage(eActnType.ENU_ACTN_TYPE_SPELLCHECK, eActnSize.ENU_ACTN_SIZE_SMALL16);
+                        _SpellCheckMenuItem.Image = ActionIcons.GetImage(eActnType.eSpellCheck, eActnSize.e16);
 
                         // if last item in menu isn't separator, add one before add menu option
                         if (_rtbContents.ContextMenuStrip.Items.Count > 0 &&

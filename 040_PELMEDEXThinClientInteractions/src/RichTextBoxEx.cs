@@ -1,4 +1,4 @@
-using System;
+using System; using PELMEDEX.Interop.Windows;
 using System.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.Interactions

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.InteractionClient.AddIn;
+using PELMEDEX.InteractionClient.AddIn; using InteractionEventArgs = PELMEDEX.InteractionClient.AddIn.InteractionEventArgs;
 using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.Interactions

@@ -23,7 +23,7 @@ namespace PELMEDEX.ThinClient.Interactions
         {
             _form = form;
 
-            SetImage(eActnType.ActionSendEmail);
+            SetImage(eActnType.eSendMail);
 
             TitleShort = TITLE_SHORT;
             TitleLong = TITLE_LONG;

@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.Interactions
             Capability = eActnCapabilities.SomeActionOnIntx;
             PermissionAttribute = Permissions.ALLOW_ACTION_DISCONNECT;
 
-            SetImage(eActnType.ActionSpamEmail);
+            SetImage(eActnType.eSpam);
 
             TitleShort = TITLE_SHORT;
             TitleLong = TITLE_LONG;

@@ -28,7 +28,7 @@ namespace PELMEDEX.ThinClient.Interactions
         {
             _form = form;
 
-            Image24 = ActionIcons.GetImage(eActnType.AddInSpellCheckEmail, eActnSize.Image24);
+            Image24 = ActionIcons.GetImage(eActnType.eSpellCheck, eActnSize.e24);
 
             TitleShort = TITLE_SHORT;
             TitleLong = TITLE_LONG;

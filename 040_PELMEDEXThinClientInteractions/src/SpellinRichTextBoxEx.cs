@@ -1,4 +1,4 @@
-using System;
+using System; using PELMEDEX.Interop.Windows;
 using System.Collections;
 using System.Windows.Forms;
 using System.Threading;

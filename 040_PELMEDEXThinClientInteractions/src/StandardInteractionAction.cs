@@ -4,17 +4,17 @@ using System.Xml.XPath;
 
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.Registry;
+// using PELMEDEX.ThinClient.Registry;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Rules;
-using PELMEDEX.ThinClient.People;
-using PELMEDEX.ThinClient.People.Desktop;
+// using PELMEDEX.ThinClient.People;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.People.Desktop;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.AddIn;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {
@@ -415,7 +415,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			PermissionAttribute = Permissions.ALLOW_ACTION_ACD_HELP;
 			Capability = 2048;
-			SetImage( eActnType.Assistance );
+			SetImage( eActnType.eAssistance );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -477,7 +477,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			PermissionAttribute = Permissions.ALLOW_ACTION_COACH;
 			// Any nonzero value sends the enabled check through IsValidCapability.
 			Capability = int.MinValue;
-			SetImage( eActnType.Coach );
+			SetImage( eActnType.eCoach );
             // The operator-console titles and shortcut are chosen once, at construction. A later
             // change to OperatorConsole does not switch them.
             if ( ConnManager.OperatorConsole == true )
@@ -559,7 +559,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			// TitleLong. HideIfDisabled is false, so the action stays shown while disabled.
 			Capability = (int)InvalidCapabilities.NO_CREATE;
             CanCheck = true;
-			SetImage( eActnType.InteractionChat );
+			SetImage( eActnType.eChat );
 			ToolTip = TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
 			ShortCut = SHORTCUT;
@@ -604,7 +604,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			// Int64.Parse throws on a non-numeric id. Only a numeric id can be turned into a
 			// ConferenceId.
 			ConferenceId confId = new ConferenceId(Int64.Parse(tmpConfId));
-			InteractionConference interactionConference = new InteractionConference(interactionsmanager, InteractionType.Voice, confId);
+			InteractionConference interactionConference = new InteractionConference(interactionsmanager, InteractionType.Call, confId);
 
 			// Create a new sidebar-chat for the conference and show it
 			interactionConference.CreateSidebarChatAsync(Conference_CreateSidebarChatAsyncCompleted, null);
@@ -688,7 +688,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			Capability = 2;
 			PermissionAttribute = Permissions.ALLOW_ACTION_DISCONNECT;
-			SetImage( eActnType.Disconnect );
+			SetImage( eActnType.eDisconnect );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -756,7 +756,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 4;
 			PermissionAttribute = Permissions.ALLOW_ACTION_HOLD;
-			SetImage( eActnType.Hold );
+			SetImage( eActnType.eHold );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -818,7 +818,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			Capability = 8192;
 			PermissionAttribute = Permissions.ALLOW_ACTION_JOIN;
-			SetImage( eActnType.Join );
+			SetImage( eActnType.eJoin );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -869,7 +869,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 8;
 			PermissionAttribute = Permissions.ALLOW_ACTION_LISTEN;
-			SetImage( eActnType.Listen );
+			SetImage( eActnType.eListen );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -929,7 +929,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 32;
             PermissionAttribute = Permissions.ALLOW_ACTION_MUTE;
-			SetImage( eActnType.Mute );
+			SetImage( eActnType.eMute );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;
@@ -993,7 +993,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			CanCheck = true;
 			Capability = 128;
 			PermissionAttribute = Permissions.ALLOW_ACTION_PAUSE;
-			SetImage( eActnType.Pause );
+			SetImage( eActnType.ePause );
 			TitleShort = TITLE_SHORT;
 			TitleLong = TITLE_LONG;
 			TooltipFormat = TITLE_TOOLTIP;

@@ -14,7 +14,7 @@ using PELMEDEX.Common.UI.CustomControls;
 using PELMEDEX.IceLib.Connection.Extensions;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.ThinClient.ClientHelpers;
-using PELMEDEX.ThinClient.ClientHelpers.Windows;
+// using PELMEDEX.ThinClient.ClientHelpers.Windows;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.ResponseManagement;
 using PELMEDEX.ThinClient.Rules;
@@ -24,14 +24,14 @@ using PELMEDEX.ThinClient.Common.Win32;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Services;
-using PELMEDEX.Client.Common.Services;
-using PELMEDEX.ComponentModel;
+// using PELMEDEX.Client.Common.Services;  // binds nothing in the tree
+// using PELMEDEX.ComponentModel;  // binds nothing in the tree
 using PELMEDEX.IceLib.People;
 using PELMEDEX.Interop.Windows;
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.eFAQ;
-using PELMEDEX.ThinClient.Tracking;
+// using PELMEDEX.ThinClient.Tracking;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Interactions
 {
@@ -163,7 +163,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
               // The form is forced topmost unless the client is running inside Outlook (or the
               // static override is set).
-              if (AlwaysShowOnTop || ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.NotRunning)
+              if (AlwaysShowOnTop || ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.NO)
                 newForm.TopMost = true;
 
               newForm.CenterToParent();
@@ -420,14 +420,14 @@ namespace PELMEDEX.ThinClient.Interactions
 
         // Each image's index in the list is its order here: User, Workgroup, StandAlonePhone,
         // Station, StationGroup, AttendantProfile, then the dial-as-number icon.
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.User, ContactTypesSize.Size16));
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.Workgroup, ContactTypesSize.Size16));
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.StandAlonePhone, ContactTypesSize.Size16));
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.Station, ContactTypesSize.Size16));
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.StationGroup, ContactTypesSize.Size16));
-        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.AttendantProfile, ContactTypesSize.Size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.User, ContactTypesSize.size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.Workgroup, ContactTypesSize.size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.StandAlonePhone, ContactTypesSize.size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.Station, ContactTypesSize.size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.StationGroup, ContactTypesSize.size16));
+        _imageListContactTypes16.Images.Add(ContactTypesIcons.GetImage(ContactTypes.AttendantProfile, ContactTypesSize.size16));
 
-        _imageListContactTypes16.Images.Add(ActionIcons.GetImage(eActnType.actn_Num, eActnSize.eAS_16));
+        _imageListContactTypes16.Images.Add(ActionIcons.GetImage(eActnType.eDial, eActnSize.e16));
       }
       catch (Exception ex)
       {
@@ -1350,7 +1350,7 @@ namespace PELMEDEX.ThinClient.Interactions
           _lbDetailsField2Value.Visible = _lbDetailsField2Label.Visible = false;
 
 
-          _pbTransferType.Image = ActionIcons.GetImage(eActnType.actn_Num, eActnSize.eAS_24);
+          _pbTransferType.Image = ActionIcons.GetImage(eActnType.eDial, eActnSize.e24);
           _lbDisplayNameValue.Text = phoneNumber.DisplayNumber;
           _lbDetailsField1Label.Text = _phoneNumberLabel;
           _lbDetailsField1Value.Text = phoneNumber.Digits;
@@ -1443,12 +1443,12 @@ namespace PELMEDEX.ThinClient.Interactions
       }
     }
 
-    private static readonly Image ContactTypesIcons_AttendantProfile32 = ContactTypesIcons.GetImage(ContactTypes.AttendantProfile, ContactTypesSize.Size24);
-    private static readonly Image ContactTypesIcons_StandAlonePhone32 = ContactTypesIcons.GetImage(ContactTypes.StandAlonePhone, ContactTypesSize.Size24);
-    private static readonly Image ContactTypesIcons_Station32 = ContactTypesIcons.GetImage(ContactTypes.Station, ContactTypesSize.Size24);
-    private static readonly Image ContactTypesIcons_StationGroup32 = ContactTypesIcons.GetImage(ContactTypes.StationGroup, ContactTypesSize.Size24);
-    private static readonly Image ContactTypesIcons_User32 = ContactTypesIcons.GetImage(ContactTypes.User, ContactTypesSize.Size24);
-    private static readonly Image ContactTypesIcons_Workgroup32 = ContactTypesIcons.GetImage(ContactTypes.Workgroup, ContactTypesSize.Size24);
+    private static readonly Image ContactTypesIcons_AttendantProfile32 = ContactTypesIcons.GetImage(ContactTypes.AttendantProfile, ContactTypesSize.size32);
+    private static readonly Image ContactTypesIcons_StandAlonePhone32 = ContactTypesIcons.GetImage(ContactTypes.StandAlonePhone, ContactTypesSize.size32);
+    private static readonly Image ContactTypesIcons_Station32 = ContactTypesIcons.GetImage(ContactTypes.Station, ContactTypesSize.size32);
+    private static readonly Image ContactTypesIcons_StationGroup32 = ContactTypesIcons.GetImage(ContactTypes.StationGroup, ContactTypesSize.size32);
+    private static readonly Image ContactTypesIcons_User32 = ContactTypesIcons.GetImage(ContactTypes.User, ContactTypesSize.size32);
+    private static readonly Image ContactTypesIcons_Workgroup32 = ContactTypesIcons.GetImage(ContactTypes.Workgroup, ContactTypesSize.size32);
 
     private void SetTransferTypeImage(LookupEntryType type)
     {
@@ -2183,14 +2183,14 @@ namespace PELMEDEX.ThinClient.Interactions
       }
     }
 
-    private void _UserStatusList_WatchedObjectsChanged(object sender, WatchedObjectsEventArgs<UserStatusProperty> e)
+    private void _UserStatusList_WatchedObjectsChanged(object sender, PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<UserStatusProperty> e)
     {
       UpdateUserMonitorList(e);
     }
 
-    private delegate void UpdateUserMonitorListDel(PELMEDEX.IceLib.People.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.UserStatusProperty> objectChanged);
+    private delegate void UpdateUserMonitorListDel(PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<PELMEDEX.IceLib.People.UserStatusProperty> objectChanged);
 
-    private void UpdateUserMonitorList(WatchedObjectsEventArgs<UserStatusProperty> objectChanged)
+    private void UpdateUserMonitorList(PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<UserStatusProperty> objectChanged)
     {
       if (this.InvokeRequired)
       {

@@ -1,4 +1,4 @@
-using PELMEDEX.ThinClient.Common.UI;
+// using PELMEDEX.ThinClient.Common.UI;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Resources;
@@ -33,7 +33,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
       public ViewProcessDetailsAction()
       {
-         SetImage(eActnType.FindUser);
+         SetImage(eActnType.eLaunchProcess);
          TitleShort = TITLE_SHORT;
          TitleLong = TITLE_LONG;
          TooltipFormat = TITLE_TOOLTIP;

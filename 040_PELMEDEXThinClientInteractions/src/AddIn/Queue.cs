@@ -9,6 +9,7 @@ using PELMEDEX.ThinClient.Services;
 
 namespace PELMEDEX.ThinClient.Interactions.AddIn
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// Keeps a cache of the agent's own queue keyed by interaction id and turns server watch
     /// callbacks into add, remove and change events.
@@ -18,7 +19,7 @@ namespace PELMEDEX.ThinClient.Interactions.AddIn
         private string _name;
         private readonly bool _isMyInteractions;
         private PELMEDEX.ThinClient.IQueue _queue;
-        private readonly Session _session;
+        private readonly PELMEDEX.IceLib.Connection.Session _session;
 
         private readonly List<string> _attributes;
 
@@ -27,7 +28,7 @@ namespace PELMEDEX.ThinClient.Interactions.AddIn
         private readonly List<string> _supportingAttributes;
         private readonly List<string> _aggregatedAttributeList;
 
-        public Queue(string name, IEnumerable<string> attributes, IEnumerable<string> supportingAttributes, Session session)
+        public Queue(string name, IEnumerable<string> attributes, IEnumerable<string> supportingAttributes, PELMEDEX.IceLib.Connection.Session session)
         {
             using (TraceTopics.Interactions.scope("name={}", name))
             {

@@ -7,6 +7,7 @@ using PELMEDEX.InteractionClient.AddIn;
 
 namespace PELMEDEX.ThinClient.Interactions.AddIn
 {
+    using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
     /// <summary>
     /// Watches one interaction's attributes and raises InteractionChanged when a watched one
     /// changes; every call is a no-op returning empty when the interaction is null.
