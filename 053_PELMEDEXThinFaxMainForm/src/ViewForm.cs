@@ -3695,9 +3695,9 @@ namespace PELMEDEX.ThinFax.MainForm
                         // In preview mode we don't have to deal with margins at all.
                         // In print mode we have to account for the printer's idea
                         // of a page, margins, etc.
-                        deviceLeftMarginPixels = (int)((e.PageBounds.Width - g.VisibleClipBounds.Width) / 2);
+                        deviceLeftMarginPixels = (int)e.PageSettings.HardMarginX;
                         deviceLeftMarginPixels = Math.Max(deviceLeftMarginPixels, 0);
-                        deviceTopMarginPixels = (int)((e.PageBounds.Height - g.VisibleClipBounds.Height) / 2);
+                        deviceTopMarginPixels = (int)e.PageSettings.HardMarginY;
                         deviceTopMarginPixels = Math.Max(deviceTopMarginPixels, 0);
                         
                         // Convert the margins from hundredths of an inch to device pixels

@@ -201,7 +201,7 @@ namespace PELMEDEX.Tests.ThinFax
                 using (Graphics g = Graphics.FromImage(sheet))
                 {
                     PrintPageEventArgs e;
-                    do { e = new PrintPageEventArgs(g, new Rectangle(0, 0, 850, 1100), new Rectangle(0, 0, 850, 1100), null); Call(v, "_printDocument_PrintPage", doc, e); pages++; } while (e.HasMorePages && pages < 10);
+                    do { e = new PrintPageEventArgs(g, new Rectangle(0, 0, 850, 1100), new Rectangle(0, 0, 850, 1100), doc.DefaultPageSettings); Call(v, "_printDocument_PrintPage", doc, e); pages++; } while (e.HasMorePages && pages < 10);
                     Assert.Equal(Color.Black.ToArgb(), sheet.GetPixel(5, 5).ToArgb());
                 }
                 Assert.Equal(3, pages);

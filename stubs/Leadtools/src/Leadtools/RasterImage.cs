@@ -126,18 +126,31 @@ namespace Leadtools
 
         public IntPtr GetPaintPalette(Graphics g) { return IntPtr.Zero; }
 
-        /// <summary>Paints the current page into dest; NotSourceCopy inverts, ScaleToGray smooths when shrinking.</summary>
+        /// <summary>Paints the current page into dest, in device pixels as the toolkit paints through the device context
+        /// (on a printer page too); NotSourceCopy inverts, ScaleToGray smooths when shrinking.</summary>
         public void Paint(Graphics g, Rectangle dest, RasterPaintProperties props)
         {
             InterpolationMode old = g.InterpolationMode;
+            GraphicsUnit oldUnit = g.PageUnit;
+            g.PageUnit = GraphicsUnit.Pixel;
             g.InterpolationMode = (props.PaintDisplayMode & RasterPaintDisplayModeFlags.ScaleToGray) != 0 ? InterpolationMode.HighQualityBicubic : InterpolationMode.NearestNeighbor;
-            using (ImageAttributes ia = new ImageAttributes())
+            // The page is drawn with the plain (image, rectangle) call: Mono's PostScript printer surface misplaces
+            // the source-rectangle overloads, so an inverted page is made first.
+            Bitmap inverted = null;
+            if (props.RasterOperation == RasterPaintProperties.NotSourceCopy)
             {
-                if (props.RasterOperation == RasterPaintProperties.NotSourceCopy)
+                inverted = new Bitmap(Width, Height);
+                using (Graphics ig = Graphics.FromImage(inverted))
+                using (ImageAttributes ia = new ImageAttributes())
+                {
                     ia.SetColorMatrix(new ColorMatrix(new[] { new float[] { -1, 0, 0, 0, 0 }, new float[] { 0, -1, 0, 0, 0 }, new float[] { 0, 0, -1, 0, 0 }, new float[] { 0, 0, 0, 1, 0 }, new float[] { 1, 1, 1, 0, 1 } }));
-                g.DrawImage(Bitmap, dest, 0, 0, Width, Height, GraphicsUnit.Pixel, ia);
+                    ig.DrawImage(Bitmap, new Rectangle(0, 0, Width, Height), 0, 0, Width, Height, GraphicsUnit.Pixel, ia);
+                }
             }
+            g.DrawImage(inverted ?? Bitmap, dest);
+            if (inverted != null) inverted.Dispose();
             g.InterpolationMode = old;
+            g.PageUnit = oldUnit;
         }
 
         internal void RaiseChanged() { OnChanged(new RasterImageChangedEventArgs(RasterImageChangedFlags.Changed | RasterImageChangedFlags.Data)); }
