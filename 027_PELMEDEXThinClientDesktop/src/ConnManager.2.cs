@@ -14,6 +14,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		None = 0,
 		Quiet = 0x01,
 		RequireReadyForInteractionsNotification = 0x02,
+		All = Quiet | RequireReadyForInteractionsNotification,
 	}
 
 	/// <summary>

@@ -80,6 +80,8 @@ namespace PELMEDEX.ThinClient.Resources
         eAccountCode = 55,
         eNewEmailInteraction = 56,
 		eLaunchProcess = 57,
+		eDefaultContext = 58,
+		eSaveContext = 59,
 
 		/// <summary>
 		/// eLast equals eTrackerResolveBy (52), so a range from 0 to eLast covers 0 through 52 and

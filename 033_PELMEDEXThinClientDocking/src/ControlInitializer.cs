@@ -23,7 +23,9 @@ namespace PELMEDEX.ThinClient.Docking
 		{
 			AsSoonAsPossible,
 			OnLoad,
-			OnIdle
+			OnIdle,
+			/// <summary>When the control is first shown (its page is first activated).</summary>
+			OnFirstActivation
 		}
 
 		#endregion
@@ -94,6 +96,10 @@ namespace PELMEDEX.ThinClient.Docking
 							}
 							break;
 
+						case InitializationType.OnFirstActivation:
+							((Control)control).VisibleChanged += new EventHandler( Control_VisibleChanged );
+							break;
+
 						default:
 							TraceTopics.Docking.error( "Unknown state {}.", initType );
 							break;
@@ -151,6 +157,16 @@ namespace PELMEDEX.ThinClient.Docking
 					}
 				}
 			}
+		}
+
+		private void Control_VisibleChanged( object sender, EventArgs e )
+		{
+			Control control = (Control)sender;
+			if( !control.Visible )
+				return;
+			control.VisibleChanged -= new EventHandler( Control_VisibleChanged );
+			lock( _syncLock )
+				InitializeControl( (IDelayedInitializationControl)control );
 		}
 
 		private void Control_HandleDestroyed( object sender, EventArgs e )

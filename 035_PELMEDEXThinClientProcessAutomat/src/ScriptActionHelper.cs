@@ -3,7 +3,7 @@ using System.Threading;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
 using PELMEDEX.ThinClient.Desktop;
-using Interaction = PELMEDEX.ThinClient.Alerting.Interaction;
+using Interaction = PELMEDEX.ThinClient.Interaction;
 
 namespace PELMEDEX.ThinClient.ProcessAutomation
 {

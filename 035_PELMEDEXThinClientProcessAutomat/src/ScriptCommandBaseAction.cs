@@ -40,7 +40,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             get { return _id; }
         }
 
-        public override void SetInteractionAndQueue(Alerting.Interaction interaction, string scopedQueueName)
+        public override void SetInteractionAndQueue(PELMEDEX.ThinClient.Interaction interaction, string scopedQueueName)
         {
             // The helper is updated before the base call, so any Update that the base triggers
             // already sees the new interaction and queue.
@@ -85,7 +85,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             TitleShort = Properties.Resources.ACTION_SEND_HOLD_COMMAND_SHORT;
             TitleLong = Properties.Resources.ACTION_SEND_HOLD_COMMAND_LONG;
             ToolTip = Properties.Resources.ACTION_SEND_HOLD_COMMAND_TOOLTIP;
-            Image24 = ActionIcons.GetImage(eActnType.DefaultContext, eActnSize.Size24);
+            Image24 = ActionIcons.GetImage(eActnType.eDefaultContext, eActnSize.e24);
             ShortCut = PELMEDEX.Client.Common.UI.KeysParser.Parse(Properties.Resources.ACTION_SEND_HOLD_COMMAND_SHORTCUT);
             PermissionAttribute = Permissions.ALLOW_ACTION_HOLD;
         }
@@ -113,7 +113,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             TitleShort = Properties.Resources.ACTION_SEND_SAVE_COMMAND_SHORT;
             TitleLong = Properties.Resources.ACTION_SEND_SAVE_COMMAND_LONG;
             ToolTip = Properties.Resources.ACTION_SEND_SAVE_COMMAND_TOOLTIP;
-            Image24 = ActionIcons.GetImage(eActnType.SaveContext, eActnSize.Size24);
+            Image24 = ActionIcons.GetImage(eActnType.eSaveContext, eActnSize.e24);
         }
 
         protected override bool OnActionPerformed()

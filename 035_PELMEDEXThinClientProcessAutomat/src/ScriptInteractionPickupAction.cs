@@ -1,7 +1,7 @@
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Interactions;
-using Interaction = PELMEDEX.ThinClient.Alerting.Interaction;
+using Interaction = PELMEDEX.ThinClient.Interaction;
 
 namespace PELMEDEX.ThinClient.ProcessAutomation
 {

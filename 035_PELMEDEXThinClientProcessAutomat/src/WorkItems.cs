@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 		const int _DefaultButtonPanelWidth = 150;
 		const int _MininumSplitterPanelWidth = 100;
 		Panel _ButtonPanel;
-		CollapsiblePanel _Splitter;
+		CollapsibleSplitter _Splitter;
 		string _categoryFilter = string.Empty;
 		WorkItemCategoryRadioButton _AllWorkItemsRadioButton;
 		static readonly List<QueueColumnAttribute> s_additionalAttributes;
@@ -119,13 +119,13 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 			ReconcileWorkItemCategoryGrouping();
 		}
 
-		delegate void AutoPickupIfNecessaryDelegate(PELMEDEX.ThinClient.Interactions.Interaction thinInteraction);
+		delegate void AutoPickupIfNecessaryDelegate(PELMEDEX.ThinClient.Interaction thinInteraction);
 
 		/// <summary>
 		/// DONT THROW EXCEPTIONS!!!
 		/// </summary>
 		/// <param name="thinInteraction"></param>
-		void AutoPickupIfNecessary(PELMEDEX.ThinClient.Interactions.Interaction thinInteraction)
+		void AutoPickupIfNecessary(PELMEDEX.ThinClient.Interaction thinInteraction)
 		{
             using (ScopeTrace trace = TraceTopics.ProcessAutomation.scope("WorkItems.AutoPickupIfNecessary()"))
             {
@@ -249,20 +249,20 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 		{
             using (ScopeTrace trace = TraceTopics.ProcessAutomation.scope("WorkItems.CreateActions()"))
             {
-                base.NewAction(new ViewProcessDetailsAction(), ActionContext.ContextMenu);
+                base.NewAction(new ViewProcessDetailsAction(), ActionContext.Menu);
 
                 // Pickup
                 PELMEDEX.ThinClient.Common.Action sep = base.NewAction(new SeparatorAction(), ActionContext.Toolbar);
-                PELMEDEX.ThinClient.Common.Action pickup = base.NewAction(new ScriptInteractionPickupAction(), ActionContext.ContextMenu);
+                PELMEDEX.ThinClient.Common.Action pickup = base.NewAction(new ScriptInteractionPickupAction(), ActionContext.Menu);
                 sep.SubActions.Add(pickup);
 
                 // Remove interaction
-                PELMEDEX.ThinClient.Common.Action remove = base.NewAction(new RemoveFromQueueInteractionAction(), ActionContext.ContextMenu);
+                PELMEDEX.ThinClient.Common.Action remove = base.NewAction(new RemoveFromQueueInteractionAction(), ActionContext.Menu);
                 sep.SubActions.Add(remove);
 
                 // Hold
                 PELMEDEX.ThinClient.Common.Action sep2 = base.NewAction(new SeparatorAction(), ActionContext.Toolbar);
-                PELMEDEX.ThinClient.Common.Action hold = base.NewAction(new ScriptCommandHoldAction(), ActionContext.ContextMenu);
+                PELMEDEX.ThinClient.Common.Action hold = base.NewAction(new ScriptCommandHoldAction(), ActionContext.Menu);
                 sep2.SubActions.Add(hold);
             }
 		}
@@ -296,7 +296,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 _ButtonPanel.Dock = DockStyle.Left;
 
                 // Splitter
-                _Splitter = new CollapsiblePanel();
+                _Splitter = new CollapsibleSplitter();
                 _Splitter.ControlToHide = _ButtonPanel;
                 _Splitter.Visible = true;
                 _Splitter.MinExtra = _MininumSplitterPanelWidth;
@@ -626,7 +626,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             {
                 List<string> retVal = new List<string>();
 
-                foreach (PELMEDEX.ThinClient.Interactions.Interaction thinInteraction in PELMEDEX.ThinClient.Desktop.MonitoredQueuesEvents.Instance.MyInteractions)
+                foreach (PELMEDEX.ThinClient.Interaction thinInteraction in PELMEDEX.ThinClient.Desktop.MonitoredQueuesEvents.Instance.MyInteractions)
                 {
                     string workItemCategory;
                     ConnManager.Interactions.QueryWatchedAttribute(thinInteraction, "Eic_WorkItemCategory", out workItemCategory);

@@ -13,6 +13,8 @@ namespace PELMEDEX.ThinClient
         eModeSyncCallStarted = 34,
         eModeSyncCallCompleted = 35,
         // Call options (flags above the native values).
-        UserInitiated = 0x100, NoNodeRouting = 0x200, EnableRinging = 0x400, AutoAnswer = 0x800, StartMuted = 0x1000, MWIEnableWithUserOptions = 0x2000
+        UserInitiated = 0x100, NoNodeRouting = 0x200, EnableRinging = 0x400, AutoAnswer = 0x800, StartMuted = 0x1000, MWIEnableWithUserOptions = 0x2000,
+        // A callback the agent returns: placed by the user, the station rings and answers by itself, unmuted.
+        DefaultCallback = UserInitiated | EnableRinging | AutoAnswer
     }
 }

@@ -336,7 +336,7 @@ namespace PELMEDEX.ThinClient.Interactions
    ActionsMain.Add(new SeparatorAction());
    ActionsMain.Add(new PrivateInteractionAction());
    ActionsMain.Add(new SeparatorAction());
-   ActionsMain.Add(new PELMEDEX.ThinClient.Common.AssistanceInteractionAction());
+   ActionsMain.Add(new AssistanceInteractionAction());
    ActionsMain.Add(new PELMEDEX.ThinClient.ResponseManagement.ResponseManagementAction());
   }
  

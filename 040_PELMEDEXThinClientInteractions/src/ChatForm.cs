@@ -1206,7 +1206,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			{
 				try
 				{
-					PELMEDEX.ThinClient.Interactions.Interaction draggedIntc = e.Data.GetData("PELMEDEX.ThinClient.Interaction") as PELMEDEX.ThinClient.Interactions.Interaction;
+					PELMEDEX.ThinClient.Interaction draggedIntc = e.Data.GetData("PELMEDEX.ThinClient.Interaction") as PELMEDEX.ThinClient.Interaction;
 					if (draggedIntc != null)
 					{
 						// Make sure that the chat window and the new interaction are not the same

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using PELMEDEX.InteractionClient.AddIn;
 using PELMEDEX.Client.Common;
-using PELMEDEX.IceLib.Interactions;
+using PELMEDEX.IceLib; using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Interactions;

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
-using System.ComponentModel;
+using System.ComponentModel; using PELMEDEX.ComponentModel;
 using System.Resources;
 using PELMEDEX.IceLib.People;
-// using PELMEDEX.ComponentModel;  // binds nothing in the tree
+using PELMEDEX.ComponentModel;
 
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+	using LookupEntryType = PELMEDEX.IceLib.People.LookupEntryType;  // not 039's PELMEDEX.ThinClient.LookupEntryType
 	/// <summary>
 	/// User control with a text drop-down button whose drop-down hosts a checkbox list of contact
 	/// types to search.
@@ -409,11 +410,11 @@ namespace PELMEDEX.ThinClient.Interactions
 						break;
 
 					case ContactTypes.Workgroup:
-						lookupEntryType = LookupEntryType.WorkGroup;
+						lookupEntryType = LookupEntryType.Workgroup;
 						break;
 
 					case ContactTypes.StandalonePhone:
-						lookupEntryType = LookupEntryType.Standalone;
+						lookupEntryType = LookupEntryType.StandAlonePhone;
 						break;
 
 					case ContactTypes.Station:

@@ -13,6 +13,7 @@ using PELMEDEX.Interop.Windows;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+	using CustomButtonAvailability = PELMEDEX.IceLib.People.CustomButtonAvailability;  // not 039's PELMEDEX.ThinClient.CustomButtonAvailability
 #pragma warning disable 1591
 	/// <summary>
 	/// Summary description for CustomButtons.

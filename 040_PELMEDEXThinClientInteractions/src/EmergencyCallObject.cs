@@ -4,8 +4,8 @@ using PELMEDEX.IceLib.Interactions;
 namespace PELMEDEX.ThinClient.Interactions {
     //Provides Access to the Actual Iclib Call Object
     class EmergencyCallObject :EmergencyCallInteraction{
-        private Interaction _interaction;
-        public Interaction Interacton {
+        private PELMEDEX.IceLib.Interactions.Interaction _interaction;
+        public PELMEDEX.IceLib.Interactions.Interaction Interacton {
             get {return _interaction; }
            }
         

@@ -360,7 +360,21 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		private T m_RuleInstance;
 
+		/// <summary>Titled with the rule's name; the shortcut comes from the caller's string table.</summary>
+		public SimpleQuickCallRulesInteractionAction(Keys shortcut)
+		{
+			m_RuleInstance = Activator.CreateInstance<T>();
+			TitleShort = TitleLong = m_RuleInstance.Name;
+			ShortCut = shortcut;
+		}
+
 		public override string ID { get { return id; } }
+
+		protected override bool OnActionPerformed()
+		{
+			TraceTopics.Interactions.status("InteractionAction.OnActionPerformed {} intc:{}", ID, this.Interaction);
+			return m_RuleInstance.Execute(this.Interaction);
+		}
 
 		public override bool CanPerform
 		{

@@ -1390,7 +1390,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				FLASHWINFO fwinfo = new FLASHWINFO();
 				fwinfo.cbSize = Convert.ToUInt32( Marshal.SizeOf( fwinfo ) ); 
 				fwinfo.hwnd = Handle;
-				fwinfo.dwFlags = stop ? (uint) FlashingOptions.FLASHW_STOP : (uint) ( FlashingOptions.FLASHW_TIMERNOFG );
+				fwinfo.dwFlags = stop ? (uint) FlashFlags.FLASHW_STOP : (uint) ( FlashFlags.FLASHW_TIMERNOFG );
 				// Starting flashes the window 20 times; a count of 0 together with the stop flag
 				// ends flashing.
 				fwinfo.uCount = stop ? (uint) 0 : (uint)20;

@@ -10,6 +10,7 @@ using PELMEDEX.IceLib.Connection;
 namespace PELMEDEX.ThinClient.Interactions
 {
     using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
+    using Interaction = PELMEDEX.IceLib.Interactions.Interaction;
     /// <summary>
     /// A provider used by Ninject to provide Interaction instances.
     /// </summary>

@@ -21,14 +21,14 @@ namespace PELMEDEX.ThinClient.Interactions
             Bind<IWatchedInteraction>().To<AddIn.WatchedInteraction>();
             Bind<IInteractionService>().To<AddIn.InteractionService>();
 
-            Bind<IQueue>().To<AddIn.Queue>();
+            Bind<PELMEDEX.InteractionClient.AddIn.IQueue>().To<AddIn.Queue>();
             Bind<IQueueService>().To<AddIn.QueueService>();
 
             // Resolved through ServiceLocator, so a Session must already be registered before the
             // first InteractionsManager is requested.
             Bind<InteractionsManager>().ToFactoryMethod(() => InteractionsManager.GetInstance(ServiceLocator.Current.GetInstance<Session>()));
             Bind<PeopleManager>().ToFactoryMethod(() => PeopleManager.GetInstance(ServiceLocator.Current.GetInstance<Session>()));
-            Bind<Interaction>().ToProvider(new InteractionProvider());
+            Bind<PELMEDEX.IceLib.Interactions.Interaction>().ToProvider(new InteractionProvider());
 
             // Singleton, so every consumer shares the one monitor and its event subscriptions.
             Bind<IScreenPopMonitor>().To<ScreenPopMonitor>().Using<Ninject.Core.Behavior.SingletonBehavior>();

@@ -299,13 +299,13 @@ namespace PELMEDEX.ThinClient.Interactions
                   !item.Disconnected)
             {
                 IntcHelpers helper = new IntcHelpers(ConnManager.Interactions);
-                if (helper.IsValidCapability(item.ID, Capabilities.CanPickup))
+                if (helper.IsValidCapability(item.ID, InteractionCapability.CAPABILITY_PICKUP))
                 {
                     // call pickup
                     TraceTopics.Interactions.note("MyInteractions.QueueListView_KeyDown picking up intc:{}", item.ID);
                     ConnManager.Interactions.BeginPickup(item.ID, new AsyncCallback(EnterPickup), item.ID);
                 }
-                else if (helper.IsValidCapability(item.ID, Capabilities.CanHold))
+                else if (helper.IsValidCapability(item.ID, InteractionCapability.CAPABILITY_HOLD))
                 {
                     // place on hold
                     TraceTopics.Interactions.note("MyInteractions.QueueListView_KeyDown putting intc:{} on hold");
@@ -634,7 +634,7 @@ namespace PELMEDEX.ThinClient.Interactions
                 return false;
 
             IntcHelpers intcHelper = new IntcHelpers(ConnManager.Interactions);
-            if (!intcHelper.IsDisconnected(intc) && intcHelper.IsValidCapability(intc, Capabilities.CanTransferIndirect))
+            if (!intcHelper.IsDisconnected(intc) && intcHelper.IsValidCapability(intc, InteractionCapability.CAPABILITY_TRANSFER))
                 return true;
 
             return false;

@@ -11,7 +11,7 @@ using System.Windows.Forms.Design;
 using PELMEDEX.IceLib.People; using PELMEDEX.IceLib.Connection;
 
 // using PELMEDEX.ThinClient.Chats;  // binds nothing in the tree
-using PELMEDEX.ThinClient.Common;
+using PELMEDEX.ThinClient.Common; using Action = PELMEDEX.ThinClient.Common.Action;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.Windows.Forms;

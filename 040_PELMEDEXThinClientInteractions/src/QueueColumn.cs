@@ -18,6 +18,17 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public string Attribute { get; private set; }
 
+		/// <summary>The flags the column draws its text with: centred vertically, cut with an ellipsis, aligned as the header.</summary>
+		public TextFormatFlags TextFormat
+		{
+			get
+			{
+				TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix;
+				if( TextAlign == HorizontalAlignment.Right ) return flags | TextFormatFlags.Right;
+				return TextAlign == HorizontalAlignment.Center ? flags | TextFormatFlags.HorizontalCenter : flags;
+			}
+		}
+
 		public event EventHandler<QueueColumnClickedEventArgs> OnClick;
 
 		/// <summary>The text the item shows in this column (recomputed on update).</summary>
@@ -40,7 +51,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		public virtual void DrawSubitem( SubitemDrawArgs de )
 		{
 			TextRenderer.DrawText( de.Graphics, de.QueueListItem.GetSubitemValue( this ), de.QueueListItem.ListView.Font, de.SubItemRect,
-				de.QueueListItem.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix );
+				de.QueueListItem.ForeColor, TextFormat );
 		}
 
 		public virtual void MouseEnter( EventArgs e ) { }

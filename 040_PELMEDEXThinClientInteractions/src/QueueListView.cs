@@ -918,7 +918,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				string processInstanceId;
 				ConnManager.Interactions.QueryWatchedAttribute(e.Interaction, "Eic_ProcessInstanceId", out processInstanceId);
 
-				_eventBroker.Raise(PELMEDEX.ThinClient.Services.Events.ProcessAutomation.ViewProcessDetails, this, new ViewProcessDetailsEventArgs(processInstanceId));
+				_eventBroker.Raise(PELMEDEX.ThinClient.ClientHelpers.Events.ProcessAutomation.ViewProcessDetails, this, new ViewProcessDetailsEventArgs(processInstanceId));
 			}
 
 			EventsHelper.Raise(m_OnQueueColumnClicked, this, e);
@@ -1354,7 +1354,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				{
 					PELMEDEX.ThinClient.ClientHelpers.IntcHelpers intcHelpers = new PELMEDEX.ThinClient.ClientHelpers.IntcHelpers(ConnManager.Interactions);
 
-					if (intcHelpers.IsValidCapability(qli.ID, (long)PELMEDEX.IceLib.Interactions.WatchedInteractionCapabilities.Pickup))
+					if (intcHelpers.IsValidCapability(qli.ID, InteractionCapability.CAPABILITY_PICKUP))
 					{
 						// valid pickup
 						TraceTopics.Interactions.note("QueueListView OnDoubleClick Pickup intc:{}", qli.ID);

@@ -56,7 +56,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		/// <param name="nLast">The end character position</param>
 		/// <param name="String">The requested text</param>
 		/// <returns>The number of characters copied</returns>
-		public int GetTextRange(int nFirst, int nLast, ref String String)
+		public int GetTextRange(int nFirst, int nLast, out String String)
 		{
 			String = string.Empty;
 
@@ -67,9 +67,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			// Holds nLast - nFirst characters plus a terminator; for example 10..15 gives 6 chars,
 			// 12 bytes. A negative or inverted range gives too small a buffer.
 			int bufferLength = nLast - nFirst + 1;
-			// Pointer is cut to 32 bits by ToInt32, so this only holds where addresses fit in an
-			// int.
-			tr.lpstrText = System.Runtime.InteropServices.Marshal.AllocHGlobal(bufferLength * 2).ToInt32(); // '*2' because unicode uses double-width chars.
+			tr.lpstrText = System.Runtime.InteropServices.Marshal.AllocHGlobal(bufferLength * 2); // '*2' because unicode uses double-width chars.
 
 			//  Call the control
 			bufferLength = Win32.SendMessage(this.Handle, Win32.EM_GETTEXTRANGE, 0, ref tr);
@@ -78,11 +76,11 @@ namespace PELMEDEX.ThinClient.Interactions
 			{
 				// Only read when the control reports at least one copied character; otherwise
 				// String stays empty.
-				String = System.Runtime.InteropServices.Marshal.PtrToStringAuto(new System.IntPtr(tr.lpstrText));
+				String = System.Runtime.InteropServices.Marshal.PtrToStringAuto(tr.lpstrText);
 			} // if
 
 			//  clear the buffer
-			System.Runtime.InteropServices.Marshal.FreeHGlobal(new System.IntPtr(tr.lpstrText));
+			System.Runtime.InteropServices.Marshal.FreeHGlobal(tr.lpstrText);
 
 			// Returns the control's copied-character count, not the buffer size.
 			return bufferLength;

@@ -20,7 +20,7 @@ namespace PELMEDEX.ThinClient.Interactions
         private readonly IScreenPopService _ScreenPopService;
         private readonly IScreenPopDataParser _Parser;
         private readonly ILicenseValidator _LicenseValidator;
-        private IQueue _Queue; // The queue for the current user monitored by this instance...
+        private PELMEDEX.InteractionClient.AddIn.IQueue _Queue; // The queue for the current user monitored by this instance...
 
         public ScreenPopMonitor(IQueueService queueService, IScreenPopService screenPopService, IScreenPopDataParser parser, ILicenseValidator licenseValidator)
         {

@@ -557,7 +557,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			PermissionAttribute = Permissions.ALLOW_INTERCOM_CHAT;
 			// No TooltipFormat is set here, so UpdateTooltip always resets the tooltip to
 			// TitleLong. HideIfDisabled is false, so the action stays shown while disabled.
-			Capability = (int)InvalidCapabilities.NO_CREATE;
+			Capability = InteractionCapability.CAPABILITY_SIDEBAR_CHAT;
             CanCheck = true;
 			SetImage( eActnType.eChat );
 			ToolTip = TitleLong = TITLE;

@@ -367,9 +367,9 @@ namespace PELMEDEX.ThinClient.Interactions
                     var intcHelper = new IntcHelpers(Desktop.ConnManager.Interactions);
                     var intc = new Interaction(_callerInteraction.InteractionId.Id);
                     if (WrapupCodeHelper.IsValidForWrapup(out var details, ref intc, 
-                        intcHelper, _scopedQueueName, false, setParticipation: true)) {
+                        intcHelper, _scopedQueueName, false, setOnce: true)) {
                         WrapupCodeForm.ShowCommonForm(intc, details, _scopedQueueName, 
-                            bCloseOnApply: true);
+                            showModal: true);
                     }
                 }
                 catch (Exception e) {
@@ -462,9 +462,9 @@ namespace PELMEDEX.ThinClient.Interactions
                 var intcHelper = new IntcHelpers(Desktop.ConnManager.Interactions);
                 var intc = new Interaction(_callerInteraction.InteractionId.Id);
                 if (WrapupCodeHelper.IsValidForWrapup(out var details, 
-                    ref intc, intcHelper, _scopedQueueName, false, setParticipation: true)) {
+                    ref intc, intcHelper, _scopedQueueName, false, setOnce: true)) {
                     WrapupCodeForm.ShowCommonForm(intc, details, _scopedQueueName, 
-                        bCloseOnApply: true);
+                        showModal: true);
                 }
 
                 UnMuteCaller();
@@ -497,9 +497,9 @@ namespace PELMEDEX.ThinClient.Interactions
                 var intcHelper = new IntcHelpers(Desktop.ConnManager.Interactions);
                 var intc = new Interaction(_callerInteraction.InteractionId.Id);
                 if (WrapupCodeHelper.IsValidForWrapup(out var details, 
-                    ref intc, intcHelper, _scopedQueueName, false, setParticipation: true)) {
+                    ref intc, intcHelper, _scopedQueueName, false, setOnce: true)) {
                     WrapupCodeForm.ShowCommonForm(intc, details, _scopedQueueName, 
-                        bCloseOnApply: true);
+                        showModal: true);
                 }
 
                 UnMuteCaller();

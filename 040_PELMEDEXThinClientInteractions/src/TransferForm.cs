@@ -25,8 +25,8 @@ using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Services;
 // using PELMEDEX.Client.Common.Services;  // binds nothing in the tree
-// using PELMEDEX.ComponentModel;  // binds nothing in the tree
-using PELMEDEX.IceLib.People;
+using PELMEDEX.ComponentModel;
+using PELMEDEX.IceLib.People; using PELMEDEX.IceLib.Connection;
 using PELMEDEX.Interop.Windows;
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.ThinClient;
@@ -35,6 +35,7 @@ using PELMEDEX.ThinClient.eFAQ;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+  using LookupEntryType = PELMEDEX.IceLib.People.LookupEntryType;  // not 039's PELMEDEX.ThinClient.LookupEntryType
   public class TransferForm : Form
   {
     #region member variables
@@ -987,7 +988,7 @@ namespace PELMEDEX.ThinClient.Interactions
             // whether the box changed. The trimmed copy is what is searched. At most
             // MAX_QUERY_LOOKUPENTRIES entries are returned, matched by prefix.
             _peopleManager.GetLookupEntriesAsync(_contactTypesDropDown.GetCheckedContactTypesList(), props,
-              LookupComparisonType.StartsWith, _lookupEntry, MAX_QUERY_LOOKUPENTRIES, new EventHandler<GetLookupEntriesCompletedEventArgs>(GetLookupEntriesCompleted), lookupValue);
+              IceLib.People.LookupComparisonType.StartsWith, _lookupEntry, MAX_QUERY_LOOKUPENTRIES, new EventHandler<GetLookupEntriesCompletedEventArgs>(GetLookupEntriesCompleted), lookupValue);
           }
         }
       }

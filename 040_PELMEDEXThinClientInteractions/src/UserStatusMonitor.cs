@@ -11,6 +11,7 @@ using System.IO;
 
 namespace PELMEDEX.ThinClient.Interactions
 {
+	using ConnectionState = PELMEDEX.IceLib.Connection.ConnectionState;
 	/// <summary>
 	/// Watches one user's presence at a time; setting User swaps the old watch for the new one and
 	/// raises StatusInfoChanged and StatusImageChanged as status arrives.
@@ -310,13 +311,13 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			switch(e.State)
 			{
-				case ConnectionState.Up:
+				case PELMEDEX.IceLib.Connection.ConnectionState.Up:
 					if(!disposed)
 					{
 						NewUser();
 					}
 					break;
-				case ConnectionState.Down:
+				case PELMEDEX.IceLib.Connection.ConnectionState.Down:
 					if(!disposed)
 					{
 						StopWatchingUser();

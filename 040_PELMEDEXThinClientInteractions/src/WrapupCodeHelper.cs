@@ -271,7 +271,7 @@ namespace PELMEDEX.ThinClient.Interactions
                         PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(interactionOnQueue, "Eic_ObjectType", out string objectType);
                         // conferenceParties is shared across loop iterations and passed by ref, so
                         // it can hold parties from an earlier conference until it is overwritten.
-                        if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.ConferenceGetParties(objectType, conferenceId, ref conferenceParties)
+                        if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.ConferenceGetParties(objectType, conferenceId, out conferenceParties)
                             && conferenceParties != null)
                         {
                             foreach (Interaction interactionInConference in conferenceParties)

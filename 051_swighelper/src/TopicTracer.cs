@@ -597,5 +597,8 @@ public abstract class TopicTracer
         // default.
         return new ScopeTrace(get_handle(), traceLevel, format, data);
     }
+
+    /// <summary>The note level, for <see cref="scope(int, string, object[])"/>.</summary>
+    public int TraceLevel_Note { get { return I3Trace.TraceLevel_Note; } }
     #endregion Uninteresting methods
 }

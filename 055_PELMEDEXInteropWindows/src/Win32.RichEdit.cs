@@ -14,7 +14,7 @@ namespace PELMEDEX.Interop.Windows
         public enum HDM : uint { HDM_SETITEMW = 0x120C }
         [Flags] public enum HDI { HDI_FORMAT = 0x4, HDI_IMAGE = 0x20 }
         [Flags] public enum HDF { HDF_LEFT = 0, HDF_RIGHT = 1, HDF_CENTER = 2, HDF_IMAGE = 0x800, HDF_BITMAP_ON_RIGHT = 0x1000, HDF_STRING = 0x4000 }
-        [StructLayout(LayoutKind.Sequential)] public struct CHARRANGE { public int cpMin, cpMax; }
+        [StructLayout(LayoutKind.Sequential)] public struct CHARRANGE { public int cpMin, cpMax; public CHARRANGE(int min, int max) { cpMin = min; cpMax = max; } }
         [StructLayout(LayoutKind.Sequential)] public struct POINTL { public int x, y; }
         [StructLayout(LayoutKind.Sequential)] public struct TEXTRANGE { public CHARRANGE chrg; public IntPtr lpstrText; }
         [StructLayout(LayoutKind.Sequential)] public struct NMHDR { public IntPtr hwndFrom; public IntPtr idFrom; public int code; }

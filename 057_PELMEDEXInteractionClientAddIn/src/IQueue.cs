@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace PELMEDEX.InteractionClient.AddIn
 {
     /// <summary>A watched queue: its interactions and their arrival, change and departure.</summary>
-    public interface IQueue
+    public interface IQueue : IDisposable
     {
         string Name { get; }
         ICollection<IInteraction> Interactions { get; }

@@ -10,6 +10,7 @@ namespace PELMEDEX.InteractionClient.AddIn
     public abstract class QueueMonitor : IAddIn
     {
         private IQueue _queue;
+        private bool _monitoring;
 
         protected abstract IEnumerable<string> Attributes { get; }
         protected IQueue Queue { get { return _queue; } }
@@ -19,19 +20,36 @@ namespace PELMEDEX.InteractionClient.AddIn
             var service = (IQueueService)serviceProvider.GetService(typeof(IQueueService));
             if (service == null) throw new ServiceNotFoundException(typeof(IQueueService).FullName, "The queue service is not available.");
             _queue = service.GetMyInteractions(Attributes);
+            StartMonitoring();
+        }
+
+        public virtual void Unload()
+        {
+            if (_queue == null) return;
+            StopMonitoring();
+            _queue = null;
+        }
+
+        /// <summary>Turns the queue's events into the overridable calls (again after StopMonitoring); the interactions already there count as added.</summary>
+        public void StartMonitoring()
+        {
+            if (_queue == null) throw new InvalidOperationException("Load must be called before StartMonitoring.");
+            if (_monitoring) return;
+            _monitoring = true;
             _queue.InteractionAdded += OnAdded;
             _queue.InteractionChanged += OnChanged;
             _queue.InteractionRemoved += OnRemoved;
             foreach (IInteraction interaction in _queue.Interactions) InteractionAdded(interaction);
         }
 
-        public virtual void Unload()
+        /// <summary>Stops the overridable calls; the queue stays loaded.</summary>
+        public void StopMonitoring()
         {
-            if (_queue == null) return;
+            if (_queue == null || !_monitoring) return;
+            _monitoring = false;
             _queue.InteractionAdded -= OnAdded;
             _queue.InteractionChanged -= OnChanged;
             _queue.InteractionRemoved -= OnRemoved;
-            _queue = null;
         }
 
         private void OnAdded(object sender, InteractionEventArgs e) { InteractionAdded(e.Interaction); }

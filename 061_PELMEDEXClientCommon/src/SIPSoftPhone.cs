@@ -44,6 +44,23 @@ namespace PELMEDEX.Client.Common
         /// <exception cref="InvalidOperationException">No soft phone is running.</exception>
         public string StationName { get { return Call("GetStationName") as string; } }
 
+        /// <summary>The soft phone's call as last seen by the poll: null while no call is in progress.</summary>
+        public CallInfo CurrentCallInfo { get; private set; }
+
+        /// <exception cref="InvalidOperationException">No soft phone is running.</exception>
+        public bool CallInProgress() { return (bool)Call("CallInProgress"); }
+
+        /// <summary>Plays the DTMF digits into the soft phone's active call.</summary>
+        public void SendDTMF(string digits) { Call("SendDTMF", digits); }
+
+        public void DisconnectActiveCall() { Call("DisconnectActiveCall"); }
+
+        /// <summary>Opens the soft phone's audio tuning wizard centred on the window <paramref name="parent"/>.</summary>
+        public void LaunchAudioTuningWizard(IntPtr parent) { Call("LaunchAudioTuningWizardCentered", parent.ToInt32()); }
+
+        /// <summary>Opens the soft phone's auto-provisioning wizard centred on the window <paramref name="parent"/>.</summary>
+        public void LaunchAutoProvisionWizard(IntPtr parent) { Call("LaunchAutoProvisionWizardCentered", parent.ToInt32()); }
+
         private object Call(string method, params object[] args)
         {
             object station = _Station;
@@ -61,6 +78,16 @@ namespace PELMEDEX.Client.Common
                 EventHandler quit = SoftStationQuit;
                 if (quit != null) quit(this, EventArgs.Empty);
                 return;
+            }
+            // A call starting or ending is reported as Connected or Disconnected.
+            bool inCall;
+            try { inCall = CallInProgress(); } catch (Exception) { inCall = false; }
+            if (inCall != (CurrentCallInfo != null))
+            {
+                CallInfo info = new CallInfo(string.Empty, inCall ? CallState.Connected : CallState.Disconnected);
+                CurrentCallInfo = inCall ? info : null;
+                EventHandler<CallStateChangedEventArgs> changed = CallStateChanged;
+                if (changed != null) changed(this, new CallStateChangedEventArgs(info));
             }
             if (!string.IsNullOrEmpty(name) && name != _LastStation)
             {

@@ -28,6 +28,10 @@ namespace PELMEDEX.Collections
             while (MaxEntries > 0 && _items.Count > MaxEntries) _items.RemoveAt(_items.Count - 1);
         }
 
+        public bool TryGetValue(TKey key, out TValue value) { int i = IndexOf(key); value = i < 0 ? default(TValue) : _items[i].Value; return i >= 0; }
+
+        public bool Remove(TKey key) { int i = IndexOf(key); if (i >= 0) _items.RemoveAt(i); return i >= 0; }
+
         public List<SerializableKeyValuePair<TKey, TValue>> ToList() { return new List<SerializableKeyValuePair<TKey, TValue>>(_items); }
 
         private int IndexOf(TKey key) { return _items.FindIndex(p => EqualityComparer<TKey>.Default.Equals(p.Key, key)); }

@@ -35,6 +35,9 @@ namespace PELMEDEX.Client.Common.UI
             StringBuilder sb = new StringBuilder();
             sb.AppendLine(about.ProductName).AppendLine("Version " + about.ProductVersion).AppendLine();
             AboutDialogFlags f = about.Flags;
+            if ((f & AboutDialogFlags.SystemInformation) != 0) f |= AboutDialogFlags.Comm | AboutDialogFlags.ProcessorInfo | AboutDialogFlags.MemInfo | AboutDialogFlags.DiskInfo;
+            if ((f & AboutDialogFlags.OSDetails) != 0) f |= AboutDialogFlags.WindowsOS;
+            if ((f & AboutDialogFlags.Session) != 0) sb.AppendLine("Windows session: " + System.Diagnostics.Process.GetCurrentProcess().SessionId + " (" + Environment.UserDomainName + "\\" + Environment.UserName + ")");
             if ((f & AboutDialogFlags.ShowCopyright) != 0) foreach (System.Reflection.AssemblyCopyrightAttribute c in (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(AboutDialog).Assembly).GetCustomAttributes(typeof(System.Reflection.AssemblyCopyrightAttribute), false)) sb.AppendLine(c.Copyright);
             if ((f & AboutDialogFlags.InteractionAttendant) != 0) sb.AppendLine("User: " + Environment.UserDomainName + "\\" + Environment.UserName);
             if ((f & AboutDialogFlags.WindowsOS) != 0) sb.AppendLine("Operating system: " + Environment.OSVersion + (Environment.Is64BitOperatingSystem ? " (64-bit)" : ""));
@@ -44,6 +47,7 @@ namespace PELMEDEX.Client.Common.UI
             if ((f & AboutDialogFlags.DiskInfo) != 0)
                 foreach (DriveInfo d in DriveInfo.GetDrives())
                     if (d.IsReady && d.DriveType == DriveType.Fixed) sb.AppendLine("Disk " + d.Name + ": " + (d.AvailableFreeSpace >> 30) + " of " + (d.TotalSize >> 30) + " GB free");
+            if (about.LicenseStrings != null && about.LicenseStrings.Count > 0) { sb.AppendLine(); foreach (string license in about.LicenseStrings) sb.AppendLine(license); }
             return sb.ToString();
         }
     }

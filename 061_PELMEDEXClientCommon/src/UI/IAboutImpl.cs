@@ -6,5 +6,7 @@ namespace PELMEDEX.Client.Common
         public string ProductName { get; set; }
         public string ProductVersion { get; set; }
         public AboutDialogFlags Flags { get; set; }
+        /// <summary>The licence notices of the parts the product uses, one each, listed by the dialog.</summary>
+        public System.Collections.ObjectModel.ReadOnlyCollection<string> LicenseStrings { get; set; } = new System.Collections.ObjectModel.ReadOnlyCollection<string>(new string[0]);
     }
 }

@@ -9,10 +9,10 @@ namespace PELMEDEX.Windows.Forms.Html
     {
         public ProcessDocumentEventArgs(string html, IList<IContentAttachment> contentAttachments)
         {
-            Html = html; ContentAttachments = contentAttachments;
+            Html = html; ContentAttachments = contentAttachments == null ? null : contentAttachments as List<IContentAttachment> ?? new List<IContentAttachment>(contentAttachments);
         }
         public string Html { get; private set; }
-        public IList<IContentAttachment> ContentAttachments { get; private set; }
+        public List<IContentAttachment> ContentAttachments { get; private set; }
         public bool HasImages { get { return ContentAttachments != null && ContentAttachments.Count > 0; } }
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using PELMEDEX.IceLib.Server;
+using PELMEDEX.IceLib.ProcessAutomation;
 using PELMEDEX.ProcessAutomation.Forms.Types;
 
 namespace PELMEDEX.ProcessAutomation.Forms.Runtime
@@ -22,9 +22,8 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
         public ReadOnlyCollection<PageLoadError> GetScriptPage(out IScriptPageData scriptPageData)
         {
             var errors = new List<PageLoadError>();
-            ServerProcessInstance pi;
-            ServerPage page = _pops.CurrentServerPage(out pi);
-            _page = page == null ? null : new ScriptPage(_services.Interaction, pi, page);
+            ProcessPage page = _pops.CurrentProcessPage();
+            _page = page == null ? null : new ScriptPage(_services.Interaction, page);
             if (_page == null) errors.Add(PageLoadError.CreateGeneralPageLoadError(PageLoadErrorCodes.PageNotFound));
             scriptPageData = _page;
             return errors.AsReadOnly();

@@ -1,7 +1,6 @@
 using System;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.ProcessAutomation;
-using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.ProcessAutomation.Forms.Runtime
 {
@@ -41,13 +40,10 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
         internal bool IsShown { get { return _shown; } }
 
         /// <summary>The page the work item should show now; null when none.</summary>
-        internal ServerPage CurrentServerPage(out ServerProcessInstance instance)
+        internal ProcessPage CurrentProcessPage()
         {
-            instance = null;
             WorkItemInteraction wi = _services.Interaction;
-            if (wi == null) return null;
-            instance = ServerProcesses.Instance.FindInstance(wi.ProcessInstanceId);
-            return instance == null ? null : ServerProcesses.Instance.PageOf(instance);
+            return wi == null ? null : wi.GetCurrentPage();
         }
 
         private void Interaction_AttributesChanged(object sender, AttributesEventArgs e) { Evaluate(); }
@@ -55,8 +51,7 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
         internal void Evaluate()
         {
             WorkItemInteraction wi = _services.Interaction;
-            ServerProcessInstance pi;
-            bool show = wi.GetWatchedStringAttribute(InteractionAttributeName.State) == "C" && CurrentServerPage(out pi) != null;
+            bool show = wi.GetWatchedStringAttribute(InteractionAttributeName.State) == "C" && CurrentProcessPage() != null;
             if (show == _shown) return;
             _shown = show;
             if (show) EventsHelper.Raise(_showPage, this, new ShowPageEventArgs(wi));

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.ProcessAutomation;
-using PELMEDEX.IceLib.Server;
 using PELMEDEX.ProcessAutomation.Forms.Interface;
 using PELMEDEX.ProcessAutomation.Forms.Types;
 
@@ -14,18 +13,19 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
     /// <summary>A page of a process instance: one labelled box per field, filled from the instance's variables.</summary>
     internal class ScriptPage : IScriptPageControl, IScriptPageData
     {
-        private readonly List<ServerPageField> _fields;
+        private readonly ReadOnlyCollection<ProcessPageField> _fields;
         internal readonly Dictionary<string, TextBox> Boxes = new Dictionary<string, TextBox>();
         private readonly Dictionary<string, string> _values;
 
-        internal ScriptPage(WorkItemInteraction interaction, ServerProcessInstance instance, ServerPage page)
+        internal ScriptPage(WorkItemInteraction interaction, ProcessPage page)
         {
             Interaction = interaction;
-            PageInstanceId = instance.Id + "/" + page.Name;
+            PageInstanceId = page.ProcessInstanceId + "/" + page.Name;
             Description = interaction.WorkItemDescription;
             Width = page.Width; Height = page.Height;
             _fields = page.Fields;
-            lock (ServerProcesses.Instance) _values = new Dictionary<string, string>(instance.Variables);
+            var monitor = new IceLib.ProcessAutomation.ProcessMonitor(ProcessManager.GetInstance(interaction.InteractionsManager.Session));
+            _values = monitor.GetVariables(page.ProcessInstanceId).ToDictionary(v => v.Name, v => v.Value, System.StringComparer.OrdinalIgnoreCase);
         }
 
         public double Width { get; private set; }
@@ -41,7 +41,7 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
             var table = new TableLayoutPanel { ColumnCount = 2, AutoScroll = true, Padding = new Padding(6) };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            foreach (ServerPageField f in _fields)
+            foreach (ProcessPageField f in _fields)
             {
                 string v;
                 var box = new TextBox { Name = f.Name, Dock = DockStyle.Fill, Text = _values.TryGetValue(f.Name, out v) ? v : "", Tag = f };
@@ -57,7 +57,7 @@ namespace PELMEDEX.ProcessAutomation.Forms.Runtime
         /// <summary>A filled box whose text does not match its field's pattern.</summary>
         internal bool HasInvalidNonEmptyFields
         {
-            get { return Boxes.Values.Any(b => b.Text.Length > 0 && !string.IsNullOrEmpty(((ServerPageField)b.Tag).Pattern) && !Regex.IsMatch(b.Text, "^(" + ((ServerPageField)b.Tag).Pattern + ")$")); }
+            get { return Boxes.Values.Any(b => b.Text.Length > 0 && !string.IsNullOrEmpty(((ProcessPageField)b.Tag).Pattern) && !Regex.IsMatch(b.Text, "^(" + ((ProcessPageField)b.Tag).Pattern + ")$")); }
         }
     }
 

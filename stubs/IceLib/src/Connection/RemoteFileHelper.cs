@@ -53,6 +53,9 @@ namespace PELMEDEX.IceLib.Connection
             return true;
         }
 
+        /// <summary>Uploads, replacing a server file of that name.</summary>
+        public bool UploadFile(string localFileName, string remoteFileName) { return UploadFile(localFileName, remoteFileName, true); }
+
         /// <summary>Stops an upload to that name that is running now.</summary>
         public void CancelUpload(string remoteFileName)
         {

@@ -28,6 +28,58 @@ namespace PELMEDEX.IceLib.Directories
         public void StopWatchingAsync(AsyncCompletedEventHandler completed, object userState) { Async(StopWatching, completed, userState); }
         public void StopWatching() { m_Settings = null; m_Page = null; }
 
+        /// <summary>Whether the session's user may add contacts: not to the company (Shared) directory, and to an owned directory only its owner.</summary>
+        public bool CanCreateEntry() { return Metadata.Category != DirectoryMetadataCategory.Shared && (string.IsNullOrEmpty(Metadata.Owner) || Metadata.IsOwner(Manager.Session.UserId)); }
+        /// <summary>Whether the user may change the contact: where it may add contacts, as the contact's owner, or when the owner allows updates.</summary>
+        public bool CanUpdateEntry(ContactEntry entry) { return entry != null && (CanCreateEntry() || entry.IsOwner(Manager.Session.UserId) || (entry.AccessRights & ContactAccessRights.Update) != 0); }
+        public bool CanDeleteEntry(ContactEntry entry) { return entry != null && (CanCreateEntry() || entry.IsOwner(Manager.Session.UserId) || (entry.AccessRights & ContactAccessRights.Delete) != 0); }
+        public bool CanUpdatePrimaryNumberDesignation(ContactEntry entry) { return CanUpdateEntry(entry); }
+
+        /// <summary>Adds the contact to the server's directory (the session's user becomes its owner), then reloads the watched page.</summary>
+        public void CreateContactEntryAsync(EditableContactEntry entry, AsyncCompletedEventHandler completed, object userState)
+        {
+            ServerContact c = entry.ToServerContact();
+            if (!c.Fields.ContainsKey("Owner")) c.Fields["Owner"] = Manager.Session.UserId;
+            Async(() => { Check(CanCreateEntry()); c.Id = string.Empty; StandInServer.Instance.UpdateContacts(Metadata.Id, new[] { c }); Reload(); }, completed, userState);
+        }
+
+        public void UpdateContactEntryAsync(EditableContactEntry entry, AsyncCompletedEventHandler completed, object userState)
+        {
+            Async(() => { Check(CanUpdateEntry(Find(entry.EntryId))); StandInServer.Instance.UpdateContacts(Metadata.Id, new[] { entry.ToServerContact() }); Reload(); }, completed, userState);
+        }
+
+        public void DeleteContactEntryAsync(string entryId, AsyncCompletedEventHandler completed, object userState)
+        {
+            Async(() => { Check(CanDeleteEntry(Find(entryId))); StandInServer.Instance.DeleteContacts(Metadata.Id, new[] { entryId }); Reload(); }, completed, userState);
+        }
+
+        /// <summary>Reads the watched page again from the server.</summary>
+        public void RefreshContactsAsync(AsyncCompletedEventHandler completed, object userState) { Async(Reload, completed, userState); }
+
+        /// <summary>Raised (on a worker thread) after the watched page was read again.</summary>
+        public event EventHandler ContactsChanged;
+
+        private void Reload()
+        {
+            ContactDirectoryWatchSettings settings = m_Settings;
+            if (settings == null) return;
+            Load(settings);
+            EventHandler h = ContactsChanged;
+            if (h != null) h(this, EventArgs.Empty);
+        }
+
+        private ContactEntry Find(string entryId)
+        {
+            Manager.Session.CheckSession();
+            ServerDirectory d = StandInServer.Instance.FindDirectory(Metadata.Id);
+            ServerContact c;
+            lock (StandInServer.Instance.SyncRoot) c = d == null ? null : d.Contacts.Find(x => x.Id == entryId);
+            if (c == null) throw new IceLibException("Unknown contact '" + entryId + "' in " + Metadata.Id + ".");
+            return new ContactEntry(c);
+        }
+
+        private static void Check(bool allowed) { if (!allowed) throw new IceLibException("The user may not change this directory's contacts."); }
+
         public ReadOnlyCollection<ContactEntry> GetList()
         {
             if (m_Page == null) throw new IceLibException("The directory is not watched.");

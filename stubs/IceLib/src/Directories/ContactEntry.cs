@@ -1,4 +1,6 @@
 // Stand-in for the vendor client SDK (PELMEDEX.IceLib): ContactEntry.
+using System;
+using System.Collections.Generic;
 using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.IceLib.Directories
@@ -9,16 +11,37 @@ namespace PELMEDEX.IceLib.Directories
         internal ContactEntry(ServerContact c)
         {
             Id = c.Id;
+            Fields = new Dictionary<string, string>(c.Fields, StringComparer.OrdinalIgnoreCase);
             FirstName = c["FirstName"]; LastName = c["LastName"];
             DisplayName = c["DisplayName"].Length > 0 ? c["DisplayName"] : (FirstName + " " + LastName).Trim();
             Company = c["CompanyName"];
-            Fax = new ContactPhoneNumber(c["Fax"]);
-            BusinessPhone = new ContactPhoneNumber(c["BusinessPhone"]);
-            BusinessPhone2 = new ContactPhoneNumber(c["BusinessPhone2"]);
+            Fax = Phone(c, "Fax");
+            BusinessPhone = Phone(c, "BusinessPhone");
+            BusinessPhone2 = Phone(c, "BusinessPhone2");
             DisplayTypeId = c["DisplayTypeId"];
             Extension = c["Extension"];
             StatusUri = c["StatusUri"].Length > 0 ? c["StatusUri"] : UserOfExtension(Extension);
+            AssistantPhone = Phone(c, "AssistantPhone"); HomePhone = Phone(c, "HomePhone"); HomePhone2 = Phone(c, "HomePhone2");
+            MobilePhone = Phone(c, "MobilePhone"); Pager = Phone(c, "Pager");
         }
+
+        /// <summary>A copy of a contact (an empty new contact for null), for editing.</summary>
+        protected ContactEntry(ContactEntry c)
+        {
+            Id = c == null ? string.Empty : c.Id;
+            Fields = c == null ? new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, string>(c.Fields, StringComparer.OrdinalIgnoreCase);
+            FirstName = F("FirstName"); LastName = F("LastName"); DisplayName = c == null ? string.Empty : c.DisplayName; Company = F("CompanyName");
+            DisplayTypeId = F("DisplayTypeId"); Extension = F("Extension"); StatusUri = c == null ? string.Empty : c.StatusUri;
+            Fax = new DirectoryPhoneNumber(c == null ? null : c.Fax); BusinessPhone = new DirectoryPhoneNumber(c == null ? null : c.BusinessPhone);
+            BusinessPhone2 = new DirectoryPhoneNumber(c == null ? null : c.BusinessPhone2); AssistantPhone = new DirectoryPhoneNumber(c == null ? null : c.AssistantPhone);
+            HomePhone = new DirectoryPhoneNumber(c == null ? null : c.HomePhone); HomePhone2 = new DirectoryPhoneNumber(c == null ? null : c.HomePhone2);
+            MobilePhone = new DirectoryPhoneNumber(c == null ? null : c.MobilePhone); Pager = new DirectoryPhoneNumber(c == null ? null : c.Pager);
+        }
+
+        /// <summary>The contact's fields by data-file name; a phone field X keeps its extension in XExtension and "true" in XAutodial when that is dialled too.</summary>
+        protected internal Dictionary<string, string> Fields { get; private set; }
+        protected string F(string field) { string v; return Fields.TryGetValue(field, out v) ? v ?? string.Empty : string.Empty; }
+        static DirectoryPhoneNumber Phone(ServerContact c, string field) { return new DirectoryPhoneNumber(c[field], c[field + "Extension"], c[field + "Autodial"] == "true"); }
 
         // The user whose status this contact shows: the StatusUri field, else the user with the contact's extension.
         static string UserOfExtension(string ext)
@@ -30,7 +53,9 @@ namespace PELMEDEX.IceLib.Directories
 
         public string Extension { get; private set; }
         public string StatusUri { get; private set; }
-        public ContactPhoneNumber GetDefaultPhoneNumber() { return BusinessPhone.PhoneNumber.Length > 0 ? BusinessPhone : BusinessPhone2; }
+        /// <summary>The user this contact is (the user with its extension), or null for a contact that is no user.</summary>
+        public string UserId { get { string u = UserOfExtension(Extension); return u.Length > 0 ? u : null; } }
+        public DirectoryPhoneNumber GetDefaultPhoneNumber() { return BusinessPhone.PhoneNumber.Length > 0 ? BusinessPhone : BusinessPhone2; }
         public string GetDisplayableIdentifier()
         {
             string s = DisplayName.Length > 0 ? DisplayName : GetDefaultPhoneNumber().PhoneNumber;
@@ -38,14 +63,54 @@ namespace PELMEDEX.IceLib.Directories
         }
 
         public string Id { get; private set; }
-        public string DisplayName { get; private set; }
-        public string FirstName { get; private set; }
-        public string LastName { get; private set; }
-        public string Company { get; private set; }
-        public ContactPhoneNumber Fax { get; private set; }
-        public ContactPhoneNumber BusinessPhone { get; private set; }
-        public ContactPhoneNumber BusinessPhone2 { get; private set; }
+        public string DisplayName { get; protected set; }
+        public string FirstName { get; protected set; }
+        public string LastName { get; protected set; }
+        public string Company { get; protected set; }
+        public DirectoryPhoneNumber Fax { get; protected set; }
+        public DirectoryPhoneNumber BusinessPhone { get; protected set; }
+        public DirectoryPhoneNumber BusinessPhone2 { get; protected set; }
         public string DisplayTypeId { get; private set; }
+        public DirectoryPhoneNumber AssistantPhone { get; protected set; }
+        public DirectoryPhoneNumber HomePhone { get; protected set; }
+        public DirectoryPhoneNumber HomePhone2 { get; protected set; }
+        public DirectoryPhoneNumber MobilePhone { get; protected set; }
+        public DirectoryPhoneNumber Pager { get; protected set; }
+        /// <summary>The id of the contact in its directory (empty for a contact not yet created).</summary>
+        public string EntryId { get { return Id; } }
+        public string Assistant { get { return F("Assistant"); } }
+        public string Department { get { return F("Department"); } }
+        public string Title { get { return F("Title"); } }
+        public string Notes { get { return F("Notes"); } }
+        public string Webpage { get { return F("Webpage"); } }
+        public string BusinessEmail { get { return F("BusinessEmail").Length > 0 ? F("BusinessEmail") : F("EmailAddress"); } }
+        public string BusinessAddress { get { return F("BusinessAddress"); } }
+        public string BusinessCity { get { return F("BusinessCity"); } }
+        public string BusinessState { get { return F("BusinessState"); } }
+        public string BusinessZipCode { get { return F("BusinessZipCode"); } }
+        public string BusinessCountry { get { return F("BusinessCountry"); } }
+        public string HomeEmail { get { return F("HomeEmail"); } }
+        public string HomeAddress { get { return F("HomeAddress"); } }
+        public string HomeCity { get { return F("HomeCity"); } }
+        public string HomeState { get { return F("HomeState"); } }
+        public string HomeZipCode { get { return F("HomeZipCode"); } }
+        public string HomeCountry { get { return F("HomeCountry"); } }
+        /// <summary>Free data kept with the contact (plug-ins keep their own XML here).</summary>
+        public string VoicemailLocation { get { return F("VoicemailLocation"); } }
+        /// <summary>The user who made the contact (field Owner); empty for contacts of no one.</summary>
+        public string OwnerId { get { return F("Owner"); } }
+        public bool IsOwner(string userId) { return OwnerId.Length > 0 && string.Equals(OwnerId, userId, StringComparison.OrdinalIgnoreCase); }
+        /// <summary>What others than the owner may do (field AccessRights: Update, Delete or both, comma-separated).</summary>
+        public ContactAccessRights AccessRights
+        {
+            get { ContactAccessRights r; return Enum.TryParse(F("AccessRights"), true, out r) ? r : ContactAccessRights.None; }
+            protected set { Fields["AccessRights"] = value.ToString(); }
+        }
+        /// <summary>Which number is the contact's default (field PrimaryNumberDesignation).</summary>
+        public ContactPrimaryNumberDesignation PrimaryNumberDesignation
+        {
+            get { ContactPrimaryNumberDesignation d; return Enum.TryParse(F("PrimaryNumberDesignation"), true, out d) ? d : ContactPrimaryNumberDesignation.None; }
+        }
 
         internal string Get(ContactProperty p)
         {
@@ -58,8 +123,30 @@ namespace PELMEDEX.IceLib.Directories
                 case ContactProperty.BusinessPhone: return BusinessPhone.PhoneNumber;
                 case ContactProperty.BusinessPhone2: return BusinessPhone2.PhoneNumber;
                 case ContactProperty.DisplayTypeId: return DisplayTypeId;
+                case ContactProperty.PhoneNumber: return GetDefaultPhoneNumber().PhoneNumber;
+                case ContactProperty.HomePhone: return HomePhone.PhoneNumber;
+                case ContactProperty.HomePhone2: return HomePhone2.PhoneNumber;
+                case ContactProperty.AssistantPhone: return AssistantPhone.PhoneNumber;
+                case ContactProperty.Pager: return Pager.PhoneNumber;
+                case ContactProperty.MobilePhone: return MobilePhone.PhoneNumber;
+                case ContactProperty.Extension: return Extension;
+                case ContactProperty.UserId: return UserId ?? string.Empty;
+                case ContactProperty.BusinessEmail: return BusinessEmail;
+                case ContactProperty.HomeEmail: return HomeEmail;
+                case ContactProperty.Voicemail: return VoicemailLocation;
+                case ContactProperty.EnabledStatusUri: return StatusUri;
+                // Camping needs a user to watch; the data file's CampOnRuleEnabled="false" turns it off for a contact.
+                case ContactProperty.CampOnRuleEnabled: return StatusUri.Length > 0 && F("CampOnRuleEnabled") != "false" ? "true" : string.Empty;
                 default: return DisplayName;
             }
+        }
+
+        /// <summary>Whether every field named in the flags has a value.</summary>
+        public bool IsPropertySet(ContactProperty properties)
+        {
+            foreach (ContactProperty p in Enum.GetValues(typeof(ContactProperty)))
+                if ((properties & p) == p && Get(p).Length == 0) return false;
+            return true;
         }
     }
 }

@@ -7,6 +7,12 @@ namespace PELMEDEX.IceLib.Directories
         public string Id { get; private set; }
         public string DisplayName { get; private set; }
         public DirectoryMetadataCategory Category { get; private set; }
+        /// <summary>The user whose directory this is (data-file attribute owner); empty for directories of everyone.</summary>
+        public string Owner { get; set; }
+        public bool IsOwner(string userId) { return !string.IsNullOrEmpty(Owner) && string.Equals(Owner, userId, System.StringComparison.OrdinalIgnoreCase); }
+        public bool IsPrivate { get { return Category == DirectoryMetadataCategory.Private; } }
+        /// <summary>Whether the directory's contacts can be read again from the server (not the client-kept favorites).</summary>
+        public bool CanRefresh { get { return Category != DirectoryMetadataCategory.Favorites; } }
         public override string ToString() { return DisplayName; }
     }
 }

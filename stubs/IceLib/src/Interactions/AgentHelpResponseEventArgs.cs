@@ -1,12 +1,22 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a supervisor's answer to a help request.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a supervisor's answer to a help request: whether and who will help, and the text.
 using System;
-using System.Collections.Generic;
 
 namespace PELMEDEX.IceLib.Interactions
 {
     public class AgentHelpResponseEventArgs : EventArgs
     {
-        public AgentHelpResponseEventArgs(AgentHelpResponse response) { Response = response; }
-        public AgentHelpResponse Response { get; private set; }
+        internal AgentHelpResponseEventArgs(AgentHelpRequest request, string responder, bool willHelp, string response)
+        {
+            AgentHelpRequest = request;
+            Responder = responder;
+            WillHelp = willHelp;
+            Response = response;
+        }
+
+        public AgentHelpRequest AgentHelpRequest { get; private set; }
+        /// <summary>The supervisor's name.</summary>
+        public string Responder { get; private set; }
+        public bool WillHelp { get; private set; }
+        public string Response { get; private set; }
     }
 }

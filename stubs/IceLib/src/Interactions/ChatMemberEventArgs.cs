@@ -1,14 +1,12 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): ChatMemberEventArgs.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a chat member joined, left, or changed (started or stopped typing).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.IceLib.Interactions
 {
-    public class ChatMemberEventArgs
+    public class ChatMemberEventArgs : EventArgs
     {
+        internal ChatMemberEventArgs(ChatMember member) { ChatMember = member; }
+
+        public ChatMember ChatMember { get; private set; }
     }
 }

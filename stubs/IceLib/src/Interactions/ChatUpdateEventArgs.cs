@@ -1,14 +1,14 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): ChatUpdateEventArgs.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a member wrote text (or sent a file's address) to a chat.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.IceLib.Interactions
 {
-    public class ChatUpdateEventArgs
+    public class ChatUpdateEventArgs : EventArgs
     {
+        internal ChatUpdateEventArgs(ChatText line) { ChatMember = line.ChatMember; Text = line.IsUrl ? string.Empty : line.Text; Url = line.IsUrl ? line.Text : string.Empty; }
+
+        public ChatMember ChatMember { get; private set; }
+        public string Text { get; private set; }
+        public string Url { get; private set; }
     }
 }

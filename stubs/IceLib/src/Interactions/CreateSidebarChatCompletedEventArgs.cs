@@ -1,14 +1,15 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): CreateSidebarChatCompletedEventArgs.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): the outcome of a sidebar chat request: the new chat, or the server's error.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
+using System.ComponentModel;
 
 namespace PELMEDEX.IceLib.Interactions
 {
-    public class CreateSidebarChatCompletedEventArgs
+    public class CreateSidebarChatCompletedEventArgs : AsyncCompletedEventArgs
     {
+        internal CreateSidebarChatCompletedEventArgs(InteractionId sidebarChatId, Exception error, object userState) : base(error, false, userState) { m_SidebarChatId = sidebarChatId; }
+
+        private readonly InteractionId m_SidebarChatId;
+
+        public InteractionId SidebarChatId { get { RaiseExceptionIfNecessary(); return m_SidebarChatId; } }
     }
 }

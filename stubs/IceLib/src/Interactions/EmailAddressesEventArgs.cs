@@ -10,7 +10,7 @@ namespace PELMEDEX.IceLib.Interactions
 {
     public class EmailAddressesEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        public EmailAddressesEventArgs(IList<EmailAddress> addresses, Exception error, bool cancelled, object userState) : base(error, cancelled, userState) { EmailAddresses = new ReadOnlyCollection<EmailAddress>(addresses ?? new EmailAddress[0]); }
-        public ReadOnlyCollection<EmailAddress> EmailAddresses { get; private set; }
+        public EmailAddressesEventArgs(IList<EmailAddress> addresses, Exception error, bool cancelled, object userState) : base(error, cancelled, userState) { Results = new ReadOnlyCollection<EmailAddress>(addresses ?? new EmailAddress[0]); }
+        public ReadOnlyCollection<EmailAddress> Results { get; private set; }
     }
 }

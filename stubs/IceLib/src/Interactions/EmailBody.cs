@@ -1,14 +1,13 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): EmailBody.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): one body of an e-mail in one content type (text/plain, text/html).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
 
 namespace PELMEDEX.IceLib.Interactions
 {
     public class EmailBody
     {
+        public EmailBody(string contentType, string content) { ContentType = contentType; Content = content ?? string.Empty; }
+        public string ContentType { get; private set; }
+        public string Content { get; private set; }
+        public override string ToString() { return ContentType; }
     }
 }

@@ -31,5 +31,11 @@ namespace PELMEDEX.IceLib.Interactions
             }
             return (caps & capability) == capability;
         }
+
+        /// <summary>Every capability the interaction has now (see IsValidCapability).</summary>
+        public InteractionCapabilities Capabilities
+        {
+            get { InteractionCapabilities all = 0; foreach (InteractionCapabilities c in Enum.GetValues(typeof(InteractionCapabilities))) if (c != 0 && IsValidCapability(c)) all |= c; return all; }
+        }
     }
 }

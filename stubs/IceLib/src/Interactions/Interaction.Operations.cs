@@ -13,7 +13,7 @@ namespace PELMEDEX.IceLib.Interactions
         private int Count(string name) { int n; return int.TryParse(A(name), out n) ? n : 0; }
         private DateTime Time(string name) { DateTime t; return DateTime.TryParse(A(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t : DateTime.MinValue; }
         private ServerInteraction S { get { return StandInServer.Instance.Find(InteractionId.Id); } }
-        private string Me { get { return InteractionsManager.Session.UserId; } }
+        internal string Me { get { return InteractionsManager.Session.UserId; } }
 
         public string GetStringAttribute(string name) { return A(name); }
         public void SetStringAttribute(string name, string value) { InteractionsManager.Session.CheckSession(); StandInServer.Instance.SetAttribute(InteractionId.Id, name, value); }
@@ -43,6 +43,7 @@ namespace PELMEDEX.IceLib.Interactions
         public string AccountCodeId { get { return A(InteractionAttributeName.AccountCodeId); } }
         public string WrapUpCodeId { get { return A(InteractionAttributeName.WrapUpCodeId); } }
         public string WorkgroupQueueName { get { return A(InteractionAttributeName.WorkgroupQueueName); } }
+        public string WorkgroupQueueDisplayName { get { return A(InteractionAttributeName.WorkgroupQueueDisplayName); } }
         public string[] UserQueueNames { get { return List(InteractionAttributeName.UserQueueNames); } }
         public string[] StationQueueNames { get { return List(InteractionAttributeName.StationQueueNames); } }
         public int MonitorsCombinedCount { get { return Count(InteractionAttributeName.MonitorsCombinedCount); } }
@@ -83,7 +84,7 @@ namespace PELMEDEX.IceLib.Interactions
         }
 
         /// <summary>Runs a request at once and reports to the callback (the error, if the server refused).</summary>
-        private void Run(Action request, AsyncCompletedEventHandler completed, object userState)
+        internal void Run(Action request, AsyncCompletedEventHandler completed, object userState)
         {
             Exception error = null;
             try { InteractionsManager.Session.CheckSession(); request(); } catch (IceLibException e) { error = e; }

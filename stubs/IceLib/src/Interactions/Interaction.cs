@@ -41,6 +41,9 @@ namespace PELMEDEX.IceLib.Interactions
 
         public bool IsWatching() { return m_Watched != null; }
 
+        /// <summary>Whether the attribute is among those watched.</summary>
+        public bool IsWatching(string attributeName) { string[] w = m_Watched; return w != null && w.Contains(attributeName, StringComparer.OrdinalIgnoreCase); }
+
         public void StopWatching()
         {
             StandInServer.Instance.Changed -= OnServerChanged;
@@ -58,6 +61,12 @@ namespace PELMEDEX.IceLib.Interactions
         {
             InteractionsManager.Session.CheckSession();
             StandInServer.Instance.Disconnect(InteractionId.Id);
+        }
+
+        public void Pickup()
+        {
+            InteractionsManager.Session.CheckSession();
+            StandInServer.Instance.Pickup(InteractionId.Id, InteractionsManager.Session.UserId);
         }
 
         private void OnServerChanged(object sender, ServerEventArgs e)

@@ -10,7 +10,7 @@ namespace PELMEDEX.IceLib.Interactions
             StationEmergencyCustomerLocationDescription = "Eic_StationEmergencyCustomerLocationDescription", StationEmergencyCustomerName = "Eic_StationEmergencyCustomerName",
             StationEmergencyOutboundAni = "Eic_StationEmergencyOutboundAni", StationLocationDescription = "Eic_StationLocationDescription",
             StationQueueNames = "Eic_StationQueueNames", SupervisorMonitors = "Eic_SupervisorMonitors", SupervisorRecorders = "Eic_SupervisorRecorders",
-            UserQueueNames = "Eic_UserQueueNames", WorkgroupQueueName = "Eic_WorkgroupName", WrapUpCodeId = "Eic_WrapUpCode", Notes = "Eic_Notes", Log = "Eic_Log",
+            UserQueueNames = "Eic_UserQueueNames", WorkgroupQueueName = "Eic_WorkgroupName", WorkgroupQueueDisplayName = "Eic_WorkgroupQueueDisplayName", WrapUpCodeId = "Eic_WrapUpCode", Notes = "Eic_Notes", Log = "Eic_Log",
             Muted = "Eic_Muted", LocalId = "Eic_LocalTn";
     }
 }

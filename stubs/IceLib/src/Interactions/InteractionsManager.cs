@@ -36,7 +36,7 @@ namespace PELMEDEX.IceLib.Interactions
             return Get(StandInServer.Instance.MakeCall(Session.UserId, s.Extension).Id);
         }
 
-        /// <summary>The object of a server interaction: a CallInteraction for calls.</summary>
+        /// <summary>The object of a server interaction, of the class of its kind (CallInteraction for calls, ChatInteraction for chats, ...).</summary>
         public Interaction Get(long id)
         {
             lock (m_Interactions)
@@ -46,6 +46,12 @@ namespace PELMEDEX.IceLib.Interactions
                 {
                     ServerInteraction si = StandInServer.Instance.Find(id);
                     i = si != null && si.Kind == InteractionKind.Call ? new CallInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Email ? new EmailInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Chat ? new ChatInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Callback ? new CallbackInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Generic ? new GenericInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Monitor ? new MonitorInteraction(this, new InteractionId(id))
+                        : si != null && si.Kind == InteractionKind.Recorder ? new RecorderInteraction(this, new InteractionId(id))
                         : si != null && si.Kind == InteractionKind.WorkItem ? new ProcessAutomation.WorkItemInteraction(this, new InteractionId(id)) : new Interaction(this, new InteractionId(id));
                     m_Interactions[id] = i;
                 }

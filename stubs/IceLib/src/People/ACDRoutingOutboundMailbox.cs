@@ -9,6 +9,12 @@ namespace PELMEDEX.IceLib.People
             Address = lt < 0 ? text.Trim() : text.Substring(lt + 1).TrimEnd('>', ' ');
             DisplayName = lt <= 0 ? Address : text.Substring(0, lt).Trim();
         }
+        /// <param name="name">The mailbox's name (its display name unless the mailbox has one of its own).</param>
+        public ACDRoutingOutboundMailbox(string name, string displayName, string address)
+        {
+            Address = address;
+            DisplayName = string.IsNullOrEmpty(displayName) ? name : displayName;
+        }
         public string Address { get; private set; }
         public string DisplayName { get; private set; }
     }

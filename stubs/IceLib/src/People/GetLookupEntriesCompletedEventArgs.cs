@@ -1,14 +1,16 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): GetLookupEntriesCompletedEventArgs.
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): completion of PeopleManager.GetLookupEntriesAsync.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
+using System.ComponentModel;
 
 namespace PELMEDEX.IceLib.People
 {
-    public class GetLookupEntriesCompletedEventArgs
+    public class GetLookupEntriesCompletedEventArgs : AsyncCompletedEventArgs
     {
+        public GetLookupEntriesCompletedEventArgs(LookupEntriesDetails details, Exception error, object userState) : base(error, false, userState)
+        {
+            LookupEntriesDetails = details;
+        }
+
+        public LookupEntriesDetails LookupEntriesDetails { get; private set; }
     }
 }

@@ -42,6 +42,29 @@ namespace PELMEDEX.IceLib.People
             }
         }
 
+        /// <summary>Adds and removes watched users; replace drops all others first.</summary>
+        public void ChangeWatchedUsersAsync(string[] usersToAdd, string[] usersToRemove, bool replace, AsyncCompletedEventHandler completed, object userState)
+        {
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                Exception error = null;
+                try
+                {
+                    m_Manager.Session.CheckSession();
+                    foreach (string id in usersToAdd ?? new string[0])
+                        if (StandInServer.Instance.FindUser(id) == null) throw new IceLibException("Unknown user '" + id + "'.");
+                    lock (m_Watched)
+                    {
+                        if (replace) m_Watched.Clear();
+                        if (usersToAdd != null) m_Watched.UnionWith(usersToAdd);
+                        if (usersToRemove != null) m_Watched.ExceptWith(usersToRemove);
+                    }
+                }
+                catch (Exception e) { error = e; }
+                if (completed != null) completed(this, new AsyncCompletedEventArgs(error, false, userState));
+            });
+        }
+
         public void StopWatching()
         {
             lock (m_Watched) { m_Watched.Clear(); StandInServer.Instance.Changed -= OnServerChanged; }
@@ -79,6 +102,18 @@ namespace PELMEDEX.IceLib.People
             if (StandInServer.Instance.FindUser(statusUri) == null) return null;
             lock (m_Watched) { if (m_Watched.Contains(statusUri)) return this[statusUri]; m_Watched.Add(statusUri); }
             try { return this[statusUri]; } finally { lock (m_Watched) m_Watched.Remove(statusUri); }
+        }
+
+        /// <summary>Reads the status of the user a status URI names on a worker thread; an unknown user completes with an error.</summary>
+        public void GetUserStatusAsync(string statusUri, EventHandler<GetUserStatusCompletedEventArgs> completed, object userState)
+        {
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                UserStatus status = null; Exception error = null;
+                try { status = GetUserStatus(statusUri); if (status == null) throw new IceLibException("Unknown user '" + statusUri + "'."); }
+                catch (Exception e) { error = e; }
+                if (completed != null) completed(this, new GetUserStatusCompletedEventArgs(status, error, userState));
+            });
         }
 
         /// <exception cref="IceLibException">The user is not watched.</exception>

@@ -50,6 +50,28 @@ namespace PELMEDEX.IceLib.People
             }
         }
 
+        /// <summary>Whether the workgroup's queue takes work items.</summary>
+        public bool CanReceiveWorkItems
+        {
+            get { ServerWorkgroup w = StandInServer.Instance.FindWorkgroup(Name); return w != null && w.WorkItems; }
+        }
+
+        public bool IsWrapUpActive { get { return Watched(WorkgroupAttributes.IsWrapUpActive).WrapUpActive; } }
+
+        /// <summary>Seconds the client gives the agent to pick a wrap-up code.</summary>
+        public int WrapUpClientTimeout { get { return Watched(WorkgroupAttributes.WrapUpClientTimeout).WrapUpTimeout; } }
+
+        public ReadOnlyCollection<WrapUpCode> WrapUpCodes
+        {
+            get { return Watched(WorkgroupAttributes.WrapUpCodes).WrapUpCodes.Select(c => new WrapUpCode(c.Key, c.Value)).ToList().AsReadOnly(); }
+        }
+
+        private ServerWorkgroup Watched(string attribute)
+        {
+            lock (m_Watched) if (!m_Watched.Contains(attribute)) throw new NotCachedException("Not watched: " + attribute);
+            return StandInServer.Instance.FindWorkgroup(Name) ?? new ServerWorkgroup { Id = Name };
+        }
+
         private void OnServerChanged(object sender, ServerEventArgs e)
         {
             if (e.Change == ServerChange.ParameterChanged)

@@ -24,7 +24,7 @@ namespace PELMEDEX.IceLib.ProcessAutomation
                 Exception error = null;
                 try
                 {
-                    long associated = parameters != null && parameters.AssociatedInteraction.HasValue ? parameters.AssociatedInteraction.Value.Id : 0;
+                    long associated = parameters != null && parameters.AssociatedInteraction != null ? parameters.AssociatedInteraction.Id : 0;
                     result = new ProcessInstance(ServerProcesses.Instance.Launch(Id, Manager.Session.UserId, associated));
                 }
                 catch (Exception e) { error = e; }

@@ -6,6 +6,6 @@ namespace PELMEDEX.IceLib.ProcessAutomation
     public class ProcessLaunchParameters
     {
         /// <summary>An interaction the new instance is linked to.</summary>
-        public InteractionId? AssociatedInteraction { get; set; }
+        public InteractionId AssociatedInteraction { get; set; }
     }
 }

@@ -53,7 +53,7 @@ namespace PELMEDEX.IceLib.Server
             }
             foreach (XElement e in All(root, "Workgroups", "Workgroup"))
             {
-                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")), Mailboxes = L(A(e, "mailboxes")), QueueType = A(e, "queueType", "ACD") };
+                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")), Mailboxes = L(A(e, "mailboxes")), QueueType = A(e, "queueType", "ACD"), WorkItems = A(e, "workItems") == "true" };
                 w.Members = d.Users.Where(u => u.Workgroups.Contains(w.Id, StringComparer.OrdinalIgnoreCase)).Select(u => u.Id).ToList();
                 d.Workgroups.Add(w);
             }
@@ -78,6 +78,7 @@ namespace PELMEDEX.IceLib.Server
             foreach (XElement e in All(root, "Interactions", "Interaction"))
                 d.IncomingInteractions[A(e, "id", e.ToString())] = e;
             ParseClientLib(root, d, dir);
+            ParsePeople(root, d);
             return d;
         }
 

@@ -13,6 +13,8 @@ namespace PELMEDEX.IceLib.Server
         /// <summary>Every queue the interaction has been on (call history of users).</summary>
         public List<string> Visited = new List<string>();
         public Dictionary<string, string> Attributes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>What was written in a chat, oldest first.</summary>
+        public List<ServerChatText> Transcript = new List<ServerChatText>();
 
         /// <summary>A alerting, O offering, R proceeding, C connected, H held, P parked, S system, I/E disconnected here/far end.</summary>
         public string State { get { return this["Eic_State"]; } set { Attributes["Eic_State"] = value; } }

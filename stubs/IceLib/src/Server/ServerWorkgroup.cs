@@ -11,6 +11,12 @@ namespace PELMEDEX.IceLib.Server
         public List<string> Members = new List<string>();
         public List<string> ActiveMembers = new List<string>();
         public List<string> Mailboxes = new List<string>();
+        /// <summary>Wrap-up: attributes wrapUpActive and wrapUpTimeout (seconds), codes from <WrapUpCode id description/> (id to description).</summary>
+        public bool WrapUpActive;
+        public int WrapUpTimeout;
+        public List<KeyValuePair<string, string>> WrapUpCodes = new List<KeyValuePair<string, string>>();
+        /// <summary>Whether work items (process automation) may be routed to this workgroup (attribute workItems="true").</summary>
+        public bool WorkItems;
 
         public string QueueId { get { return "Workgroup:" + Id; } }
         public override string ToString() { return Id; }

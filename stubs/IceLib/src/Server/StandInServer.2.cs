@@ -242,6 +242,7 @@ namespace PELMEDEX.IceLib.Server
         public void PutFile(string userId, string name, byte[] data)
         {
             string path = UserFile(userId, name);
+            if (data.Length == 0) { if (File.Exists(path)) File.Delete(path); return; } // an empty file deletes the stored one
             System.IO.Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, data);
         }
@@ -249,6 +250,8 @@ namespace PELMEDEX.IceLib.Server
         public byte[] GetFile(string userId, string name)
         {
             string path = UserFile(userId, name);
+            if (name.EndsWith("\\") || name.EndsWith("/")) // a folder: the names of its files, a line each
+                return System.Text.Encoding.UTF8.GetBytes(string.Join("\r\n", System.IO.Directory.Exists(path) ? System.IO.Directory.GetFiles(path).Select(Path.GetFileName).OrderBy(f => f).ToArray() : new string[0]));
             if (File.Exists(path)) return File.ReadAllBytes(path);
             System.Xml.Linq.XElement e;
             lock (SyncRoot) if (Data.Files.TryGetValue(name, out e)) return Data.FileBytes(e);

@@ -71,6 +71,7 @@ namespace PELMEDEX.IceLib.Server
                 catch (IOException) { if (i > 10) throw; Thread.Sleep(100); }
             }
             Run(() => Merge(m_LastDoc == null ? new ServerData() : ServerData.Parse(m_LastDoc, DataFile), ServerData.Parse(doc, DataFile)));
+            MergeChatFile(m_LastDoc, doc);
             m_LastDoc = doc;
         }
 
@@ -119,6 +120,7 @@ namespace PELMEDEX.IceLib.Server
             foreach (KeyValuePair<string, XElement> e in file.IncomingInteractions)
                 if (!old.IncomingInteractions.ContainsKey(e.Key)) CreateFromFile(e.Value);
             MergeClientLib(old, file);
+            MergePeople(old, file);
         }
 
         private void CreateFromFile(XElement e)
@@ -128,6 +130,7 @@ namespace PELMEDEX.IceLib.Server
                 if (a.Name != "id" && a.Name != "type" && a.Name != "queue")
                     attrs["Eic_" + char.ToUpperInvariant(a.Name.LocalName[0]) + a.Name.LocalName.Substring(1)] = a.Value;
             foreach (XElement a in e.Elements("Attribute")) attrs[ServerData.A(a, "name")] = ServerData.A(a, "value");
+            attrs[FileKeyAttribute] = ServerData.A(e, "id", e.ToString());
             InteractionKind kind = (InteractionKind)Enum.Parse(typeof(InteractionKind), ServerData.A(e, "type", "Call"), true);
             try { CreateInteraction(kind, ServerData.A(e, "queue"), attrs); }
             catch (IceLibException x) { Tracing.TraceException(x, "Interaction in " + DataFile); }
@@ -287,6 +290,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 string q = ResolveQueue(queueId) ?? Fail<string>("Unknown queue '" + queueId + "'.");
                 ServerInteraction i = New(kind, "I", attrs);
+                if (kind == InteractionKind.Call) AddReverseWhitepages(i);
                 i.State = q.StartsWith("User:") ? "A" : "O";
                 Place(i, q);
                 return i;
@@ -436,6 +440,7 @@ namespace PELMEDEX.IceLib.Server
             i.Queues.Add(q);
             if (!i.Visited.Contains(q)) i.Visited.Add(q);
             if (q.StartsWith("Workgroup:")) i.Attributes["Eic_WorkgroupName"] = q.Substring(10);
+            if (q.StartsWith("Workgroup:")) i.Attributes["Eic_WorkgroupQueueDisplayName"] = q.Substring(10);  // workgroups have no display name of their own
             Raise(ServerChange.InteractionAdded, q, i);
         }
 

@@ -1,14 +1,13 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): Individual.
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Server;
-
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a person known to the tracker.
 namespace PELMEDEX.IceLib.Tracker
 {
     public class Individual
     {
+        public string IndividualId { get; set; }
+        public long? IndividualTypeId { get; set; }
+        public string FirstName { get; set; }
+        public string MiddleName { get; set; }
+        public string LastName { get; set; }
+        public bool? IsPrivate { get; set; }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): the location part of a reverse-whitepages match.
+namespace PELMEDEX.IceLib.Tracker
+{
+    public class ReverseWhitepagesLocationInfo
+    {
+        public string LocationId { get; set; }
+    }
+}
