@@ -45,7 +45,7 @@ namespace PELMEDEX.ThinClient.eFAQ
         /// grade first.
         /// </summary>
         private SortedDictionary<Double, List<QAResult>> _sortedQAResults
-            = new SortedDictionary<Double, List<QAResult>>();
+            = new SortedDictionary<Double, List<QAResult>>(Comparer<Double>.Create((a, b) => b.CompareTo(a))); // best grade first
 
         #endregion
         public QueryResultsControl()

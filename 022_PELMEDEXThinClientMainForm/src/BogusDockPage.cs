@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 
 namespace PELMEDEX.ThinClient.MainForm

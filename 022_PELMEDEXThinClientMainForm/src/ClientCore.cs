@@ -14,10 +14,10 @@ using PELMEDEX.Client.Common.UI;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Connection.Extensions;
-using PELMEDEX.Alliances.ClientControls;
+// using PELMEDEX.Alliances.ClientControls;  // binds nothing in the tree
 using PELMEDEX.InteractionClient.AddIn;
 using PELMEDEX.ProcessAutomation;
-using PELMEDEX.ProcessAutomation.Host;
+// using PELMEDEX.ProcessAutomation.Host;  // binds nothing in the tree
 using PELMEDEX.IceLib.ProcessAutomation;
 using PELMEDEX.InteractionClient;
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
@@ -31,7 +31,7 @@ using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.Login;
 using PELMEDEX.ThinClient.ProcessAutomation;
 using PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses;
-using PELMEDEX.ThinClient.Plugins.PluginSocket;
+using static PELMEDEX.ThinClient.Plugins.PluginSocket;  // PluginFailureEventHandler is nested in the class PluginSocket
 using PELMEDEX.ThinClient.Rules;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.ScreenPop;
@@ -40,7 +40,7 @@ using PELMEDEX.ThinClient.Services;
 using PELMEDEX.ThinClient.Status;
 using PELMEDEX.ThinClient.Plugins;
 using PELMEDEX.Windows.Forms;
-using DDETrace;
+// using DDETrace;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Resources;
 
 namespace PELMEDEX.ThinClient.MainForm
@@ -300,7 +300,7 @@ namespace PELMEDEX.ThinClient.MainForm
 			PELMEDEX.ThinClient.ProcessAutomation.ProcessClientServices pcs;
 			// Watches are switched on only when the connection comes up, an instance already
 			// exists and watches are still off, so repeated Up events leave them unchanged.
-			if (e.State == ConnectionState.Up && PELMEDEX.ThinClient.ProcessAutomation.ProcessClientServices.TryGetInstance(out pcs) && !pcs.WatchesEnabled)
+			if (e.State == PELMEDEX.IceLib.Connection.ConnectionState.Up && PELMEDEX.ThinClient.ProcessAutomation.ProcessClientServices.TryGetInstance(out pcs) && !pcs.WatchesEnabled)
 			{
 				TraceTopics.ThinClient.note("Enabling watches on ProcessClientServices");
 
@@ -359,6 +359,15 @@ namespace PELMEDEX.ThinClient.MainForm
                     TraceTopics.ThinClient.status("Creating PluginManager");
                     _PluginManager = PluginManager.Instance();
 
+					TraceTopics.ThinClient.note("Initializing ScripterServices and ProcessClientservices");										
+					// ScripterServices needs to be initialized after the desktop session is up so that the process can assign actions on our thread
+					// This is formerly known as WitnessProtection
+					// (before the work item reminders: their monitor reports the work items already queued at once, through ScripterServices.CurrentPrimeForm)
+					PELMEDEX.ProcessAutomation.Forms.Runtime.ScripterServices.StaticInitialize(
+						new PELMEDEX.ProcessAutomation.Forms.Runtime.ScripterServices.GetSessionDelegate(GetCurrentSession),
+						delegate(){ return PrimeForm.Form; }
+					);
+
 					// Work Item Reminder Controller
 					// only load and monitor if the controller exists
 					TraceTopics.ThinClient.status("Getting WorkItemReminderController.");
@@ -399,13 +408,6 @@ namespace PELMEDEX.ThinClient.MainForm
 					// callers then see no implementation.
 					ConfigManager.SetImplementationCallback(_configManagerImpl);
 					
-					TraceTopics.ThinClient.note("Initializing ScripterServices and ProcessClientservices");										
-					// ScripterServices needs to be initialized after the desktop session is up so that the process can assign actions on our thread
-					// This is formerly known as WitnessProtection
-					PELMEDEX.ProcessAutomation.Forms.Runtime.ScripterServices.StaticInitialize(
-						new PELMEDEX.ProcessAutomation.Forms.Runtime.ScripterServices.GetSessionDelegate(GetCurrentSession),
-						delegate(){ return PrimeForm.Form; }
-					);
 
 					TraceTopics.ThinClient.note("Subscribing to password change events");
 

@@ -1,5 +1,5 @@
 using System;
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.Common;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 
 namespace PELMEDEX.ThinClient.MainForm
@@ -33,7 +33,7 @@ namespace PELMEDEX.ThinClient.MainForm
 			// If the context is the top dock zone and we're running in the Outlook addin,
 			// return a special zone.
 			if( (null != ContextInfo) && string.Compare(ContextInfo, "DOCK_ZONE_TOP", true, CultureInfo.InvariantCulture) == 0 &&
-				ProcessInfo.RunningInOutlookClient() != ProcessInfo.RIPResult.False)
+				ProcessInfo.RunningInOutlookClient() != ProcessInfo.RIPResult.NO)
 			{
 				// The combo zone is only produced for the top zone, compared case-insensitively,
 				// when the Outlook check does not answer False, so an uncertain answer counts as

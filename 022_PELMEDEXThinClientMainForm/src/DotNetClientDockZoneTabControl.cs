@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.Status;
 using PELMEDEX.ThinClient.Desktop;

@@ -4,7 +4,7 @@ using System.IO;
 
 
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.Desktop;
 
@@ -113,52 +113,52 @@ namespace PELMEDEX.ThinClient.MainForm
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_RemoteName",
-						ref remoteName);
+						out remoteName);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_RemoteId",
-						ref remoteId);
+						out remoteId);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_CallId",
-						ref callId);
+						out callId);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_ObjectType",
-						ref interactionTypeString);
+						out interactionTypeString);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_UserName",
-						ref userQueueName);
+						out userQueueName);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_StationName",
-						ref queueName);
+						out queueName);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_WorkgroupName",
-						ref workgroupQueueName);
+						out workgroupQueueName);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_LineName",
-						ref lineQueueName);
+						out lineQueueName);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_InitiationTime",
-						ref initiationTime);
+						out initiationTime);
 
 					ConnManager.Interactions.QueryWatchedAttribute(
 						interaction,
 						"Eic_CallStateString",
-						ref callStateString);
+						out callStateString);
 
 					sw.WriteLine();
 					sw.WriteLine(string.Format(PROBLEM_REPORTER_INTERACTION_ID, callId));

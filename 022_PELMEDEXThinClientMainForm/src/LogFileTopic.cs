@@ -22,7 +22,7 @@ namespace PELMEDEX.ThinClient.MainForm
                 
                 // A copy is taken so the live trace file can stay open; true overwrites an earlier
                 // copy with the same name.
-                File.Copy(ixvazo_interop.current_sink_filename, tempFile, true);
+                File.Copy(ixvazo_interop.get_current_sink_filename(), tempFile, true);
                 
                 return tempFile;
             }

@@ -459,8 +459,8 @@ namespace PELMEDEX.ThinClient.MainForm
 			ChangePasswordDialog.ChangePasswordType changeTypeNeeded = ChangePasswordDialog.IsChangePasswordRequired();
 			// Only an expiry warning or an expired password shows the dialog. Other change types
 			// go straight on.
-			if (changeTypeNeeded == ChangePasswordDialog.ChangePasswordType.PasswordExpircyWarning ||
-				changeTypeNeeded == ChangePasswordDialog.ChangePasswordType.PasswordExpired)
+			if (changeTypeNeeded == ChangePasswordDialog.ChangePasswordType.MustChange ||
+				changeTypeNeeded == ChangePasswordDialog.ChangePasswordType.Expired)
 			{
                 // change password dialog START
                 SplashScreen.Suppress();

@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using PELMEDEX.Alerting;
+// using PELMEDEX.Alerting;  // binds nothing in the tree
 using PELMEDEX.Client.Common.UI;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Connection.Extensions;
@@ -21,14 +21,14 @@ using PELMEDEX.ThinClient.Login;
 using PELMEDEX.ThinClient.Rules;
 using PELMEDEX.ThinClient.Rules.UI;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.ClientTypes.Strings;
+// using PELMEDEX.ThinClient.ClientTypes.Strings;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Plugins;
-using PELMEDEX.ThinClient.PluginSocket;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Status;
 using PELMEDEX.ThinClient.Services;
 using  PELMEDEX.ThinClient.ProcessAutomation;
@@ -113,7 +113,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
         private System.Windows.Forms.StatusStrip _statusStrip;
 
-        private PELMEDEX.ThinClient.Desktop.DotNetClientDockArea _dockcomps;
+        private PELMEDEX.ThinClient.MainForm.DotNetClientDockArea _dockcomps;
         
         #endregion 
 
@@ -286,7 +286,7 @@ namespace PELMEDEX.ThinClient.MainForm
             this._seperator6 = new ToolStripSeparator();
             this._menuitemAbout = new ToolStripMenuItem();
             this._statusStrip = new System.Windows.Forms.StatusStrip();
-            this._dockcomps = new PELMEDEX.ThinClient.Desktop.DotNetClientDockArea();
+            this._dockcomps = new PELMEDEX.ThinClient.MainForm.DotNetClientDockArea();
             this._mainmenu.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -941,8 +941,8 @@ namespace PELMEDEX.ThinClient.MainForm
                     // A required change for a timeout or a workstation forces the change dialog,
                     // which disconnects if the change fails. Otherwise only the expiry-warning
                     // check runs.
-                    if ((changeType == ChangePasswordDialog.ChangePasswordType.ForTimeout)
-                        || (changeType == ChangePasswordDialog.ChangePasswordType.ForWorkstation))
+                    if ((changeType == ChangePasswordDialog.ChangePasswordType.Expired)
+                        || (changeType == ChangePasswordDialog.ChangePasswordType.MustChange))
                     {
                         ChangePasswordDialog changeDialog = new ChangePasswordDialog();
                         changeDialog.ChangeType = changeType;
@@ -967,7 +967,7 @@ namespace PELMEDEX.ThinClient.MainForm
         /// </summary>
         private void OnCreateNewEmail(object sender, EventArgs e)
         {
-            InteractionForm.ShowComposeEmailForm(string.Empty, string.Empty);
+            PELMEDEX.ThinClient.Interactions.InteractionForm.ShowComposeEmailForm(string.Empty, string.Empty);
         }
 
         /// <summary>
@@ -1034,7 +1034,7 @@ namespace PELMEDEX.ThinClient.MainForm
         private void OnMenuChangePassword(object sender, EventArgs e)
         {
             TraceTopics.ThinClient.note("MainForm.OnMenuChangePassword");
-            ChangePasswordDialog.CreateCommonInstance(ChangePasswordDialog.ChangePasswordType.Voluntary, false);
+            ChangePasswordDialog.CreateCommonInstance(ChangePasswordDialog.ChangePasswordType.UserChange, false);
         }
         #endregion Main menu handlers
 
@@ -1070,7 +1070,7 @@ namespace PELMEDEX.ThinClient.MainForm
                 return;
             }
 
-            ResponseManagementForm.Instance.Show();
+            PELMEDEX.ThinClient.ResponseManagement.ResponseManagementForm.Instance.Show();
         }
 
         #endregion
@@ -1539,7 +1539,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
         private void Initialize_InitializeDockPages()
         {
-            ControlInitializer.Instance.AsSoonAsPossibleIsNow();
+            PELMEDEX.ThinClient.Docking.ControlInitializer.Instance.AsSoonAsPossibleIsNow();
         }
 
         private void MainFormInitialize_Callback(IAsyncResult ar)
@@ -1574,7 +1574,7 @@ namespace PELMEDEX.ThinClient.MainForm
             TraceTopics.ThinClient.status("Telling ReadyForInteractions that form loading is complete");
             // The FormLoading bit is ORed into the existing status, and any bits other parts have
             // already set are kept.
-            ReadyForInteractionsNotifier.Instance.Status |= ReadyForInteractionsStatus.FormLoading;
+            ReadyForInteractionsNotifier.Instance.Status |= ReadyForInteractionsStatus.MainFormLoaded;
         }
         #endregion
 
@@ -1821,7 +1821,7 @@ namespace PELMEDEX.ThinClient.MainForm
         {
             using (TraceTopics.ThinClient.scope("MainForm.OnHelpTips"))
             {
-                ShowHelp((Common.InteractionHelp.HelpIds.TipsNTricks));
+                ShowHelp((Common.InteractionHelp.HelpIds.TipsAndTricks));
             }
         }
 
@@ -1829,7 +1829,7 @@ namespace PELMEDEX.ThinClient.MainForm
         {
             using (TraceTopics.ThinClient.scope("MainForm.OnHelpTips"))
             {
-                ShowHelp((Common.InteractionHelp.HelpIds.OperatorUsersGuide));
+                ShowHelp((Common.InteractionHelp.HelpIds.OperatorTips));
             }
         }
 

@@ -472,14 +472,15 @@ namespace PELMEDEX.ThinClient.MainForm
                 brushDraw = System.Drawing.Brushes.Blue;
                 fontDraw = new Font(this.Font, FontStyle.Underline);
                 isUnderlined = true;
-                // Keeps IsLink in step with the URL drawn in this paint.
-                this.IsLink = true;
+                // Keeps IsLink in step with the URL drawn in this paint. Set only on a change: Mono's
+                // setter always invalidates, which would repaint the status strip without end.
+                if (!this.IsLink) this.IsLink = true;
             }
             else
             {
                 brushDraw = System.Drawing.SystemBrushes.WindowText;
                 fontDraw = this.Font;
-                this.IsLink = false;
+                if (this.IsLink) this.IsLink = false;
             }
 
             e.Graphics.DrawString(this.Text, fontDraw, brushDraw, rectTransitionTo, fmt);

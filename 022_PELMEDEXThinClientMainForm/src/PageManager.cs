@@ -10,7 +10,7 @@ using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Docking;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Directory;
-using PELMEDEX.ThinClient.PluginSocket;
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Login;
 using PELMEDEX.ThinClient.ProcessAutomation;
 
@@ -410,7 +410,7 @@ namespace PELMEDEX.ThinClient.MainForm
 							// each time.
 							if (bAddedOrRemoved)
 							{
-								ClientDockArea.DockAreas[0].SaveSettings();
+								ClientDockArea.DockAreas.Item(0).SaveSettings();
 							}
 						}
 					}
@@ -517,7 +517,7 @@ namespace PELMEDEX.ThinClient.MainForm
         /// </summary>
         /// <param name="intc">the interaction being created</param>
         /// <param name="e">the event arguments passed, usually null</param>
-        private void OnNewOutboundInteraction( PELMEDEX.ThinClient.Interactions.Interaction intc, EventArgs e )
+        private void OnNewOutboundInteraction( PELMEDEX.ThinClient.Interaction intc, EventArgs e )
         {
             try
             {
@@ -659,7 +659,7 @@ namespace PELMEDEX.ThinClient.MainForm
 							// entries not yet visited.
 							for( int j=ret.Count-1; j >= 0; j-- )
 							{
-								if( ret[j].IsDirectory )
+								if( ret.Item(j).IsDirectory )
 								{
 									ret.RemoveAt( j );
 								}
@@ -670,7 +670,7 @@ namespace PELMEDEX.ThinClient.MainForm
 						{
 							for( int j=ret.Count-1; j >= 0; j-- )
 							{
-								if( ret[j].IsQueue )
+								if( ret.Item(j).IsQueue )
 								{
 									ret.RemoveAt( j );
 								}

@@ -26,7 +26,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
             this.ToolTipText = Localization.LoadString("PROBLEM_REPORTER_TIP");
 
-            _problemReportImage = ActionIcons.GetImage(eActnType.ProblemReporter, eActnSize.Small);
+            _problemReportImage = ActionIcons.GetImage(eActnType.eProblemReport, eActnSize.e16);
         }
 
         protected override void OnClick(System.EventArgs e)

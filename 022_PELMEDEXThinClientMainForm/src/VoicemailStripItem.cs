@@ -27,7 +27,7 @@ namespace PELMEDEX.ThinClient.MainForm
             this.Width = 24;
             this.Enabled = false;
             this.ToolTipText = Localization.LoadString("VOICEMAIL_INDICATOR_OFF");
-            _voicemailImage = ActionIcons.GetImage(eActnType.Voicemail, eActnSize.SmallSmall);
+            _voicemailImage = ActionIcons.GetImage(eActnType.eVoicemail, eActnSize.e16);
 
             ConnManager.Subscribe(this);
         }

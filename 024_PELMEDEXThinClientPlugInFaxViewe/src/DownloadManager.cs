@@ -194,7 +194,7 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
                     }
                     else
                     {
-                        DirectoryInfo di = Directory.CreateDirectory(LocalBasePath);
+                        System.IO.DirectoryInfo di = Directory.CreateDirectory(LocalBasePath);
                         FileInfo[] files = di.GetFiles();
                         foreach (FileInfo file in files)
                         {

@@ -748,7 +748,7 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
 		private void DeleteSelectedFax()
 		{
 			FaxAttachmentContainer fax = GetSelectedFax();
-			if (fax != null && IceConnManager.IceLibSession.ConnectionState == ConnectionState.Up)
+			if (fax != null && IceConnManager.IceLibSession.ConnectionState == IceLib.Connection.ConnectionState.Up)
 			{
 				fax.Message.DeleteAsync(DeleteCompleted, null);
 			}
@@ -845,7 +845,7 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
 
 		private void RefreshList()
 		{
-			if (IceConnManager.IceLibSession.ConnectionState == ConnectionState.Up)
+			if (IceConnManager.IceLibSession.ConnectionState == IceLib.Connection.ConnectionState.Up)
 			{
 				HandleEventListenerRegistration(true);
 				_umManager.RefreshFaxCacheAsync(Int32.MaxValue, RefreshFaxCacheCompleted, _umManager);

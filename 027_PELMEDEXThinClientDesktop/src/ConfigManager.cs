@@ -176,6 +176,23 @@ namespace PELMEDEX.ThinClient.Desktop
 		}
 
 		/// <summary>
+		/// Reads a whole-number setting of the user from the server's user settings.
+		/// </summary>
+		/// <param name="name">The setting's name.</param>
+		/// <param name="defaultValue">Returned when the setting is absent or not a number, or there is no connection.</param>
+		public static int GetInt(string name, int defaultValue)
+		{
+			string value;
+			int result;
+			if (ConnManager.UserSettings != null && ConnManager.UserSettings.UserSettingsGetValue(name, out value)
+				&& int.TryParse(value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out result))
+			{
+				return result;
+			}
+			return defaultValue;
+		}
+
+		/// <summary>
 		/// Sets the IConfigManagerImpl implementation that presents the settings dialog
 		/// </summary>
 		/// <param name="callback">The IConfigManagerImpl interface.</param>

@@ -2001,6 +2001,24 @@ namespace PELMEDEX.ThinClient.Desktop
       public static PELMEDEX.ThinClient.ClientLib.Session Session           { get { return _session; } }
       public static IVoiceMessage               VoiceMessage            { get { return ( ActiveSession as IVoiceMessage ); } }
 
+      /// <summary>
+      /// The services the logged-on session offers; empty while there is no session. Interactions
+      /// is offered when the session serves IInteractions and its station takes calls.
+      /// </summary>
+      public static ICollection<pelmedexServiceType> Services
+      {
+         get
+         {
+            List<pelmedexServiceType> services = new List<pelmedexServiceType>();
+            StationSettings station = Up ? IceLibSession.GetStationSettings() : null;
+            if (_session is IInteractions && station != null && (station.SupportedMedia & SupportedMedia.Call) != 0)
+            {
+               services.Add(pelmedexServiceType.Interactions);
+            }
+            return services;
+         }
+      }
+
       #endregion Interface properties
 
       #region IConnectionCallback Members

@@ -1,15 +1,15 @@
 using System.Windows.Forms;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Windows.Forms.StringFormat;
+// using PELMEDEX.Windows.Forms.StringFormat;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Directories;
-using PELMEDEX.IceLib.Directories.Queries;
+// using PELMEDEX.IceLib.Directories.Queries;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Directory;
-using PELMEDEX.ThinClient.Queues;
+// using PELMEDEX.ThinClient.Queues;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.History
 {

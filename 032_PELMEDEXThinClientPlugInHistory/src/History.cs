@@ -5,15 +5,15 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Windows.Forms.StringFormat;
-using PELMEDEX.Interactions;
-using PELMEDEX.Interactions.Common;
-using PELMEDEX.ClientRules;
+// using PELMEDEX.Windows.Forms.StringFormat;  // binds nothing in the tree
+// using PELMEDEX.Interactions;  // binds nothing in the tree
+// using PELMEDEX.Interactions.Common;  // binds nothing in the tree
+// using PELMEDEX.ClientRules;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Directory;
 using PELMEDEX.ThinClient.Plugins;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.PlugInSocket;
+// using PELMEDEX.ThinClient.PlugInSocket;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.History
 {
@@ -357,7 +357,7 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 										TraceTopics.InteractionHistory.status( "Saving the client dock area configuration because the call history page was added." );
 										// Only the first dock area is saved, matching the top dock
 										// zone named in the trace above.
-										DockArea DockAreaTop = ClientDockArea.DockAreas[0];
+										ClientDockArea DockAreaTop = ClientDockArea.DockAreas.Item(0);
 
 										DockAreaTop.SaveSettings();
 									} // END if the dock area was modified

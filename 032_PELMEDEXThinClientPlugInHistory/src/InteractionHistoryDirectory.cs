@@ -1,14 +1,14 @@
 using System.Windows.Forms;
 
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.Assemblies.EnhancedSubscriptions;
-using PELMEDEX.ThinClient.Common.ClientTypes.Subscriptions;
-using PELMEDEX.ThinClient.Common.Interactions;
+// using PELMEDEX.ThinClient.Common.Assemblies.EnhancedSubscriptions;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.ClientTypes.Subscriptions;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Directory.Source;
-using PELMEDEX.ThinClient.History.Controls;
+// using PELMEDEX.ThinClient.Directory.Source;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.History.Controls;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
-using PELMEDEX.ThinClient.Interactions.Directory;
+// using PELMEDEX.ThinClient.Interactions.Directory;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.History
 {

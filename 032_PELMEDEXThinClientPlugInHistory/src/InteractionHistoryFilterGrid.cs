@@ -14,7 +14,7 @@ using PELMEDEX.ThinClient.Rules;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.ThinClient.Directory;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Resources.HistoryIcons;
+using static PELMEDEX.ThinClient.Resources.HistoryIcons;
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.PlugIn.History
@@ -285,11 +285,11 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 							case "I":
 								// Answered takes precedence over forwarded. An incoming call with
 								// neither flag is shown as missed.
-								if ( ( hi.Flags & PELMEDEX.IceLib.Interactions.CallHistoryInfoFlags.CallAnswered ) != 0 )
+								if ( ( hi.Flags & CallHistoryInfo.CallHistItemFlags.eCallHistItem_BeenConnected ) != 0 )
 								{
 									Icon = s_dispIncomingCallAnsweredIconData;
 								}
-								else if ( ( hi.Flags & PELMEDEX.IceLib.Interactions.CallHistoryInfoFlags.CallForwarded ) != 0 )
+								else if ( ( hi.Flags & CallHistoryInfo.CallHistItemFlags.eCallHistItem_Forwarded ) != 0 )
 								{
 									Icon = s_dispIncomingCallForwardedIconData;
 								}
@@ -437,7 +437,7 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 						CallHistoryInfo [] HistoryItems = null;
 						// Rows are replaced only when the query succeeds and returns an array.
 						// Otherwise the existing rows are kept.
-						if ( ConnManager.Session.EndQueryCallHistory( ref HistoryItems, Result ) == true )
+						if ( ConnManager.Session.EndQueryCallHistory( out HistoryItems, Result ) == true )
 						{
 							if ( HistoryItems != null )
 							{
@@ -975,7 +975,7 @@ namespace PELMEDEX.ThinClient.PlugIn.History
     						}
 
     						// Create outlook contact
-    						if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.InProcess)
+    						if (ProcessInfo.RunningInOutlookClient() == ProcessInfo.RIPResult.YES)
     						{
     							AddToolStripMenuItem( cm, Localization.LoadString( "MENU_ITEM_CREATE_OUTLOOK_CONTACT" ), new EventHandler( createOutlookContact_click ) );
     						}
@@ -1218,16 +1218,16 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 				case COLUMN_DISPOSITION:
 					return ColumnType.Icon;
 				case COLUMN_NUMBER:
-					return ColumnType.DialString; // treat like a dial string for character sub-set compares...
+					return ColumnType.Label; // treat like a dial string for character sub-set compares...
 				case COLUMN_START:
 				case COLUMN_END:
-					return ColumnType.DateOrTime;
+					return ColumnType.Label;
 				case COLUMN_DURATION:
-					return ColumnType.DateOrTime;
+					return ColumnType.Label;
 				case COLUMN_CALL_HISTORY:
-					return ColumnType.Hidden;
+					return ColumnType.DontCreate;
 				default:
-					return ColumnType.DateOrTime;
+					return ColumnType.Label;
 			}
 
 		}

@@ -15,6 +15,8 @@ namespace PELMEDEX.ThinClient
         // Call options (flags above the native values).
         UserInitiated = 0x100, NoNodeRouting = 0x200, EnableRinging = 0x400, AutoAnswer = 0x800, StartMuted = 0x1000, MWIEnableWithUserOptions = 0x2000,
         // A callback the agent returns: placed by the user, the station rings and answers by itself, unmuted.
-        DefaultCallback = UserInitiated | EnableRinging | AutoAnswer
+        DefaultCallback = UserInitiated | EnableRinging | AutoAnswer,
+        // Place the call without the dial options dialog; show the new call in the client.
+        MakeCall_PlaceDirect = 0x4000, MakeCall_ShowUi = 0x8000
     }
 }

@@ -11,7 +11,7 @@ using PELMEDEX.Client.Common;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 
 namespace PELMEDEX.ThinClient.Directory
@@ -126,7 +126,7 @@ namespace PELMEDEX.ThinClient.Directory
 			// visible even when disabled.
 			HideIfDisabled = false;
 
-			SetImage(eActnType.DDefaultPhone);
+			SetImage(eActnType.eConsult);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -240,7 +240,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultBusinessAction() : base()
 		{
-			SetImage(eActnType.DBusinessPhone);
+			SetImage(eActnType.eConsultBusiness);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -308,7 +308,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultBusiness2Action() : base()
 		{
-			SetImage(eActnType.DBusinessPhone2);
+			SetImage(eActnType.eConsultBusiness2);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -376,7 +376,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultHomeAction() : base()
 		{
-			SetImage(eActnType.DHomePhone);
+			SetImage(eActnType.eConsultHome);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -444,7 +444,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultHome2Action() : base()
 		{
-			SetImage(eActnType.DHomePhone2);
+			SetImage(eActnType.eConsultHome2);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -513,7 +513,7 @@ namespace PELMEDEX.ThinClient.Directory
 		public ConsultAssistantAction() : base()
 		{
 			// Assistant, fax and pager consult actions share the default-phone image.
-			SetImage(eActnType.DDefaultPhone);
+			SetImage(eActnType.eConsult);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -581,7 +581,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultFaxAction() : base()
 		{
-			SetImage(eActnType.DDefaultPhone);
+			SetImage(eActnType.eConsult);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -649,7 +649,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultPagerAction() : base()
 		{
-			SetImage(eActnType.DDefaultPhone);
+			SetImage(eActnType.eConsult);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -717,7 +717,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public ConsultMobileAction() : base()
 		{
-			SetImage(eActnType.DMobilePhone);
+			SetImage(eActnType.eConsultMobile);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;

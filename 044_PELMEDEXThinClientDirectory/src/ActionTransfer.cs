@@ -11,7 +11,7 @@ using PELMEDEX.Client.Common;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.ClientHelpers;
 
@@ -81,7 +81,7 @@ namespace PELMEDEX.ThinClient.Directory
 				string workgroupQueue = ScopedQueueName;
 
 				// Validate whether or not wrap up is now required
-				if (WrapupCodeHelper.IsValidForWrapup(ref workgroup, ref interaction, intcHelper, workgroupQueue, false, true))
+				if (WrapupCodeHelper.IsValidForWrapup(out workgroup, ref interaction, intcHelper, workgroupQueue, false, true))
 				{
 					// This runs before the transfer starts, so the wrap-up code is requested while
 					// the agent still owns the call.
@@ -177,7 +177,7 @@ namespace PELMEDEX.ThinClient.Directory
 			HideIfDisabled = false;
 
 			// The default, assistant, fax and pager transfer actions all share this image.
-			SetImage(eActnType.DDefaultEave);
+			SetImage(eActnType.eTransferBlind);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -296,7 +296,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// Business and the other specific transfer actions use the base class hiding, so they
 			// are hidden when disabled and the contact has no valid field.
-			SetImage(eActnType.DBusinessEave);
+			SetImage(eActnType.eTransferBlindBusiness);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -368,7 +368,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferBusiness2Action() : base()
 		{
-			SetImage(eActnType.DBusinessEave2);
+			SetImage(eActnType.eTransferBlindBusiness2);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -438,7 +438,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferHomeAction() : base()
 		{
-			SetImage(eActnType.DHomeEave);
+			SetImage(eActnType.eTransferBlindHome);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -508,7 +508,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferHome2Action() : base()
 		{
-			SetImage(eActnType.DHomeEave2);
+			SetImage(eActnType.eTransferBlindHome2);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -580,7 +580,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// The assistant, fax and pager actions reuse the default-number image rather than
 			// having their own.
-			SetImage(eActnType.DDefaultEave);
+			SetImage(eActnType.eTransferBlind);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -650,7 +650,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferFaxAction() : base()
 		{
-			SetImage(eActnType.DDefaultEave);
+			SetImage(eActnType.eTransferBlind);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -720,7 +720,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferPagerAction() : base()
 		{
-			SetImage(eActnType.DDefaultEave);
+			SetImage(eActnType.eTransferBlind);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -790,7 +790,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public TransferMobileAction() : base()
 		{
-			SetImage(eActnType.DMobileEave);
+			SetImage(eActnType.eTransferBlindMobile);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;

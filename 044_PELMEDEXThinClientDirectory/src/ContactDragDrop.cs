@@ -10,8 +10,8 @@ using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Directories;
 
 using PELMEDEX.Client.Common;
-using PELMEDEX.Client.Common.Interactions;
-using PELMEDEX.Client.Common.Directory;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
+// using PELMEDEX.Client.Common.Directory;  // binds nothing in the tree
 
 using PELMEDEX.Windows.Forms;
 
@@ -289,7 +289,7 @@ namespace PELMEDEX.ThinClient.Directory
 									// Wrap-up is offered before the transfer is started, because
 									// once it is started the interaction no longer belongs to this
 									// user.
-									if ( WrapupCodeHelper.IsValidForWrapup( ref wrapupData,
+									if ( WrapupCodeHelper.IsValidForWrapup( out wrapupData,
 																			ref intcDragged,
 																			wrapupHelpers,
 																			queueName,

@@ -6,15 +6,15 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using PELMEDEX.Client.Common.Interactions;
+// using PELMEDEX.Client.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.Client.Common.UI;
-using PELMEDEX.ThinClient.Common.Interactions;
+// using PELMEDEX.ThinClient.Common.Interactions;  // binds nothing in the tree
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Connection.Extensions;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.Windows.Forms;
 
@@ -508,28 +508,28 @@ namespace PELMEDEX.ThinClient.Directory
         /// <returns>eActnType.</returns>
         public static Resources.eActnType GetDialActionTypeForPrimaryNumberValue(ContactPrimaryNumberDesignation primaryNumber)
         {
-            Resources.eActnType returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL;
+            Resources.eActnType returnval = Resources.eActnType.eDial;
 
-            if (primaryNumber != ContactPrimaryNumberDesignation.NotSet)
+            if (primaryNumber != ContactPrimaryNumberDesignation.None)
             {
                 switch (primaryNumber)
                 {
-                    case ContactPrimaryNumberDesignation.Mobile:
-                        returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL_MOBILE;
+                    case ContactPrimaryNumberDesignation.MobilePhone:
+                        returnval = Resources.eActnType.eDialMobile;
                         break;
-                    case ContactPrimaryNumberDesignation.Work1:
-                    case ContactPrimaryNumberDesignation.Work2:
-                        returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL_BUSINESS;
+                    case ContactPrimaryNumberDesignation.BusinessPhone:
+                    case ContactPrimaryNumberDesignation.Business2Phone:
+                        returnval = Resources.eActnType.eDialBusiness;
                         break;
-                    case ContactPrimaryNumberDesignation.Home1:
-                    case ContactPrimaryNumberDesignation.Home2:
-                        returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL_HOME;
+                    case ContactPrimaryNumberDesignation.HomePhone:
+                    case ContactPrimaryNumberDesignation.Home2Phone:
+                        returnval = Resources.eActnType.eDialHome;
                         break;
                     case ContactPrimaryNumberDesignation.Fax:
-                        returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL_BUSINESS_FAX;
+                        returnval = Resources.eActnType.eDialFax;
                         break;
                     case ContactPrimaryNumberDesignation.Pager:
-                        returnval = Resources.eActnType.ACTK_DIRECTORY_DIAL_PAGER;
+                        returnval = Resources.eActnType.eDialPager;
                         break;
                     default:
                         break;

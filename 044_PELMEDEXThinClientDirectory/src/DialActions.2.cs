@@ -30,7 +30,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// Sets the icon for the second business number, which keeps it distinct from the other
 			// dial actions in menus and toolbars.
-			SetImage(eActnType.ACTN_DIAL_BUSINESS_2);
+			SetImage(eActnType.eDialBusiness2);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -102,7 +102,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// The base constructor runs first because of the explicit base(), and then the labels
 			// are applied.
-			SetImage(eActnType.ACTN_DIAL_EXTENSION);
+			SetImage(eActnType.eDial);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -191,7 +191,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// Labels and shortcut for the home action; the localization keys must exist in the
 			// resources.
-			SetImage(eActnType.ACTN_DIAL_HOME);
+			SetImage(eActnType.eDialHome);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -257,7 +257,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public DialHome2() 
 		{
-			SetImage(eActnType.ACTN_DIAL_HOME_2);
+			SetImage(eActnType.eDialHome2);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -323,7 +323,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public DialAssistant()
 		{
-			SetImage(eActnType.ACTN_DIAL_ASSISTANT);
+			SetImage(eActnType.eDialAssistant);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -389,7 +389,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public DialFax()
 		{
-			SetImage(eActnType.ACTN_DIAL_FAX);
+			SetImage(eActnType.eDialFax);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -455,7 +455,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public DialPager() 
 		{
-			SetImage(eActnType.ACTN_DIAL_PAGER);
+			SetImage(eActnType.eDialPager);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -519,7 +519,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public DialMobile()
 		{
-			SetImage(eActnType.ACTN_DIAL_MOBILE);
+			SetImage(eActnType.eDialMobile);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;

@@ -77,7 +77,7 @@ namespace PELMEDEX.ThinClient.Directory
 		#region Constructor
 		public DialDefaultAction() 
 		{
-			SetImage(eActnType.CONTACT_CALL);
+			SetImage(eActnType.eDial);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -219,7 +219,7 @@ namespace PELMEDEX.ThinClient.Directory
 		#region Constructor
 		public DialBusiness() 
 		{
-			SetImage(eActnType.PHONE_INFO);
+			SetImage(eActnType.eDialBusiness);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;

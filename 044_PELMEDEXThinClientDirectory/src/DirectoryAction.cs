@@ -6,7 +6,7 @@ using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.Alerting;
-using PELMEDEX.ThinClient.Interactions;
+// using PELMEDEX.ThinClient.Interactions; (nothing of it is used)
 using PELMEDEX.ThinClient.Status;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.IceLib.Interactions;
@@ -32,7 +32,7 @@ namespace PELMEDEX.ThinClient.Directory
 			this.VisibleChanged += new EventHandler(OnVisibleChanged);
 			// The shortcut is hidden only when the process check answers No; any other result
 			// leaves ShowShortcut as it was.
-			if(PELMEDEX.ThinClient.Common.ProcessInfo.RunningInOutlookClient() == PELMEDEX.ThinClient.Common.ProcessInfo.RIPResult.No)
+			if(PELMEDEX.ThinClient.Common.ProcessInfo.RunningInOutlookClient() == PELMEDEX.ThinClient.Common.ProcessInfo.RIPResult.NO)
 			{
 				ShowShortcut = false;
 			}
@@ -59,7 +59,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// <param name="type">The action type.</param>
 		protected internal void SetImage(PELMEDEX.ThinClient.Resources.eActnType type)
 		{
-			Image24 = ActionIcons.GetImage(type, eActnSize.Size16); 
+			Image24 = ActionIcons.GetImage(type, eActnSize.e16); 
 		}
 		#endregion
 

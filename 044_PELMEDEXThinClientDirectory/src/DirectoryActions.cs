@@ -101,7 +101,7 @@ namespace PELMEDEX.ThinClient.Directory
 		#region Constructor
 		public CampAction()
 		{
-			SetImage(eActnType.CONTACT_CAMP);
+			SetImage(eActnType.eCamp);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -201,7 +201,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			PermissionAttribute = Permissions.ALLOW_INTERCOM_CHAT;
 
-			SetImage(eActnType.INTERACTION_CHAT);
+			SetImage(eActnType.eChat);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -382,7 +382,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public SetStatusAction()
 		{
-			SetImage(eActnType.CONTACT_SET_STATUS);
+			SetImage(eActnType.eStatus);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -789,7 +789,7 @@ namespace PELMEDEX.ThinClient.Directory
 
 		protected override ContactProperty ContactProperty
 		{
-			get { return ContactProperty.Home2Phone; }
+			get { return ContactProperty.HomePhone2; }
 		}
 
 
@@ -865,7 +865,7 @@ namespace PELMEDEX.ThinClient.Directory
 
 		protected override ContactProperty ContactProperty
 		{
-			get { return ContactProperty.Business2Phone; }
+			get { return ContactProperty.BusinessPhone2; }
 		}
 
 
@@ -990,7 +990,7 @@ namespace PELMEDEX.ThinClient.Directory
 
 		protected override ContactProperty ContactProperty
 		{
-			get { return ContactProperty.FaxPhone; }
+			get { return ContactProperty.Fax; }
 		}
 
 
@@ -1027,7 +1027,7 @@ namespace PELMEDEX.ThinClient.Directory
 
 		protected override ContactProperty ContactProperty
 		{
-			get { return ContactProperty.PagerPhone; }
+			get { return ContactProperty.Pager; }
 		}
 
 

@@ -9,10 +9,10 @@ using PELMEDEX.Client.Common;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Plugins;
-using PELMEDEX.ThinClient.Plugins.Interactions;
-using PELMEDEX.ThinClient.Common.Configuration;
+// using PELMEDEX.ThinClient.Plugins.Interactions;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.Configuration;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
 using Action = PELMEDEX.ThinClient.Common.Action;
 
@@ -769,7 +769,7 @@ namespace PELMEDEX.ThinClient.Directory
                 {
                     // Shortcuts only run in the .NET client. In any other host this always returns
                     // false.
-                    if (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.Yes)
+                    if (ProcessInfo.RunningInDotNetClient() == ProcessInfo.RIPResult.YES)
                     {
                         //
                         // No need to dial the number when in the filter bar of the directory.

@@ -134,7 +134,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public EmailBusinessAction() : base()
 		{
-			SetImage(eActnType.ACTN_EMAIL_BUSINESS);
+			SetImage(eActnType.eNewMailBusiness);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -199,7 +199,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public EmailHomeAction() : base()
 		{
-			SetImage(eActnType.ACTN_EMAIL_HOME);
+			SetImage(eActnType.eNewMailHome);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -271,7 +271,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public EmailBusinessFromWorkgroupAction() : base()
 		{
-			SetImage(eActnType.ACTN_EMAIL_FROM_WORKGROUP);
+			SetImage(eActnType.eSendMail);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
@@ -351,7 +351,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public EmailHomeFromWorkgroupAction() : base()
 		{
-			SetImage(eActnType.ACTN_EMAIL_FROM_WORKGROUP);
+			SetImage(eActnType.eSendMail);
 			TitleShort = TITLE_SHORT;
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.ClientHelpers;
@@ -268,7 +269,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// The action requires the voicemail permission.
 			PermissionAttribute = Permissions.ALLOW_ACTION_VOICE_MAIL;
-			SetImage(eActnType.ACTN_SEND_TO_VOICEMAIL);
+			SetImage(eActnType.eVoicemail);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;
@@ -435,7 +436,7 @@ namespace PELMEDEX.ThinClient.Directory
 		{
 			// Parking requires the transfer permission.
 			PermissionAttribute = Permissions.ALLOW_ACTION_TRANSFER;
-			SetImage(eActnType.ACTN_PARK);
+			SetImage(eActnType.ePark);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;

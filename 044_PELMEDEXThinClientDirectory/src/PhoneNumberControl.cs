@@ -5,17 +5,17 @@ using System.Windows.Forms;
 
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.Configuration;
-using PELMEDEX.ThinClient.Desktop.Interactions; 
+// using PELMEDEX.ThinClient.Desktop.Configuration; (absent namespace, nothing of it is used)
+// using PELMEDEX.ThinClient.Desktop.Interactions; (absent namespace, nothing of it is used)
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration; (absent namespace, nothing of it is used)
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.ThinClient.Core; 
+// using PELMEDEX.ThinClient.Core; (absent namespace, nothing of it is used)
 using PELMEDEX.ThinClient.Status;
-using PELMEDEX.ThinClient.ClientTypes;
-using tClientType = PELMEDEX.ThinClient.ClientTypes.ClientType;
+// using PELMEDEX.ThinClient.ClientTypes; (absent namespace, nothing of it is used)
+// using tClientType = PELMEDEX.ThinClient.ClientTypes.ClientType; (absent, unused)
 using PELMEDEX.Client.Common.UI;
 using PELMEDEX.ThinClient.Resources;
 using System.Data;
@@ -256,7 +256,7 @@ namespace PELMEDEX.ThinClient.Directory
 			}
 			catch( System.Exception exc )
 			{
-				Trace.Error( exc.ToString() );
+				TraceTopics.Directory.error( exc.ToString() );
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		public PropertiesAction()
 		{
-			SetImage(eActnType.ACTN_PROPERTIES);
+			SetImage(eActnType.eProperties);
 			ToolTip = TOOLTIP;
 			TitleLong = TITLE;
 			TitleShort = TITLE_SHORT;

@@ -3,15 +3,15 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics; (absent namespace, nothing of it is used)
 using PELMEDEX.Client.Common;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.FavoriteGroups;
+// using PELMEDEX.ThinClient.Desktop.FavoriteGroups; (absent namespace, nothing of it is used)
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration; (absent namespace, nothing of it is used)
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.Interactions;
 

@@ -9,15 +9,15 @@ using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.Client.Common.UI;
-using PELMEDEX.Client.Common.UI.Directory;
+// using PELMEDEX.Client.Common.UI.Directory;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.ClientProperties;
+// using PELMEDEX.ThinClient.Common.ClientProperties;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientLib.Framework;
-using PELMEDEX.ThinClient.ClientLib.Interactions;
-using PELMEDEX.ThinClient.PluginSocket;
+// using PELMEDEX.ThinClient.ClientLib.Framework;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.ClientLib.Interactions;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.Interactions;
@@ -123,8 +123,8 @@ namespace PELMEDEX.ThinClient.Directory {
         /// once per process rather than per instance.
         /// </summary>
         static SpeedDialContact() {
-            s_imgOnPhone = InteractionIcons.GetImage( eIntcType.Call, eIntcState.Connected, eIntcSize.Small );
-            s_imgOffPhone = InteractionIcons.GetImage( eIntcType.Call, eIntcState.Disconnected, eIntcSize.Small );
+            s_imgOnPhone = InteractionIcons.GetImage( eIntcType.eCall, eIntcState.eConnected, eIntcSize.e16 );
+            s_imgOffPhone = InteractionIcons.GetImage( eIntcType.eCall, eIntcState.eDisconnected, eIntcSize.e16 );
             s_ellipsis = Localization.LoadString( "ELLIPSIS" );
             s_speedDialClipped = Localization.LoadString( "SPEED_DIAL_ENTRY_WITH_ELLIPSIS" );
         }
@@ -524,7 +524,7 @@ namespace PELMEDEX.ThinClient.Directory {
                         m_lastPrimaryNo = m_entry.PrimaryNumberDesignation;
                         if( m_entry.PrimaryNumberDesignation != ContactPrimaryNumberDesignation.None ) {
                             imageToUse = 
-                                ActionIcons.GetImage( ContainedDirectoryControl.GetDialActionTypeForPrimaryNumberValue( m_entry.PrimaryNumberDesignation ), eActnSize.Small );
+                                ActionIcons.GetImage( ContainedDirectoryControl.GetDialActionTypeForPrimaryNumberValue( m_entry.PrimaryNumberDesignation ), eActnSize.e16 );
                         }
                         // Subscribers may replace or clear the image through the ref argument. An
                         // exception from a handler is logged and does not stop the update.

@@ -15,11 +15,11 @@ using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.ClientHelpers;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Interactions;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.Directory
 {

@@ -184,7 +184,7 @@ namespace Ninject.Core
             object[] args = ctor.GetParameters().Select(p =>
             {
                 ConstructorArgumentParameter arg = context.Parameters.GetOne<ConstructorArgumentParameter>(p.Name);
-                return arg != null ? arg.Value : Get(p.ParameterType);
+                return arg != null ? arg.Value : Get(p.ParameterType, ParameterCollection.Inherit(context.Parameters)); // context variables reach the dependencies
             }).ToArray();
             try
             {
@@ -306,6 +306,14 @@ namespace Ninject.Core.Parameters
         public T GetOne<T>(string name) where T : class, IParameter
         {
             return _Items.OfType<T>().FirstOrDefault(p => p.Name == name);
+        }
+
+        /// <summary>The context variables of a request, handed down to the activations of its dependencies.</summary>
+        internal static ParameterCollection Inherit(IParameterCollection parent)
+        {
+            ParameterCollection c = new ParameterCollection(), p = parent as ParameterCollection;
+            if (p != null) c._Items.AddRange(p._Items.OfType<ContextVariableParameter>());
+            return c;
         }
 
         public ParameterCollection ContextVariable(string name, object value)

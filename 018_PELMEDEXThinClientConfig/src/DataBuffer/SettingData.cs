@@ -223,7 +223,8 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
                 // original. A value loaded for the new name is therefore not shown as modified.
                 if (m_bCurrentValueSet == false)
                 {
-                    m_originalValue = CurrentValue;
+                    // A control whose load failed shows its default, so the default is the original the user's first change is compared to.
+                    m_originalValue = m_bDefaultValueSet ? m_defaultValue : CurrentValue;
                     m_bCurrentValueSet = true;
                 }
                 return true;

@@ -80,7 +80,7 @@ namespace PELMEDEX.Client.Common.UI
             public object ContactEntryObject { get { return Get("ContactEntryObject"); } set { this["ContactEntryObject"] = value ?? DBNull.Value; } }
             /// <summary>The IceLib UserStatus of the contact's user, when the data set includes status.</summary>
             public object UserStatusObject { get { return Get("UserStatusObject"); } set { this["UserStatusObject"] = value ?? DBNull.Value; } }
-            /// <summary>What the status column shows (status text with its image).</summary>
+            /// <summary>What the status column shows (a StatusMessageTextWithImageCellData: status text with its image).</summary>
             public object StatusStatus { get { return Get("StatusStatus"); } set { this["StatusStatus"] = value ?? DBNull.Value; } }
             private object Get(string column) { object v = this[column]; return v == DBNull.Value ? null : v; }
         }

@@ -113,7 +113,7 @@ namespace PELMEDEX.Client.Common.UI
             row.DisplayName = entry != null ? entry.DisplayName : string.Empty;
             row.UserId = entry != null ? entry.UserId ?? string.Empty : string.Empty;
             row.UserStatusObject = status;
-            row.StatusStatus = status != null && status.StatusMessageDetails != null ? (object)status.StatusMessageDetails : null;
+            row.StatusStatus = status != null && status.StatusMessageDetails != null ? new StatusMessageTextWithImageCellData(status.StatusMessageDetails) : null;
             foreach (string c in DirectoryDataTable.ContactColumns)
             {
                 object v = entry == null ? null : typeof(ContactEntry).GetProperty(c).GetValue(entry, null);

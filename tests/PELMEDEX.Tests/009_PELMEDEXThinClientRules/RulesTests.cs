@@ -1,8 +1,14 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using PELMEDEX.IceLib.Server;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Rules;
+using PELMEDEX.ThinClient.Rules.UI;
 using Xunit;
 
 namespace PELMEDEX.Tests.Rules
@@ -59,6 +65,128 @@ namespace PELMEDEX.Tests.Rules
             Assert.True(back.Rules[0].Equals(r));
             Assert.True(back.Rules[0].HasAction("routeVoicemail"));
             Assert.Same(c.GetConditionDef("matchNumber"), back.Rules[0].Conditions[0].Def);
+        }
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
+        static object Call(object o, string name, params object[] a) { return o.GetType().GetMethod(name, Any).Invoke(o, a); }
+        static object CallStatic(string type, string name, params object[] a) { return typeof(Rule).Assembly.GetType("PELMEDEX.ThinClient.Rules." + type).GetMethod(name, Any).Invoke(null, a); }
+
+        static Rule NumberToVoicemail(Catalog c, string label, string number)
+        {
+            Rule r = Template(c, "Send calls from a number to voicemail").CreateRule();
+            r.Label = label;
+            r.Conditions[0].Parameters = new[] { new Parameter(c.GetConditionDef("matchNumber").ParameterDefs[0], new ParameterValue(number)) };
+            return r;
+        }
+
+        static void Store(params Rule[] rules)
+        {
+            PersonalRules p = new PersonalRules { Rules = rules };
+            Assert.True(p.UploadToServer());
+        }
+
+        static string[] Listed(RulesMain dlg) { return F<ListView>(dlg, "userRules").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); }
+
+        [Fact] // jobs 1 and 8: the dialog lists the user's stored rules and shows a rule added elsewhere (a quick call rule) at the top
+        public void RulesDialogListsStoredRulesAndFollowsRulesAddedElsewhere()
+        {
+            Catalog c = Catalog.CreateDefaultCatalog();
+            Store(NumberToVoicemail(c, "Screen 5551111", "5551111"));
+            using (RulesMain dlg = RulesMain.CreateRulesMain())
+            {
+                Assert.Equal(new[] { "Screen 5551111" }, Listed(dlg));
+                Assert.True(F<Button>(dlg, "okButton").Enabled);
+                new PersonalRules().Add(NumberToVoicemail(c, "Screen 5552222", "5552222"));
+                Assert.Equal(new[] { "Screen 5552222", "Screen 5551111" }, Listed(dlg));
+            }
+        }
+
+        [Fact] // job 2: the rule builder offers the catalog's templates; choosing one builds its rule, to which the catalog's parts can be added
+        public void RuleBuilderBuildsTheChosenTemplatesRule()
+        {
+            Catalog c = Catalog.CreateDefaultCatalog();
+            using (var b = new RuleTemplateBuilder(c, RuleTemplateBuilder.BuildMode.Rule, null, RuleTemplateBuilder.InitialPage.Name))
+            {
+                F<ListBox>(b, "templates").SelectedIndex = 1;
+                Assert.Equal("Forward calls out of hours", b.ClientRule.Label);
+                Call(b, "AddPart", F<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is")));
+                Assert.True(b.ClientRule.Conditions.Last().Negative);
+                Assert.Equal(new[] { "timeOfDay", "userStatus" }, b.ClientRule.Conditions.Select(x => x.Name).ToArray());
+            }
+        }
+
+        [Fact] // job 3: a clicked parameter opens the editor the catalog names: the template's end time shows, a typed number is stored normalized
+        public void ParameterEditorsShowAndStoreValues()
+        {
+            Rule r = Template(Catalog.CreateDefaultCatalog(), "Forward calls out of hours").CreateRule();
+            object box = Activator.CreateInstance(typeof(Rule).Assembly.GetType("PELMEDEX.ThinClient.Rules.UI.RuleListBox"));
+            Func<ParameterDef, Form> editor = d => (Form)Call(box, "GetEditorForParameterDef", d, "");
+            string err = "";
+            Form time = editor(r.Conditions[0].Def.ParameterDefs[1]);
+            Assert.True((bool)Call(time, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditCondition, 1, r.Conditions[0].AllParameters[1].Clone(), err));
+            Assert.Equal(new TimeSpan(8, 0, 0), F<DateTimePicker>(time, "dateTimeValue").Value.TimeOfDay);
+            Form number = editor(r.Actions[0].Def.ParameterDefs[0]);
+            Parameter p = (Parameter)r.Actions[0].AllParameters[0].Clone();
+            Call(number, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditAction, 0, p, err);
+            F<TextBox>(number, "stringValue").Text = "(555) 123-4567";
+            Assert.True((bool)Call(number, "ClickOK"));
+            Assert.Equal("5551234567", p.ParameterValues.Single().Value);
+        }
+
+        [Fact] // job 4: a stored rule with a blank exception keeps OK and Apply off, and the dialog says which rule and why
+        public void InvalidStoredRuleCannotBeSaved()
+        {
+            Catalog c = Catalog.CreateDefaultCatalog();
+            Rule r = NumberToVoicemail(c, "Screen unless away", "5553333");
+            r.Conditions = r.Conditions.Concat(new[] { new Condition(c.GetConditionDef("userStatus")) { Negative = true } }).ToArray();
+            Store(r);
+            using (RulesMain dlg = RulesMain.CreateRulesMain())
+            {
+                Button ok = F<Button>(dlg, "okButton");
+                Assert.False(ok.Enabled || F<Button>(dlg, "applyButton").Enabled);
+                string shown = F<ErrorProvider>(dlg, "m_errProvider").GetError(ok);
+                Assert.Contains("Screen unless away", shown);
+                Assert.Contains("the exception", shown);
+            }
+            string err = "";
+            r.Conditions = new[] { r.Conditions[0] };
+            r.Actions = null;
+            Assert.False(RuleHelpersAccess.IsValid(r, ref err));
+            Assert.Equal("The rule has no actions.", err);
+        }
+
+        [Fact] // job 6: an audio file uploaded to the user's storage is listed for the play action; an empty upload of its name removes it
+        public void StoredAudioFilesAreListedAndRemoved()
+        {
+            string wav = Path.Combine(Path.GetTempPath(), "greet" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".wav");
+            File.WriteAllBytes(wav, new byte[] { 82, 73, 70, 70, 0, 0, 0, 0 });
+            Assert.True((bool)CallStatic("RuleHelpers", "UploadAudioFileToServer", wav, null));
+            Func<string[]> listed = () =>
+            {
+                ListView lv = new ListView();
+                Assert.True((bool)CallStatic("UI.PickPersonalStorageWavFile", "LoadAudioFilesFromServerPersonalStorage", lv, null));
+                return lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+            };
+            Assert.Contains(Path.GetFileName(wav), listed());
+            File.WriteAllBytes(wav, new byte[0]);
+            Assert.True((bool)CallStatic("RuleHelpers", "UploadAudioFileToServer", wav, null));
+            Assert.DoesNotContain(Path.GetFileName(wav), listed());
+        }
+
+        [Fact] // job 7: "always send to voicemail" on a caller stores an active rule for the caller's number at the top of the user's rules
+        public void QuickCallRuleStoresAVoicemailRuleForTheCaller()
+        {
+            Catalog c = Catalog.CreateDefaultCatalog();
+            Store(NumberToVoicemail(c, "Screen 5554444", "5554444"));
+            var unused = PELMEDEX.ThinClient.Alerting.Toaster.Instance; // made at start-up by the main form
+            Assert.True(new AlwaysSendDirectlyToVoicemailQuickCallRule().Execute(null, "Bob Smith", "(555) 987-6543"));
+            Rule[] back = null;
+            for (int n = 0; n < 100 && (back == null || back.Length < 2); n++) { Thread.Sleep(50); back = PersonalRules.DownloadFromServer(c).Rules; }
+            Assert.Equal(2, back.Length);
+            Assert.True(back[0].Active && back[0].HasAction("routeVoicemail"));
+            Assert.Contains("Bob Smith", back[0].Label);
+            Assert.Equal("5559876543", back[0].Conditions[0].Parameters[0].ParameterValues[0].Value);
+            Assert.Contains("Bob Smith", back[0].Conditions[0].ToString());
         }
     }
 

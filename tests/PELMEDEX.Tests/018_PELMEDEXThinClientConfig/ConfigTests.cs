@@ -1,13 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.Server;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.Config.DataBuffer;
 using PELMEDEX.ThinClient.Config.DataManager;
+using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
+using PELMEDEX.ThinClient.Plugins;
 using Xunit;
 
 namespace PELMEDEX.Tests.Config
@@ -108,6 +111,87 @@ namespace PELMEDEX.Tests.Config
         {
             Connect("Yes");
             Assert.True(new SpeedDialPageManager().AllowCategoryClientPageCreate());
+        }
+
+        [Fact] // jobs 1, 4, 5: OK stores a check box changed on a page though its server setting was not yet stored
+        public void OkStoresChangedSettingNotYetStored()
+        {
+            Connect("Yes");
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Auto Play Voicemail", new string[0]));   // removes it
+            var dlg = Show();
+            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("TELBERO", "GENERAL")).SettingControl;
+            var cb = (I3SettingCheckBox)page.Controls.Find("autoPlayVoicemail", true).Single();
+            Assert.False(cb.Checked);   // the default shows
+            cb.Checked = true;
+            using (var t = new Timer { Interval = 100 })   // answers "No" (save anyway) to the settings-errors prompt
+            {
+                t.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<ConfigErrorsPresent>().ToArray()) f.DialogResult = DialogResult.No; };
+                t.Start();
+                typeof(SettingsMain).GetMethod("ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+            }
+            string v; ConnManager.UserSettings.UserSettingsGetValue("Auto Play Voicemail", out v);
+            Assert.Equal("Yes", v);
+        }
+            [Fact] // job 8: ticking a plug-in on the PLUGIN page and saving activates and starts it
+        public void PluginPageActivatesPlugin()
+        {
+            using (new PELMEDEX.Tests.Plugins.PluginFixture())
+            {
+                var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
+                int started = PELMEDEX.Tests.Plugins.Starter.Started;
+                lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in").Checked = true;
+                Assert.True(lv.SaveCurrentValue());
+                Assert.True(LocalSettings.GetValue("Plugin.TestPlugin", false));
+                Assert.Equal(started + 1, PELMEDEX.Tests.Plugins.Starter.Started);
+                lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in").Checked = false;
+                Assert.True(lv.SaveCurrentValue());
+                Assert.False(LocalSettings.GetValue("Plugin.TestPlugin", true));
+            }
+        }
+
+        static void CloseMessageBoxes(object s, EventArgs e) { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList()) f.Close(); }
+
+        [Fact] // job 9: the monitored-queue form fills in a picked user queue and refuses it a second time
+        public void MonitoredQueueFormAddsQueueOnceOnly()
+        {
+            Show();
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Modify User Queue List", new[] { "alice", "bob", "carol" }));   // the queues she may monitor
+            MonitoredQueuesData.Instance.NewConn();   // as on logon: reads the lists
+            var list = new MonitoredQueuesArrayList();
+            var ok = typeof(I3PageMonitoredQueueModify).GetMethod("OnOK", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int n = 0; n < 2; n++)
+            {
+                var q = new MonitoredQueue();
+                using (var f = new I3PageMonitoredQueueModify(ref q, ref list))
+                using (var t = new Timer { Interval = 100 })
+                {
+                    var queues = (ComboBox)f.Controls.Find("m_queues", true).Single();
+                    Assert.DoesNotContain("alice", queues.Items.Cast<string>());   // her own queue is left out
+                    queues.SelectedItem = "bob";
+                    f.DialogResult = DialogResult.OK;
+                    t.Tick += CloseMessageBoxes; t.Start();
+                    ok.Invoke(f, new object[] { null, EventArgs.Empty });
+                    Assert.Equal(n == 0 ? DialogResult.OK : DialogResult.None, f.DialogResult);
+                }
+                Assert.Equal(MonitoredQueueType.User, q.QueueType);
+                Assert.Equal("bob", q.QueueName);
+                if (n == 0) list.Add(q);
+            }
+        }
+
+        [Fact] // job 10: a ring sound picked on the RINGSOUNDS page is stored in the user's server setting
+        public void RingSoundPageStoresPickedSoundFile()
+        {
+            var page = ((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "RINGSOUNDS")).SettingControl;
+            var pick = (I3SettingUserPickSoundFile)page.Controls.Find("callSoundFile", true).Single();
+            string wav = Path.GetTempFileName();
+            pick.Text = wav;
+            string why = "";
+            Assert.True(pick.IsModified(ref why));
+            Assert.True(pick.SaveCurrentValue());
+            File.Delete(wav);
+            string v; ConnManager.UserSettings.UserSettingsGetValue("Call Sound", out v);
+            Assert.Equal(wav, v);
         }
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using PELMEDEX.IceLib.EFaq;
 using PELMEDEX.IceLib.Server;
 using PELMEDEX.ThinClient.Desktop;
@@ -53,6 +56,63 @@ namespace PELMEDEX.Tests.EFaq
             Assert.Contains(best.QuestionAsPlainText, text);
             Assert.Contains(best.AnswerAsPlainText, text);
             Assert.Equal(QueryEFaqErrors.NoQuestion, eFAQActions.QueryEFaq("   ", null));
+        }
+            static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+        static void Call(object o, string name, params object[] a) { o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, a); }
+
+        /// <summary>The panel as an interaction form embeds it: created for the form's type, docked in a shown form (its Load loads the topics).</summary>
+        static AskEFaqControl Panel(eFAQInteractionFormType type)
+        {
+            AskEFaqControl ask = AskEFaqControl.CreateAskEFaqControl(type);
+            Form f = new Form();
+            f.Controls.Add(ask);
+            f.Show();
+            Application.DoEvents();
+            return ask;
+        }
+
+        static ListView Topics(AskEFaqControl ask) { return F<FAQsDropDownControl>(ask, "_faqsDropDownControl").FAQs; }
+
+        [Fact] // jobs 3, 5 and 6: Enter in an e-mail form's Ask panel lists the answers best first; the chosen card is inserted into the interaction
+        public void AskPanelShowsBestAnswerFirstAndInsertsIt()
+        {
+            AskEFaqControl ask = Panel(eFAQInteractionFormType.Email);
+            foreach (ListViewItem i in Topics(ask).Items) i.Checked = true;
+            eFAQSearchForTextBox box = F<eFAQSearchForTextBox>(ask, "_eFAQSearchForTextBox");
+            box.Text = "when is the billing address";
+            Call(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            QueryResultsControl results = F<QueryResultsControl>(ask, "_queryResultsControl");
+            for (int n = 0; n < 100 && results.NumberQAResults < 2; n++) { Application.DoEvents(); Thread.Sleep(20); }
+            QAResult[] cards = F<FlowLayoutPanel>(results, "_flowLayoutPanel").Controls.Cast<QAResult>().ToArray();
+            Assert.Equal(new[] { "B1", "B2" }, cards.Select(c => c.FAQEntry.Entry.Id).ToArray()); // of "when", "the", "billing", "address" B1 holds three, B2 two
+            eFAQSelectedEventArgs got = null;
+            ask.eFAQEntrySelected += (s, e) => got = e;
+            Call(cards[0], "QAResult_Click", cards[0], EventArgs.Empty);
+            Assert.True(F<Button>(ask, "_btInsert").Enabled);
+            Call(ask, "btInsert_Click", null, EventArgs.Empty);
+            Assert.Contains("Open your account page", got.EFAQResult.GetInsertText(got.Type));
+            Assert.False(F<Button>(Panel(eFAQInteractionFormType.Callback), "_btInsert").Visible); // a callback form has no Insert
+        }
+
+        [Fact] // job 4: the topics checked in one panel are remembered in the user's profile and checked in the next panel
+        public void ChosenTopicsAreRememberedForTheNextPanel()
+        {
+            AskEFaqControl first = Panel(eFAQInteractionFormType.Chat);
+            foreach (ListViewItem i in Topics(first).Items) i.Checked = i.Text == "Shipping";
+            Call(first, "DropDownButton_DropDownClosed", null, EventArgs.Empty);
+            AskEFaqControl next = Panel(eFAQInteractionFormType.Generic);
+            Assert.Equal(new[] { "Shipping" }, Topics(next).Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text).ToArray());
+            Assert.Equal(2, Topics(next).Items.Count);
+        }
+
+        [Fact] // job 7: the panel's options button opens the eFAQ page of the settings dialog
+        public void OptionsButtonOpensTheEFaqSettingsPage()
+        {
+            var settings = new PELMEDEX.Tests.Desktop.Settings();
+            ConfigManager.SetImplementationCallback(settings);
+            try { Call(Panel(eFAQInteractionFormType.Generic), "btOptions_Click", null, EventArgs.Empty); }
+            finally { ConfigManager.SetImplementationCallback(null); }
+            Assert.StartsWith("I3/EFAQCONFIG", settings.Asked);
         }
     }
 }

@@ -12,6 +12,7 @@ using PELMEDEX.ProcessAutomation.ProcessMonitor.Module;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ProcessAutomation;
 using PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses;
+using Ninject.Core;
 using Xunit;
 
 namespace PELMEDEX.Tests.ProcessAutomation
@@ -113,6 +114,15 @@ namespace PELMEDEX.Tests.ProcessAutomation
             Assert.Equal("7000", ServerProcesses.Instance.FindInstance("pi-1001").Variables["Amount"]);
         }
 
+        [Fact] // job 6: the details window stays behind the IPA licence; behind it, the window lists the instance
+        public void ProcessDetailsWindowIsRefusedWithoutLicenceAndListsTheInstance()
+        {
+            var s = Alice();
+            Assert.Throws<UserNotLicensedException>(() => new ProcessDetailsFormSingleInstanceController(s).ShowForm("pi-1002"));
+            using (var f = new ProcessDetails("pi-1002", s))
+                Assert.Contains(((ListView)f.Controls[0]).Items.Cast<ListViewItem>(), i => i.Text == "Status" && i.SubItems[1].Text == "Completed");
+        }
+
         [Fact] // job 5: linking sets the instance attributes on the interaction, unlinking clears them
         public void AssociationHelperLinksAndUnlinks()
         {
@@ -127,6 +137,126 @@ namespace PELMEDEX.Tests.ProcessAutomation
             AssociationHelper.Disssociate(null, s, new InteractionId(call.Id), "pi-1002", h => done = h).Go();
             WaitFor(() => done != null);
             Assert.Equal("", call["Eic_ProcessInstanceId"]);
+        }
+    }
+
+    /// <summary>The client's kernel as 023's bootstrapper builds it: core, desktop, interactions (040) and this part's module.</summary>
+    class ClientServices : PELMEDEX.ThinClient.IServiceLocator
+    {
+        public static readonly ClientServices Instance = new ClientServices();
+        readonly PELMEDEX.ThinClient.IServiceLocator _inner;
+        ClientServices()
+        {
+            PELMEDEX.ThinClient.Globals.UISynchronizationContext = new WindowsFormsSynchronizationContext();
+            var kernel = new StandardKernel(new ProcessAutomationModule(), new DesktopModule(), new PELMEDEX.ThinClient.Interactions.InteractionsModule(), new PELMEDEX.ThinClient.CoreModule(this, PELMEDEX.Tests.Desktop.Locator.Session));
+            kernel.Options.ImplicitSelfBinding = true;
+            _inner = new PELMEDEX.ThinClient.NinjectServiceLocator(kernel);
+        }
+        public T GetInstance<T>() { return _inner.GetInstance<T>(); }
+        public T GetInstance<T>(System.Collections.IDictionary a) { return _inner.GetInstance<T>(a); }
+        public T GetInstance<T>(string k) { return _inner.GetInstance<T>(k); }
+        public T GetInstance<T>(string k, System.Collections.IDictionary a) { return _inner.GetInstance<T>(k, a); }
+        public object GetService(Type t) { return _inner.GetService(t); }
+    }
+
+    /// <summary>035 inside the running client: alice logged on through ConnManager, her queue monitored, the toaster up.</summary>
+    [Collection("Trace")]
+    public class ProcessAutomationClientTests : IDisposable
+    {
+        readonly PELMEDEX.ThinClient.IServiceLocator _before = PELMEDEX.ThinClient.ServiceLocator.Current;
+
+        public ProcessAutomationClientTests()
+        {
+            PELMEDEX.ThinClient.ServiceLocator.Initialize(ClientServices.Instance);
+            if (PrimeForm.Form == null) new PELMEDEX.Tests.Desktop.Prime().Handle.ToString();
+            PELMEDEX.ThinClient.Alerting.Toaster.Instance.ToString();
+            if (!ConnManager.Up)
+            {
+                var doc = ConnManager.DocSettings;
+                doc.WindowsLoginAuthentication = false; doc.Host = "localhost"; doc.Username = "alice"; doc.Password = "alice"; doc.Workstation = "Station1";
+                Assert.Equal("", ConnManager.Connect(ConnManagerConnectOptions.Quiet));
+            }
+            MonitoredQueuesEvents.Instance.ToString();
+            WaitFor(() => MonitoredQueuesData.Instance.MyInteractions != null);
+            MonitoredQueuesData.Instance.MyInteractions.DisplayDesktopAlerts = true;
+            ScripterServices.StaticInitialize(() => ConnManager.IceLibSession, () => PrimeForm.Form); // as 022's ClientCore does
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is PrimeForm)).ToList()) f.Close();
+            ScripterServices.StaticInitialize(null, null);
+            PELMEDEX.ThinClient.ServiceLocator.Initialize(_before);
+        }
+
+        static void WaitFor(Func<bool> done) { for (int i = 0; i < 200 && !done(); i++) { Application.DoEvents(); Thread.Sleep(25); } Assert.True(done()); }
+        static ServerInteraction WorkItem(params string[] attrs)
+        {
+            var a = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < attrs.Length; i += 2) a[attrs[i]] = attrs[i + 1];
+            return StandInServer.Instance.CreateInteraction(InteractionKind.WorkItem, "User:alice", a);
+        }
+
+        [Fact] // job 1: My Work Items lists the user's work items with a button per category; a category button filters the list
+        public void MyWorkItemsFiltersByCategory()
+        {
+            ServerInteraction claim = WorkItem("Eic_WorkItemCategory", "Claims", "Eic_WorkItemDescription", "Check claim");
+            ServerInteraction loan = WorkItem("Eic_WorkItemCategory", "Loans", "Eic_WorkItemDescription", "Check loan");
+            var page = new WorkItems(PageDescription.CreateWorkItemsPageDescription("alice"));
+            new Form { Controls = { page } }.Show();
+            page.InitializeControl();
+            var lv = page.Controls.OfType<PELMEDEX.ThinClient.Interactions.QueueListView>().Single();
+            lv.SetUp();
+            Func<IEnumerable<long>> shown = () => lv.Items.Cast<PELMEDEX.ThinClient.Interactions.QueueListItem>().Select(i => i.ID.ID);
+            WaitFor(() => shown().Contains(claim.Id) && shown().Contains(loan.Id));
+            WorkItemCategoryRadioButton claims = null;
+            WaitFor(() => (claims = page.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<WorkItemCategoryRadioButton>()).FirstOrDefault(b => "Claims".Equals(b.Tag))) != null);
+            claims.Checked = true;
+            WaitFor(() => shown().Contains(claim.Id) && !shown().Contains(loan.Id));
+        }
+
+        [Fact] // job 9: the toast of a work item whose process is already on screen (its started form) is cancelled, others pop
+        public void ToastIsSuppressedForAProcessAlreadyOnScreen()
+        {
+            ProcessClientServices services;
+            Assert.True(ProcessClientServices.TryGetInstance(out services));
+            var seen = new Dictionary<long, bool>();
+            EventHandler<EventArgs> record = (o, e) => { var t = (PELMEDEX.ThinClient.Alerting.InteractionToastEventArgs)e; seen[t.Interaction.ID] = t.Cancel; };
+            var broker = ClientServices.Instance.GetInstance<PELMEDEX.ThinClient.Services.IEventBroker>();
+            broker.Subscribe(PELMEDEX.ThinClient.ClientHelpers.Events.Toast.PoppingToast, record); // after the filter
+            try
+            {
+                var s = ConnManager.IceLibSession;
+                var id = Guid.NewGuid();
+                ProcessStartedForm.ShowProcessStartSucceededForm(s, PrimeForm.Form, id, new ProcessRepository(s).GetProcess("pi-1002").ProcessInstance);
+                WaitFor(() => ProcessStartedForm.IsProcessStartedFormShowing(s, "pi-1002"));
+                ServerInteraction dup = WorkItem("Eic_ProcessInstanceId", "pi-1002", "Eic_WorkItemCategory", "Claims");
+                ServerInteraction other = WorkItem("Eic_ProcessInstanceId", "pi-1001", "Eic_WorkItemCategory", "Loans");
+                WaitFor(() => seen.ContainsKey(dup.Id) && seen.ContainsKey(other.Id));
+                Assert.True(seen[dup.Id]);
+                Assert.False(seen[other.Id]);
+            }
+            finally { broker.Unsubscribe(PELMEDEX.ThinClient.ClientHelpers.Events.Toast.PoppingToast, record); }
+        }
+
+        [Fact] // job 10: a work item with a due-date reminder gets a reminder; dismissing it clears the item's reminder time and removes it
+        public void WorkItemReminderFollowsTheItem()
+        {
+            var controller = ClientServices.Instance.GetInstance<WorkItemReminderController>();
+            var reminders = ClientServices.Instance.GetInstance<PELMEDEX.ThinClient.Services.IReminderRepository>();
+            controller.Load(ClientServices.Instance); // as 022's ClientCore does
+            try
+            {
+                ServerInteraction wi = WorkItem("Eic_WorkItemCategory", "Claims", "Eic_WorkItemDescription", "Call back Eve", "Eic_DueDate", "20260301120000Z", "Eic_DueDateReminder", "20260301110000Z");
+                string rid = "interaction:" + wi.Id;
+                WaitFor(() => reminders[rid] != null);
+                Assert.Equal("Claims: Call back Eve", reminders[rid].Description);
+                Assert.Equal(new DateTime(2026, 3, 1, 11, 0, 0, DateTimeKind.Utc), reminders[rid].RemindOn.ToUniversalTime());
+                reminders[rid].Dismiss();
+                WaitFor(() => reminders[rid] == null);
+                Assert.Equal("", wi["Eic_DueDateReminder"]);
+            }
+            finally { controller.Unload(); }
         }
     }
 }

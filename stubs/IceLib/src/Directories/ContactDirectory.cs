@@ -53,6 +53,27 @@ namespace PELMEDEX.IceLib.Directories
             Async(() => { Check(CanDeleteEntry(Find(entryId))); StandInServer.Instance.DeleteContacts(Metadata.Id, new[] { entryId }); Reload(); }, completed, userState);
         }
 
+        /// <summary>Adds to another directory (a speed-dial page) a link to one of this directory's contacts: a copy that remembers its source and dials the given number.</summary>
+        public void CreateSpeedDialLinkAsync(DirectoryMetadata target, ContactEntry source, ContactPrimaryNumberDesignation number, AsyncCompletedEventHandler completed, object userState)
+        {
+            ServerContact c = new EditableContactEntry(source).ToServerContact();
+            c.Id = string.Empty; c.Fields["PrimaryNumberDesignation"] = number.ToString();
+            c.Fields["LinkDirectory"] = Metadata.Id; c.Fields["LinkEntryId"] = source.EntryId; c.Fields["Owner"] = Manager.Session.UserId;
+            Async(() => { Check(new ContactDirectory(Manager, target).CanCreateEntry()); StandInServer.Instance.UpdateContacts(target.Id, new[] { c }); Reload(); }, completed, userState);
+        }
+
+        /// <summary>Sets which of a speed-dial link's numbers is its default.</summary>
+        public void UpdateSpeedDialLinkAsync(ContactEntry entry, ContactPrimaryNumberDesignation number, AsyncCompletedEventHandler completed, object userState)
+        {
+            Async(() =>
+            {
+                Check(CanUpdatePrimaryNumberDesignation(Find(entry.EntryId)));
+                ServerContact c = new EditableContactEntry(Find(entry.EntryId)).ToServerContact();
+                c.Fields["PrimaryNumberDesignation"] = number.ToString();
+                StandInServer.Instance.UpdateContacts(Metadata.Id, new[] { c }); Reload();
+            }, completed, userState);
+        }
+
         /// <summary>Reads the watched page again from the server.</summary>
         public void RefreshContactsAsync(AsyncCompletedEventHandler completed, object userState) { Async(Reload, completed, userState); }
 

@@ -41,7 +41,7 @@ namespace PELMEDEX.IceLib.Directories
         /// <summary>The contact's fields by data-file name; a phone field X keeps its extension in XExtension and "true" in XAutodial when that is dialled too.</summary>
         protected internal Dictionary<string, string> Fields { get; private set; }
         protected string F(string field) { string v; return Fields.TryGetValue(field, out v) ? v ?? string.Empty : string.Empty; }
-        static DirectoryPhoneNumber Phone(ServerContact c, string field) { return new DirectoryPhoneNumber(c[field], c[field + "Extension"], c[field + "Autodial"] == "true"); }
+        static DirectoryPhoneNumber Phone(ServerContact c, string field) { return new DirectoryPhoneNumber(c[field], c[field + "Extension"], c[field + "Autodial"] == "true") { ContactProperty = (ContactProperty)Enum.Parse(typeof(ContactProperty), field) }; }
 
         // The user whose status this contact shows: the StatusUri field, else the user with the contact's extension.
         static string UserOfExtension(string ext)

@@ -44,6 +44,12 @@ namespace PELMEDEX.IceLib.Directories
 
         public void StopWatching() { m_List = null; }
 
+        public void StopWatchingAsync(AsyncCompletedEventHandler completed, object userState)
+        {
+            StopWatching();
+            if (completed != null) ThreadPool.QueueUserWorkItem(delegate { completed(this, new AsyncCompletedEventArgs(null, false, userState)); });
+        }
+
         public ReadOnlyCollection<DirectoryMetadata> GetList()
         {
             if (m_List == null) throw new IceLibException("The directory configuration is not watched.");

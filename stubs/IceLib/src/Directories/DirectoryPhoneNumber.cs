@@ -6,7 +6,9 @@ namespace PELMEDEX.IceLib.Directories
     {
         public DirectoryPhoneNumber(string number) : this(number, string.Empty, false) { }
         public DirectoryPhoneNumber(string number, string extension, bool autodialExtension) { PhoneNumber = number ?? string.Empty; Extension = extension ?? string.Empty; AutodialExtension = autodialExtension; }
-        public DirectoryPhoneNumber(DirectoryPhoneNumber other) : this(other == null ? null : other.PhoneNumber, other == null ? null : other.Extension, other != null && other.AutodialExtension) { }
+        public DirectoryPhoneNumber(DirectoryPhoneNumber other) : this(other == null ? null : other.PhoneNumber, other == null ? null : other.Extension, other != null && other.AutodialExtension) { if (other != null) ContactProperty = other.ContactProperty; }
+        /// <summary>Which of the contact's numbers this is (BusinessPhone, HomePhone, ...).</summary>
+        public ContactProperty ContactProperty { get; internal set; }
         public string PhoneNumber { get; protected set; }
         public string Extension { get; protected set; }
         public bool AutodialExtension { get; protected set; }

@@ -25,7 +25,7 @@ namespace PELMEDEX.IceLib.Server
                         w.Write(s.Id).Write(s.Extension).Write(3).Write(true).Write(false).Write("sip:" + s.Extension + "@" + m_Server.Data.ServerName).Write(s.Id).Write(string.Empty);
                     }
                     return;
-                case (int)MessageType.PlayDigits: Int(r.ReadUInt32()); Ok(w); return;
+                case (int)MessageType.PlayDigits: { long id = Int(r.ReadUInt32()).Id; string digits = r.ReadString(); m_Server.EditAttribute(id, "Eic_PlayedDigits", d => d + digits); Ok(w); return; } // kept for the far end
                 case (int)MessageType.GetCSTAVolume: Ok(w).Write(1u).Write(50).Write(0).Write(100); return;
                 case (int)MessageType.SetCSTAVolume: case (int)WarpMessageTypes.ALERTINQUEUERESOURCELIST: Ok(w); return;
                 case (int)WarpMessageTypes.AGENTSWORKGROUPSACTIVEINIT: WatchActivation(r, w); return;

@@ -17,6 +17,7 @@ namespace PELMEDEX.IceLib.Server
         public List<ServerWorkgroup> Workgroups = new List<ServerWorkgroup>();
         public List<ServerDirectory> Directories = new List<ServerDirectory>();
         public List<ServerVoicemail> Voicemails = new List<ServerVoicemail>();
+        public List<ServerReceivedFax> ReceivedFaxes = new List<ServerReceivedFax>();
         public List<ServerInteraction> Interactions = new List<ServerInteraction>();
         public Dictionary<string, string> Parameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         /// <summary>Interactions listed in the file, by their key (id attribute), not yet created.</summary>
@@ -74,6 +75,13 @@ namespace PELMEDEX.IceLib.Server
                 d.Voicemails.Add(new ServerVoicemail { Id = A(e, "id"), UserId = A(e, "user"), From = A(e, "from"), Subject = A(e, "subject"),
                     File = file.Length == 0 ? file : Path.Combine(dir, file), Duration = int.Parse(A(e, "duration", "0"), CultureInfo.InvariantCulture),
                     Received = DateTime.Parse(A(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture), Played = B(e, "played") });
+            }
+            foreach (XElement e in All(root, "ReceivedFaxes", "Fax"))
+            {
+                string file = A(e, "file");
+                d.ReceivedFaxes.Add(new ServerReceivedFax { Id = A(e, "id"), UserId = A(e, "user"), From = A(e, "from"), FromFax = A(e, "fromFax"), Subject = A(e, "subject"),
+                    File = file.Length == 0 ? file : Path.Combine(dir, file), Text = e.Value, Read = B(e, "read"),
+                    Received = DateTime.Parse(A(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture) });
             }
             foreach (XElement e in All(root, "Interactions", "Interaction"))
                 d.IncomingInteractions[A(e, "id", e.ToString())] = e;

@@ -121,6 +121,7 @@ namespace PELMEDEX.IceLib.Server
                 if (!old.IncomingInteractions.ContainsKey(e.Key)) CreateFromFile(e.Value);
             MergeClientLib(old, file);
             MergePeople(old, file);
+            MergeFaxes(old, file);
         }
 
         private void CreateFromFile(XElement e)

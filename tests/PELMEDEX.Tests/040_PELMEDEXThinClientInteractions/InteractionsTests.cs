@@ -1,0 +1,212 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Ninject.Core;
+using PELMEDEX.IceLib.Server;
+using PELMEDEX.ThinClient;
+using PELMEDEX.ThinClient.Desktop;
+using PELMEDEX.ThinClient.Interactions;
+using Xunit;
+
+namespace PELMEDEX.Tests.Interactions
+{
+    /// <summary>The client's kernel as 022 builds it: core (023), desktop (027) and interactions (040) modules over ConnManager's session.</summary>
+    class Services : IServiceLocator
+    {
+        public static readonly Services Instance = new Services();
+        readonly IServiceLocator _inner;
+        Services()
+        {
+            Globals.UISynchronizationContext = new WindowsFormsSynchronizationContext();
+            var kernel = new StandardKernel(new CoreModule(this, Desktop.Locator.Session), new DesktopModule(), new InteractionsModule());
+            kernel.Options.ImplicitSelfBinding = true; // as 023's bootstrapper sets it
+            _inner = new NinjectServiceLocator(kernel);
+        }
+        public T GetInstance<T>() { return _inner.GetInstance<T>(); }
+        public T GetInstance<T>(IDictionary a) { return _inner.GetInstance<T>(a); }
+        public T GetInstance<T>(string k) { return _inner.GetInstance<T>(k); }
+        public T GetInstance<T>(string k, IDictionary a) { return _inner.GetInstance<T>(k, a); }
+        public object GetService(Type t) { return _inner.GetService(t); }
+    }
+
+    /// <summary>Runs 040 as the main client does: alice logged on through ConnManager to the stand-in server (a copy of the default data file).</summary>
+    [Collection("Trace")]
+    public class InteractionsTests : IDisposable
+    {
+        readonly IServiceLocator _before = ServiceLocator.Current;
+
+        static InteractionsTests()
+        {
+            if (Environment.GetEnvironmentVariable("PELMEDEX_SERVER_DATA") == null)
+            {
+                string copy = Path.Combine(Path.GetTempPath(), "pelmedex-interactions-" + Guid.NewGuid().ToString("N") + ".xml");
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "ServerData.xml"), copy);
+                Environment.SetEnvironmentVariable("PELMEDEX_SERVER_DATA", copy);
+            }
+        }
+
+        public InteractionsTests()
+        {
+            ServiceLocator.Initialize(Services.Instance);
+            if (PrimeForm.Form == null) new Desktop.Prime();
+            if (!ConnManager.Up || ConnManager.User != "alice")
+            {
+                if (ConnManager.Up) ConnManager.Disconnect();
+                var doc = ConnManager.DocSettings;
+                doc.WindowsLoginAuthentication = false; doc.Host = "localhost"; doc.Username = "alice"; doc.Password = "alice"; doc.Workstation = "Station1";
+                Assert.Equal("", ConnManager.Connect(ConnManagerConnectOptions.Quiet));
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is PrimeForm)).ToList()) f.Close();
+            ServiceLocator.Initialize(_before);
+        }
+
+        static bool Until(Func<bool> done) { for (int i = 0; i < 200 && !done(); i++) { Application.DoEvents(); Thread.Sleep(25); } return done(); }
+        static ServerInteraction Incoming(InteractionKind kind, string queue, string from, params string[] attrs)
+        {
+            var a = new Dictionary<string, string> { { "Eic_RemoteName", from }, { "Eic_RemoteTn", "+1 317 555 0199" } };
+            for (int i = 0; i + 1 < attrs.Length; i += 2) a[attrs[i]] = attrs[i + 1];
+            return StandInServer.Instance.CreateInteraction(kind, queue, a);
+        }
+        /// <summary>A queue page, watching, with the interaction selected; gives the page's action of the given type.</summary>
+        static ThinClient.Common.Action Act(QueueControl page, ServerInteraction si, string action)
+        {
+            var lv = page.Controls.OfType<QueueListView>().Single();
+            Assert.True(Until(() => lv.SetSelectedItem(new Interaction(si.Id))));
+            var all = page.Controls.OfType<ThinClient.Common.ActionsToolStrip>().Single().Actions.Cast<ThinClient.Common.Action>();
+            return all.Single(a => a.GetType().Name == action);
+        }
+        static QueueControl Page(QueueControl page)
+        {
+            new Form { Controls = { page } }.Show();
+            page.InitializeControl();
+            page.Controls.OfType<QueueListView>().Single().SetUp();
+            return page;
+        }
+
+        [Fact] // job 1 and 2: My Interactions lists the alerting call; its toolbar picks it up, holds it and disconnects it
+        public void MyInteractionsListsACallWhoseToolbarActionsControlIt()
+        {
+            var page = Page(new MyInteractions());
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Hal Hill");
+            Act(page, call, "PickupInteractionAction").PerformAction();
+            Assert.True(Until(() => call.State == "C"));
+            var hold = Act(page, call, "HoldInteractionAction");
+            Assert.True(Until(() => hold.Enabled));
+            hold.PerformAction();
+            Assert.True(Until(() => call.State == "H"));
+            Assert.True(Until(() => hold.Checked));
+            Act(page, call, "DisconnectInteractionAction").PerformAction();
+            Assert.True(Until(() => call.IsDisconnected));
+        }
+            [Fact] // job 3: a monitored-queue action parks the selected call on the monitored user's queue
+        public void MonitoredQueueParkPutsTheCallOnTheWatchedUsersQueue()
+        {
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Ida Ink");
+            StandInServer.Instance.Pickup(call.Id, "alice");
+            var asm = typeof(QueueControl).Assembly;
+            var park = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueParkAction"), true);
+            var actions = new ThinClient.Common.ActionCollection { park };
+            Internal("MonitoredQueueAction", "SetMonitoredQueue", actions, new MonitoredQueue { QueueType = MonitoredQueueType.User, QueueName = "bob" }, true);
+            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, new Interaction(call.Id));
+            Assert.True(Until(() => park.Enabled));
+            park.PerformAction();
+            Assert.True(Until(() => call.State == "P" && call.Queues.Contains("User:bob")));
+        }
+        static object Internal(string type, string method, params object[] args)
+        {
+            return typeof(QueueControl).Assembly.GetType("PELMEDEX.ThinClient.Interactions." + type)
+                .GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public).Invoke(null, args);
+        }
+
+        [Fact] // job 4: a consult call to bob, then Transfer Now hands the caller over to bob and ends the consult
+        public void ConsultThenTransferHandsTheCallerToTheConsultedUser()
+        {
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Jay Jones");
+            StandInServer.Instance.Pickup(call.Id, "alice");
+            var mgr = PELMEDEX.IceLib.Interactions.InteractionsManager.GetInstance(ConnManager.IceLibSession);
+            using (var t = new TransferActions(mgr.CreateInteraction(new PELMEDEX.IceLib.Interactions.InteractionId(call.Id.ToString())), "System Queue:alice"))
+            {
+                t.MakeConsultCall("1002");
+                Assert.True(Until(() => t.ConsultInteraction != null));
+                var consult = StandInServer.Instance.Find(t.ConsultInteraction.InteractionId.Id);
+                t.TransferNow();
+                Assert.True(Until(() => call.Queues.Contains("User:bob") && consult.IsDisconnected));
+                Assert.True(t.ConsultTransferred);
+            }
+        }
+
+        [Fact] // job 5: the dial pad service sends the digits to the connected call and stops when it ends
+        public void DialPadServicePlaysDigitsOnTheConnectedCall()
+        {
+            using (var pad = new ICDialPadService())
+            {
+                pad.NewConn();
+                Assert.False(pad.SendDigits('1'));
+                ServerInteraction call = StandInServer.Instance.MakeCall("alice", "+1 317 555 0177");
+                Assert.True(Until(() => pad.ActiveConnection));
+                Assert.True(pad.SendDigits('4', '2'));
+                Assert.True(Until(() => call["Eic_PlayedDigits"] == "42"));
+                pad.Disconnect();
+                Assert.True(Until(() => call.IsDisconnected && !pad.ActiveConnection));
+            }
+        }
+
+        [Fact] // job 9: a connected call naming a screen pop pops it with the parsed pop data; a licensed pop is refused
+        public void ScreenPopMonitorPopsNamedPopsWithParsedData()
+        {
+            var popped = new List<IDictionary<string, string>>();
+            var pop = new NamedPop { Name = "Crm", Popped = popped };
+            var service = Services.Instance.GetInstance<PELMEDEX.InteractionClient.AddIn.IScreenPopService>();
+            service.Add(pop); service.Add(new LicensedPop { Name = "Paid", Popped = popped });
+            var monitor = Services.Instance.GetInstance<IScreenPopMonitor>();
+            monitor.Start();
+            try
+            {
+                Incoming(InteractionKind.Call, "User:alice", "Kim Kay", "Eic_ScreenPopName", "Paid");
+                ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Kim Kay", "Eic_ScreenPopName", "Crm", "Eic_ScreenPopData", @"Account = 42 | Note=a\|b");
+                Assert.True(Until(() => popped.Count > 0));
+                Assert.Equal("42", popped[0]["account"]);
+                Assert.Equal("a|b", popped[0]["Note"]);
+                Assert.Equal("Kim Kay", popped[0]["Eic_RemoteName"]);
+                Assert.Single(popped);
+            }
+            finally { monitor.Stop(); service.Remove(pop); }
+        }
+
+        [Fact] // job 13: the add-in API's watched interaction reads, writes and reports changes of the server's attributes
+        public void AddInWatchedInteractionFollowsTheServer()
+        {
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Lee Lane");
+            var service = Services.Instance.GetInstance<PELMEDEX.InteractionClient.AddIn.IInteractionService>();
+            using (var w = service.GetInteraction(call.Id.ToString(), new[] { "Eic_RemoteName", "Eic_State", "Eic_Note" }))
+            {
+                int changed = 0;
+                w.InteractionChanged += (o, e) => changed++;
+                Assert.Equal("Lee Lane", w.GetAttribute("Eic_RemoteName"));
+                w.SetAttribute("Eic_Note", "VIP");
+                Assert.True(Until(() => call["Eic_Note"] == "VIP"));
+                StandInServer.Instance.Pickup(call.Id, "alice");
+                Assert.True(Until(() => changed > 0 && w["Eic_State"] == "C"));
+            }
+        }
+    }
+
+    class NamedPop : PELMEDEX.InteractionClient.AddIn.IScreenPop
+    {
+        public List<IDictionary<string, string>> Popped;
+        public string Name { get; set; }
+        public IEnumerable<string> AdditionalAttributes { get { return new[] { "Eic_RemoteName", "Account" }; } }
+        public void Pop(IDictionary<string, string> attributes) { Popped.Add(attributes); }
+    }
+
+    [PELMEDEX.ThinClient.Attributes.RequiredLicense("I3_FEATURE_SCREENPOP")]
+    class LicensedPop : NamedPop { }
+}
