@@ -759,6 +759,7 @@ namespace PELMEDEX.ThinClient.MainForm
                 // Opening a file through the edit verb passes -edit, which runs the edit-only
                 // branch of StartDialogs.
                 editKey.SetValue("", Application.ExecutablePath + " -edit \"%1\""); // added the "-edit flag
+                foreach (RegistryKey key in new RegistryKey[] { i3clientKey, prodKey, iconKey, shellKey, openKey, editKey }) key.Close(); // Mono's registry writes values only when a key is closed
             }
             catch (System.Security.SecurityException ex)
             {

@@ -100,11 +100,11 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 						string[][] sabtnitemWorkgroup = null;
 						// Both settings are read together and used only when exactly two results
 						// come back: index 0 for directories, index 1 for queues. Only the first
-						// value of each is read.
+						// value of each is read; a setting never stored comes back empty and reads as "".
 						if (ConnManager.UserSettings.UserSettingsGetValues(asettings, out sabtnitemWorkgroup) && sabtnitemWorkgroup.Length == 2)
 						{
 							bool bDisableDirectoryEditing;
-							if (PELMEDEX.ThinClient.Config.DataManager.CDSSetting.ConvertStringToBool(sabtnitemWorkgroup[0][0], out bDisableDirectoryEditing))
+							if (PELMEDEX.ThinClient.Config.DataManager.CDSSetting.ConvertStringToBool(sabtnitemWorkgroup[0].Length > 0 ? sabtnitemWorkgroup[0][0] : "", out bDisableDirectoryEditing))
 							{
 								// Reverse the logic since the config client sends the negated value
 								// when it saves a preference.
@@ -112,7 +112,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 							}
 
 							bool bDisableQueueEditing;
-							if (PELMEDEX.ThinClient.Config.DataManager.CDSSetting.ConvertStringToBool(sabtnitemWorkgroup[1][0], out bDisableQueueEditing))
+							if (PELMEDEX.ThinClient.Config.DataManager.CDSSetting.ConvertStringToBool(sabtnitemWorkgroup[1].Length > 0 ? sabtnitemWorkgroup[1][0] : "", out bDisableQueueEditing))
 							{
 								// Reverse the logic since the config client sends the negated value
 								// when it saves a preference.

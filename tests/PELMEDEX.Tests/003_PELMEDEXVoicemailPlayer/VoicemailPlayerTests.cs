@@ -13,6 +13,7 @@ using Xunit;
 
 namespace PELMEDEX.Tests.VoicemailPlayer
 {
+    using MainForm = PELMEDEX.Voicemail.Player.MainForm; // PELMEDEX.Tests.MainForm (022 tests) would hide it
     [Collection("VoicemailPlayer")]
     public class VoicemailPlayerTests
     {

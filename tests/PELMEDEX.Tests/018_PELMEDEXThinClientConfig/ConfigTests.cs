@@ -16,7 +16,7 @@ using Xunit;
 namespace PELMEDEX.Tests.Config
 {
     [Collection("Trace")]
-    public class ConfigTests : IDisposable
+    public class ConfigTests : IDisposable, IClassFixture<PELMEDEX.Tests.Plugins.PluginFixture>   // the fixture loads the plug-ins with a test plug-in
     {
         readonly IServiceLocator _before = ServiceLocator.Current;
         public ConfigTests() { ServiceLocator.Initialize(new PELMEDEX.Tests.Desktop.Locator()); }
@@ -132,21 +132,19 @@ namespace PELMEDEX.Tests.Config
             string v; ConnManager.UserSettings.UserSettingsGetValue("Auto Play Voicemail", out v);
             Assert.Equal("Yes", v);
         }
-            [Fact] // job 8: ticking a plug-in on the PLUGIN page and saving activates and starts it
+        [Fact] // job 8: ticking a plug-in on the PLUGIN page and saving activates and starts it; unticking turns it off
         public void PluginPageActivatesPlugin()
         {
-            using (new PELMEDEX.Tests.Plugins.PluginFixture())
-            {
-                var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
-                int started = PELMEDEX.Tests.Plugins.Starter.Started;
-                lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in").Checked = true;
-                Assert.True(lv.SaveCurrentValue());
-                Assert.True(LocalSettings.GetValue("Plugin.TestPlugin", false));
-                Assert.Equal(started + 1, PELMEDEX.Tests.Plugins.Starter.Started);
-                lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in").Checked = false;
-                Assert.True(lv.SaveCurrentValue());
-                Assert.False(LocalSettings.GetValue("Plugin.TestPlugin", true));
-            }
+            var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
+            var item = lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in");
+            int started = PELMEDEX.Tests.Plugins.Starter.Started;
+            item.Checked = true;
+            Assert.True(lv.SaveCurrentValue());
+            Assert.True(LocalSettings.GetValue("Plugin.TestPlugin", false));
+            Assert.Equal(started + 1, PELMEDEX.Tests.Plugins.Starter.Started);
+            item.Checked = false;
+            Assert.True(lv.SaveCurrentValue());
+            Assert.False(LocalSettings.GetValue("Plugin.TestPlugin", true));
         }
 
         static void CloseMessageBoxes(object s, EventArgs e) { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList()) f.Close(); }
@@ -168,6 +166,7 @@ namespace PELMEDEX.Tests.Config
                     var queues = (ComboBox)f.Controls.Find("m_queues", true).Single();
                     Assert.DoesNotContain("alice", queues.Items.Cast<string>());   // her own queue is left out
                     queues.SelectedItem = "bob";
+                    f.Controls.Find("m_label", true).Single().Text = "Bob";   // the name it is shown under
                     f.DialogResult = DialogResult.OK;
                     t.Tick += CloseMessageBoxes; t.Start();
                     ok.Invoke(f, new object[] { null, EventArgs.Empty });
@@ -175,6 +174,7 @@ namespace PELMEDEX.Tests.Config
                 }
                 Assert.Equal(MonitoredQueueType.User, q.QueueType);
                 Assert.Equal("bob", q.QueueName);
+                Assert.Equal("Bob", q.FriendlyName);
                 if (n == 0) list.Add(q);
             }
         }
@@ -192,6 +192,20 @@ namespace PELMEDEX.Tests.Config
             File.Delete(wav);
             string v; ConnManager.UserSettings.UserSettingsGetValue("Call Sound", out v);
             Assert.Equal(wav, v);
+        }
+            [Fact] // job 6: the page-management dialog lists the built-in page categories; ticking a page not yet shown marks it to be added
+        public void ClientPageDialogListsCategoriesAndMarksPageToAdd()
+        {
+            Connect("Yes");
+            using (var dlg = new ClientPageDlg(ClientDockArea.DockAreas.Count > 0 ? ClientDockArea.DockAreas.Item(0) : new ClientDockArea(), null))
+            {
+                var tree = (TreeView)dlg.Controls.Find("categories", true).Single();
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text.Trim() == "Dial pad");
+                var page = ((ListView)dlg.Controls.Find("pages", true).Single()).Items.Cast<ListViewItem>().Single(i => i.Text == "Dial Pad");
+                Assert.False(page.Checked);
+                page.Checked = true;
+                Assert.True(dlg.Controls.Find("apply", true).Single().Enabled);
+            }
         }
     }
 }

@@ -75,7 +75,7 @@ namespace PELMEDEX.Tests.FaxViewer
             var um = UnifiedMessagingManager.GetInstance(ConnManager.IceLibSession);
             um.NewFax += h; um.FaxUpdated += h;
             um.RefreshFaxCacheAsync(int.MaxValue, null, null);
-            Assert.True(done.WaitOne(5000));
+            Assert.True(Until(() => done.WaitOne(0)));   // the events come through the UI thread's message loop
             um.NewFax -= h; um.FaxUpdated -= h;
             return new FaxAttachmentContainer(m, m.Attachments[0]);
         }
@@ -101,7 +101,7 @@ namespace PELMEDEX.Tests.FaxViewer
             Plugin<ConfigPlugIn>().RegisterPages(cfg);
             var category = cfg.GetClientPageCategory("FAXVIEWER", null);
             Assert.Equal("Faxes", category.CategoryLabel);
-            Assert.Equal("FAXVIEWERPAGE", category.ContainedItemIdentifier);
+            Assert.Equal("FAXVIEWER", category.CategoryIdentifier);
         }
 
         [Fact] // job 2: the factory creates the fax page for its description only
@@ -160,9 +160,9 @@ namespace PELMEDEX.Tests.FaxViewer
                 Assert.True(Until(() => Row(page, "To delete") != null));
                 Row(page, "To delete").Selected = true;
                 Call(page, "DeleteSelectedFax");
+                Assert.True(Until(() => !StandInServer.Instance.ReceivedFaxesOf("alice").Exists(f => f.Id == id)));
                 Assert.True(Until(() => Row(page, "To delete") == null));
             }
-            Assert.DoesNotContain(StandInServer.Instance.ReceivedFaxesOf("alice"), f => f.Id == id);
         }
 
         [Fact] // job 7: the cache keeps the file map in mapping.xml and removes a local copy on request

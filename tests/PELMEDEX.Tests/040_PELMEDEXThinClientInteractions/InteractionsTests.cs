@@ -75,6 +75,26 @@ namespace PELMEDEX.Tests.Interactions
             for (int i = 0; i + 1 < attrs.Length; i += 2) a[attrs[i]] = attrs[i + 1];
             return StandInServer.Instance.CreateInteraction(kind, queue, a);
         }
+        /// <summary>Adds an element to the server's data file (as a person would) and waits for the server to re-read it.</summary>
+        static void AddToFile(string list, string xml)
+        {
+            string file = Environment.GetEnvironmentVariable("PELMEDEX_SERVER_DATA");
+            var doc = System.Xml.Linq.XDocument.Load(file);
+            var parent = doc.Root.Element(list) ?? new System.Xml.Linq.XElement(list);
+            if (parent.Parent == null) doc.Root.Add(parent);
+            parent.Add(System.Xml.Linq.XElement.Parse(xml));
+            doc.Save(file);
+        }
+        /// <summary>An interaction that arrives through the data file.</summary>
+        static ServerInteraction FromFile(string xml)
+        {
+            string key = Guid.NewGuid().ToString("N");
+            AddToFile("Interactions", xml.Replace("<Interaction ", "<Interaction id='" + key + "' "));
+            ServerInteraction found = null;
+            Assert.True(Until(() => (found = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i[StandInServer.FileKeyAttribute] == key)) != null), "DBG " + StandInServer.Instance.DataFile + " env " + Environment.GetEnvironmentVariable("PELMEDEX_SERVER_DATA") + " q=" + string.Join(";", StandInServer.Instance.QueueContents("User:alice").Select(i => i + "/" + i[StandInServer.FileKeyAttribute])));
+            return found;
+        }
+        static T Named<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true).Single(); }
         /// <summary>A queue page, watching, with the interaction selected; gives the page's action of the given type.</summary>
         static ThinClient.Common.Action Act(QueueControl page, ServerInteraction si, string action)
         {
@@ -148,7 +168,9 @@ namespace PELMEDEX.Tests.Interactions
         {
             using (var pad = new ICDialPadService())
             {
+                foreach (var live in StandInServer.Instance.QueueContents("User:alice")) StandInServer.Instance.Disconnect(live.Id); // other tests' calls
                 pad.NewConn();
+                Assert.True(Until(() => !pad.ActiveConnection));
                 Assert.False(pad.SendDigits('1'));
                 ServerInteraction call = StandInServer.Instance.MakeCall("alice", "+1 317 555 0177");
                 Assert.True(Until(() => pad.ActiveConnection));
@@ -157,6 +179,18 @@ namespace PELMEDEX.Tests.Interactions
                 pad.Disconnect();
                 Assert.True(Until(() => call.IsDisconnected && !pad.ActiveConnection));
             }
+        }
+
+        [Fact] // job 6: the chat window shows what the visitor writes and sends the agent's answer
+        public void ChatWindowShowsTheVisitorsTextAndSendsTheAnswer()
+        {
+            ServerInteraction chat = FromFile("<Interaction type='Chat' queue='User:alice' remoteName='Ned North'><Text>Where is my parcel?</Text></Interaction>");
+            StandInServer.Instance.Pickup(chat.Id, "alice");
+            var form = InteractionForm.ShowCommonForm(new Interaction(chat.Id), "System Queue:alice");
+            Assert.True(Until(() => Named<RichTextBox>(form, "_rtbConversation").Text.Contains("Where is my parcel?")), "DBG conv=[" + Named<RichTextBox>(form, "_rtbConversation").Text + "] " + chat + " tr=" + StandInServer.Instance.ChatTranscript(chat.Id).Count + " form=" + form + " vis=" + form.Visible);
+            Named<RichTextBox>(form, "_rtbNewText").Text = "It arrives today.";
+            Named<Button>(form, "_btAddText").PerformClick();
+            Assert.True(Until(() => StandInServer.Instance.ChatTranscript(chat.Id).Any(t => t.UserId == "alice" && t.Text == "It arrives today.")));
         }
 
         [Fact] // job 9: a connected call naming a screen pop pops it with the parsed pop data; a licensed pop is refused
@@ -179,6 +213,14 @@ namespace PELMEDEX.Tests.Interactions
                 Assert.Single(popped);
             }
             finally { monitor.Stop(); service.Remove(pop); }
+        }
+
+        [Fact] // job 10: the server's custom buttons come onto the queue page's toolbar
+        public void CustomButtonsFromTheServerAppearOnTheToolbar()
+        {
+            var page = Page(new MyInteractions());
+            var bar = page.Controls.OfType<ThinClient.Common.ActionsToolStrip>().Single();
+            Assert.True(Until(() => bar.GetShownButtons().Contains("CUSTOM_BUTTON_Escalate")));
         }
 
         [Fact] // job 13: the add-in API's watched interaction reads, writes and reports changes of the server's attributes

@@ -19,6 +19,7 @@ using Xunit;
 
 namespace PELMEDEX.Tests.ThinFax
 {
+    using MainForm = PELMEDEX.ThinFax.MainForm.MainForm; // PELMEDEX.Tests.MainForm (022 tests) would hide it
     /// <summary>One test per job of the fax program (053), through its own forms, on the stand-in server's default company.</summary>
     [Collection("ThinFax")]
     public class ThinFaxTests

@@ -12,14 +12,16 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
     {
         private readonly Dictionary<string, FaxMessage> m_ReceivedFaxes = new Dictionary<string, FaxMessage>();
         private bool m_WatchingFaxes;
+        private System.Threading.SynchronizationContext m_FaxContext;
 
         public event EventHandler<FaxEventArgs> NewFax;
         public event EventHandler<FaxEventArgs> FaxUpdated;
         public event EventHandler<FaxEventArgs> FaxDeleted;
 
-        /// <summary>Reads the newest faxes (up to maxFaxes): NewFax for those not cached yet, FaxUpdated for cached ones, FaxDeleted for those gone.</summary>
+        /// <summary>Reads the newest faxes (up to maxFaxes), raising on the caller's synchronization context: NewFax for those not cached yet, FaxUpdated for cached ones, FaxDeleted for those gone.</summary>
         public void RefreshFaxCacheAsync(int maxFaxes, AsyncCompletedEventHandler completed, object userState)
         {
+            m_FaxContext = System.Threading.SynchronizationContext.Current ?? m_FaxContext;   // fax events go to the caller's (UI) thread
             Run(() =>
             {
                 Session.CheckSession();
@@ -66,7 +68,9 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
 
         private void RaiseFax(EventHandler<FaxEventArgs> handler, FaxMessage message)
         {
-            if (handler != null) handler(this, new FaxEventArgs(message));
+            if (handler == null) return;
+            if (m_FaxContext != null) m_FaxContext.Post(delegate { handler(this, new FaxEventArgs(message)); }, null);
+            else handler(this, new FaxEventArgs(message));
         }
     }
 }
