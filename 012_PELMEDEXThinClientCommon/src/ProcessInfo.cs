@@ -12,7 +12,9 @@ namespace PELMEDEX.ThinClient.Common
 		{
 			Process p = Process.GetCurrentProcess();
 			// MainModule can throw. RunningInProcess turns that into UNKNOWN.
-			String strName = Path.GetFileNameWithoutExtension(p.MainModule.ModuleName);
+			// Under Mono the process module is the runtime itself, so the program is the entry assembly.
+			Assembly entry = Assembly.GetEntryAssembly();
+			String strName = Type.GetType("Mono.Runtime") != null && entry != null ? entry.GetName().Name : Path.GetFileNameWithoutExtension(p.MainModule.ModuleName);
 			if( strName == null)
 				strName = string.Empty;
 			return strName;

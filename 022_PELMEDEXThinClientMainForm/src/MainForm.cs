@@ -1519,6 +1519,14 @@ namespace PELMEDEX.ThinClient.MainForm
         {
             // Initialize the ClientCoreLibrary
             _clientcore.InitPlugins(this._plugins_PluginFailureEvent);
+
+            // The plug-ins' main-menu handlers add their top-level menus and fill them.
+            foreach (AMainMenuHandler handler in PELMEDEX.ThinClient.Plugins.PluginManager.Instance().GetObjectsByType(typeof(AMainMenuHandler)))
+            {
+                _mainMenuExtenders.Add(handler);
+                foreach (ToolStripMenuItem item in handler.AddMainMenuItems())
+                    if (item != null) { _mainmenu.Items.Add(item); handler.AddSubMenuItems(item); }
+            }
         }
 
         private void Initialize_CreateTabPages()

@@ -47,6 +47,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
         private Autoreconnect()
         {
+            ConnManager.Subscribe(this);
         }
 
         /// <summary>
@@ -73,7 +74,7 @@ namespace PELMEDEX.ThinClient.Desktop
             // The random default spreads reconnect attempts from many clients over 20 to 39
             // seconds; the upper bound of Next is excluded.
             int reconnectTime = LocalSettings.GetConfigValue("ConnectionDownReconnectTime", _randnum.Next(20, 40));
-            ConnManager.Session.IceLibSession.SetAutoReconnectInterval(reconnectTime);
+            ConnManager.IceLibSession.SetAutoReconnectInterval(reconnectTime);
         }
 
         /// <summary>
@@ -92,7 +93,7 @@ namespace PELMEDEX.ThinClient.Desktop
                 maximumTime = 60;
             }
 
-            ConnManager.Session.IceLibSession.SetAutoReconnectInterval(reconnectTime, maximumTime);
+            ConnManager.IceLibSession.SetAutoReconnectInterval(reconnectTime, maximumTime);
         }
 
         private void SetAutoreconnectInterval()
@@ -130,9 +131,9 @@ namespace PELMEDEX.ThinClient.Desktop
                         _instance._arrPausers.Add(whosasking);
                         try
                         {
-                            if (ConnManager.Session != null)
+                            if (ConnManager.IceLibSession != null)
                             {
-                                ConnManager.Session.AutoReconnect = false;
+                                ConnManager.IceLibSession.AutoReconnectEnabled = false;
                             }
                         }
                         catch (Exception ex)
@@ -162,9 +163,9 @@ namespace PELMEDEX.ThinClient.Desktop
                     {
                         try
                         {
-                            if (ConnManager.Session != null)
+                            if (ConnManager.IceLibSession != null)
                             {
-                                ConnManager.Session.AutoReconnect = true;
+                                ConnManager.IceLibSession.AutoReconnectEnabled = true;
                             }
                         }
                         catch (Exception ex)
@@ -186,6 +187,7 @@ namespace PELMEDEX.ThinClient.Desktop
                 // Only the current instance clears the singleton, so disposing an older instance
                 // leaves the newer one in place.
                 _instance = null;
+                ConnManager.Unsubscribe(this);
             }
         }
     }

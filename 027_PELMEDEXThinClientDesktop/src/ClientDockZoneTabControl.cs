@@ -484,34 +484,13 @@ namespace PELMEDEX.ThinClient.Desktop
 						return;
 					}
 
-					//Calculate how many pages to move up or down
-					if(indexToMoveTo < indexOfPage)
-					{
-						//move up
-						if(indexOfPage < DockingTabControl.TabPages.Count)
-						{
-							TraceTopics.Desktop.verbose("Shifting the pages out");
-							for(int i = indexOfPage - 1; i >= indexToMoveTo; i--)
-							{
-								DockingTabControl.TabPages[i + 1] = DockingTabControl.TabPages[i];
-							}
-						}
-					}
-					else
-					{
-						//move down (the page at the plus one spot is already there)
-						if(indexOfPage + 1 < DockingTabControl.TabPages.Count)
-						{
-							TraceTopics.Desktop.verbose("Shifting the pages in");
-							for(int i = indexOfPage + 1; i < indexToMoveTo; i++)
-							{
-								DockingTabControl.TabPages[i - 1] = DockingTabControl.TabPages[i];
-							}
-						}
-					}
-
-					//put the page now at the correct spot
-					DockingTabControl.TabPages[indexToMoveTo] = pageToMove;
+					// Remove and insert: shifting pages through the TabPages indexer lost pages on Mono.
+					// Mono reads a stale SelectedIndex while it removes the selected last page, so the first page is selected meanwhile.
+					TabPage selected = DockingTabControl.SelectedTab;
+					DockingTabControl.SelectedIndex = 0;
+					DockingTabControl.TabPages.Remove(pageToMove);
+					DockingTabControl.TabPages.Insert(indexToMoveTo, pageToMove);
+					DockingTabControl.SelectedTab = selected;
 
 					TraceTopics.Desktop.verbose("Succesfully moved page {} to spot {}", dockpage.PageDescription.PageID, indexToMoveTo);
 

@@ -213,7 +213,7 @@ namespace PELMEDEX.ThinClient.Docking
 
                 for (int i = 0; i < m_dockTabControl.TabPages.Count; i++)
                 {
-                    if (!bShowAsSelected || !m_bIsEntered || m_dockTabControl.SelectedTab != m_dockTabControl.TabPages[i])
+                    if (!bShowAsSelected || !m_bIsEntered || m_dockTabControl.SelectedIndex != i) // index: Mono's SelectedTab throws while a tab is being removed
                     {
                         if (m_dockTabControl.TabPages[i].ImageIndex != -1)
                         {

@@ -33,6 +33,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		/// <param name="bCanUndo">Can undo this replace?</param>
 		public void ReplaceSel(string newText, bool bCanUndo)
 		{
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT) { SelectedText = newText; return; } // no rich-edit messages off Windows
 			// send the message to the control (EM_REPLACESEL)
 			Win32.SendMessage(this.Handle, 194u, (bCanUndo ? 1 : 0), newText);
 

@@ -92,7 +92,7 @@ namespace PELMEDEX.ThinClient.Directory
 
 						if ( hitTestInfo.Type == DataGridViewHitTestType.Cell )
 						{
-							entry = _directory.GetContactEntryAtPoint( clientPoint.X, clientPoint.Y );
+							entry = _directory.GetContactEntryAtPoint( clientPoint );
 
 							if ( entry != null )
 							{
@@ -213,7 +213,7 @@ namespace PELMEDEX.ThinClient.Directory
 							Point clientPoint =
 								_directory.DirectoryDataGridView.PointToClient( new Point( e.X, e.Y ) );
 
-							entry = _directory.GetContactEntryAtPoint( clientPoint.X, clientPoint.Y );
+							entry = _directory.GetContactEntryAtPoint( clientPoint );
 
 						}
 						else if ( _speeddial != null )

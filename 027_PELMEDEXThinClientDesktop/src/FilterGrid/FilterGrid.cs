@@ -151,6 +151,9 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
                 _columnreorder = new ColumnReorder(this, _strStorageRoot);
 
                 UpdateColumnStyles();
+                // Mono applies a table style only when the data source is set, so the grid is bound again now that the style maps the table.
+                _filterdatagrid.DataSource = null;
+                _filterdatagrid.DataSource = _datatable;
 
                 _linkcolumnmousewatcher = new LinkColumnsMouseWatcher(this);
 

@@ -33,13 +33,14 @@ namespace PELMEDEX.Client.Common.UI
             foreach (DataColumn c in table.Columns)
             {
                 if (hidden.Contains(c.ColumnName)) continue;
-                DataGridViewColumn col = links.Contains(c.ColumnName) ? new DataGridViewLinkColumn { TrackVisitedState = false }
+                DataGridViewColumn col = links.Contains(c.ColumnName) ? new DataGridViewLinkColumn()
                     : c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                 col.Name = c.ColumnName;
                 col.HeaderText = c.Caption;
                 col.DataPropertyName = c.ColumnName;
                 col.SortMode = c.DataType == typeof(object) ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
                 Grid.Columns.Add(col);
+                if (col is DataGridViewLinkColumn) ((DataGridViewLinkColumn)col).TrackVisitedState = false; // Mono's setter needs the column in a grid
             }
             Grid.DataSource = m_View;
             ApplyFilter();

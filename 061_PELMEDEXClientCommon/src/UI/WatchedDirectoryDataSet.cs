@@ -73,7 +73,7 @@ namespace PELMEDEX.Client.Common.UI
                     DirectoryRow row = Directory.FindByEntryId(c.EntryId);
                     bool isNew = row == null;
                     if (isNew) { row = Directory.NewDirectoryRow(); row.EntryId = c.EntryId; }
-                    UserStatus status = HasStatus && !string.IsNullOrEmpty(c.UserId) ? m_Statuses[c.UserId] : null;
+                    UserStatus status = HasStatus && !string.IsNullOrEmpty(c.UserId) && m_Statuses.IsWatching(c.UserId) ? m_Statuses[c.UserId] : null;
                     row.BeginEdit();
                     UpdateDirectoryRow(row, c, status);
                     row.EndEdit();
@@ -89,7 +89,9 @@ namespace PELMEDEX.Client.Common.UI
                 m_Statuses = new UserStatusList(PeopleManager.GetInstance(m_Session));
                 m_Statuses.WatchedObjectsChanged += OnStatusesChanged;
             }
-            m_Statuses.ChangeWatchedUsersAsync(userIds, null, true, null, null);
+            if (userIds.All(m_Statuses.IsWatching)) return;
+            // The watch starts later: the rows get their statuses once it has (until then they have none).
+            m_Statuses.ChangeWatchedUsersAsync(userIds, null, true, delegate(object s, AsyncCompletedEventArgs a) { if (a.Error == null) Post(Fill); }, null);
         }
 
         private void OnStatusesChanged(object sender, WatchedObjectsEventArgs<UserStatusProperty> e)

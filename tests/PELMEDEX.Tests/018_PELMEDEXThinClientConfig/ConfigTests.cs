@@ -10,7 +10,6 @@ using PELMEDEX.ThinClient.Config.DataBuffer;
 using PELMEDEX.ThinClient.Config.DataManager;
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Plugins;
 using Xunit;
 
 namespace PELMEDEX.Tests.Config
@@ -135,9 +134,10 @@ namespace PELMEDEX.Tests.Config
         [Fact] // job 8: ticking a plug-in on the PLUGIN page and saving activates and starts it; unticking turns it off
         public void PluginPageActivatesPlugin()
         {
+            LocalSettings.SetValues("Plugins_ia_imposed_enabled_list", new string[0]);   // no server-imposed list left by other tests
             var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
             var item = lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in");
-            int started = PELMEDEX.Tests.Plugins.Starter.Started;
+            int started = PELMEDEX.Tests.Plugins.Starter.Started, stopped = PELMEDEX.Tests.Plugins.Starter.Stopped;
             item.Checked = true;
             Assert.True(lv.SaveCurrentValue());
             Assert.True(LocalSettings.GetValue("Plugin.TestPlugin", false));
@@ -145,6 +145,7 @@ namespace PELMEDEX.Tests.Config
             item.Checked = false;
             Assert.True(lv.SaveCurrentValue());
             Assert.False(LocalSettings.GetValue("Plugin.TestPlugin", true));
+            Assert.Equal(stopped + 1, PELMEDEX.Tests.Plugins.Starter.Stopped);
         }
 
         static void CloseMessageBoxes(object s, EventArgs e) { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList()) f.Close(); }

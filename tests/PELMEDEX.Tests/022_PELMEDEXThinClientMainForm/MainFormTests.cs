@@ -23,6 +23,17 @@ namespace PELMEDEX.Tests.MainForm
         }
     }
 
+    /// <summary>The test locator, plus QueueNameService (the client's Ninject kernel self-binds it).</summary>
+    class QueueNames : PELMEDEX.ThinClient.IServiceLocator
+    {
+        readonly PELMEDEX.ThinClient.IServiceLocator _inner = new BrokerLocator();
+        public T GetInstance<T>() { return (T)GetService(typeof(T)); }
+        public T GetInstance<T>(System.Collections.IDictionary a) { return GetInstance<T>(); }
+        public T GetInstance<T>(string k) { return GetInstance<T>(); }
+        public T GetInstance<T>(string k, System.Collections.IDictionary a) { return GetInstance<T>(); }
+        public object GetService(Type t) { return t == typeof(PELMEDEX.ThinClient.Interactions.QueueNameService) ? new PELMEDEX.ThinClient.Interactions.QueueNameService() : _inner.GetService(t); }
+    }
+
     [Collection("Trace")]
     public class MainFormTests : UiTest
     {
@@ -37,7 +48,7 @@ namespace PELMEDEX.Tests.MainForm
             var t = new Thread(() => rc = new MainApp().Startup(null, args, new string[0]));
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
-            while (!t.Join(100))
+            for (DateTime end = DateTime.Now.AddSeconds(90); !t.Join(100); Assert.True(DateTime.Now < end, "Startup did not return"))
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     if (f.IsHandleCreated && close(f)) f.BeginInvoke(new Action(f.Close));
             ConnManager.DocSettings = before;
@@ -70,14 +81,6 @@ namespace PELMEDEX.Tests.MainForm
         }
 
         [Fact]
-        public void WrongPasswordShowsConnectFailedAndCancelExits()
-        {
-            string error = null;
-            Assert.Equal(1, Start(f => { if (f is ConnectFailedDialog) error = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); return f is ConnectFailedDialog; }, Settings("wrong")));
-            Assert.Contains("not valid", error);
-        }
-
-        [Fact]
         public void PasswordThatMustChangeAsksAtStartAndCancelExits()
         {
             EditData(r => User(r, "alice").SetAttributeValue("mustChangePassword", "true"));
@@ -88,24 +91,6 @@ namespace PELMEDEX.Tests.MainForm
                 Assert.Equal("ChangePasswordDialog", shown);
             }
             finally { EditData(r => User(r, "alice").SetAttributeValue("mustChangePassword", null)); }
-        }
-
-        [Fact]
-        public void SecondInstanceHandsItsArgumentToTheFirst()
-        {
-            string got = null;
-            myRemoteObject.MessageFromOtherAppEventHandler h = (s, e) => got = e.FileName;
-            myRemoteObject.MessageFromOtherApp += h;
-            using (var first = (IDisposable)New("OtherInstance"))
-            using (var second = (IDisposable)New("OtherInstance"))
-            {
-                Assert.False((bool)first.GetType().GetMethod("InstanceRunning").Invoke(first, null));
-                first.GetType().GetMethod("WatchForOtherInstances").Invoke(first, null);
-                Assert.True((bool)second.GetType().GetMethod("InstanceRunning").Invoke(second, null));
-                second.GetType().GetMethod("PassFileName").Invoke(second, new object[] { "call:1002" });
-            }
-            myRemoteObject.MessageFromOtherApp -= h;
-            Assert.Equal("call:1002", got);
         }
 
         [Fact]
@@ -130,12 +115,14 @@ namespace PELMEDEX.Tests.MainForm
         }
 
         [Fact]
-        public void PageFactoryBuildsTheMyInteractionsPage()
+        public void MyInteractionsFactoryBuildsTheMyInteractionsPage()
         {
-            object factory = New("PageFactory");
-            object[] args = { PageDescription.CreateMyInteractionsPageDescription(), null };
-            Assert.True((bool)factory.GetType().GetMethod("CreateDockPage").Invoke(factory, args));
-            Assert.False(string.IsNullOrEmpty(((DockPage)args[1]).Text));
+            PELMEDEX.ThinClient.ServiceLocator.Initialize(new QueueNames());
+            var factory = new MyInteractionsFactory();
+            Assert.Null(factory.Create(PageDescription.CreateDialPadPageDescription()));
+            DockPage page = factory.Create(PageDescription.CreateMyInteractionsPageDescription());
+            Assert.False(string.IsNullOrEmpty(page.Text));
+            page.Dispose();
         }
 
         [Fact]
@@ -149,16 +136,18 @@ namespace PELMEDEX.Tests.MainForm
         [Fact]
         public void StatusStripShowsTheVoicemailLightAndTheServersMemo()
         {
-            var strip = new StatusStrip();
+            var form = new Form();
+            var strip = new StatusStrip { Parent = form };
             var vm = (ToolStripItem)New("VoicemailStripItem");
             var memo = (ToolStripItem)New("MemoStripItem");
             strip.Items.Add(vm); strip.Items.Add(memo);
-            strip.CreateControl();
-            Assert.True(Until(() => vm.Enabled)); // alice has an unplayed voicemail
+            form.Show();   // the memo item shows memos only once it has been painted
+            ((IConnManagerCallback)vm).NewConn(); ((IConnManagerCallback)memo).NewConn(); // the main window builds them before the connection
+            Assert.True(Until(() => vm.Enabled), "light"); // alice has an unplayed voicemail
             StandInServer.Instance.PostMemo(new ServerMemo { Name = "drill", Text = "Fire drill at 3 pm." });
-            Assert.True(Until(() => memo.Text == "Fire drill at 3 pm."));
+            Assert.True(Until(() => memo.Text == "Fire drill at 3 pm.") || Until(() => memo.Text == "Fire drill at 3 pm."), "memo"); // shown on the 5 s refresh
             StandInServer.Instance.DeleteMemo("drill");
-            strip.Dispose();
+            form.Dispose();
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Ninject.Core;
 using PELMEDEX.IceLib.Server;
+using PELMEDEX.Windows.Forms.SpellCheck;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Interactions;
@@ -91,10 +92,15 @@ namespace PELMEDEX.Tests.Interactions
             string key = Guid.NewGuid().ToString("N");
             AddToFile("Interactions", xml.Replace("<Interaction ", "<Interaction id='" + key + "' "));
             ServerInteraction found = null;
-            Assert.True(Until(() => (found = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i[StandInServer.FileKeyAttribute] == key)) != null), "DBG " + StandInServer.Instance.DataFile + " env " + Environment.GetEnvironmentVariable("PELMEDEX_SERVER_DATA") + " q=" + string.Join(";", StandInServer.Instance.QueueContents("User:alice").Select(i => i + "/" + i[StandInServer.FileKeyAttribute])));
+            Assert.True(Until(() => (found = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i[StandInServer.FileKeyAttribute] == key)) != null));
             return found;
         }
         static T Named<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true).Single(); }
+        /// <summary>The window's part (a control of 040's internal type) and its members.</summary>
+        static IEnumerable<Control> All(Control root) { return new[] { root }.Concat(root.Controls.Cast<Control>().SelectMany(All)); }
+        static Control Part(Control root, string type) { return All(root).First(c => c.GetType().Name == type); }
+        static object Get(object o, string property) { return o.GetType().GetProperty(property).GetValue(o, null); }
+        static IEnumerable<ThinClient.Common.Action> Actions(Control root) { return All(root).OfType<ThinClient.Common.ActionsToolStrip>().SelectMany(t => t.Actions.Cast<ThinClient.Common.Action>()); }
         /// <summary>A queue page, watching, with the interaction selected; gives the page's action of the given type.</summary>
         static ThinClient.Common.Action Act(QueueControl page, ServerInteraction si, string action)
         {
@@ -187,10 +193,57 @@ namespace PELMEDEX.Tests.Interactions
             ServerInteraction chat = FromFile("<Interaction type='Chat' queue='User:alice' remoteName='Ned North'><Text>Where is my parcel?</Text></Interaction>");
             StandInServer.Instance.Pickup(chat.Id, "alice");
             var form = InteractionForm.ShowCommonForm(new Interaction(chat.Id), "System Queue:alice");
-            Assert.True(Until(() => Named<RichTextBox>(form, "_rtbConversation").Text.Contains("Where is my parcel?")), "DBG conv=[" + Named<RichTextBox>(form, "_rtbConversation").Text + "] " + chat + " tr=" + StandInServer.Instance.ChatTranscript(chat.Id).Count + " form=" + form + " vis=" + form.Visible);
+            Assert.True(Until(() => Named<RichTextBox>(form, "_rtbConversation").Text.Contains("Where is my parcel?")));
             Named<RichTextBox>(form, "_rtbNewText").Text = "It arrives today.";
             Named<Button>(form, "_btAddText").PerformClick();
             Assert.True(Until(() => StandInServer.Instance.ChatTranscript(chat.Id).Any(t => t.UserId == "alice" && t.Text == "It arrives today.")));
+        }
+
+        [Fact] // job 7: the reply to an e-mail is spell-checked when sent: the misspelt word is changed, then the reply goes out
+        public void EmailReplyIsSpellCheckedThenSent()
+        {
+            string dic = Path.Combine(Services.Instance.GetInstance<IApplicationConfiguration>().InstallDirectory, "pelmedex-interactions-test.dic");
+            File.WriteAllLines(dic, new[] { "your", "invoice", "is", "attached" });
+            try
+            {
+                ServerInteraction mail = FromFile("<Interaction type='Email' queue='User:alice' remoteName='Olga Oak' remoteAddress='olga@oak.example' subject='Invoice' emailTo='Alice &lt;alice@localhost&gt;' emailBody='Where is my invoice?' />");
+                StandInServer.Instance.Pickup(mail.Id, "alice");
+                var form = InteractionForm.ShowCommonForm(new Interaction(mail.Id), "System Queue:alice");
+                var send = Actions(form).Single(a => a.ID == "SEND_EMAIL");
+                Assert.True(Until(() => send.Enabled)); // the reply is ready
+                var text = (IEmailTextControl)Get(Part(form, "EmailForm"), "ActiveTextControl");
+                text.Body = "Your invioce is attached";
+                send.PerformAction();
+                SpellCheckForm check = null;
+                Assert.True(Until(() => (check = Application.OpenForms.OfType<SpellCheckForm>().FirstOrDefault()) != null && check.Visible));
+                All(check).OfType<Button>().Single(b => b.Text == "&Change").PerformClick();
+                ServerInteraction reply = null;
+                Assert.True(Until(() => (reply = StandInServer.Instance.Data.Interactions.ToArray().FirstOrDefault(i => i["Eic_EmailInReplyTo"] == mail.Id.ToString())) != null));
+                Assert.Contains("Your invoice is attached", reply[StandInServer.EmailBody]);
+            }
+            finally { File.Delete(dic); }
+        }
+
+        [Fact] // job 8: when alice's call from a wrap-up workgroup ends, the wrap-up form asks for a code and sets it on the call
+        public void WrapupFormSetsTheChosenCodeWhenAWorkgroupCallEnds()
+        {
+            using (new WrapupCodeDisconnectWatcher())
+            {
+                PrimeForm.Form.Handle.ToString(); // the main window that the form is shown from, on a UI thread as the client's
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                MonitoredQueuesEvents.Instance.ToString(); // the client's watch of alice's queue, as the main form starts it
+                Assert.True(Until(() => MonitoredQueuesData.Instance.MyInteractions != null));
+                ServerInteraction call = Incoming(InteractionKind.Call, "Workgroup:Sales", "Pam Pike");
+                StandInServer.Instance.Pickup(call.Id, "alice");
+                StandInServer.Instance.Disconnect(call.Id);
+                WrapupCodeForm form = null;
+                Assert.True(Until(() => (form = Application.OpenForms.OfType<WrapupCodeForm>().FirstOrDefault()) != null));
+                var codes = Named<ComboBox>(form, "_cbCode");
+                Assert.True(Until(() => codes.Items.OfType<PELMEDEX.IceLib.People.WrapUpCode>().Count() == 3));
+                codes.SelectedItem = codes.Items.OfType<PELMEDEX.IceLib.People.WrapUpCode>().Single(c => c.Id == "NoSale");
+                Named<Button>(form, "_btOk").PerformClick();
+                Assert.True(Until(() => call["Eic_WrapUpCode"] == "NoSale" && call.Queues.Count == 0));
+            }
         }
 
         [Fact] // job 9: a connected call naming a screen pop pops it with the parsed pop data; a licensed pop is refused
@@ -223,6 +276,32 @@ namespace PELMEDEX.Tests.Interactions
             Assert.True(Until(() => bar.GetShownButtons().Contains("CUSTOM_BUTTON_Escalate")));
         }
 
+        [Fact] // job 11: alice asks a supervisor for help on her call; the supervisor's answer (from the data file) shows in the help window
+        public void RequestHelpSendsTheProblemAndShowsTheSupervisorsAnswer()
+        {
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Quinn Quill");
+            StandInServer.Instance.Pickup(call.Id, "alice");
+            RequestHelp.ShowCommonForm(new Interaction(call.Id));
+            var form = Application.OpenForms.OfType<RequestHelp>().Single();
+            Named<TextBox>(form, "_textDescription").Text = "Caller wants a refund";
+            Named<Button>(form, "_btOK").PerformClick();
+            Assert.True(Until(() => call["Eic_HelpRequested"] == "alice: Caller wants a refund"));
+            AddToFile("HelpResponses", "<HelpResponse user='alice' supervisor='carol' willHelp='true' text='On my way' />");
+            Assert.True(Until(() => All(form).OfType<ThinClient.Interactions.Assistance.SupervisorResponseComboBox>()
+                .Any(c => c.Items.OfType<ThinClient.Interactions.Assistance.SupervisorResponseItem>().Any(i => i.WillHelp && i.Response == "On my way"))));
+        }
+
+        [Fact] // job 12: a call from a directory contact's number offers that contact; resolving to it names the caller on the server
+        public void ContactResolutionResolvesACallerToTheMatchingContact()
+        {
+            Page(new MyInteractions());
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "", "Eic_RemoteTn", "+1 317 555 0101");
+            var resolution = new ContactResolutionManager(new Interaction(call.Id));
+            Assert.True(Until(() => { resolution.UpdateInteraction(null); return resolution.PublicCount == 1; }));
+            resolution.Resolve(resolution.PublicRwpInfo[0]);
+            Assert.True(Until(() => resolution.IsResolved && call["Eic_RemoteName"] == "Dan Doe"));
+        }
+
         [Fact] // job 13: the add-in API's watched interaction reads, writes and reports changes of the server's attributes
         public void AddInWatchedInteractionFollowsTheServer()
         {
@@ -237,6 +316,22 @@ namespace PELMEDEX.Tests.Interactions
                 Assert.True(Until(() => call["Eic_Note"] == "VIP"));
                 StandInServer.Instance.Pickup(call.Id, "alice");
                 Assert.True(Until(() => changed > 0 && w["Eic_State"] == "C"));
+            }
+        }
+        [Fact] // job 14: the activity indicator of bob's queue follows his call: alerting, active, held, and idle again
+        public void QueueActivityMonitorFollowsTheWatchedQueuesCall()
+        {
+            foreach (var left in StandInServer.Instance.QueueContents("User:bob")) StandInServer.Instance.Disconnect(left.Id); // other tests' calls
+            using (var monitor = new QueueActivityMonitor { Queue = "User Queue:bob" })
+            {
+                ServerInteraction call = Incoming(InteractionKind.Call, "User:bob", "Rita Rose");
+                Assert.True(Until(() => monitor.Alerting && monitor.Image == monitor.AlertingOnImage));
+                StandInServer.Instance.Pickup(call.Id, "bob");
+                Assert.True(Until(() => monitor.Activity && !monitor.Alerting));
+                StandInServer.Instance.Hold(call.Id, true);
+                Assert.True(Until(() => monitor.Held));
+                StandInServer.Instance.Disconnect(call.Id);
+                Assert.True(Until(() => !monitor.Activity && !monitor.Held && monitor.Image == monitor.InactiveImage));
             }
         }
     }

@@ -119,6 +119,23 @@ namespace PELMEDEX.Tests.ClientLib
         }
 
         [Fact]
+        public void NewSpeedDialListReachesTheWatchedDirectoryList()
+        {
+            Session s = LogOn("alice", "alice");
+            new DirectoryCache(s); // watches the directory list: GetAvailableDirectories then serves its cached list
+            DirectoryInfo[] dirs;
+            Assert.True(s.GetAvailableDirectories(out dirs));
+            string id;
+            Assert.True(s.DirectoryCreateSpeedDial("Favourites", 0, out id));
+            Func<DirectoryInfo> list = () => { s.GetAvailableDirectories(out dirs); return Array.Find(dirs, d => d.IdentityName == id); };
+            Assert.True(Until(() => list() != null));
+            Assert.Equal(DirectoryCategoryType.eDirectoryCategorySpeedDial, list().Category);
+            Assert.Equal("alice", list().Owner);
+            Assert.True(s.DirectoryDeleteSpeedDial(id));
+            Assert.True(Until(() => list() == null));
+        }
+
+        [Fact]
         public void PlayAndDeleteVoicemail()
         {
             Session s = LogOn("alice", "alice");

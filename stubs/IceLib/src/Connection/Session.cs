@@ -89,6 +89,7 @@ namespace PELMEDEX.IceLib.Connection
 
         public void Disconnect()
         {
+            m_Lost = false;
             if (ConnectionState != ConnectionState.Up) return;
             m_Bridge.MessageReceived -= OnBridgeMessage;
             StandInServer.Instance.Logoff(UserId);
@@ -96,6 +97,28 @@ namespace PELMEDEX.IceLib.Connection
         }
 
         public void Dispose() { Disconnect(); }
+
+        private bool m_Lost;
+        private Timer m_Reconnect;
+
+        /// <summary>The connection to the server is lost (a network failure, a server restart): the session goes down and, from
+        /// AutoReconnectInterval seconds on, logs on again with its last settings whenever AutoReconnectEnabled is set.</summary>
+        internal void LoseConnection(string message)
+        {
+            if (ConnectionState != ConnectionState.Up) return;
+            m_Bridge.MessageReceived -= OnBridgeMessage;
+            m_Lost = true;
+            SetState(ConnectionState.Down, ConnectionStateReason.ServerNotResponding, message);
+            if (m_Reconnect != null) m_Reconnect.Dispose();
+            m_Reconnect = new Timer(delegate
+            {
+                if (!m_Lost || ConnectionState != ConnectionState.Down) return;
+                try { if (AutoReconnectEnabled) { Connect(m_SessionSettings, m_HostSettings, m_AuthSettings, m_StationSettings); m_Lost = false; return; } }
+                catch (IceLibException) { }
+                m_Reconnect.Change(Math.Max(1, AutoReconnectInterval) * 1000, Timeout.Infinite);
+            });
+            m_Reconnect.Change(Math.Max(1, AutoReconnectInterval) * 1000, Timeout.Infinite);
+        }
 
         public void CheckSession()
         {

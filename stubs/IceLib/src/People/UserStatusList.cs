@@ -55,6 +55,7 @@ namespace PELMEDEX.IceLib.People
                         if (StandInServer.Instance.FindUser(id) == null) throw new IceLibException("Unknown user '" + id + "'.");
                     lock (m_Watched)
                     {
+                        StandInServer.Instance.Changed -= OnServerChanged; StandInServer.Instance.Changed += OnServerChanged;
                         if (replace) m_Watched.Clear();
                         if (usersToAdd != null) m_Watched.UnionWith(usersToAdd);
                         if (usersToRemove != null) m_Watched.ExceptWith(usersToRemove);

@@ -98,6 +98,7 @@ namespace PELMEDEX.IceLib.Server
                     m_BoundUser = null;
                     Push(Message.Type.Connection_Event, 3, w => w.Write(1u).Write((string)e.Item));
                     break;
+                case ServerChange.ConnectionLost: if (Same(e.QueueId, me) && m_Session != null) m_Session.LoseConnection((string)e.Item); break;
                 case ServerChange.ServerSwitched: Push(Message.Type.Connection_Event, 4, w => w.Write(1u).Write(e.QueueId).Write(3952).Write(1)); break;
                 case ServerChange.MemoAdded:
                     ServerMemo m = (ServerMemo)e.Item;

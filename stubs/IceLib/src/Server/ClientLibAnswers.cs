@@ -166,6 +166,11 @@ namespace PELMEDEX.IceLib.Server
                     WriteContacts(m.Payload.Writer, m_Server.FindDirectory(e.QueueId), new[] { (ServerContact)e.Item }, -1L);
                     m_Client.Raise(m);
                     break;
+                case ServerChange.DirectoryAdded: // to watchers of the directory list: its schema, then its info
+                    ServerDirectory added = (ServerDirectory)e.Item;
+                    if (m_WatchDirectoryList) Push(Message.Type.Status_Notify_Event, 0x72, x => { lock (m_Server.SyncRoot) { WriteSchemas(x, new List<ServerDirectory> { added }); WriteInfo(x, added); } });
+                    break;
+                case ServerChange.DirectoryRemoved: if (m_WatchDirectoryList) Push(Message.Type.Status_Notify_Event, 0x74, x => x.Write(e.QueueId)); break;
             }
         }
 
@@ -312,20 +317,30 @@ namespace PELMEDEX.IceLib.Server
             lock (m_Server.SyncRoot)
             {
                 List<ServerDirectory> dirs = m_Server.Data.Directories;
-                Ok(w).Write((uint)dirs.Count);
-                foreach (ServerDirectory d in dirs)
-                {
-                    List<string> cols = Columns(d);
-                    w.Write(d.Name).Write((uint)cols.Count);
-                    for (int k = 0; k < cols.Count; k++) w.Write(1L << k).Write(cols[k]).Write(true).Write(false).Write(false).Write(true);
-                }
+                WriteSchemas(Ok(w), dirs);
                 w.Write((uint)dirs.Count);
-                foreach (ServerDirectory d in dirs)
-                    w.Write(d.Name).Write(d.DisplayName ?? d.Name).Write(d == dirs[0] ? 9u : 11u) // company directory, then public contacts lists
-                     .Write(d.Contacts.Count).Write(false).Write(true).Write(false).Write(0u)
-                     .Write(string.Empty).Write(1).Write(d.Name);
+                foreach (ServerDirectory d in dirs) WriteInfo(w, d);
                 w.Write(new string[0]);
             }
+        }
+
+        private static void WriteSchemas(NotifierWriter w, List<ServerDirectory> dirs)
+        {
+            w.Write((uint)dirs.Count);
+            foreach (ServerDirectory d in dirs)
+            {
+                List<string> cols = Columns(d);
+                w.Write(d.Name).Write((uint)cols.Count);
+                for (int k = 0; k < cols.Count; k++) w.Write(1L << k).Write(cols[k]).Write(true).Write(false).Write(false).Write(true);
+            }
+        }
+
+        /// <summary>A directory's info: the company directory, then public contacts lists; category company, speed dial (with its owner) or general.</summary>
+        private void WriteInfo(NotifierWriter w, ServerDirectory d)
+        {
+            bool first = d == m_Server.Data.Directories[0];
+            w.Write(d.Name).Write(d.DisplayName ?? d.Name).Write(first ? 9u : 11u).Write(d.Contacts.Count).Write(false).Write(true).Write(false)
+             .Write(first ? 15u : d.Owner != null ? 19u : 17u).Write(d.Owner ?? string.Empty).Write(1).Write(d.Name);
         }
 
         private void WriteContacts(NotifierWriter w, ServerDirectory d, ICollection<ServerContact> contacts, long fields)

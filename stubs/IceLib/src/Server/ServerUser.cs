@@ -8,6 +8,8 @@ namespace PELMEDEX.IceLib.Server
     {
         public string Id, Password, DisplayName, Extension, StatusId, Notes, ForwardNumber;
         public bool LoggedIn, OnPhone;
+        /// <summary>The user's sessions lose their connection when this turns on in the data file (attribute connectionLost="true").</summary>
+        public bool ConnectionLost;
         /// <summary>When the current status ends (set with it by a status update).</summary>
         public DateTime? UntilDate, UntilTime;
         /// <summary>When the user entered the current status.</summary>

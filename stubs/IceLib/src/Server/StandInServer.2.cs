@@ -1,5 +1,5 @@
 // Stand-in server for the vendor client SDK (PELMEDEX.IceLib): what the client library (part 050) asks of the server besides
-// calls and settings: memos, forced logoff and switchover, call history, conferences, contact edits, speed dials, filtered
+// calls and settings: memos, forced logoff, lost connections and switchover, call history, conferences, contact edits, speed dials, filtered
 // directories, profiles, voice prompts and user files (kept in the folder <data file>.files beside the data file).
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,8 @@ namespace PELMEDEX.IceLib.Server
                 if (!file.Memos.Exists(x => x.Name == m.Name) && Data.Memos.RemoveAll(x => x.Name == m.Name) > 0) Raise(ServerChange.MemoRemoved, m.User, m.Name);
             foreach (ServerUser f in file.Users)
                 if (old.Users.Exists(x => Same(x.Id, f.Id) && x.LoggedIn) && !f.LoggedIn) Raise(ServerChange.ForcedLogoff, f.Id, "Logged off by the administrator.");
+            foreach (ServerUser f in file.Users)
+                if (f.ConnectionLost && !old.Users.Exists(x => Same(x.Id, f.Id) && x.ConnectionLost)) Raise(ServerChange.ConnectionLost, f.Id, "The connection to the server was lost.");
             if (old.Users.Count > 0 && !Same(old.ServerName, file.ServerName)) Raise(ServerChange.ServerSwitched, file.ServerName, null);
         }
 
@@ -147,14 +149,16 @@ namespace PELMEDEX.IceLib.Server
         /// <summary>A speed-dial list of the user: a new contacts directory named user/name.</summary>
         public string CreateSpeedDial(string userId, string name)
         {
-            lock (SyncRoot)
+            return Run(() =>
             {
                 string id = User(userId).Id + "/" + name;
                 if (FindDirectory(id) != null) throw new IceLibException("The speed-dial list '" + name + "' exists.");
-                Data.Directories.Add(new ServerDirectory { Name = id, DisplayName = name });
+                ServerDirectory d = new ServerDirectory { Name = id, DisplayName = name, Owner = User(userId).Id };
+                Data.Directories.Add(d);
                 m_SpeedDials.Add(id);
+                Raise(ServerChange.DirectoryAdded, id, d);
                 return id;
-            }
+            });
         }
 
         public void RenameSpeedDial(string id, string name)
@@ -162,7 +166,7 @@ namespace PELMEDEX.IceLib.Server
             lock (SyncRoot) { if (!m_SpeedDials.Contains(id)) throw new IceLibException("No speed-dial list '" + id + "'."); FindDirectory(id).DisplayName = name; }
         }
 
-        public void DeleteSpeedDial(string id) { lock (SyncRoot) RemoveDirectory(m_SpeedDials, id); }
+        public void DeleteSpeedDial(string id) { Run(() => { RemoveDirectory(m_SpeedDials, id); Raise(ServerChange.DirectoryRemoved, id, null); }); }
 
         /// <summary>A directory of the contacts (of all directories) whose fields hold all the given values; gives its id.</summary>
         public string CreateFilteredDirectory(string name, IDictionary<string, string> attributes)

@@ -414,7 +414,7 @@ namespace PELMEDEX.IceLib.Server
 
         public void SetAttribute(long id, string name, string value)
         {
-            Run(() => { ServerInteraction i = Get(id); i.Attributes[name] = value ?? string.Empty; Touch(i); });
+            Run(() => { ServerInteraction i = Get(id); i.Attributes[name] = value ?? string.Empty; Touch(i); if (i.IsDisconnected && Same(name, "Eic_WrapUpCode")) End(i, i.State); });
         }
 
         private ServerInteraction Live(long id)
@@ -455,7 +455,10 @@ namespace PELMEDEX.IceLib.Server
         {
             i.State = state;
             i.Attributes["Eic_TerminationTime"] = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
+            ServerWorkgroup w = FindWorkgroup(i["Eic_WorkgroupName"]); // an ACD interaction of a wrap-up workgroup awaits its agent's wrap-up code
+            if (w != null && w.WrapUpActive && i["Eic_UserName"].Length > 0) i.Attributes["Eic_WrapupWorkgroupUserSegments"] = i.Id + "~c" + i.Id + "~d" + i.Id + "~" + w.Id + "~" + i["Eic_UserName"];
             Touch(i);
+            if (i.Attributes.ContainsKey("Eic_WrapupWorkgroupUserSegments") && i["Eic_WrapUpCode"].Length == 0) return; // stays on the agent's queue until wrapped up
             foreach (string q in i.Queues.ToArray()) { i.Queues.Remove(q); Raise(ServerChange.InteractionRemoved, q, i); }
         }
 
