@@ -148,6 +148,12 @@ namespace PELMEDEX.ThinClient.Interactions
 			SetStyle( ControlStyles.DoubleBuffer, true );
 			SetStyle( ControlStyles.AllPaintingInWmPaint, true );
 			SetStyle( ControlStyles.UserPaint, true );
+			if (Type.GetType("Mono.Runtime") != null) // Mono paints the rows in a child window, so OnPaint never shows them there
+			{
+				OwnerDraw = true;
+				DrawColumnHeader += (s, e) => e.DrawDefault = true;
+				DrawItem += (s, e) => { Rectangle r = e.Bounds; r.Inflate(-1, -1); ((QueueListItem)e.Item).Draw(e.Graphics, r); };
+			}
 
 			// Must run before any item is added. RowImage reads the map filled here.
 			InitImages();
@@ -552,7 +558,8 @@ namespace PELMEDEX.ThinClient.Interactions
 			_iaColumns = new int[iColCount];
 			// Fills the array with column indexes in display order. For example, if the user
 			// dragged column 2 to the front, the result is [2,0,1].
-			Win32.SendMessage(Handle, (uint)Win32.LVM.GETCOLUMNORDERARRAY, iColCount, _iaColumns);
+			if (Win32.SendMessage(Handle, (uint)Win32.LVM.GETCOLUMNORDERARRAY, iColCount, _iaColumns) == 0)
+				foreach (ColumnHeader column in Columns) _iaColumns[column.DisplayIndex] = column.Index; // no list-view messages (Mono)
 			_bUpdateColumnOrder = false;
 
 			// Nothing is written with zero columns, so an empty view never overwrites the saved
