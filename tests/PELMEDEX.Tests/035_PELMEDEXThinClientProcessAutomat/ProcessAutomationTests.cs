@@ -159,6 +159,14 @@ namespace PELMEDEX.Tests.ProcessAutomation
         public object GetService(Type t) { return _inner.GetService(t); }
     }
 
+}
+
+// A namespace of its own, so that build.sh runs these in a test host of their own: the client's toaster, queue monitor
+// and reminders that they start stay alive for the rest of the process.
+namespace PELMEDEX.Tests.ProcessAutomationClient
+{
+    using PELMEDEX.Tests.ProcessAutomation;
+
     /// <summary>035 inside the running client: alice logged on through ConnManager, her queue monitored, the toaster up.</summary>
     [Collection("Trace")]
     public class ProcessAutomationClientTests : IDisposable
