@@ -45,24 +45,7 @@ namespace PELMEDEX.IceLib.People
         /// <summary>Adds and removes watched users; replace drops all others first.</summary>
         public void ChangeWatchedUsersAsync(string[] usersToAdd, string[] usersToRemove, bool replace, AsyncCompletedEventHandler completed, object userState)
         {
-            ThreadPool.QueueUserWorkItem(delegate
-            {
-                Exception error = null;
-                try
-                {
-                    m_Manager.Session.CheckSession();
-                    foreach (string id in usersToAdd ?? new string[0])
-                        if (StandInServer.Instance.FindUser(id) == null) throw new IceLibException("Unknown user '" + id + "'.");
-                    lock (m_Watched)
-                    {
-                        if (replace) m_Watched.Clear();
-                        if (usersToAdd != null) m_Watched.UnionWith(usersToAdd);
-                        if (usersToRemove != null) m_Watched.ExceptWith(usersToRemove);
-                    }
-                }
-                catch (Exception e) { error = e; }
-                if (completed != null) completed(this, new AsyncCompletedEventArgs(error, false, userState));
-            });
+            WatchedUsers.ChangeAsync(this, m_Manager.Session, m_Watched, OnServerChanged, usersToAdd, usersToRemove, replace, completed, userState);
         }
 
         public void StopWatchingAsync(AsyncCompletedEventHandler completed, object userState)
