@@ -334,6 +334,104 @@ namespace PELMEDEX.Tests.Interactions
                 Assert.True(Until(() => !monitor.Activity && !monitor.Held && monitor.Image == monitor.InactiveImage));
             }
         }
+        [Fact] // job 10: a call classified 911 raises the emergency alert for a user allowed that classification, until it ends
+        public void EmergencyCallAlertFollowsAllowedClassificationCalls()
+        {
+            StandInServer.Instance.SetSetting("alice", "AllowedClassificationList", "911");
+            var alerts = EmergencyCallAlertProvider.Instance;
+            int before = alerts.GetEmergencyCallCount();
+            Incoming(InteractionKind.Call, "Workgroup:Support", "Val Vine", "Eic_CallClassification", "000");
+            ServerInteraction call = Incoming(InteractionKind.Call, "Workgroup:Support", "Una Urn", "Eic_CallClassification", "911", "Eic_StationQueueNames", "Station2");
+            Assert.True(Until(() => alerts.GetEmergencyCallCount() == before + 1 && Application.OpenForms.OfType<EmergencyCallAlertForm>().Any(f => f.Visible)));
+            Assert.Contains("Una Urn", alerts.GetCurrentCall().RemoteNumber);
+            StandInServer.Instance.Disconnect(call.Id);
+            Assert.True(Until(() => alerts.GetEmergencyCallCount() == before));
+        }
+
+        [Fact] // job 10: a call below its requested security level alerts on My Interactions; the alert closes when the caller hangs up
+        public void SecurityViolationAlertsAndClosesWhenTheCallEnds()
+        {
+            var page = Page(new MyInteractions());
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Wes West", "Eic_SecurityLevelActual", "0");
+            var lv = page.Controls.OfType<QueueListView>().Single();
+            Assert.True(Until(() => lv.SetSelectedItem(new Interaction(call.Id))));
+            string shown = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (o, e) =>
+            {
+                var alert = Application.OpenForms.OfType<CallSecurityAlertForm>().FirstOrDefault(f => f.Visible);
+                if (alert == null || shown != null) return;
+                shown = string.Join(" ", All(alert).Select(c => c.Text));
+                StandInServer.Instance.Disconnect(call.Id); // closes the modal alert
+            };
+            timer.Start();
+            try
+            {
+                StandInServer.Instance.SetAttribute(call.Id, "Eic_SecurityLevelViolation", "Line not encrypted");
+                Assert.True(Until(() => shown != null), "alert");
+                Assert.True(Until(() => call.IsDisconnected), "disc");
+                Assert.Contains("Line not encrypted", shown);
+                Assert.True(Until(() => !Application.OpenForms.OfType<CallSecurityAlertForm>().Any(f => f.Visible)));
+            }
+            finally { timer.Dispose(); }
+        }
+
+        [Fact] // job 12: the launch-process action hands its interaction to the process-automation listeners
+        public void LaunchProcessActionRaisesTheEventWithItsInteraction()
+        {
+            var broker = Services.Instance.GetInstance<ThinClient.Services.IEventBroker>();
+            var got = new List<AssociateProcessEventArgs>();
+            EventHandler<EventArgs> h = (o, e) => got.Add((AssociateProcessEventArgs)e);
+            broker.Subscribe(ThinClient.ClientHelpers.Events.ProcessAutomation.LaunchProcess, h);
+            try
+            {
+                ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Xia Xu");
+                var launch = (ThinClient.Common.Action)Activator.CreateInstance(typeof(QueueControl).Assembly.GetType("PELMEDEX.ThinClient.Interactions.LaunchProcessAction"), true);
+                launch.GetType().GetMethod("SetInteractionAndQueue").Invoke(launch, new object[] { new Interaction(call.Id), "System Queue:alice" });
+                launch.PerformAction();
+                Assert.Equal(call.Id, Assert.Single(got).Interaction.ID);
+            }
+            finally { broker.Unsubscribe(ThinClient.ClientHelpers.Events.ProcessAutomation.LaunchProcess, h); }
+        }
+
+        [Fact] // job 14: a chat the server answers for alice (auto-answer) opens its interaction window
+        public void AutoAnsweredChatOpensItsInteractionWindow()
+        {
+            var alice = StandInServer.Instance.FindUser("alice");
+            using (new ActionParasite())
+            {
+                alice.AutoAnswer = true;
+                try
+                {
+                    ServerInteraction chat = Incoming(InteractionKind.Chat, "User:alice", "Yan Yew");
+                    Assert.True(Until(() => chat.State == "C" && Application.OpenForms.OfType<InteractionForm>().Any(f =>
+                        ((Interaction)typeof(InteractionForm).GetField("_interactionClientLib", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).ID == chat.Id)));
+                }
+                finally { alice.AutoAnswer = false; }
+            }
+        }
+
+        [Fact] // job 14: queued list updates of one interaction are batched: the first marks it added, later ones merge their attributes
+        public void UpdateBatchingMergesQueuedRequestsOfAnInteraction()
+        {
+            object batches = Activator.CreateInstance(typeof(QueueControl).Assembly.GetType("PELMEDEX.ThinClient.Interactions.InteractionUpdateQueueController"), true);
+            Func<string[], bool> enqueue = names => (bool)batches.GetType().GetMethod("Enqueue").Invoke(batches, new object[] { 7L, names });
+            Func<bool, object[]> dequeue = aggregate => { var a = new object[] { 7L, aggregate, null, null, null, null }; a[0] = batches.GetType().GetMethod("Dequeue").Invoke(batches, a); return a; };
+            Assert.True(enqueue(new[] { "Eic_State", "Eic_RemoteName" }));
+            Assert.False(enqueue(new[] { "Eic_RemoteName", "Eic_Note" }));
+            Assert.False(enqueue(null));
+            object[] merged = dequeue(true);
+            Assert.True((bool)merged[0]);
+            Assert.True((bool)merged[2]);
+            Assert.Equal(new[] { "Eic_State", "Eic_RemoteName", "Eic_Note" }, (string[])merged[3]);
+            Assert.Equal(0, (int)merged[5]);
+            Assert.False((bool)dequeue(true)[0]); // nothing left
+            enqueue(new[] { "Eic_State" }); enqueue(new[] { "Eic_Note" });
+            object[] one = dequeue(false);
+            Assert.False((bool)one[2]);
+            Assert.Equal(new[] { "Eic_State" }, (string[])one[3]);
+            Assert.Equal(1, (int)one[5]);
+        }
     }
 
     class NamedPop : PELMEDEX.InteractionClient.AddIn.IScreenPop

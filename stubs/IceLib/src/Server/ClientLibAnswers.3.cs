@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using PELMEDEX.ThinBridge;
 
 namespace PELMEDEX.IceLib.Server
@@ -132,6 +133,8 @@ namespace PELMEDEX.IceLib.Server
                     if (e.Change == ServerChange.InteractionAdded && m_WatchPops && i["Eic_ScreenPop"].Length > 0)
                         Push(Message.Type.Screen_Pop_Received_Event, 0x35, w => w.Write(Wire(i)).Write(e.QueueId).Write(i["Eic_ScreenPop"]).Write(i["Eic_RemoteName"])
                             .Write(i["Eic_ScreenPopName"].Length > 0 ? i["Eic_ScreenPopName"] : i["Eic_ScreenPop"]).Write(new[] { i["Eic_RemoteTn"], me }));
+                    if (e.Change == ServerChange.InteractionAdded && i.State == "A" && Me != null && Me.AutoAnswer)
+                        ThreadPool.QueueUserWorkItem(_ => { m_Server.Pickup(i.Id, me); Push(Message.Type.Connection_Event, 0x33, w => w.Write(Wire(i))); });
                     if (e.Change == ServerChange.InteractionRemoved && m_WatchHistory && i.Kind == InteractionKind.Call && i.IsDisconnected)
                         Push(Message.Type.Call_History_Item_Added_Event, 0x34, w => WriteHistory(w, i, me));
                     break;

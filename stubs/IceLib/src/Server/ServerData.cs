@@ -46,7 +46,7 @@ namespace PELMEDEX.IceLib.Server
             foreach (XElement e in All(root, "Users", "User"))
             {
                 ServerUser u = new ServerUser { Id = A(e, "id"), Password = A(e, "password"), DisplayName = A(e, "name", A(e, "id")), Extension = A(e, "extension"),
-                    StatusId = A(e, "status", "Available"), Notes = A(e, "notes"), ForwardNumber = A(e, "forward"), LoggedIn = B(e, "loggedIn"), OnPhone = B(e, "onPhone"), ConnectionLost = B(e, "connectionLost"),
+                    StatusId = A(e, "status", "Available"), Notes = A(e, "notes"), ForwardNumber = A(e, "forward"), LoggedIn = B(e, "loggedIn"), OnPhone = B(e, "onPhone"), ConnectionLost = B(e, "connectionLost"), AutoAnswer = B(e, "autoAnswer"),
                     Workgroups = L(A(e, "workgroups")), Stations = L(A(e, "stations")) };
                 foreach (XElement s in e.Elements("Setting")) u.Settings[A(s, "name")] = s.Attribute("value") != null ? A(s, "value") : s.Value;
                 foreach (XElement s in e.Elements("Profile")) u.Profile[A(s, "name")] = A(s, "value");

@@ -10,6 +10,8 @@ namespace PELMEDEX.IceLib.Server
         public bool LoggedIn, OnPhone;
         /// <summary>The user's sessions lose their connection when this turns on in the data file (attribute connectionLost="true").</summary>
         public bool ConnectionLost;
+        /// <summary>Calls that alert on the user's queue are answered by the server (attribute autoAnswer="true").</summary>
+        public bool AutoAnswer;
         /// <summary>When the current status ends (set with it by a status update).</summary>
         public DateTime? UntilDate, UntilTime;
         /// <summary>When the user entered the current status.</summary>
