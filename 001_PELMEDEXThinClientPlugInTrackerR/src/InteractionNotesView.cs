@@ -159,7 +159,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                         // InternalParty and ExternalParty are dereferenced here without a null
                         // check, unlike the link click handlers; a RelatedInteraction set here
                         // must carry both parties.
-                        DateOrTime startTime = new DateOrTime(_RelatedInteraction.StartDateTime);
+                        PELMEDEX.ThinClient.Desktop.FilterGrid.DateOrTime startTime = new PELMEDEX.ThinClient.Desktop.FilterGrid.DateOrTime(_RelatedInteraction.StartDateTime);
                         _DateValueLabel.Text = startTime.ToString();
                         _InternalPartyValueLinkLabel.Text = FormatParticipantDisplayName(_RelatedInteraction.InternalParty.DisplayName);
                         _ExternalPartyValueLinkLabel.Text = FormatParticipantDisplayName(_RelatedInteraction.ExternalParty.DisplayName);

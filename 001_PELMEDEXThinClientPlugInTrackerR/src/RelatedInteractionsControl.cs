@@ -323,7 +323,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
 
                     // With the connection down nothing is read, and the designer layout stays in
                     // effect.
-                    if (ConnManager.IceLibSession.ConnectionState == ConnectionState.Up)
+                    if (ConnManager.IceLibSession.ConnectionState == IceLib.Connection.ConnectionState.Up)
 					{
 						ProfileItem profileItem = _Profile.GetProfileItem(_ProfileNamespace, _ProfileStateKey);
 						if (profileItem != null)
@@ -371,7 +371,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
 		{
 			try
 			{
-				if (_OkToStoreLayout && ConnManager.IceLibSession.ConnectionState == ConnectionState.Up)
+				if (_OkToStoreLayout && ConnManager.IceLibSession.ConnectionState == IceLib.Connection.ConnectionState.Up)
 				{
 					if (_ControlState == null)
 					{

@@ -41,7 +41,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                 try
                 {
                     ConnManager.UserSettings.UserSettingsGetValue(
-                                       TrackerConfigurationSettings.DSAttributeSearchCriteria, ref value);
+                                       TrackerConfigurationSettings.DSAttributeSearchCriteria, out value);
                 }
                 catch (Exception exc)
                 {
@@ -81,7 +81,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                 try
                 {
                     ConnManager.UserSettings.UserSettingsGetValue(
-                                       TrackerConfigurationSettings.DSAttributeDateRange, ref value);
+                                       TrackerConfigurationSettings.DSAttributeDateRange, out value);
                 }
                 catch (Exception exc)
                 {
@@ -130,7 +130,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                 try
                 {
                     ConnManager.UserSettings.UserSettingsGetValue(
-                                       TrackerConfigurationSettings.DSAttributeNumberInteractions, ref value);
+                                       TrackerConfigurationSettings.DSAttributeNumberInteractions, out value);
                 }
                 catch (Exception exc)
                 {

@@ -15,8 +15,6 @@ namespace PELMEDEX.ThinClient.QueueStats
     using PELMEDEX.ThinClient.Common;
     using PELMEDEX.ThinClient.Config;
     using PELMEDEX.ThinClient.Desktop;
-    using PELMEDEX.ThinClient.Interaction.Client;
-    using PELMEDEX.ThinClient.Interaction.Client.Hybrid;
 
     #endregion Imports
 

@@ -67,7 +67,7 @@ namespace PELMEDEX.ThinClient.QueueStats
 				bool p_Ret = false;
 				string	l_value = null;
 
-				if( ConnManager.Up && ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_STAT_PAGE, ref l_value))
+				if( ConnManager.Up && ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_STAT_PAGE, out l_value))
 				{
 					p_Ret = Permissions.IsValueTrue( l_value , false );
 				}
@@ -282,14 +282,14 @@ namespace PELMEDEX.ThinClient.QueueStats
 			_panelBorder.Controls.Clear();
 			// add back all the panels
 			String[] l_workgroupsWithViewPermission = null;
-			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_QUEUE_LIST_VIEW, ref l_workgroupsWithViewPermission);
+			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_QUEUE_LIST_VIEW, out l_workgroupsWithViewPermission);
 			if( (null != l_workgroupsWithViewPermission) && (l_workgroupsWithViewPermission.Length > 0) )
 			{
 				//get persisted workgroups
 				String[] l_workgroups = null;
 				// The saved "Workgroups" list keeps the user's panel order. Its names are shown
 				// only if they are still in the view list, and the match ignores case.
-				if( ProfileManager.GetValues( "QueueStats", "Workgroups", ref l_workgroups) && (null != l_workgroups) && (l_workgroups.Length > 0) )
+				if( ProfileManager.GetValues( "QueueStats", "Workgroups", out l_workgroups) && (null != l_workgroups) && (l_workgroups.Length > 0) )
 				{
 					// add existing workgroups
 					foreach (String l_workgroup in l_workgroups)
@@ -384,7 +384,7 @@ namespace PELMEDEX.ThinClient.QueueStats
 			String[] l_workgroupsWithMembershipPermissions = null;
 			// Auto-adding needs two things: the view list passed in, and a match in the membership
 			// list. If the membership list is empty, nothing is auto-added.
-			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_MEMBERSHIP, ref l_workgroupsWithMembershipPermissions);
+			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_MEMBERSHIP, out l_workgroupsWithMembershipPermissions);
 			if( (l_workgroupsWithMembershipPermissions == null) || l_workgroupsWithMembershipPermissions.Length <= 0)
 			{
 				//not dealing with activiy queues, wg membership bail
@@ -398,7 +398,7 @@ namespace PELMEDEX.ThinClient.QueueStats
 				if( !DoesPanelExist( workgroup))
 				{
 					// do we care? has it been explicitely removed by the user?
-					if( ProfileManager.GetValue( "QueueStats",  "Workgroup:" + workgroup ,ref l_value ) )
+					if( ProfileManager.GetValue( "QueueStats",  "Workgroup:" + workgroup ,out l_value ) )
 					{
 						if( l_value != false.ToString() && IsValidWorkgroup( workgroup , l_workgroupsWithMembershipPermissions))
 						{
@@ -665,7 +665,7 @@ namespace PELMEDEX.ThinClient.QueueStats
 			this._panelBorder.SuspendLayout();
 
 			String[] workgroups = null;
-			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_QUEUE_LIST_VIEW , ref workgroups );
+			ConnManager.UserSettings.UserSettingsGetValue( Permissions.WORKGROUP_QUEUE_LIST_VIEW , out workgroups );
 
 			// A copy is used so that panels can be removed and disposed while looping.
 			ArrayList collection = new ArrayList(_panelBorder.Controls);

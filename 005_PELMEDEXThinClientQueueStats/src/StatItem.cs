@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 
-using PELMEDEX.ThinClient.PluginSocket;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Common;
 

@@ -4,7 +4,6 @@ using Outlook9;
 
 using PELMEDEX.Integrations.MSOutlook.Interfaces;
 using PELMEDEX.ThinClient.Desktop ;
-using PELMEDEX.Diagnostics;
 
 namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 {

@@ -555,9 +555,9 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                 // Only the "all calls" radio button is read; any other state, including neither
                 // button checked, saves as CreateOnlyIfCallerRecognized.
                 PlugInSupport.Config.CreateJournalEntryForConnectedInboundMode = (createForAllCallsIncoming.Checked) ?
-                    ConfigSettings.CreateMode.AlwaysCreate : ConfigSettings.CreateMode.CreateOnlyIfCallerRecognized;
+                    ConfigSettings.CreateMode.AlwaysCreate : ConfigSettings.CreateMode.CreateForRecognized;
                 PlugInSupport.Config.CreateJournalEntryForConnectedOutboundMode = (createForAllCallsOutgoing.Checked) ?
-                    ConfigSettings.CreateMode.AlwaysCreate : ConfigSettings.CreateMode.CreateOnlyIfCallerRecognized;
+                    ConfigSettings.CreateMode.AlwaysCreate : ConfigSettings.CreateMode.CreateForRecognized;
                 PlugInSupport.Config.MappingArray = CurrentMappings;
             }
             catch (Exception ex)

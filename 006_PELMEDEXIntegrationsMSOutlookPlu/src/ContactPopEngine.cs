@@ -199,7 +199,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 
                             // If the attribute query fails, bProcess stays false and the
                             // interaction is skipped.
-                            if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_ObjectType", ref strAttribute))
+                            if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_ObjectType", out strAttribute))
                             {
                                 // Only interactions of type "Call" are processed. Anything else is
                                 // skipped.
@@ -651,7 +651,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                                 }
 
                                 // Retrieve the Eic_RemoteID attribute value.  The value is the Caller ID of the caller.
-                                if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_RemoteId", ref strPhoneNumberNotFixed))
+                                if (PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_RemoteId", out strPhoneNumberNotFixed))
                                 {
                                     TraceTopics.ContactPopOutlookPlugin.status("Retrieved value of '{}' for attribute '{}'", strPhoneNumberNotFixed, "Eic_RemoteId");
 
@@ -1076,7 +1076,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                             }
                         }
 
-                        bool bOutgoing = (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.Outgoing);
+                        bool bOutgoing = (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.eOutgoing);
 
                         if (null!=aContact)
                         {
@@ -1151,7 +1151,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                         {
                             string strPhoneNumberNotFixed = "";
 
-                            PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_RemoteId", ref strPhoneNumberNotFixed);
+                            PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(intc, "Eic_RemoteId", out strPhoneNumberNotFixed);
 
                             if (strPhoneNumberNotFixed != null && strPhoneNumberNotFixed.Length > 0)
                             {
@@ -1315,7 +1315,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                         {
                             PELMEDEX.ThinClient.ClientHelpers.IntcHelpers ic = new PELMEDEX.ThinClient.ClientHelpers.IntcHelpers(PELMEDEX.ThinClient.Desktop.ConnManager.Session);
 
-                            if (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.Outgoing)
+                            if (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.eOutgoing)
                             {
                                 TraceTopics.ContactPopOutlookPlugin.note("Processing an outbound call.");
 
@@ -1333,7 +1333,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                                     }
                                 }
                             }
-                            else if (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.Incoming)
+                            else if (ic.Direction(intc) == PELMEDEX.ThinClient.ClientHelpers.IntcHelpers.InteractionDirection.eIncoming)
                             {
                                 TraceTopics.ContactPopOutlookPlugin.note("Processing an inbound call.");
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Xml;
 
 using PELMEDEX.Integrations.MSOutlook.Interfaces;
-using PELMEDEX.ThinClient.ClientTypes;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Docking;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using Outlook9;
 
 using PELMEDEX.Integrations.MSOutlook.Interfaces;
-using PELMEDEX.Diagnostics;
 
 namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 {

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Desktop;
+using PELMEDEX.IceLib.UnifiedMessaging;
 
 namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 {
@@ -279,7 +280,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 					{
 						// CreateDirectory returns the existing directory when it is already
 						// present, so this also works as a lookup.
-						DirectoryInfo di = Directory.CreateDirectory( LocalBasePath );
+						System.IO.DirectoryInfo di = Directory.CreateDirectory( LocalBasePath );
 						FileInfo[] files = di.GetFiles();
 
 						foreach ( FileInfo file in files )

@@ -5,12 +5,13 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Interactions;
 using System.Reflection;
 
 namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 {
+    using PELMEDEX.IceLib.Connection;
+
     public class PlaybackInfo : System.Windows.Forms.UserControl
     {
 		private static readonly string PlaybackDeviceSettingName = "VM_PLAYBACK_DEVICE";
@@ -213,6 +214,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 
                     SessionManager.Instance.Session.ConnectionStateChanged += new EventHandler<ConnectionStateChangedEventArgs>(Session_ConnectionStateChanged);
                     SessionManager.Instance.UserStationsChanged += new EventHandler(OnUserStationsChanged);
+                    SetUserStations();   // the stations may have come before this subscription
                     cmbPlaybackDevice.SelectedIndexChanged += new EventHandler(OnPlaybackDeviceChange);
                     cmbPlaybackDevice.EnabledChanged += new EventHandler(OnPlaybackDeviceEnabled);
                     // Handlers are attached before the saved device is restored, so

@@ -1,4 +1,3 @@
-using PELMEDEX.ThinClient.Dialog;
 using PELMEDEX.ThinClient.Plugins;
 
 namespace PELMEDEX.ThinClient.PlugIn.Voicemail

@@ -10,16 +10,16 @@ using System.Windows.Forms;
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.UnifiedMessaging;
 using PELMEDEX.Windows.Forms;
 
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.PluginSocket;
 
 using XPTable.Models;
 
 namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 {
+	using PELMEDEX.IceLib.UnifiedMessaging;
+
 	public class VMViewPage : DockPage, IConnManagerCallback
 	{
 	    private const string AllowSaveAsServerParameter = "Allow Voicemail Save As";

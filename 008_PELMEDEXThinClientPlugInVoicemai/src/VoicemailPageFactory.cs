@@ -1,6 +1,5 @@
 using System;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Dialog;
 
 namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 {

@@ -4,7 +4,6 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 
     using PELMEDEX.IceLib.Interactions;
     using PELMEDEX.IceLib.UnifiedMessaging;
-    using PELMEDEX.ThinClient.Common.Audio;
 
 
 

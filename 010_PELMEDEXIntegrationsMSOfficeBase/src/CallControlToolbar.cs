@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Resources;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
 
 namespace PELMEDEX.Integrations.MSOffice.Base
 {
@@ -560,7 +559,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 			TraceTopics.OfficeBase.note("Loading bitmap for action type {}", ActionType);
 			
 			// Load the bitmap data into the static hashtable.
-			System.Drawing.Bitmap buttonBitmap = (System.Drawing.Bitmap)ActionIcons.GetImage(ActionType, eActnSize.ACTN_SIZE_SMALL);
+			System.Drawing.Bitmap buttonBitmap = (System.Drawing.Bitmap)ActionIcons.GetImage(ActionType, eActnSize.e16);
 						
 			s_buttonBitmaps[ActionType] = buttonBitmap;
 			s_buttonBitmapMasks[ActionType] = GetMaskForBitmap(buttonBitmap);
@@ -689,7 +688,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 		/// and private 512, so no two buttons share a bit and one capability word can drive every
 		/// button independently.
 		/// </summary>
-		public OfficeBarPickupButton(Disp_CommandBar CmdBar) : base(CmdBar, 256, eActnType.ACTN_PICKUP, Localization.LoadString("CALLCONTROL_PICKUP"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PICKUP)
+		public OfficeBarPickupButton(Disp_CommandBar CmdBar) : base(CmdBar, 256, eActnType.ePickup, Localization.LoadString("CALLCONTROL_PICKUP"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PICKUP)
 		{
 		}
 
@@ -709,7 +708,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarHoldButton : OfficeBarCallControlButton
 	{
-		public OfficeBarHoldButton(Disp_CommandBar CmdBar) : base(CmdBar, 4, eActnType.ACTN_HOLD, Localization.LoadString("CALLCONTROL_HOLD"), CallControlToolbar.I3_CALL_CONTROL_ACTION_HOLD)
+		public OfficeBarHoldButton(Disp_CommandBar CmdBar) : base(CmdBar, 4, eActnType.eHold, Localization.LoadString("CALLCONTROL_HOLD"), CallControlToolbar.I3_CALL_CONTROL_ACTION_HOLD)
 		{
 		}
 
@@ -728,7 +727,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarTransferButton : OfficeBarCallControlButton
 	{
-		public OfficeBarTransferButton(Disp_CommandBar CmdBar) : base(CmdBar, 4096, eActnType.ACTN_TRANSFER, Localization.LoadString("CALLCONTROL_TRANSFER"), CallControlToolbar.I3_CALL_CONTROL_ACTION_TRANSFER)
+		public OfficeBarTransferButton(Disp_CommandBar CmdBar) : base(CmdBar, 4096, eActnType.eTransfer, Localization.LoadString("CALLCONTROL_TRANSFER"), CallControlToolbar.I3_CALL_CONTROL_ACTION_TRANSFER)
 		{
 		}
 
@@ -747,7 +746,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarVoicemailButton : OfficeBarCallControlButton
 	{
-		public OfficeBarVoicemailButton(Disp_CommandBar CmdBar) : base(CmdBar, 16, eActnType.ACTN_VOICEMAIL, Localization.LoadString("CALLCONTROL_VOICEMAIL"), CallControlToolbar.I3_CALL_CONTROL_ACTION_VOICEMAIL)
+		public OfficeBarVoicemailButton(Disp_CommandBar CmdBar) : base(CmdBar, 16, eActnType.eVoicemail, Localization.LoadString("CALLCONTROL_VOICEMAIL"), CallControlToolbar.I3_CALL_CONTROL_ACTION_VOICEMAIL)
 		{
 		}
 
@@ -766,7 +765,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarDisconnectButton : OfficeBarCallControlButton
 	{
-		public OfficeBarDisconnectButton(Disp_CommandBar CmdBar) : base(CmdBar, 2, eActnType.ACTN_DISCONNECT, Localization.LoadString("CALLCONTROL_DISCONNECT"), CallControlToolbar.I3_CALL_CONTROL_ACTION_DISCONNECT)
+		public OfficeBarDisconnectButton(Disp_CommandBar CmdBar) : base(CmdBar, 2, eActnType.eDisconnect, Localization.LoadString("CALLCONTROL_DISCONNECT"), CallControlToolbar.I3_CALL_CONTROL_ACTION_DISCONNECT)
 		{
 		}
 
@@ -785,7 +784,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarListenButton : OfficeBarCallControlButton
 	{
-		public OfficeBarListenButton(Disp_CommandBar CmdBar) : base(CmdBar, 8, eActnType.ACTN_LISTEN, Localization.LoadString("CALLCONTROL_LISTEN"), CallControlToolbar.I3_CALL_CONTROL_ACTION_LISTEN)
+		public OfficeBarListenButton(Disp_CommandBar CmdBar) : base(CmdBar, 8, eActnType.eListen, Localization.LoadString("CALLCONTROL_LISTEN"), CallControlToolbar.I3_CALL_CONTROL_ACTION_LISTEN)
 		{
 		}
 
@@ -804,7 +803,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarRecordButton : OfficeBarCallControlButton
 	{
-		public OfficeBarRecordButton(Disp_CommandBar CmdBar) : base(CmdBar, 1024, eActnType.ACTN_RECORD, Localization.LoadString("CALLCONTROL_RECORD"), CallControlToolbar.I3_CALL_CONTROL_ACTION_RECORD)
+		public OfficeBarRecordButton(Disp_CommandBar CmdBar) : base(CmdBar, 1024, eActnType.eRecord, Localization.LoadString("CALLCONTROL_RECORD"), CallControlToolbar.I3_CALL_CONTROL_ACTION_RECORD)
 		{
 		}
 		protected override void Button_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref bool CancelDefault)
@@ -822,7 +821,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarPauseButton : OfficeBarCallControlButton
 	{
-		public OfficeBarPauseButton(Disp_CommandBar CmdBar) : base(CmdBar, 128, eActnType.ACTN_PAUSE, Localization.LoadString("CALLCONTROL_PAUSE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PAUSE)
+		public OfficeBarPauseButton(Disp_CommandBar CmdBar) : base(CmdBar, 128, eActnType.ePause, Localization.LoadString("CALLCONTROL_PAUSE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PAUSE)
 		{
 		}
 		protected override void Button_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref bool CancelDefault)
@@ -840,7 +839,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarMuteButton : OfficeBarCallControlButton
 	{
-		public OfficeBarMuteButton(Disp_CommandBar CmdBar) : base(CmdBar, 32, eActnType.ACTN_MUTE, Localization.LoadString("CALLCONTROL_MUTE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_MUTE)
+		public OfficeBarMuteButton(Disp_CommandBar CmdBar) : base(CmdBar, 32, eActnType.eMute, Localization.LoadString("CALLCONTROL_MUTE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_MUTE)
 		{
 		}
 		protected override void Button_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref bool CancelDefault)
@@ -858,7 +857,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarAssistanceButton : OfficeBarCallControlButton
 	{
-		public OfficeBarAssistanceButton(Disp_CommandBar CmdBar) : base(CmdBar, 2048, eActnType.ACTN_ASSISTANCE, Localization.LoadString("CALLCONTROL_ASSISTANCE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_ASSISTANCE)
+		public OfficeBarAssistanceButton(Disp_CommandBar CmdBar) : base(CmdBar, 2048, eActnType.eAssistance, Localization.LoadString("CALLCONTROL_ASSISTANCE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_ASSISTANCE)
 		{
 		}
 		protected override void Button_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref bool CancelDefault)
@@ -876,7 +875,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 
 	internal class OfficeBarPrivateButton : OfficeBarCallControlButton
 	{
-		public OfficeBarPrivateButton(Disp_CommandBar CmdBar) : base(CmdBar, 512, eActnType.ACTN_PRIVATE, Localization.LoadString("CALLCONTROL_PRIVATE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PRIVATE)
+		public OfficeBarPrivateButton(Disp_CommandBar CmdBar) : base(CmdBar, 512, eActnType.ePrivate, Localization.LoadString("CALLCONTROL_PRIVATE"), CallControlToolbar.I3_CALL_CONTROL_ACTION_PRIVATE)
 		{
 		}
 		protected override void Button_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref bool CancelDefault)

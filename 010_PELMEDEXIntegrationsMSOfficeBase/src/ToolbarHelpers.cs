@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Microsoft.Office.Core;
-using Microsoft.Office.Interop;
 
 namespace PELMEDEX.Integrations.MSOffice.Base
 {

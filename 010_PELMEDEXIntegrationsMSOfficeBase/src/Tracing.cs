@@ -1,4 +1,3 @@
-using PELMEDEX.Diagnostics;
 
 namespace PELMEDEX.Integrations.MSOffice.Base
 {

@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.IceLib.Services;
+// using PELMEDEX.IceLib.Services;  // binds nothing in the tree
 using PELMEDEX.IceLib.People;
 using PELMEDEX.Cafe.Interface;
 using PELMEDEX.Cafe.Interface.Application;
@@ -15,7 +15,7 @@ using PELMEDEX.Cafe.Interface.Commands.Standard;
 using PELMEDEX.Cafe.Interface.Connection;
 using PELMEDEX.Cafe.Interface.Content;
 using PELMEDEX.Cafe.Interface.Services;
-using PELMEDEX.Cafe.Interface.Statuses;
+// using PELMEDEX.Cafe.Interface.Statuses;  // binds nothing in the tree
 using PELMEDEX.Cafe.Interface.Navigation;
 using PELMEDEX.IceLib.ProcessAutomation;
 using PELMEDEX.ProcessAutomation.Interface;

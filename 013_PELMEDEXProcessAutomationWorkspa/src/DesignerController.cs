@@ -7,8 +7,8 @@ using System.Windows.Forms;
 
 using PELMEDEX.ProcessAutomation.Interop.DataBlobs;
 using PELMEDEX.ProcessAutomation.Base;
-using PELMEDEX.ProcessAutomation.Base.Expressions;
-using PELMEDEX.ProcessAutomation.Base.Surrogates;
+// using PELMEDEX.ProcessAutomation.Base.Expressions;  // binds nothing in the tree
+// using PELMEDEX.ProcessAutomation.Base.Surrogates;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.Core;
 using PELMEDEX.ProcessAutomation.Interface;
 using Microsoft.Practices.CompositeUI.EventBroker;
@@ -16,7 +16,7 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using PELMEDEX.Cafe.Interface.Content;
 using PELMEDEX.Cafe.Interface.Commands;
 using PELMEDEX.Cafe.Interface.Application;
-using PELMEDEX.Cafe.Interface.Plugins;
+// using PELMEDEX.Cafe.Interface.Plugins;  // binds nothing in the tree
 using PELMEDEX.Cafe.Interface.Services;
 
 using PELMEDEX.ProcessAutomation.Base.UI;

@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
-using PELMEDEX.Cafe.Interface.Forms;
-using PELMEDEX.Cafe.Interface.Viewlets.Commands;
+// using PELMEDEX.Cafe.Interface.Forms;  // binds nothing in the tree
+// using PELMEDEX.Cafe.Interface.Viewlets.Commands;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.Interface;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using PELMEDEX.Cafe.Interface.Commands;
-using PELMEDEX.Cafe.Interface.Viewlets;
+// using PELMEDEX.Cafe.Interface.Viewlets;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.Workspace.Properties;
 using PELMEDEX.IceLib.ProcessAutomation;
 // ReSharper disable TooManyArguments

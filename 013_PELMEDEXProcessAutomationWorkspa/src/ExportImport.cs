@@ -10,7 +10,7 @@ using PELMEDEX.ProcessAutomation.Base;
 using PELMEDEX.ProcessAutomation.ConfigLayer;
 using PELMEDEX.ProcessAutomation.Core;
 using PELMEDEX.ProcessAutomation.Interface;
-using PELMEDEX.ProcessAutomation.Interface.Constants;
+// using PELMEDEX.ProcessAutomation.Interface.Constants;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.Workspace.Properties;
 
 namespace PELMEDEX.ProcessAutomation.Workspace
@@ -314,7 +314,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 						Package package = Package.Open(dlg.FileName, FileMode.Create);
 					    try
 					    {
-					        RevisionedDesignableObjectDefinition flowTypeDef = member.Category as RevisionedDesignableObjectDefinition;
+					        RevisionedDesignableObjectDefinition flowTypeDef = (RevisionedDesignableObjectDefinition)member.Category;
 					        // The folder "{category}s" and the relationship type "Flows" below
 					        // must stay in step with ExtractPackageParts, or import finds nothing.
 					        // Example: category Flow, name "My Flow", version 3 gives
@@ -395,7 +395,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 	    private static byte[] AttemptToFetchRawXml(WorkspaceMember internalMember)
 	    {
 	        byte[] buffer;
-            if (internalMember.GetRawMemberXml(out buffer) != ConfigStatus.STATUS_SUCCESSFUL || buffer == null)
+            if (internalMember.GetRawMemberXml(out buffer) != ConfigStatus.Success || buffer == null)
             {
                 _PAS.ShowMessage(null,
                     Resources.Error_Export_Failed,

@@ -9,12 +9,12 @@ using PELMEDEX.Cafe.Interface.Services;
 
 using PELMEDEX.ProcessAutomation.Workspace.Properties;
 using PELMEDEX.ProcessAutomation.DataTypes;
-using PELMEDEX.ProcessAutomation.Interface.Interop;
+// using PELMEDEX.ProcessAutomation.Interface.Interop;  // binds nothing in the tree
 using PELMEDEX.Cafe.Interface;
-using PELMEDEX.Windows.Forms.Suite;
-using PELMEDEX.ProcessAutomation.Base.Definition;
+// using PELMEDEX.Windows.Forms.Suite;  // binds nothing in the tree
+// using PELMEDEX.ProcessAutomation.Base.Definition;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.ConfigLayer;
-using PELMEDEX.IceLib.Workgroups;
+// using PELMEDEX.IceLib.Workgroups;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.Base;
 using System.Windows.Forms;
 

@@ -9,14 +9,14 @@ using Services = PELMEDEX.Cafe.Interface.Services;
 using System.Drawing;
 using PELMEDEX.Client.Resources;
 using PELMEDEX.Cafe.Interface.Content;
-using PELMEDEX.Windows.Forms.Suite;
-using PELMEDEX.Cafe.Interface.Security;
+// using PELMEDEX.Windows.Forms.Suite;  // binds nothing in the tree
+// using PELMEDEX.Cafe.Interface.Security;  // binds nothing in the tree
 using PELMEDEX.Cafe.Interface;
 using PELMEDEX.Cafe.Interface.Navigation;
 using PELMEDEX.Cafe.Interface.Application;
 using PELMEDEX.Cafe.Library.Modules;
-using PELMEDEX.Cafe.Interface.Canvas;
-using PELMEDEX.ProcessAutomation.Interface.Outline;
+// using PELMEDEX.Cafe.Interface.Canvas;  // binds nothing in the tree
+// using PELMEDEX.ProcessAutomation.Interface.Outline;  // binds nothing in the tree
 
 using PELMEDEX.ProcessAutomation.Workspace.Properties;
 

@@ -2728,7 +2728,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 					var revisionedDefinition = (RevisionedDesignableObjectDefinition)member.Category;
 					if(member.RevisionedDesignableObject != null && string.Compare(member.Name, title, StringComparison.InvariantCultureIgnoreCase) != 0)
 					{
-						if(revisionedDefinition.IsValidName(title,ref validationError,ref validationMessage))
+						if(revisionedDefinition.IsValidName(title,ref validationError,out validationMessage))
 						{
 							member.Name = title;
 							e.Data.Title = title;
@@ -2748,7 +2748,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 				{
 					// A child object is renamed only when its parent list accepts the name. An
 					// object with no parent gets the validation message instead.
-					if(designableObject.Parent != null && designableObject.Parent.IsValidName(title, ref error, ref validationMessage))
+					if(designableObject.Parent != null && designableObject.Parent.IsValidName(title, out error, out validationMessage))
 					{
 						designableObject.Name = title;
 					}
@@ -2969,7 +2969,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 					var pane = _group[definition.SourceType.ToString()];
 					if(pane == null)
 					{
-						pane = _group.AddNew(definition.SourceType.ToString(), definition.PluralDisplayName, string.Empty, WorkspaceImages.Folder.Icon, NavBarPaneStyle.SmallImage);
+						pane = _group.AddNew(definition.SourceType.ToString(), definition.PluralDisplayTypeName, string.Empty, WorkspaceImages.Folder.Icon, NavBarPaneStyle.SmallImage);
 						StartWatchingPane(pane);
 					}
 

@@ -1,7 +1,6 @@
 using System.Reflection;
 using Outlook9;
 using PELMEDEX.ThinClient;
-using I3.Trace;
 
 namespace PELMEDEX.Integrations.MSOutlook.Interfaces
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using I3.Trace;
 using PELMEDEX.Integrations.MSOutlook.Interfaces;
 
 namespace PELMEDEX.Integrations.MSOutlook.Interfaces

@@ -1,4 +1,3 @@
-using I3.Trace;
 
 namespace PELMEDEX.Integrations.MSOutlook.Interfaces
 {

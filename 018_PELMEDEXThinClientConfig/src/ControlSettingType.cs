@@ -35,6 +35,26 @@ namespace PELMEDEX.ThinClient.Config
 		/// <summary>
 		/// Local Setting source, this method retrieves a string value from the configuration.
 		/// </summary>
-		LocalSetting
+		LocalSetting,
+
+		/// <summary>
+		/// Registry value of the user: the control's data manager reads and writes it.
+		/// </summary>
+		StringRegistry,
+
+		/// <summary>
+		/// Value of the user's profile (ProfileManager): the control's data manager reads and writes it.
+		/// </summary>
+		ProfileSetting,
+
+		/// <summary>
+		/// Radio button whose value is kept by a string source control of ProfileSetting type.
+		/// </summary>
+		ProfileStringSource,
+
+		/// <summary>
+		/// The control keeps its value itself, through the data manager it was given.
+		/// </summary>
+		PersistenceDirectType
 	}
 }

@@ -1520,8 +1520,9 @@ namespace PELMEDEX.ThinClient.MainForm
             // Initialize the ClientCoreLibrary
             _clientcore.InitPlugins(this._plugins_PluginFailureEvent);
 
-            // The plug-ins' main-menu handlers add their top-level menus and fill them.
-            foreach (AMainMenuHandler handler in PELMEDEX.ThinClient.Plugins.PluginManager.Instance().GetObjectsByType(typeof(AMainMenuHandler)))
+            // The plug-ins' main-menu handlers add their top-level menus and fill them (a plug-in that adds its menu
+            // itself, as the Tracker's TrackerMainMenu does once licensed, is no AMainMenuHandler and is left to it).
+            foreach (AMainMenuHandler handler in System.Linq.Enumerable.OfType<AMainMenuHandler>(PELMEDEX.ThinClient.Plugins.PluginManager.Instance().GetObjectsByType(typeof(AMainMenuHandler))))
             {
                 _mainMenuExtenders.Add(handler);
                 foreach (ToolStripMenuItem item in handler.AddMainMenuItems())

@@ -59,10 +59,8 @@ namespace PELMEDEX.Integrations {
         private class TraceRemoteAssemblyResolverTopic : TopicTracer {
             public static int hdl = I3Trace.initialize_topic("RemoteAssemblyResolver");
 
-            public override int handle {
-                get {
+            public override int get_handle() {
                     return hdl;
-                }
             }
         }
 

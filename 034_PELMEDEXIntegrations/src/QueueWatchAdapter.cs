@@ -6,6 +6,7 @@ using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.ClientHelpers;
 
 using PELMEDEX.Integrations.RemotingPluginTracing;
+using TraceTopics = PELMEDEX.Integrations.RemotingPluginTracing.TraceTopics;  // 023 has a TraceTopics in PELMEDEX.ThinClient too
 
 namespace PELMEDEX.Integrations
 {

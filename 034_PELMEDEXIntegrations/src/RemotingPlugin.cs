@@ -11,6 +11,7 @@ using PELMEDEX.ThinClient.Plugins;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.Integrations.RemotingPluginTracing;
+using TraceTopics = PELMEDEX.Integrations.RemotingPluginTracing.TraceTopics;  // 023 has a TraceTopics in PELMEDEX.ThinClient too
 
 namespace PELMEDEX.Integrations
 {
@@ -631,7 +632,7 @@ namespace PELMEDEX.Integrations
             try
             {
                 TraceTopics.RemotingPlugin.always("GetServerParameter: {}", parameterName);
-                result = PELMEDEX.ThinClient.Desktop.ConnManager.ServerParameters.GetServerParameter(parameterName, ref parameterValue);
+                result = PELMEDEX.ThinClient.Desktop.ConnManager.ServerParameters.GetServerParameter(parameterName, out parameterValue);
             }
             catch (Exception exception)
             {

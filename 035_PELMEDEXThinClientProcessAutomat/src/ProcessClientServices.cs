@@ -11,9 +11,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
     using PELMEDEX.IceLib.ProcessAutomation;
     using PELMEDEX.ProcessAutomation.Forms.Runtime;
     using PELMEDEX.ProcessAutomation.Forms.Types;
-#if WORKFLOW_MAIN // needs: 047 builds (WorkflowDefinition)
     using PELMEDEX.ProcessAutomation.Workflow.Main;
-#endif
     using PELMEDEX.ThinClient.Alerting;
     using PELMEDEX.ThinClient.ClientHelpers;
     using PELMEDEX.ThinClient.Desktop;
@@ -528,9 +526,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             }
         }
 
-#if WORKFLOW_MAIN // needs: 047 builds (WorkflowDefinition)
         private delegate ReadOnlyCollection<WorkflowDefinition> GetAvailableProcessesDelegate();
-#endif
 
         private void ShowPageLoadError(ShowPageEventArgs e, ReadOnlyCollection<PageLoadError> pageLoadErrors)
         {

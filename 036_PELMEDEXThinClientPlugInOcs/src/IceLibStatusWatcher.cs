@@ -157,7 +157,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs {
         private void WatchStatus() {
             using (TraceTopics.OcsPlugin.scope()) {
                 try {
-                    if (ConnManager.IceLibSession.ConnectionState != ConnectionState.Up) {
+                    if (ConnManager.IceLibSession.ConnectionState != PELMEDEX.IceLib.Connection.ConnectionState.Up) {
                         TraceTopics.OcsPlugin.status("ConnectionState != Up (Actual = {}), aborting watching status",    
                                                      ConnManager.IceLibSession.ConnectionState);    
                         return;
@@ -234,7 +234,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs {
                     lock (m_Padlock) {
                         TraceTopics.OcsPlugin.verbose("Lock acquired");
                         switch (e.State) {
-                            case ConnectionState.Up:
+                            case PELMEDEX.IceLib.Connection.ConnectionState.Up:
                                 // On reconnect, watching resumes only if it was enabled. On Down,
                                 // the watch is dropped but the enable flag is kept.
                                 if (EnableRaisingEvents) {
@@ -242,7 +242,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs {
                                 }
                                 break;
 
-                            case ConnectionState.Down:
+                            case PELMEDEX.IceLib.Connection.ConnectionState.Down:
                                 StopWatchingStatus();
                                 break;
                         }

@@ -93,8 +93,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 			{
 				InitializeComponent();
 
-				dialBusinessPhoneToolStripMenuItem.Image = ActionIcons.GetImage(eActnType.DialWork, eActnSize.Small);
-				dialHomePhoneToolStripMenuItem.Image = ActionIcons.GetImage(eActnType.DialHome, eActnSize.Small);
+				dialBusinessPhoneToolStripMenuItem.Image = ActionIcons.GetImage(eActnType.eDialBusiness, eActnSize.e16);
+				dialHomePhoneToolStripMenuItem.Image = ActionIcons.GetImage(eActnType.eDialHome, eActnSize.e16);
 
 				// setup our timer (plays a weird role), it doesn't actually control CPU usage but it helps in
 				// limiting the amount of work on the GUI thread even at high refresh rates
@@ -164,7 +164,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 
 		private void Communicator_SigningIn(CommunicatorError error)
 		{
-			if(error != CommunicatorError.Success)
+			if(error != CommunicatorError.S_OK)
 				return;
 
 			// Pending operations are discarded because AddAllContacts reloads the full list.
@@ -210,7 +210,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 
 		private void Instance_ContactFriendlyNameChange(CommunicatorError error, Contact contact, string previousFriendlyName)
 		{
-			if(error != CommunicatorError.Success)
+			if(error != CommunicatorError.S_OK)
 				return;
 
 			lock(this.m_lock)
@@ -228,7 +228,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 
 		private void Instance_ContactListRemove(CommunicatorError error, Contact contact)
 		{
-			if(error != CommunicatorError.Success)
+			if(error != CommunicatorError.S_OK)
 				return;
 
 			lock(this.m_lock)
@@ -243,7 +243,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 
 		private void Instance_ContactListAdd(CommunicatorError error, Contact contact)
 		{
-			if(error != CommunicatorError.Success)
+			if(error != CommunicatorError.S_OK)
 				return;
 
 			lock(this.m_lock)

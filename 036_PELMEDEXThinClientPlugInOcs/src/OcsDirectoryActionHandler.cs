@@ -35,8 +35,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 			// throws.
 			Guard.ArgumentNotNull(action, "action");
 			if (string.Equals(action.ID, "CHAT", System.StringComparison.OrdinalIgnoreCase)) {
-				adder(new StartOcsInstantMessageAction(), ActionContext.Chat);
-				adder(new StartOcsVideoCallAction(), ActionContext.Chat);
+				adder(new StartOcsInstantMessageAction(), context);
+				adder(new StartOcsVideoCallAction(), context);
 			}
 		}
 	}

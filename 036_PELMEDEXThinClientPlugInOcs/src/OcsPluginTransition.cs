@@ -450,7 +450,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs {
 
             TraceTopics.OcsPlugin.note("Enumerating {} OCS toast window instances", ocsToasts.Count);
             foreach (Wrapper.IWindow ocsToastWindow in ocsToasts) {
-                e.Add(ocsToastWindow.Bounds, PreferredAlignment.Above);
+                e.Add(ocsToastWindow.Bounds, PreferredAlignment.Top);
             }
         }
 

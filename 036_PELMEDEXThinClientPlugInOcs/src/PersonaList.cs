@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Interop.CommunicatorAPI;
 using PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper;
 using PELMEDEX.Client.Common.UI;
+using PELMEDEX.ThinClient.Common;
 
 namespace PELMEDEX.ThinClient.PlugIn.Ocs
 {

@@ -3,9 +3,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 	public class TraceOcsPluginTopic : TopicTracer {
 		// Publish the topic handle.
 		public static int hdl = I3Trace.initialize_topic("OcsPlugin");
-		public override int handle {
-			get { return hdl; }
-		}
+		public override int get_handle() { return hdl; }
 	}
 
 	public static class TraceTopics {

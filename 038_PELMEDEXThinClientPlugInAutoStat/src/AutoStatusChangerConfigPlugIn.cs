@@ -54,7 +54,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
                         // The page reference is passed by ref starting as null, so the host fills
                         // it in; the result is only traced, never checked.
                         SettingResult result =
-                            userSettingDialog.RegisterSettingPage(ref myUserPage, "I3",
+                            userSettingDialog.RegisterSettingPage(out myUserPage, "I3",
                                                                   "AUTOSTATUSCHANGER",
                                                                   Localization.LoadString( "USER_STATUS_CHANGER_PAGE_LABEL"),
                                                                   bigIcon,

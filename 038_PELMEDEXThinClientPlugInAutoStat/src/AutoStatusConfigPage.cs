@@ -221,7 +221,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             // 
             this.changerEndMode.DefaultValue = "END_STATUS_MODE_PREVIOUS";
             this.changerEndMode.SettingName = "AutoStatusChanger_EndStatusMode";
-            this.changerEndMode.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.changerEndMode.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.changerEndMode.StringSeparator = "";
             this.changerEndMode.TraceSettingValues = true;
             // 
@@ -235,7 +235,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.desiredStartStatus.MRUTimerInterval = 2000;
             this.desiredStartStatus.Name = "desiredStartStatus";
             this.desiredStartStatus.SettingName = "AutoStatusChanger_StartStatus";
-            this.desiredStartStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.MachineSetting;
+            this.desiredStartStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.Callback;
             this.desiredStartStatus.ShowAvailableStatuses = true;
             this.desiredStartStatus.ShowDoNotDisturbStatuses = true;
             this.desiredStartStatus.ShowUnselectableStatuses = false;
@@ -253,7 +253,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.UseStatusFilterListForChanging.SettingIndex = -1;
             this.UseStatusFilterListForChanging.SettingName = "AutoStatusChanger_CheckStatusFilterList";
             this.UseStatusFilterListForChanging.SettingStringSourceControl = null;
-            this.UseStatusFilterListForChanging.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.UseStatusFilterListForChanging.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.UseStatusFilterListForChanging.StringSourceCheckedSettingValue = "";
             this.UseStatusFilterListForChanging.StringSourceUncheckedSettingValue = "";
             this.UseStatusFilterListForChanging.TraceSettingValues = true;
@@ -264,7 +264,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             resources.ApplyResources(this.filterStatuses, "filterStatuses");
             this.filterStatuses.Name = "filterStatuses";
             this.filterStatuses.SettingName = "AutoStatusChanger_FilterStatusList";
-            this.filterStatuses.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.filterStatuses.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.filterStatuses.SuppressListboxUpdates = false;
             this.filterStatuses.ValueMember = "";
             // 
@@ -278,7 +278,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.desiredEndStatus.MRUTimerInterval = 2000;
             this.desiredEndStatus.Name = "desiredEndStatus";
             this.desiredEndStatus.SettingName = "AutoStatusChanger_EndStatus";
-            this.desiredEndStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.MachineSetting;
+            this.desiredEndStatus.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.Callback;
             this.desiredEndStatus.ShowAvailableStatuses = true;
             this.desiredEndStatus.ShowDoNotDisturbStatuses = true;
             this.desiredEndStatus.ShowUnselectableStatuses = false;
@@ -353,7 +353,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.deviceID.ReadOnly = true;
             this.deviceID.SettingIsPhoneNumber = false;
             this.deviceID.SettingName = "AutoStatusChanger_Bluetooth_DeviceID";
-            this.deviceID.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.deviceID.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.deviceID.TraceSettingValues = true;
             // 
             // deviceNameLabel
@@ -370,7 +370,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.deviceName.ReadOnly = true;
             this.deviceName.SettingIsPhoneNumber = false;
             this.deviceName.SettingName = "AutoStatusChanger_Bluetooth_DeviceName";
-            this.deviceName.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.deviceName.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.deviceName.TraceSettingValues = true;
             // 
             // modeBluetooth
@@ -388,7 +388,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             // 
             this.changerStartMode.DefaultValue = "MODE_DISABLED";
             this.changerStartMode.SettingName = "AutoStatusChanger_Mode";
-            this.changerStartMode.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.changerStartMode.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.changerStartMode.StringSeparator = "";
             this.changerStartMode.TraceSettingValues = true;
             // 
@@ -461,7 +461,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.statusNotes.Name = "statusNotes";
             this.statusNotes.SettingIsPhoneNumber = false;
             this.statusNotes.SettingName = "AutoStatusChanger_StatusNotes";
-            this.statusNotes.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.statusNotes.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.statusNotes.TraceSettingValues = true;
             // 
             // changeStatusNotes
@@ -472,7 +472,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
             this.changeStatusNotes.SettingIndex = -1;
             this.changeStatusNotes.SettingName = "AutoStatusChanger_SetStatusNotes";
             this.changeStatusNotes.SettingStringSourceControl = null;
-            this.changeStatusNotes.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.UserSetting;
+            this.changeStatusNotes.SettingType = PELMEDEX.ThinClient.Config.ControlSettingType.LocalSetting;
             this.changeStatusNotes.StringSourceCheckedSettingValue = "";
             this.changeStatusNotes.StringSourceUncheckedSettingValue = "";
             this.changeStatusNotes.TraceSettingValues = true;

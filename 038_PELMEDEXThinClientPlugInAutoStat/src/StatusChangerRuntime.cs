@@ -492,7 +492,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
                         TraceTopics.AutoStatusChanger.status("AutoStatusChanger's PlugInEnabled is set to {}", m_bPlugInIsEnabled);
 
                         string modeString = null;
-                        modeString = LocalSettings.GetValue<string>("AutoStatusChanger_Mode", "MODE_DISABLED");
+                        modeString = LocalSettings.GetValue("AutoStatusChanger_Mode", "MODE_DISABLED");
                         TraceTopics.AutoStatusChanger.status("Retrieved runtime mode of '{}'", modeString);
                         // Mode names are compared without regard to case. Unknown, empty or
                         // misspelled values fall back to MODE_DISABLED.
@@ -515,16 +515,16 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
                         // Only do this work if the runtime is currently set to active
                         if (m_bPlugInIsEnabled == true && m_settingMode != ChangeMode.MODE_DISABLED)
                         {
-                            m_settingPlugInStartStatus = LocalSettings.GetValue<string>("AutoStatusChanger_StartStatus", "");
-                            m_settingPlugInEndStatus = LocalSettings.GetValue<string>("AutoStatusChanger_EndStatus", "");
-                            m_bUseStatusFilterList = LocalSettings.GetValue<bool>("AutoStatusChanger_CheckStatusFilterList", false);
-                            m_settingStatusFilterList = LocalSettings.GetValues<string>("AutoStatusChanger_FilterStatusList", new string[0]);
-                            m_settingEndStatusProcessingMode = LocalSettings.GetValue<string>("AutoStatusChanger_EndStatusMode", END_STATUS_MODE_PREVIOUS);
-                            m_bSetStatusNotes = LocalSettings.GetValue<bool>("AutoStatusChanger_SetStatusNotes", false);
-                            m_settingStatusNotes = LocalSettings.GetValue<string>("AutoStatusChanger_StatusNotes", "");
+                            m_settingPlugInStartStatus = LocalSettings.GetValue("AutoStatusChanger_StartStatus", "");
+                            m_settingPlugInEndStatus = LocalSettings.GetValue("AutoStatusChanger_EndStatus", "");
+                            m_bUseStatusFilterList = LocalSettings.GetValue("AutoStatusChanger_CheckStatusFilterList", false);
+                            m_settingStatusFilterList = LocalSettings.GetValues("AutoStatusChanger_FilterStatusList", new string[0]);
+                            m_settingEndStatusProcessingMode = LocalSettings.GetValue("AutoStatusChanger_EndStatusMode", END_STATUS_MODE_PREVIOUS);
+                            m_bSetStatusNotes = LocalSettings.GetValue("AutoStatusChanger_SetStatusNotes", false);
+                            m_settingStatusNotes = LocalSettings.GetValue("AutoStatusChanger_StatusNotes", "");
 
-                            m_settingBluetoothDeviceName = LocalSettings.GetValue<string>("AutoStatusChanger_Bluetooth_DeviceName", "");
-                            m_settingBluetoothDeviceID = LocalSettings.GetValue<string>("AutoStatusChanger_Bluetooth_DeviceID", "");
+                            m_settingBluetoothDeviceName = LocalSettings.GetValue("AutoStatusChanger_Bluetooth_DeviceName", "");
+                            m_settingBluetoothDeviceID = LocalSettings.GetValue("AutoStatusChanger_Bluetooth_DeviceID", "");
 
                             TraceTopics.AutoStatusChanger.status("StartStatus='{}', EndStatus='{}', UseFilteredStatusListForStartStatus={}, EndStatusProcessingMode='{}', SetStatusNotes={}, StatusNotesText='{}'", m_settingPlugInStartStatus, m_settingPlugInEndStatus, m_bUseStatusFilterList, m_settingEndStatusProcessingMode, m_bSetStatusNotes, m_settingStatusNotes);
 

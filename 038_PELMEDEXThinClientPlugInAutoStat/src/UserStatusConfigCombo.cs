@@ -8,7 +8,6 @@ using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.PluginSocket;
 using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.Config.DataManager;
 using PELMEDEX.ThinClient.Common;
@@ -301,7 +300,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
 		{
 			object val = null;
 
-			if (m_status.LoadValue(this, ref val))
+			if (m_status.LoadValue(this, out val))
 			{
 				// A successful load with a null value leaves the original as "", which IsModified
 				// and ShouldCurrentValueBeSaved treat as nothing loaded.

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
 using PELMEDEX.IceLib.Tracker;
-using PELMEDEX.ThinClient.Interactions.TrackerObjects;
+// using PELMEDEX.ThinClient.Interactions.TrackerObjects;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Tracker
 {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using PELMEDEX.Windows.Forms;
 
-using Resources = PELMEDEX.ThinClient.PlugIn.Tracker.Properties.Resources;
+using Resources = PELMEDEX.ThinClient.PlugIn.Tracker.Resources;
 
 using PELMEDEX.IceLib.Tracker;
 

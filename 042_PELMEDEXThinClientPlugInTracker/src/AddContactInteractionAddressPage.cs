@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.ThinClient.PluginSocket;
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
 using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
 using PELMEDEX.IceLib.Tracker;
 

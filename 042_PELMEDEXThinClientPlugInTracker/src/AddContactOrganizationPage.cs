@@ -43,7 +43,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 		/// <param name="wizard">The owning wizard.</param>
 		public AddContactOrganizationPage(AddContactWizardForm wizard)
 		{
-			TraceTopics.TrackerWizards.Status(@"Initializing the AddContactOrganizationPage page.");
+			TraceTopics.TrackerWizards.status(@"Initializing the AddContactOrganizationPage page.");
 
 			// Init the designed components
 			InitializeComponent();
@@ -81,9 +81,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 		/// </summary>
 		public void Reset()
 		{
-			using (TraceTopics.TrackerWizards.Scope())
+			using (TraceTopics.TrackerWizards.scope())
 			{
-				TraceTopics.TrackerWizards.Status(@"Resetting form data on AddContactOrganizationPage.");
+				TraceTopics.TrackerWizards.status(@"Resetting form data on AddContactOrganizationPage.");
 
 				// Clear the controls
 				_AssistantTextBox.Text = String.Empty;
@@ -99,7 +99,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// </summary>
         private void UpdateLocationSelector()
         {
-            using (TraceTopics.TrackerWizards.Scope())
+            using (TraceTopics.TrackerWizards.scope())
             {
                 try
                 {
@@ -119,7 +119,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 {
                     // A failure here only affects which locations are offered, so it is traced and
                     // the wizard keeps running.
-                    TraceTopics.TrackerWizards.TraceException(ex, @"Caught an exception while updating the location selector.  NOT shutting down wizard.");
+                    TraceTopics.TrackerWizards.exception(ex, @"Caught an exception while updating the location selector.  NOT shutting down wizard.");
                 }
             }
         }
@@ -129,7 +129,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 		/// </summary>
 		private void UpdateWizardButtons()
 		{
-			using (TraceTopics.TrackerWizards.Scope())
+			using (TraceTopics.TrackerWizards.scope())
 			{
 				try
 				{
@@ -185,7 +185,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				{
 					// A failure here leaves the button state unknown, so the whole wizard is
 					// cancelled rather than letting the user advance.
-					TraceTopics.TrackerWizards.TraceException(ex, @"Closing AddContact wizard because an exception was caught while initializing the AddContactOrganizationPage.");
+					TraceTopics.TrackerWizards.exception(ex, @"Closing AddContact wizard because an exception was caught while initializing the AddContactOrganizationPage.");
 					LocalizedMessageBox.Show(this, Resources.ErrorAddContactWizardGeneral, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					_Wizard.DialogResult = DialogResult.Cancel;
 					_Wizard.Close();
@@ -198,7 +198,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 	    /// </summary>
 		private void FindBestDefaultAddressForNewContact()
 		{
-            using (TraceTopics.TrackerWizards.Scope())
+            using (TraceTopics.TrackerWizards.scope())
             {
                 try
 			    {
@@ -299,7 +299,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     // A failed lookup only loses the default address. It is traced and the wizard
                     // stays open, since this runs off the UI thread where showing a dialog or
                     // closing the form would be unsafe.
-                    TraceTopics.TrackerWizards.TraceException(ex, @"Caught an exception while searching for the best default address for the new contact.  NOT shutting down wizard.");
+                    TraceTopics.TrackerWizards.exception(ex, @"Caught an exception while searching for the best default address for the new contact.  NOT shutting down wizard.");
 			    }
             }
 		}
@@ -322,7 +322,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 			}
 			catch (Exception ex)
 			{
-				TraceTopics.TrackerWizards.TraceException(ex, @"Closing AddContact wizard because an exception was caught while initializing the AddContactOrganizationPage.");
+				TraceTopics.TrackerWizards.exception(ex, @"Closing AddContact wizard because an exception was caught while initializing the AddContactOrganizationPage.");
 				LocalizedMessageBox.Show(this, Resources.ErrorAddContactWizardGeneral, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				_Wizard.DialogResult = DialogResult.Cancel;
 				_Wizard.Close();
@@ -340,12 +340,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <param name="e">The <see cref="PELMEDEX.Client.Common.UI.ResolutionStateChangedEventArgs"/> instance containing the event data.</param>
         private void _OrgSelector_ResolutionStateChanged(object sender, ResolutionStateChangedEventArgs e)
         {
-            using (TraceTopics.TrackerPlugin.Scope())
+            using (TraceTopics.TrackerPlugin.scope())
             {
                 // check to see if the org is resolved
                 if (_OrgSelector.IsResolved)
                 {
-                    TraceTopics.TrackerWizards.Status(@"Invoking FindBestDefaultAddressForNewContact() because the org is resolved.");
+                    TraceTopics.TrackerWizards.status(@"Invoking FindBestDefaultAddressForNewContact() because the org is resolved.");
                     var d = new FindBestDefaultAddressForNewContactDelegate(FindBestDefaultAddressForNewContact);
                     // Runs on a thread-pool thread through the delegate's asynchronous
                     // BeginInvoke, so the detail lookup does not block the UI. The method marshals
@@ -353,26 +353,26 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     // completion or result.
                     d.BeginInvoke(null, null);
 
-                    TraceTopics.TrackerWizards.Status(@"Organization resolution state changed to resolved.");
+                    TraceTopics.TrackerWizards.status(@"Organization resolution state changed to resolved.");
 
                     // Organization is read repeatedly here. It is assumed to be non-null whenever
                     // IsResolved is true.
-                    TraceTopics.TrackerWizards.Status(@"Setting Organization name and Id in the wizard to {} and {} respectively.", _OrgSelector.Organization.Name, _OrgSelector.Organization.Id);
+                    TraceTopics.TrackerWizards.status(@"Setting Organization name and Id in the wizard to {} and {} respectively.", _OrgSelector.Organization.Name, _OrgSelector.Organization.Id);
                     _Wizard.Organization.Name = _OrgSelector.Organization.Name;
                     _Wizard.Organization.OrganizationId = _OrgSelector.Organization.Id;
 
-                    TraceTopics.TrackerWizards.Status(@"Setting Organization Id for the Individual in the wizard to {}.", _OrgSelector.Organization.Id);
+                    TraceTopics.TrackerWizards.status(@"Setting Organization Id for the Individual in the wizard to {}.", _OrgSelector.Organization.Id);
                     _Wizard.Individual.OrganizationId = _OrgSelector.Organization.Id;
                 }
                 else
                 {
-                    TraceTopics.TrackerWizards.Status(@"Organization resolution state changed to unresolved");
+                    TraceTopics.TrackerWizards.status(@"Organization resolution state changed to unresolved");
 
-                    TraceTopics.TrackerWizards.Status(@"Setting Organization name and Id in the wizard to null.");
+                    TraceTopics.TrackerWizards.status(@"Setting Organization name and Id in the wizard to null.");
                     _Wizard.Organization.Name = null;
                     _Wizard.Organization.OrganizationId = null;
 
-                    TraceTopics.TrackerWizards.Status(@"Setting Organization Id for the Individual in the wizard to null.");
+                    TraceTopics.TrackerWizards.status(@"Setting Organization Id for the Individual in the wizard to null.");
                     _Wizard.Individual.OrganizationId = null;
                     // Clearing the organization also drops any business address taken from it. A
                     // later resolve will look the address up again.
@@ -393,27 +393,27 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <param name="e">The <see cref="PELMEDEX.Client.Common.UI.ResolutionStateChangedEventArgs"/> instance containing the event data.</param>
         private void _LocationSelector_ResolutionStateChanged(object sender, ResolutionStateChangedEventArgs e)
         {
-            using (TraceTopics.TrackerPlugin.Scope())
+            using (TraceTopics.TrackerPlugin.scope())
             {
                 // check to see if the location is resolved
                 if (_LocationSelector.IsResolved)
                 {
-                    TraceTopics.TrackerWizards.Status(@"Location resolution state changed to resolved.");
+                    TraceTopics.TrackerWizards.status(@"Location resolution state changed to resolved.");
 
-                    TraceTopics.TrackerWizards.Status(@"Setting _Location Id for the Individual in the wizard to {}.", _LocationSelector.LocationView.Id);
+                    TraceTopics.TrackerWizards.status(@"Setting _Location Id for the Individual in the wizard to {}.", _LocationSelector.LocationView.Id);
                     // LocationView is assumed non-null while the location is resolved.
                     _Wizard.Individual.LocationId = _LocationSelector.LocationView.Id;
                 }
                 else
                 {
-                    TraceTopics.TrackerWizards.Status(@"Location resolution state changed to unresolved");
+                    TraceTopics.TrackerWizards.status(@"Location resolution state changed to unresolved");
 
-                    TraceTopics.TrackerWizards.Status(@"Setting Location Id for the Individual in the wizard to null.");
+                    TraceTopics.TrackerWizards.status(@"Setting Location Id for the Individual in the wizard to null.");
                     _Wizard.Individual.LocationId = null;
                     _Wizard.BusinessAddress = null;
                 }
 
-                TraceTopics.TrackerWizards.Status(@"Invoking FindBestDefaultAddressForNewContact() because the resolution state of the location selector changed.");
+                TraceTopics.TrackerWizards.status(@"Invoking FindBestDefaultAddressForNewContact() because the resolution state of the location selector changed.");
                 var d = new FindBestDefaultAddressForNewContactDelegate(FindBestDefaultAddressForNewContact);
                 // The lookup is started on both resolve and unresolve. When the location becomes
                 // unresolved, the lookup can fall back to the organization's default address and
@@ -454,7 +454,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 		/// <param name="e">The <see cref="PELMEDEX.Common.UI.CustomControls.WizardTemplate.WizardPageEventArgs"/> instance containing the event data.</param>
 		public override void OnWizardNext(WizardPageEventArgs e)
 		{
-			using (TraceTopics.TrackerWizards.Scope())
+			using (TraceTopics.TrackerWizards.scope())
 			{
 				try
 				{
@@ -470,7 +470,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				{
 					// Any failure while saving cancels and closes the wizard, because advancing
 					// with partial data is not allowed.
-					TraceTopics.TrackerWizards.TraceException(ex, @"Closing AddContact wizard because an exception was caught while saving the Department, JobTitle, and AssistantName data before advancing to the next page.");
+					TraceTopics.TrackerWizards.exception(ex, @"Closing AddContact wizard because an exception was caught while saving the Department, JobTitle, and AssistantName data before advancing to the next page.");
 					LocalizedMessageBox.Show(this, Resources.ErrorAddContactWizardGeneral, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					_Wizard.DialogResult = DialogResult.Cancel;
 					_Wizard.Close();

@@ -2,7 +2,7 @@
 
 using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
 using PELMEDEX.IceLib.Tracker;
-using PELMEDEX.IceLib.Tracker.People;
+// using PELMEDEX.IceLib.Tracker.People;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms;
 
 #endregion

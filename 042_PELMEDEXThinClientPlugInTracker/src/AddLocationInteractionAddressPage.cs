@@ -4,10 +4,10 @@ using System.Windows.Forms;
 
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.IceLib;
-using PELMEDEX.IceLib.DialingAndEndpoints;
+// using PELMEDEX.IceLib.DialingAndEndpoints;  // binds nothing in the tree
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Tracker;
-using PELMEDEX.IceLib.Data.Clients;
+// using PELMEDEX.IceLib.Data.Clients;  // binds nothing in the tree
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
 

@@ -12,8 +12,8 @@ using PELMEDEX.IceLib.Data.TransactionBuilder;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.Tracker;
 
-using PELMEDEX.ThinClient.ClientTypes;
-using PELMEDEX.ThinClient.ClientLib.Config;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.ClientLib.Config;  // binds nothing in the tree
 using PELMEDEX.ThinClient.MainForm;
 using PELMEDEX.ThinClient.Directory;
 
@@ -1027,8 +1027,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 			{
 				// Escape is handled only on key-down messages. Any other key or message falls
 				// through to the base handling.
-				case (int)InteropWindowsMessages.WM_KEYDOWN:
-				case (int)InteropWindowsMessages.WM_SYSKEYDOWN:
+				case NativeMethods.WM_KEYDOWN:
+				case NativeMethods.WM_SYSKEYDOWN:
 					switch(keyData)
 					{
 							// intercept final escapes

@@ -99,8 +99,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorAddOrganizationWizardGeneral,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorAddOrganizationWizardGeneral,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
@@ -161,8 +161,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 
                 LocalizedMessageBox.Show(
                     this,
-                    Properties.Resources.ErrorAddOrganizationWizardOrganizationTypeChange,
-                    Properties.Resources.ErrorCaptionTrackerError,
+                    Resources.ErrorAddOrganizationWizardOrganizationTypeChange,
+                    Resources.ErrorCaptionTrackerError,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
             }
@@ -232,8 +232,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorAddOrganizationWizardGeneral,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorAddOrganizationWizardGeneral,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
                     
@@ -271,8 +271,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorAddOrganizationWizardInitializing,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorAddOrganizationWizardInitializing,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
@@ -331,8 +331,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorCouldNotLoadOrganizationTypes,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorCouldNotLoadOrganizationTypes,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
@@ -416,8 +416,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(
                         this,
-                        String.Format(Properties.Resources.ErrorAddOrganizationWizardCheckingForExistingOrganization, _NameTextBox.Text.Trim()),
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        String.Format(Resources.ErrorAddOrganizationWizardCheckingForExistingOrganization, _NameTextBox.Text.Trim()),
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
@@ -431,8 +431,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(
                         this,
-                        String.Format(Properties.Resources.ErrorAddOrganizationWizardCheckingForExistingOrganization, _NameTextBox.Text.Trim()),
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        String.Format(Resources.ErrorAddOrganizationWizardCheckingForExistingOrganization, _NameTextBox.Text.Trim()),
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
 
@@ -475,8 +475,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorAddOrganizationWizardGeneral,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorAddOrganizationWizardGeneral,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
                     
@@ -536,8 +536,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         // org's properties panel.
                         DialogResult results = LocalizedMessageBox.Show(
                             this,
-                            String.Format(Properties.Resources.ErrorOrganizationAlreadyExists, _NameTextBox.Text.Trim()),
-                            Properties.Resources.ErrorCaptionTrackerAlert,
+                            String.Format(Resources.ErrorOrganizationAlreadyExists, _NameTextBox.Text.Trim()),
+                            Resources.ErrorCaptionTrackerAlert,
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Warning);
 
@@ -611,8 +611,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     
                     LocalizedMessageBox.Show(
                         this,
-                        Properties.Resources.ErrorAddOrganizationWizardGeneral,
-                        Properties.Resources.ErrorCaptionTrackerError,
+                        Resources.ErrorAddOrganizationWizardGeneral,
+                        Resources.ErrorCaptionTrackerError,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
                     

@@ -1,4 +1,5 @@
 using System;
+using PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -53,6 +54,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             InitializeComponent();
 
             _IndividualDetails = individualDetails;
+            AddRelatedInteractionsTab();
 
             // The handler is subscribed before UpdateUI. Resolving the organization during loading
             // then resets the location selector and points it at that organization, before the
@@ -1682,6 +1684,23 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <summary>
         /// Required method for Designer support.
         /// </summary>
+        /// <summary>
+        /// Adds the Interactions tab: the contact's related interactions (the RelatedInteractionsControl panel), whose
+        /// organization links open that organization's properties.
+        /// </summary>
+        private void AddRelatedInteractionsTab()
+        {
+            if (TrackerPlugIn.TrackerRights == null || TrackerPlugIn.ICUserInfo == null)
+                return;
+            RelatedInteractionsControl control = new RelatedInteractionsControl(TrackerPlugIn.TrackerRights, TrackerPlugIn.ICUserInfo.IndividualId);
+            control.Dock = DockStyle.Fill;
+            control.OrganizationLinkClicked += (sender, e) => TrackerPlugIn.ShowOrganizationProperties(e.Data);
+            TabPage page = new TabPage("Interactions");
+            page.Controls.Add(control);
+            _TabControl.TabPages.Add(page);
+            control.InitilizeWithContact(_IndividualDetails.Individual.IndividualId, false);
+        }
+
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ContactPropertiesForm));

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Directories;
-using PELMEDEX.IceLib.People.GroupManagement;
+// using PELMEDEX.IceLib.People.GroupManagement;  // binds nothing in the tree
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.ThinClient.Common;
@@ -439,7 +439,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                             int rowIndex = _ResultsDataGridView.Rows.Add(new object[] { individual.LastName,
                                                                                         individual.FirstName,
                                                                                         individual.OrganizationName,
-                                                                                        PELMEDEX.ThinClient.Directory.InteractionAddressFormatter.FormatInteractionAddress(individual.InteractionAddressValue) });
+                                                                                        InteractionAddressFormatter.FormatInteractionAddress(individual.InteractionAddressValue) });
 
                             TraceTopics.TrackerWizards.verbose("Added new row to DataGridView.  Index: {}, Individual Name: {}", rowIndex, individual.FirstName);
 

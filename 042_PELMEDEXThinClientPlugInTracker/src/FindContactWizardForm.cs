@@ -7,11 +7,11 @@ using System.Windows.Forms;
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.ThinClient.Directory;
-using PELMEDEX.ThinClient.Directory.FilterPages;
-using PELMEDEX.ThinClient.Directory.ResultPages;
-using PELMEDEX.ThinClient.Directory.ResultsControl;
-using PELMEDEX.ThinClient.Interactions.WizardSheets;
-using PELMEDEX.ThinClient.Common.Tools;
+// using PELMEDEX.ThinClient.Directory.FilterPages;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Directory.ResultPages;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Directory.ResultsControl;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Interactions.WizardSheets;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.Tools;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Tracker
 {

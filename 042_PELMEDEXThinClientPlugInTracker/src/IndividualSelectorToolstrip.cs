@@ -697,7 +697,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             // Enter is taken on key-down only and starts a search. It is not passed on, so it does
             // not trigger the form's default button.
-            if ((msg.Msg == NativeCommands.WM_KEYDOWN) || (msg.Msg == NativeCommands.WM_SYSKEYDOWN))
+            if ((msg.Msg == NativeMethods.WM_KEYDOWN) || (msg.Msg == NativeMethods.WM_SYSKEYDOWN))
             {
                 switch (keyData)
                 {

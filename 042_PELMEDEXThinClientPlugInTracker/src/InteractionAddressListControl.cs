@@ -4,16 +4,16 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Text;
-using PELMEDEX.ThinClient.Common.Diagnostics;
+// using PELMEDEX.ThinClient.Common.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.ThinClient.MainForm;
-using PELMEDEX.ThinClient.PlugIn.ThinClientPlugInSocket;
+// using PELMEDEX.ThinClient.PlugIn.ThinClientPlugInSocket;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Interactions;
-using PELMEDEX.ThinClient.Directory.Individual;
+// using PELMEDEX.ThinClient.Directory.Individual;  // binds nothing in the tree
 using PELMEDEX.IceLib.Directories;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.Tracker;
-using PELMEDEX.ThinClient.PlugIn.Tracker.UI.Forms;
+// using PELMEDEX.ThinClient.PlugIn.Tracker.UI.Forms;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.PlugIn.Tracker

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.Windows.Forms;

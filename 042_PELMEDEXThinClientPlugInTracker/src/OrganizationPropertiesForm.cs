@@ -1,4 +1,5 @@
 using System;
+using PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -7,8 +8,8 @@ using System.Windows.Forms;
 using PELMEDEX.IceLib.Tracker;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.Windows.Forms;
-using PELMEDEX.ThinClient.ClientTypes;
-using PELMEDEX.ThinClient.PlugIn.Tracker.Properties;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.Tracker.Properties;  // the plug-in's Resources class is in PELMEDEX.ThinClient.PlugIn.Tracker
 
 
 namespace PELMEDEX.ThinClient.PlugIn.Tracker
@@ -29,6 +30,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             InitializeComponent();
 
 			_OrganizationDetails = organizationDetails;
+            AddRelatedInteractionsTab();
     		_OriginalOrganization = new Organization();
             // The originals are captured before UpdateUI fills the controls, so they reflect the
             // record as received rather than anything edited.
@@ -1094,6 +1096,23 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 components.Dispose();
             }
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Adds the Interactions tab: the organization's related interactions (the RelatedInteractionsControl panel), whose
+        /// organization links open that organization's properties.
+        /// </summary>
+        private void AddRelatedInteractionsTab()
+        {
+            if (TrackerPlugIn.TrackerRights == null || TrackerPlugIn.ICUserInfo == null)
+                return;
+            RelatedInteractionsControl control = new RelatedInteractionsControl(TrackerPlugIn.TrackerRights, TrackerPlugIn.ICUserInfo.IndividualId);
+            control.Dock = DockStyle.Fill;
+            control.OrganizationLinkClicked += (sender, e) => TrackerPlugIn.ShowOrganizationProperties(e.Data);
+            TabPage page = new TabPage("Interactions");
+            page.Controls.Add(control);
+            _TabControl.TabPages.Add(page);
+            control.InitilizeWithOrganization(_OrganizationDetails.Organization.OrganizationId);
         }
 
         private void InitializeComponent()

@@ -127,9 +127,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 // Only these three criteria have a layout in UpdateUI. Any other value throws
                 // here, before the field changes, so the form never holds a criteria it cannot
                 // show.
-                if (value != TrackerResolveByCriteria.ResolveApplicationId &&
-                    value != TrackerResolveByCriteria.ResolveExternalId &&
-                    value != TrackerResolveByCriteria.ResolveTrackerAttribute)
+                if (value != TrackerResolveByCriteria.ApplicationId &&
+                    value != TrackerResolveByCriteria.ExternalId &&
+                    value != TrackerResolveByCriteria.TrackerAttribute)
                     throw new ArgumentException(
                         "resolveCriteria must be either ApplicationId or ExternalId.", "value");
 
@@ -238,7 +238,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             _CriteriaValueTextBox.Text = String.Empty;
             switch (_ResolveCriteria)
             {
-                case TrackerResolveByCriteria.ResolveApplicationId:
+                case TrackerResolveByCriteria.ApplicationId:
                     _CriteriaValueTextBox.Width = TEXTBOX_LONG_WIDTH;
                     _CriteriaValueTextBox.Location = new Point(TEXTBOX_LONG_XPOS, _CriteriaValueTextBox.Location.Y);
                     _CriteriaValueTextBox.Visible = true;
@@ -248,7 +248,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     _HeaderLabel.Text = Resources.ResolveByApplicationIdHeaderLabelText;
 
                     break;
-                case TrackerResolveByCriteria.ResolveExternalId:
+                case TrackerResolveByCriteria.ExternalId:
                     _CriteriaValueTextBox.Width = TEXTBOX_LONG_WIDTH;
                     _CriteriaValueTextBox.Location = new Point(TEXTBOX_LONG_XPOS, _CriteriaValueTextBox.Location.Y);
                     _CriteriaValueTextBox.Visible = true;
@@ -261,7 +261,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 // Attribute mode narrows the text box and moves it right, to leave room for the
                 // attribute name combo on the left. For example, the short box starts at x 172 and
                 // is 210 wide, where the long box starts at x 12 and is 370 wide.
-                case TrackerResolveByCriteria.ResolveTrackerAttribute:
+                case TrackerResolveByCriteria.TrackerAttribute:
                     _CriteriaValueTextBox.Width = TEXTBOX_SHORT_WIDTH;
                     _CriteriaValueTextBox.Location = new Point(TEXTBOX_SHORT_XPOS, _CriteriaValueTextBox.Location.Y);
                     // The text box starts hidden. The attribute selection handler decides whether

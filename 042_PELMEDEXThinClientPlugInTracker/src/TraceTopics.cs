@@ -41,7 +41,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
 	public class TraceTrackerPluginTopic : TopicTracer
 	{
-		public override int handle { get { return TraceTrackerPluginTopic.hdl; } }
+		public override int get_handle() { return TraceTrackerPluginTopic.hdl; }
 		/// <summary>
 		/// Registered once when the class is first used, so every instance shares this handle.
 		/// </summary>
@@ -50,7 +50,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
 	public class TraceTrackerWizardsTopic : TopicTracer
 	{
-		public override int handle { get { return TraceTrackerWizardsTopic.hdl; } }
+		public override int get_handle() { return TraceTrackerWizardsTopic.hdl; }
 		static public int hdl = I3.initialize_topic( "TrackerWizards" );
 	}
 

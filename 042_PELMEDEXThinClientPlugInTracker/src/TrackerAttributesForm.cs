@@ -174,7 +174,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             // Only key-down messages are handled, so Escape closes once per press and not again on
             // key-up.
-            if (msg.Msg == (int)CommonWin32Constants.WM_KEYDOWN || msg.Msg == (int)CommonWin32Constants.WM_SYSKEYDOWN)
+            if (msg.Msg == NativeMethods.WM_KEYDOWN || msg.Msg == NativeMethods.WM_SYSKEYDOWN)
             {
                 switch (keyData)
                 {

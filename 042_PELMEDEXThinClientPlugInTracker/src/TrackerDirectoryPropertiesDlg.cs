@@ -625,7 +625,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         #endregion
 
                         #region Save the direcotry Category in the page description
-                        _PageDescription.CategoryEx = DirectoryCategoryType.TrackerFilteredDirectory.ToString();
+                        _PageDescription.CategoryEx = DirectoryCategoryType.eDirectoryCategoryTracker.ToString();
                         #endregion
 
                     }   // if

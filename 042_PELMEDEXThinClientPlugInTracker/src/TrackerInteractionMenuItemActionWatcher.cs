@@ -167,7 +167,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
                     switch (e.ActionType)
                     {
-                        case TrackerMenuItemActionType.AddContact:
+                        case TrackerMenuItemActionType.QuickAddContact:
                             //Don't need to open the QuickAddContactForm if the form is already open.
                             if (!QuickAddContactForm.GetInstance().Visible)
                             {
@@ -177,7 +177,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                 AddContactInteractionResolver resolver = new AddContactInteractionResolver(e.InteractionId, e.RemoteAddress, e.RemoteId, e.RemoteName);
                             }
                             break;
-                        case TrackerMenuItemActionType.ResolveInteractionByCriteria:
+                        case TrackerMenuItemActionType.ResolveInteraction:
                             // AdvancedFind opens the wizard window, and every other criterion
                             // opens the single-criteria form. Each path is skipped while its
                             // window is already open, so only one instance of each is active at a
@@ -194,7 +194,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                 DoSimpleFindAndResolveInteraction(e.InteractionId, e.ResolveByCriteria);
                             }
                             break;
-                        case TrackerMenuItemActionType.ShowInteractionAttributes:
+                        case TrackerMenuItemActionType.ShowInteractionProperties:
                             //Don't need to open the TrackerAttributesForm if the form is already open.
                             if (!TrackerAttributesForm.GetInstance().Visible)
                             {

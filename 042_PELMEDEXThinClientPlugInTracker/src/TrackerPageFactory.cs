@@ -28,6 +28,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                     // nothing yet, so dp stays null.
                                     if (pd.CategoryEx == "eDirectoryCategoryTracker")
                                     {
+                                        // A Tracker directory is a filtered directory on the server: the directory page shows it.
+                                        dp = new PELMEDEX.ThinClient.Directory.DirectoryPage(pd);
                                     }
                                     break;
                             }

@@ -9,7 +9,7 @@ using PELMEDEX.Windows.Forms;
 
 using PELMEDEX.ThinClient.Interactions;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Plugins;
 using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.Common;

@@ -71,7 +71,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         TrackerPageManager TrackerClientPageMgr = new TrackerPageManager("TRACKER_PLUGIN_PAGES");
 
                         //Get the Group Directory client category
-                        IConfigClientPageCategoryInfo2 GroupDirectoryCategory = ClientConfig.GetClientPageCategory("Category_Group_Directory");
+                        IConfigClientPageCategoryInfo2 GroupDirectoryCategory = ClientConfig.GetClientPageCategory("Category_Group_Directory", null);
 
                         //Register our the Tracker client page category before our specific pages
                         TraceTopics.TrackerPlugin.status("Registering the TrackerDirectoryPage category");
@@ -103,7 +103,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                             // place.
                             for (int i = 0; i < TrackerClientPages.Count; i++)
                             {
-                                TrackerPageCategory.RegisterClientPage(TrackerClientPages[i], false, null);
+                                TrackerPageCategory.RegisterClientPage((PageDescription)TrackerClientPages[i], false, null);
                             }
                         }
 

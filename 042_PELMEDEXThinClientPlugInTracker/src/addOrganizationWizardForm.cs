@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
-using PELMEDEX.ThinClient.Common.Controls;
+// using PELMEDEX.ThinClient.Common.Controls;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib.Tracker;
@@ -794,7 +794,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             // Only key-down messages are acted on. Every other key and message goes to the base
             // handler unchanged.
-            if (msg.Msg == WinMsgs.WM_KEYDOWN || msg.Msg == WinMsgs.WM_SYSKEYDOWN)
+            if (msg.Msg == NativeMethods.WM_KEYDOWN || msg.Msg == NativeMethods.WM_SYSKEYDOWN)
             {
                 switch (keyData)
                 {

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms;
 using PELMEDEX.ThinClient.Config;
 using PELMEDEX.ThinClient.ClientLib;
@@ -15,9 +15,9 @@ using PELMEDEX.ThinClient.Desktop;
 
 using Microsoft.Win32;
 
-using Infragistics.Win.UltraWinSchedule;
+// using Infragistics.Win.UltraWinSchedule;  // nothing of it is used here; its DayOfWeek would hide System.DayOfWeek
 using Infragistics.Win;
-using Infragistics.Win.UltraWinToolbars;
+// using Infragistics.Win.UltraWinToolbars;  // binds nothing in the tree
 using Infragistics.Win.UltraWinEditors;
 
 using Zalvevik;
@@ -32,7 +32,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
     {
         #region Variables
 
-        bool m_closedByOk;
+//         bool m_closedByOk;  // declared once, in AgentPreferences.cs
         #endregion
 
         private void wouldPreferMealToolStripMenuItem_Click(object sender, EventArgs e)

@@ -10,7 +10,7 @@ using Zalvevik.WinControl.Schedule;
 using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.MainForm;
 using PELMEDEX.ThinClient.PlugIn.Optimizer.Properties;
@@ -19,7 +19,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using System.Linq;
 using PELMEDEX.IceLib.Data.TransactionBuilder;
-using PELMEDEX.ThinClient.ClientTypes.Communication;
+// using PELMEDEX.ThinClient.ClientTypes.Communication;  // binds nothing in the tree
 using PELMEDEX.IceLib.People;
 using PELMEDEX.IceLib;
 
@@ -27,22 +27,22 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {
     public partial class AgentPreferences : Form
     {
-        private zalvevikSchedule.EventBeforeToolTipsHandler m_beforeToolTipsHandler;
-        private Infragistics.Win.ToolTip m_ToolTip;
-        private bool m_MouseDownFired = false;
-        private zalvevikScheduleItem m_currentScheduleItem;
-
-        public bool m_IsCurrentPreferenceChangedAtAll = false;
-        private Infragistics.Win.ToolTip m_dbischeduleToolTip;
-        public bool m_IsKeyPressed = false;
-        private int m_resizeEventsCount = 0;
-        private int m_totalEventsExpected = 0;
-        private int m_waitUntilEventCount = 0;
-        private int m_checkForWaitUntilEventCount = 0;
-        private bool m_bIsWaitCountAlreadyComputed = false;
-        private bool _preferenceTypeChanged = false;
-        private bool _timeBarDropOccured = false;
-        public AgentPreferenceEntry ThisPreference { get; set; }
+//         private zalvevikSchedule.EventBeforeToolTipsHandler m_beforeToolTipsHandler;  // declared once, in AgentPreferences.cs
+//         private Infragistics.Win.ToolTip m_ToolTip;
+//         private bool m_MouseDownFired = false;
+//         private zalvevikScheduleItem m_currentScheduleItem;
+// 
+//         public bool m_IsCurrentPreferenceChangedAtAll = false;
+//         private Infragistics.Win.ToolTip m_dbischeduleToolTip;
+//         public bool m_IsKeyPressed = false;
+//         private int m_resizeEventsCount = 0;
+//         private int m_totalEventsExpected = 0;
+//         private int m_waitUntilEventCount = 0;
+//         private int m_checkForWaitUntilEventCount = 0;
+//         private bool m_bIsWaitCountAlreadyComputed = false;
+//         private bool _preferenceTypeChanged = false;
+//         private bool _timeBarDropOccured = false;
+//         public AgentPreferenceEntry ThisPreference { get; set; }
 
         private void InitPreference()
         {

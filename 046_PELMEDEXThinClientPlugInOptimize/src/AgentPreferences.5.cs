@@ -8,20 +8,20 @@ using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinEditors;
 using Zalvevik.PIM;
 using Zalvevik.WinControl;
-using Zalvevik.WinControl.Extender;
+// using Zalvevik.WinControl.Extender;  // binds nothing in the tree
 using Zalvevik.WinControl.Schedule;
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.ClientTypes;
-using PELMEDEX.ThinClient.Core;
-using PELMEDEX.ThinClient.ClientLib.Core;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.ClientLib.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.PlugInSocket;
-using PELMEDEX.ThinClient.PlugInSocket.Core;
+// using PELMEDEX.ThinClient.PlugInSocket;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugInSocket.Core;  // binds nothing in the tree
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.ThinClient.MainForm.Controls;
-using PELMEDEX.ThinClient.IceLib.People;
-using PELMEDEX.ThinClient.Desktop.EditorConfig;
+// using PELMEDEX.ThinClient.MainForm.Controls;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.IceLib.People;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Desktop.EditorConfig;  // binds nothing in the tree
 using PELMEDEX.Windows.Forms;
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer

@@ -11,9 +11,9 @@ using Zalvevik.PIM;
 using Zalvevik.WinControl.Schedule;
 using Zalvevik.WinControl;
 using System.Drawing.Drawing2D;
-using Infragistics.Win.UltraWinSchedule;
+// using Infragistics.Win.UltraWinSchedule;  // nothing of it is used here; its DayOfWeek would hide System.DayOfWeek
 using PELMEDEX.IceLib;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

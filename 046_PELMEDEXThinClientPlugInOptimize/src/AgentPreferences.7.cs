@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Zalvevik.WinControl.Schedule;
 using Infragistics.Win;
-using Infragistics.Win.UltraWinSchedule;
+// using Infragistics.Win.UltraWinSchedule;  // nothing of it is used here; its DayOfWeek would hide System.DayOfWeek
 
 using PELMEDEX.ThinClient.PlugIn.Optimizer.Properties;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win;
-using Infragistics.Win.UltraWinSchedule;
+// using Infragistics.Win.UltraWinSchedule;  // nothing of it is used here; its DayOfWeek would hide System.DayOfWeek
 using Zalvevik.WinControl.Schedule;
 using Zalvevik.PIM;
 using PELMEDEX.IceLib.Connection;

@@ -13,7 +13,7 @@ using Zalvevik.WinControl.Schedule;
 
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.PluginSocket;
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using PELMEDEX.ThinClient.PlugIn.Optimizer.Adherence;
+// using PELMEDEX.ThinClient.PlugIn.Optimizer.Adherence;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

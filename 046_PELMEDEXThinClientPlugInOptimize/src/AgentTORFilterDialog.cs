@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PELMEDEX.Alerting;
+// using PELMEDEX.Alerting;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

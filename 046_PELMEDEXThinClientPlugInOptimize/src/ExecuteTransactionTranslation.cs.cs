@@ -1,7 +1,7 @@
 #region Namespaces
 
 using PELMEDEX.IceLib.Data.TransactionBuilder;
-using PELMEDEX.ThinClient.Common.Diagnostics;
+// using PELMEDEX.ThinClient.Common.Diagnostics;  // binds nothing in the tree
 using System;
 using System.Globalization;
 #endregion Namespaces

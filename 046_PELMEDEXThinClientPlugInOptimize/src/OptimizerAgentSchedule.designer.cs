@@ -1311,7 +1311,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
             {
                 if (this.m_viewStyle == ViewStyleEnum.Week || this.m_viewStyle == ViewStyleEnum.Month)
                 {
-                    Day day = this.monthViewMulti.GetDayFromPoint(e.Location);
+                    Infragistics.Win.UltraWinSchedule.Day day = this.monthViewMulti.GetDayFromPoint(e.Location);
                     if (day != null || this.m_calendarInfo.ActiveDay == null || this.m_lastActiveDate != this.m_calendarInfo.ActiveDay.Date)
                     {
                         this.updateSelectedDatesTimer.Start();
@@ -1362,7 +1362,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
             {
                 if (this.m_viewStyle == ViewStyleEnum.Week || this.m_viewStyle == ViewStyleEnum.Month)
                 {
-                    Day day = this.monthViewMulti.GetDayFromPoint(e.Location);
+                    Infragistics.Win.UltraWinSchedule.Day day = this.monthViewMulti.GetDayFromPoint(e.Location);
                     if (day != null || this.m_calendarInfo.ActiveDay == null || this.m_lastActiveDate != this.m_calendarInfo.ActiveDay.Date)
                     {
                         this.updateSelectedDatesTimer.Start();
@@ -1402,7 +1402,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         {
             try
             {
-                Day day = this.monthViewSingle.GetDayFromPoint(e.X, e.Y);
+                Infragistics.Win.UltraWinSchedule.Day day = this.monthViewSingle.GetDayFromPoint(e.X, e.Y);
                 if (day != null)
                 {
                     this.m_calendarInfo.ActiveDay = day;
@@ -1488,7 +1488,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                   null,
                   false);
 
-                if (result != ConfigManager.ShowSettingsResult.Ok)
+                if (result != ConfigManager.ShowSettingsResult.SUCCESS)
                 {
                     SetStatusLabel(SchedulePageStrings.OptionsDialogUnavailable, true);
                     TraceTopics.InteractionOptimizer.error("OptimizerAgentSchedule.OptionsToolBarButton_Click: Failed to load the options dialog; ShowSettingsResult return value = {}", result.ToString());
@@ -1913,7 +1913,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                             for (int dayIndex = 0; dayIndex <= 6; ++dayIndex)
                             {
                                 DateTime selectedDate = dateInWeek.AddDays(dayIndex);
-                                Day day = this.m_calendarInfo.GetDay(selectedDate, true);
+                                Infragistics.Win.UltraWinSchedule.Day day = this.m_calendarInfo.GetDay(selectedDate, true);
                                 day.Selected = true;
                             }
                             break;
@@ -1971,7 +1971,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                             for (int dayIndex = 0; dayIndex < daysInMonth; ++dayIndex)
                             {
                                 DateTime selectedDate = firstDayOfMonth.AddDays(dayIndex);
-                                Day day = this.m_calendarInfo.GetDay(selectedDate, true);
+                                Infragistics.Win.UltraWinSchedule.Day day = this.m_calendarInfo.GetDay(selectedDate, true);
                                 day.Selected = true;
                             }
                             this.monthViewSingle.ScrollDayIntoView(firstDayOfMonth, true);

@@ -7,7 +7,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 	using System.Web;
 	using PELMEDEX.IceLib;
 	using PELMEDEX.IceLib.People;
-	using PELMEDEX.IceLib.Data.Transactions;
+	// using PELMEDEX.IceLib.Data.Transactions;  // binds nothing in the tree
 	using PELMEDEX.IceLib.Data.TransactionBuilder;
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
 using PELMEDEX.IceLib.Data.TransactionBuilder;
-using InteractionClient.LocalDataCache;
+// using InteractionClient.LocalDataCache;  // binds nothing in the tree
 using System.Globalization;
 using PELMEDEX;
 

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Drawing.Design;
 using PELMEDEX.IceLib;
-using PELMEDEX.IceLib.UnifiedConfig;
+// using PELMEDEX.IceLib.UnifiedConfig;  // binds nothing in the tree
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

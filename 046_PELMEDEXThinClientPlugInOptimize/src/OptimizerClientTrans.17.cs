@@ -6,9 +6,9 @@ using PELMEDEX.IceLib.Data.TransactionBuilder;
 using System.ComponentModel;
 using System.Windows.Forms;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.PluginSocket;
+// using PELMEDEX.ThinClient.PluginSocket;  // binds nothing in the tree
 // ReSharper restore RedundantUsingDirective
 
 #endregion

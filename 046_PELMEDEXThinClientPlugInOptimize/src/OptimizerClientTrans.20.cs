@@ -5,24 +5,24 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
     using System.Xml.Schema;
     using PELMEDEX.IceLib;
     using PELMEDEX.IceLib.Connection;
-    using PELMEDEX.IceLib.Core;
+    // using PELMEDEX.IceLib.Core;  // binds nothing in the tree
     using PELMEDEX.IceLib.Data.TransactionBuilder;
     
 	
 	public partial class OptimizerClientTrans
 	{
 		
-		private PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient _TransactionClient;
-		
-        /// <summary>Gets or sets the TransactionClient.</summary>
-        public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient {
-        get {
-            return this._TransactionClient;
-            }
-        set {
-            this._TransactionClient = value;
-            }
-        }
+// 		private PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient _TransactionClient;  // declared once, in OptimizerClientTrans.cs
+// 		
+//         /// <summary>Gets or sets the TransactionClient.</summary>
+//         public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient {
+//         get {
+//             return this._TransactionClient;
+//             }
+//         set {
+//             this._TransactionClient = value;
+//             }
+//         }  // end of the property above
 /// <summary>
 /// Starts the stored-procedure call and returns the pending result at once; the callback gets it,
 /// and the integer return code comes back as the third parameter.

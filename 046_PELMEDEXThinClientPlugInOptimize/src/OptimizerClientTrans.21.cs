@@ -3,7 +3,7 @@ using System;
 
 using System.Globalization;
 
-using ScopeTrace = PELMEDEX.Diagnostics.InteractionTracing.Scope;
+// using ScopeTrace = PELMEDEX.Diagnostics.InteractionTracing.Scope;  // binds nothing in the tree
 
 using PELMEDEX.IceLib;
 
@@ -13,7 +13,7 @@ using PELMEDEX.IceLib.Data.TransactionBuilder;
 
 using PELMEDEX.IceLib.Connection;
 
-using Constants = PELMEDEX.IceLib.Data.TransactionBuilder.Constants;
+// using Constants = PELMEDEX.IceLib.Data.TransactionBuilder.Constants;  // binds nothing in the tree
 
 using PELMEDEX.ThinClient.PlugIn.Optimizer;
 

@@ -9,7 +9,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
     /// </summary>
     public partial class OptimizerClientTrans
     {
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         public IAsyncResult BeginQueryRTAExceptions(AsyncCallback callback, object state, string p_strSchedulingUnitName, string p_strShiftDefinitionName, string p_strWorkgroupName, string p_strUserName, long p_nExceptionType, DateTime p_dtStartDateTimeUTC, DateTime p_dtEndDateTimeUTC, string p_strBeforeActualActivityID, string p_strAfterActualActivityID, long p_nExcused, long p_nReviewed)
         {

@@ -4,20 +4,20 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using System.ComponentModel;
 using PELMEDEX.ThinClient.Config;
-using PELMEDEX.ThinClient.Config.PlugIns;
-using PELMEDEX.ThinClient.Config.PlugIns.PolicyEditor;
+// using PELMEDEX.ThinClient.Config.PlugIns;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Config.PlugIns.PolicyEditor;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.Desktop.PlugIns;
-using PELMEDEX.ThinClient.Common.PlugIns;
+// using PELMEDEX.ThinClient.Desktop.PlugIns;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.PlugIns;  // binds nothing in the tree
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.Core;
+// using PELMEDEX.ThinClient.Core;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Alerting;
-using PELMEDEX.ThinClient.Alerting.PlugIns;
-using PELMEDEX.ThinClient.Alerting.PlugIns.Administration;
-using PELMEDEX.ThinClient.Common.Utilities;
-using PELMEDEX.ThinClient.Desktop.Client.PlugIns.Logging;
+// using PELMEDEX.ThinClient.Alerting.PlugIns;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Alerting.PlugIns.Administration;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Common.Utilities;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Desktop.Client.PlugIns.Logging;  // binds nothing in the tree
 using PELMEDEX.IceLib;
-using PELMEDEX.IceLib.Logging;
+// using PELMEDEX.IceLib.Logging;  // binds nothing in the tree
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.Data;
 using PELMEDEX.IceLib.Data.TransactionBuilder;

@@ -6,12 +6,12 @@ using System.Web.Security;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using PELMEDEX.IceLib.Connection;
-using PELMEDEX.IceLib.Statistics;
-using PELMEDEX.IceLib.Security;
-using PELMEDEX.IceLib.QualityManagement;
-using PELMEDEX.IceLib.Queues;
+// using PELMEDEX.IceLib.Statistics;  // binds nothing in the tree
+// using PELMEDEX.IceLib.Security;  // binds nothing in the tree
+// using PELMEDEX.IceLib.QualityManagement;  // binds nothing in the tree
+// using PELMEDEX.IceLib.Queues;  // binds nothing in the tree
 using PELMEDEX.IceLib.Interactions;
-using PELMEDEX.IceLib.Diagnostics;
+// using PELMEDEX.IceLib.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 
@@ -23,7 +23,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 	{
 		#region Public - Properties
 
-		public TransactionClient	TransactionClient								{get; set;}
+// 		public TransactionClient	TransactionClient								{get; set;}  // declared once, in OptimizerClientTrans.cs
 
 		#endregion
 

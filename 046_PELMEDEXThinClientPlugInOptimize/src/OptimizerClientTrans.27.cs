@@ -10,7 +10,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 		/// Must be assigned before any query is called. Every method dereferences it without a null
 		/// check, so a null value throws NullReferenceException at the first settings access.
 		/// </summary>
-		public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient{get;set;}
+// 		public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient{get;set;}  // declared once, in OptimizerClientTrans.cs
 		/// <summary>
 		/// Runs the stored procedure synchronously, appends one CSchedulePreferenceInfo per data
 		/// row of the first result set to p_SchedulePreferenceInfoArray, and sets p_nSuccessCode

@@ -17,7 +17,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// <summary>
         /// TransactionClient member.
         /// </summary>
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
         
         /// <summary>
         /// EndQuerySchedulePreferenceInfoForAgent

@@ -11,7 +11,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// Every method here reads and writes TransactionSettingsTransactionScope on this client,
         /// so it must be set before any call.
         /// </summary>
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         /// <summary>
         /// Query SchedulePreferencesEntry

@@ -1,5 +1,5 @@
 using PELMEDEX.IceLib.Data.TransactionBuilder;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using System;
 
@@ -11,7 +11,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// This must be set before any call. Every method here dereferences it and mutates its
         /// shared TransactionSettingsTransactionScope.
         /// </summary>
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         /// <summary>
         /// Starts the asynchronous stored-procedure call that inserts an agent. Parameters are
@@ -21,7 +21,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// </summary>
         public IAsyncResult BeginInsertAgent(AsyncCallback callback, object state, CAgent p_Agent)
         {
-            using (PELMEDEX.Diagnostics.ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
+            using (ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
             {
                 var transactionData = new TransactionData();
                 transactionData.ProcedureName = "InsertAgent";
@@ -297,7 +297,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// </summary>
         public void EndInsertAgent(IAsyncResult result, out long p_nSuccessCode)
         {
-            using (PELMEDEX.Diagnostics.ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
+            using (ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
             {
                 TransactionData transactionData;
                 var execResult = TransactionClient.EndExecute(result, out transactionData);
@@ -379,7 +379,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// </summary>
         public void InsertSchedulePreference(CSchedulePreference p_SchedulePreference, ref long p_nSuccessCode)
         {
-            using (PELMEDEX.Diagnostics.ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
+            using (ScopeTrace methodTimer = TraceTopics.OptimizerClientTrans.scope())
             {
                 var transactionData = new TransactionData();
                 transactionData.ProcedureName = "InsertSchedulePreference";

@@ -15,10 +15,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
     /// This must be assigned before any query. Every method reads scope settings and error strings
     /// from it and writes LastError into it.
     /// </summary>
-    public TransactionClient TransactionClient
-    {
-      get; set;
-    }
+//     public TransactionClient TransactionClient  // declared once, in OptimizerClientTrans.cs
+//     {
+//       get; set;
+//     }
     
   #region QuerySchedulePreferencesEntry Method
   /// <summary>

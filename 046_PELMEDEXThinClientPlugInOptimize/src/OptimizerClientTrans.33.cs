@@ -15,7 +15,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /////////////////////////////////////////////////////////////////////////////////////////////////////
         #region Public methods
 
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         /// <summary>
         /// This method executes the 'spo_query_SchedulingUnits' stored procedure against the database.  The results are

@@ -16,7 +16,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// Every query here uses this client's scope settings and writes LastError on failure, so
         /// it must be set before any call.
         /// </summary>
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         #endregion
 

@@ -7,10 +7,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {
 	public partial class OptimizerClientTrans
 	{
-		public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient
-		{
-			get; set;
-		}
+// 		public PELMEDEX.IceLib.Data.TransactionBuilder.TransactionClient TransactionClient  // declared once, in OptimizerClientTrans.cs
+// 		{
+// 			get; set;
+// 		}
 		/// <summary>
 		/// Sends the exception record as an ordered list of positional parameters; the order here
 		/// must match the stored procedure's parameter list exactly, since nothing is bound by

@@ -12,14 +12,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 
 		//-------------------------------------------------------------------------
 
-		public TransactionClient		TransactionClient
-														{
-															// The client must be assigned before any transaction
-															// method is called, because each method uses it
-															// directly.
-															get	{	return m_TransactionClient;	}
-															set	{	m_TransactionClient = value;	}
-														}
+// 		public TransactionClient		TransactionClient  // declared once, in OptimizerClientTrans.cs
+// 														{
+// 															// The client must be assigned before any transaction
+// 															// method is called, because each method uses it
+// 															// directly.
+// 															get	{	return m_TransactionClient;	}
+// 															set	{	m_TransactionClient = value;	}
+// 														}
 
 		//-------------------------------------------------------------------------
 
@@ -590,7 +590,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 
 		//-------------------------------------------------------------------------
 
-		private TransactionClient		m_TransactionClient;
+// 		private TransactionClient		m_TransactionClient;  // declared once, in OptimizerClientTrans.cs
 
 		#endregion	//	Private fields
 	}

@@ -7,7 +7,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {
     public partial class OptimizerClientTrans
     {
-        public TransactionClient TransactionClient { get; set; }
+//         public TransactionClient TransactionClient { get; set; }  // declared once, in OptimizerClientTrans.cs
 
         /// <summary>
         /// This starts the preference update and returns without waiting. The caller must pass the

@@ -12,40 +12,40 @@ using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Configuration;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.IceLib.People;
-using PELMEDEX.IceLib.People.Configuration;
+// using PELMEDEX.IceLib.People.Configuration;  // binds nothing in the tree
 using PELMEDEX.IceLib.Data.TransactionBuilder;
 
-using PELMEDEX.ThinClient.Alerting.ObjectModel;
+// using PELMEDEX.ThinClient.Alerting.ObjectModel;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.Common.Collections;
-using PELMEDEX.ThinClient.Core.Graphics;
-using PELMEDEX.ThinClient.Core.Forms;
-using PELMEDEX.ThinClient.Core.Layout;
-using PELMEDEX.ThinClient.Core.Log;
-using PELMEDEX.ThinClient.Core.People;
-using PELMEDEX.ThinClient.Core.Reporting;
-using PELMEDEX.ThinClient.Core.Windows;
+// using PELMEDEX.ThinClient.Common.Collections;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Graphics;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Forms;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Layout;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Log;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.People;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Reporting;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.Core.Windows;  // binds nothing in the tree
 
-using PELMEDEX.ThinClient.PlugIn.AlarmConfig;
-using PELMEDEX.ThinClient.PlugIn.AreaConfig;
-using PELMEDEX.ThinClient.PlugIn.CategoryConfig;
-using PELMEDEX.ThinClient.PlugIn.FormConfig;
-using PELMEDEX.ThinClient.PlugIn.ListConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerCommon;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.CalendarConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.CalendarConfig.ObjectModel;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.SchedulingUnitDefinitionConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.SchedulingUnitDefinitionConfig.ObjectModel;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ScheduleTemplateConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ScheduleTemplateConfig.ObjectModel;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ThresholdConfig;
-using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ThresholdConfig.ObjectModel;
-using PELMEDEX.ThinClient.PlugIn.OptimizerRealTimeAdherence;
-using PELMEDEX.ThinClient.PlugIn.OptimizerScheduling;
-using PELMEDEX.ThinClient.PlugIn.OptimizerScheduling.ObjectModel;
-using PELMEDEX.ThinClient.PlugIn.SkillConfig;
-using PELMEDEX.ThinClient.PlugIn.WidgetConfig;
+// using PELMEDEX.ThinClient.PlugIn.AlarmConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.AreaConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.CategoryConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.FormConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.ListConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerCommon;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.CalendarConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.CalendarConfig.ObjectModel;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.SchedulingUnitDefinitionConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.SchedulingUnitDefinitionConfig.ObjectModel;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ScheduleTemplateConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ScheduleTemplateConfig.ObjectModel;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ThresholdConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerConfig.ThresholdConfig.ObjectModel;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerRealTimeAdherence;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerScheduling;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.OptimizerScheduling.ObjectModel;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.SkillConfig;  // binds nothing in the tree
+// using PELMEDEX.ThinClient.PlugIn.WidgetConfig;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

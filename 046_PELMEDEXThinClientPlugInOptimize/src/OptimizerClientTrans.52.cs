@@ -21,7 +21,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         /// Property for TransactionClient object.
         /// Sets or gets the transaction client object for use on the wrapper
         /// </summary>
-        public TransactionClient TransactionClient{get;set;}
+//         public TransactionClient TransactionClient{get;set;}  // declared once, in OptimizerClientTrans.cs
 
         #endregion
 
@@ -417,9 +417,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         private class OptimizerClientTransTopic : TopicTracer
         {
             public static int hdl = I3Trace.initialize_topic("OptimizerClientTrans");
-            public override int handle
+            public override int get_handle()  // 051's TopicTracer asks for the handle by this method
             {
-                get { return hdl; }
+                return hdl;
             }
         }
         /// <summary>

@@ -3,7 +3,7 @@ using System;
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Data;
 using PELMEDEX.IceLib.Data.TransactionBuilder;
-using TTKernel;
+// using TTKernel;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

@@ -6,12 +6,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Globalization;
-using i3.desktop;
+// using i3.desktop;  // binds nothing in the tree
 using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Data.TransactionBuilder; 
-using zalvevikSchedule;
+// using zalvevikSchedule;  // binds nothing in the tree
 using PELMEDEX.IceLib.People;
-using I3.Server.Interop.BusinessObjects;
+// using I3.Server.Interop.BusinessObjects;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

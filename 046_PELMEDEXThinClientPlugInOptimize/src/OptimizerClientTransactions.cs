@@ -352,10 +352,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
        
 				// This output declaration must stay last to keep the success code in row 9 of the
 				// result set.
-				TransactionParameter p_nSuccessCode = new TransactionParameter();
-				p_nSuccessCode.Type = ParameterType.OutputDefinition;
-				p_nSuccessCode.DataType = ParameterDataType.Long;
-				transactionData.Parameters.Add(p_nSuccessCode);
+				TransactionParameter p_nSuccessCodeParameter = new TransactionParameter();  // the ref parameter p_nSuccessCode receives its value
+				p_nSuccessCodeParameter.Type = ParameterType.OutputDefinition;
+				p_nSuccessCodeParameter.DataType = ParameterDataType.Long;
+				transactionData.Parameters.Add(p_nSuccessCodeParameter);
        
 
         

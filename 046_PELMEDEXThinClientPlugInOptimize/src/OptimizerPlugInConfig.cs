@@ -61,7 +61,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         SettingResult res = ClientConfig.RegisterSettingPage( out mainSettings, OptimizerConfigurationConstants.OptimizerSettingPageModule, OptimizerConfigurationConstants.OptimizerSettingPageName, Localization.LoadString("OPTIMIZER_SETTINGS_LABEL"), c32Icon, c16Icon, null, mainSetPage);
                         // Any result other than Success is only traced. The page is not registered
                         // again.
-                        if (res == SettingResult.Success)
+                        if (res == SettingResult.SETTING_SUCCESS)
                         {
                             TraceTopics.InteractionOptimizer.note("OptimizerConfig.RegisterPluginConfig: setting page registered successfully.");
                         }

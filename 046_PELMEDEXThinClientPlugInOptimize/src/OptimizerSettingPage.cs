@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
-using PELMEDEX.Diagnostics;
+// using PELMEDEX.Diagnostics;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Config.WinConfig.Pages;
 using PELMEDEX.ThinClient.Config;
 

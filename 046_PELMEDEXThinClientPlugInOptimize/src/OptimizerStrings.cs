@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using PELMEDEX.IceLib;
-using PELMEDEX.IceLib.People.Status;
+// using PELMEDEX.IceLib.People.Status;  // binds nothing in the tree
 
 namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 {

@@ -5,7 +5,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using PELMEDEX.ThinClient.Interaction.Client.Scheduling;
+    // using PELMEDEX.ThinClient.Interaction.Client.Scheduling;  // binds nothing in the tree
 
     /// <summary>
     /// Dialog for creating, viewing or editing one time-off request; OK validates the fields and

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Alerting;
 using PELMEDEX.ThinClient.ClientLib;
-using PELMEDEX.ThinClient.ClientTypes;
+// using PELMEDEX.ThinClient.ClientTypes;  // binds nothing in the tree
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.IceLib;
 using Infragistics.Win.UltraWinSchedule;

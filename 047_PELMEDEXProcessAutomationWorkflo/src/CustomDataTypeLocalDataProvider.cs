@@ -21,7 +21,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
         /// or icon.
         /// </summary>
         public static DesignableObjectDefinition DESIGNABLE_OBJECT_DEFINITION =
-            new DesignableObjectDefinition(typeof(CustomDataTypeData), DesignableObjectCategories.None, string.Empty, Properties.Resources.ObjectType_Name_Custom_Data_Type,
+            new DesignableObjectDefinition(typeof(CustomDataTypeData), DesignableObjectCategories.NONE, string.Empty, Properties.Resources.ObjectType_Name_Custom_Data_Type,
                      string.Empty, string.Empty, null, null);
 
         #endregion

@@ -4,7 +4,7 @@ using PELMEDEX.ProcessAutomation.Core;
 using PELMEDEX.ProcessAutomation.Interface;
 using PELMEDEX.ProcessAutomation.Workspace;
 using Properties = PELMEDEX.ProcessAutomation.Workflow.Main.Properties;
-using PELMEDEX.ProcessAutomation.Interface.WorkflowDesigner;
+// using PELMEDEX.ProcessAutomation.Interface.WorkflowDesigner;  // binds nothing in the tree
 using PELMEDEX.ProcessAutomation.ConfigLayer;
 
 

@@ -91,7 +91,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
             set
             {
                 // The description is read-only at run time.
-                if (Mode == DesignableObjectMode.RunTime)
+                if (Mode == DesignableObjectMode.Runtime)
                 {
                     throw new InvalidOperationException("Cannot set the Description in runtime mode.");
                 }

@@ -153,7 +153,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
 		{
 			// Only removals are handled. Added or changed variables leave the details manifest as
 			// it is.
-			if (args.Action == DesignableObjectListChangedAction.Remove)
+			if (args.Action == DesignableObjectListChangedAction.Removed)
 			{
 				bool shouldUpdateDP = false;
 

@@ -1,5 +1,7 @@
 using PELMEDEX.ProcessAutomation.Workspace;
+#if WPF // needs: WPF (XAML build and runtime), which this toolchain and Mono lack
 using PELMEDEX.Windows.Forms.Integration;
+#endif
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,11 +12,13 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
         #region Private members.
 
         // The WPF Host Control
+#if WPF // needs: WPF (XAML build and runtime), which this toolchain and Mono lack
         private I3ElementHost _wpfHost = null;
 
         #region Wpf Controls
         WorkflowSummary _workflowSummary = null;
         #endregion
+#endif
 
         #endregion
 
@@ -24,6 +28,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
         {
             this.Size = new Size(419, 360);
 
+#if WPF // needs: WPF (XAML build and runtime), which this toolchain and Mono lack
             // Create host object:
             _wpfHost = new I3ElementHost();
             _wpfHost.Dock = DockStyle.Fill;
@@ -35,6 +40,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
 
             // Assign Wpf object as child of host object:
             _wpfHost.Child = _workflowSummary;
+#endif
 
             // Runs after the WPF child is attached, so base load handling sees the hosted summary.
             base.OnLoad(e);
@@ -42,6 +48,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
 
         protected override void Dispose(bool disposing)
         {
+#if WPF // needs: WPF (XAML build and runtime), which this toolchain and Mono lack
             if (_wpfHost != null)
             {
                 // Detaches the child before disposing it, so the host no longer holds a disposed
@@ -58,6 +65,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
                 _wpfHost.Dispose();
                 _wpfHost = null;
             }
+#endif
 
             // The fields are nulled, so a second call skips the steps above.
             base.Dispose(disposing);

@@ -39,7 +39,15 @@ namespace PELMEDEX.Interop.Windows
 
         [DllImport("user32.dll")] public static extern IntPtr GetDlgItem(IntPtr hDlg, int nIDDlgItem);
         [DllImport("user32.dll", CharSet = CharSet.Unicode)] public static extern bool SetWindowText(IntPtr hWnd, string lpString);
-        [DllImport("user32.dll")] public static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        [DllImport("user32.dll", EntryPoint = "SendMessage")] static extern IntPtr NativeSendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        /// <summary>Off Windows only WM_CLOSE (0x0010) to a form is done (the form is closed); other messages give zero.</summary>
+        public static IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam)
+        {
+            if (IsWindows) return NativeSendMessage(hWnd, Msg, wParam, lParam);
+            Form form = Control.FromHandle(hWnd) as Form;
+            if (Msg == 0x0010 && form != null) form.Close();
+            return IntPtr.Zero;
+        }
         [DllImport("setupapi.dll", CharSet = CharSet.Unicode)] public static extern IntPtr SetupDiGetClassDevs(ref Guid ClassGuid, string Enumerator, IntPtr hwndParent, DIGCF Flags);
         [DllImport("setupapi.dll")] public static extern int SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref SP_DEVINFO_DATA DeviceInfoData);
         [DllImport("setupapi.dll", CharSet = CharSet.Unicode)] public static extern int SetupDiGetDeviceInstanceId(IntPtr DeviceInfoSet, ref SP_DEVINFO_DATA DeviceInfoData, StringBuilder DeviceInstanceId, uint DeviceInstanceIdSize, ref uint RequiredSize);

@@ -15,5 +15,12 @@ namespace PELMEDEX
             ArgumentNotNull(argumentValue, argumentName);
             if (argumentValue.Length == 0) throw new ArgumentException("The string may not be empty.", argumentName);
         }
+
+        /// <summary>Throws unless minimum &lt;= argumentValue &lt;= maximum.</summary>
+        public static void ArgumentInRange<T>(T argumentValue, string argumentName, T minimum, T maximum) where T : IComparable
+        {
+            if (argumentValue.CompareTo(minimum) < 0 || argumentValue.CompareTo(maximum) > 0)
+                throw new ArgumentOutOfRangeException(argumentName, argumentValue, "The value must lie between " + minimum + " and " + maximum + ".");
+        }
     }
 }

@@ -19,6 +19,8 @@ namespace Infragistics.Win
         public HAlign TextHAlign { get; set; }
         public object Image { get; set; }
         public TextTrimming TextTrimming { get; set; }
+        private readonly FontData _fontData = new FontData();
+        public FontData FontData { get { return _fontData; } }
     }
 
     /// <summary>An element of a control's surface; the grid answers hit tests with these.</summary>

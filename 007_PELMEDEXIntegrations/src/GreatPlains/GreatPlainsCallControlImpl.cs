@@ -160,18 +160,18 @@ namespace PELMEDEX.Integrations.GreatPlains
 					//  Get the interaction attributes from the server
 					//
 					string l_ProductIdText = null;
-					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsProductId, ref l_ProductIdText );
+					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsProductId, out l_ProductIdText );
 					short l_ProductId = (l_ProductIdText == string.Empty) ? (short)0 : Convert.ToInt16(l_ProductIdText);
 
 					string l_Form = null;
-					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsForm, ref l_Form );
+					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsForm, out l_Form );
 					string l_QuotedForm = QuoteName(l_Form);
 
 					string l_CardList = null;
-					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsCardList, ref l_CardList );
+					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsCardList, out l_CardList );
 					
 					string l_TransactionList = null;
-					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsTrxList, ref l_TransactionList );
+					p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsTrxList, out l_TransactionList );
 					
 					//
 					//  Pop the requested form if one was provided
@@ -184,7 +184,7 @@ namespace PELMEDEX.Integrations.GreatPlains
 						//
 						
 						string l_Window = null;
-						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsWindow, ref l_Window );
+						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsWindow, out l_Window );
 						if ( l_Window == string.Empty )
 						{
 							TraceTopics.GreatPlains.note("Window was empty, assign with Form");
@@ -193,7 +193,7 @@ namespace PELMEDEX.Integrations.GreatPlains
 						string l_QuotedWindow = QuoteName(l_Window);
 						
 						string l_FieldCountText = null;
-						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsFieldCount, ref l_FieldCountText );
+						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsFieldCount, out l_FieldCountText );
 						int l_FieldCount = (l_FieldCountText == string.Empty) ? 0 : Convert.ToInt32(l_FieldCountText);
 						HybridDictionary l_FieldAndValues = new HybridDictionary(/*bool caseInsensitive*/false);
 						if (l_FieldCount == 0)
@@ -201,8 +201,8 @@ namespace PELMEDEX.Integrations.GreatPlains
 							TraceTopics.GreatPlains.note("Field count is zero. Check for Name1, Value1");
 							string l_Name1 = string.Empty;
 							string l_Value1 = string.Empty;
-							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsFieldName1, ref l_Name1);
-							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsFieldValue1, ref l_Value1);
+							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsFieldName1, out l_Name1);
+							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsFieldValue1, out l_Value1);
 							if ( l_Name1.Length > 0 )
 							{
 								TraceTopics.GreatPlains.note("Fould Name1={}, Value1={}", l_Name1, l_Value1);
@@ -218,10 +218,10 @@ namespace PELMEDEX.Integrations.GreatPlains
 								string l_Value = s_AttributeGreatPlainsFieldValue + i.ToString();
 							
 								string l_FieldName = null;
-								p_Session.QueryAttribute( p_Interaction, l_Name, ref l_FieldName );
+								p_Session.QueryAttribute( p_Interaction, l_Name, out l_FieldName );
 
 								string l_FieldValue = null;
-								p_Session.QueryAttribute( p_Interaction, l_Value, ref l_FieldValue );
+								p_Session.QueryAttribute( p_Interaction, l_Value, out l_FieldValue );
 
 								if (l_FieldName.Length > 0)
 								{
@@ -232,14 +232,14 @@ namespace PELMEDEX.Integrations.GreatPlains
 						}
 
 						string l_ActionCountText = null;
-						p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsActionCount, ref l_ActionCountText);
+						p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsActionCount, out l_ActionCountText);
 						int l_ActionCount = (l_ActionCountText == string.Empty) ? 0 : Convert.ToInt32(l_ActionCountText); 
 						string[] l_Actions = new string[l_ActionCount];
 						if (l_ActionCount == 0)
 						{
 							TraceTopics.GreatPlains.note("Action count is zero. Check for Action1");
 							string l_Action1 = string.Empty;
-							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsAction1, ref l_Action1);
+							p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeGreatPlainsAction1, out l_Action1);
 							if ( l_Action1.Length > 0 )
 							{
 								TraceTopics.GreatPlains.note("Found Action1");
@@ -261,7 +261,7 @@ namespace PELMEDEX.Integrations.GreatPlains
 							for (int i = 1; i <= l_ActionCount; i++)
 							{
 								string l_Name = s_AttributeGreatPlainsAction + i.ToString();
-								p_Session.QueryAttribute(p_Interaction, l_Name, ref l_Actions[i-1]);
+								p_Session.QueryAttribute(p_Interaction, l_Name, out l_Actions[i-1]);
 							}
 						}
 
@@ -371,7 +371,7 @@ namespace PELMEDEX.Integrations.GreatPlains
 						//  View the card list
 						//
 						string l_FindText = null;
-						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsListFindText, ref l_FindText );
+						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsListFindText, out l_FindText );
 						TraceTopics.GreatPlains.status( @"Popping CardList: List={}, FindText={}", 
 							l_CardList, l_FindText );
 						l_Result = PopCardList( l_ProductId, l_CardList, l_FindText );
@@ -390,7 +390,7 @@ namespace PELMEDEX.Integrations.GreatPlains
 						//  View the transaction list
 						//
 						string l_FindText = null;
-						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsListFindText, ref l_FindText );
+						p_Session.QueryWatchedAttribute( p_Interaction, s_AttributeGreatPlainsListFindText, out l_FindText );
 						TraceTopics.GreatPlains.status( @"Popping TrxList: List={}, FindText={}", 
 							l_TransactionList, l_FindText );
 						l_Result = PopTrxList( l_ProductId, l_TransactionList, l_FindText );

@@ -185,5 +185,30 @@ namespace PELMEDEX.ThinClient.Common.Win32
 			c.BringToFront();
 			return true;
 		}
+
+		[Flags] public enum ACCESS_TYPE : uint { DESKTOP_SWITCHDESKTOP = 0x0100 }
+		[DllImport("user32.dll", EntryPoint = "OpenDesktop", CharSet = CharSet.Unicode)] static extern IntPtr NativeOpenDesktop(string lpszDesktop, uint dwFlags, bool fInherit, ACCESS_TYPE dwDesiredAccess);
+		[DllImport("user32.dll", EntryPoint = "SwitchDesktop")] static extern bool NativeSwitchDesktop(IntPtr hDesktop);
+		[DllImport("user32.dll", EntryPoint = "CloseDesktop")] static extern bool NativeCloseDesktop(IntPtr hDesktop);
+		// Off Windows the desktop (screen saver, lock) is the stand-in stubs/native/desktop.
+		[DllImport("libdesktop.so", EntryPoint = "OpenDesktop")] static extern IntPtr StandInOpenDesktop(string lpszDesktop, uint dwFlags, bool fInherit, ACCESS_TYPE dwDesiredAccess);
+		[DllImport("libdesktop.so", EntryPoint = "SwitchDesktop")] static extern bool StandInSwitchDesktop(IntPtr hDesktop);
+		[DllImport("libdesktop.so", EntryPoint = "CloseDesktop")] static extern bool StandInCloseDesktop(IntPtr hDesktop);
+
+		public static IntPtr OpenDesktop(string lpszDesktop, uint dwFlags, bool fInherit, ACCESS_TYPE dwDesiredAccess)
+		{
+			return IsWindows ? NativeOpenDesktop(lpszDesktop, dwFlags, fInherit, dwDesiredAccess) : StandInOpenDesktop(lpszDesktop, dwFlags, fInherit, dwDesiredAccess);
+		}
+
+		/// <summary>Fails while the workstation is locked (the secure desktop owns input).</summary>
+		public static bool SwitchDesktop(IntPtr hDesktop)
+		{
+			return IsWindows ? NativeSwitchDesktop(hDesktop) : StandInSwitchDesktop(hDesktop);
+		}
+
+		public static bool CloseDesktop(IntPtr hDesktop)
+		{
+			return IsWindows ? NativeCloseDesktop(hDesktop) : StandInCloseDesktop(hDesktop);
+		}
 	}
 }

@@ -7,6 +7,7 @@ using System.Threading;
 using PELMEDEX.Integrations.Plugin.TAPIProvider;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Desktop;
+using TraceTopics = PELMEDEX.Integrations.Plugin.TAPIProvider.TraceTopics;  // 023 has a TraceTopics in PELMEDEX.ThinClient too
 
 namespace PELMEDEX.Integrations.TAPI
 {
@@ -213,7 +214,7 @@ namespace PELMEDEX.Integrations.TAPI
 				{
 					parts.Add(parameters[0]);
 					if(PELMEDEX.ThinClient.Desktop.ConnManager.Up && parameters.Length >= 2 && 
-						PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.MakeCall(parameters[1], null, PELMEDEX.ThinClient.MakeCallParams.MAKECALL_LOGGED, ref m_Interaction))
+						PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.MakeCall(parameters[1], null, PELMEDEX.ThinClient.MakeCallParams.UserInitiated, out m_Interaction))
 					{
 						parts.Add(m_Interaction.WireID.ToString());
 					}
@@ -312,7 +313,7 @@ namespace PELMEDEX.Integrations.TAPI
 
 			if(PELMEDEX.ThinClient.Desktop.ConnManager.Up)
 			{
-				PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(m_Interaction, "Eic_State", ref szState);
+				PELMEDEX.ThinClient.Desktop.ConnManager.Interactions.QueryWatchedAttribute(m_Interaction, "Eic_State", out szState);
 				// skip on hold state
 				if(szState == "H")
 				{

@@ -1,4 +1,4 @@
-using PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper.Resources;
+// using PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper.Resources; (stray: WrapperResources is in PELMEDEX.ThinClient.PlugIn.Ocs)
 
 
 namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper

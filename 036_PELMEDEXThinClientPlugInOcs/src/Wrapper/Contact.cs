@@ -140,7 +140,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
             string phoneNumber;
             using (TraceTopics.OcsPlugin.scope(I3Trace.TraceLevel_Note, "Getting phone number for type: {}", phoneType))
             {
-                phoneNumber = InternalContact.get_PhoneNumber(phoneType);
+                phoneNumber = InternalContact.get_PhoneNumber((CommunicatorAPI.MPHONE_TYPE)phoneType);
             }
             return phoneNumber;
         }
@@ -166,7 +166,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
 
         public ClientStatus Status
         {
-            get { return InternalContact.Status; }
+            get { return (ClientStatus)InternalContact.Status; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
         }
         public ClientStatus MyStatus
         {
-            get { return InternalService.MyStatus; }
+            get { return (ClientStatus)InternalService.MyStatus; }
         }
 
         /// <summary>

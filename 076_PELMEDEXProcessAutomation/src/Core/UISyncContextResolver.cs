@@ -19,6 +19,18 @@ namespace PELMEDEX.ProcessAutomation.Core
             catch when (ignoreExceptions) { }
         }
 
+        /// <summary>Runs the callback (with no state) on the UI thread and waits.</summary>
+        public static void Send(SendOrPostCallback callback)
+        {
+            Send(callback, null, false);
+        }
+
+        /// <summary>Queues the callback (with no state) on the UI thread and returns.</summary>
+        public static void Post(SendOrPostCallback callback)
+        {
+            Post(callback, null);
+        }
+
         /// <summary>Queues the callback on the UI thread and returns.</summary>
         public static void Post(SendOrPostCallback callback, object state)
         {

@@ -49,6 +49,8 @@ namespace PELMEDEX.Tests.History
             return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
         }
 
+        static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
         static DataTable Table(DockPage page) { return (DataTable)page.Controls[0].GetType().GetField("m_dt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page.Controls[0]); }
 
         /// <summary>The started plug-in's page, its grid loaded with alice's call history as on connect.</summary>
@@ -166,6 +168,27 @@ namespace PELMEDEX.Tests.History
                 var form = Application.OpenForms.OfType<PropertiesForm>().Single();
                 Assert.Equal("501", ((ToolStripItem)typeof(PropertiesForm).GetField("_panelID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text);
                 form.Close();
+            }
+        }
+
+        [Fact] // job 9: "add to directory" on Eve Evans' row opens the new-entry form for the Customers directory filled from the call; OK adds her on the server
+        public void AddToDirectoryCreatesTheContactOnTheServer()
+        {
+            using (var page = OpenPage())
+            {
+                Control grid = Select(page, "Eve Evans");
+                var dirs = (PELMEDEX.IceLib.Directories.DirectoriesManager)Field(grid, "_directoriesManager");   // as the grid's context menu builds its items
+                var config = (PELMEDEX.IceLib.Directories.DirectoryConfiguration)Field(grid, "_directoryConfiguration");
+                Assert.True(Until(() => config.IsWatching()));
+                var customers = new PELMEDEX.IceLib.Directories.ContactDirectory(dirs, config.GetList().Single(m => m.DisplayName == "Customers"));
+                var item = (ToolStripMenuItem)Activator.CreateInstance(grid.GetType().Assembly.GetType("PELMEDEX.ThinClient.PlugIn.History.DirectoryToolStripMenuItem"), customers);
+                int before = StandInServer.Instance.FindDirectory("Customers").Contacts.Count;
+                Call(grid, "createICDirectoryEntry_click", item, EventArgs.Empty);
+                var dlg = Application.OpenForms.OfType<PELMEDEX.ThinClient.Directory.PropertiesDialog>().Single();
+                Call(dlg, "OnOk", null, EventArgs.Empty);
+                Assert.True(Until(() => StandInServer.Instance.FindDirectory("Customers").Contacts.Count == before + 1));
+                var added = StandInServer.Instance.FindDirectory("Customers").Contacts.Last();
+                Assert.Equal("+1 317 555 0102", added.Fields["BusinessPhone"]);
             }
         }
 

@@ -124,7 +124,7 @@ namespace PELMEDEX.Integrations.Plugin.TAPIProvider
 			// TAPIPage
 			// 
 			this.AllowChangeDefaultValue = true;
-			this.AllowChangeSettingType = PELMEDEX.ThinClient.Config.ControlSettingType.Unknown;
+			this.AllowChangeSettingType = PELMEDEX.ThinClient.Config.ControlSettingType.None;
 			this.Controls.Add(this.errorHelp);
 			this.Controls.Add(this.InstallationState);
 			this.Controls.Add(this.tapiProviderStateStatic);

@@ -48,7 +48,7 @@ namespace PELMEDEX.Integrations.Plugin.TAPIProvider
 				smallicon = new Icon(thisExe.GetManifestResourceStream("PELMEDEX.Integrations.Plugin.TAPIProvider.TAPIPage16.ico"));
 
                 // Define this configuration page under the Integrations.TAPIPlugin hierarchy
-                Sheet.RegisterSettingPage(ref settingpage, "TAPIPlugin", "Install", Localization.LoadString("PAGE_LABEL"), largeicon, smallicon, null, page);
+                Sheet.RegisterSettingPage(out settingpage, "TAPIPlugin", "Install", Localization.LoadString("PAGE_LABEL"), largeicon, smallicon, null, page);
 			}
 	}
 }

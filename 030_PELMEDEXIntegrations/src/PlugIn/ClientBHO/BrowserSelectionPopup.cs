@@ -11,10 +11,8 @@ using Microsoft.Win32;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
-using PELMEDEX.ThinClient.Forms;
 using PELMEDEX.ThinClient.ClientLib;
 using PELMEDEX.ThinClient.Common.Win32;
-using PELMEDEX.ThinClient.Plugins.Common.Objects;
 
 using PELMEDEX.Integrations.Windows.Base;
 using PELMEDEX.Integrations.PlugIn.ClientBHO.Properties;
@@ -81,7 +79,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
 					PInvoke.SetWindowPos(this.Handle, PELMEDEX.ThinClient.Common.Win32.Constants.HWND_TOPMOST,
 						0 , 0, 0, 0, SWP_NOMOVE | SWP_NOSIZE | SWP_NOACTIVATE );
 					TraceTopics.BHO.status("Calling ShowWindow with SW_SHOWNOACTIVATE");
-					PInvoke.ShowWindow(this.Handle, PELMEDEX.ThinClient.Common.Win32.Constants.SW_SHOWNOACTIVATE);
+					PInvoke.ShowWindow(this.Handle, PInvoke.SW_SHOWNOACTIVATE);
 				}
 				catch (Exception e)
 				{
@@ -254,7 +252,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
 					TraceTopics.BHO.status("Adding the dial menu item");
 					_menuDial = new ToolStripMenuItem();
 					_menuDial.Click += new EventHandler(_menuDial_Click);
-					_menuDial.Image = PELMEDEX.ThinClient.Resources.ActionIcons.GetImage(PELMEDEX.Integrations.Windows.Base.Constants.ICIconPhone, eActnSize.Small);
+					_menuDial.Image = PELMEDEX.ThinClient.Resources.ActionIcons.GetImage(PELMEDEX.Integrations.Windows.Base.Constants.ICIconPhone, eActnSize.e16);
 						
 					// add top-level menus and 'finish' it
 					ContextMenuStrip.Items.Add(_menuDial);

@@ -92,7 +92,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
                         // The regex is built only when the value could be read and is true; on a
                         // failed read or false, m_phoneNumberRegEx stays null and
                         // PreProcessSelectedText passes the selection through unchanged.
-                        if (RegistryBoolValueManager.LoadValue(WindowsHelpersConfig.INTERACTION_CLIENT_INTEGRATION_REGISTRY_KEY, ClientBHO.RegistryUseRegularExpressionValue, false, ref bUseRegularExpression))
+                        if (RegistryBoolValueManager.LoadValue(WindowsHelpersConfig.INTERACTION_CLIENT_INTEGRATION_REGISTRY_KEY, ClientBHO.RegistryUseRegularExpressionValue, false, out bUseRegularExpression))
                         {
                             TraceTopics.BHO.status("User has {}requested that we use a regular expression to try and identify phone numbers from the selected text.", (bUseRegularExpression ? string.Empty : "not "));
 
@@ -671,7 +671,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
                         ISettingPage newPage = null;
                         // The result is only traced; a failed registration is not reported any
                         // further.
-                        SettingResult sr = ((ISettingConfiguration)ClientConfig).RegisterSettingPage(ref newPage,
+                        SettingResult sr = ((ISettingConfiguration)ClientConfig).RegisterSettingPage(out newPage,
                             ClientBHOConfigSettingPage.PAGE_MODULE_NAME,
                             ClientBHOConfigSettingPage.PAGE_NAME,
                             ClientBHOConfigSettingPage.PageLabel,

@@ -5,7 +5,6 @@ using System.Resources;
 
 
 using PELMEDEX.ThinClient.Common;
-using PELMEDEX.ThinClient.PluginSocket;
 
 
 using PELMEDEX.Integrations.Windows.Base;

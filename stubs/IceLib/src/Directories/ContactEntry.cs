@@ -52,6 +52,8 @@ namespace PELMEDEX.IceLib.Directories
         }
 
         public string Extension { get; private set; }
+        /// <summary>The contact's addresses in external presence systems (fields "&lt;system&gt;PresenceId").</summary>
+        public ExternalPresenceProviders ExternalPresenceProviders { get { return new ExternalPresenceProviders(Fields); } }
         public string StatusUri { get; private set; }
         /// <summary>The user this contact is (the user with its extension), or null for a contact that is no user.</summary>
         public string UserId { get { string u = UserOfExtension(Extension); return u.Length > 0 ? u : null; } }

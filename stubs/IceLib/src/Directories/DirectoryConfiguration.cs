@@ -34,7 +34,8 @@ namespace PELMEDEX.IceLib.Directories
                         {
                             XElement e = dirs == null ? null : dirs.Elements("Directory").FirstOrDefault(x => (string)x.Attribute("name") == d.Name);
                             string cat = e == null ? null : (string)e.Attribute("category");
-                            return new DirectoryMetadata(d.Name, d.DisplayName, cat == null ? DirectoryMetadataCategory.Custom : (DirectoryMetadataCategory)Enum.Parse(typeof(DirectoryMetadataCategory), cat, true)) { Owner = e == null ? null : (string)e.Attribute("owner") };
+                            return new DirectoryMetadata(d.Name, d.DisplayName, cat == null ? DirectoryMetadataCategory.Custom : (DirectoryMetadataCategory)Enum.Parse(typeof(DirectoryMetadataCategory), cat, true)) { Owner = e == null ? null : (string)e.Attribute("owner"),
+                                DisplayType = e != null && (string)e.Attribute("displayType") == "Tracker" ? DirectoryMetadataDisplayType.Tracker : DirectoryMetadataDisplayType.Standard };
                         }).ToList().AsReadOnly();
                 }
                 catch (Exception e) { error = e; }

@@ -7,6 +7,8 @@ namespace PELMEDEX.IceLib.Directories
         public string Id { get; private set; }
         public string DisplayName { get; private set; }
         public DirectoryMetadataCategory Category { get; private set; }
+        /// <summary>Tracker for a tracker directory (data-file attribute displayType="Tracker").</summary>
+        public DirectoryMetadataDisplayType DisplayType { get; set; }
         /// <summary>The user whose directory this is (data-file attribute owner); empty for directories of everyone.</summary>
         public string Owner { get; set; }
         public bool IsOwner(string userId) { return !string.IsNullOrEmpty(Owner) && string.Equals(Owner, userId, System.StringComparison.OrdinalIgnoreCase); }

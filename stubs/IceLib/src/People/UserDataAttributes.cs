@@ -5,5 +5,6 @@ namespace PELMEDEX.IceLib.People
     {
         public const string AllowedClassificationList = "AllowedClassificationList";
         public const string SupervisedWorkgroups = "SupervisedWorkgroups";
+        public const string ExternalSystemConfigurations = "ExternalSystemConfigurations";
     }
 }

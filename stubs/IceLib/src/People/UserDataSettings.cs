@@ -19,7 +19,7 @@ namespace PELMEDEX.IceLib.People
 
         public bool IsWatching() { lock (m_Watched) return m_Watched.Count > 0; }
 
-        public void StartWatching(string[] attributes)
+        public void StartWatching(params string[] attributes)
         {
             m_Manager.Session.CheckSession();
             lock (m_Watched) { if (m_Watched.Count == 0) StandInServer.Instance.Changed += OnServerChanged; m_Watched.UnionWith(attributes); }
@@ -32,6 +32,8 @@ namespace PELMEDEX.IceLib.People
 
         public ReadOnlyCollection<string> AllowedClassificationList { get { return List(UserDataAttributes.AllowedClassificationList); } }
         public ReadOnlyCollection<string> SupervisedWorkgroups { get { return List(UserDataAttributes.SupervisedWorkgroups); } }
+        /// <summary>The external systems the user is set up for (the user setting of that name: a comma-separated list of system names).</summary>
+        public ExternalSystemConfigurationList ExternalSystemConfigurations { get { return new ExternalSystemConfigurationList(List(UserDataAttributes.ExternalSystemConfigurations)); } }
 
         private ReadOnlyCollection<string> List(string name)
         {

@@ -41,7 +41,7 @@ namespace PELMEDEX.IceLib.People
 
         public bool ConfiguredForOutlookIntegration { get { return Right(UserRightsAttributes.ConfiguredForOutlookIntegration); } }
 
-        private bool Right(string name)
+        protected bool Right(string name)
         {
             if (!IsWatching(name)) throw new NotCachedException("The right '" + name + "' is not watched.");
             string v = StandInServer.Instance.GetSetting(m_Manager.Session.UserId, name);

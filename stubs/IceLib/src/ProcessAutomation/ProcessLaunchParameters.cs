@@ -7,5 +7,9 @@ namespace PELMEDEX.IceLib.ProcessAutomation
     {
         /// <summary>An interaction the new instance is linked to.</summary>
         public InteractionId AssociatedInteraction { get; set; }
+        /// <summary>Debug runs a designer's flow (at Version) as a test.</summary>
+        public ProcessLaunchMode ProcessLaunchMode { get; set; }
+        /// <summary>The flow version a Debug launch runs.</summary>
+        public string Version { get; set; }
     }
 }

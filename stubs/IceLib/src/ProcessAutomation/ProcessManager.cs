@@ -35,6 +35,13 @@ namespace PELMEDEX.IceLib.ProcessAutomation
         public void StopWatchingLaunchableProcessesAsync(AsyncCompletedEventHandler completed, object userState) { Async(() => { }, completed, userState); }
 
         /// <summary>Links the interaction to the process instance (attributes Eic_ProcessInstanceId and Eic_ProcessInstanceDisplayName).</summary>
+        /// <summary>Launches a flow of the designer's catalog (Debug: the given version, as a test run).</summary>
+        public ProcessInstance LaunchProcess(string flowId, ProcessLaunchParameters parameters)
+        {
+            Session.CheckSession();
+            return new ProcessInstance(ServerProcesses.Instance.LaunchFlow(flowId, parameters.Version, Session.UserId, parameters.ProcessLaunchMode == ProcessLaunchMode.Debug));
+        }
+
         public void AssociateInteraction(Interactions.InteractionId interactionId, string processInstanceId) { Session.CheckSession(); ServerProcesses.Instance.Associate(interactionId.Id, processInstanceId); }
         public void DisassociateInteraction(Interactions.InteractionId interactionId) { Session.CheckSession(); ServerProcesses.Instance.Disassociate(interactionId.Id); }
 

@@ -100,6 +100,27 @@ namespace PELMEDEX.IceLib.Server
             return pi;
         }
 
+        /// <summary>Starts an instance of a flow of the designer's catalog at a version (its saved version when none is given).</summary>
+        public ServerProcessInstance LaunchFlow(string flowId, string version, string userId, bool isTest)
+        {
+            ServerFlowItem flow = ServerFlows.Instance.Get(flowId);
+            if (flow == null || flow.IsDeleted) throw new IceLibException("The flow '" + flowId + "' does not exist.");
+            if (string.IsNullOrEmpty(version)) version = flow.SavedVersion;
+            if (ServerFlows.Instance.GetVersion(flowId, version) == null) throw new IceLibException("The flow '" + flow.DisplayName + "' has no version " + version + ".");
+            ServerProcessInstance pi;
+            lock (this)
+            {
+                long n = Instances.Count == 0 ? 1001 : Instances.Max(i => i.NumericId) + 1;
+                ServerUser u = StandInServer.Instance.FindUser(userId);
+                pi = new ServerProcessInstance { Id = "pi-" + n, NumericId = n, DefinitionId = flowId, Name = flow.DisplayName + " " + n, Description = flow.Description,
+                    Initiator = u == null ? userId : u.DisplayName, State = "Started", Status = "Active", Started = DateTime.UtcNow, Ended = DateTime.MinValue };
+                pi.Variables["Version"] = version;
+                pi.Variables["IsTest"] = isTest ? "true" : "false";
+                Instances.Add(pi);
+            }
+            return pi;
+        }
+
         public void Associate(long interactionId, string processInstanceId)
         {
             ServerProcessInstance pi = FindInstance(processInstanceId);

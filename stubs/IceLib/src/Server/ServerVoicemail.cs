@@ -9,6 +9,8 @@ namespace PELMEDEX.IceLib.Server
         public DateTime Received;
         public int Duration;
         public bool Played;
+        /// <summary>The station or number it was last played to (empty: the PC).</summary>
+        public string PlayedTo;
         public override string ToString() { return Id + " for " + UserId + " from " + From; }
     }
 }

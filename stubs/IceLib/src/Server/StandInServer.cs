@@ -304,7 +304,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 ServerUser u = User(userId);
                 string q = ResolveQueue(number);
-                ServerInteraction call = New(InteractionKind.Call, "O", new Dictionary<string, string> { { "Eic_RemoteTn", number }, { "Eic_RemoteAddress", number }, { "Eic_UserName", u.Id } });
+                ServerInteraction call = New(InteractionKind.Call, "O", new Dictionary<string, string> { { "Eic_RemoteTn", number }, { "Eic_RemoteAddress", number }, { "Eic_RemoteId", number }, { "Eic_UserName", u.Id } });
                 if (q == null) call.State = "C";
                 else
                 {

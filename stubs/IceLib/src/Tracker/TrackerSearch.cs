@@ -1,9 +1,14 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): tracker searches of one session; resolving an interaction to a contact
-// is recorded by the stand-in server (later calls from the same number resolve to it).
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): tracker searches of one session over the stand-in server's tracker
+// records; resolving an interaction to a contact is recorded by the stand-in server (later calls from the same number resolve to it).
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using PELMEDEX.IceLib.Connection;
+using PELMEDEX.IceLib.Data.TransactionBuilder;
 using PELMEDEX.IceLib.Interactions;
 using PELMEDEX.IceLib.Server;
 
@@ -17,7 +22,12 @@ namespace PELMEDEX.IceLib.Tracker
         {
             if (session == null) throw new ArgumentNullException("session");
             m_Session = session;
+            TransactionClient = new TransactionClient(session);
         }
+
+        public TransactionClient TransactionClient { get; private set; }
+
+        private static StandInServer Server { get { return StandInServer.Instance; } }
 
         public void ResolveInteractionAsync(InteractionId interactionId, ReverseWhitepagesInfo rwpInfo, bool definitive, AsyncCompletedEventHandler completed, object userState)
         {
@@ -26,14 +36,139 @@ namespace PELMEDEX.IceLib.Tracker
             ThreadPool.QueueUserWorkItem(delegate
             {
                 Exception error = null;
-                try
-                {
-                    m_Session.CheckSession();
-                    StandInServer.Instance.ResolveInteraction(interactionId.Id, rwpInfo.IndividualInfo.IndividualId, definitive);
-                }
+                try { ResolveInteraction(interactionId, rwpInfo, definitive); }
                 catch (Exception e) { error = e; }
                 completed?.Invoke(this, new AsyncCompletedEventArgs(error, false, userState));
             });
+        }
+
+        public void ResolveInteraction(InteractionId interactionId, ReverseWhitepagesInfo rwpInfo, bool definitive)
+        {
+            m_Session.CheckSession();
+            Server.ResolveInteraction(interactionId.Id, rwpInfo.IndividualInfo.IndividualId, definitive);
+        }
+
+        /// <summary>True if the filter's text is empty or starts the value (case-insensitive).</summary>
+        private static bool Starts(string filter, string value)
+        {
+            return string.IsNullOrEmpty(filter) || (value ?? string.Empty).StartsWith(filter.TrimEnd('%', '*'), StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static bool Is(XElement r, string name, string missing)
+        {
+            return string.Equals(ServerData.A(r, name, missing), "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static bool Wanted(XElement r, ActiveType active)
+        {
+            return active == ActiveType.Both || Is(r, "IsActive", "true") == (active == ActiveType.Active);
+        }
+
+        private static string Name(string kind, string id)
+        {
+            XElement r = string.IsNullOrEmpty(id) ? null : Server.TrackerRecord(kind, id);
+            return r == null ? string.Empty : ServerData.A(r, "Name");
+        }
+
+        private static IEnumerable<XElement> Of(string kind, string field, string id)
+        {
+            return Server.TrackerRecords(kind, new Dictionary<string, string> { { field, id } });
+        }
+
+        private static bool HasAttribute(string kind, string id, string name, string value)
+        {
+            if (string.IsNullOrEmpty(name) && string.IsNullOrEmpty(value)) return true;
+            return Of(kind + "TrackerAttribute", "TrackerEntityId", id).Any(a =>
+                (string.IsNullOrEmpty(name) || Server.TrackerRecords("TrackerAttributeType").Any(t => ServerData.A(t, "id") == ServerData.A(a, "TrackerAttributeTypeId") && Starts(name, ServerData.A(t, "Name"))))
+                && Starts(value, ServerData.A(a, "Value")));
+        }
+
+        private static bool HasAddress(string kind, string id, string address, string city, string state, string zip, string country)
+        {
+            if (new[] { address, city, state, zip, country }.All(string.IsNullOrEmpty)) return true;
+            return Of(kind + "Address", kind + "Id", id).Any(a => Starts(address, ServerData.A(a, "StreetAddress")) && Starts(city, ServerData.A(a, "City"))
+                && Starts(state, ServerData.A(a, "State")) && Starts(zip, ServerData.A(a, "Zip")) && Starts(country, ServerData.A(a, "Country")));
+        }
+
+        private static bool HasInteractionAddress(string kind, string id, string value)
+        {
+            return string.IsNullOrEmpty(value) || Of(kind + "InteractionAddress", kind + "Id", id).Any(a => Starts(value, ServerData.A(a, "Value")));
+        }
+
+        /// <summary>The individuals that match the filter, listed with their organization, location, type and default interaction address.</summary>
+        public Collection<IndividualView> SearchIndividuals(SearchIndividualsFilter filter)
+        {
+            if (filter == null) throw new ArgumentNullException("filter");
+            m_Session.CheckSession();
+            int limit = TransactionClient.TransactionSettingsGlobalScope.RowLimit;
+            Collection<IndividualView> found = new Collection<IndividualView>();
+            foreach (XElement r in Server.TrackerRecords("Individual"))
+            {
+                string id = ServerData.A(r, "id");
+                string org = Name("Organization", ServerData.A(r, "OrganizationId")), loc = Name("Location", ServerData.A(r, "LocationId"));
+                if (!Starts(filter.FirstName, ServerData.A(r, "FirstName")) || !Starts(filter.MiddleName, ServerData.A(r, "MiddleName")) || !Starts(filter.LastName, ServerData.A(r, "LastName"))
+                    || !Starts(filter.Department, ServerData.A(r, "Department")) || !Starts(filter.ICUser, ServerData.A(r, "ICUserId")) || !Starts(filter.ApplicationId, ServerData.A(r, "ApplicationIndividualId"))
+                    || !Starts(filter.OrganizationName, org) || !Starts(filter.LocationName, loc) || !Starts(filter.OwnerId, ServerData.A(r, "OwnerId"))
+                    || (filter.IndividualTypeId.HasValue && ServerData.A(r, "IndividualTypeId") != filter.IndividualTypeId.Value.ToString())
+                    || (filter.SiteId.HasValue && ServerData.A(r, "SiteId") != filter.SiteId.Value.ToString())
+                    || !Wanted(r, filter.Active)
+                    || filter.Private != PrivateType.Both && Is(r, "IsPrivate", "false") != (filter.Private == PrivateType.Private)
+                    || !HasInteractionAddress("Individual", id, filter.InteractionAddress)
+                    || !HasAddress("Individual", id, filter.Address, filter.City, filter.StateOrProvince, filter.PostalCode, filter.Country)
+                    || !HasAttribute("Individual", id, filter.TrackerAttributeName, filter.TrackerAttributeValue))
+                    continue;
+                XElement ia = Of("IndividualInteractionAddress", "IndividualId", id).OrderByDescending(a => ServerData.A(a, "IsDefault") == "true").FirstOrDefault();
+                found.Add(new IndividualView { Id = id, FirstName = ServerData.A(r, "FirstName"), LastName = ServerData.A(r, "LastName"), OrganizationName = org, LocationName = loc,
+                    InteractionAddressValue = ia == null ? string.Empty : ServerData.A(ia, "Value"), Type = Name("IndividualType", ServerData.A(r, "IndividualTypeId")) });
+                if (limit > 0 && found.Count >= limit) break;
+            }
+            return found;
+        }
+
+        /// <summary>The organizations that match the filter, listed with their type and default address.</summary>
+        public Collection<OrganizationView> SearchOrganizations(SearchOrganizationsFilter filter)
+        {
+            if (filter == null) throw new ArgumentNullException("filter");
+            m_Session.CheckSession();
+            int limit = TransactionClient.TransactionSettingsGlobalScope.RowLimit;
+            Collection<OrganizationView> found = new Collection<OrganizationView>();
+            foreach (XElement r in Server.TrackerRecords("Organization"))
+            {
+                string id = ServerData.A(r, "id");
+                if (!Starts(filter.Name, ServerData.A(r, "Name")) || !Starts(filter.ApplicationId, ServerData.A(r, "ApplicationOrganizationId"))
+                    || (filter.OrganizationTypeId.HasValue && ServerData.A(r, "OrganizationTypeId") != filter.OrganizationTypeId.Value.ToString())
+                    || !Wanted(r, filter.Active)
+                    || !HasInteractionAddress("Organization", id, filter.InteractionAddress)
+                    || !HasAddress("Organization", id, filter.Address, filter.City, filter.StateOrProvince, filter.PostalCode, filter.Country)
+                    || !HasAttribute("Organization", id, filter.TrackerAttributeName, filter.TrackerAttributeValue))
+                    continue;
+                XElement a = Of("OrganizationAddress", "OrganizationId", id).OrderByDescending(x => ServerData.A(x, "IsDefault") == "true").FirstOrDefault();
+                found.Add(new OrganizationView { Id = id, Name = ServerData.A(r, "Name"), Type = Name("OrganizationType", ServerData.A(r, "OrganizationTypeId")),
+                    City = a == null ? string.Empty : ServerData.A(a, "City"), State = a == null ? string.Empty : ServerData.A(a, "State"), Country = a == null ? string.Empty : ServerData.A(a, "Country") });
+                if (limit > 0 && found.Count >= limit) break;
+            }
+            return found;
+        }
+
+        /// <summary>The tracker interactions with the given id key (and, if given, that individual as a party).</summary>
+        public Collection<InteractionView> SearchInteractions(SearchInteractionsFilter filter)
+        {
+            if (filter == null) throw new ArgumentNullException("filter");
+            m_Session.CheckSession();
+            return new Collection<InteractionView>(Server.TrackerRecords("Interaction")
+                .Where(i => Starts(filter.InteractionIdKey, ServerData.A(i, "id")) && (string.IsNullOrEmpty(filter.IndividualId)
+                    || ServerData.A(i, "IndividualId") == filter.IndividualId || ServerData.A(i, "InternalIndividualId") == filter.IndividualId))
+                .Select(i => new InteractionView { Id = ServerData.A(i, "id"), InteractionIdKey = ServerData.A(i, "id"), IndividualId = ServerData.A(i, "IndividualId") }).ToList());
+        }
+
+        public void SearchIndividualsAsync(SearchIndividualsFilter filter, EventHandler<QueryCollectionResultCompletedEventArgs<IndividualView>> completed, object userState)
+        {
+            TrackerRecordMapper.RunAsync(() => SearchIndividuals(filter), (r, e) => completed?.Invoke(this, new QueryCollectionResultCompletedEventArgs<IndividualView>(r, e, false, userState)), userState);
+        }
+
+        public void SearchOrganizationsAsync(SearchOrganizationsFilter filter, EventHandler<QueryCollectionResultCompletedEventArgs<OrganizationView>> completed, object userState)
+        {
+            TrackerRecordMapper.RunAsync(() => SearchOrganizations(filter), (r, e) => completed?.Invoke(this, new QueryCollectionResultCompletedEventArgs<OrganizationView>(r, e, false, userState)), userState);
         }
     }
 }

@@ -511,43 +511,42 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
                     // actionPickup is set to ACTN_CoachStart.
                     switch ((eActnType)button.ActionType)
                     {
-                        case eActnType.ACTN_CoachStart:
+                        case eActnType.ePickup:
                             command = CallControlBase.CommandPickup;
                             break;
-                        case eActnType.ACTN_HoldStart:
+                        case eActnType.eHold:
                             command = CallControlBase.CommandHold;
                             break;
-                        case eActnType.ACTN_MuteStart:
+                        case eActnType.eMute:
                             command = CallControlBase.CommandMute;
                             break;
-                        case eActnType.ACTN_TransferOK:
+                        case eActnType.eTransfer:
                             command = CallControlBase.CommandTransfer;
                             break;
-                        case eActnType.ACTN_MsgCapStart:
+                        case eActnType.eVoicemail:
                             command = CallControlBase.CommandVoicemail;
                             break;
-                        case eActnType.ACTN_Purge:
+                        case eActnType.eDisconnect:
                             command = CallControlBase.CommandDisconnect;
                             break;
-                        case eActnType.ACTN_ListenStart:
+                        case eActnType.eListen:
                             command = CallControlBase.CommandListen;
                             break;
-                        case eActnType.ACTN_PauseRecordStart:
+                        case eActnType.ePause:
                             command = CallControlBase.CommandPause;
                             break;
-                        case eActnType.ACTN_PrivateStart:
+                        case eActnType.ePrivate:
                             command = CallControlBase.CommandPrivate;
                             break;
-                        case eActnType.ACTN_RecStart:
+                        case eActnType.eRecord:
                             command = CallControlBase.CommandRecord;
                             break;
-                        case eActnType.ACTN_CoachPrep:
+                        case eActnType.eAssistance:
                             command = CallControlBase.CommandAssistance;
                             break;
                         // ACTN_Pickup and ACTN_Park leave the command null, so clicking such a
                         // button only logs "No action to perform."
-                        case eActnType.ACTN_Pickup:
-                        case eActnType.ACTN_Park:
+                        case eActnType.ePark:
                             break;
                         // Any other ActionType is logged as an error, and no command is sent.
                         default:
@@ -863,7 +862,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionPickup
             // 
-            this.actionPickup.ActionType = eActnType.ACTN_CoachStart;
+            this.actionPickup.ActionType = eActnType.ePickup;
             this.actionPickup.Capability = ClientActionButton.ClientCapability.CAPABILITY_PICKUP;
             this.actionPickup.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionPickup, "actionPickup");
@@ -871,7 +870,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionHold
             // 
-            this.actionHold.ActionType = eActnType.ACTN_HoldStart;
+            this.actionHold.ActionType = eActnType.eHold;
             this.actionHold.Capability = ClientActionButton.ClientCapability.CAPABILITY_HOLD;
             this.actionHold.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionHold, "actionHold");
@@ -879,7 +878,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionMute
             // 
-            this.actionMute.ActionType = eActnType.ACTN_MuteStart;
+            this.actionMute.ActionType = eActnType.eMute;
             this.actionMute.Capability = ClientActionButton.ClientCapability.CAPABILITY_MUTE;
             this.actionMute.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionMute, "actionMute");
@@ -887,7 +886,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionTransfer
             // 
-            this.actionTransfer.ActionType = eActnType.ACTN_TransferOK;
+            this.actionTransfer.ActionType = eActnType.eTransfer;
             this.actionTransfer.Capability = ClientActionButton.ClientCapability.CAPABILITY_TRANSFER;
             this.actionTransfer.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionTransfer, "actionTransfer");
@@ -895,7 +894,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionPark
             // 
-            this.actionPark.ActionType = eActnType.ACTN_Park;
+            this.actionPark.ActionType = eActnType.ePark;
             this.actionPark.Capability = ClientActionButton.ClientCapability.CAPABILITY_PARK;
             this.actionPark.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionPark, "actionPark");
@@ -903,7 +902,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionVoicemail
             // 
-            this.actionVoicemail.ActionType = eActnType.ACTN_MsgCapStart;
+            this.actionVoicemail.ActionType = eActnType.eVoicemail;
             this.actionVoicemail.Capability = ClientActionButton.ClientCapability.CAPABILITY_MESSAGING;
             this.actionVoicemail.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionVoicemail, "actionVoicemail");
@@ -911,7 +910,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionDisconnect
             // 
-            this.actionDisconnect.ActionType = eActnType.ACTN_Purge;
+            this.actionDisconnect.ActionType = eActnType.eDisconnect;
             this.actionDisconnect.Capability = ClientActionButton.ClientCapability.CAPABILITY_DISCONNECT;
             this.actionDisconnect.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionDisconnect, "actionDisconnect");
@@ -919,7 +918,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionListen
             // 
-            this.actionListen.ActionType = eActnType.ACTN_ListenStart;
+            this.actionListen.ActionType = eActnType.eListen;
             this.actionListen.Capability = ClientActionButton.ClientCapability.CAPABILITY_LISTEN;
             this.actionListen.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionListen, "actionListen");
@@ -927,7 +926,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionRecord
             // 
-            this.actionRecord.ActionType = eActnType.ACTN_RecStart;
+            this.actionRecord.ActionType = eActnType.eRecord;
             this.actionRecord.Capability = ClientActionButton.ClientCapability.CAPABILITY_RECORD;
             this.actionRecord.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionRecord, "actionRecord");
@@ -935,7 +934,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionPause
             // 
-            this.actionPause.ActionType = eActnType.ACTN_PauseRecordStart;
+            this.actionPause.ActionType = eActnType.ePause;
             this.actionPause.Capability = ClientActionButton.ClientCapability.CAPABILITY_PAUSE;
             this.actionPause.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionPause, "actionPause");
@@ -943,7 +942,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionPrivate
             // 
-            this.actionPrivate.ActionType = eActnType.ACTN_PrivateStart;
+            this.actionPrivate.ActionType = eActnType.ePrivate;
             this.actionPrivate.Capability = ClientActionButton.ClientCapability.CAPABILITY_PRIVATE;
             this.actionPrivate.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionPrivate, "actionPrivate");
@@ -951,7 +950,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
             // 
             // actionAssistance
             // 
-            this.actionAssistance.ActionType = eActnType.ACTN_CoachPrep;
+            this.actionAssistance.ActionType = eActnType.eAssistance;
             this.actionAssistance.Capability = ClientActionButton.ClientCapability.CAPABILITY_COACHING;
             this.actionAssistance.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.actionAssistance, "actionAssistance");

@@ -53,7 +53,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
 		/// <summary>
 		/// New buttons default to the hold action until ActionType is set.
 		/// </summary>
-		private eActnType m_action = eActnType.actHold;
+		private eActnType m_action = eActnType.eHold;
 		public eActnType ActionType
 		{
 			get
@@ -84,27 +84,27 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
 			{
 				// We handle the "checked state" for these buttons ourselves....
 				
-				case eActnType.actHold:
+				case eActnType.eHold:
 					this.Checked = p_Params.Held;
 					break;
 
-				case eActnType.actListen:
+				case eActnType.eListen:
 					this.Checked = p_Params.Listening;
 					break;
 
-				case eActnType.actMute:
+				case eActnType.eMute:
 					this.Checked = p_Params.Muted;
 					break;
 
-				case eActnType.actIMCall: // "masquerading" pause!
+				case eActnType.ePause: // "masquerading" pause!
 					this.Checked = p_Params.Paused;
 					break;
 
-				case eActnType.actSecurity:
+				case eActnType.ePrivate:
 					this.Checked = p_Params.Private;
 					break;
 
-				case eActnType.actRecord:
+				case eActnType.eRecord:
 					this.Checked = p_Params.Recorded;
 					break;
 

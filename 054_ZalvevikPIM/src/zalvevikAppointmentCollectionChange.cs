@@ -1,0 +1,6 @@
+// Written for the tree's copy of the vendor's Zalvevik.PIM (the vendor's file is absent): raised when an item of the
+// appointment collection is replaced through its indexer.
+namespace Zalvevik.PIM
+{
+    public delegate void zalvevikAppointmentCollectionChange(int nIndex, zalvevikAppointmentItem item);
+}

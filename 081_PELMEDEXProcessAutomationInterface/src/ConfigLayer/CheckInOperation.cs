@@ -1,0 +1,7 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    public enum CheckInOperation
+    {
+        CheckIn
+    }
+}

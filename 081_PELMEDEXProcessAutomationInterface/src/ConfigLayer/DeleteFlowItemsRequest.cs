@@ -1,0 +1,7 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    /// <summary>Asks the server to delete or undelete flow items.</summary>
+    public class DeleteFlowItemsRequest : FlowItemsRequest<DeleteOperation>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    public enum DeleteOperation
+    {
+        Delete,
+        Undelete
+    }
+}

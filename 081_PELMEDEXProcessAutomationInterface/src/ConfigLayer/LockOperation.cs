@@ -1,0 +1,9 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    public enum LockOperation
+    {
+        Lock,
+        BreakLock,
+        Unlock
+    }
+}

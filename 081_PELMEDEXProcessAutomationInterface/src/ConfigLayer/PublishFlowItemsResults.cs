@@ -1,0 +1,6 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    public class PublishFlowItemsResults : FlowItemsResults<PublishOperationResult>
+    {
+    }
+}

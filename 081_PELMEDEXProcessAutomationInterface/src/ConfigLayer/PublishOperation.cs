@@ -1,0 +1,8 @@
+namespace PELMEDEX.ProcessAutomation.ConfigLayer
+{
+    public enum PublishOperation
+    {
+        Publish,
+        Deactivate
+    }
+}

@@ -1,0 +1,10 @@
+namespace PELMEDEX.ProcessAutomation.Interface
+{
+    public enum DesignableObjectListChangedAction
+    {
+        Added,
+        Removed,
+        Moved,
+        Reset
+    }
+}

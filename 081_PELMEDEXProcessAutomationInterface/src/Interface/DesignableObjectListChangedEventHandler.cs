@@ -1,0 +1,4 @@
+namespace PELMEDEX.ProcessAutomation.Interface
+{
+    public delegate void DesignableObjectListChangedEventHandler(IDesignableObjectList changedList, DesignableObjectListChangedEventArgs args);
+}

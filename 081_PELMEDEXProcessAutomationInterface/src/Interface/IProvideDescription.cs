@@ -1,0 +1,7 @@
+namespace PELMEDEX.ProcessAutomation.Interface
+{
+    public interface IProvideDescription
+    {
+        string Description { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PELMEDEX.ProcessAutomation.Interface
+{
+    public enum NameValidationError
+    {
+        None,
+        Empty,
+        InvalidCharacters,
+        TooLong,
+        Duplicate
+    }
+}

@@ -1,0 +1,15 @@
+using System.Drawing;
+using PELMEDEX.Client.Resources.BaseClasses;
+
+namespace PELMEDEX.Client.Resources.ProcessAutomation.Workspace
+{
+    /// <summary>The workspace's "Toolbox" image (a placeholder, see ImageContainer).</summary>
+    public static class Toolbox
+    {
+        private static readonly ImageContainer _image = new ImageContainer("Toolbox", Color.DimGray);
+
+        public static Icon Icon { get { return _image.Icon; } }
+
+        public static Image Image16 { get { return _image.Image16; } }
+    }
+}

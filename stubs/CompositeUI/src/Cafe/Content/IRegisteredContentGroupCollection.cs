@@ -1,0 +1,13 @@
+// Stand-in for PELMEDEX.Cafe.Interface.Content.IRegisteredContentGroupCollection of the vendor's "Cafe" designer shell (PELMEDEX.Cafe.*), the host
+// of the process-automation modules 013 and 047: called members only.
+using System.Drawing;
+using PELMEDEX.Cafe.Interface.Application;
+
+namespace PELMEDEX.Cafe.Interface.Content
+{
+    public interface IRegisteredContentGroupCollection
+    {
+        IRegisteredContentGroup this[string id] { get; }
+        IRegisteredContentGroup Register(ICafeModule module, IRegisteredCategory category, string id, string title, string description, Icon icon, object tag);
+    }
+}

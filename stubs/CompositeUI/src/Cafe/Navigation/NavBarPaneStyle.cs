@@ -1,0 +1,10 @@
+// Stand-in for PELMEDEX.Cafe.Interface.Navigation.NavBarPaneStyle of the vendor's "Cafe" designer shell (PELMEDEX.Cafe.*), the
+// host of the process-automation modules 013 and 047: called members only.
+namespace PELMEDEX.Cafe.Interface.Navigation
+{
+    public enum NavBarPaneStyle
+    {
+        SmallImage,
+        LargeImage
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): a phone number, e-mail address or the like of a tracker individual.
+using System;
+
+namespace PELMEDEX.IceLib.Tracker
+{
+    public class IndividualInteractionAddress
+    {
+        public long? InteractionAddressInstanceId { get; set; }
+        public string IndividualId { get; set; }
+        public long? InteractionAddressTypeId { get; set; }
+        public long? InteractionAddressSubtypeId { get; set; }
+        public string Value { get; set; }
+        public bool? IsDefault { get; set; }
+        public DateTime? SystemInsertDate { get; set; }
+    }
+}

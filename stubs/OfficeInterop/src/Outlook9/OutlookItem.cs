@@ -1,0 +1,40 @@
+// Stand-in for the Outlook interop assembly (Outlook9): what every item has (entry ID, named fields, Display/Save).
+using System.Collections.Generic;
+
+namespace Outlook9
+{
+	public abstract class OutlookItem
+	{
+		private readonly Dictionary<string, string> m_fields = new Dictionary<string, string>();
+		internal OutlookItem(MailStore store) { EntryID = store.NewEntryID(); }
+
+		internal static OutlookItem Create(MailStore store, OlItemType type)
+		{
+			if (type == OlItemType.olContactItem) return new ContactItem(store);
+			if (type == OlItemType.olJournalItem) return new JournalItem(store);
+			return new MailItem(store);
+		}
+
+		public string EntryID { get; private set; }
+		public bool Saved { get; private set; }
+		/// <summary>The inspector of the last Display, or null.</summary>
+		public Inspector GetInspector { get; private set; }
+
+		internal virtual void SetField(string name, string value) { m_fields[name] = value; Saved = false; }
+		internal string GetField(string name)
+		{
+			string v;
+			return m_fields.TryGetValue(name, out v) ? v : "";
+		}
+
+		/// <summary>Opens the item in an inspector window (modal if Modal is true).</summary>
+		public void Display(object Modal)
+		{
+			GetInspector = new Inspector(this);
+			GetInspector.Show(Modal is bool && (bool)Modal);
+		}
+		public void Save() { Saved = true; }
+		internal virtual string Caption { get { return GetField("Subject"); } }
+		internal IEnumerable<KeyValuePair<string, string>> Fields { get { return m_fields; } }
+	}
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Office.Core;
+using PELMEDEX.Integrations.MSOffice.Base;
+using PELMEDEX.Integrations;
+using Xunit;
+
+namespace PELMEDEX.Tests.MSOfficeBase
+{
+    [Collection("Trace")]
+    public class OfficeBaseTests
+    {
+        static OfficeBaseTests()
+        {
+            // The host starts the fan-out first; its call control reports "not connected" to every toolbar.
+            CallControlMultiBase.Instance().Initialize();
+        }
+
+
+        /// <summary>An Outlook main window of the stand-in (a mail store from the shipped data file).</summary>
+        static Outlook9.Explorer NewExplorer() { return new Outlook9._Application().ActiveExplorer(); }
+
+        static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        [Fact]
+        public void CallControlToolbar_PutsItsButtonsOnTheWindow_AndClicksQueueTheAction()
+        {
+            CommandBars bars = NewExplorer().CommandBars;
+            using (CallControlToolbar tb = new CallControlToolbar(new Disp_CommandBars(bars)))
+            {
+                CommandBar bar = bars[OfficeBase.CallControlToolbarLabel];
+                Assert.True(bar.Visible);
+                Assert.Equal(MsoBarProtection.msoBarNoCustomize, bar.Protection);
+                var tags = bar.Controls.Cast<CommandBarControl>().Select(c => c.Tag).ToList();
+                Assert.Equal(CallControlToolbar.I3_CALL_CONTROL_CALLER_INFO, tags[1]);
+                Assert.Contains(CallControlToolbar.I3_CALL_CONTROL_ACTION_PICKUP, tags);
+                Assert.Contains(CallControlToolbar.I3_CALL_CONTROL_ACTION_PRIVATE, tags);
+                Assert.Equal(CallControlToolbar.I3_CALL_CONTROL_HELP, tags.Last());
+                var pickup = (CommandBarButton)bar.FindControl(MsoControlType.msoControlButton, null, CallControlToolbar.I3_CALL_CONTROL_ACTION_PICKUP, null, false);
+                Assert.Equal("Pickup", pickup.TooltipText);
+                Assert.False(pickup.Enabled);                   // until the client reports the capability
+
+                // A second toolbar on the same window is refused: the bar is found by its tag.
+                Assert.True(CallControlToolbar.CommandBarsContainsCallControlToolbar(new Disp_CommandBars(bars)));
+                Assert.Null(new CallControlToolbar(new Disp_CommandBars(bars)).CommandBar);
+            }
+            Assert.False(CallControlToolbar.CommandBarsContainsCallControlToolbar(new Disp_CommandBars(bars)));
+        }
+
+        [Fact]
+        public void LateBoundWrappers_ReadAndChangeTheOfficeObjects()
+        {
+            CommandBars bars = NewExplorer().CommandBars;
+            Disp_CommandBars dbars = new Disp_CommandBars(bars);
+            Disp_CommandBar bar = dbars.Add("Tools", MsoBarPosition.msoBarTop, OfficeBase.omissing, true);
+            Disp_CommandBarButton btn = bar.Controls.AddButton(OfficeBase.omissing, OfficeBase.omissing, OfficeBase.omissing, true);
+            btn.Caption = "";
+            btn.Tag = "T1";
+            btn.State = MsoButtonState.msoButtonDown;
+            Assert.Equal("???", bars["Tools"].Controls[1].Caption);   // an empty caption is never shown
+            Assert.Equal(MsoButtonState.msoButtonDown, ((CommandBarButton)bars["Tools"].Controls[1]).State);
+            Assert.Equal(2, dbars.Count);
+            Assert.Equal("T1", dbars.FindControl(MsoControlType.msoControlButton, OfficeBase.omissing, "T1", OfficeBase.omissing).Tag);
+            Assert.IsType<Disp_CommandBarButton>(bar.FindControl(OfficeBase.omissing, OfficeBase.omissing, "T1", OfficeBase.omissing, false));
+        }
+
+        class Hooks : ExplorerWrapperCore
+        {
+            public string Log = "";
+            public Hooks(Outlook9.Explorer e) : base(e, 50) { }
+            public override void Event_ExplorerActivated() { Log += "A"; }
+            public override void Event_FolderSwitch() { Log += "F"; }
+            public override void Event_ExplorerClose() { Log += "C"; }
+            protected override void Event_Setup() { Log += "S"; }
+        }
+
+        [Fact]
+        public void ExplorerWrapperCore_HooksActivateFolderSwitchCloseAndDelayedSetup()
+        {
+            Outlook9._Application app = new Outlook9._Application();
+            Outlook9.Explorer exp = app.ActiveExplorer();
+            Hooks h = new Hooks(exp);
+            exp.ActivateWindow();
+            exp.SelectFolder(((Outlook9.NameSpace)app.GetNamespace("MAPI")).GetDefaultFolder("Contacts"));
+            exp.ActivateWindow();
+            exp.CloseWindow();
+            exp.ActivateWindow();                                 // unhooked after close
+            Assert.Equal("AFAC", h.Log);                          // (the delayed Event_Setup needs the host's message loop)
+            Assert.Equal("Outlook - Contacts", h.Caption);
+        }
+
+        [Fact]
+        public void ToolbarHelpers_FindOrCreateBarsAndButtons()
+        {
+            Disp_CommandBars bars = new Disp_CommandBars(NewExplorer().CommandBars);
+            bool created = false;
+            Assert.Null(ToolbarHelpers.GetCommandBarByCommandBarName(bars, "Mine", ToolbarHelpers.CreateModeIfNotFound.DO_NOT_CREATE, true, ref created));
+            Disp_CommandBar bar = ToolbarHelpers.GetCommandBarByCommandBarName(bars, "Mine", ToolbarHelpers.CreateModeIfNotFound.CREATE_DEFAULT, true, ref created);
+            Assert.True(created);
+            ToolbarHelpers.GetButton(bars, bar.Controls, "One", "X_TAG_1", true, ToolbarHelpers.CreateModeIfNotFound.CREATE_DEFAULT, ref created);
+            ToolbarHelpers.GetButton(bars, bar.Controls, "Two", "X_TAG_2", true, ToolbarHelpers.CreateModeIfNotFound.CREATE_DEFAULT, ref created);
+            ToolbarHelpers.GetButton(bars, bar.Controls, "One", "X_TAG_1", true, ToolbarHelpers.CreateModeIfNotFound.CREATE_DEFAULT, ref created);
+            Assert.False(created);                                // found by tag
+            Assert.Equal("Mine", ToolbarHelpers.GetCommandBarByCommandBarName(bars, "Mine", ToolbarHelpers.CreateModeIfNotFound.CREATE_DEFAULT, true, ref created).Name);
+            Assert.False(created);
+            ArrayList found = new ArrayList();
+            Assert.True(ToolbarHelpers.GetButtonsForTagSubstringFromCommandBars(bars, "X_TAG_", true, null, ref found));
+            Assert.Equal(2, found.Count);
+        }
+
+        [Fact]
+        public void ButtonImages_ArePastedThroughTheClipboard_WhichIsPutBack()
+        {
+            Disp_CommandBars bars = new Disp_CommandBars(NewExplorer().CommandBars);
+            Disp_CommandBarButton btn = bars.Add("Img", MsoBarPosition.msoBarTop, OfficeBase.omissing, true).Controls.AddButton(OfficeBase.omissing, OfficeBase.omissing, OfficeBase.omissing, true);
+            Clipboard.SetText("user text");
+            Bitmap bmp = new Bitmap(16, 16);
+            bmp.SetPixel(3, 3, Color.Red);
+            Assert.True(ClipboardHelpers.AssignBitmapToButton(btn, bmp));
+            Assert.Equal("user text", Clipboard.GetText());
+        }
+
+        [Fact]
+        public void PrimeForm_IsHiddenOffScreen_AndHelpFileFallsBack()
+        {
+            Assert.NotNull(OfficeBase.BasePrimeForm);
+            Assert.False(OfficeBase.BasePrimeForm.Visible);
+            Assert.True(OfficeBase.BasePrimeForm.Left < -1000);
+            Assert.Equal(OfficeBase.HELP_FILE_NAME_BACKUP, System.IO.Path.GetFileName(((OfficeBasePrimeForm)OfficeBase.BasePrimeForm).HelpFile));
+        }
+
+        [Fact]
+        public void Localization_LoadsStrings_AndTraceTopicsExist()
+        {
+            Assert.Equal("Interaction Client Call Control", OfficeBase.CallControlToolbarLabel);   // from the Strings table
+            Assert.NotNull(TraceTopics.OfficeBase);
+        }
+    }
+}
