@@ -104,7 +104,7 @@ namespace PELMEDEX.Tests.GreatPlains007
             using (var control = new CallControlBase(impl))
             {
                 Assert.True(Until(() => control.CurrentlyConnected));
-                Assert.True(host.Saw("enable command PELMEDEX_Login_Info"));
+                Assert.True(Until(() => host.Saw("enable command PELMEDEX_Login_Info")));
                 string number = "555" + new Random().Next(1000, 9999);
                 Interaction call = Dial(number);
                 Assert.True(Until(() => host.Saw("call PELMEDEX_SetCallerID, \"" + number)));

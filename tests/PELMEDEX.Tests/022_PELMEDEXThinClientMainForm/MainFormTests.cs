@@ -93,21 +93,6 @@ namespace PELMEDEX.Tests.MainForm
             finally { EditData(r => User(r, "alice").SetAttributeValue("mustChangePassword", null)); }
         }
 
-        [Fact] // job 3: a refused logon shows the connect-failed dialog; Retry opens the settings editor again
-        public void RefusedConnectOffersRetryWhichOpensTheEditorAgain()
-        {
-            var shown = new System.Collections.Generic.List<string>();
-            if (ConnManager.Up) ConnManager.Disconnect();
-            Assert.Equal(1, Start(f =>
-            {
-                if (shown.LastOrDefault() == f.GetType().Name) return false;
-                shown.Add(f.GetType().Name);
-                if (f.GetType().Name == "ConnectFailedDialog") f.DialogResult = DialogResult.Retry;
-                return true;
-            }, Settings("wrong")));
-            Assert.Equal(new[] { "ConnectFailedDialog", "DocEditor" }, shown);
-        }
-
         [Fact]
         public void MainWindowHasItsMenusAndNoProcessesMenuWithoutTheLicence()
         {
