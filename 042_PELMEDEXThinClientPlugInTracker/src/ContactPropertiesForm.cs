@@ -1,5 +1,4 @@
 using System;
-using PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -1682,25 +1681,18 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         }
 
         /// <summary>
-        /// Required method for Designer support.
-        /// </summary>
-        /// <summary>
-        /// Adds the Interactions tab: the contact's related interactions (the RelatedInteractionsControl panel), whose
-        /// organization links open that organization's properties.
+        /// Adds the Interactions tab: the contact's related interactions.
         /// </summary>
         private void AddRelatedInteractionsTab()
         {
-            if (TrackerPlugIn.TrackerRights == null || TrackerPlugIn.ICUserInfo == null)
-                return;
-            RelatedInteractionsControl control = new RelatedInteractionsControl(TrackerPlugIn.TrackerRights, TrackerPlugIn.ICUserInfo.IndividualId);
-            control.Dock = DockStyle.Fill;
-            control.OrganizationLinkClicked += (sender, e) => TrackerPlugIn.ShowOrganizationProperties(e.Data);
-            TabPage page = new TabPage("Interactions");
-            page.Controls.Add(control);
-            _TabControl.TabPages.Add(page);
-            control.InitilizeWithContact(_IndividualDetails.Individual.IndividualId, false);
+            var control = TrackerPlugIn.AddRelatedInteractionsTab(_TabControl);
+            if (control != null)
+                control.InitilizeWithContact(_IndividualDetails.Individual.IndividualId, false);
         }
 
+        /// <summary>
+        /// Required method for Designer support.
+        /// </summary>
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ContactPropertiesForm));

@@ -1,5 +1,4 @@
 using System;
-using PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -1099,20 +1098,13 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         }
 
         /// <summary>
-        /// Adds the Interactions tab: the organization's related interactions (the RelatedInteractionsControl panel), whose
-        /// organization links open that organization's properties.
+        /// Adds the Interactions tab: the organization's related interactions.
         /// </summary>
         private void AddRelatedInteractionsTab()
         {
-            if (TrackerPlugIn.TrackerRights == null || TrackerPlugIn.ICUserInfo == null)
-                return;
-            RelatedInteractionsControl control = new RelatedInteractionsControl(TrackerPlugIn.TrackerRights, TrackerPlugIn.ICUserInfo.IndividualId);
-            control.Dock = DockStyle.Fill;
-            control.OrganizationLinkClicked += (sender, e) => TrackerPlugIn.ShowOrganizationProperties(e.Data);
-            TabPage page = new TabPage("Interactions");
-            page.Controls.Add(control);
-            _TabControl.TabPages.Add(page);
-            control.InitilizeWithOrganization(_OrganizationDetails.Organization.OrganizationId);
+            var control = TrackerPlugIn.AddRelatedInteractionsTab(_TabControl);
+            if (control != null)
+                control.InitilizeWithOrganization(_OrganizationDetails.Organization.OrganizationId);
         }
 
         private void InitializeComponent()

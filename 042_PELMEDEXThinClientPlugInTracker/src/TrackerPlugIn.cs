@@ -1376,6 +1376,23 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         }
 
 
+        /// <summary>
+        /// Adds an Interactions tab with the related-interactions panel (001) to a contact's or organization's
+        /// properties; its organization links open that organization's properties. Null without Tracker rights.
+        /// </summary>
+        internal static PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions.RelatedInteractionsControl AddRelatedInteractionsTab(TabControl tabs)
+        {
+            if (TrackerRights == null || ICUserInfo == null)
+                return null;
+            var control = new PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions.RelatedInteractionsControl(TrackerRights, ICUserInfo.IndividualId);
+            control.Dock = DockStyle.Fill;
+            control.OrganizationLinkClicked += (sender, e) => ShowOrganizationProperties(e.Data);
+            TabPage page = new TabPage("Interactions");
+            page.Controls.Add(control);
+            tabs.TabPages.Add(page);
+            return control;
+        }
+
         public static void ShowOrganizationProperties(string organizationId)
         {
             try
