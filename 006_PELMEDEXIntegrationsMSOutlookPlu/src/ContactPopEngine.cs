@@ -309,7 +309,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                             }
                             // The temporary contact is never saved. It only exists to hold the
                             // formatted number, and its COM reference is released right away.
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(testContact);
+                            if (System.Runtime.InteropServices.Marshal.IsComObject(testContact)) System.Runtime.InteropServices.Marshal.ReleaseComObject(testContact);
                             testContact = null;
                         }
                         else
@@ -1244,7 +1244,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                                     TraceTopics.ContactPopOutlookPlugin.error("Unable to create journal entry in folder '{}' for interaction {}.  Call to create new journal entry returned null.", journalFolder.Name, intc.ID);
                                 }
                                 // release reference to journal folder
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(journalFolder);
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(journalFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(journalFolder);
                                 journalFolder = null;
                             }
                             else

@@ -197,12 +197,12 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 				{
 					if (this.m_contact != null)
 					{
-						Marshal.ReleaseComObject(this.m_contact);
+						if (Marshal.IsComObject(this.m_contact)) Marshal.ReleaseComObject(this.m_contact);
 						this.m_contact = null;
 					}
 					if (this.m_journal != null)
 					{
-						Marshal.ReleaseComObject(this.m_journal);
+						if (Marshal.IsComObject(this.m_journal)) Marshal.ReleaseComObject(this.m_journal);
 						this.m_journal = null;
 					}
 					if( disposing )
@@ -350,7 +350,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 					{
 						// Display(false) opens the item without a modal wait.
 						this.m_contact.Display(false);
-						Marshal.ReleaseComObject(this.m_contact);
+						if (Marshal.IsComObject(this.m_contact)) Marshal.ReleaseComObject(this.m_contact);
 						this.m_contact = null;
 					}
 					catch (Exception ex)
@@ -365,7 +365,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 					try
 					{
 						this.m_journal.Display(false);
-						Marshal.ReleaseComObject(this.m_journal);
+						if (Marshal.IsComObject(this.m_journal)) Marshal.ReleaseComObject(this.m_journal);
 						this.m_journal = null;
 					}
 					catch (Exception ex)

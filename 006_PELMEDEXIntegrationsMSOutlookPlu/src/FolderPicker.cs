@@ -530,7 +530,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 								}
 								else
 								{
-									System.Runtime.InteropServices.Marshal.ReleaseComObject(curFolder);
+									if (System.Runtime.InteropServices.Marshal.IsComObject(curFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(curFolder);
 								}
 								curFolder = parent as Outlook9.MAPIFolder;
 							}

@@ -328,7 +328,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 							}
 							// The namespace is released, but the folder found through it stays
 							// with the new wrapper.
-							System.Runtime.InteropServices.Marshal.ReleaseComObject(MapiNameSpace);
+							if (System.Runtime.InteropServices.Marshal.IsComObject(MapiNameSpace)) System.Runtime.InteropServices.Marshal.ReleaseComObject(MapiNameSpace);
 							MapiNameSpace = null;
 						}
 						else
@@ -459,7 +459,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 				{
 					if (this.m_folder != null)
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_folder);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(this.m_folder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_folder);
 						this.m_folder = null;
 					}
 				}

@@ -293,7 +293,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 							}// if(numFolders > 0)
 
 							// Don't forget to release the collection interface
-							Marshal.ReleaseComObject (folders);
+							if (Marshal.IsComObject(folders)) Marshal.ReleaseComObject(folders);
 							// The collection is released only after every child has been walked,
 							// because folders.Item(i) is read from it on each pass.
 							folders = null;
@@ -312,7 +312,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 						{
 							// Otherwise, release the local object reference since
 							// we won't be storing it.
-							Marshal.ReleaseComObject (StartFolder);
+							if (Marshal.IsComObject(StartFolder)) Marshal.ReleaseComObject(StartFolder);
 							// Folders that do not match the item type are released at once, since
 							// nothing else here holds them.
 							StartFolder = null;
@@ -430,14 +430,14 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 										// not stop the walk of the others.
 										InternalPopulateFromMAPIFolder(StartFolder, RestrictToContainedItemType, ContainedItemType);
 										// We don't like trailing references around
-										Marshal.ReleaseComObject (StartFolder);
+										if (Marshal.IsComObject(StartFolder)) Marshal.ReleaseComObject(StartFolder);
 										StartFolder = null;
 									}// if(StartFolder != null)
 								}// for(int i=1; i<=TopLevelFolders.Count; i++)
 
 								// Release the interface pointer to this instance of the
 								// folders collection
-								Marshal.ReleaseComObject (TopLevelFolders);
+								if (Marshal.IsComObject(TopLevelFolders)) Marshal.ReleaseComObject(TopLevelFolders);
 								TopLevelFolders = null;
 							}// if(TopLevelFolders != null)
 							else
@@ -446,7 +446,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 							}// else - if(TopLevelFolders != null)
 
 							// Don't forget to release our interface pointer to the namespace object
-							Marshal.ReleaseComObject (MAPINamespace);
+							if (Marshal.IsComObject(MAPINamespace)) Marshal.ReleaseComObject(MAPINamespace);
 							MAPINamespace = null;
 
 							// Success only means the namespace was reached; it holds even when no

@@ -68,6 +68,15 @@ namespace PELMEDEX.ThinClient.Status
 		}
 
 		/// <summary>
+		/// Loads the logged-in user's statuses when connected; before a connection the combo stays disabled.
+		/// </summary>
+		public void LoadStatuses(bool selectCurrentStatus)
+		{
+			if (ConnManager.Up) LoadStatuses(ConnManager.User, selectCurrentStatus);
+			else Enabled = false;
+		}
+
+		/// <summary>
 		/// Loads the statuses the user may select, in the background; with selectCurrentStatus the
 		/// user's current status is then selected.
 		/// </summary>

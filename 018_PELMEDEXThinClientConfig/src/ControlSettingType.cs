@@ -43,18 +43,20 @@ namespace PELMEDEX.ThinClient.Config
 		StringRegistry,
 
 		/// <summary>
-		/// Value of the user's profile (ProfileManager): the control's data manager reads and writes it.
+		/// Value of the user's profile (ProfileManager): the control's data manager reads and writes it. The controls
+		/// that take only Callback are given it (part 046), so it has the Callback value.
 		/// </summary>
-		ProfileSetting,
+		ProfileSetting = Callback,
 
 		/// <summary>
-		/// Radio button whose value is kept by a string source control of ProfileSetting type.
+		/// Radio button whose value is kept by a string source control of ProfileSetting type. The radio buttons take
+		/// only StringSource and are given it (part 046), so it has the StringSource value.
 		/// </summary>
-		ProfileStringSource,
+		ProfileStringSource = StringSource,
 
 		/// <summary>
 		/// The control keeps its value itself, through the data manager it was given.
 		/// </summary>
-		PersistenceDirectType
+		PersistenceDirectType = StringRegistry + 1
 	}
 }

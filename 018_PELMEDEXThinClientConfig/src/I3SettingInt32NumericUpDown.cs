@@ -124,6 +124,14 @@ namespace PELMEDEX.ThinClient.Config
       }
     }
 
+    // Mono calls OnChanged only when the text box's Modified flag flips, not for each new Value
+    // (spinner arrows, typed text once validated), so a new Value is passed on from here too.
+    protected override void OnValueChanged( System.EventArgs e )
+    {
+      base.OnValueChanged( e );
+      OnChanged( this, e );
+    }
+
     #region Properties
 
     /// <summary>

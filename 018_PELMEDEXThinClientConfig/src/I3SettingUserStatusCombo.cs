@@ -57,6 +57,9 @@ namespace PELMEDEX.ThinClient.Config
 					// Let's not have any statuses that the person has used before - 
 					//  we don't have any statuses we have to set it to
 					MaxMRU = 0;
+					// The status list is filled through this control's handle; a page that is
+					// never shown would otherwise keep the combo empty and its value in error.
+					CreateHandle();
 					LoadStatuses(PELMEDEX.ThinClient.Desktop.ConnManager.User, false);
 				}
 				catch
@@ -262,6 +265,9 @@ namespace PELMEDEX.ThinClient.Config
 				{
 					StatusMessageDetails smd = ConnManager.GetStatusMessageDetails(tmpstring);
 					base.UpdateCurrentStatus(smd);
+					// The page checked this control while the list was still empty (invalid state);
+					// it is told again now that the stored status is selected.
+					FireEvents();
 				}
 			}
 			catch(Exception e)

@@ -198,7 +198,9 @@ namespace PELMEDEX.ThinClient.Alerting
             if (!_uiInitialized && Visible)
             {
                 _uiInitialized = true;
+                int bottom = Bottom;
                 InitializeUI();
+                Top -= Bottom - bottom; // the toast was placed by its first height: what the adornments add grows it upward
             }
             base.OnVisibleChanged(e);
         }

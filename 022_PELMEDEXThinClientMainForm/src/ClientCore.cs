@@ -559,6 +559,7 @@ namespace PELMEDEX.ThinClient.MainForm
                         MessageBoxIcon.Error);
 
                     // Restart or exit based on user selection.
+                    if (PrimeForm.Form != null) PrimeForm.Form.Exit(); // as File > Exit: a bare Application.Exit is cancelled by the main window's minimise-on-close
                     if (result == DialogResult.Yes)
                     {
                         // Both branches end the process, which is why the flag is never reset.

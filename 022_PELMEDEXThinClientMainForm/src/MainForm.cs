@@ -168,6 +168,7 @@ namespace PELMEDEX.ThinClient.MainForm
                 // Add the memo 
                 this._memoStripItem = new MemoStripItem();
                 this._statusStrip.Items.Add(this._memoStripItem);
+                this._statusStrip.Items.Add(new ProblemReporterPanel());
 
                 // Add cut copy paste; focus events won't fire; we will manually call this
                 TraceTopics.ThinClient.status("Add cut copy paste menus");

@@ -8,7 +8,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
         /// <summary>
         /// Undefined CRM version
         /// </summary>
-        UNDEFINED = 0, CRMv12 = 12, CRMv30 = 30
+        UNDEFINED = 0, CRMv12 = 12, CRMv30 = 30, CRMv40 = 40, DETECTIONERROR = -1
     }    
 
     /// <summary>

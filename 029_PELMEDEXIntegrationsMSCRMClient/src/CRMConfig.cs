@@ -1,9 +1,6 @@
-using PELMEDEX.Integrations.RemoteSession;
 using PELMEDEX.Integrations.Windows.Base;
 using PELMEDEX.ThinClient;
 using PELMEDEX.ThinClient.Desktop;
-using PELMEDEX.ThinClient.PluginSocket;
-using PELMEDEX.ThinClient.PluginSocket.Events;
 using System;
 
 namespace PELMEDEX.Integrations.MSCRMClient
@@ -177,11 +174,11 @@ namespace PELMEDEX.Integrations.MSCRMClient
                     if (ConnManager.Up)
                     {
                         // Grab the CRM server name for this connection
-                        if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMServerName, ref CRMServer))
+                        if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMServerName, out CRMServer))
                         {
                             TraceTopics.CRM_Main.status("Retrieved '{}' for server parameter '{}'", CRMServer, ServerParm_CRMServerName);
                             // Grab the CRM virtual directory for this connection
-                            if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMVirtualDir, ref VirtualDirectory))
+                            if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMVirtualDir, out VirtualDirectory))
                             {
                                 TraceTopics.CRM_Main.status("Retrieved '{}' for server parameter '{}'", VirtualDirectory, ServerParm_CRMVirtualDir);
                                 // Success depends only on server and virtual directory; a missing
@@ -189,7 +186,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
                                 // which SetCRMInfo turns into UNDEFINED.
                                 ret = true;
 
-                                if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMOrganizationName, ref organizationName))
+                                if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMOrganizationName, out organizationName))
                                 {
                                     TraceTopics.CRM_Main.status("Retrieved '{}' for server parameter '{}'", organizationName, ServerParm_CRMOrganizationName);
                                 }
@@ -197,7 +194,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
                                 {
                                     TraceTopics.CRM_Main.error("Unable to retrieve the value for the server parameter '{}'", ServerParm_CRMOrganizationName);
                                 }
-                                if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMVersion, ref sCRMVersion))
+                                if (ConnManager.ServerParameters.GetServerParameter(ServerParm_CRMVersion, out sCRMVersion))
                                 {
                                     TraceTopics.CRM_Main.status("Retrieved '{}' for server parameter '{}'", sCRMVersion, ServerParm_CRMVersion);
                                 }

@@ -219,11 +219,11 @@ namespace PELMEDEX.Integrations.MSCRMClient
                             TraceTopics.CRM_Main.note("Interaction ID: {}", p_Interaction.ID);
 
                             string sURL = string.Empty;
-                            p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeCRMBaseURL, ref sURL);
+                            p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeCRMBaseURL, out sURL);
                             TraceTopics.CRM_Main.note("Retrieved URL of '{}'", sURL);
 
                             string sID = string.Empty;
-                            p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeCRMID, ref sID);
+                            p_Session.QueryWatchedAttribute(p_Interaction, s_AttributeCRMID, out sID);
 
                             TraceTopics.CRM_Main.note("Retrieved ID of '{}'", sID);
 
@@ -386,8 +386,8 @@ namespace PELMEDEX.Integrations.MSCRMClient
                         if ( m_curInteraction.ID != 0 )
                         {
                             TraceTopics.CRM_Main.note("Querying contact and lead ID.");
-                            m_Session.QueryAttribute(m_curInteraction, s_AttributeCRMContactID, ref sContactID);
-                            m_Session.QueryAttribute(m_curInteraction, s_AttributeCRMLeadID, ref sLeadID);                    
+                            m_Session.QueryAttribute(m_curInteraction, s_AttributeCRMContactID, out sContactID);
+                            m_Session.QueryAttribute(m_curInteraction, s_AttributeCRMLeadID, out sLeadID);                    
                         }
                     }
                     catch (Exception ex)
@@ -440,7 +440,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
 
                     TraceTopics.CRM_Main.status("Requesting license (Licenses.MSCRM)");
 
-                    if( p_License.RequestLicenses(LicenseRequests, ref LicenseResults) && LicenseResults[0] == true )
+                    if( p_License.RequestLicenses(LicenseRequests, out LicenseResults) && LicenseResults[0] == true )
                     {
                         TraceTopics.CRM_Main.status("RequestLicenses succeeded.");
 
@@ -515,7 +515,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
                         if (inter.ID != 0)
                         {
                             string sDirection = string.Empty;
-                            m_Session.QueryAttribute(inter, "Eic_CallDirection", ref sDirection);
+                            m_Session.QueryAttribute(inter, "Eic_CallDirection", out sDirection);
                             // "O" is the only value treated as outgoing; a missing session or
                             // interaction also gives false.
                             bRet = sDirection == "O";

@@ -1,6 +1,5 @@
 using System;
 using PELMEDEX.ThinClient;
-using PELMEDEX.ThinClient.Client;
 using PELMEDEX.ThinClient.ClientLib;
 using System.Windows.Forms;
 

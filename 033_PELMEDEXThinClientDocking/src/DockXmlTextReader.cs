@@ -53,8 +53,10 @@ namespace PELMEDEX.ThinClient.Docking
 					&&	!EOF
 					)
 			{
-				// Move to next node
-				Read();
+				// Move to next node; a reader left in error by malformed XML reads nothing more
+				// and never reaches EOF, so that ends the search too.
+				if (!Read())
+					break;
 			}
 		}
 

@@ -119,6 +119,12 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 			ReconcileWorkItemCategoryGrouping();
 		}
 
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			ReconcileWorkItemCategoryGrouping();
+		}
+
 		delegate void AutoPickupIfNecessaryDelegate(PELMEDEX.ThinClient.Interaction thinInteraction);
 
 		/// <summary>
@@ -436,7 +442,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 // thread.
                 if (base.InvokeRequired)
                 {
-                    base.BeginInvoke(new MethodInvoker(ReconcileWorkItemCategoryGrouping));
+                    if (IsHandleCreated) base.BeginInvoke(new MethodInvoker(ReconcileWorkItemCategoryGrouping)); // else done in OnHandleCreated
                     return;
                 }
 
@@ -488,6 +494,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                                 // surviving button in category order therefore re-sorts the docked
                                 // stack.
                                 _ButtonPanel.Controls.Add(radio);
+                                _ButtonPanel.Controls.SetChildIndex(radio, _ButtonPanel.Controls.Count - 1); // Mono's Add leaves a child where it is
                                 break;
                             }
                         }
@@ -563,6 +570,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                     // sits at the top. Because GetCategories sorts in descending order, the
                     // category buttons then appear in ascending order beneath it.
                     _ButtonPanel.Controls.Add(_AllWorkItemsRadioButton);
+                    _ButtonPanel.Controls.SetChildIndex(_AllWorkItemsRadioButton, _ButtonPanel.Controls.Count - 1);
                 }
                 _ButtonPanel.ResumeLayout(true);
             }

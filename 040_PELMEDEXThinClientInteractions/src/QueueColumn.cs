@@ -50,7 +50,8 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		public virtual void DrawSubitem( SubitemDrawArgs de )
 		{
-			TextRenderer.DrawText( de.Graphics, de.QueueListItem.GetSubitemValue( this ), de.QueueListItem.ListView.Font, de.SubItemRect,
+			string text = de.QueueListItem.GetSubitemValue( this );	// columns not updated from the server (empty) draw what they compute now
+			TextRenderer.DrawText( de.Graphics, text.Length > 0 ? text : GetSubitemString( de.QueueListItem ), de.QueueListItem.ListView.Font, de.SubItemRect,
 				de.QueueListItem.ForeColor, TextFormat );
 		}
 

@@ -1040,6 +1040,12 @@ namespace PELMEDEX.ThinClient.Interactions
 			base.OnSystemColorsChanged (e);
 		}
 
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible && View == View.Details) { BeginUpdate(); EndUpdate(); } // lays out the header of columns added while the page was hidden
+		}
+
 		#region ListView Event handling
 		// catches left/right click
 		protected override void OnMouseDown(MouseEventArgs e) 

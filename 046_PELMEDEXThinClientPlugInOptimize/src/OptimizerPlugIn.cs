@@ -90,14 +90,16 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         s_AgentID = null;
                         s_ActivityTypes = null;
                     }
+                    OptimizerStrings.InitializeStrings();
                     CheckLicenses();
                     s_Enabled = s_Trans != null;
                     if (s_Enabled && s_IsLicensed)
                     {
                         AssignOptimizerAgentID();
                         SetSchedulingUnitID();
-                        new OptimizerMenu().AddMenuItems();
                     }
+                    // the menu checks the licences itself
+                    if (s_Enabled) new OptimizerMenu().AddMenuItems();
                 }
                 catch (Exception ex)
                 {
@@ -242,7 +244,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 
         public static string GetAgentID()
         {
-            if (s_AgentID == null) AssignOptimizerAgentID();
+            if (s_AgentID == null && IsLicensed) AssignOptimizerAgentID();   // without the licence the user has no agent here
             return s_AgentID;
         }
 
@@ -265,8 +267,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         public static void SetRotationData()
         {
             s_Rotation.Clear();
-            if (!TransAvailable) return;
-            AssignOptimizerAgentID();
+            if (!TransAvailable || GetAgentID() == null) return;
             if (s_Agent == null || string.IsNullOrEmpty(s_Agent.strShiftRotationID)) return;
             CRotationShiftDefinitionArray defs = new CRotationShiftDefinitionArray();
             long code = 0;
@@ -348,7 +349,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
             // A full day off is as long as the paid time the agent must work that day, else the shift window.
             AgentMinimumPaidTimeMinutes = CurrentAgentShiftMinimumPaidTime > 0 ? CurrentAgentShiftMinimumPaidTime
                 : (s_NonRotationShift != null && s_NonRotationShift.bUseMinimumPaidTime ? (int)s_NonRotationShift.nMinimumPaidTime
-                : (int)(ShiftStopTime - ShiftStartTime).TotalMinutes);
+                : Math.Min(24 * 60 - 1, (int)(ShiftStopTime - ShiftStartTime).TotalMinutes));   // the length is shown as a time of day
             PreferenceShiftStartStopTimes[dow] = new List<DateTime> { ShiftStartTime, ShiftStopTime };
         }
 

@@ -299,12 +299,14 @@ namespace PELMEDEX.Integrations
         {
             m_Connected = m_Session != null;
             m_Impl.UpdateLoginInfo(m_Connected, m_Session);
+            NotifyConnectionStateChange();
         }
 
         private void OnConnDown()
         {
             m_Connected = false;
             m_Impl.UpdateLoginInfo(false, m_Session);
+            NotifyConnectionStateChange();
         }
 
         private void OnConnKilled()
@@ -327,6 +329,17 @@ namespace PELMEDEX.Integrations
             m_Impl.UpdateLoginInfo(m_Connected, m_Session);
             m_Impl.UpdateButtonVisibility(m_Connected ? m_Visibility : 0);
             UpdateCurrentCall();
+            NotifyConnectionStateChange();
+        }
+
+        /// <summary>Tells the implementation and the licence implementation that want it that the connection state changed.</summary>
+        private void NotifyConnectionStateChange()
+        {
+            foreach (object o in new object[] { m_Impl, m_LicenseImpl == (object)m_Impl ? null : m_LicenseImpl })
+            {
+                IConnectionStateChange c = o as IConnectionStateChange;
+                if (c != null) c.ConnectionStateChanged();
+            }
         }
 
         private void UpdateCurrentCall()

@@ -11,5 +11,6 @@ namespace PELMEDEX.Client.Resources.ProcessAutomation
         public static readonly ImageContainer State = new ImageContainer("State", Color.SeaGreen);
         public static readonly ImageContainer Task = new ImageContainer("Task", Color.DarkOrange);
         public static readonly ImageContainer Data = new ImageContainer("Data", Color.Goldenrod);
+        public static readonly ImageContainer Script = new ImageContainer("Script", Color.SlateGray);
     }
 }

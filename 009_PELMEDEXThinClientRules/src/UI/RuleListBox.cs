@@ -1210,7 +1210,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 				int height = 0;
 				int TestWidth = 0;
 
-				Graphics g = CreateGraphics();
+				Graphics g = Graphics.FromImage(new Bitmap(1, 1));	// measuring also draws its text: off screen, not over the first row
 
 				try
 				{

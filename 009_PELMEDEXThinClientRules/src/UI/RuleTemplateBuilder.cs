@@ -74,7 +74,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
                 foreach (ConditionDef d in m_catalog.ConditionDefs)
                     if (Allowed(d.LimitToEvents, r))
                     {
-                        l.Add(new PartItem { Def = d, Text = Localization.LoadString("CONDITION_START_LABEL") + " " + Plain(d.Label, d.ParameterDefs) });
+                        l.Add(new PartItem { Def = d, Text = string.Format(Localization.LoadString("CONDITION_START_LABEL"), Plain(d.Label, d.ParameterDefs)) });
                         l.Add(new PartItem { Def = d, Negative = true, Text = Localization.LoadString("EXCEPTION_START_LABEL") + " " + Plain(d.Label, d.ParameterDefs) });
                     }
             if (m_catalog.ActionDefs != null)

@@ -172,6 +172,11 @@ namespace PELMEDEX.ProcessAutomation.Core
         private static XmlElement Load(Stream stream)
         {
             XmlDocument document = new XmlDocument();
+            if (stream.CanSeek)
+            {
+                // a stream just filled by the caller (the package import copies a part into it) is read from its start
+                stream.Position = 0;
+            }
             document.Load(stream);
             return document.DocumentElement;
         }

@@ -7,7 +7,7 @@ namespace PELMEDEX.ProcessAutomation.Forms.Main
     public class ScriptDefinition : NavPaneDesignableObjectDefinition
     {
         public ScriptDefinition()
-            : base(typeof(ScriptData), DesignableObjectCategories.NONE, string.Empty, "Script", "Scripts", string.Empty, null, null)
+            : base(typeof(ScriptData), DesignableObjectCategories.NONE, string.Empty, "Script", "Scripts", string.Empty, PELMEDEX.Client.Resources.ProcessAutomation.General.Script, null)
         {
         }
 

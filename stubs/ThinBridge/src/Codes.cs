@@ -58,8 +58,9 @@ namespace PELMEDEX.ThinBridge
 	/// <summary>Interaction action codes of AppCmdId.INTERACTION; the same numbers as Protocol.Warp.InteractionActions.</summary>
 	public static class SecondaryVerbs
 	{
-		public const int Pickup = 1, Disconnect = 2, Hold = 3, Mute = 4, Park = 5, Pause = 6, Private = 7, Record = 8, Listen = 9,
-			Coach = 10, Join = 11, BlindTransfer = 12, ConsultTransfer = 13, TransferToVoicemail = 14, RequestHelp = 16;
+		// the interaction's capability bits (Eic_Capabilities) where the action has one: the client's action handlers test these numbers
+		public const int Pickup = 256, Disconnect = 2, Hold = 4, Mute = 32, Park = 64, Pause = 128, Private = 512, Record = 1024, Listen = 8192,
+			Coach = 16384, Join = 32768, BlindTransfer = 4096, ConsultTransfer = 1, TransferToVoicemail = 16, RequestHelp = 2048;
 	}
 }
 
@@ -72,7 +73,7 @@ namespace PELMEDEX.Protocol.Warp
 
 	public enum InteractionActions
 	{
-		Pickup = 1, Drop = 2, Hold = 3, Mute = 4, Park = 5, Pause = 6, Private = 7, Record = 8, Listen = 9, Coach = 10, Join = 11,
-		TransferBlind = 12, TransferConsult = 13, TransferVoicemail = 14, Voicemail = 15
+		Pickup = 256, Drop = 2, Hold = 4, Mute = 32, Park = 64, Pause = 128, Private = 512, Record = 1024, Listen = 8192, Coach = 16384, Join = 32768,
+		TransferBlind = 4096, TransferConsult = 1, TransferVoicemail = 16, Voicemail = 65536
 	}
 }

@@ -96,6 +96,8 @@ namespace PELMEDEX.Tests.Rules
             {
                 Assert.Equal(new[] { "Screen 5551111" }, Listed(dlg));
                 Assert.True(F<Button>(dlg, "okButton").Enabled);
+                Button add = F<Button>(dlg, "newRule"); // laid out from the dialog's resources: the list, then its buttons, inside the window
+                Assert.True(add.Text == "New..." && F<ListView>(dlg, "userRules").Right < add.Left && add.Right <= dlg.ClientSize.Width);
                 new PersonalRules().Add(NumberToVoicemail(c, "Screen 5552222", "5552222"));
                 Assert.Equal(new[] { "Screen 5552222", "Screen 5551111" }, Listed(dlg));
             }

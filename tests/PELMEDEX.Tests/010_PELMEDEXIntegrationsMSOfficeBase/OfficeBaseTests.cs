@@ -15,7 +15,9 @@ namespace PELMEDEX.Tests.MSOfficeBase
     {
         static OfficeBaseTests()
         {
-            // The host starts the fan-out first; its call control reports "not connected" to every toolbar.
+            // The host starts the fan-out first; its call control reports "not connected" to every toolbar (from a pool
+            // thread, through the prime form, which OfficeBase makes here first so that thread does not make its own).
+            OfficeBase.CallControlToolbarLabel.ToString();
             CallControlMultiBase.Instance().Initialize();
         }
 
@@ -32,6 +34,7 @@ namespace PELMEDEX.Tests.MSOfficeBase
         [Fact]
         public void CallControlToolbar_PutsItsButtonsOnTheWindow_AndClicksQueueTheAction()
         {
+            PrimeOnThisThread();
             CommandBars bars = NewExplorer().CommandBars;
             using (CallControlToolbar tb = new CallControlToolbar(new Disp_CommandBars(bars)))
             {
@@ -52,6 +55,48 @@ namespace PELMEDEX.Tests.MSOfficeBase
                 Assert.Null(new CallControlToolbar(new Disp_CommandBars(bars)).CommandBar);
             }
             Assert.False(CallControlToolbar.CommandBarsContainsCallControlToolbar(new Disp_CommandBars(bars)));
+        }
+
+        /// <summary>A hidden prime form, off screen, as OfficeBase makes one.</summary>
+        class Prime : OfficeBasePrimeForm { public Prime() { Left = -10000; Top = -10000; } }
+
+        /// <summary>Makes sure the prime form has its handle on this thread (other tests leave theirs without one), so what
+        /// is marshalled to it runs while this thread pumps.</summary>
+        static PELMEDEX.ThinClient.Desktop.PrimeForm PrimeOnThisThread()
+        {
+            var form = PELMEDEX.ThinClient.Desktop.PrimeForm.Form;
+            if (form == null || !form.IsHandleCreated || form.InvokeRequired) { form = new Prime(); form.Handle.ToString(); }
+            return form;
+        }
+
+        [Fact]
+        public void CallControlEvents_AreFannedOutToEveryToolbar_ThroughThePrimeForm()
+        {
+            PrimeOnThisThread();
+            CommandBars bars1 = NewExplorer().CommandBars, bars2 = NewExplorer().CommandBars;
+            using (CallControlToolbar tb1 = new CallControlToolbar(new Disp_CommandBars(bars1)))
+            using (CallControlToolbar tb2 = new CallControlToolbar(new Disp_CommandBars(bars2)))
+            {
+                Func<CommandBars, CommandBarControl> callerInfo = b => b[OfficeBase.CallControlToolbarLabel].FindControl(MsoControlType.msoControlButton, null, CallControlToolbar.I3_CALL_CONTROL_CALLER_INFO, null, false);
+                Func<CommandBars, CommandBarControl> pickup = b => b[OfficeBase.CallControlToolbarLabel].FindControl(MsoControlType.msoControlButton, null, CallControlToolbar.I3_CALL_CONTROL_ACTION_PICKUP, null, false);
+                CallControlMultiBase.Instance().UpdateButtonVisibility(0);    // no capability: every call button hidden
+                Pump(() => !pickup(bars2).Visible);
+                Assert.False(pickup(bars1).Visible);
+                CallControlMultiBase.Instance().UpdateCallerID("3175550101", "Bob Baker");
+                CallControlMultiBase.Instance().UpdateButtonVisibility(-1);   // every capability: every call button shown
+                Assert.NotEqual("3175550101 - Bob Baker", callerInfo(bars1).Caption);   // marshalled, not yet run
+                Pump(() => callerInfo(bars2).Caption == "3175550101 - Bob Baker" && pickup(bars2).Visible);
+                foreach (CommandBars b in new[] { bars1, bars2 })
+                {
+                    Assert.Equal("3175550101 - Bob Baker", callerInfo(b).Caption);
+                    Assert.True(callerInfo(b).Enabled);
+                    Assert.True(pickup(b).Visible);
+                }
+                CallControlMultiBase.Instance().UpdateCallerID("", "");
+                Pump(() => callerInfo(bars2).Caption == "No caller information");
+                Assert.Equal("No caller information", callerInfo(bars1).Caption);
+                Assert.False(callerInfo(bars1).Enabled);
+                }
         }
 
         [Fact]
@@ -87,12 +132,15 @@ namespace PELMEDEX.Tests.MSOfficeBase
             Outlook9._Application app = new Outlook9._Application();
             Outlook9.Explorer exp = app.ActiveExplorer();
             Hooks h = new Hooks(exp);
+            Application.DoEvents();                               // this thread's message queue, where the setup timer ticks
             exp.ActivateWindow();
+            Assert.Equal("A", h.Log);                             // Event_Setup waits for the timer (50 ms)
+            Pump(() => h.Log.Contains("S"));
             exp.SelectFolder(((Outlook9.NameSpace)app.GetNamespace("MAPI")).GetDefaultFolder("Contacts"));
             exp.ActivateWindow();
             exp.CloseWindow();
             exp.ActivateWindow();                                 // unhooked after close
-            Assert.Equal("AFAC", h.Log);                          // (the delayed Event_Setup needs the host's message loop)
+            Assert.Equal("ASFAC", h.Log);                         // the setup ran once, after the first activation
             Assert.Equal("Outlook - Contacts", h.Caption);
         }
 

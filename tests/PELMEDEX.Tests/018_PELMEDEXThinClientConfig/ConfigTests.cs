@@ -131,6 +131,25 @@ namespace PELMEDEX.Tests.Config
             string v; ConnManager.UserSettings.UserSettingsGetValue("Auto Play Voicemail", out v);
             Assert.Equal("Yes", v);
         }
+        [Fact] // jobs 1, 4, 5: OK stores a number changed with the spinner arrows (Mono reports a new Value only through ValueChanged)
+        public void OkStoresNumberChangedWithSpinner()
+        {
+            Connect("Yes");
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Offering Call Timeout", new[] { "15" }));
+            var dlg = Show();
+            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("TELBERO", "ALERTING")).SettingControl;
+            var ud = (I3SettingInt32NumericUpDown)page.Controls.Find("timeoutForIncomingCalls", true).Single();
+            Assert.Equal(15, (int)ud.Value);
+            ud.UpButton(); ud.UpButton();
+            using (var t = new Timer { Interval = 100 })   // answers "No" (save the other pages) to the settings-errors prompt
+            {
+                t.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<ConfigErrorsPresent>().ToArray()) f.DialogResult = DialogResult.No; };
+                t.Start();
+                typeof(SettingsMain).GetMethod("ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+            }
+            string v; ConnManager.UserSettings.UserSettingsGetValue("Offering Call Timeout", out v);
+            Assert.Equal("17", v);
+        }
         [Fact] // job 8: ticking a plug-in on the PLUGIN page and saving activates and starts it; unticking turns it off
         public void PluginPageActivatesPlugin()
         {

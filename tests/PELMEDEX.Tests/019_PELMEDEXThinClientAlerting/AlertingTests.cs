@@ -96,8 +96,10 @@ namespace PELMEDEX.Tests.Alerting
         [Fact]
         public void AlertingCallPopsAToastWhosePickUpAnswersIt()
         {
-            ServerInteraction call = Call("Dan Doe");
+            ServerInteraction call = Call("Dan Doe", "Eic_ClientMsg", "Returning customer");
             Form toast = ToastFor("Dan Doe");
+            Assert.True(Until(() => Texts(toast).Contains("Returning customer")));
+            Assert.True(toast.Bottom <= SystemInformation.WorkingArea.Bottom); // the message made the shown toast taller: it grew upward
             ToastAction pickup = toast.Controls[0].Controls.OfType<ToastAction>().Single(a => Texts(a).Contains("Pick Up"));
             Act(pickup);
             Assert.True(Until(() => StandInServer.Instance.Find(call.Id).State == "C"));

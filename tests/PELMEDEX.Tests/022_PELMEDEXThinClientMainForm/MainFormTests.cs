@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Microsoft.Win32;
 using PELMEDEX.IceLib.Server;
 using PELMEDEX.Tests.LoginUi;
@@ -34,6 +35,24 @@ namespace PELMEDEX.Tests.MainForm
         public object GetService(Type t) { return t == typeof(PELMEDEX.ThinClient.Interactions.QueueNameService) ? new PELMEDEX.ThinClient.Interactions.QueueNameService() : _inner.GetService(t); }
     }
 
+    /// <summary>A plug-in whose identity names a main-menu handler (the server's plug-in list names it).</summary>
+    public class MenuPlugInIdentity : PELMEDEX.ThinClient.Plugins.APluginIdentity
+    {
+        public override string GetKeyName() { return "MenuTestPlugin"; }
+        public override string GetDescription() { return "Menu test"; }
+        public override string GetLongDescription() { return "Adds a main menu"; }
+        public override Type GetImplementedType(Type t) { return t == typeof(AMainMenuHandler) ? typeof(MenuHandler) : null; }
+        public override bool ShouldBeRequired() { return true; }
+        public override System.Collections.ObjectModel.ReadOnlyCollection<string> GetLicenses() { return new System.Collections.ObjectModel.ReadOnlyCollection<string>(new string[0]); }
+    }
+
+    public class MenuHandler : AMainMenuHandler
+    {
+        public override ToolStripMenuItem[] AddMainMenuItems() { return new[] { new ToolStripMenuItem("&Reports"), null }; }
+        public override void AddSubMenuItems(ToolStripMenuItem top) { top.DropDownItems.Add("Daily"); }
+        public override void Update() { }
+    }
+
     [Collection("Trace")]
     public class MainFormTests : UiTest
     {
@@ -44,13 +63,18 @@ namespace PELMEDEX.Tests.MainForm
         int Start(Func<Form, bool> close, params string[] args)
         {
             DocSettings before = ConnManager.DocSettings;
+            PELMEDEX.Client.Common.UI.SplashScreen.Kill(); // a main window built by an earlier test left its splash on this thread
             int rc = -1;
             var t = new Thread(() => rc = new MainApp().Startup(null, args, new string[0]));
             t.SetApartmentState(ApartmentState.STA);
+            var seen = new System.Collections.Generic.HashSet<Form>(Application.OpenForms.Cast<Form>()); // the test's own forms stay
             t.Start();
-            for (DateTime end = DateTime.Now.AddSeconds(90); !t.Join(100); Assert.True(DateTime.Now < end, "Startup did not return"))
+            for (DateTime end = DateTime.Now.AddSeconds(90); !t.Join(50); Assert.True(DateTime.Now < end, "Startup did not return: " + string.Join(", ", seen.Select(f => f.GetType().Name + " '" + f.Text + "'"))))
+            {
+                Application.DoEvents(); // calls that Startup marshals onto this thread's prime form
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.IsHandleCreated && close(f)) f.BeginInvoke(new Action(f.Close));
+                    if (f.IsHandleCreated && seen.Add(f) && close(f)) try { f.BeginInvoke(new Action(f.Close)); } catch (InvalidOperationException) { } // closed meanwhile
+            }
             ConnManager.DocSettings = before;
             Up();
             return rc;
@@ -91,6 +115,63 @@ namespace PELMEDEX.Tests.MainForm
                 Assert.Equal("ChangePasswordDialog", shown);
             }
             finally { EditData(r => User(r, "alice").SetAttributeValue("mustChangePassword", null)); }
+        }
+
+        [Fact] // job 3: a refused logon shows the connect-failed dialog; Retry opens the settings editor again
+        public void RefusedConnectOffersRetryWhichOpensTheEditorAgain()
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            ConnManager.Disconnect(); // else the session is still up and any password "logs in"
+            Assert.Equal(1, Start(f =>
+            {
+                shown.Add(f.GetType().Name);
+                if (f.GetType().Name == "ConnectFailedDialog") f.DialogResult = DialogResult.Retry;
+                return true;
+            }, Settings("wrong")));
+            Assert.Equal(new[] { "ConnectFailedDialog", "DocEditor" }, shown);
+        }
+
+        [Fact] // job 6: the first instance holds the single-instance lock; a second start asks it over remoting and
+                // hands it its file only if it answers, else carries on alone (InstanceRunning)
+        public void SecondStartThatCannotReachTheFirstInstanceCarriesOnAlone()
+        {
+            string got = null;
+            var shown = new System.Collections.Generic.List<string>();
+            myRemoteObject.MessageFromOtherAppEventHandler h = (s, e) => got = e.FileName;
+            myRemoteObject.MessageFromOtherApp += h;
+            using (var first = (IDisposable)New("OtherInstance"))
+            {
+                first.GetType().GetMethod("WatchForOtherInstances").Invoke(first, null);
+                Assert.Equal(1, Start(f => { shown.Add(f.GetType().Name); return true; },
+                    Path.Combine(Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N") + ".i3client"), "report.csv"));
+            }
+            myRemoteObject.MessageFromOtherApp -= h;
+            // Mono's TCP channel is not securable, so CreateObject's RegisterChannel(channel, true) throws and the
+            // first instance counts as unreachable: this start carries on to the settings editor and hands nothing over.
+            Assert.Contains("DocEditor", shown);
+            Assert.Null(got);
+        }
+
+        [Fact] // job 15: a plug-in on the server's plug-in list whose identity names an AMainMenuHandler adds its menu
+        public void PlugInMainMenuHandlerAddsItsMenuToTheMainWindow()
+        {
+            Func<XElement, bool> ours = p => (string)p.Attribute("key-name") == "MenuTestPlugin";
+            EditData(r => r.Element("Plugins").Add(new XElement("plugin", new XAttribute("key-name", "MenuTestPlugin"),
+                new XAttribute("assembly-dll", Path.GetFileName(typeof(MenuPlugInIdentity).Assembly.Location)),
+                new XAttribute("identity-type", typeof(MenuPlugInIdentity).FullName), new XAttribute("required", "true"))));
+            try
+            {
+                Assert.True(Until(() => { lock (StandInServer.Instance.SyncRoot) return StandInServer.Instance.Data.Plugins.Any(ours); }));
+                PELMEDEX.ThinClient.Plugins.PluginPermissions.Instance(new PELMEDEX.ThinClient.Plugins.PluginSocket()).NewConn(); // a new connection reloads the list
+                using (var form = new PELMEDEX.ThinClient.MainForm.MainForm(null))
+                {
+                    form.Show(); // OnLoad: client core, plug-ins, then the main-menu hook
+                    var strip = form.Controls.OfType<MenuStrip>().Single();
+                    Assert.True(Until(() => strip.Items.OfType<ToolStripMenuItem>().Any(i => i.Text == "&Reports")));
+                    Assert.Equal("Daily", strip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Reports").DropDownItems[0].Text);
+                }
+            }
+            finally { EditData(r => r.Element("Plugins").Elements("plugin").Where(ours).Remove()); Up(); }
         }
 
         [Fact]

@@ -133,7 +133,9 @@ namespace PELMEDEX.Tests.Plugins
             }
             string file = StandInServer.Instance.DataFile, name = UserSettings.PLUGINS_ENABLED_LIST;
             var data = XDocument.Load(file);   // the user's enabled list, set in the server's data file
-            data.Root.Element("Users").Elements("User").First(u => (string)u.Attribute("id") == ConnManager.User).Add(new XElement("Setting", new XAttribute("name", name), new XAttribute("value", "TestPlugin")));
+            XElement user = data.Root.Element("Users").Elements("User").First(u => (string)u.Attribute("id") == ConnManager.User);
+            user.Elements("Setting").Where(e => (string)e.Attribute("name") == name).Remove();   // the data file may enable other plug-ins already
+            user.Add(new XElement("Setting", new XAttribute("name", name), new XAttribute("value", "TestPlugin")));
             data.Save(file);
             string[] v = null;
             for (int i = 0; i < 100 && !(ConnManager.UserSettings.UserSettingsGetValue(name, out v) && v.Contains("TestPlugin")); i++) Thread.Sleep(50);

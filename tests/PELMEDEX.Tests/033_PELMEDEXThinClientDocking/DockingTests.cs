@@ -80,6 +80,9 @@ namespace PELMEDEX.Tests.Docking
                 foreach (var id in new[] { "a", "b", "c" }) Assert.IsType<Zone>(copy.GetDockZoneForID(id));
             }
             using (Host(out copy)) Assert.False(copy.ConfigureFromString(xml.Replace("version=\"1\"", "version=\"2\"")));
+            // a page's custom data broken by stray quotes (as Mono's registry returned a speed-dial page) fails instead of reading forever
+            string bad = xml.Insert(xml.IndexOf("<CustomData", xml.IndexOf("label=\"b\"")) + 11, " x=\"a\"b\"");
+            using (Host(out copy)) { bool ok = true; try { ok = copy.ConfigureFromString(bad); } catch (System.Xml.XmlException) { ok = false; } Assert.False(ok); }
         }
 
         [Fact]

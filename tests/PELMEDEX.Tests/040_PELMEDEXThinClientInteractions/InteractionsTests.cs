@@ -124,6 +124,9 @@ namespace PELMEDEX.Tests.Interactions
             ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Hal Hill");
             Act(page, call, "PickupInteractionAction").PerformAction();
             Assert.True(Until(() => call.State == "C"));
+            var lv = page.Controls.OfType<QueueListView>().Single(); // the State column shows the server's wording
+            QueueListItem item = lv.Items.OfType<QueueListItem>().Single(i => i.ID.ID == call.Id);
+            Assert.True(Until(() => item.GetSubitemValue(lv.Columns.OfType<QueueColumn>().Single(c => c.Attribute == "Eic_CallStateString")) == "Connected"));
             var hold = Act(page, call, "HoldInteractionAction");
             Assert.True(Until(() => hold.Enabled));
             hold.PerformAction();

@@ -33,6 +33,11 @@ namespace PELMEDEX.Tests.Optimizer
 
         static readonly DateTime Week = new DateTime(2026, 12, 14);
 
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+        }
+
         [Fact]  // job 1: My schedule page
         public void Schedule_page_is_made_by_the_factory_and_the_week_comes_from_the_server()
         {
@@ -73,6 +78,15 @@ namespace PELMEDEX.Tests.Optimizer
                 15, TimeOffRequestState.Approved * TimeOffRequestState.Denied, ref approved, ref code);
             OptimizerPlugIn.PublishCache.ChecktorInfo(approved);
             Assert.Contains(tor.strTimeOffRequestID, changed);
+
+            using (var dialog = new TORDialog())   // a mistake the dialog checks: the request stops before it starts
+            {
+                Field<System.Windows.Forms.DateTimePicker>(dialog, "requestStartDate").Value = new DateTime(2027, 1, 5);
+                Field<System.Windows.Forms.DateTimePicker>(dialog, "requestStopDate").Value = new DateTime(2027, 1, 4);
+                typeof(TORDialog).GetMethod("btnOk_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                Assert.Equal(System.Windows.Forms.DialogResult.None, dialog.DialogResult);
+                Assert.Equal(TimeOffRequestStrings.InvalidStartStopTimes, Field<System.Windows.Forms.ErrorProvider>(dialog, "errorProvider1").GetError(Field<System.Windows.Forms.DateTimePicker>(dialog, "requestStartDate")));
+            }
         }
 
         [Fact]  // job 3: scheduling preferences

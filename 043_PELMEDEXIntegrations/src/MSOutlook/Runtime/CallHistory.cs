@@ -121,7 +121,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                 return UNKNOWN_KEY;
             }
 
-            return string.Format("{0}|{1}", Item.Attributes["Eic_CallDirection"].ToString(), ((int)(Item.Flags & CallHistoryInfo.HisotryFlags.WasConnected)));
+            return string.Format("{0}|{1}", Item.Attributes["Eic_CallDirection"].ToString(), ((int)(Item.Flags & CallHistoryInfo.CallHistItemFlags.eCallHistItem_BeenConnected)));
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                     // Get the items
 
                     CallHistoryInfo[] items = null;
-                    if (ConnManager.Session.EndQueryCallHistory(ref items, Result) == true)
+                    if (ConnManager.Session.EndQueryCallHistory(out items, Result) == true)
                     {
                         TraceTopics.CallHistory.status("EndQueryCallHistory call succeeded.");
                         if (items != null)

@@ -9,8 +9,6 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 	using System.Threading;
 	using System.Windows.Forms;
 	using PELMEDEX.IceLib.People;
-	using PELMEDEX.Security;
-	using i3trace.dotnet.tracing;
 
 	#endregion
 
@@ -41,7 +39,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 				
 				// Setting the apartment can fail once the thread has already been initialised, for
 				// example by the hosting program. Failure is only logged and construction goes on.
-				if (!t.TrySetApartmentState(ApartmentState.STA))
+				if (t.GetApartmentState() != ApartmentState.STA && !t.TrySetApartmentState(ApartmentState.STA))
 				{
 					TraceTopics.OutlookInteractionClient.warning("Unable to get thread into the STA.");
 				}

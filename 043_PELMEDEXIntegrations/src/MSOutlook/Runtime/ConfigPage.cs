@@ -678,7 +678,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 
                 if (bHistoryCountChanged)
                 {
-                    PELMEDEX.ThinClient.Interactions.CallHistory.RefreshHistory();
+                    CallHistory.RefreshHistory();
                 }
 
                 this.ApplyLanguageChanges();
@@ -746,7 +746,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                     
                     // Any result other than Success is reported as a failure to show the dialog.
                     // Exceptions are only traced.
-                    if (ret != PELMEDEX.ThinClient.Desktop.ConfigManager.ShowSettingsResult.Success)
+                    if (ret != PELMEDEX.ThinClient.Desktop.ConfigManager.ShowSettingsResult.SUCCESS)
                     {
                         PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(Localization.LoadString("UNABLE_TO_DISPLAY_CONFIGURATION_DIALOG"), OCRuntime.MessageBoxTitle);
                     }

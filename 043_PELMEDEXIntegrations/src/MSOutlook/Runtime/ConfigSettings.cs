@@ -390,7 +390,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime {
             get {
                 if(m_Language==null) {
                     CultureInfo cul = System.Threading.Thread.CurrentThread.CurrentCulture;
-                    m_Language = PELMEDEX.Globalization.CultureUtilities.GetLanguagePackIdentifier( cul.Name );
+                    m_Language = PELMEDEX.Globalization.CultureUtilities.GetLanguagePackCultureInfo( cul.Name ).Name;
                 }
                 return m_Language;
             }

@@ -12,7 +12,6 @@ using PELMEDEX.ThinClient.Config.DataManager;
 using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.Windows.Forms;
 using Outlook9;
-using i3trace;
 
 namespace PELMEDEX.Integrations.MSOutlook.Runtime
 {
@@ -22,7 +21,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
     [Guid("7C688354-2040-42a4-8F0B-A2E7D51E89D9")]
     [ComVisible(true)]
     [ProgId("MinevelOutlookClient.ContactConfig")]
-    public class ContactConfigPage : UserControl, PropertyPage, IDisposable
+    public class ContactConfigPage : UserControl, Outlook9.PropertyPage, IDisposable
     {
 
         private System.Windows.Forms.GroupBox groupBox2;

@@ -63,10 +63,10 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 
 			controlType = controlType.GetNestedType("ActiveXImpl", BindingFlags.NonPublic);
 
-			System.Reflection.FieldInfo field = controlType.GetField("globalActiveXCount", BindingFlags.NonPublic | BindingFlags.Static);
+			System.Reflection.FieldInfo field = controlType == null ? null : controlType.GetField("globalActiveXCount", BindingFlags.NonPublic | BindingFlags.Static);
 
 			// need to add the ref count up to make sure the memory is held and not released
-			field.SetValue(null, Convert.ToInt32(field.GetValue(null)) + 1);
+			if (field != null) field.SetValue(null, Convert.ToInt32(field.GetValue(null)) + 1);
 		}
 
 		public bool SuppressPop

@@ -4,58 +4,40 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
     /// Each topic class registers its name with the tracing library once, when the static field is
     /// first initialized, and hands back that same handle every time.
     /// </summary>
-    public class TraceCallHistoryTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceCallHistoryTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("CallHistory");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("CallHistory");
+        public override int get_handle() { return hdl; }
     }
 
-    public class TraceClipboardHelperTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceClipboardHelperTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("ClipboardHelper");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("ClipboardHelper");
+        public override int get_handle() { return hdl; }
     }
 
-    public class TraceOutlookInteractionClientConfigTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceOutlookInteractionClientConfigTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("OutlookInteractionClientConfig");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("OutlookInteractionClientConfig");
+        public override int get_handle() { return hdl; }
     }
 
-    public class TraceOutlookClientConfigSettingsTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceOutlookClientConfigSettingsTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("OutlookClientConfigSettings");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("OutlookClientConfigSettings");
+        public override int get_handle() { return hdl; }
     }
 
-    public class TraceLocalizationTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceLocalizationTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("Localization");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("Localization");
+        public override int get_handle() { return hdl; }
     }
 
-    public class TraceOutlookInteractionClientTopic : i3_dotnet_tracing.TopicTracer 
+    public class TraceOutlookInteractionClientTopic : TopicTracer 
     {
-        public static int hdl = i3_dotnet_tracing.I3Trace.initialize_topic("OutlookInteractionClient");
-        public override int handle
-        {
-            get { return hdl; }
-        }
+        public static int hdl = I3Trace.initialize_topic("OutlookInteractionClient");
+        public override int get_handle() { return hdl; }
     }
 
     /// <summary>
@@ -86,7 +68,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
         {
             if (_Init == false) 
             {
-                i3_dotnet_tracing.I3Trace.initialize_default_sinks();
+                I3Trace.initialize_default_sinks();
 
                 _Init = true;
             }

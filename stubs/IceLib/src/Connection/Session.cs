@@ -221,7 +221,8 @@ namespace PELMEDEX.IceLib.Connection
 
         public DateTime UtcStringToLocalTime(string utc)
         {
-            return DateTime.ParseExact(utc, UtcFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal).ToLocalTime();
+            // work-item times (Eic_DueDate) come without the 'T'
+            return DateTime.ParseExact(utc, new[] { UtcFormat, "yyyyMMddHHmmss'Z'" }, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal).ToLocalTime();
         }
 
         private void SetState(ConnectionState state, ConnectionStateReason reason, string message)

@@ -51,7 +51,7 @@ namespace PELMEDEX.IceLib.People
         private void OnServerChanged(object sender, ServerEventArgs e)
         {
             // A re-read of the data file (which holds the active members) re-announces parameters.
-            if (e.Change == ServerChange.ParameterChanged)
+            if (e.Change == ServerChange.ParameterChanged || e.Change == ServerChange.WorkgroupActivationChanged)
                 WatchedObjectsChanged?.Invoke(this, new WatchedObjectsEventArgs<UserWorkgroupActivationProperty>(null, null, null));
         }
     }

@@ -67,6 +67,7 @@ namespace PELMEDEX.IceLib.Server
                     if (active) g.ActiveMembers.Add(UserId);
                 }
             Ok(w);
+            m_Server.WorkgroupActivationChanged(UserId);
             foreach (string g in WatchedStats()) PushStats(g);   // available agents count only the active ones
         }
     }

@@ -25,7 +25,22 @@ namespace PELMEDEX.IceLib.Server
 
         public string this[string name]
         {
-            get { string v; return Attributes.TryGetValue(name, out v) ? v : string.Equals(name, "Eic_Capabilities", StringComparison.OrdinalIgnoreCase) ? Capabilities().ToString() : string.Empty; }
+            get { string v; return Attributes.TryGetValue(name, out v) ? v : string.Equals(name, "Eic_Capabilities", StringComparison.OrdinalIgnoreCase) ? Capabilities().ToString()
+                : string.Equals(name, "Eic_CallStateString", StringComparison.OrdinalIgnoreCase) ? StateString()
+                : string.Equals(name, "Eic_UserQueueNames", StringComparison.OrdinalIgnoreCase) ? string.Join(",", Queues.FindAll(q => q.StartsWith("User:")).ConvertAll(q => q.Substring(5)).ToArray()) // the users whose queues hold it
+                : string.Empty; }
+        }
+
+        /// <summary>Eic_CallStateString: the state as a real server words it for the queue's State column.</summary>
+        string StateString()
+        {
+            switch (State)
+            {
+                case "A": return "Alerting"; case "O": return "Offering"; case "R": return "Proceeding"; case "C": return "Connected";
+                case "H": return "Held"; case "P": return "Parked"; case "S": return "System";
+                case "I": return "Disconnected [Local Disconnect]"; case "E": return "Disconnected [Remote Disconnect]";
+                default: return string.Empty;
+            }
         }
 
         /// <summary>Eic_Capabilities bits: what the state allows (1 consult, 2 disconnect, 4 hold, 16 voicemail, 32 mute, 64 park, 128 pause, 256 pick up, 512 private, 1024 record, 2048 assistance, 4096 transfer).</summary>
@@ -35,6 +50,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 case "A": case "O": case "H": return 256 | 2 | 4 | 16 | 4096;
                 case "P": return 256 | 2 | 16 | 4096;
+                case "R": return 2; // a call still ringing at the far end can be hung up
                 case "C": return 1 | 2 | 4 | 16 | 32 | 64 | 512 | 1024 | 2048 | 4096 | (Recorded ? 128u : 0u);
                 default: return 0;
             }

@@ -428,6 +428,7 @@ namespace PELMEDEX.IceLib.Server
             ServerInteraction i = new ServerInteraction { Id = ++m_NextId, Kind = kind };
             if (attrs != null) foreach (KeyValuePair<string, string> a in attrs) i.Attributes[a.Key] = a.Value;
             i.Attributes["Eic_CallId"] = i.Id.ToString();
+            if (!i.Attributes.ContainsKey("Eic_ImmediateAccess")) i.Attributes["Eic_ImmediateAccess"] = "1"; // the agent may act on it without a confirmation (immediateAccess="0" in the data file asks)
             i.Attributes["Eic_ObjectType"] = kind == InteractionKind.WorkItem ? "Work Item" : kind.ToString();
             i.Attributes["Eic_CallDirection"] = direction;
             i.Attributes["Eic_InitiationTime"] = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
@@ -477,6 +478,9 @@ namespace PELMEDEX.IceLib.Server
         }
 
         // ---- events ----
+        /// <summary>Announces that a user (de)activated workgroups, so that activation watches re-read them.</summary>
+        public void WorkgroupActivationChanged(string userId) { Run(() => Raise(ServerChange.WorkgroupActivationChanged, null, userId)); }
+
         private void Raise(ServerChange change, string queueId, object item)
         {
             m_Pending.Add(new ServerEventArgs(change, queueId, item));

@@ -7,6 +7,8 @@ namespace Outlook9
 	public class Folders : IEnumerable
 	{
 		internal readonly List<MAPIFolder> List = new List<MAPIFolder>();
+		internal MailStore Store;
+		internal object Owner;
 		internal void Append(MAPIFolder f) { List.Add(f); }
 		public int Count { get { return List.Count; } }
 		/// <summary>By 1-based index or by folder name.</summary>
@@ -19,6 +21,18 @@ namespace Outlook9
 			}
 			return List[System.Convert.ToInt32(Index) - 1];
 		}
+		/// <summary>Creates a sub-folder (its items of the type that the default-folder kind holds).</summary>
+		public MAPIFolder Add(string Name, object Type = null)
+		{
+			OlItemType t = OlItemType.olMailItem;
+			if (Type is OlDefaultFolders && (OlDefaultFolders)Type == OlDefaultFolders.olFolderContacts) t = OlItemType.olContactItem;
+			if (Type is OlDefaultFolders && (OlDefaultFolders)Type == OlDefaultFolders.olFolderJournal) t = OlItemType.olJournalItem;
+			MAPIFolder f = new MAPIFolder(Store, Name, t, Owner);
+			List.Add(f);
+			return f;
+		}
+		/// <summary>Removes the sub-folder at the 1-based index.</summary>
+		public void Remove(int Index) { List.RemoveAt(Index - 1); }
 		public IEnumerator GetEnumerator() { return List.GetEnumerator(); }
 	}
 }

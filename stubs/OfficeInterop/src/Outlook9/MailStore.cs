@@ -10,6 +10,9 @@ namespace Outlook9
 	internal class MailStore
 	{
 		internal readonly string StoreID;
+		internal readonly string Version;
+		/// <summary>Set by the application: an item's Display reports its new inspector here.</summary>
+		internal System.Action<Inspector> InspectorOpened;
 		internal readonly List<MAPIFolder> TopFolders = new List<MAPIFolder>();
 		internal readonly Dictionary<string, MAPIFolder> Defaults = new Dictionary<string, MAPIFolder>();
 		private int m_nextId;
@@ -19,6 +22,7 @@ namespace Outlook9
 			XmlDocument doc = new XmlDocument();
 			doc.Load(path);
 			StoreID = doc.DocumentElement.GetAttribute("StoreID");
+			Version = doc.DocumentElement.HasAttribute("OutlookVersion") ? doc.DocumentElement.GetAttribute("OutlookVersion") : "12.0.0.6211";
 			foreach (XmlNode n in doc.DocumentElement.ChildNodes)
 				if (n.Name == "Folder") TopFolders.Add(LoadFolder((XmlElement)n, this));
 		}

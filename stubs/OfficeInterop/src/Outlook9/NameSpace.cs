@@ -22,5 +22,9 @@ namespace Outlook9
 			MAPIFolder f;
 			return m_store.Defaults.TryGetValue(Kind, out f) ? f : null;
 		}
+		public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType)
+		{
+			return GetDefaultFolder(FolderType.ToString().Substring("olFolder".Length));
+		}
 	}
 }

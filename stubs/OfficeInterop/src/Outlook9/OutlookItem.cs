@@ -6,12 +6,14 @@ namespace Outlook9
 	public abstract class OutlookItem
 	{
 		private readonly Dictionary<string, string> m_fields = new Dictionary<string, string>();
-		internal OutlookItem(MailStore store) { EntryID = store.NewEntryID(); }
+		private readonly MailStore m_store;
+		internal OutlookItem(MailStore store) { m_store = store; EntryID = store.NewEntryID(); }
 
 		internal static OutlookItem Create(MailStore store, OlItemType type)
 		{
 			if (type == OlItemType.olContactItem) return new ContactItem(store);
 			if (type == OlItemType.olJournalItem) return new JournalItem(store);
+			if (type == OlItemType.olNoteItem) return new NoteItem(store);
 			return new MailItem(store);
 		}
 
@@ -31,6 +33,7 @@ namespace Outlook9
 		public void Display(object Modal)
 		{
 			GetInspector = new Inspector(this);
+			if (m_store.InspectorOpened != null) m_store.InspectorOpened(GetInspector);
 			GetInspector.Show(Modal is bool && (bool)Modal);
 		}
 		public void Save() { Saved = true; }

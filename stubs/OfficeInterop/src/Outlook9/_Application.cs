@@ -10,6 +10,8 @@ namespace Outlook9
 		private readonly NameSpace m_mapi;
 		internal readonly List<Inspector> OpenInspectors = new List<Inspector>();
 		private Explorer m_explorer;
+		private readonly Explorers m_explorers = new Explorers();
+		private readonly Inspectors m_inspectors = new Inspectors();
 
 		/// <summary>Loads the mail store from the data file (PELMEDEX_OUTLOOK_DATA, else OutlookData.xml).</summary>
 		public _Application() : this(MailStore.DefaultPath()) { }
@@ -17,13 +19,29 @@ namespace Outlook9
 		{
 			m_store = new MailStore(DataFile);
 			m_mapi = new NameSpace(m_store);
+			m_store.InspectorOpened = m_inspectors.Opened;
 		}
 		public string Name { get { return "Outlook"; } }
+		/// <summary>The Outlook version this store plays (its OutlookVersion attribute, e.g. "12.0.0.6211").</summary>
+		public string Version { get { return m_store.Version; } }
+		public Explorers Explorers { get { return m_explorers; } }
+		public Inspectors Inspectors { get { return m_inspectors; } }
+		/// <summary>Closes every inspector and explorer (each raises Close), as Outlook does on exit.</summary>
+		public void Quit()
+		{
+			while (m_inspectors.Count > 0) m_inspectors.Item(m_inspectors.Count).CloseWindow();
+			while (m_explorers.Count > 0) m_explorers.Item(m_explorers.Count).CloseWindow();
+		}
 		public NameSpace GetNamespace(string Type) { return Type == "MAPI" ? m_mapi : null; }
 		public object CreateItem(OlItemType ItemType) { return OutlookItem.Create(m_store, ItemType); }
 		public Explorer ActiveExplorer()
 		{
-			if (m_explorer == null) m_explorer = new Explorer(m_mapi.GetDefaultFolder("Inbox"));
+			if (m_explorer == null || !m_explorers.Contains(m_explorer))
+			{
+				if (m_explorers.Count > 0) return m_explorers.Item(1);
+				m_explorer = new Explorer(m_mapi.GetDefaultFolder("Inbox"));
+				m_explorers.Append(m_explorer);
+			}
 			return m_explorer;
 		}
 	}

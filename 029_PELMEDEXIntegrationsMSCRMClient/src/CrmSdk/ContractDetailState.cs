@@ -1,0 +1,20 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public enum ContractDetailState {
+        
+        /// <remarks/>
+        Existing,
+        
+        /// <remarks/>
+        Renewed,
+        
+        /// <remarks/>
+        Canceled,
+        
+        /// <remarks/>
+        Expired,
+    }
+}

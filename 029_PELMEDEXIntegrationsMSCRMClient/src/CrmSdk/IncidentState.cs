@@ -1,0 +1,17 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public enum IncidentState {
+        
+        /// <remarks/>
+        Active,
+        
+        /// <remarks/>
+        Resolved,
+        
+        /// <remarks/>
+        Canceled,
+    }
+}

@@ -1,0 +1,17 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    public enum JoinOperator {
+        
+        /// <remarks/>
+        Inner,
+        
+        /// <remarks/>
+        LeftOuter,
+        
+        /// <remarks/>
+        Natural,
+    }
+}

@@ -1,0 +1,17 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/CoreTypes")]
+    public enum RollupType {
+        
+        /// <remarks/>
+        None,
+        
+        /// <remarks/>
+        Related,
+        
+        /// <remarks/>
+        Extended,
+    }
+}

@@ -1,0 +1,23 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public enum SalesOrderState {
+        
+        /// <remarks/>
+        Active,
+        
+        /// <remarks/>
+        Submitted,
+        
+        /// <remarks/>
+        Canceled,
+        
+        /// <remarks/>
+        Fulfilled,
+        
+        /// <remarks/>
+        Invoiced,
+    }
+}

@@ -1,0 +1,14 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public enum UserQueryState {
+        
+        /// <remarks/>
+        Active,
+        
+        /// <remarks/>
+        Inactive,
+    }
+}

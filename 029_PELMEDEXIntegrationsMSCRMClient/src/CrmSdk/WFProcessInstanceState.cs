@@ -1,0 +1,23 @@
+namespace PELMEDEX.Integrations.MSCRMClient.CrmSdk {
+    
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public enum WFProcessInstanceState {
+        
+        /// <remarks/>
+        Active,
+        
+        /// <remarks/>
+        Paused,
+        
+        /// <remarks/>
+        Completed,
+        
+        /// <remarks/>
+        Canceled,
+        
+        /// <remarks/>
+        Failed,
+    }
+}
