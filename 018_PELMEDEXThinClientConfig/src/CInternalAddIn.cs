@@ -86,7 +86,7 @@ namespace PELMEDEX.ThinClient.Config
                 Result = 
                     Config.RegisterSettingPage(
                         out AlertingPage,
-                        "TELBERO", 
+                        "I3", 
                         "ALERTING", 
                         Localization.LoadString("PAGE_ALERTING"), 
                         largeIcon, 
@@ -128,7 +128,7 @@ namespace PELMEDEX.ThinClient.Config
                          Result =
                              Config.RegisterSettingPage(
                                  out VoicePage,
-                                 "TELBERO",
+                                 "I3",
                                  "VOICEMAILFAX",
                                  Localization.LoadString("PAGE_VOICEMAILFAX_PAGING"),
                                  largeIcon,
@@ -166,7 +166,7 @@ namespace PELMEDEX.ThinClient.Config
                          Result =
                              Config.RegisterSettingPage(
                                  out RingSoundsPage,
-                                 "TELBERO",
+                                 "I3",
                                  "RINGSOUNDS",
                                  Localization.LoadString("PAGE_MY_INTERACTION_RING_SOUNDS"),
                                  largeIcon,
@@ -204,7 +204,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out DesktopAlertsPage,
-                                "TELBERO",
+                                "I3",
                                 "DESKTOPALERTS",
                                 Localization.LoadString("PAGE_DESKTOP_ALERTS"),
                                 largeIcon,
@@ -243,7 +243,7 @@ namespace PELMEDEX.ThinClient.Config
             Result =
                 Config.RegisterSettingPage(
                     out CallsPage,
-                    "TELBERO",
+                    "I3",
                     "CALLS",
                     Localization.LoadString("PAGE_CALLS"),
                     largeIcon,
@@ -279,7 +279,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out FollowMePage,
-                                "TELBERO",
+                                "I3",
                                 "FOLLOWME",
                                 Localization.LoadString("PAGE_FOLLOW_ME"),
                                 largeIcon,
@@ -316,7 +316,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out CallCoveragePage,
-                                "TELBERO",
+                                "I3",
                                 "CALLCOVERAGE",
                                 Localization.LoadString("PAGE_CALL_COVERAGE"),
                                 largeIcon,
@@ -349,7 +349,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out PersonalPromptsPage,
-                                "TELBERO",
+                                "I3",
                                 "PERSONALPROMPTS",
                                 Localization.LoadString("PAGE_PERSONAL_PROMPTS"),
                                 largeIcon,
@@ -403,7 +403,7 @@ namespace PELMEDEX.ThinClient.Config
                           Result =
                               Config.RegisterSettingPage(
                                   out EmailsPage,
-                                  "TELBERO",
+                                  "I3",
                                   "EMAILS",
                                   Localization.LoadString("PAGE_EMAILS"),
                                   largeIcon,
@@ -451,7 +451,7 @@ namespace PELMEDEX.ThinClient.Config
                     Result =
                         Config.RegisterSettingPage(
                             out IPPhonePage,
-                            "TELBERO",
+                            "I3",
                             "IPPHONE",
                             Localization.LoadString("PAGE_IP_PHONE"),
                             largeIcon,
@@ -490,7 +490,7 @@ namespace PELMEDEX.ThinClient.Config
                    Result =
                        Config.RegisterSettingPage(
                            out MonitoredQueuesPage,
-                           "TELBERO",
+                           "I3",
                            "MONITOREDQUEUES",
                            Localization.LoadString("PAGE_MONITORED_QUEUES"),
                            largeIcon,
@@ -527,7 +527,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out PagesPage,
-                                "TELBERO",
+                                "I3",
                                 "CLIENTPAGES",
                                 Localization.LoadString("PAGE_PAGES"),
                                 largeIcon,
@@ -569,7 +569,7 @@ namespace PELMEDEX.ThinClient.Config
                                     Result =
                                         Config.RegisterSettingPage(
                                             out QuickKeysPage,
-                                            "TELBERO",
+                                            "I3",
                                             "QUICKKEYS",
                                             Localization.LoadString("PAGE_QUICKKEYS"),
                                             largeIcon,
@@ -607,7 +607,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out GeneralPage,
-                                "TELBERO",
+                                "I3",
                                 "GENERAL",
                                 Localization.LoadString("PAGE_GENERAL"),
                                 largeIcon,
@@ -641,7 +641,7 @@ namespace PELMEDEX.ThinClient.Config
                         Result =
                             Config.RegisterSettingPage(
                                 out PluginPage,
-                                "TELBERO",
+                                "I3",
                                 "PLUGIN",
                                 Localization.LoadString("PAGE_PLUGIN"),
                                 largeIcon,
@@ -682,7 +682,7 @@ namespace PELMEDEX.ThinClient.Config
                     Result =
                         Config.RegisterSettingPage(
                             out EFAQConfigPage,
-                            "TELBERO",
+                            "I3",
                             "EFAQCONFIG",
                             Localization.LoadString("PAGE_EFAQCONFIG"),
                             largeIcon,

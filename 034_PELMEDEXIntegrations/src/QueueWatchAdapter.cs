@@ -216,7 +216,7 @@ namespace PELMEDEX.Integrations
 				InteractionDetails details = GetDetails ( p_Interaction );
 				m_Callback.OnInteractionAdded ( p_Interaction, p_ScopedQueueName, p_AttributeNames, details );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )  // Mono reports a gone watcher as RemotingException
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.InteractionAdded: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -236,7 +236,7 @@ namespace PELMEDEX.Integrations
 				InteractionDetails details = GetDetails ( p_Interaction );
 				m_Callback.OnInteractionModified ( p_Interaction, p_ScopedQueueName, p_ChangedAttributeNames, details );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.InteractionModified: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -256,7 +256,7 @@ namespace PELMEDEX.Integrations
 				// No details are gathered here, only the interaction and queue are passed on.
 				m_Callback.OnInteractionRemoved ( p_Interaction, p_ScopedQueueName );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.InteractionRemoved: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -276,7 +276,7 @@ namespace PELMEDEX.Integrations
 				InteractionDetails details = GetDetails ( p_Interaction );
 				m_Callback.OnConferenceItemAdded ( p_Interaction, p_ScopedQueueName, p_ConferenceInteraction, p_ConferenceID, details );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.ConferenceItemAdded: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -296,7 +296,7 @@ namespace PELMEDEX.Integrations
 				InteractionDetails details = GetDetails ( p_Interaction );
 				m_Callback.OnConferenceItemModified ( p_Interaction, p_ScopedQueueName, p_ConferenceInteraction, p_ConferenceID, p_ChangedAttributeNames, details );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.ConferenceItemModified: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -318,7 +318,7 @@ namespace PELMEDEX.Integrations
 				InteractionDetails details = GetDetails ( p_Interaction );
 				m_Callback.OnConferenceItemRemoved ( p_Interaction, p_ScopedQueueName, p_ConferenceInteraction, p_ConferenceID, details );
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.ConferenceItemRemoved: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );
@@ -337,7 +337,7 @@ namespace PELMEDEX.Integrations
 					this.ToString(),p_ScopedQueueName );
 				m_Callback.OnQueueLostRights(p_ScopedQueueName);
 			}
-			catch( System.Net.Sockets.SocketException )
+			catch( Exception dead ) when ( dead is System.Net.Sockets.SocketException || dead is System.Runtime.Remoting.RemotingException )
 			{
 				TraceTopics.RemotingPlugin.status( "QueueWatchAdapter.QueueLostRights: System.Net.Sockets.SocketException Removing {}", GetHashCode() );
 				m_Session.QueueStopWatch ( this, m_ScopedQueueName );

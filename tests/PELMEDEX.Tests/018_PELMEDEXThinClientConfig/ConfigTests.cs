@@ -56,7 +56,7 @@ namespace PELMEDEX.Tests.Config
             var dlg = Show();
             Assert.True(dlg.Visible);
             foreach (var page in new[] { "ALERTING", "GENERAL", "PLUGIN" })
-                Assert.NotNull(dlg.GetSettingPage("TELBERO", page));
+                Assert.NotNull(dlg.GetSettingPage("I3", page));
         }
 
         [Fact] // job 1: without the right the dialog is refused
@@ -70,7 +70,7 @@ namespace PELMEDEX.Tests.Config
         public void RegistrationApiFindsOnlyRegisteredPages()
         {
             ISettingConfiguration2 cfg = Show();
-            Assert.Null(cfg.GetSettingPage("TELBERO", "NO_SUCH_PAGE"));
+            Assert.Null(cfg.GetSettingPage("I3", "NO_SUCH_PAGE"));
             cfg.RegisterClientPageCategory("Tests", "TEST_CAT", "Test page", "TEST_ITEM", false, null, null);
             Assert.Equal("TEST_CAT", cfg.GetClientPageCategory("TEST_CAT", null).CategoryIdentifier);
         }
@@ -118,7 +118,7 @@ namespace PELMEDEX.Tests.Config
             Connect("Yes");
             Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Auto Play Voicemail", new string[0]));   // removes it
             var dlg = Show();
-            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("TELBERO", "GENERAL")).SettingControl;
+            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("I3", "GENERAL")).SettingControl;
             var cb = (I3SettingCheckBox)page.Controls.Find("autoPlayVoicemail", true).Single();
             Assert.False(cb.Checked);   // the default shows
             cb.Checked = true;
@@ -137,7 +137,7 @@ namespace PELMEDEX.Tests.Config
             Connect("Yes");
             Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Offering Call Timeout", new[] { "15" }));
             var dlg = Show();
-            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("TELBERO", "ALERTING")).SettingControl;
+            var page = ((CWinFormUserSettingControlPageInfo)dlg.GetSettingPage("I3", "ALERTING")).SettingControl;
             var ud = (I3SettingInt32NumericUpDown)page.Controls.Find("timeoutForIncomingCalls", true).Single();
             Assert.Equal(15, (int)ud.Value);
             ud.UpButton(); ud.UpButton();
@@ -154,7 +154,7 @@ namespace PELMEDEX.Tests.Config
         public void PluginPageActivatesPlugin()
         {
             LocalSettings.SetValues("Plugins_ia_imposed_enabled_list", new string[0]);   // no server-imposed list left by other tests
-            var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
+            var lv = (I3SettingPluginListView)((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("I3", "PLUGIN")).SettingControl.Controls.Find("pluginListview", true).Single();
             var item = lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in");
             int started = PELMEDEX.Tests.Plugins.Starter.Started, stopped = PELMEDEX.Tests.Plugins.Starter.Stopped;
             item.Checked = true;
@@ -202,7 +202,7 @@ namespace PELMEDEX.Tests.Config
         [Fact] // job 10: a ring sound picked on the RINGSOUNDS page is stored in the user's server setting
         public void RingSoundPageStoresPickedSoundFile()
         {
-            var page = ((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("TELBERO", "RINGSOUNDS")).SettingControl;
+            var page = ((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("I3", "RINGSOUNDS")).SettingControl;
             var pick = (I3SettingUserPickSoundFile)page.Controls.Find("callSoundFile", true).Single();
             string wav = Path.GetTempFileName();
             pick.Text = wav;
@@ -225,6 +225,8 @@ namespace PELMEDEX.Tests.Config
                 Assert.False(page.Checked);
                 page.Checked = true;
                 Assert.True(dlg.Controls.Find("apply", true).Single().Enabled);
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text.Trim() == "Workgroup queue");
+                Assert.Contains(((ListView)dlg.Controls.Find("pages", true).Single()).Items.Cast<ListViewItem>(), i => i.Text == "Sales");   // from alice's View Workgroup Queue List
             }
         }
     }

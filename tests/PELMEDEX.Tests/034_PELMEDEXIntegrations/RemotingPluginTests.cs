@@ -24,7 +24,8 @@ namespace PELMEDEX.Tests.RemotingPlugin
     {
         public readonly List<string> Added = new List<string>();
         public int Buttons = -1;
-        public void OnInteractionAdded(Interaction i, string q, string[] a, InteractionDetails d) { lock (Added) Added.Add(d.Name + "/" + d.ObjectType + "/" + d.State); }
+        public bool Gone;   // its process has ended: under Mono the call then throws RemotingException
+        public void OnInteractionAdded(Interaction i, string q, string[] a, InteractionDetails d) { lock (Added) Added.Add(d.Name + "/" + d.ObjectType + "/" + d.State); if (Gone) throw new RemotingException("Connection refused"); }
         public void OnInteractionModified(Interaction i, string q, string[] a, InteractionDetails d) { }
         public void OnInteractionRemoved(Interaction i, string q) { }
         public void OnConferenceItemAdded(Interaction i, string q, Interaction c, int id, InteractionDetails d) { }
@@ -161,6 +162,12 @@ namespace PELMEDEX.Tests.RemotingPlugin
             Assert.Equal(0x1fbe, watcher.Buttons);  // all but coach (ServerData.xml)
             StandInServer.Instance.CreateInteraction(InteractionKind.Call, "Workgroup:Sales", new Dictionary<string, string> { { "Eic_RemoteName", "Jo Jones" } });
             Assert.True(Until(() => added("Jo Jones/Call/O")));
+            watcher.Gone = true;   // a watcher that is gone is dropped at its first failed call
+            StandInServer.Instance.CreateInteraction(InteractionKind.Call, "Workgroup:Sales", new Dictionary<string, string> { { "Eic_RemoteName", "Al Gone" } });
+            Assert.True(Until(() => added("Al Gone/Call/O")));
+            StandInServer.Instance.CreateInteraction(InteractionKind.Call, "Workgroup:Sales", new Dictionary<string, string> { { "Eic_RemoteName", "Bo Gone" } });
+            Thread.Sleep(1000);
+            Assert.False(added("Bo Gone/Call/O"));
             session.QueueStopWatch(watcher, "Workgroup Queue:Sales");
         }
 

@@ -125,6 +125,11 @@ namespace PELMEDEX.Tests.ResponseManagement
             _tree.SelectedNode = Node("Please hold");
             _tree.FindAndShowResponseItem(Hello);
             Assert.Same(Hello, _tree.SelectedNode.Tag);
+            var reloaded = new ResponseManager(PELMEDEX.IceLib.People.PeopleManager.GetInstance(ConnManager.IceLibSession)); // the same response from a second load of its document (as a pinned item is)
+            reloaded.GetAvailableResponses();
+            _tree.SelectedNode = Node("Please hold");
+            _tree.FindAndShowResponseItem(reloaded.ServerDocuments.SelectMany(d => d.ResponseNodes).SelectMany(n => n.ResponseItems).First(i => i.Name == "Hello"));
+            Assert.Same(Hello, _tree.SelectedNode.Tag);
         }
 
         [Fact] // job 8: the item map finds server responses by their hash

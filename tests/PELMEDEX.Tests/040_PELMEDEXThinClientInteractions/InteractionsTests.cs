@@ -347,6 +347,7 @@ namespace PELMEDEX.Tests.Interactions
             ServerInteraction call = Incoming(InteractionKind.Call, "Workgroup:Support", "Una Urn", "Eic_CallClassification", "911", "Eic_StationQueueNames", "Station2");
             Assert.True(Until(() => alerts.GetEmergencyCallCount() == before + 1 && Application.OpenForms.OfType<EmergencyCallAlertForm>().Any(f => f.Visible)));
             Assert.Contains("Una Urn", alerts.GetCurrentCall().RemoteNumber);
+            Assert.True(DateTime.Now - alerts.GetCurrentCall().InitiationTime < TimeSpan.FromMinutes(5)); // the form's Duration counts from the call's start
             StandInServer.Instance.Disconnect(call.Id);
             Assert.True(Until(() => alerts.GetEmergencyCallCount() == before));
         }

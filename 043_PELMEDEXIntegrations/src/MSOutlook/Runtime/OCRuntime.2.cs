@@ -51,6 +51,8 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 				ConnManager.SubscribeExtendedEvents(this);
 
 				s_clientCore = new PELMEDEX.ThinClient.MainForm.ClientCore(false);
+				// The built-in product name until a login through the settings editor names another (the background login keeps it).
+				ConnManager.SetCustomParameters(GetCustomParameters(null));
 				s_callHistory = CallHistory.Instance();
 				CallControlMultiBase.Instance().Initialize();
 

@@ -11,7 +11,8 @@ namespace PELMEDEX.IceLib.Interactions
         private string A(string name) { return GetWatchedStringAttribute(name); }
         private string[] List(string name) { return A(name).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries); }
         private int Count(string name) { int n; return int.TryParse(A(name), out n) ? n : 0; }
-        private DateTime Time(string name) { DateTime t; return DateTime.TryParse(A(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t : DateTime.MinValue; }
+        private DateTime Time(string name) { DateTime t; return DateTime.TryParse(A(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t
+            : DateTime.TryParseExact(A(name), "yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out t) ? t : DateTime.MinValue; } // also the server's own UTC form, read as local time
         private ServerInteraction S { get { return StandInServer.Instance.Find(InteractionId.Id); } }
         internal string Me { get { return InteractionsManager.Session.UserId; } }
 

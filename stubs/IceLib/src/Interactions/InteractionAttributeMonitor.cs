@@ -47,7 +47,8 @@ namespace PELMEDEX.IceLib.Interactions
             catch (IceLibException e) { error = e; }
             if (completed != null) completed(this, new AsyncCompletedEventArgs(error, false, userState));
             else if (error != null) throw error;
-            if (now != null) foreach (ServerInteraction i in now) Update(i);
+            // reported after the call returns, as a real asynchronous watch does (a subscriber may still be constructing)
+            if (now != null) System.Threading.ThreadPool.QueueUserWorkItem(_ => { foreach (ServerInteraction i in now) Update(i); });
         }
 
         public void StopWatching()
@@ -79,7 +80,8 @@ namespace PELMEDEX.IceLib.Interactions
             }
             EventHandler<InteractionAttributesEventArgs> h = matches ? (had ? InteractionChanged : InteractionAdded) : had ? InteractionRemoved : null;
             string[] names = m_Attributes;
-            if (h != null && names != null) h(this, new InteractionAttributesEventArgs(intc, names));
+            // a subscriber failing on one interaction stops neither the others nor the rest of the watch, as on a real server
+            if (h != null && names != null) try { h(this, new InteractionAttributesEventArgs(intc, names)); } catch (Exception x) { Tracing.TraceException(x, "Attribute monitor subscriber, interaction " + i.Id); }
         }
     }
 }

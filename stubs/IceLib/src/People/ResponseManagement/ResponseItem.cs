@@ -28,5 +28,8 @@ namespace PELMEDEX.IceLib.People.ResponseManagement
         public ResponseItemType ResponseItemType { get; protected set; }
 
         public override string ToString() { return Name; }
+        /// <summary>The same response whichever load of its document it came from (the client finds a pinned item in a reloaded tree by it).</summary>
+        public override bool Equals(object obj) { ResponseItem o = obj as ResponseItem; return o != null && o.Id == Id && o.ResponseItemType == ResponseItemType && o.Name == Name && o.Value == Value; }
+        public override int GetHashCode() { return Id.GetHashCode(); }
     }
 }
