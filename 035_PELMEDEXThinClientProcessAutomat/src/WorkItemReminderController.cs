@@ -25,6 +25,9 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
         private readonly IReminderRepository _reminderRepository;
         private readonly IWorkItemLauncher _workItemLauncher;
 
+        // Queue callbacks come on several threads; the check for an existing reminder and the add go under one lock.
+        private static readonly object _remindersLock = new object();
+
         static WorkItemReminderController()
         {
             _WorkItemImage = InteractionIcons.GetImage(eIntcType.eWorkItem, eIntcState.eNormal, eIntcSize.e32);
@@ -99,7 +102,10 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             // The work items page is added on the UI thread on every add or change of a work item,
             // not just once.
             ScripterServices.CurrentPrimeForm.BeginInvoke((System.Windows.Forms.MethodInvoker)(() => ClientDockArea.AddPageNextToMyInteractions(PageDescription.CreateWorkItemsPageDescription(ConnManager.User))));
-            AddOrUpdateReminder(interaction);
+            lock (_remindersLock)
+            {
+                AddOrUpdateReminder(interaction);
+            }
         }
 
         /// <summary>
@@ -114,7 +120,10 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 return;
             }
 
-            RemoveReminder(interaction);
+            lock (_remindersLock)
+            {
+                RemoveReminder(interaction);
+            }
         }
 
         private void RemoveReminder(IInteraction interaction)

@@ -55,13 +55,8 @@ namespace PELMEDEX.ThinClient.ClientHelpers
                 TraceTopics.ClientHelpers.exception(ex);
             }
 
-            // The helper detaches itself on the first Down, so later Up transitions on this
-            // session are never seen by this instance.
-            if (e.State == IceLib.Connection.ConnectionState.Down)
-            {
-                // Connection has shut down, so release our resources
-                Dispose();
-            }
+            // The helper stays attached through a Down: the client keeps one session for its
+            // whole run, which comes back Up after a reconnect, and the watches start again then.
         }
 
         public WatchStateEnum WatchState

@@ -5,6 +5,5 @@ namespace Microsoft.Crm.Sdk
     {
         public int AuthenticationType;
         public string OrganizationName;
-        public string CrmTicket;
     }
 }

@@ -9,8 +9,6 @@ namespace Infragistics.Shared
 
         public void SetCustomizedString(string name, string value) { m_Strings[name] = value; }
 
-        public void ResetCustomizedString(string name) { m_Strings.Remove(name); }
-
         /// <summary>The text the owner set for the name, else the given default.</summary>
         public string GetCustomizedString(string name, string defaultText)
         {

@@ -8,6 +8,5 @@ namespace Infragistics.UltraGauge.Resources
         public NumericAxis() { EndValue = 100; }
         public double StartValue { get; set; }
         public double EndValue { get; set; }
-        public double TickmarkInterval { get; set; }
     }
 }

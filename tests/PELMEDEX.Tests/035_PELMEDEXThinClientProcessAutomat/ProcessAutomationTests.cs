@@ -266,5 +266,55 @@ namespace PELMEDEX.Tests.ProcessAutomationClient
             }
             finally { controller.Unload(); }
         }
+
+        [Fact] // job 10: two queue callbacks that report the same work item at once leave one reminder and no error
+        public void SameWorkItemAddedByTwoCallbacksAtOnceGetsOneReminder()
+        {
+            var reminders = ClientServices.Instance.GetInstance<PELMEDEX.ThinClient.Services.IReminderRepository>();
+            var controller = new WorkItemReminderController(reminders, null);
+            var queue = new TwoCallbackQueue();
+            controller.Load(queue);
+            var errors = new List<Exception>();
+            for (int n = 0; n < 200; n++)
+            {
+                var item = new WorkItemStub("race" + n);
+                var start = new Barrier(2);
+                var threads = Enumerable.Range(0, 2).Select(_ => new Thread(() => { start.SignalAndWait(); try { queue.Add(item); } catch (Exception e) { lock (errors) errors.Add(e); } })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+                Application.DoEvents();
+            }
+            controller.Unload();
+            Assert.Empty(errors);
+            Assert.Equal(200, reminders.Count(r => r.Id.StartsWith("interaction:race")));
+            foreach (var r in reminders.Where(r => r.Id.StartsWith("interaction:race")).ToList()) reminders.Remove(r);
+        }
+
+        /// <summary>My Interactions as the add-in API hands it out, raising its added event on whatever thread calls Add.</summary>
+        class TwoCallbackQueue : IServiceProvider, PELMEDEX.InteractionClient.AddIn.IQueueService, PELMEDEX.InteractionClient.AddIn.IQueue
+        {
+            public object GetService(Type t) { return t == typeof(PELMEDEX.InteractionClient.AddIn.IQueueService) ? this : null; }
+            public string MyInteractionsQueueName { get { return "My Interactions"; } }
+            public PELMEDEX.InteractionClient.AddIn.IQueue GetQueue(string n, IEnumerable<string> a) { return this; }
+            public PELMEDEX.InteractionClient.AddIn.IQueue GetQueue(string n, IEnumerable<string> a, IEnumerable<string> s) { return this; }
+            public PELMEDEX.InteractionClient.AddIn.IQueue GetMyInteractions(IEnumerable<string> a) { return this; }
+            public PELMEDEX.InteractionClient.AddIn.IQueue GetMyInteractions(IEnumerable<string> a, IEnumerable<string> s) { return this; }
+            public string Name { get { return MyInteractionsQueueName; } }
+            public ICollection<PELMEDEX.InteractionClient.AddIn.IInteraction> Interactions { get { return new PELMEDEX.InteractionClient.AddIn.IInteraction[0]; } }
+            public event EventHandler<PELMEDEX.InteractionClient.AddIn.InteractionEventArgs> InteractionAdded, InteractionChanged, InteractionRemoved;
+            public void Add(PELMEDEX.InteractionClient.AddIn.IInteraction i) { InteractionAdded(this, new PELMEDEX.InteractionClient.AddIn.InteractionEventArgs(i)); }
+            public void Dispose() { }
+        }
+
+        class WorkItemStub : PELMEDEX.InteractionClient.AddIn.IInteraction
+        {
+            readonly Dictionary<string, string> _a = new Dictionary<string, string> { { "Eic_ObjectType", "Work Item" }, { "Eic_State", "A" }, { "Eic_WorkItemCategory", "Claims" },
+                { "Eic_WorkItemDescription", "Check" }, { "Eic_DueDate", "20260301120000Z" }, { "Eic_DueDateReminder", "20260301110000Z" } };
+            public WorkItemStub(string id) { InteractionId = id; }
+            public string InteractionId { get; private set; }
+            public string GetAttribute(string n) { string v; return _a.TryGetValue(n, out v) ? v : ""; }
+            public void SetAttribute(string n, string v) { _a[n] = v; }
+            public string this[string n] { get { return GetAttribute(n); } }
+        }
     }
 }

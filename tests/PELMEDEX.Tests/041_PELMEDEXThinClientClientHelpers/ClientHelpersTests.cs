@@ -119,6 +119,8 @@ namespace PELMEDEX.Tests.ClientHelpers
             session.Disconnect();
             Assert.Equal(1, stops);
             Assert.Equal(WatchHelper.WatchStateEnum.Stopped, helper.WatchState);
+            session.Connect(new SessionSettings(), new HostSettings(), new ICAuthSettings("alice", "alice"), new StationlessSettings());
+            Assert.Equal(WatchHelper.WatchStateEnum.Starting, helper.WatchState); // the same session back up starts the watches again
         }
 
         [Fact]

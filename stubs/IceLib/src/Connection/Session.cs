@@ -140,7 +140,6 @@ namespace PELMEDEX.IceLib.Connection
         }
 
         public SessionSettings GetSessionSettings() { return m_SessionSettings; }
-        public HostSettings GetHostSettings() { return m_HostSettings; }
         public AuthSettings GetAuthSettings() { return m_AuthSettings; }
         public StationSettings GetStationSettings() { return m_StationSettings; }
 

@@ -15,7 +15,6 @@ namespace PELMEDEX.IceLib.People
         public bool IsForwardStatus { get; set; }
         public bool IsAcdStatus { get; set; }
         public bool IsAfterCallWorkStatus { get; set; }
-        public bool IsAllowFollowUpStatus { get; set; }
         public bool IsAvailable { get; set; }
         public bool IsSelectableStatus { get; set; } = true;
         /// <summary>Statuses that are not "available" may carry an until date and time.</summary>

@@ -60,7 +60,7 @@ namespace PELMEDEX.IceLib.Server
             }
             foreach (XElement e in All(root, "Directories", "Directory"))
             {
-                ServerDirectory sd = new ServerDirectory { Name = A(e, "name"), DisplayName = A(e, "displayName", A(e, "name")) };
+                ServerDirectory sd = new ServerDirectory { Name = A(e, "name"), DisplayName = A(e, "displayName", A(e, "name")), Owner = A(e, "owner", null) }; // owner: a user's speed-dial list
                 foreach (XElement c in e.Elements("Contact"))
                 {
                     ServerContact sc = new ServerContact { Id = A(c, "id") };

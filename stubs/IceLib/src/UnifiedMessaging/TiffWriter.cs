@@ -1,4 +1,4 @@
-// Stand-in for the vendor client SDK (PELMEDEX.IceLib): TiffWriter (helper of FaxFile).
+// Stand-in for the vendor client SDK (PELMEDEX.IceLib): TiffWriter (helper of FaxFile; the Leadtools stand-in compiles it too, for RasterCodecs).
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using PELMEDEX.IceLib.UnifiedMessaging;
 
 namespace Leadtools.Codecs
 {

@@ -8,7 +8,6 @@ namespace Microsoft.Office.Core
 		public event _CommandBarButtonEvents_ClickEventHandler Click;
 		public MsoButtonStyle Style { get; set; }
 		public MsoButtonState State { get; set; }
-		public int FaceId { get; set; }
 		public stdole.IPictureDisp Picture { get; set; }
 		public stdole.IPictureDisp Mask { get; set; }
 		/// <summary>The image last pasted from the clipboard, or null.</summary>

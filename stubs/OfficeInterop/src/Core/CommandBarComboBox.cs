@@ -11,7 +11,6 @@ namespace Microsoft.Office.Core
 		public string Text { get; set; }
 		public int ListCount { get { return m_items.Count; } }
 		public void AddItem(string Text, object Index) { m_items.Add(Text); }
-		public string get_List(int Index) { return m_items[Index - 1]; }
 		public void Clear() { m_items.Clear(); Text = ""; }
 	}
 }

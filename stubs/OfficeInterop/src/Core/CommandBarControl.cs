@@ -11,7 +11,6 @@ namespace Microsoft.Office.Core
 		public string Tag { get; set; }
 		public string Parameter { get; set; }
 		public string TooltipText { get; set; }
-		public string DescriptionText { get; set; }
 		public bool Visible { get; set; }
 		public bool Enabled { get; set; }
 		public bool BeginGroup { get; set; }

@@ -1,6 +1,5 @@
 // Stand-in for PELMEDEX.Cafe.Library.Modules.CafeModuleInfo<TModule> of the vendor's "Cafe" designer shell (PELMEDEX.Cafe.*), the host of the process-automation
 // modules 013 and 047: called members only.
-using System;
 using System.Drawing;
 using Microsoft.Practices.CompositeUI;
 
@@ -22,7 +21,6 @@ namespace PELMEDEX.Cafe.Library.Modules
         public string Title { get; private set; }
         public string Description { get; private set; }
         public Icon Icon { get; private set; }
-        public Type ModuleType { get { return typeof(TModule); } }
 
         public ModuleInit CreateModule()
         {
