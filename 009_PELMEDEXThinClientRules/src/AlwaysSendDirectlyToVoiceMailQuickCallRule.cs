@@ -59,7 +59,15 @@ namespace PELMEDEX.ThinClient.Rules
 
                 // Rules are downloaded fresh before merging so that changes made elsewhere are
                 // kept on upload.
-                PersonalRules personalRules = PersonalRules.DownloadFromServer();
+                PersonalRules personalRules;
+                try { personalRules = PersonalRules.DownloadFromServer(); }
+                catch (System.Exception ex)
+                {
+                    // The user chose not to go on without the stored rules; nothing is uploaded.
+                    TraceTopics.PersonalRules.exception(ex, "Couldn't download rules");
+                    SendErrorToast(localRule);
+                    return;
+                }
 
                 string message = EnableExistingOrCreateNewRule(personalRules, localRule);
 

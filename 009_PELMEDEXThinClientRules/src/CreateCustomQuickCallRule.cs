@@ -68,7 +68,9 @@ namespace PELMEDEX.ThinClient.Rules
                 rule = ruleBuilder.ClientRule;
                 
                 // Get the rules from the server, this must be done on the main UI thread
-                PersonalRules localRules = PersonalRules.DownloadFromServer(catalog);
+                PersonalRules localRules = null;
+                try { localRules = PersonalRules.DownloadFromServer(catalog); }
+                catch (System.Exception ex) { TraceTopics.PersonalRules.exception(ex, "Couldn't download rules"); }
 
                 // Perform the merge which will bubble up the existing rule or create a new one at the top of
                 // the rule list

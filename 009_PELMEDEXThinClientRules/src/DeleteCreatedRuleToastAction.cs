@@ -44,7 +44,13 @@ namespace PELMEDEX.ThinClient.Rules
         {
             using (TraceTopics.PersonalRules.scope())
             {
-                PersonalRules rules = PersonalRules.DownloadFromServer();
+                PersonalRules rules;
+                try { rules = PersonalRules.DownloadFromServer(); }
+                catch (Exception ex)
+                {
+                    TraceTopics.PersonalRules.exception(ex, "Couldn't delete rule because download failed");
+                    return;
+                }
 
                 // Rule.Equals compares ToString output, so a rule changed on the server since
                 // creation is not found.

@@ -207,9 +207,9 @@ namespace PELMEDEX.ThinClient.Config
               {
                 ListViewItem item = Items.Add( plugInInfo.DisplayStr );
 
-                item.Checked = plugInInfo.IsEnabledInSettings;
+                item.Tag = plugInInfo;   // before Checked: Mono raises ItemCheck at once, and the handler reads the Tag
 
-                item.Tag = plugInInfo;
+                item.Checked = plugInInfo.IsEnabledInSettings;
               }
             }
           }

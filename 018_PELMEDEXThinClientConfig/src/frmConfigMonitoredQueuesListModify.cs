@@ -287,6 +287,8 @@ namespace PELMEDEX.ThinClient.Config
 				//
 				DialogResult = DialogResult.None;
 			}
+			else
+				DialogResult = DialogResult.OK;
 		}
 
 		private void OnQueueChange(object sender, System.EventArgs e)
@@ -335,7 +337,7 @@ namespace PELMEDEX.ThinClient.Config
             // ok
             // 
             resources.ApplyResources(this.ok, "ok");
-            this.ok.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.ok.DialogResult = System.Windows.Forms.DialogResult.None;   // OnOK sets OK once the data is valid (Mono closes a modal form as soon as the button sets OK)
             this.ok.Name = "ok";
             this.ok.Click += new System.EventHandler(this.OnOK);
             // 

@@ -1003,6 +1003,11 @@ namespace PELMEDEX.ThinClient.Docking
                             aFeedback.Enabled = false;
                             aFeedback.ShowNoActivate();
                         }
+
+                        // The arrows go back above the new outline: where TopMost is not kept (Mono
+                        // without a window manager) the outline covered the arrow under the pointer,
+                        // and the drag left and re-entered it on every move.
+                        WindowHelper.ShowNoActivate(this, true);
                     }
                 }
 

@@ -863,6 +863,14 @@ namespace PELMEDEX.ThinClient.Docking
         {
             if(m_dockTabControl != null && m_dockTabControl.TabPages.Contains(PageToRemove))
             {
+                // Mono's TabControl reads its stale SelectedIndex while it removes the selected last
+                // page (focus moves to it inside Remove) and throws, so the first page, which Windows
+                // selects after the removal, is selected before it.
+                if(PageToRemove == m_dockTabControl.SelectedTab && m_dockTabControl.SelectedIndex > 0 && m_dockTabControl.SelectedIndex == m_dockTabControl.TabPages.Count - 1)
+                {
+                    m_dockTabControl.SelectedIndex = 0;
+                }
+
                 m_dockTabControl.TabPages.Remove(PageToRemove);
 
                 // Option to delete page

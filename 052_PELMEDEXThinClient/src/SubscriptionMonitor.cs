@@ -128,7 +128,7 @@ namespace PELMEDEX.ThinClient
                         foreach (string f in t_Files)
                         {
                             EventSubscription	t_Sub = LoadSubscription(f);
-                            if(t_Sub != null)
+                            if(t_Sub != null && t_Sub.EventID == e)   // a damaged file (no event id) is passed over, not fatal to the monitor
                             {
                                 TraceTopics.RemotingEvents.note("Adding Subscription: Name={}, ID={}, EventID={}", t_Sub.SubscriptionName, t_Sub.SubscriptionID, t_Sub.EventID);
 

@@ -95,6 +95,8 @@ namespace PELMEDEX.ThinClient.Common.Win32
 				if (hWndInsertAfter == Constants.HWND_TOPMOST) f.TopMost = true;
 				else if (hWndInsertAfter == Constants.HWND_NOTOPMOST) f.TopMost = false;
 			}
+			// As in user32, HWND_TOP and HWND_TOPMOST also put the window on top of the z-order.
+			if ((flags & (uint)SetWindowPosFlags.SWP_NOZORDER) == 0 && (hWndInsertAfter == Constants.HWND_TOPMOST || hWndInsertAfter == Constants.HWND_TOP)) c.BringToFront();
 			if ((flags & (uint)SetWindowPosFlags.SWP_NOMOVE) == 0) c.Location = new System.Drawing.Point(x, y);
 			if ((flags & (uint)SetWindowPosFlags.SWP_NOSIZE) == 0) c.Size = new System.Drawing.Size(cx, cy);
 			return true;

@@ -35,6 +35,10 @@ namespace PELMEDEX.Client.Common.UI
                 Columns.Add("StatusForwardNumber", typeof(string));
                 Columns.Add("StatusLoggedIn", typeof(bool));
                 Columns.Add("StatusOnPhone", typeof(bool));
+                // The headers show words, not the column names: "BusinessPhone2" is "Business Phone 2".
+                foreach (DataColumn c in Columns)
+                    c.Caption = c.ColumnName == "StatusStatus" ? "Status" : c.ColumnName == "DisplayName" ? "Name" : c.ColumnName == "UserId" ? "User ID"
+                        : System.Text.RegularExpressions.Regex.Replace(c.ColumnName, "(?<=[a-z])(?=[A-Z0-9])", " ");
             }
 
             /// <summary>The shown columns that hold a ContactEntry property of the same name (as text).</summary>

@@ -12,13 +12,14 @@ namespace PELMEDEX.ProcessAutomation.Core
     /// <summary>
     /// A tree of designable objects: one branch per section of its TreeViewInfo (or the items at the top when section
     /// names are hidden), each item with its children below. It follows changes of the lists, reports the selection
-    /// (ObjectsSelected) and double clicks, and offers an "add" menu of the data types that can go into the first
-    /// section when the tree shows variables.
+    /// (ObjectsSelected) and double clicks, and offers an "add" menu (also the tree's context menu) of the data types
+    /// that can go into the first section when the tree shows variables or that section is the variable list of a
+    /// provider users may change (a process's data schema).
     /// </summary>
     public class DesignableObjectTreeView : UserControl
     {
         private readonly TreeView _tree = new TreeView();
-        private readonly ToolStripDropDownMenu _addMenu = new ToolStripDropDownMenu();
+        private readonly ContextMenuStrip _addMenu = new ContextMenuStrip();
         private readonly List<IDesignableObjectList> _watched = new List<IDesignableObjectList>();
         private DesignableObjectTreeViewInfo _treeViewInfo = new DesignableObjectTreeViewInfo();
         private bool _selectingExternally;
@@ -145,11 +146,18 @@ namespace PELMEDEX.ProcessAutomation.Core
         private void BuildAddMenu()
         {
             _addMenu.Items.Clear();
-            if ((_treeViewInfo.DataType & DesignableObjectCategories.Variable) == 0 || _treeViewInfo.Sections.Count == 0)
+            _tree.ContextMenuStrip = null;
+            if (_treeViewInfo.Sections.Count == 0)
             {
                 return;
             }
             IDesignableObjectList target = _treeViewInfo.Sections[0].List;
+            IDataProvider provider = target == null ? null : target.Parent as IDataProvider;
+            if ((_treeViewInfo.DataType & DesignableObjectCategories.Variable) == 0 && (provider == null || !provider.IsUserModifiable))
+            {
+                return;
+            }
+            _tree.ContextMenuStrip = _addMenu;
             foreach (Type type in typeof(BaseDataType).Assembly.GetTypes())
             {
                 if (type.IsSubclassOf(typeof(BaseDataType)) && !type.IsAbstract && type != typeof(CustomDataType) && type.GetConstructor(Type.EmptyTypes) != null)
@@ -192,12 +200,19 @@ namespace PELMEDEX.ProcessAutomation.Core
             }
         }
 
+        /// <summary>Reports the double click; a handler may have edited the item (name), so the tree shows it again.</summary>
         private void OnTreeDoubleClicked()
         {
             EventHandler<EventArgs> handler = TreeDoubleClicked;
             if (handler != null)
             {
+                IDesignableObject item = _tree.SelectedNode == null ? null : _tree.SelectedNode.Tag as IDesignableObject;
                 handler(this, EventArgs.Empty);
+                if (item != null && !IsDisposed)
+                {
+                    LoadTree();
+                    _tree.SelectedNode = Find(_tree.Nodes, item);
+                }
             }
         }
 

@@ -1,3 +1,4 @@
+using PELMEDEX.Cafe.Interface.Services;
 using PELMEDEX.ProcessAutomation.Interface;
 
 namespace PELMEDEX.ProcessAutomation.Core
@@ -17,7 +18,8 @@ namespace PELMEDEX.ProcessAutomation.Core
             return _instance;
         }
 
-        /// <summary>Makes the services once; later calls keep them.</summary>
+        /// <summary>Makes the services once; later calls keep them. Each call registers them with the shell (designers look
+        /// them up there; the shell drops its services when it closes).</summary>
         public void Initialize()
         {
             lock (this)
@@ -26,6 +28,7 @@ namespace PELMEDEX.ProcessAutomation.Core
                 {
                     _designableObjectService = new DesignableObjectService();
                 }
+                ServicesManager.Add<IDesignableObjectService>(_designableObjectService);
             }
         }
 

@@ -17,7 +17,8 @@ namespace PELMEDEX.ProcessAutomation.Interface
         Flows = 0x80,
         FlowItems = 0x100,
         WorkflowGroup = WORKFLOW | FlowItems,
-        /// <summary>The tree shows the objects but lets nobody change them.</summary>
+        /// <summary>The tree shows the objects but lets nobody rename, move or remove them in it (a variable list users may
+        /// change still takes new variables from the tree's add menu).</summary>
         ReadonlyTree = 0x10000
     }
 }

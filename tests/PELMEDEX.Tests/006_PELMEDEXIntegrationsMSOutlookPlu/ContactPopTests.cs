@@ -201,7 +201,8 @@ namespace PELMEDEX.Tests.ContactPop
                 Assert.False(Engine.ProcessInboundInteraction(unknown, null));
                 CloseInspector(Contact("Bob Baker"));
                 StandInServer.Instance.Pickup(_calls[0], "alice");
-                Assert.True(Until(() => Journal().Count == before + 1));
+                // the entry joins the folder before its fields are set (on the event thread); it is done once shown
+                Assert.True(Until(() => Journal().Count == before + 1 && Journal().Last().GetInspector != null));
                 Outlook9.JournalItem entry = Journal().Last();
                 Assert.Equal("Inbound call from Bob Baker (3175550101)", entry.Subject);
                 Assert.Equal("Phone Call", entry.Type);

@@ -190,6 +190,36 @@ namespace PELMEDEX.Tests.Rules
             Assert.Equal("5559876543", back[0].Conditions[0].Parameters[0].ParameterValues[0].Value);
             Assert.Contains("Bob Smith", back[0].Conditions[0].ToString());
         }
+        class Prime : PrimeForm { public override void Exit() { } public override void Pop(PELMEDEX.ThinClient.Interaction i) { } public void Release() { DestroyHandle(); } }
+
+        static bool Pumped(Func<bool> done) { for (int n = 0; n < 200; n++) { Application.DoEvents(); if (done()) return true; Thread.Sleep(50); } return false; }
+
+        [Fact] // job 7: stored rules that cannot be read, and No to going on without them: nothing is stored, an error toast says so (the client used to die of the throw)
+        public void QuickCallRuleStopsWhenTheStoredRulesCannotBeRead()
+        {
+            byte[] broken = System.Text.Encoding.UTF8.GetBytes("<PersonalRules><Rules>");
+            StandInServer.Instance.PutFile("alice", "PersonalRules.xml", broken);
+            var prime = new Prime(); // the toasts show on the main form's thread: this one, pumped while waiting
+            prime.Handle.ToString();
+            var unused = PELMEDEX.ThinClient.Alerting.Toaster.Instance;
+            Func<Control, bool> says = null;
+            says = c => c.Text.Contains("Always send Zed Zane to voicemail\" could not be made") || c.Controls.Cast<Control>().Any(says);
+            try
+            {
+                Assert.Equal("Quick Call Rules", QuickCallRule.FeatureName);
+                Assert.True(new AlwaysSendDirectlyToVoicemailQuickCallRule().Execute(null, "Zed Zane", "(555) 111-2222"));
+                Form box = null;
+                Assert.True(Pumped(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null));
+                box.BeginInvoke(new System.Action(() => box.DialogResult = DialogResult.No));
+                Assert.True(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says)));
+                Assert.Equal(broken, StandInServer.Instance.GetFile("alice", "PersonalRules.xml"));
+            }
+            finally
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != prime).ToList()) f.Close();
+                prime.Release();
+            }
+        }
     }
 
     static class RuleHelpersAccess

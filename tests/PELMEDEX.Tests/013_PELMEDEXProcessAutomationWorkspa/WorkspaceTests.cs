@@ -105,6 +105,8 @@ namespace PELMEDEX.Tests.Workspace
             Designer();
             Assert.NotNull(ServicesManager.Get<IProcessAutomationService>());
             Assert.NotNull(ServicesManager.Get<IFlowCache>());
+            // the designers (data-schema tab) look the designable-object service up in the shell, which cleared it on start
+            Assert.Same(ProcessAutomationEnvironment.GetInstance().DesignableObjectService, ServicesManager.Get<IDesignableObjectService>());
             ICommandManagerService cms = ServicesManager.Get<ICommandManagerService>();
             Assert.True(cms.Commands.Contains(Constants.Menus.CheckIn));
             Assert.True(cms.MenuBar.SiteItems.Contains(Constants.Menus.Process));

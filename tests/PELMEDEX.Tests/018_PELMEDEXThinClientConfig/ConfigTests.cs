@@ -161,6 +161,9 @@ namespace PELMEDEX.Tests.Config
             Assert.True(lv.SaveCurrentValue());
             Assert.True(LocalSettings.GetValue("Plugin.TestPlugin", false));
             Assert.Equal(started + 1, PELMEDEX.Tests.Plugins.Starter.Started);
+            Assert.True(lv.LoadInitialValue());   // reopened: the enabled plug-in is listed ticked
+            item = lv.Items.Cast<ListViewItem>().Single(i => i.Text == "Test plug-in");
+            Assert.True(item.Checked);
             item.Checked = false;
             Assert.True(lv.SaveCurrentValue());
             Assert.False(LocalSettings.GetValue("Plugin.TestPlugin", true));
@@ -196,6 +199,33 @@ namespace PELMEDEX.Tests.Config
                 Assert.Equal("bob", q.QueueName);
                 Assert.Equal("Bob", q.FriendlyName);
                 if (n == 0) list.Add(q);
+            }
+            // shown modally, as the page shows it: OK with no queue picked (the mistake) keeps the form open; OK with a queue closes it with OK
+            var q2 = new MonitoredQueue();
+            using (var f = new I3PageMonitoredQueueModify(ref q2, ref list))
+            using (var t = new Timer { Interval = 200 })
+            using (var closer = new Timer { Interval = 100 })
+            {
+                var button = (Button)f.Controls.Find("ok", true).Single();
+                int step = 0; bool openAfterMistake = false;
+                closer.Tick += CloseMessageBoxes; closer.Start();
+                t.Tick += (s, e) =>
+                {
+                    int now = step++;
+                    if (now == 0) button.PerformClick();
+                    else if (now == 3)
+                    {
+                        openAfterMistake = f.Visible;
+                        ((ComboBox)f.Controls.Find("m_queues", true).Single()).SelectedItem = "carol";
+                        f.Controls.Find("m_label", true).Single().Text = "Carol";
+                        button.PerformClick();
+                    }
+                    else if (now > 15) f.Close();
+                };
+                t.Start();
+                Assert.Equal(DialogResult.OK, f.ShowDialog());
+                Assert.True(openAfterMistake);
+                Assert.Equal("carol", q2.QueueName);
             }
         }
 

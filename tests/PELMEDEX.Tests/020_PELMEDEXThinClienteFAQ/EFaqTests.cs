@@ -103,6 +103,10 @@ namespace PELMEDEX.Tests.EFaq
             AskEFaqControl next = Panel(eFAQInteractionFormType.Generic);
             Assert.Equal(new[] { "Shipping" }, Topics(next).Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text).ToArray());
             Assert.Equal(2, Topics(next).Items.Count);
+            // A restarted client holds no profile items in memory: the server's kept profile brings the choice back.
+            var held = (System.Collections.IDictionary)typeof(PELMEDEX.IceLib.Connection.Extensions.CustomProfile).GetField("s_Items", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (held) held.Clear();
+            Assert.Equal(new[] { "Shipping" }, Topics(Panel(eFAQInteractionFormType.Chat)).Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text).ToArray());
         }
 
         [Fact] // job 7: the panel's options button opens the eFAQ page of the settings dialog

@@ -128,15 +128,18 @@ namespace PELMEDEX.Tests.TapiProvider
                 {
                     tsp.Send("Trace^60^lineMakeCall");   // traced, no reply
                     tsp.Send("MakeCall^5550177");
-                    string reply = tsp.Receive();
+                    // state messages come from the queue-event thread: the new call's "C" may come before the reply
+                    string reply;
+                    while ((reply = tsp.Receive()).StartsWith("State^")) { }
                     Assert.StartsWith("MakeCall^", reply);
                     long id = long.Parse(reply.Split('^')[1]);
                     Assert.Equal("5550177", StandInServer.Instance.Find(id).Attributes["Eic_RemoteAddress"]);
                     StandInServer.Instance.Pickup(id, "alice");
                     Assert.Equal("State^C", tsp.Receive());   // (sent again for each change of the connected call)
                     tsp.Send("EndCall");
-                    var replies = new System.Collections.Generic.List<string>();
-                    while (!(replies.Contains("EndCall^1") && replies.Contains("State^I"))) replies.Add(tsp.Receive());
+                    // the listener stops following the call once EndCall succeeds: "State^I" comes only if its event is first
+                    while ((reply = tsp.Receive()).StartsWith("State^")) { }
+                    Assert.Equal("EndCall^1", reply);
                     Assert.Equal("I", StandInServer.Instance.Find(id).State);
                 }
             }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using PELMEDEX.ThinClient.Docking;
 using Xunit;
@@ -117,6 +119,16 @@ namespace PELMEDEX.Tests.Docking
                 Assert.True(zone.RemoveDockTabPage(p1, true, false));
                 Assert.True(p1.IsDisposed);
                 Assert.Equal(1, zone.GetDockZoneItemCount());
+                // the selected last tab, holding the focus, removed by its tag (a page closed from its menu): the first page is shown (Mono threw)
+                var p3 = Page(area, "a", "three");
+                Assert.True(zone.ActivateDockZoneItem(1));
+                var box = new TextBox();
+                p3.Controls.Add(box);
+                box.Focus();
+                Application.DoEvents();
+                Assert.Equal(1, area.RemoveDockZoneItemsForTag("three", true));
+                Application.DoEvents();
+                Assert.Same(p2, zone.SelectedDockZoneItem);
             }
         }
 
@@ -134,6 +146,43 @@ namespace PELMEDEX.Tests.Docking
                 Assert.False(area.BeginDragOperation(page));   // one drag at a time
                 Assert.True(area.EndDragOperation());
                 Assert.False(area.AmDragging);
+            }
+        }
+
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libX11.so.6")] static extern int XQueryTree(IntPtr display, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+
+        // Place of a form's top-level X window in the stacking order, bottom first (Mono's handle is the client window inside it).
+        static int Stacking(IntPtr display, Form f)
+        {
+            IntPtr root, topLevel, children, unused; int n;
+            XQueryTree(display, f.Handle, out root, out topLevel, out children, out n);
+            XQueryTree(display, root, out root, out unused, out children, out n);
+            for (int i = 0; i < n; i++) if (Marshal.ReadIntPtr(children, i * IntPtr.Size) == topLevel) return i;
+            return -1;
+        }
+
+        [Fact]
+        public void ArrowStaysAboveTheDropOutlineItShows()
+        {
+            Area area;
+            using (Host(out area, "a"))
+            {
+                var page = Page(area, "a", "p");
+                Assert.True(area.BeginDragOperation(page));
+                var arrows = area.DragDropArrowForm;
+                arrows.PerformDragVisualFeedback(arrows, new DragEventArgs(new DataObject(DockCore.TAB_DATA_ID, page), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None), DockStyle.Left);
+                Application.DoEvents();
+                var outline = Application.OpenForms.OfType<FeedbackForm>().Last();
+                // an outline over the arrow took the drag from it (Mono keeps no TopMost without a window manager): left, re-entered, no drop
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    IntPtr d = XOpenDisplay(IntPtr.Zero);
+                    try { Assert.True(Stacking(d, arrows) > Stacking(d, outline)); } finally { XCloseDisplay(d); }
+                }
+                Assert.True(area.EndDragOperation());
+                Assert.True(outline.IsDisposed);
             }
         }
 

@@ -148,6 +148,62 @@ namespace PELMEDEX.Tests.Interactions
             Assert.True(Until(() => park.Enabled));
             park.PerformAction();
             Assert.True(Until(() => call.State == "P" && call.Queues.Contains("User:bob")));
+            // a ringing call may be sent on to the monitored queue (the server's transfer bit), not parked
+            ServerInteraction ringing = Incoming(InteractionKind.Call, "User:alice", "Jon Jay");
+            var transfer = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueTransferDefaultAction"), true);
+            var parkRinging = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueParkAction"), true);
+            actions = new ThinClient.Common.ActionCollection { transfer, parkRinging };
+            Internal("MonitoredQueueAction", "SetMonitoredQueue", actions, new MonitoredQueue { QueueType = MonitoredQueueType.User, QueueName = "bob" }, true);
+            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, new Interaction(ringing.Id));
+            Assert.True(Until(() => transfer.Enabled));
+            Assert.False(parkRinging.Enabled);
+            transfer.PerformAction();
+            Assert.True(Until(() => ringing.Queues.Contains("User:bob") && !ringing.Queues.Contains("User:alice")));
+        }
+        [Fact] // job 3: on bob's queue page alice listens to and then coaches bob's connected call
+        public void ListenAndCoachOnAnotherUsersConnectedCall()
+        {
+            StandInServer.Instance.SetSetting("alice", "Show Coach Button", "Yes");
+            var page = Page(new QueueControl("User Queue:bob", ""));
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:bob", "Sam Super", "Eic_State", "C");
+            var listen = Act(page, call, "ListenInteractionAction");
+            Assert.True(Until(() => listen.Enabled), "listen enabled");
+            listen.PerformAction();
+            Assert.True(Until(() => call["Eic_Monitors"] == "alice" && listen.Checked), "listening: " + call["Eic_Monitors"] + " " + listen.Checked);
+            var coach = Act(page, call, "CoachInteractionAction");
+            Assert.True(Until(() => coach.Enabled), "coach enabled");
+            coach.PerformAction();
+            Assert.True(Until(() => call["Eic_Monitors"] == "alice:Coach" && coach.Checked), "coaching: " + call["Eic_Monitors"] + " " + coach.Checked);
+        }
+        [Fact] // job 1: Park in Orbit (a blank orbit name is refused) lists the call with its orbit on the Parked Calls page until it is picked up there
+        public void ParkInOrbitShowsTheCallOnTheParkedCallsPageUntilPickedUp()
+        {
+            var orbits = Page(new OrbitQueue());
+            var mine = Page(new MyInteractions());
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Ola Orb", "Eic_State", "C");
+            bool blankRefused = false;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "OrbitPark" && x.Visible);
+                if (f == null) return;
+                timer.Stop();
+                var ok = (Button)f.AcceptButton;
+                f.Controls.OfType<TextBox>().Single().Text = "  ";
+                blankRefused = !ok.Enabled;
+                f.Controls.OfType<TextBox>().Single().Text = "701";
+                ok.PerformClick();
+            };
+            timer.Start();
+            Act(mine, call, "OrbitParkInteractionAction").PerformAction();
+            timer.Dispose();
+            Assert.True(blankRefused);
+            Assert.True(Until(() => call.State == "P" && call.Queues.Contains("Orbit:alice")));
+            var lv = orbits.Controls.OfType<QueueListView>().Single();
+            var orbit = lv.Columns.OfType<QueueColumn>().Single(c => c.Attribute == "Eic_OrbitName");
+            Assert.True(Until(() => lv.Items.OfType<QueueListItem>().Any(i => i.ID.ID == call.Id && i.GetSubitemValue(orbit) == "701")));
+            Act(orbits, call, "PickupInteractionAction").PerformAction();
+            Assert.True(Until(() => call.State == "C" && !lv.Items.OfType<QueueListItem>().Any(i => i.ID.ID == call.Id)));
         }
         static object Internal(string type, string method, params object[] args)
         {

@@ -140,6 +140,8 @@ namespace PELMEDEX.Tests.Directories  // not ".Directory": that namespace would 
             var dc = ShownPage<ContainedDirectoryControl>(PageDescription.CreateDirectoryPageDescription("Company Directory", false, "Company"));
             var grid = dc.DirectoryDataGridView;
             Assert.True(Until(() => grid.Rows.Count == 3));
+            Assert.Equal("Status", grid.Columns["StatusStatus"].HeaderText); // headers are words, not column names
+            Assert.Equal("Business Phone 2", grid.Columns["BusinessPhone2"].HeaderText);
             int row = RowOf(grid, "Baker");
             grid.CurrentCell = grid["LastName", row];
             typeof(DataGridView).GetMethod("OnCellDoubleClick", Inside).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["LastName"].Index, row) });
@@ -158,6 +160,19 @@ namespace PELMEDEX.Tests.Directories  // not ".Directory": that namespace would 
             var tiles = (SpeedDialContactList)typeof(SpeedDialControl).GetField("m_contactControls", Inside).GetValue(sd);
             Assert.True(Until(() => tiles.Count == 1));
             Assert.Equal("Bob", tiles[0].ContactEntry.FirstName);
+
+            // job 7, default number: in a speed-dial list the contact's default number can be set, and Dial then dials it
+            string mobile = "+1 317 555 " + new Random().Next(1000, 9999);
+            StandInServer.Instance.UpdateContacts(list, new[] { new ServerContact { Id = tiles[0].ContactEntry.EntryId, Fields = { { "MobilePhone", mobile } } } });
+            var setDefault = new SetDefaultNumberToMobilePhoneAction { Directory = sd };
+            setDefault.Contact = Contact(Watched(list), "Baker");
+            Assert.True(setDefault.Enabled);
+            setDefault.PerformAction();
+            Assert.True(Until(() => StandInServer.Instance.FindDirectory(list).Contacts.Single()["PrimaryNumberDesignation"] == "MobilePhone"));
+            var dial = new DialDefaultAction { Directory = sd };
+            dial.Contact = Contact(Watched(list), "Baker");
+            dial.PerformAction();
+            Assert.True(Until(() => StandInServer.Instance.QueueContents("User:alice").Any(i => i["Eic_RemoteTn"] == mobile)));
         }
 
         [Fact] // job 5: consulting a contact opens the consult window and calls the contact while the caller waits
@@ -201,9 +216,17 @@ namespace PELMEDEX.Tests.Directories  // not ".Directory": that namespace would 
             Assert.False(PELMEDEX.ThinClient.Alerting.Campground.IsCamping(bob));
         }
 
-        [Fact] // job 8: parking the selected call on a contact holds it on the contact's extension
+        [Fact] // job 8: parking the selected call on a contact holds it on the contact's extension; sending one to voicemail leaves the contact a voicemail
         public void ParkOnContactHoldsTheCallOnTheirQueue()
         {
+            ServerInteraction toVoicemail = PickedUpCall();
+            var voicemail = new SendToVoicemailAction();
+            voicemail.Contact = Contact(Watched("Company Directory"), "Clark"); // the data file gives carol's voicemail location
+            voicemail.SetInteractionAndQueue(new Interaction(toVoicemail.Id), "User:alice");
+            Assert.True(Until(() => voicemail.Enabled));
+            voicemail.PerformAction();
+            Assert.True(Until(() => StandInServer.Instance.VoicemailsOf("carol").Any(v => v.Id == "vm-" + toVoicemail.Id)));
+
             ServerInteraction call = PickedUpCall();
             var park = new ParkAction();
             park.Contact = Contact(Watched("Company Directory"), "Baker");

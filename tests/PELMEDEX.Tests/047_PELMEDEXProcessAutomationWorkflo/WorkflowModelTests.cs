@@ -1,7 +1,12 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
+using PELMEDEX.Cafe.Interface.Commands;
+using PELMEDEX.Cafe.Shell;
 using PELMEDEX.ProcessAutomation.Core;
 using PELMEDEX.ProcessAutomation.DataTypes;
 using PELMEDEX.ProcessAutomation.Interface;
@@ -68,6 +73,26 @@ namespace PELMEDEX.Tests.Workflow
             Assert.Contains("<flowName>Orders</flowName>", xsd);
             Assert.Same(WorkflowData.DESIGNABLE_OBJECT_DEFINITION, workflow.Definition);
             Assert.Equal("View XSD", WorkflowDefinition.COMMAND_VIEW_XSD);
+
+            // the "View XSD" command run on the nav item of the workflow's variables, saved through the file dialog
+            ICommandItem viewXsd = ((WorkflowDefinition)workflow.Definition).AddCommands(new CommandManagerService()).Single();
+            string file = Path.Combine(Path.GetTempPath(), "pelmedex-" + Guid.NewGuid().ToString("N") + ".xsd");
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (box == null) return;
+                timer.Dispose();
+                var save = (FileDialog)box.GetType().GetField("owner", all).GetValue(box);   // Mono's file dialog: type the name, press Save
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", all).GetValue(save)).Text = file;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", all).GetValue(save)).PerformClick();
+            };
+            timer.Start();
+            viewXsd.Invoke(new NavTreeItem(new NavPaneTreeProvider(null), null, "vars", "Process Variables", "", null, workflow.LocalDataProvider));
+            Assert.Contains("<xs:element name=\"Customer\" type=\"xs:string\"", File.ReadAllText(file));
+            viewXsd.Invoke(null);   // no item selected: nothing to export, no dialog
+            File.Delete(file);
         }
 
         [Fact]
@@ -79,6 +104,20 @@ namespace PELMEDEX.Tests.Workflow
             Assert.True(schema.IsUserModifiable);
             Assert.Equal("LocalWorkflowData", schema.ProviderType);
             Assert.Same(workflow, schema.TopParent);
+
+            // the data-schema tab's tree adds process variables (its add menu), the reserved instance list takes none
+            using (DesignableObjectTreeView tree = new DesignableObjectTreeView())
+            {
+                tree.TreeViewInfo.DataType = new SchemaController().TabDataType;
+                tree.TreeViewInfo.Sections.Add(new DesignableObjectTreeViewSection(string.Empty, schema.DataList));
+                tree.LoadTree();
+                tree.AddMenuDropDown.Items.Cast<ToolStripItem>().Single(i => i.Text == "String").PerformClick();
+                tree.AddMenuDropDown.Items.Cast<ToolStripItem>().Single(i => i.Text == "String").PerformClick();
+                Assert.Equal(new[] { "Customer", "String1", "String2" }, workflow.SchemaList.Select(v => v.Name).ToArray());
+                tree.TreeViewInfo.Sections[0] = new DesignableObjectTreeViewSection(string.Empty, workflow.DataProviders[1].DataList);
+                tree.LoadTree();
+                Assert.Empty(tree.AddMenuDropDown.Items);
+            }
         }
 
         [Fact]

@@ -82,7 +82,8 @@ namespace PELMEDEX.Tests.RemotingEvents
         public void MonitorSeesSubscribersComeAndGo()
         {
             Guid eventId = Guid.NewGuid();
-            EventSubscriber.GetSubscriptionPath(eventId);
+            string damaged = Path.Combine(EventSubscriber.GetSubscriptionPath(eventId), "0bad.sub");
+            File.WriteAllText(damaged, "not a subscription");   // a damaged file beside the good ones is passed over
             var watcher = new Watcher();
             using (var monitor = new SubscriptionMonitor(watcher, new[] { eventId }))
             {
@@ -95,6 +96,7 @@ namespace PELMEDEX.Tests.RemotingEvents
                 Assert.True(watcher.Deactivated.WaitOne(10000));
                 Assert.Empty(monitor.GetCurrentSubscribers(eventId));
             }
+            File.Delete(damaged);
         }
 
         [Fact]

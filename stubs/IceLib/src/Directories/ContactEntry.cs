@@ -57,7 +57,14 @@ namespace PELMEDEX.IceLib.Directories
         public string StatusUri { get; private set; }
         /// <summary>The user this contact is (the user with its extension), or null for a contact that is no user.</summary>
         public string UserId { get { string u = UserOfExtension(Extension); return u.Length > 0 ? u : null; } }
-        public DirectoryPhoneNumber GetDefaultPhoneNumber() { return BusinessPhone.PhoneNumber.Length > 0 ? BusinessPhone : BusinessPhone2; }
+        /// <summary>The number the contact's PrimaryNumberDesignation names, when it has one; else the business number (or the second).</summary>
+        public DirectoryPhoneNumber GetDefaultPhoneNumber()
+        {
+            DirectoryPhoneNumber[] named = { null, BusinessPhone, BusinessPhone2, HomePhone, HomePhone2, MobilePhone, Fax, Pager, AssistantPhone,
+                new DirectoryPhoneNumber(Extension ?? string.Empty, string.Empty, false) }; // in ContactPrimaryNumberDesignation's order
+            DirectoryPhoneNumber d = named[(int)PrimaryNumberDesignation];
+            return d != null && d.PhoneNumber.Length > 0 ? d : BusinessPhone.PhoneNumber.Length > 0 ? BusinessPhone : BusinessPhone2;
+        }
         public string GetDisplayableIdentifier()
         {
             string s = DisplayName.Length > 0 ? DisplayName : GetDefaultPhoneNumber().PhoneNumber;

@@ -33,8 +33,8 @@ namespace PELMEDEX.IceLib.Directories
                         m_List = s.Data.Directories.Select(d =>
                         {
                             XElement e = dirs == null ? null : dirs.Elements("Directory").FirstOrDefault(x => (string)x.Attribute("name") == d.Name);
-                            string cat = e == null ? null : (string)e.Attribute("category");
-                            return new DirectoryMetadata(d.Name, d.DisplayName, cat == null ? DirectoryMetadataCategory.Custom : (DirectoryMetadataCategory)Enum.Parse(typeof(DirectoryMetadataCategory), cat, true)) { Owner = e == null ? null : (string)e.Attribute("owner"),
+                            string cat = e == null ? null : (string)e.Attribute("category"); // a speed-dial list (a user's links to contacts) is a ContactDirectory
+                            return new DirectoryMetadata(d.Name, d.DisplayName, cat == null ? (d.Owner != null ? DirectoryMetadataCategory.ContactDirectory : DirectoryMetadataCategory.Custom) : (DirectoryMetadataCategory)Enum.Parse(typeof(DirectoryMetadataCategory), cat, true)) { Owner = e == null ? null : (string)e.Attribute("owner"),
                                 DisplayType = e != null && (string)e.Attribute("displayType") == "Tracker" ? DirectoryMetadataDisplayType.Tracker : DirectoryMetadataDisplayType.Standard };
                         }).ToList().AsReadOnly();
                 }

@@ -117,6 +117,17 @@ namespace PELMEDEX.IceLib.Server
             foreach (ServerInteraction i in m_Server.QueueContents(q)) PushItem(0x2a, queue, i, attrs);
         }
 
+        /// <summary>An attribute as this user sees it: a connected call on another user's queue may also be listened to,
+        /// joined and coached by this user (Eic_Capabilities bits 8, 8192 and 0x80000000).</summary>
+        private string Seen(ServerInteraction i, string name)
+        {
+            string v = i[name];
+            uint caps;
+            if (!string.Equals(name, "Eic_Capabilities", StringComparison.OrdinalIgnoreCase) || i.State != "C" || Me == null || i.Queues.Contains(Me.QueueId)
+                || !uint.TryParse(v, out caps)) return v;
+            return (caps | 8u | 8192u | 0x80000000u).ToString();
+        }
+
         private void QueueContents(NotifierReader r, NotifierWriter w)
         {
             string queue = r.ReadString();
@@ -134,7 +145,7 @@ namespace PELMEDEX.IceLib.Server
                 lock (m_Server.SyncRoot)
                 {
                     e.Payload.Writer.Write((uint)attrs.Length);
-                    foreach (string a in attrs) e.Payload.Writer.Write(a).Write(i[a]);
+                    foreach (string a in attrs) e.Payload.Writer.Write(a).Write(Seen(i, a));
                 }
             }
             m_Client.Raise(e);
@@ -237,7 +248,8 @@ namespace PELMEDEX.IceLib.Server
                 case SecondaryVerbs.Private: Toggle(id, "Eic_Private", r); break;
                 case SecondaryVerbs.Record: Toggle(id, "Eic_Recorders", r); r.ReadBoolean(); break;
                 case SecondaryVerbs.Listen: Toggle(id, "Eic_Monitors", r); r.ReadBoolean(); break;
-                case SecondaryVerbs.Coach: Toggle(id, "Eic_Coaches", r); r.ReadBoolean(); break;
+                case SecondaryVerbs.Coach: // a coach listens and talks to the agent: Eic_Monitors holds "user:Coach"; off goes back to listening
+                    m_Server.SetAttribute(id, "Eic_Monitors", r.ReadUInt32() == (uint)AppActionCode.TOGGLE_ON ? UserId + ":Coach" : UserId); r.ReadBoolean(); break;
                 case SecondaryVerbs.Park: m_Server.Park(id, UserOf(r.ReadString())); break;
                 case SecondaryVerbs.BlindTransfer: m_Server.Transfer(id, r.ReadString()); break;
                 case SecondaryVerbs.TransferToVoicemail: m_Server.TransferToVoicemail(id, r.HasMore ? UserOf(r.ReadString()) : UserId); break;
@@ -265,7 +277,7 @@ namespace PELMEDEX.IceLib.Server
             ServerInteraction i = Int(r.ReadUInt32());
             r.ReadInt32();
             string name = r.ReadString();
-            lock (m_Server.SyncRoot) Ok(w).Write((ushort)0).Write(name).Write(i[name]);
+            lock (m_Server.SyncRoot) Ok(w).Write((ushort)0).Write(name).Write(Seen(i, name));
         }
 
         private void SetAttributes(NotifierReader r, NotifierWriter w)

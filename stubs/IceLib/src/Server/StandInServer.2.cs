@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace PELMEDEX.IceLib.Server
 {
@@ -116,6 +117,7 @@ namespace PELMEDEX.IceLib.Server
                     foreach (KeyValuePair<string, string> f in n.Fields) c.Fields[f.Key] = f.Value;
                     Raise(ServerChange.ContactChanged, d.Name, c);
                 }
+                KeepSpeedDial(d);
             });
         }
 
@@ -130,6 +132,7 @@ namespace PELMEDEX.IceLib.Server
                     d.Contacts.Remove(c);
                     Raise(ServerChange.ContactRemoved, d.Name, c);
                 }
+                KeepSpeedDial(d);
             });
         }
 
@@ -156,6 +159,7 @@ namespace PELMEDEX.IceLib.Server
                 ServerDirectory d = new ServerDirectory { Name = id, DisplayName = name, Owner = User(userId).Id };
                 Data.Directories.Add(d);
                 m_SpeedDials.Add(id);
+                KeepSpeedDial(d);
                 Raise(ServerChange.DirectoryAdded, id, d);
                 return id;
             });
@@ -163,10 +167,30 @@ namespace PELMEDEX.IceLib.Server
 
         public void RenameSpeedDial(string id, string name)
         {
-            lock (SyncRoot) { if (!m_SpeedDials.Contains(id)) throw new IceLibException("No speed-dial list '" + id + "'."); FindDirectory(id).DisplayName = name; }
+            lock (SyncRoot) { if (!m_SpeedDials.Contains(id)) throw new IceLibException("No speed-dial list '" + id + "'."); FindDirectory(id).DisplayName = name; KeepSpeedDial(FindDirectory(id)); }
         }
 
-        public void DeleteSpeedDial(string id) { Run(() => { RemoveDirectory(m_SpeedDials, id); Raise(ServerChange.DirectoryRemoved, id, null); }); }
+        public void DeleteSpeedDial(string id) { Run(() => { ServerDirectory d = FindDirectory(id); RemoveDirectory(m_SpeedDials, id); Keep(d.Owner, "Directory", id, null); Raise(ServerChange.DirectoryRemoved, id, null); }); }
+
+        /// <summary>Keeps a speed-dial list with its contacts in the settings file, laid out as a Directory of the data file.</summary>
+        private void KeepSpeedDial(ServerDirectory d)
+        {
+            if (m_SpeedDials.Contains(d.Name))
+                Keep(d.Owner, "Directory", d.Name, new object[] { new XAttribute("displayName", d.DisplayName),
+                    d.Contacts.Select(c => new XElement("Contact", new XAttribute("id", c.Id), c.Fields.Select(f => new XAttribute(f.Key, f.Value)))) });
+        }
+
+        /// <summary>Reads back the profile items and speed-dial lists that clients wrote (kept in the settings file).</summary>
+        private void LoadKept()
+        {
+            if (!File.Exists(SettingsFile)) return;
+            foreach (XElement u in XDocument.Load(SettingsFile).Root.Elements("User").Where(x => FindUser(ServerData.A(x, "id")) != null))
+            {
+                foreach (XElement e in u.Elements("Profile")) User(ServerData.A(u, "id")).Profile[ServerData.A(e, "name")] = e.Value;
+                foreach (ServerDirectory d in ServerData.Parse(new XDocument(new XElement("Kept", new XElement("Directories", u.Elements("Directory")))), DataFile).Directories)
+                    if (FindDirectory(d.Name) == null) { d.Owner = User(ServerData.A(u, "id")).Id; Data.Directories.Add(d); m_SpeedDials.Add(d.Name); }
+            }
+        }
 
         /// <summary>A directory of the contacts (of all directories) whose fields hold all the given values; gives its id.</summary>
         public string CreateFilteredDirectory(string name, IDictionary<string, string> attributes)
@@ -209,14 +233,14 @@ namespace PELMEDEX.IceLib.Server
             return key.StartsWith(ns + "/", StringComparison.OrdinalIgnoreCase) && (last == "+" || key.IndexOf('/', ns.Length + 1) < 0);
         }
 
-        public void SetProfile(string userId, string path, string[] values) { lock (SyncRoot) User(userId).Profile[path] = string.Join("\n", values ?? new string[0]); }
+        public void SetProfile(string userId, string path, string[] values) { lock (SyncRoot) { User(userId).Profile[path] = string.Join("\n", values ?? new string[0]); Keep(User(userId).Id, "Profile", path, User(userId).Profile[path]); } }
 
         public void DeleteProfile(string userId, string path)
         {
             lock (SyncRoot)
             {
                 Dictionary<string, string> p = User(userId).Profile;
-                foreach (string k in p.Keys.Where(k => InProfile(k, path)).ToList()) p.Remove(k);
+                foreach (string k in p.Keys.Where(k => InProfile(k, path)).ToList()) { p.Remove(k); Keep(User(userId).Id, "Profile", k, null); }
             }
         }
 

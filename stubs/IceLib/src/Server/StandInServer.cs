@@ -44,6 +44,7 @@ namespace PELMEDEX.IceLib.Server
                 foreach (XElement u in XDocument.Load(SettingsFile).Root.Elements("User"))
                     foreach (XElement e in u.Elements("Setting"))
                         if (FindUser(ServerData.A(u, "id")) != null) FindUser(ServerData.A(u, "id")).Settings[ServerData.A(e, "name")] = e.Value;
+            LoadKept();
             if (!watch) return;
             m_ReloadTimer = new Timer(delegate { try { Reload(); } catch (Exception e) { Tracing.TraceException(e, "Reloading " + DataFile); } });
             m_Watcher = new FileSystemWatcher(Path.GetDirectoryName(DataFile), Path.GetFileName(DataFile));
@@ -171,6 +172,7 @@ namespace PELMEDEX.IceLib.Server
                     if (Same(kind, "User") && FindUser(id) != null) return FindUser(id).QueueId;
                     if (Same(kind, "Workgroup") && FindWorkgroup(id) != null) return FindWorkgroup(id).QueueId;
                     if (Same(kind, "Station") && FindStation(id) != null) return "Station:" + FindStation(id).Id;
+                    if (Same(kind, "Orbit") && FindUser(id) != null) return "Orbit:" + FindUser(id).Id; // "Orbit Queue:x": the calls x parked in a named orbit (Eic_OrbitName)
                     return null;
                 }
                 ServerUser u = Data.Users.Find(x => Same(x.Id, target) || x.Extension == target);
@@ -233,13 +235,19 @@ namespace PELMEDEX.IceLib.Server
             Run(() =>
             {
                 SetSettingLocked(User(userId), name, value);
-                XDocument doc = File.Exists(SettingsFile) ? XDocument.Load(SettingsFile) : new XDocument(new XElement("UserSettings"));
-                XElement u = doc.Root.Elements("User").FirstOrDefault(x => Same(ServerData.A(x, "id"), userId));
-                if (u == null) doc.Root.Add(u = new XElement("User", new XAttribute("id", userId)));
-                u.Elements("Setting").Where(x => Same(ServerData.A(x, "name"), name)).Remove();
-                if (value != null) u.Add(new XElement("Setting", new XAttribute("name", name), value));
-                doc.Save(SettingsFile);
+                Keep(userId, "Setting", name, value);
             });
+        }
+
+        /// <summary>Keeps what a client wrote for a user (a setting, profile item or speed-dial list) in <see cref="SettingsFile"/>; null removes it.</summary>
+        private void Keep(string userId, string kind, string name, object value)
+        {
+            XDocument doc = File.Exists(SettingsFile) ? XDocument.Load(SettingsFile) : new XDocument(new XElement("UserSettings"));
+            XElement u = doc.Root.Elements("User").FirstOrDefault(x => Same(ServerData.A(x, "id"), userId));
+            if (u == null) doc.Root.Add(u = new XElement("User", new XAttribute("id", userId)));
+            u.Elements(kind).Where(x => Same(ServerData.A(x, "name"), name)).Remove();
+            if (value != null) u.Add(new XElement(kind, new XAttribute("name", name), value));
+            doc.Save(SettingsFile);
         }
 
         public string SettingsFile { get { return Path.ChangeExtension(DataFile, ".usersettings.xml"); } }
@@ -292,7 +300,7 @@ namespace PELMEDEX.IceLib.Server
                 string q = ResolveQueue(queueId) ?? Fail<string>("Unknown queue '" + queueId + "'.");
                 ServerInteraction i = New(kind, "I", attrs);
                 if (kind == InteractionKind.Call) AddReverseWhitepages(i);
-                i.State = q.StartsWith("User:") ? "A" : "O";
+                if (i.State != "C") i.State = q.StartsWith("User:") ? "A" : "O"; // state="C" in the data file: a call someone already answered
                 Place(i, q);
                 return i;
             });
@@ -332,6 +340,7 @@ namespace PELMEDEX.IceLib.Server
                 MoveTo(i, u.QueueId);
                 i.State = "C";
                 i.Attributes["Eic_UserName"] = u.Id;
+                i.Attributes.Remove("Eic_OrbitName"); // picked up: out of its orbit
                 Touch(i);
                 ServerInteraction p = Find(i.PeerId);
                 if (p != null && p.State == "R") { p.State = "C"; Touch(p); }
@@ -363,7 +372,8 @@ namespace PELMEDEX.IceLib.Server
 
         public void Park(long id, string userId)
         {
-            Run(() => { ServerInteraction i = Live(id); MoveTo(i, User(userId).QueueId); i.State = "P"; Touch(i); UpdateOnPhone(); });
+            // a call named with an orbit (Eic_OrbitName) also shows on the user's orbit queue
+            Run(() => { ServerInteraction i = Live(id); ServerUser u = User(userId); MoveTo(i, u.QueueId); if (i["Eic_OrbitName"].Length > 0) Place(i, "Orbit:" + u.Id); i.State = "P"; Touch(i); UpdateOnPhone(); });
         }
 
         public void Disconnect(long id)

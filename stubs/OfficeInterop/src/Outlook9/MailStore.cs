@@ -13,6 +13,8 @@ namespace Outlook9
 		internal readonly string Version;
 		/// <summary>Set by the application: an item's Display reports its new inspector here.</summary>
 		internal System.Action<Inspector> InspectorOpened;
+		/// <summary>Set by the application: a control of Outlook's own thread (the one that started it), where its windows open.</summary>
+		internal System.Windows.Forms.Control UiThread;
 		internal readonly List<MAPIFolder> TopFolders = new List<MAPIFolder>();
 		internal readonly Dictionary<string, MAPIFolder> Defaults = new Dictionary<string, MAPIFolder>();
 		private int m_nextId;

@@ -32,9 +32,12 @@ namespace Outlook9
 		/// <summary>Opens the item in an inspector window (modal if Modal is true).</summary>
 		public void Display(object Modal)
 		{
-			GetInspector = new Inspector(this);
-			if (m_store.InspectorOpened != null) m_store.InspectorOpened(GetInspector);
-			GetInspector.Show(Modal is bool && (bool)Modal);
+			Inspector inspector = GetInspector = new Inspector(this);
+			if (m_store.InspectorOpened != null) m_store.InspectorOpened(inspector);
+			bool modal = Modal is bool && (bool)Modal;
+			// a caller on another thread (another process's worker, over COM) gets the window on Outlook's own thread
+			if (m_store.UiThread.InvokeRequired) m_store.UiThread.BeginInvoke((System.Windows.Forms.MethodInvoker)delegate { inspector.Show(modal); });
+			else inspector.Show(modal);
 		}
 		public void Save() { Saved = true; }
 		internal virtual string Caption { get { return GetField("Subject"); } }

@@ -1,6 +1,5 @@
 // Stand-in for the Outlook interop assembly (Outlook9): the Outlook application over one mail store, with its
 // explorer (main window) and the inspectors opened on items.
-using System.Collections.Generic;
 
 namespace Outlook9
 {
@@ -8,7 +7,6 @@ namespace Outlook9
 	{
 		private readonly MailStore m_store;
 		private readonly NameSpace m_mapi;
-		internal readonly List<Inspector> OpenInspectors = new List<Inspector>();
 		private Explorer m_explorer;
 		private readonly Explorers m_explorers = new Explorers();
 		private readonly Inspectors m_inspectors = new Inspectors();
@@ -20,6 +18,8 @@ namespace Outlook9
 			m_store = new MailStore(DataFile);
 			m_mapi = new NameSpace(m_store);
 			m_store.InspectorOpened = m_inspectors.Opened;
+			m_store.UiThread = new System.Windows.Forms.Control();
+			m_store.UiThread.Handle.ToString();
 		}
 		public string Name { get { return "Outlook"; } }
 		/// <summary>The Outlook version this store plays (its OutlookVersion attribute, e.g. "12.0.0.6211").</summary>

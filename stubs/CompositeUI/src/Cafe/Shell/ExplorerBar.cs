@@ -37,6 +37,22 @@ namespace PELMEDEX.Cafe.Shell
             return group;
         }
 
+        /// <summary>The selected item of the pane whose tab is shown (null if none).</summary>
+        public INavTreeItem GetSelectedItem()
+        {
+            foreach (INavBarGroup group in _groups)
+            {
+                foreach (NavBarGroupPane pane in group.Panes)
+                {
+                    if (pane.Page == _control.SelectedTab)
+                    {
+                        return pane.Tree.GetSelectedItem();
+                    }
+                }
+            }
+            return null;
+        }
+
         public INavItem FindNavItem(string id)
         {
             foreach (INavBarGroup group in _groups)

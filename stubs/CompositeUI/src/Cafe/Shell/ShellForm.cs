@@ -1,12 +1,14 @@
 // Stand-in for the vendor's "Cafe" designer shell (PELMEDEX.Cafe.*), the host of the process-automation modules 013 and 047:
 // the main window: menu bar and standard tool bar (from the command manager's site items), the explorer bar on the
-// left, the active content group's views in the middle and its sidebars on the right, the status bar at the bottom.
+// left, the active content group's views in the middle and its sidebars on the right, the status bar at the bottom;
+// Window > Commands… (the shell's list of registered commands) runs one on the selected navigation item.
 using System;
 using System.Windows.Forms;
 using PELMEDEX.Cafe.Interface;
 using PELMEDEX.Cafe.Interface.Commands;
 using PELMEDEX.Cafe.Interface.Commands.Standard;
 using PELMEDEX.Cafe.Interface.Content;
+using PELMEDEX.Cafe.Interface.Navigation;
 
 namespace PELMEDEX.Cafe.Shell
 {
@@ -71,6 +73,36 @@ namespace PELMEDEX.Cafe.Shell
                 }
             };
             window.Items.CreateMenuItem(closeView, SitePosition.End());
+            // Window > Commands…: the command manager's available commands, the chosen one run on the selected
+            // navigation item (reaches commands that no module put on a menu, e.g. 047's "View XSD")
+            ICommandItem commandList = commands.Commands.Create("Cafe.Commands.CommandList", "Co&mmands…", "Runs a command on the selected navigation item");
+            commandList.Execute += (s, e) => RunCommand(commandList, ((ExplorerBar)navigation.ExplorerBar).GetSelectedItem());
+            window.Items.CreateMenuItem(commandList, SitePosition.End(), SiteSeparator.Before);
+        }
+
+        private void RunCommand(ICommandItem self, INavTreeItem selected)
+        {
+            using (Form dialog = new Form { Text = "Commands", Width = 380, Height = 420, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false, MinimizeBox = false, MaximizeBox = false })
+            {
+                ListBox list = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false, FormattingEnabled = true };
+                Button run = new Button { Text = "Run", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+                foreach (ICommandItem command in Commands.Commands)
+                {
+                    if (command != self && SiteItemRenderer.IsAvailable(command))
+                    {
+                        list.Items.Add(command);
+                    }
+                }
+                list.Format += (s, e) => e.Value = ((ICommandItem)e.ListItem).Title.Replace("&", "") + "   [" + ((ICommandItem)e.ListItem).Name + "]";
+                list.DoubleClick += (s, e) => dialog.DialogResult = DialogResult.OK;
+                dialog.Controls.Add(list);
+                dialog.Controls.Add(run);
+                dialog.AcceptButton = run;
+                if (dialog.ShowDialog(this) == DialogResult.OK && list.SelectedItem != null)
+                {
+                    ((ICommandItem)list.SelectedItem).Invoke(selected);
+                }
+            }
         }
 
         /// <summary>File > New: one command per view a module can create, raising its CreateView on the active group.</summary>
