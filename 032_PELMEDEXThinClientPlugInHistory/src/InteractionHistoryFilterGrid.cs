@@ -421,6 +421,16 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 					return;
 				}
 
+				// Before the handle exists InvokeRequired is false on any thread, so the rows wait
+				// for the handle and are then added on its thread.
+				if ( !IsHandleCreated )
+				{
+					EventHandler Created = null;
+					Created = delegate { HandleCreated -= Created; ItemsLoaded( Result ); };
+					HandleCreated += Created;
+					return;
+				}
+
 				if ( InvokeRequired ) // make sure we are on the forms thread ( serialized events, etc )
 				{
 					TraceTopics.InteractionHistory.note( "ItemsLoaded (invoke)" );
@@ -460,6 +470,12 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 									}
 
 									m_dt.EndLoadData();
+
+									// Mono's DataGrid does not rebuild its rows on the reset that
+									// EndLoadData raises, so the grid is bound again (as 027 does
+									// after setting its table style).
+									base.DataGrid.DataSource = null;
+									base.DataGrid.DataSource = m_dt;
 								}
 							}
 						}

@@ -205,6 +205,10 @@ namespace PELMEDEX.ThinClient.Interactions
             _ToolStripButton.Text = Localization.LoadString("CONTACT_RESOLUTION_BUTTON_TOOLTIP_TEST");
             _ToolStripButton.Alignment = ToolStripItemAlignment.Left;
             _ToolStripButton.AutoSize = false;
+            // The renderer draws the arrow itself; Mono counts the default arrow in the width and
+            // moves a 16-pixel button to the overflow, and paints the image only when one is set.
+            _ToolStripButton.ShowDropDownArrow = false;
+            _ToolStripButton.Image = new Bitmap(16, 12);
             _ToolStripButton.MouseDown += new
                 MouseEventHandler(_ToolStripButton_MouseDown);
             _ToolStripButton.DropDownItemClicked += new

@@ -2495,6 +2495,12 @@ namespace PELMEDEX.ThinClient.Interactions
 			{
 				_interactionUpdateController.ClearAllUpdateQueues();
 
+				foreach (ListViewItem lvi in Items)
+				{
+					// Each row's contact-resolution toolstrip is a child of this list, so it goes with the row.
+					QueueListItem qli = lvi as QueueListItem;
+					if (qli != null) qli.RemovingListItem();
+				}
 				// The selection is notified only after the items are gone, so listeners see an
 				// empty selection.
 				Items.Clear(); // The ListItemCollection must handle removing the QueueListItems from their parents

@@ -116,6 +116,23 @@ namespace PELMEDEX.Tests.History
             plugin.Shutdown();
         }
 
+        [Fact] // job 4: history that comes back before the grid has a handle waits for it, then fills the grid once on its thread
+        public void HistoryWaitsForTheGridsHandle()
+        {
+            Started.Initialize();
+            using (var page = Plugin<ADockPageFactory>().Create(Description))
+            {
+                page.InitializeControl();
+                ((IConnManagerCallback)page.Controls[0]).NewConn();
+                for (int i = 0; i < 40; i++) { Application.DoEvents(); Thread.Sleep(25); }
+                Assert.Equal(0, Table(page).Rows.Count);
+                Assert.NotEqual(IntPtr.Zero, page.Handle);
+                Assert.True(Until(() => Table(page).Rows.Count >= 3));
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(25); }
+                Assert.Equal(Table(page).Rows.Count, Table(page).Rows.Cast<DataRow>().Select(r => r["CallID"]).Distinct().Count()); // loaded once
+            }
+        }
+
         [Fact] // job 1: a first-time user's dock area, once configured, gets the call history page from the started plug-in
         public void FirstTimersDockAreaGetsTheHistoryPage()
         {

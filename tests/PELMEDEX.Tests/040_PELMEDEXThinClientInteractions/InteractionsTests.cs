@@ -361,6 +361,25 @@ namespace PELMEDEX.Tests.Interactions
             Assert.True(Until(() => resolution.IsResolved && call["Eic_RemoteName"] == "Dan Doe"));
         }
 
+        [Fact] // job 12: with two contacts on the caller's number the row's drop-down lists both; the pick names the caller; the strip goes with the queue
+        public void ContactResolutionDropDownPicksOneOfTwoMatchesAndLeavesWithTheQueue()
+        {
+            string tn = "+1 317 555 0" + new Random().Next(300, 999);
+            StandInServer.Instance.UpdateContacts("Customers", new[] { "Ida", "Ivo" }.Select(n => new ServerContact { Fields = { { "FirstName", n }, { "LastName", "Inn" }, { "BusinessPhone", tn } } }));
+            var page = Page(new MyInteractions());
+            var lv = page.Controls.OfType<QueueListView>().Single();
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "", "Eic_RemoteTn", tn), other = Incoming(InteractionKind.Call, "User:alice", "", "Eic_RemoteTn", tn);
+            ToolStripDropDownButton button = null;
+            Assert.True(Until(() => { var i = lv.Items.OfType<QueueListItem>().FirstOrDefault(x => x.ID.ID == call.Id); button = i == null || i.ContactToolstrip == null ? null : (ToolStripDropDownButton)i.ContactToolstrip.Items[0]; return button != null && button.DropDownItems.Count == 2; }));
+            Assert.Equal(ToolStripItemPlacement.Main, button.Placement); // Mono moved it to the overflow: an empty 38x18 box opened
+            ToolStripItem second = button.DropDownItems[1];
+            second.PerformClick();
+            Assert.True(Until(() => call["Eic_RemoteName"] == second.Text), call["Eic_RemoteName"] + " / " + second.Text);
+            Assert.True(Until(() => lv.Controls.OfType<ContactResolutionToolStrip>().Count() == 1)); // the other call's
+            lv.TearDown(); // as a switch to another queue does
+            Assert.Empty(lv.Controls.OfType<ContactResolutionToolStrip>());
+        }
+
         [Fact] // job 13: the add-in API's watched interaction reads, writes and reports changes of the server's attributes
         public void AddInWatchedInteractionFollowsTheServer()
         {
