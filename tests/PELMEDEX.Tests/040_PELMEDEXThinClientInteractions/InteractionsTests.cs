@@ -194,8 +194,10 @@ namespace PELMEDEX.Tests.Interactions
                 f.Controls.OfType<TextBox>().Single().Text = "701";
                 ok.PerformClick();
             };
+            var park = Act(mine, call, "OrbitParkInteractionAction");
+            Assert.True(Until(() => park.Enabled));   // enabled once the call's capabilities have reached the page
             timer.Start();
-            Act(mine, call, "OrbitParkInteractionAction").PerformAction();
+            park.PerformAction();
             timer.Dispose();
             Assert.True(blankRefused);
             Assert.True(Until(() => call.State == "P" && call.Queues.Contains("Orbit:alice")));
