@@ -1,6 +1,6 @@
 // Stand-in for the vendor's "Cafe" designer shell (PELMEDEX.Cafe.*), the host of the process-automation modules 013 and 047:
-// the session service: the session with the server (stand-in), LoggingOut before the shell logs out, Disconnected
-// when the session goes down.
+// the session service: the session with the server (stand-in), and Disconnected when the session goes down
+// (LoggingOut is declared for the modules that listen to it; this shell has no log-out of its own).
 using System;
 using System.ComponentModel;
 using PELMEDEX.Cafe.Interface.Connection;
@@ -27,21 +27,5 @@ namespace PELMEDEX.Cafe.Shell
 
         public event EventHandler<CancelEventArgs> LoggingOut;
         public event EventHandler<ConnectionStateEventArgs> Disconnected;
-
-        /// <summary>Asks the listeners, then disconnects; false when one of them kept the session.</summary>
-        public bool LogOut()
-        {
-            CancelEventArgs args = new CancelEventArgs();
-            EventHandler<CancelEventArgs> handler = LoggingOut;
-            if (handler != null)
-            {
-                handler(this, args);
-            }
-            if (!args.Cancel)
-            {
-                Session.Disconnect();
-            }
-            return !args.Cancel;
-        }
     }
 }
