@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Builds every project of PELMEDEX.sln (and the native stand-ins) into out/, then runs the tests.
 # The main client's parts share process-wide state (the connection manager, the service locator, the
-# stand-in server), so each test namespace runs in a test host of its own.
+# stand-in server), so each test namespace runs in a test host of its own, with a home folder of its own
+# (Mono keeps the user's registry, where the client's local settings live, under the home folder).
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -12,7 +13,7 @@ spaces=$(dotnet test $proj -c Release --no-build -nologo --list-tests 2>/dev/nul
 passed=0 failed=0 rc=0
 for ns in $spaces; do
   set +e
-  out=$(xvfb-run -a dotnet test $proj -c Release --no-build -nologo --blame-hang-timeout 120s --filter "FullyQualifiedName~$ns" 2>&1)
+  out=$(HOME=$(mktemp -d) DOTNET_CLI_HOME=${DOTNET_CLI_HOME:-$HOME} xvfb-run -a dotnet test $proj -c Release --no-build -nologo --blame-hang-timeout 120s --filter "FullyQualifiedName~$ns" 2>&1)
   r=$?
   set -e
   echo "$out" | grep -E '^  Failed |Passed!|Failed!|Error Message|inactivity' || true

@@ -56,6 +56,8 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 		private DataTable m_dt = null;
 		private DataSet m_ds = null;
 		private DataView m_dv_id = null;
+		// The thread that makes the control: under Mono InvokeRequired is still false on other threads while its handle is being created.
+		private readonly System.Threading.Thread m_controlThread = System.Threading.Thread.CurrentThread;
 
 		private readonly TraceInteractionHistoryTopic Tracing = TraceTopics.InteractionHistory;
 
@@ -431,7 +433,7 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 					return;
 				}
 
-				if ( InvokeRequired ) // make sure we are on the forms thread ( serialized events, etc )
+				if ( InvokeRequired || System.Threading.Thread.CurrentThread != m_controlThread ) // make sure we are on the forms thread ( serialized events, etc )
 				{
 					TraceTopics.InteractionHistory.note( "ItemsLoaded (invoke)" );
 					AsyncCallback Callback = new AsyncCallback( this.ItemsLoaded );

@@ -95,6 +95,7 @@ namespace PELMEDEX.Tests.CallBand049
             var band = NewBand();
             string number = "555" + new Random().Next(1000, 9999);
             Dial(band, number);
+            typeof(PELMEDEX.Integrations.PlugIn.Windows.CallControl.CallBand).GetField("_lastDateTimePerformDialCalled", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(band, DateTime.Now); // the repeat within 350 ms, however long the first dial took
             Dial(band, number);
             var callerInfo = Strip(band).Items["callerInfo"];
             Assert.True(Until(() => callerInfo.Text == number && callerInfo.Enabled));
@@ -102,7 +103,7 @@ namespace PELMEDEX.Tests.CallBand049
             Assert.Single(CallsTo(band, number));
 
             var hold = (ClientActionButton)Strip(band).Items["actionHold"];
-            Assert.True(hold.Enabled && !hold.Checked);
+            Assert.True(Until(() => hold.Enabled) && !hold.Checked); // the call's capabilities may reach the band after its caller ID
             Click(Strip(band), "actionHold");
             Assert.True(Until(() => hold.Checked));
 
