@@ -190,6 +190,22 @@ namespace PELMEDEX.Tests.ThinFax
         }
 
         [Fact]
+        public void NewFaxHasAPageAndAnImportedImageAddsOne()
+        {
+            using (ViewForm v = new ViewForm(Connected()))
+            using (Bitmap b = new Bitmap(300, 200))
+            {
+                Call(v, "OnLoad", v, EventArgs.Empty);
+                ListBox pages = F<ListBox>(v, "_pageList");
+                Assert.Equal(1, pages.Items.Count);
+                b.SetResolution(96, 96);  // as a PNG loads
+                Type page = typeof(ViewForm).Assembly.GetType("PELMEDEX.ThinFax.MainForm.FaxImportPage");
+                Call(v, "AddImportPageToFax", Activator.CreateInstance(page, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { b }, null));
+                Assert.Equal(2, pages.Items.Count);
+            }
+        }
+
+        [Fact]
         public void PrintingRendersEveryPage()
         {
             using (ViewForm v = Open(Sample("print.tif")))

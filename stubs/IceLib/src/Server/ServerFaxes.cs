@@ -1,5 +1,5 @@
 // Stand-in server for the vendor client SDK (PELMEDEX.IceLib): the fax server. "Sending" keeps each envelope in the
-// sent-fax list (also written to <data file>.sentfaxes.xml) and moves it Queued -> Connecting -> Transmitting (a page a
+// sent-fax list (also written to <data file>.sentfaxes.xml, read back at start) and moves it Queued -> Connecting -> Transmitting (a page a
 // step) -> Successful, or Failed when the number has no digit; Updated reports each step. Cover pages, account codes and
 // fax settings come from the data file's <Fax> element.
 using System;
@@ -23,6 +23,7 @@ namespace PELMEDEX.IceLib.Server
         {
             Server = server;
             m_Timer = new Timer(delegate { Step(); });
+            Load();
         }
 
         public static ServerFaxes Instance { get { lock (s_Lock) return s_Instance ?? (s_Instance = new ServerFaxes(StandInServer.Instance)); } }
@@ -132,6 +133,27 @@ namespace PELMEDEX.IceLib.Server
         {
             EventHandler<FaxMonitorUpdateEventArgs> h = Updated;
             if (h != null) h(f, new FaxMonitorUpdateEventArgs(f.Status));
+        }
+
+        /// <summary>Takes back what an earlier process sent (and goes on with the unfinished); ids go on from the last.</summary>
+        private void Load()
+        {
+            if (!File.Exists(SentFaxesFile)) return;
+            try
+            {
+                foreach (XElement e in XDocument.Load(SentFaxesFile).Root.Elements("Envelope"))
+                {
+                    FaxEnvelope env = FaxXml.ReadEnvelope(e);
+                    ServerSentFax f = new ServerSentFax { UserId = (string)e.Attribute("user"), Envelope = env, PageCount = (int)e.Attribute("pages") };
+                    f.Status = new FaxStatus { EnvelopeId = (long)e.Attribute("id"), RecipientFax = env.Addressee.Fax, RecipientName = env.Addressee.Name, TimeSent = env.TimeSent,
+                        Code = (FaxStatusCode)Enum.Parse(typeof(FaxStatusCode), (string)e.Attribute("status")), PagesTransmitted = (int)e.Attribute("transmitted"), Details = (string)e.Attribute("details"),
+                        HoldingUntilTime = env.Schedule.Type == FaxDeliveryType.HoldUntil ? env.Schedule.Time : DateTime.MinValue };
+                    SentFaxes.Add(f);
+                    m_NextEnvelope = Math.Max(m_NextEnvelope, f.Status.EnvelopeId);
+                }
+            }
+            catch (IOException e) { Tracing.TraceException(e, "Reading " + SentFaxesFile); }
+            if (SentFaxes.Count > 0) m_Timer.Change(StepInterval, StepInterval);
         }
 
         private void Save()

@@ -10,7 +10,7 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
     {
         private bool m_FaxMonitoring;
 
-        /// <summary>Status changes of this user's sent faxes, while monitoring is on.</summary>
+        /// <summary>Status changes of this user's sent faxes, while monitoring is on (from the current status of each when it is enabled).</summary>
         public event EventHandler<FaxMonitorUpdateEventArgs> FaxMonitorUpdate;
 
         /// <summary>Sends the fax file (I3AF with its envelopes) as this session's user.</summary>
@@ -32,6 +32,9 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
                 ServerFaxes.Instance.Updated -= OnFaxUpdated;
                 if (enable) ServerFaxes.Instance.Updated += OnFaxUpdated;
                 m_FaxMonitoring = enable;
+                ServerSentFax[] sent;
+                lock (ServerFaxes.Instance.SentFaxes) sent = ServerFaxes.Instance.SentFaxes.ToArray();
+                if (enable) foreach (ServerSentFax f in sent) OnFaxUpdated(f, new FaxMonitorUpdateEventArgs(f.Status));
             }, completed, userState);
         }
 

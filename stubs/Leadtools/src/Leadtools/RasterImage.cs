@@ -69,7 +69,8 @@ namespace Leadtools
         internal static Bitmap Copy(Image image)
         {
             Bitmap b = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb);
-            b.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            // libgdiplus reports 0 dpi for a new bitmap (or a file without one) where GDI+ reports 96
+            b.SetResolution(image.HorizontalResolution > 0 ? image.HorizontalResolution : 96, image.VerticalResolution > 0 ? image.VerticalResolution : 96);
             using (Graphics g = Graphics.FromImage(b)) g.DrawImage(image, 0, 0, image.Width, image.Height);
             return b;
         }
