@@ -344,8 +344,11 @@ namespace PELMEDEX.Tests.Interactions
             StandInServer.Instance.Pickup(call.Id, "alice");
             RequestHelp.ShowCommonForm(new Interaction(call.Id));
             var form = Application.OpenForms.OfType<RequestHelp>().Single();
+            var send = Named<Button>(form, "_btOK").Bounds; // Send and Cancel lay in the cut-off part, under the description box
+            Assert.True(form.ClientRectangle.Contains(send) && !send.IntersectsWith(Named<TextBox>(form, "_textDescription").Bounds), send.ToString());
             Named<TextBox>(form, "_textDescription").Text = "Caller wants a refund";
             Named<Button>(form, "_btOK").PerformClick();
+            Assert.False(Named<TextBox>(form, "ResponseTextBox").Bounds.IntersectsWith(Named<Button>(form, "CloseButton").Bounds)); // grown over Close
             Assert.True(Until(() => call["Eic_HelpRequested"] == "alice: Caller wants a refund"));
             AddToFile("HelpResponses", "<HelpResponse user='alice' supervisor='carol' willHelp='true' text='On my way' />");
             Assert.True(Until(() => All(form).OfType<ThinClient.Interactions.Assistance.SupervisorResponseComboBox>()
