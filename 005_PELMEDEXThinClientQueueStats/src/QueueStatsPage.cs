@@ -730,6 +730,9 @@ namespace PELMEDEX.ThinClient.QueueStats
 				// The name leaves the combo box only after its panel exists. The order is then
 				// saved, so the new panel is kept across sessions.
 				this._cbQueues.Items.Remove( workgroup );
+				// Mono's Remove raises the selection change before the item goes, so the handler
+				// may select it again: the stale selection is cleared here.
+				this._cbQueues.SelectedIndex = -1;
 				ResetQueueComboxIndex();
 
 				this.SavePanelsPosition();

@@ -207,7 +207,7 @@ namespace PELMEDEX.Integrations.PlugIn.GreatPlains
 						bFirstEntry = true;
 						numEntries++;
 					}
-					else if (record.IndexOf("onexus Call Control") > 0)
+					else if (record.IndexOf("Minevel Call Control") >= 0)
 					{
 						outlines.RemoveAt(outlines.Count-1);
 						numEntries -= 1;

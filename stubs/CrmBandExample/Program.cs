@@ -1,8 +1,7 @@
 // Example host of the Microsoft CRM band: plays the Windows taskbar (the shell) that hosts the desk band, in a small window,
-// while the client runs. Usage: CrmBandExample [caller number] [contact|activity]
-//   Registers the band as the shell would, shows it, prints the band's state (connected, licence, CRM settings), then - the
-//   licence check being refused by the stand-in server - passes the caller number to the band as the client would for a
-//   licensed band, and clicks the "Show Contact/Lead" or "New Activity" button.
+// while the client runs. Usage: CrmBandExample
+//   Registers the band as the shell would, shows it and prints the band's state (connected, licence, CRM settings). The
+//   stand-in server refuses the band's licence, so the client passes the band no caller: the band stops there.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -35,15 +34,6 @@ static class Program
         Console.WriteLine("licensed: {0}", Field<bool>(band, "m_bLicenseOK"));
         Console.WriteLine("CRM server: '{0}', organization '{1}', info button enabled: {2}", CAppContext.AppContext.CRMConfig.CRMServerName,
             CAppContext.AppContext.CRMConfig.CRMOrganizationName, Field<ToolStripButton>(band, "_btnInfo").Enabled);
-        if (args.Length > 0)
-        {
-            ToolStripButton show = Field<ToolStripButton>(band, "_btnShowContactLead"), act = Field<ToolStripButton>(band, "_btnNewCRMActivity");
-            band.UpdateCallerID(args[0], string.Empty);
-            Until(() => show.Enabled, 5);
-            Console.WriteLine("caller '{0}': contact '{1}', lead '{2}', button '{3}' enabled {4}", args[0], Field<string>(band, "m_curCRMcontactID"),
-                Field<string>(band, "m_curCRMleadID"), show.Text, show.Enabled);
-            if (args.Length > 1 && show.Enabled) (args[1] == "activity" ? act : show).PerformClick();
-        }
         Until(() => false, 3);
         CallControl.Unregister(typeof(CallControl));
         taskbar.Close();

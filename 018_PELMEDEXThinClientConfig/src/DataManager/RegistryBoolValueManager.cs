@@ -42,6 +42,13 @@ namespace PELMEDEX.ThinClient.Config.DataManager {
 		
 		}//ValidateValue
 
+		/// <summary>
+		/// The bool is saved as its text, the kind declared above.
+		/// </summary>
+		public override bool SaveCurrentValue(ISettingInfo SettingInfo, object CurrentValue) {
+			return base.SaveCurrentValue(SettingInfo, Convert.ToString(CurrentValue));
+		}//SaveCurrentValue
+
 		
 		/// <summary>
 		/// Value keeps DefaultValue when loading fails or throws.

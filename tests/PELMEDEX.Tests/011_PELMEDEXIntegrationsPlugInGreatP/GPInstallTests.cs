@@ -17,13 +17,14 @@ namespace PELMEDEX.Tests.GPInstall011
 
         static GPInstall Installer() { return new GPInstall { Context = new InstallContext(null, new string[0]) }; }
 
-        [Fact] // jobs 1, 2, 3: the host's folder from HKLM; install adds the product and its dictionaries to dynamics.set (COM registration: refused by Mono); uninstall takes the dictionaries out
+        [Fact] // jobs 1, 2, 3: the host's folder from HKLM; install adds the product and its dictionaries to dynamics.set (COM registration: refused by Mono); uninstall takes them out again
         public void InstallAndUninstallEditTheHostsDictionarySet()
         {
             string folder = Path.Combine(Path.GetTempPath(), "pelmedex-gp-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string set = Path.Combine(folder, "dynamics.set");
-            File.WriteAllLines(set, new[] { "1", "0", "Microsoft Dynamics GP", "Windows", ":C:Program Files/GP/Dynamics.dic" });
+            string[] before = { "1", "0", "Microsoft Dynamics GP", "Windows", ":C:Program Files/GP/Dynamics.dic" };
+            File.WriteAllLines(set, before);
             using (RegistryKey install = Registry.LocalMachine.CreateSubKey(Key + @"\Install")) install.SetValue("AppPath", folder);
             try
             {
@@ -38,9 +39,7 @@ namespace PELMEDEX.Tests.GPInstall011
                 if (Type.GetType("Mono.Runtime") != null) Assert.IsType<NotImplementedException>(failure); // RegistrationServices
 
                 failure = Record.Exception(() => Installer().Uninstall(new Hashtable()));
-                lines = File.ReadAllLines(set);
-                Assert.Equal("1", lines[0]);
-                Assert.DoesNotContain(lines, l => l.Contains("4363.DIC") || l.EndsWith("/MINEVEL.DIC"));
+                Assert.Equal(before, File.ReadAllLines(set));   // the count, the product line and the dictionaries go
                 if (Type.GetType("Mono.Runtime") != null) Assert.IsType<NotImplementedException>(failure);
             }
             finally { Registry.LocalMachine.DeleteSubKeyTree(Key, false); }

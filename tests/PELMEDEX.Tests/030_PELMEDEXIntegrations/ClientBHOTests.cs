@@ -134,7 +134,7 @@ namespace PELMEDEX.Tests.ClientBHO030
             Assert.Equal("no number here", none);
         }
 
-        [Fact] // job 6: the client's settings dialog gets the helper object's page (label, icons, the setting's registry value)
+        [Fact] // job 6: the client's settings dialog gets the helper object's page (label, icons); its ticked check box saves the registry value
         public void ConfigPluginOffersSettingPage()
         {
             var identity = new ClientBHOIdentity();
@@ -142,7 +142,17 @@ namespace PELMEDEX.Tests.ClientBHO030
             Assert.Equal("Internet Explorer", ClientBHOConfigSettingPage.PageLabel);
             Assert.Equal(32, ClientBHOConfigSettingPage.Icon32.Width);
             using (var page = new ClientBHOConfigSettingPage())
+            {
                 Assert.NotEqual(IntPtr.Zero, page.Handle);
+                var cb = (PELMEDEX.ThinClient.Config.I3SettingCheckBox)page.Controls.Find("useRegularExpressionMatch", true).Single();
+                cb.LoadInitialValue();
+                cb.Checked = !cb.Checked;
+                Assert.True(cb.SaveCurrentValue());
+                bool saved;
+                Assert.True(PELMEDEX.ThinClient.Config.DataManager.RegistryBoolValueManager.LoadValue(WindowsHelpersConfig.INTERACTION_CLIENT_INTEGRATION_REGISTRY_KEY,
+                    PELMEDEX.Integrations.PlugIn.ClientBHO.ClientBHO.RegistryUseRegularExpressionValue, !cb.Checked, out saved));
+                Assert.Equal(cb.Checked, saved);
+            }
         }
 
         [Fact] // jobs 7, 8: registration lists the helper object for the browser; install-time COM registration (refused by Mono); dependent DLLs resolve
