@@ -440,7 +440,7 @@ namespace PELMEDEX.LogViewer {
             string Data = string.Empty;
 
             if ( msg.msg_type() != EMsgType.msg_type_control )
-                Data = msg.trace_level().ToString();
+                Data = ((int)msg.trace_level()).ToString();
 
             return Data;
         }

@@ -26,7 +26,7 @@ public class i3trace_dotnet_reader_interop {
   }
 
   /// <summary>
-  /// Replaces each {} of the format with the next value of data, whose values are separated by '\0'.
+  /// Replaces each {} of the format with the next value of data and each {n} with value n (values separated by '\0'); values with no place follow the text.
   /// </summary>
   public static string expand_format_message(string formatMsg, string dataMsg) {
     string ret = i3trace_dotnet_reader_interopPINVOKE.expand_format_message(formatMsg, dataMsg);

@@ -74,10 +74,15 @@ static string expand(const string &fmt, const string &data) {
     if (b < data.size()) vals.push_back(data.substr(b));
     string r;
     size_t n = 0;
+    std::vector<bool> used(vals.size());
     for (size_t i = 0; i < fmt.size(); i++) {
-        if (fmt[i] == '{' && i + 1 < fmt.size() && fmt[i + 1] == '}' && n < vals.size()) { r += vals[n++]; i++; }
+        size_t e = fmt[i] == '{' ? fmt.find('}', i) : string::npos, k = n;
+        string d = e == string::npos ? "" : fmt.substr(i + 1, e - i - 1);
+        if (!d.empty()) k = d.find_first_not_of("0123456789") == string::npos ? strtoul(d.c_str(), nullptr, 10) : vals.size();
+        if (e != string::npos && k < vals.size()) { r += vals[k]; used[k] = true; n += d.empty(); i = e; }
         else r += fmt[i];
     }
+    for (size_t k = 0; k < vals.size(); k++) if (!used[k]) r += (r.empty() ? "" : " ") + vals[k];  // data items with no place
     return r;
 }
 static bool parseNum(const string &v, uint64_t &out) {
@@ -127,7 +132,6 @@ struct Log {
     string app() const { for (auto &h : hdr) if (h.first == "app") return h.second; return ""; }
     const std::pair<string, int> *topic(uint32_t h) const { for (auto &t : topics) if (t.first == h) return &t.second; return nullptr; }
 };
-static std::map<string, int> g_srcIds;
 
 // Reads the complete lines added since the last read; false when the file cannot be read.
 static bool readMore(Log &L) {
@@ -430,7 +434,7 @@ static string topicName(const Msg &m) {
 }
 static bool topicIs(const Msg &m, const string &name) {
     string t = topicName(m);
-    return name == t || (m.log && name == m.log->app() + "::" + t);
+    return name == t || name == "*:" + t || (m.log && (name == m.log->app() + "::" + t || name == m.log->app() + ":" + t));
 }
 static const string *attrValue(const Msg &m, const string &name) {
     for (auto &c : m.e.ctx) if (c.first < (int)g_attrs.size() && g_attrs[c.first].name == name) return &c.second;
@@ -976,9 +980,6 @@ E void LogReader_open_log(H *h, const char *file, Props *) {
     string first;
     if (!in || !std::getline(in, first)) { raise(1, string("Unable to open the log file ") + file); return; }
     if (first.compare(0, 12, "I3TRACELOG\t1") != 0) { raise(0, string("Not a trace log: ") + file); return; }
-    auto id = g_srcIds.find(L->path);
-    if (id == g_srcIds.end()) { int n = (int)g_srcIds.size() % 256; id = g_srcIds.emplace(L->path, n).first; }
-    L->src = id->second;
     readMore(*L);
     r->log = L;
     r->bms.clear();
@@ -990,7 +991,7 @@ E char *LogReader_filename(H *h) { LogReader *r = LR(h); return dup(r && r->log 
 E Vec *LogReader_registered_sources() { Vec *v = new Vec; Rec r; r.s[0] = "PELMEDEX trace logs"; r.s[1] = ".ininlog"; v->r.push_back(r); return v; }
 E H *new_MergingLogReader() { return new H(std::make_shared<MergingReader>()); }
 static MergingReader *MR(H *h) { return h && *h ? dynamic_cast<MergingReader *>(h->get()) : nullptr; }
-E void MergingLogReader_set_sources(H *h, Vec *v) { LOCK if (MergingReader *m = MR(h)) { m->src.clear(); if (v) for (auto &p : v->p) if (RD(&p)) m->src.push_back(p); } }
+E void MergingLogReader_set_sources(H *h, Vec *v) { LOCK if (MergingReader *m = MR(h)) { m->src.clear(); if (v) for (auto &p : v->p) if (RD(&p)) m->src.push_back(p); std::vector<LogReader *> l; m->logs(l); for (size_t i = 0; i < l.size(); i++) l[i]->log->src = (int)(i % 256); } }
 E void MergingLogReader_close(H *h) { LOCK if (MergingReader *m = MR(h)) for (auto &s : m->src) LogReader_close(&s); }
 E Vec *MergingLogReader_get_log_time_offsets(H *h) {
     LOCK Vec *v = new Vec;
@@ -1029,7 +1030,7 @@ E int ILogReader_bookmark(H *h, Msg *m, Rec *bm) { if (!m || !bm) return 0; bm->
 E int ILogReader_seek_timestamp(H *h, Rec *ts, Msg *m, Rec *ctl) {
     R(h) 0; }
     if (!ts || !m) return 0;
-    return r->at(r->after({ts->u[0], -1, 0}, *m, ctl), *m);
+    return r->at(r->after({ts->u[0], -1, 0}, *m, ctl) || r->before({ts->u[0], -1, 0}, *m, ctl), *m);
 }
 E int ILogReader_seek_bookmark(H *h, Rec *bm, Msg *m, Rec *ctl) { R(h) 0; } return bm && m && r->at(r->seekBm(*bm, *m, ctl), *m); }
 static std::vector<LogReader *> logsOf(Reader *r) { std::vector<LogReader *> v; if (r) r->logs(v); return v; }

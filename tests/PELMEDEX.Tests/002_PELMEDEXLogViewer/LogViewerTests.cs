@@ -268,6 +268,16 @@ namespace PELMEDEX.Tests.LogViewer
             Assert.Equal(2, Configuration.Load().logWindowConfig.AutoRefreshInterval);
         }
 
+        [Fact] // job 2: the Level column shows the trace level in decimal
+        public void LevelColumnShowsTheNumber()
+        {
+            using (MDIMainForm f = Viewer())
+            {
+                LogWindow w = Drop(f, WriteLog("LevelApp"));
+                Assert.Equal("60", Call(w, "RenderLogColumnTextTraceLevel", Rows(w)[0]));
+            }
+        }
+
         [Fact] // job 3: filter undo/redo, a new filter drops the redo states
         public void FilterHistoryUndoRedo()
         {

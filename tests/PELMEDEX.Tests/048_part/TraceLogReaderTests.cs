@@ -168,6 +168,31 @@ namespace PELMEDEX.Tests.Part048
             Assert.Equal(new[] { "Work:40" }, All(Filtered(reader, new LogFilterOperatorOr(new LogFilterOnTraceLevel(20), disabled))));
         }
 
+        [Fact] // the viewer names topics "Subsystem:Topic"; its topic dialog offers '*' for the subsystem
+        public void TopicFiltersTakeTheViewersNames()
+        {
+            Assert.Equal(new[] { "Query:30", "Secret:60" }, All(Filtered(reader, new LogFilterOnTopicName(new StringVector_t { "App:Db" }))));
+            Assert.Equal(new[] { "Query:30", "Secret:60" }, All(Filtered(reader, new LogFilterOnTopicName(new StringVector_t { "*:Db" }))));
+        }
+
+        [Fact] // a new filter is seeked to the selected row's time: a match above it is found when none lies below
+        public void SeekTimestampFallsBackToTheLastMatchBefore()
+        {
+            var msg = new LogMessage();
+            Assert.True(Filtered(reader, new LogFilterOnTraceLevel(20)).seek_timestamp(new MessageTimestamp(1005000000UL), msg, new ReaderControl()));
+            Assert.Equal(40u, msg.line_number());
+        }
+
+        [Fact] // exception(e) writes its text as a data item with no place; {0} places take the item by number
+        public void ExpandsNumberedPlacesAndUnplacedData()
+        {
+            File.AppendAllText(path, M(6, 7, "Net", 20, 0, 0, "Fail", 70, "", "", "{1} before {0}", "b\\0a\\0\\nTop Exception\\0"));
+            reader.refresh_log();
+            var msg = new LogMessage();
+            reader.seek_last(msg, null);
+            Assert.Equal("a before b \nTop Exception", msg.expand_format_message());
+        }
+
         [Fact]
         public void SavesAndLoadsFiltersAsXml()
         {
