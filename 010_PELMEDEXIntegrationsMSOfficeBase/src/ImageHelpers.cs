@@ -16,7 +16,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 	public class ImageHelpers
 	{
 		// Shared Member Variables
-		public static ConvertImage s_imageConverter = null;
+		public static ConvertImage s_imageConverter = new ConvertImage();
 		private static System.Drawing.Icon s_helpIcon = null;
 		
 		/// <summary>

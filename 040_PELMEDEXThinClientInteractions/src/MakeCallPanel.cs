@@ -394,6 +394,9 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			string sNumber = _cbNumber.Text;
 			_cbNumber.Text = "";
+			// Emptying the field selects the blank entry; Mono keeps that selection when the digits go in
+			// (Windows drops it), and MakeCall would dial the entry's empty number.
+			_cbNumber.SelectedIndex = -1;
 			// Setting SelectedText on an emptied field places the caret after the appended digits
 			// instead of resetting it to the start.
 			_cbNumber.SelectedText = sNumber + digits;

@@ -248,6 +248,19 @@ namespace PELMEDEX.Tests.Interactions
             }
         }
 
+        [Fact] // job 5: digits added to the make-call panel (as Outlook's recent calls add them) are dialled, not its blank entry
+        public void MakeCallPanelDialsTheDigitsAddedToIt()
+        {
+            var panel = new MakeCallPanel();
+            new Form { Controls = { panel } }.Show();
+            panel.NewConn();                                   // its recent numbers, after the blank entry
+            panel.AddDigits("+1 317 555 0166");
+            panel.MakeCall(null);
+            ServerInteraction call = null;
+            Assert.True(Until(() => (call = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i["Eic_RemoteTn"] == "+1 317 555 0166")) != null));
+            StandInServer.Instance.Disconnect(call.Id);
+        }
+
         [Fact] // job 6: the chat window shows what the visitor writes and sends the agent's answer
         public void ChatWindowShowsTheVisitorsTextAndSendsTheAnswer()
         {

@@ -1,6 +1,7 @@
 extern alias outlook;
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -73,6 +74,45 @@ namespace PELMEDEX.Tests.OutlookAddIn
                 Assert.True(OutlookRuntime.OCRuntime.OKToEnableLoginButton);
             }
             finally { OutlookRuntime.OCRuntime.BackgroundLoginAttemptComplete -= h; }
+        }
+
+        [Fact]
+        public void Login_TheLogInButtonShowsTheConnectDialogOnScreen_AndLogsInWithWhatIsTypedThere()
+        {
+            Outlook9.Explorer exp = s_app.Explorers.Add(s_app.GetNamespace("MAPI").GetDefaultFolder("Inbox"));
+            var ew = new OutlookRuntime.ExplorerWrapper(exp, true);
+            Rectangle shown = Rectangle.Empty;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dlg = Application.OpenForms.OfType<PELMEDEX.ThinClient.Login.ConnectDialog>().FirstOrDefault(f => f.Visible);
+                if (dlg == null) return;
+                timer.Stop();
+                shown = dlg.Bounds;
+                var conn = (PELMEDEX.ThinClient.Login.Connection)typeof(PELMEDEX.ThinClient.Login.ConnectDialog).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+                conn.BeginSetValues(); conn.WindowsAuthentication = false; conn.Username = "alice"; conn.Password = "alice"; conn.Workstation = "Station1"; conn.EndSetValues();
+                ((Button)dlg.AcceptButton).PerformClick();
+            };
+            LocalSettings.LocalStorageSubkey = @"alice\localhost";       // the background attempt chose the user's settings
+            try
+            {
+                s_addIn.EndNewConnection();
+                ew.SetupToolbars();
+                var login = (CommandBarButton)exp.CommandBars[OutlookRuntime.OCRuntime.MainToolbarName].Controls.Cast<CommandBarControl>().First();
+                timer.Start();
+                login.Execute();
+                for (DateTime end = DateTime.Now.AddSeconds(20); !ConnManager.Up && DateTime.Now < end; System.Threading.Thread.Sleep(20)) Application.DoEvents();
+                Assert.True(ConnManager.Up);
+                Assert.Equal("alice", ConnManager.User);
+                Assert.True(Screen.PrimaryScreen.Bounds.Contains(shown));    // not beside the hidden prime form
+            }
+            finally
+            {
+                timer.Dispose();
+                if (ConnManager.Up) ConnManager.Disconnect();
+                ew.Dispose();
+                LocalSettings.LocalStorageSubkey = OutlookRuntime.OCRuntime.DEFAULT_STORAGE_SUBKEY;
+            }
         }
 
         [Fact]

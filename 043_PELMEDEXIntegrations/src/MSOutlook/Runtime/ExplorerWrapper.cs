@@ -233,7 +233,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 					switch (Ctrl.Tag)
 					{
 						case TAG_LOGIN:
-							OCRuntime.RunConnectDialog(false);
+							OCRuntime.Instance.Connect(true);
 							break;
 						case TAG_NEW_CALL:
 							ShowNewCall();

@@ -51,6 +51,8 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 				ConnManager.SubscribeExtendedEvents(this);
 
 				s_clientCore = new PELMEDEX.ThinClient.MainForm.ClientCore(false);
+				// The settings editor of the first log-in (Connect shows it while no user's settings are in use).
+				s_docEditor = new PELMEDEX.ThinClient.DocEditor.DocEditor(String.Empty, true);
 				// The built-in product name until a login through the settings editor names another (the background login keeps it).
 				ConnManager.SetCustomParameters(GetCustomParameters(null));
 				s_callHistory = CallHistory.Instance();
