@@ -244,6 +244,7 @@ namespace PELMEDEX.Tests.ThinFax
             Connected();
             using (DirectoryContactSelector s = new DirectoryContactSelector())
             {
+                Assert.NotEqual(IntPtr.Zero, s.Handle);   // made as the program shows it, so the server's answers come back on its thread
                 ComboBox dirs = F<ComboBox>(s, "cmbDirectories");
                 Pump(() => dirs.Items.Count > 0);
                 dirs.SelectedItem = dirs.Items.Cast<object>().First(o => o.ToString() == "Customers");
