@@ -318,8 +318,8 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 					        // The folder "{category}s" and the relationship type "Flows" below
 					        // must stay in step with ExtractPackageParts, or import finds nothing.
 					        // Example: category Flow, name "My Flow", version 3 gives
-					        // "Flows\My%20Flow-v3.xml".
-					        string finalPart = string.Format(@"{0}s\{1}-v{2}.xml",
+					        // "Flows/My%20Flow-v3.xml".
+					        string finalPart = string.Format(@"{0}s/{1}-v{2}.xml",
 					                                         flowTypeDef.Category.ToString(),
 					                                         Uri.EscapeDataString(RemoveInvalidFilenameCharacters(member.Name)),
 					                                         member.Version);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using PELMEDEX.Cafe.Library.Modules;
 using PELMEDEX.Cafe.Shell;
+using PELMEDEX.IceLib;
 using PELMEDEX.IceLib.Connection;
 using PELMEDEX.ProcessAutomation.Forms.Runtime;
 
@@ -25,7 +26,20 @@ namespace CafeShellExample
             string password = commandLine.GetArgument("password") ?? user;
 
             Session session = new Session();
-            session.Connect(new SessionSettings(), new HostSettings(), new ICAuthSettings(user, password), new StationlessSettings());
+            try
+            {
+                session.Connect(new SessionSettings(), new HostSettings(), new ICAuthSettings(user, password), new StationlessSettings());
+            }
+            catch (IceLibException e)
+            {
+                // the shell reports a refused log-on and ends (on the console only when the run is to end by itself: -exit)
+                Console.Error.WriteLine("Log-on refused: " + e.Message);
+                if (!commandLine.ContainsArgument("exit"))
+                {
+                    MessageBox.Show(e.Message, "Process Automation Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                Environment.Exit(1);
+            }
 
             ModuleInit[] modules =
             {

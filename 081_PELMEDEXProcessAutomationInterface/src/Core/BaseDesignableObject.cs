@@ -161,7 +161,7 @@ namespace PELMEDEX.ProcessAutomation.Core
 
         #region Lists per kind of child
 
-        /// <summary>Registers the list that holds children of the container's kind.</summary>
+        /// <summary>Registers the list that holds children of the container's kind and validates again when it changes.</summary>
         protected void AddObjectListContainer(DesignableObjectListContainer container, IDesignableObjectList list)
         {
             if (container.Definition != null)
@@ -176,6 +176,7 @@ namespace PELMEDEX.ProcessAutomation.Core
             {
                 list.Parent = this;
             }
+            StartWatchingChildrenListForValidation(list);
         }
 
         public IDesignableObjectList GetObjectListForContainer(IDesignableObjectDefinition childDefinition)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Packaging;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -200,30 +199,33 @@ namespace PELMEDEX.Tests.Workspace
             WaitFor(() => ShellThread.Run(() => group.Views.Count(v => v.View is DesignerControllerHost) > before && explorer.FindNavItem(member.Id) != null));
         }
 
-        [Fact] // job 7: import a .paa package (the silent -import path: read the package, then publish)
-        public void ImportPaa_ReadsThePackagedFlowAndPublishIsRefusedForAnInvalidOne()
+        [Fact] // job 7: export a flow (File > Export, its save dialog answered), then import the .paa (the silent -import path: read the package, then publish)
+        public void ExportThenImportPaa_ReadsTheFlowBackAndPublishIsRefusedWithItsStatesError()
         {
             Designer();
-            WorkflowData flow = new WorkflowData("Test Imported Flow", "from a package");
-            flow.AddSubDesignableObject(new StateData("Arrived", string.Empty));
+            WorkspaceMember exported = NewFlow("Test Imported Flow");
+            exported.RevisionedDesignableObject.AddSubDesignableObject(new StateData("Arrived", string.Empty));
             string file = Path.Combine(Path.GetTempPath(), "hR-import-" + Guid.NewGuid().ToString("N") + ".paa");
-            using (Package package = Package.Open(file, FileMode.Create))
+            bool done = false;
+            s_Shell.BeginInvoke(new MethodInvoker(() => { ExportImport.Export(exported); done = true; }));
+            Form dialog = null;
+            WaitFor(() => (dialog = ShellThread.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Export"))) != null);
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+            s_Shell.BeginInvoke(new MethodInvoker(() =>
             {
-                PackagePart part = package.CreatePart(PackUriHelper.CreatePartUri(new Uri("WORKFLOWs/Test-v1.xml", UriKind.Relative)), "text/xml");
-                byte[] xml = DoXmlHelper.Serialize(flow, "urn:pelmedex:processautomation");
-                using (Stream stream = part.GetStream())
-                {
-                    stream.Write(xml, 0, xml.Length);
-                }
-                package.CreateRelationship(part.Uri, TargetMode.Internal, "Flows");
-            }
+                all(dialog).OfType<ComboBox>().First(c => c.Text.EndsWith(".paa")).Text = file;
+                all(dialog).OfType<Button>().First(c => c.Text.Replace("&", "") == "Save").PerformClick();
+            }));
+            WaitFor(() => done);
             List<IWorkspaceMember> imported;
             Assert.True(ExportImport.ImportPAA(file, out imported), "import");
             WorkspaceMember member = (WorkspaceMember)imported.Single();
             Assert.Equal("Test Imported Flow", member.Name);
-            Assert.Equal("Arrived", ((WorkflowData)member.RevisionedDesignableObject).StateList[0].Name);
+            Assert.Equal("Arrived", ((WorkflowData)member.RevisionedDesignableObject).StateList.Last().Name);
             Assert.False(member.Publish());                // the silent import publishes; a state without actions is refused
-            Assert.NotNull(ServerFlows.Instance.Get(flow.Id));
+            Assert.Contains("One or more states have errors.", member.Errors);
+            Assert.NotNull(ServerFlows.Instance.Get(member.Id));
             File.Delete(file);
         }
 
