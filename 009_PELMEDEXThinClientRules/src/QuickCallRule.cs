@@ -257,7 +257,7 @@ namespace PELMEDEX.ThinClient.Rules
                 if (string.IsNullOrEmpty(normalizedPhoneNumber))
                 {
                     TraceTopics.PersonalRules.error("Could not get phone number strings. Aborting");
-                    SendErrorToast(ruleName);
+                    SendErrorToast(string.Format(ruleName, remoteIdString));
                     return false;
                 }
 

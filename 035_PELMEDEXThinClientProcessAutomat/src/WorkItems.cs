@@ -255,20 +255,20 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 		{
             using (ScopeTrace trace = TraceTopics.ProcessAutomation.scope("WorkItems.CreateActions()"))
             {
-                base.NewAction(new ViewProcessDetailsAction(), ActionContext.Menu);
+                base.NewAction(new ViewProcessDetailsAction(), ActionContext.Menu | ActionContext.Toolbar);
 
                 // Pickup
                 PELMEDEX.ThinClient.Common.Action sep = base.NewAction(new SeparatorAction(), ActionContext.Toolbar);
-                PELMEDEX.ThinClient.Common.Action pickup = base.NewAction(new ScriptInteractionPickupAction(), ActionContext.Menu);
+                PELMEDEX.ThinClient.Common.Action pickup = base.NewAction(new ScriptInteractionPickupAction(), ActionContext.Menu | ActionContext.Toolbar);
                 sep.SubActions.Add(pickup);
 
                 // Remove interaction
-                PELMEDEX.ThinClient.Common.Action remove = base.NewAction(new RemoveFromQueueInteractionAction(), ActionContext.Menu);
+                PELMEDEX.ThinClient.Common.Action remove = base.NewAction(new RemoveFromQueueInteractionAction(), ActionContext.Menu | ActionContext.Toolbar);
                 sep.SubActions.Add(remove);
 
                 // Hold
                 PELMEDEX.ThinClient.Common.Action sep2 = base.NewAction(new SeparatorAction(), ActionContext.Toolbar);
-                PELMEDEX.ThinClient.Common.Action hold = base.NewAction(new ScriptCommandHoldAction(), ActionContext.Menu);
+                PELMEDEX.ThinClient.Common.Action hold = base.NewAction(new ScriptCommandHoldAction(), ActionContext.Menu | ActionContext.Toolbar);
                 sep2.SubActions.Add(hold);
             }
 		}
@@ -545,7 +545,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                         _AllWorkItemsRadioButton.Text = string.Format("{0}{1}", PELMEDEX.ThinClient.ProcessAutomation.Properties.Resources.MY_WORK_ITEMS_ALL, PELMEDEX.ThinClient.ProcessAutomation.Properties.Resources.NEW_WORK_ITEM_INDICATOR);
                         // The tab header is only rewritten when this control sits directly inside
                         // a TabPage of a TabControl.
-                        if (base.Parent.Parent != null && base.Parent.Parent is TabControl)
+                        if (base.Parent != null && base.Parent.Parent is TabControl)
                         {
                             ((TabPage)base.Parent).Text = string.Format("{0}{1}", _initialTabText, PELMEDEX.ThinClient.ProcessAutomation.Properties.Resources.NEW_WORK_ITEM_INDICATOR);
                         }
@@ -553,7 +553,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                     else
                     {
                         _AllWorkItemsRadioButton.Text = PELMEDEX.ThinClient.ProcessAutomation.Properties.Resources.MY_WORK_ITEMS_ALL;
-                        if (base.Parent.Parent != null && base.Parent.Parent is TabControl)
+                        if (base.Parent != null && base.Parent.Parent is TabControl)
                         {
                             ((TabPage)base.Parent).Text = _initialTabText;
                         }

@@ -1237,6 +1237,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
             // The add button stays enabled only when the add failed, so the user can correct the
             // input and retry.
             add.Enabled = (HandleAdd() == null);
+            if (!add.Enabled) { stringValue.Focus(); stringValue.SelectAll(); } // Windows moves the focus on from the disabled button to the box, its text selected; Mono leaves both where they were
         }
 
         /// <summary>

@@ -135,6 +135,22 @@ namespace PELMEDEX.Tests.Rules
             Assert.Equal("5551234567", p.ParameterValues.Single().Value);
         }
 
+        [Fact] // job 3: numbers added one after another to a number list are stored apart (the box kept the added number and the next was typed onto it)
+        public void NumberListTakesNumbersOneAfterAnother()
+        {
+            Rule r = NumberToVoicemail(Catalog.CreateDefaultCatalog(), "Screen three", "5550001");
+            object box = Activator.CreateInstance(typeof(Rule).Assembly.GetType("PELMEDEX.ThinClient.Rules.UI.RuleListBox"));
+            Form editor = (Form)Call(box, "GetEditorForParameterDef", r.Conditions[0].Def.ParameterDefs[0], "");
+            Parameter p = (Parameter)r.Conditions[0].AllParameters[0].Clone();
+            Call(editor, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditCondition, 0, p, "");
+            foreach (string typed in new[] { "5550002", "5550003" })
+            {
+                F<TextBox>(editor, "stringValue").SelectedText = typed; // a typed number takes the place of the selection
+                editor.GetType().GetMethod("add_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { null, EventArgs.Empty }); // the Add button's handler (not the Click event's)
+            }
+            Assert.Equal(new[] { "5550001", "5550002", "5550003" }, p.ParameterValues.Select(v => v.Value).ToArray());
+        }
+
         [Fact] // job 4: a stored rule with a blank exception keeps OK and Apply off, and the dialog says which rule and why
         public void InvalidStoredRuleCannotBeSaved()
         {
@@ -213,6 +229,26 @@ namespace PELMEDEX.Tests.Rules
                 box.BeginInvoke(new System.Action(() => box.DialogResult = DialogResult.No));
                 Assert.True(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says)));
                 Assert.Equal(broken, StandInServer.Instance.GetFile("alice", "PersonalRules.xml"));
+            }
+            finally
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != prime).ToList()) f.Close();
+                prime.Release();
+            }
+        }
+
+        [Fact] // job 7: a caller without a usable number: the error toast names the rule for the caller (it showed the unformatted "{0}")
+        public void QuickCallRuleWithoutANumberNamesTheRuleInItsErrorToast()
+        {
+            var prime = new Prime();
+            prime.Handle.ToString();
+            var unused = PELMEDEX.ThinClient.Alerting.Toaster.Instance;
+            Func<Control, bool> says = null;
+            says = c => c.Text.Contains("Always send Amy Ash to voicemail\" could not be made") || c.Controls.Cast<Control>().Any(says);
+            try
+            {
+                Assert.True(new AlwaysSendDirectlyToVoicemailQuickCallRule().Execute(null, "Amy Ash", ""));
+                Assert.True(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says)));
             }
             finally
             {

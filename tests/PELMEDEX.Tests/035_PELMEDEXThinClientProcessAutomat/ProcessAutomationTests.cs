@@ -223,6 +223,16 @@ namespace PELMEDEX.Tests.ProcessAutomationClient
             WaitFor(() => shown().Contains(claim.Id) && !shown().Contains(loan.Id));
         }
 
+        [Fact] // job 1: the tool bar offers the page's default buttons (they had joined only the menu); a page out of every dock zone takes an alert without a throw
+        public void MyWorkItemsToolbarHasItsButtonsAndAPageOutOfItsZoneTakesAlerts()
+        {
+            var page = new WorkItems(PageDescription.CreateWorkItemsPageDescription("alice"));
+            var bar = page.Controls.OfType<PELMEDEX.ThinClient.Common.ActionsToolStrip>().Single();
+            string[] want = { "PICKUP", "SendScriptHoldCommand", "VIEWPROCESSDETAILSACTION" }; // the saved defaults, laid out by the page once connected; Remove has no image, so no button
+            WaitFor(() => { try { return bar.Items.Cast<ToolStripItem>().Select(i => (i.Tag as PELMEDEX.ThinClient.Common.Action)?.ID).Take(3).SequenceEqual(want); } catch (InvalidOperationException) { return false; } });
+            typeof(WorkItems).GetMethod("ReconcileWorkItemCategoryGrouping", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, null); // as on an alert
+        }
+
         [Fact] // job 9: the toast of a work item whose process is already on screen (its started form) is cancelled, others pop
         public void ToastIsSuppressedForAProcessAlreadyOnScreen()
         {

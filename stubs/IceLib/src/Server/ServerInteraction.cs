@@ -27,6 +27,7 @@ namespace PELMEDEX.IceLib.Server
         {
             get { string v; return Attributes.TryGetValue(name, out v) ? v : string.Equals(name, "Eic_Capabilities", StringComparison.OrdinalIgnoreCase) ? Capabilities().ToString()
                 : string.Equals(name, "Eic_CallStateString", StringComparison.OrdinalIgnoreCase) ? StateString()
+                : Kind == InteractionKind.Call && (string.Equals(name, "Eic_RemoteAddress", StringComparison.OrdinalIgnoreCase) || string.Equals(name, "Eic_RemoteId", StringComparison.OrdinalIgnoreCase)) ? this["Eic_RemoteTn"] // a call's remote address and id: its number
                 : string.Equals(name, "Eic_UserQueueNames", StringComparison.OrdinalIgnoreCase) ? string.Join(",", Queues.FindAll(q => q.StartsWith("User:")).ConvertAll(q => q.Substring(5)).ToArray()) // the users whose queues hold it
                 : string.Empty; }
         }
