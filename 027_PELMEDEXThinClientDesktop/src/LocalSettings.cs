@@ -799,12 +799,23 @@ namespace PELMEDEX.ThinClient.Desktop
 			}
 
 			
-			/// <summary>
-			/// Returns 0 on failure.
-			/// </summary>
 			[ DllImport( "user32", EntryPoint="GetWindowPlacement")]
-			public static extern int GetWindowPlacement(int hwnd,
+			static extern int NativeGetWindowPlacement(int hwnd,
 				ref WINDOWPLACEMENT lpwndpl);
+
+			/// <summary>
+			/// Returns 0 on failure. Off Windows (no user32) the normal position is that of the form behind the handle.
+			/// </summary>
+			public static int GetWindowPlacement(int hwnd, ref WINDOWPLACEMENT lpwndpl)
+			{
+				if (Environment.OSVersion.Platform == PlatformID.Win32NT) return NativeGetWindowPlacement(hwnd, ref lpwndpl);
+				Form form = Control.FromHandle(new IntPtr(hwnd)) as Form;
+				if (form == null) return 0;
+				Rectangle r = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+				lpwndpl.rcNormalPosition.left = r.Left; lpwndpl.rcNormalPosition.top = r.Top;
+				lpwndpl.rcNormalPosition.right = r.Right; lpwndpl.rcNormalPosition.bottom = r.Bottom;
+				return 1;
+			}
 		}
 
 

@@ -234,7 +234,7 @@ namespace PELMEDEX.Tests.MainForm
         [Fact]
         public void IdleHibernationFiresAfterTheServersTimeout()
         {
-            EditData(r => { foreach (var p in r.Element("Parameters").Elements()) if ((string)p.Attribute("name") == "ClientPageSuspendDelay") p.SetAttributeValue("value", "1"); });
+            EditData(r => { foreach (var p in r.Element("Parameters").Elements()) if ((string)p.Attribute("name") == "ClientPageSuspendDelay") p.SetAttributeValue("value", "1"); else if ((string)p.Attribute("name") == "ClientPageSuspendEnabled") p.SetAttributeValue("value", "true"); });
             try
             {
                 Assert.True(Until(() => { string v; return ConnManager.ServerParameters.GetServerParameter("ClientPageSuspendDelay", out v) && v == "1"; }));
@@ -243,7 +243,7 @@ namespace PELMEDEX.Tests.MainForm
                 service.Hibernate += delegate { fired++; };
                 Assert.True(Until(() => fired == 1));
             }
-            finally { EditData(r => { foreach (var p in r.Element("Parameters").Elements()) if ((string)p.Attribute("name") == "ClientPageSuspendDelay") p.SetAttributeValue("value", "30"); }); }
+            finally { EditData(r => { foreach (var p in r.Element("Parameters").Elements()) if ((string)p.Attribute("name") == "ClientPageSuspendDelay") p.SetAttributeValue("value", "30"); else if ((string)p.Attribute("name") == "ClientPageSuspendEnabled") p.SetAttributeValue("value", "false"); }); }
         }
 
         [Fact]

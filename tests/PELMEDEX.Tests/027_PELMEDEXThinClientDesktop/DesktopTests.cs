@@ -145,6 +145,21 @@ namespace PELMEDEX.Tests.Desktop
         }
 
         [Fact]
+        public void FormPositionIsSavedAndRestored()
+        {
+            LocalSettings.LocalStorageSubkey = "alice@localhost";
+            string name = "DesktopTestForm" + Guid.NewGuid().ToString("N");
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(120, 90, 400, 300) })
+            using (var again = new Form())
+            {
+                form.Show();
+                LocalSettings.SaveFormPosition(form, name);
+                LocalSettings.LoadFormPosition(again, name);
+                Assert.Equal(form.Bounds, again.Bounds);
+            }
+        }
+
+        [Fact]
         public void MainWindowBaseIsTheSingletonForm()
         {
             var f = new Prime();

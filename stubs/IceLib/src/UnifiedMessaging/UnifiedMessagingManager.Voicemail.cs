@@ -16,7 +16,7 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
         public event EventHandler<VoicemailEventArgs> NewVoicemail;
         public event EventHandler<VoicemailEventArgs> VoicemailUpdated;
         public event EventHandler<VoicemailEventArgs> VoicemailDeleted;
-        /// <summary>A refresh has raised the events for every voicemail.</summary>
+        /// <summary>A refresh has raised the events for every voicemail, or a change from the server its event.</summary>
         public event EventHandler VoicemailUpdateCompleted;
 
         /// <summary>Reads the newest voicemails (up to maxMessages, -1 for all): NewVoicemail for those not cached yet,
@@ -67,6 +67,8 @@ namespace PELMEDEX.IceLib.UnifiedMessaging
                 }
             }
             RaiseVoicemail(h, m);
+            EventHandler completed = VoicemailUpdateCompleted;
+            if (completed != null) completed(this, EventArgs.Empty);
         }
 
         private void RaiseVoicemail(EventHandler<VoicemailEventArgs> handler, VoicemailMessage message)
