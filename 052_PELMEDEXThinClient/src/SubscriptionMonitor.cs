@@ -77,6 +77,7 @@ namespace PELMEDEX.ThinClient
                     foreach (Guid e in EventIDs)
                     {
                         m_Subscriptions.Add(e.ToString(), new ArrayList());
+                        EventSubscriber.GetSubscriptionPath(e);   // made before the watch starts: Mono watches a subdirectory made later only after a delay, and missed a subscriber's first file
                     }
                     CatalogCurrentSubscribers();
 
