@@ -30,7 +30,7 @@ namespace PELMEDEX.Tests.AutoStatus
             }
             Environment.SetEnvironmentVariable("PELMEDEX_DESKTOP", Desktop);
             if (ServiceLocator.Current == null) ServiceLocator.Initialize(new PELMEDEX.Tests.Desktop.Locator());
-            if (PrimeForm.Form == null) new PELMEDEX.Tests.Desktop.Prime().CreateControl();
+            if (PrimeForm.Form == null) Assert.NotEqual(IntPtr.Zero, new PELMEDEX.Tests.Desktop.Prime().Handle);   // the main window's handle, as the client has it: toasts from the server's threads are marshalled to it
             PELMEDEX.Tests.Desktop.DesktopTests.Connect();
             LocalSettings.LocalStorageSubkey = "alice@localhost";   // set at logon; the plug-in's settings are kept below it
             PluginManager.Instance().LoadPlugins();
