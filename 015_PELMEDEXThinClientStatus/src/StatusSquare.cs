@@ -28,6 +28,8 @@ namespace PELMEDEX.ThinClient.Status
 
 		private PeopleManager	_peopleManager;
 		private UserStatusList	_userStatusList;
+		// Mono's InvokeRequired is false on other threads while the handle is being made.
+		private readonly System.Threading.Thread _controlThread = System.Threading.Thread.CurrentThread;
 
 		#endregion
 
@@ -226,7 +228,7 @@ namespace PELMEDEX.ThinClient.Status
 		public void UpdateDisplay( PELMEDEX.IceLib.People.UserStatus userStatus )
 		{
 			// Keep control marshaling logic
-			if( this.InvokeRequired )
+			if( this.InvokeRequired || System.Threading.Thread.CurrentThread != this._controlThread )
 			{
 				// Finish refresh in native thread
 				UpdateDisplayDelegate del = this.UpdateDisplay;

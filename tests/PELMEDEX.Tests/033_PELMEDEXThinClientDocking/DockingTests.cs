@@ -170,7 +170,10 @@ namespace PELMEDEX.Tests.Docking
             using (Host(out area, "a"))
             {
                 var page = Page(area, "a", "p");
+                Cursor.Position = area.PointToScreen(new Point(area.Width + 10, area.Height + 10));
                 Assert.True(area.BeginDragOperation(page));
+                // the mouse is off the area: the drag's first tick hides the arrows it showed (and clears their feedback), later ticks leave them
+                for (int i = 0; i < 200 && Application.OpenForms.OfType<DockArrowForm>().Any(f => f.Visible); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(25); }
                 var arrows = area.DragDropArrowForm;
                 arrows.PerformDragVisualFeedback(arrows, new DragEventArgs(new DataObject(DockCore.TAB_DATA_ID, page), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None), DockStyle.Left);
                 Application.DoEvents();

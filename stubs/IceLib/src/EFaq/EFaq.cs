@@ -97,7 +97,7 @@ namespace PELMEDEX.IceLib.EFaq
                 m_Manager.Session.CheckSession();
                 string file = StandInServer.Instance.DataFile;
                 m_Watcher = new FileSystemWatcher(Path.GetDirectoryName(file), Path.GetFileName(file));
-                m_Watcher.Changed += delegate { try { Refresh(); } catch (IOException) { } };
+                m_Watcher.Changed += delegate { try { Refresh(); } catch (IOException) { } catch (System.Xml.XmlException) { } }; // a half-written file: its save raises Changed again
                 m_Watcher.EnableRaisingEvents = true;
                 Refresh();
             }

@@ -29,6 +29,13 @@ namespace PELMEDEX.IceLib.Server
         public Dictionary<string, XElement> Files = new Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
         public string Folder = string.Empty;
 
+        /// <summary>Reads the data file without locking it: a person's (or a test's) save while the server reads must not fail,
+        /// and Mono truncates the file before it reports the sharing violation. A half-written file throws; the save's own change event reads it again.</summary>
+        public static XDocument Read(string file)
+        {
+            using (FileStream s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)) return XDocument.Load(s);
+        }
+
         /// <summary>Reads the company from the data file's document; relative file names are taken from the file's folder.</summary>
         public static ServerData Parse(XDocument doc, string path)
         {

@@ -20,7 +20,7 @@ namespace PELMEDEX.IceLib.Server
     {
         public static List<ServerEFaqServer> Load(string file)
         {
-            return XDocument.Load(file).Root.Elements("EFaq").Elements("Server").Select(s => new ServerEFaqServer { Name = ServerData.A(s, "name"),
+            return ServerData.Read(file).Root.Elements("EFaq").Elements("Server").Select(s => new ServerEFaqServer { Name = ServerData.A(s, "name"),
                 Topics = s.Elements("Topic").Select(t => new ServerEFaqTopic { Name = ServerData.A(t, "name"),
                     Entries = t.Elements("Entry").Select(e => new ServerEFaqEntry { Id = ServerData.A(e, "id"), Question = ServerData.A(e, "question"), Answer = ServerData.A(e, "answer", e.Value) }).ToList() }).ToList() }).ToList();
         }

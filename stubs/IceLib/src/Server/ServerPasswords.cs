@@ -40,7 +40,7 @@ namespace PELMEDEX.IceLib.Server
         {
             for (int i = 0; ; i++)
             {
-                try { return XDocument.Load(Server.DataFile); }
+                try { return ServerData.Read(Server.DataFile); }
                 catch (IOException) { if (i > 10) throw; System.Threading.Thread.Sleep(100); }
             }
         }

@@ -68,7 +68,7 @@ namespace PELMEDEX.IceLib.Server
             XDocument doc = null;
             for (int i = 0; doc == null; i++)
             {
-                try { doc = XDocument.Load(DataFile); }
+                try { doc = ServerData.Read(DataFile); }
                 catch (IOException) { if (i > 10) throw; Thread.Sleep(100); }
             }
             Run(() => Merge(m_LastDoc == null ? new ServerData() : ServerData.Parse(m_LastDoc, DataFile), ServerData.Parse(doc, DataFile)));
