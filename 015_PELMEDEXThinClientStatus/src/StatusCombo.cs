@@ -39,6 +39,7 @@ namespace PELMEDEX.ThinClient.Status
 		private ReadOnlyCollection<StatusMessageDetails> _statuses;
 		private StatusMessageDetails _current;
 		private bool _filling;
+		private bool _reordering;
 
 		public StatusCombo()
 		{
@@ -247,7 +248,16 @@ namespace PELMEDEX.ThinClient.Status
 				s_mru.Remove(item.Status.Id);
 				s_mru.Insert(0, item.Status.Id);
 			}
-			if (!DroppedDown && _statuses != null) Rebuild();
+			if (DroppedDown || _statuses == null) return;
+			// The same status is selected again in the new order: no choice to tell (the status panel sent the selection again a
+			// second later, over a status set elsewhere meanwhile).
+			_reordering = true;
+			try { Rebuild(); } finally { _reordering = false; }
+		}
+
+		protected override void OnSelectedValueChanged(EventArgs e)
+		{
+			if (!_reordering) base.OnSelectedValueChanged(e);
 		}
 
 		protected override void OnDrawItem(DrawItemEventArgs e)
