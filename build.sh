@@ -16,7 +16,7 @@ for ns in $spaces; do
   out=$(HOME=$(mktemp -d) DOTNET_CLI_HOME=${DOTNET_CLI_HOME:-$HOME} xvfb-run -a dotnet test $proj -c Release --no-build -nologo --blame-hang-timeout 120s --filter "FullyQualifiedName~$ns" 2>&1)
   r=$?
   set -e
-  echo "$out" | grep -E '^  Failed |Passed!|Failed!|Error Message|inactivity' || true
+  echo "$out" | grep -E -A1 '^  Failed |Passed!|Failed!|Error Message|inactivity' | grep -v -E '^--$|^  Stack Trace:' || true
   p=$(echo "$out" | grep -o 'Passed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
   f=$(echo "$out" | grep -o 'Failed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
   passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
