@@ -51,6 +51,7 @@ namespace PELMEDEX.Tests.RemotingPlugin
             }
             if (ServiceLocator.Current == null) ServiceLocator.Initialize(new PELMEDEX.Tests.Desktop.Locator());
             Prime = new PopPrime();
+            Assert.NotEqual(IntPtr.Zero, Prime.Handle);   // the main window's handle, as the client has it: the remote calls are marshalled to it
             PELMEDEX.Tests.Desktop.DesktopTests.Connect();
             PluginManager.Instance().LoadPlugins();
             Started = PluginManager.Instance().GetObjectsByType(typeof(APluginTransition)).OfType<APluginTransition>().Single(o => o.GetType().Namespace == "PELMEDEX.Integrations");
