@@ -41,11 +41,13 @@ namespace PELMEDEX.ThinClient.Interactions
 		CustomButtons _customButtons;
 		readonly bool _isWorkItemsQueue;
 		readonly string _logicalQueue;
+		readonly System.Threading.SynchronizationContext _context;	// the UI thread's, for calls that come before the handle exists
 
 		#region Construction and Initalization
 
 		public QueueControl( string logicalQueue, string strProfileLocation )
 		{
+			_context = System.Threading.SynchronizationContext.Current;
 			_logicalQueue = logicalQueue;
 
 			string actualQueue;
@@ -736,11 +738,14 @@ namespace PELMEDEX.ThinClient.Interactions
 		public void CustomButtonsReady()
 		{
 			// The watcher can call back from a thread other than the UI thread. The call is posted
-			// to the UI thread because it rebuilds toolbar and menu items.
+			// to the UI thread because it rebuilds toolbar and menu items; before the handle exists
+			// BeginInvoke is not usable, so the UI thread's context is posted to instead.
 			if( InvokeRequired )
 			{
 				BeginInvoke( new MethodInvoker( CustomButtonsReady ) );
 			}
+			else if( !IsHandleCreated )
+				_context.Post( delegate { UpdateCustomButtonActions(); }, null );
 			else
 				UpdateCustomButtonActions();
 		}

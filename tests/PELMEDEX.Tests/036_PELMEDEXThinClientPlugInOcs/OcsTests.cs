@@ -86,9 +86,11 @@ namespace PELMEDEX.Tests.Ocs
             Watcher = new IceLibStatusWatcher(ConnManager.IceLibSession, ConnManager.User);
             Transition.GetType().GetField("m_LocalStatusWatcher", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Transition, Watcher);
             Watcher.StatusChanged += (EventHandler<LocalStatusChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<LocalStatusChangedEventArgs>), Transition, "OnICStatusChanged");
+            Watcher.StatusChanged += (s, e) => Told = e.NewStatus.Id;   // after the plug-in's handler: it has passed the status on to the IM client
             Watcher.EnableRaisingEvents = true;
         }
 
+        static volatile string Told;   // the last status of alice's that the watcher reported
         static string AliceStatus() { return Watcher.MyStatus == null ? null : Watcher.MyStatus.StatusMessageDetails.Id; }
 
         [Fact] // job 1: the licence check refuses the integration; behind it the IM client is started, checked and signed in
@@ -118,11 +120,11 @@ namespace PELMEDEX.Tests.Ocs
         public void ImStatusIsPushedBackToClient()
         {
             Integrate();
-            Assert.True(Until(() => AliceStatus() != null));
+            Assert.True(Until(() => Told != null));
             ImClient.Current.SetMyStatus(MISTATUS.MISTATUS_DO_NOT_DISTURB);
-            Assert.True(Until(() => AliceStatus() == "Do Not Disturb"));
+            Assert.True(Until(() => Told == "Do Not Disturb" && AliceStatus() == Told));
             ImClient.Current.SetMyStatus(MISTATUS.MISTATUS_ONLINE);
-            Assert.True(Until(() => AliceStatus() == "Available"));
+            Assert.True(Until(() => Told == "Available" && AliceStatus() == Told));
         }
 
         [Fact] // job 4: the IM client's ring sound is blanked and given back

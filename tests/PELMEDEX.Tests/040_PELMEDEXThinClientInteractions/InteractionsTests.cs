@@ -95,6 +95,13 @@ namespace PELMEDEX.Tests.Interactions
             Assert.True(Until(() => (found = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i[StandInServer.FileKeyAttribute] == key)) != null));
             return found;
         }
+        /// <summary>The client's interaction once its watch has the call's capabilities (the actions read them when bound, as to a listed call).</summary>
+        static Interaction Listed(ServerInteraction call)
+        {
+            var i = new Interaction(call.Id); string caps;
+            Assert.True(Until(() => ConnManager.Interactions.QueryWatchedAttribute(i, "Eic_Capabilities", out caps)));
+            return i;
+        }
         static T Named<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true).Single(); }
         /// <summary>The window's part (a control of 040's internal type) and its members.</summary>
         static IEnumerable<Control> All(Control root) { return new[] { root }.Concat(root.Controls.Cast<Control>().SelectMany(All)); }
@@ -144,7 +151,7 @@ namespace PELMEDEX.Tests.Interactions
             var park = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueParkAction"), true);
             var actions = new ThinClient.Common.ActionCollection { park };
             Internal("MonitoredQueueAction", "SetMonitoredQueue", actions, new MonitoredQueue { QueueType = MonitoredQueueType.User, QueueName = "bob" }, true);
-            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, new Interaction(call.Id));
+            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, Listed(call));
             Assert.True(Until(() => park.Enabled));
             park.PerformAction();
             Assert.True(Until(() => call.State == "P" && call.Queues.Contains("User:bob")));
@@ -154,7 +161,7 @@ namespace PELMEDEX.Tests.Interactions
             var parkRinging = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueParkAction"), true);
             actions = new ThinClient.Common.ActionCollection { transfer, parkRinging };
             Internal("MonitoredQueueAction", "SetMonitoredQueue", actions, new MonitoredQueue { QueueType = MonitoredQueueType.User, QueueName = "bob" }, true);
-            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, new Interaction(ringing.Id));
+            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, Listed(ringing));
             Assert.True(Until(() => transfer.Enabled));
             Assert.False(parkRinging.Enabled);
             transfer.PerformAction();
@@ -333,7 +340,7 @@ namespace PELMEDEX.Tests.Interactions
             {
                 Incoming(InteractionKind.Call, "User:alice", "Kim Kay", "Eic_ScreenPopName", "Paid");
                 ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Kim Kay", "Eic_ScreenPopName", "Crm", "Eic_ScreenPopData", @"Account = 42 | Note=a\|b");
-                Assert.True(Until(() => popped.Count > 0));
+                Assert.True(Until(() => { lock (popped) return popped.Count > 0; }));
                 Assert.Equal("42", popped[0]["account"]);
                 Assert.Equal("a|b", popped[0]["Note"]);
                 Assert.Equal("Kim Kay", popped[0]["Eic_RemoteName"]);
@@ -536,7 +543,7 @@ namespace PELMEDEX.Tests.Interactions
         public List<IDictionary<string, string>> Popped;
         public string Name { get; set; }
         public IEnumerable<string> AdditionalAttributes { get { return new[] { "Eic_RemoteName", "Account" }; } }
-        public void Pop(IDictionary<string, string> attributes) { Popped.Add(attributes); }
+        public void Pop(IDictionary<string, string> attributes) { lock (Popped) Popped.Add(attributes); }   // (on the monitor's thread)
     }
 
     [PELMEDEX.ThinClient.Attributes.RequiredLicense("I3_FEATURE_SCREENPOP")]
