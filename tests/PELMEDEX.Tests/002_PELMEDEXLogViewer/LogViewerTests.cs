@@ -225,7 +225,9 @@ namespace PELMEDEX.Tests.LogViewer
                 Drop(f, a);
                 OnDialog<snipper_dialog>(d => d.DialogResult = DialogResult.OK);
                 Click(f, "snipperToolStripMenuItem_Click");
-                Assert.Equal("broken", Rows(Window(f, a.Replace(".ininlog", "_snip.ininlog")))[2].expand_format_message());
+                LogWindow snip = Window(f, a.Replace(".ininlog", "_snip.ininlog"));
+                Pump(() => Rows(snip).Count > 2);   // (the rows load in steps)
+                Assert.Equal("broken", Rows(snip)[2].expand_format_message());
                 var menu = (ToolStripMenuItem)Field(f, "traceConfigToolStripMenuItem");
                 Click(f, "toolsMenu_DropDownOpening");
                 Assert.False(menu.Enabled);
