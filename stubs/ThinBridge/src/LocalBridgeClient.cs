@@ -1,5 +1,6 @@
 // Stand-in for the vendor bridge transport (PELMEDEX.ThinBridge): an in-process connection to a message server.
-// Requests are answered by IMessageServer.Answer on a pool thread; server events are delivered in order on one thread.
+// Requests are answered by IMessageServer.Answer on a pool thread; server events are delivered in order on one thread,
+// and a reply's callback runs after the events raised before it have been delivered.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -25,6 +26,7 @@ namespace PELMEDEX.ThinBridge
 		readonly IMessageServer m_Server;
 		readonly Queue<Message> m_Events = new Queue<Message>();
 		bool m_Delivering;
+		long m_Raised, m_Delivered;	// events queued, and events handed to the client
 
 		public LocalBridgeClient(IMessageServer p_Server)
 		{
@@ -45,7 +47,20 @@ namespace PELMEDEX.ThinBridge
 		public IAsyncResult BeginSendMessage(Message p_Request, AsyncCallback p_Callback, object p_State)
 		{
 			Func<Message, Message> send = SendMessage;
-			return send.BeginInvoke(p_Request, p_Callback, p_State);
+			// As on one connection, the reply reaches the client after the events the server sent before it.
+			AsyncCallback callback = p_Callback == null ? null : new AsyncCallback(r => { AfterEarlierEvents(); p_Callback(r); });
+			return send.BeginInvoke(p_Request, callback, p_State);
+		}
+
+		void AfterEarlierEvents()
+		{
+			lock (m_Events)
+			{
+				long raised = m_Raised;
+				// A handler that waits for this reply holds the delivery up: the reply then goes on after a second.
+				while (m_Delivered < raised)
+					if (!Monitor.Wait(m_Events, 1000)) break;
+			}
 		}
 
 		public Message EndSendMessage(IAsyncResult p_AsyncResult)
@@ -59,6 +74,7 @@ namespace PELMEDEX.ThinBridge
 			lock (m_Events)
 			{
 				m_Events.Enqueue(p_Event);
+				m_Raised++;
 				if (m_Delivering)
 					return;
 				m_Delivering = true;
@@ -80,6 +96,7 @@ namespace PELMEDEX.ThinBridge
 				EventHandler<BridgeMessageEventArgs> h = MessageReceived;
 				try { if (h != null) h(this, new BridgeMessageEventArgs(evt)); }
 				catch (Exception e) { System.Diagnostics.Trace.WriteLine("ThinBridge event handler failed: " + e); }
+				lock (m_Events) { m_Delivered++; Monitor.PulseAll(m_Events); }
 			}
 		}
 	}
