@@ -20,7 +20,7 @@ for ns in $spaces; do
   p=$(echo "$out" | grep -o 'Passed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
   f=$(echo "$out" | grep -o 'Failed: *[0-9]*' | grep -o '[0-9]*' | tail -1)
   passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
-  if [ $r -ne 0 ]; then rc=1; echo "$ns: test run failed"; fi
+  if [ $r -ne 0 ]; then rc=1; echo "$out" | grep -E -A1 'Reason:|crash occurred|All tests finished' | cut -c1-200; echo "$ns: test run failed"; fi
 done
 echo "$passed passed, $failed failed"
 exit $rc

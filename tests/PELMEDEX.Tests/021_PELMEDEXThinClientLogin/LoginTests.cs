@@ -73,6 +73,15 @@ namespace PELMEDEX.Tests.LoginUi
 
         protected static T Find<T>(Control c, string name) where T : Control { return (T)c.Controls.Find(name, true).Single(); }
 
+        /// <summary>The item on a status strip with a handle, as the main window has it: connection callbacks from other threads are posted to the strip's thread, and disposing the strip unsubscribes the item.</summary>
+        protected static StatusStrip OnStrip(ToolStripItem item)
+        {
+            var strip = new StatusStrip();
+            strip.Items.Add(item);
+            strip.Handle.ToString();
+            return strip;
+        }
+
         protected static T Open<T>() where T : Form { return Application.OpenForms.OfType<T>().LastOrDefault(); }
 
         protected static void EditData(Action<XElement> change)
@@ -195,23 +204,29 @@ namespace PELMEDEX.Tests.LoginUi
         [Fact]
         public void ConnectionIndicatorShowsTheServerAndOpensTheConnectDialogWhenDown()
         {
-            var item = new ConnectionStripItem();
-            Assert.True(Until(() => item.Text == "localhost"));
-            ConnManager.Disconnect();
-            Assert.True(Until(() => item.Text.StartsWith("Not connected")));
-            item.PerformClick();
-            Assert.NotNull(Open<ConnectDialog>());
-            Open<ConnectDialog>().Close();
+            using (var strip = OnStrip(new ConnectionStripItem()))
+            {
+                var item = strip.Items[0];
+                Assert.True(Until(() => item.Text == "localhost"));
+                ConnManager.Disconnect();
+                Assert.True(Until(() => item.Text.StartsWith("Not connected")));
+                item.PerformClick();
+                Assert.NotNull(Open<ConnectDialog>());
+                Open<ConnectDialog>().Close();
+            }
         }
 
         [Fact]
         public void StationIndicatorShowsTheStationAndOpensChangeStation()
         {
-            var item = new StationStripItem();
-            Assert.True(Until(() => item.Text == ConnManager.DocSettings.Workstation));
-            item.PerformClick();
-            Assert.NotNull(Open<ChangeStationDialog>());
-            Open<ChangeStationDialog>().Close();
+            using (var strip = OnStrip(new StationStripItem()))
+            {
+                var item = strip.Items[0];
+                Assert.True(Until(() => item.Text == ConnManager.DocSettings.Workstation));
+                item.PerformClick();
+                Assert.NotNull(Open<ChangeStationDialog>());
+                Open<ChangeStationDialog>().Close();
+            }
         }
     }
 }
