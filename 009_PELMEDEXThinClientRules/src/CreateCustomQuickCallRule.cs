@@ -41,7 +41,7 @@ namespace PELMEDEX.ThinClient.Rules
                     TraceTopics.PersonalRules.error("unable to create quick rule");
                     // localRule can be non-null even on failure, so its label is preferred when
                     // available.
-                    SendErrorToast(localRule == null ? InstanceRuleName : localRule.Label);
+                    SendErrorToast(localRule == null ? string.Format(InstanceRuleName, remoteId) : localRule.Label);
                     return;
                 }
 

@@ -12,6 +12,7 @@ public class AddInExample : IAddIn, IScreenPop
 {
     private readonly string _log = Path.Combine(Path.GetDirectoryName(typeof(AddInExample).Assembly.Location), "AddInExample.txt");
     private IServiceProvider _services;
+    private static readonly object _writing = new object();
     private IQueue _queue;
 
     public string Name { get { return "AddInExample"; } }
@@ -45,5 +46,6 @@ public class AddInExample : IAddIn, IScreenPop
 
     private T Get<T>() { return (T)_services.GetService(typeof(T)); }
 
-    private void Write(string line) { File.AppendAllText(_log, DateTime.Now.ToString("HH:mm:ss ") + line + Environment.NewLine); }
+    // The client raises the queue's events and the pops on several threads: one write at a time, so none finds the file open.
+    private void Write(string line) { lock (_writing) File.AppendAllText(_log, DateTime.Now.ToString("HH:mm:ss ") + line + Environment.NewLine); }
 }

@@ -432,8 +432,13 @@ static string topicName(const Msg &m) {
     auto t = m.log ? m.log->topic(m.e.topic) : nullptr;
     return t ? t->first : "";
 }
-static bool topicIs(const Msg &m, const string &name) {
+// A merged view names a topic after the first of its logs that has the topic's hash (topic_for_hash), so that name
+// selects the topic in every log, beside the name of the row's own program.
+static bool topicIs(Reader *r, const Msg &m, const string &name) {
     string t = topicName(m);
+    std::vector<LogReader *> v;
+    if (r) r->logs(v);
+    for (auto *l : v) if (l->log->topic(m.e.topic)) { if (name == l->log->app() + "::" + t || name == l->log->app() + ":" + t) return true; break; }
     return name == t || name == "*:" + t || (m.log && (name == m.log->app() + "::" + t || name == m.log->app() + ":" + t));
 }
 static const string *attrValue(const Msg &m, const string &name) {
@@ -510,8 +515,8 @@ static bool matchOne(const Filter *f, Reader *r, const Msg &m, Rec *ctl) {
     if (k == "thread_id") return has(f->nums, m.e.tid);
     if (k == "trace_level") return (uint64_t)m.e.level <= f->a;
     if (k == "trust_level") return 0 <= f->a;
-    if (k == "topic_name") { for (auto &s : f->strs) if (topicIs(m, s)) return true; return false; }
-    if (k == "topic_level") { for (auto &t : f->recs) if (topicIs(m, t.s[0])) return (uint64_t)m.e.level <= t.u[0]; return true; }
+    if (k == "topic_name") { for (auto &s : f->strs) if (topicIs(r, m, s)) return true; return false; }
+    if (k == "topic_level") { for (auto &t : f->recs) if (topicIs(r, m, t.s[0])) return (uint64_t)m.e.level <= t.u[0]; return true; }
     if (k == "file_and_line") { for (auto &t : f->recs) if (t.s[0] == m.e.file && t.u[0] == m.e.line) return true; return false; }
     if (k == "this_pointer") { const string *v = attrValue(m, "ThisPointer"); uint64_t n; return v && parseNum(*v, n) && has(f->nums, n); }
     if (k == "user_msgtype") return has(f->nums, (uint64_t)subtype(m.e));

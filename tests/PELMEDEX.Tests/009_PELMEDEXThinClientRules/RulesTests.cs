@@ -208,7 +208,7 @@ namespace PELMEDEX.Tests.Rules
         }
         class Prime : PrimeForm { public override void Exit() { } public override void Pop(PELMEDEX.ThinClient.Interaction i) { } public void Release() { DestroyHandle(); } }
 
-        static bool Pumped(Func<bool> done) { for (int n = 0; n < 200; n++) { Application.DoEvents(); if (done()) return true; Thread.Sleep(50); } return false; }
+        static bool Pumped(Func<bool> done, int times = 200) { for (int n = 0; n < times; n++) { Application.DoEvents(); if (done()) return true; Thread.Sleep(50); } return false; }
 
         [Fact] // job 7: stored rules that cannot be read, and No to going on without them: nothing is stored, an error toast says so (the client used to die of the throw)
         public void QuickCallRuleStopsWhenTheStoredRulesCannotBeRead()
@@ -249,6 +249,11 @@ namespace PELMEDEX.Tests.Rules
             {
                 Assert.True(new AlwaysSendDirectlyToVoicemailQuickCallRule().Execute(null, "Amy Ash", ""));
                 Assert.True(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says)));
+                Assert.True(new CreateCustomQuickCallRule().Execute(null, "Amy Ash", "")); // "Create a rule for this caller...": its second toast names the rule too
+                says = c => c.Text.Contains("Calls from Amy Ash\" could not be made") || c.Controls.Cast<Control>().Any(says);
+                Assert.True(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says)));
+                says = c => c.Text.Contains("{0}") || c.Controls.Cast<Control>().Any(says);
+                Assert.False(Pumped(() => Application.OpenForms.Cast<Form>().ToList().Any(says), 20));
             }
             finally
             {

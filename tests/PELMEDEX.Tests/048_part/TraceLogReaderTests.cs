@@ -175,6 +175,20 @@ namespace PELMEDEX.Tests.Part048
             Assert.Equal(new[] { "Query:30", "Secret:60" }, All(Filtered(reader, new LogFilterOnTopicName(new StringVector_t { "*:Db" }))));
         }
 
+        [Fact] // a merged view names a topic after the first log that has it: the row's topic in the viewer's menu selects the row, in both logs
+        public void MergedTopicNameSelectsTheTopicInEveryLog()
+        {
+            string other = Path.Combine(dir, "Other_2.ininlog");
+            File.WriteAllText(other, "I3TRACELOG\t1\nH\tapp\tOther\nT\t" + Fnv32("Db") + "\tDb\t80\n" + M(0, 9, "Db", 60, 0, 0, "Store", 70, "", "", "Saved", ""));
+            var second = new LogReader(ctx);
+            second.open_log(other, new LogProperties());
+            var merged = new MergingLogReader { sources = new ILogReaderVector_t { reader, second } };
+            var topic = new TraceTopic();
+            Assert.True(merged.topic_for_hash(Fnv32("Db"), topic));
+            Assert.Equal(new[] { "Store:70", "Query:30", "Secret:60" }, All(Filtered(merged, new LogFilterOnTopicName(new StringVector_t { topic.subsystem_name() + ":" + topic.topic_name() }))));
+            second.close();
+        }
+
         [Fact] // a new filter is seeked to the selected row's time: a match above it is found when none lies below
         public void SeekTimestampFallsBackToTheLastMatchBefore()
         {
