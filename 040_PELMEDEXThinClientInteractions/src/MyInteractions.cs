@@ -432,6 +432,9 @@ namespace PELMEDEX.ThinClient.Interactions
 
                             // It's important to set the parent of the control last to prevent lag.
                             currentButton.Parent = _ButtonPanel;
+                            // Windows pushes the button's bindings (name, image) when it is created; Mono only when its
+                            // BindingContext changes, which a button added to the never-shown panel does not get.
+                            currentButton.BindingContext = _ButtonPanel.BindingContext;
                         }
 
                         // After a contact is dropped, the new monitored queue for that user id is

@@ -182,6 +182,26 @@ namespace PELMEDEX.Tests.Interactions
             coach.PerformAction();
             Assert.True(Until(() => call["Eic_Monitors"] == "alice:Coach" && coach.Checked), "coaching: " + call["Eic_Monitors"] + " " + coach.Checked);
         }
+        [Fact] // job 3: a queue added to the monitored list shows on My Interactions' first shown panel as a button with its name and activity image
+        public void MonitoredQueueButtonShowsItsNameAndImageWhenThePanelFirstShows()
+        {
+            MonitoredQueuesEvents.Instance.ToString(); // the client's watch of alice's queue, as the main form starts it
+            Assert.True(Until(() => MonitoredQueuesData.Instance.MyInteractions != null));
+            var page = Page(new MyInteractions());
+            try
+            {
+                MonitoredQueuesData.Instance.CreateMonitoredQueue(MonitoredQueueType.Workgroup, "Sales"); // as Apply on Options > Monitored Queues
+                QueueActivityRadioButton sales = null;
+                Assert.True(Until(() => (sales = All(page).OfType<QueueActivityRadioButton>().FirstOrDefault(b => b.MonitoredQueue.QueueName == "Sales")) != null && sales.Visible));
+                Application.DoEvents();
+                Assert.Equal("Sales", sales.Text);
+                Assert.NotNull(sales.Image);
+            }
+            finally
+            {
+                foreach (var q in MonitoredQueuesData.Instance.GetMonitoredQueues().Where(q => q.QueueName == "Sales")) MonitoredQueuesData.Instance.SetActivation(q, false);
+            }
+        }
         [Fact] // job 1: Park in Orbit (a blank orbit name is refused) lists the call with its orbit on the Parked Calls page until it is picked up there
         public void ParkInOrbitShowsTheCallOnTheParkedCallsPageUntilPickedUp()
         {
