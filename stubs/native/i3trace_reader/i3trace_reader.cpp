@@ -432,14 +432,19 @@ static string topicName(const Msg &m) {
     auto t = m.log ? m.log->topic(m.e.topic) : nullptr;
     return t ? t->first : "";
 }
-// A merged view names a topic after the first of its logs that has the topic's hash (topic_for_hash), so that name
-// selects the topic in every log, beside the name of the row's own program.
-static bool topicIs(Reader *r, const Msg &m, const string &name) {
-    string t = topicName(m);
+// The log a topic is named after (topic_for_hash): the first of the reader's logs that has its hash.
+static const Log *namingLog(Reader *r, uint32_t hash) {
     std::vector<LogReader *> v;
     if (r) r->logs(v);
-    for (auto *l : v) if (l->log->topic(m.e.topic)) { if (name == l->log->app() + "::" + t || name == l->log->app() + ":" + t) return true; break; }
-    return name == t || name == "*:" + t || (m.log && (name == m.log->app() + "::" + t || name == m.log->app() + ":" + t));
+    for (auto *l : v) if (l->log->topic(hash)) return l->log.get();
+    return nullptr;
+}
+// "Subsystem:Topic" matches in the row's own program and in the log the reader names the topic after, so the name
+// a merged view offers on a row selects the topic in every log.
+static bool topicIs(Reader *r, const Msg &m, const string &name) {
+    string t = topicName(m);
+    auto in = [&](const Log *l) { return l && (name == l->app() + "::" + t || name == l->app() + ":" + t); };
+    return name == t || name == "*:" + t || in(m.log.get()) || in(namingLog(r, m.e.topic));
 }
 static const string *attrValue(const Msg &m, const string &name) {
     for (auto &c : m.e.ctx) if (c.first < (int)g_attrs.size() && g_attrs[c.first].name == name) return &c.second;
@@ -1062,7 +1067,7 @@ static int fillTopic(const Log *l, uint32_t hash, Rec *t) {
 }
 E uint32_t ILogReader_topic_count(H *h) { R(h) 0; } return (uint32_t)topicsOf(r).size(); }
 E int ILogReader_topic_at_idx(H *h, uint32_t i, Rec *t) { R(h) 0; } auto v = topicsOf(r); return i < v.size() && fillTopic(v[i].first, v[i].second, t); }
-E int ILogReader_topic_for_hash(H *h, uint32_t hash, Rec *t) { R(h) 0; } for (auto *l : logsOf(r)) if (fillTopic(l->log.get(), hash, t)) return 1; return 0; }
+E int ILogReader_topic_for_hash(H *h, uint32_t hash, Rec *t) { R(h) 0; } const Log *l = namingLog(r, hash); return l && fillTopic(l, hash, t); }
 static std::vector<int> attrsOf(Reader *r) {
     std::vector<int> v;
     for (auto *l : logsOf(r)) for (int a : l->log->attrs) if (!has(v, a)) v.push_back(a);
