@@ -95,11 +95,12 @@ namespace PELMEDEX.Tests.Interactions
             Assert.True(Until(() => (found = StandInServer.Instance.QueueContents("User:alice").FirstOrDefault(i => i[StandInServer.FileKeyAttribute] == key)) != null));
             return found;
         }
-        /// <summary>The client's interaction once its watch has the call's capabilities (the actions read them when bound, as to a listed call).</summary>
-        static Interaction Listed(ServerInteraction call)
+        /// <summary>The client's interaction once its watch has the call's capabilities (the actions read them when bound, as to a listed call), in the given state when one is given.</summary>
+        static Interaction Listed(ServerInteraction call, string state = null)
         {
-            var i = new Interaction(call.Id); string caps;
-            Assert.True(Until(() => ConnManager.Interactions.QueryWatchedAttribute(i, "Eic_Capabilities", out caps)));
+            var i = new Interaction(call.Id); string caps, now;
+            Assert.True(Until(() => ConnManager.Interactions.QueryWatchedAttribute(i, "Eic_Capabilities", out caps)
+                && (state == null || ConnManager.Interactions.QueryWatchedAttribute(i, "Eic_State", out now) && now == state)));
             return i;
         }
         static T Named<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true).Single(); }
@@ -151,7 +152,7 @@ namespace PELMEDEX.Tests.Interactions
             var park = (ThinClient.Common.Action)Activator.CreateInstance(asm.GetType("PELMEDEX.ThinClient.Interactions.MonitoredQueueParkAction"), true);
             var actions = new ThinClient.Common.ActionCollection { park };
             Internal("MonitoredQueueAction", "SetMonitoredQueue", actions, new MonitoredQueue { QueueType = MonitoredQueueType.User, QueueName = "bob" }, true);
-            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, Listed(call));
+            Internal("MonitoredQueueValidInteractionAction", "SetInteraction", actions, Listed(call, "C")); // the picked-up call: its state events come on another object
             Assert.True(Until(() => park.Enabled));
             park.PerformAction();
             Assert.True(Until(() => call.State == "P" && call.Queues.Contains("User:bob")));
