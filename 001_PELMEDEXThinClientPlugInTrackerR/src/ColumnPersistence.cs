@@ -58,8 +58,19 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
             // does not fire saves.
             _Profile = new CustomProfile(ConnManager.IceLibSession);
             InitializeDirectoryState();
-            InitializeGridColumns();
-            SubscribeForColumnChanges();
+            if (_DataGridView.InvokeRequired)
+            {
+                _DataGridView.BeginInvoke(new MethodInvoker(delegate
+                {
+                    InitializeGridColumns();
+                    SubscribeForColumnChanges();
+                }));
+            }
+            else
+            {
+                InitializeGridColumns();
+                SubscribeForColumnChanges();
+            }
         }
         #endregion
 
