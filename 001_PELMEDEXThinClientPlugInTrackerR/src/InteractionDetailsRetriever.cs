@@ -202,7 +202,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                     // on the worker thread, so a failed lookup surfaces here and is passed to
                     // listeners as the event's exception.
                     try { details = stateData.Delegate.EndInvoke(result); }
-                    catch (Exception x) { TraceTopics.RelatedInteractions.exception(x, "Caught an exception while calling EndInvoke on the state data delegate."); exceptionOccurred = true; OnRetrieveCompleted(null, null, x, false, result.AsyncState); }
+                    catch (Exception x) { TraceTopics.RelatedInteractions.exception(x, "Caught an exception while calling EndInvoke on the state data delegate."); exceptionOccurred = true; OnRetrieveCompleted(null, stateData.InteractionId, x, false, result.AsyncState); }
                     // The flag keeps listeners from being raised twice: once from the catch with
                     // the error and again with null details.
                     if (exceptionOccurred == false) { OnRetrieveCompleted(details, stateData.InteractionId, null, false, result.AsyncState); }
