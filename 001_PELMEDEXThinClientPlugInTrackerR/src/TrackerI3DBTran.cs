@@ -196,7 +196,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                                         //Survey Score Max 
                                         long parsedMaxScore = 0;
                                         long.TryParse(row[21].ToString(), out parsedMaxScore);
-                                        RelatedInteraction.SurveyScoreMin = parsedMaxScore;
+                                        RelatedInteraction.SurveyScoreMax = parsedMaxScore;
                                     }
                                     RelatedInteraction.ExternalParty = ExternalParty;
                                     RelatedInteraction.InternalParty = InternalParty;
