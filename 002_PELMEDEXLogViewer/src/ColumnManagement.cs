@@ -95,7 +95,7 @@ namespace PELMEDEX.LogViewer
             {
                // Unavailable columns are written too, so columns missing from the current log are
                // kept for later logs.
-               writer.WriteLine(@" <Column name='{0}' width='{1}'/>", col.m_name, col.m_width);
+               writer.WriteLine(@" <Column name='{0}' width='{1}'/>", System.Security.SecurityElement.Escape(col.m_name), col.m_width);
             }
 
             writer.WriteLine(@"</Columns>");
