@@ -348,7 +348,7 @@ namespace PELMEDEX.LogViewer
 					// attempt to resolve the type from the stringified representation of type data
 					Type t = Type.GetType(dataFormat);
 
-					if ((null != t) && (t.IsSubclassOf(typeof(IDisplayTreeNode))))
+					if ((null != t) && (typeof(IDisplayTreeNode).IsAssignableFrom(t)))
 					{
 						e.Effect = DragDropEffects.Move;
 						return;
@@ -374,7 +374,7 @@ namespace PELMEDEX.LogViewer
 					// attempt to resolve the type from the stringified representation of type data
 					Type t = Type.GetType(dataFormat);
 
-					if ((null != t) && (t.IsSubclassOf(typeof(IDisplayTreeNode))))
+					if ((null != t) && (typeof(IDisplayTreeNode).IsAssignableFrom(t)))
 					{
 						format = dataFormat;
 						break;
@@ -493,7 +493,7 @@ namespace PELMEDEX.LogViewer
 		{
 			// Clears the flag set on key-down and runs the same handler as the context menu by
 			// passing a throwaway menu item whose Tag is the tree.
-			if ((e.Control) && (e.KeyCode == Keys.C))
+			if ((e.Control || m_bEatKeys) && (e.KeyCode == Keys.C))
 			{
 				m_bEatKeys = false;
 
@@ -505,7 +505,7 @@ namespace PELMEDEX.LogViewer
 				return;
 			}
 
-			if ((e.Control) && (e.KeyCode == Keys.V))
+			if ((e.Control || m_bEatKeys) && (e.KeyCode == Keys.V))
 			{
 				m_bEatKeys = false;
 
