@@ -904,9 +904,8 @@ namespace PELMEDEX.LogViewer
         /// required to save the log
         public static string escape_csv(string input)
         {
-            // Only a comma or a double quote makes the field quoted. A newline inside the text is
-            // left unquoted.
-            if (input.IndexOfAny(new char[] { ',', '"' }) == -1)
+            // A comma, a double quote or a line break makes the field quoted.
+            if (input.IndexOfAny(new char[] { ',', '"', '\n', '\r' }) == -1)
             {
                 return input;
             }
@@ -1428,7 +1427,7 @@ namespace PELMEDEX.LogViewer
                     return null;
                 }
                 // restructure any `(a OR b OR ...) OR` nodes
-                if (logFilterOrCount > 1)
+                if (!(source is LogFilterOperatorAnd) && (logFilterOrCount > 1))
                 {
                     filter_optimize_combine_container(replacementOps, typeof(LogFilterOperatorOr));
                 }
