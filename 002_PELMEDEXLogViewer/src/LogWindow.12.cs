@@ -883,6 +883,7 @@ namespace PELMEDEX.LogViewer {
 			// row.
 			iter.MoveNext();
 
+			bool bScrollingDown = iScrollAmount > 0;
 			iScrollAmount = Math.Abs(iScrollAmount);
 			for(int i=0; i<iScrollAmount; i++)
 			{
@@ -893,11 +894,19 @@ namespace PELMEDEX.LogViewer {
 				lastCurrentItem = lm;
 			}
 
-			// If the top row did not move, the start of the loaded data was reached and a leading
-			// loading row is shown so earlier entries can be fetched.
+			// If the top row did not move, the edge of the loaded data in the scroll direction was
+			// reached and a loading row is shown there so more entries can be fetched.
 			if(lastCurrentItem.equals(m_firstVisibleMsg))
 			{
-				if(!IsShowingLeadingLoadingItem())
+				if(bScrollingDown)
+				{
+					if(!m_bShowTrailingLoadingRow)
+					{
+						m_bShowTrailingLoadingRow = true;
+						InvalidateAllItems();
+					}
+				}
+				else if(!IsShowingLeadingLoadingItem())
 				{
 					m_bShowLeadingLoadingRow = true;
 					if(IsShowingLeadingLoadingItem())
