@@ -181,7 +181,8 @@ namespace PELMEDEX.LogViewer
                     }
                   }
                   // in this case we transitioned a date boundary
-                  name.filename = foundifle;
+                  if (iHighestFound >= 0)
+                    name.filename = foundifle;
                 }
               }
             }
@@ -231,7 +232,10 @@ namespace PELMEDEX.LogViewer
           Replacement.Show();
         }
         else
+        {
           Replacement.Dispose();
+          return false;
+        }
       } 
       catch(Exception exception)
       {
