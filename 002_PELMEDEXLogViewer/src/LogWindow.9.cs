@@ -810,7 +810,7 @@ namespace PELMEDEX.LogViewer
 
                     // Only the first time column (type 4) is relabelled, and the loop stops there,
                     // so later time columns keep their old suffix.
-                    if (4 == colDef.m_type)
+                    if (colDef.m_usedInCurrentLog && (4 == colDef.m_type))
                     {
                         string strDescription = colDef.m_description;
 
@@ -895,10 +895,12 @@ namespace PELMEDEX.LogViewer
             // Rows are repainted for a new colour interval only when the coloured column is a time
             // column (type 4).
             if ((oldConfig.logWindowConfig.TimeColorInterval != newConfig.logWindowConfig.TimeColorInterval) &&
-                 (m_colToColor > -1))
+                 (m_colToColor > -1) &&
+                 (m_colToColor != COLUMN_COLOR_ON_REGEX_INDEX) &&
+                 (m_colToColor != COLUMN_COLOR_ON_FILTER_INDX))
             {
-                // The special regex and filter colour indexes are also non-negative and are used
-                // here as definition indexes.
+                // The special regex and filter colour indexes are excluded above, so only
+                // definition indexes are used here.
                 ColumnDef cd = (m_colInfo.col_definitions()[m_colToColor] as ColumnDef);
                 if (4 == cd.m_type)
                 {
