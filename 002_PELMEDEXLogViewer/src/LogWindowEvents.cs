@@ -596,7 +596,7 @@ namespace PELMEDEX.LogViewer
 
             InternalSelectedItemsChanged();
 
-            if (m_focusedMessage.equals(pre_focused_msg))
+            if (m_focusedMessage != null && m_focusedMessage.equals(pre_focused_msg))
             {
                 return;
             }
