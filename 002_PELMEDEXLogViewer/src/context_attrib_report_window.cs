@@ -713,11 +713,11 @@ namespace PELMEDEX.LogViewer
                 }
             }
 
-            // Closes and disposes the same reader the form holds. After one scan, a refresh reuses
-            // m_logReader in whatever state this left it.
+            // The reader the form holds (m_logReader) is left open so a refresh can reuse it. It
+            // is closed and disposed here only when the window is closing (Dispose cancels).
             try
             {
-                if (reader != null)
+                if (reader != null && m_readerControl.is_cancel_operation_set())
                 {
                     if (reader is LogReader)
                     {
@@ -742,7 +742,14 @@ namespace PELMEDEX.LogViewer
             // window handle is gone after the form closes.
             if (!IsDisposed)
             {
-                BeginInvoke(m_LogThreadExited, new object[] { this, EventArgs.Empty });
+                try
+                {
+                    BeginInvoke(m_LogThreadExited, new object[] { this, EventArgs.Empty });
+                }
+                catch (InvalidOperationException)
+                {
+                    // the window closed between the check and the call
+                }
             }
         }
         // end background thread worker function
@@ -1300,6 +1307,30 @@ namespace PELMEDEX.LogViewer
                 // Tells a running worker to stop. The worker checks this flag after each message,
                 // and the flag is also passed to the reader calls.
                 m_readerControl.cancel_operation();
+
+                // With no worker running, nothing else closes the reader the form holds.
+                try
+                {
+                    if (m_logReader != null && (m_workThread == null || !m_workThread.IsAlive))
+                    {
+                        if (m_logReader is LogReader)
+                        {
+                            if ((m_logReader as LogReader).is_open())
+                            {
+                                (m_logReader as LogReader).close();
+                            }
+                        }
+                        else if (m_logReader is MergingLogReader)
+                        {
+                            (m_logReader as MergingLogReader).close();
+                        }
+                        m_logReader.Dispose();
+                        m_logReader = null;
+                    }
+                }
+                catch (Exception)
+                {
+                }
             }
 
             base.Dispose(disposing);
