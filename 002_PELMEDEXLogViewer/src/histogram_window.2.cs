@@ -45,6 +45,7 @@ namespace PELMEDEX.LogViewer
                 ret.filterSpec = this.filterSpec;
                 ret.filterDesc = this.filterDesc;
                 ret.millisecondsPerBar = this.millisecondsPerBar;
+                ret.virtualBucketTimeInMs = this.virtualBucketTimeInMs;
                 ret.bucketDisplayUnit = this.bucketDisplayUnit;
                 ret.startTimeRaw = this.startTimeRaw;
                 ret.stopTimeRaw = this.stopTimeRaw;
