@@ -501,16 +501,17 @@ namespace PELMEDEX.LogViewer
                 this.hScrollBar1.Minimum = 0;
                 this.hScrollBar1.Maximum = (int)((barGraph.ClientSize.Width - LEFT_PIXEL_BOUNDRY - RIGHT_PIXEL_BOUNDRY) * m_zoomFactor) - barGraph.ClientSize.Width + hScrollBar1.LargeChange;
                 // Pulls the thumb back inside the smaller range after the maximum shrinks.
-                if (hScrollBar1.Value >= hScrollBar1.Maximum)
+                int reachableMaximum = Math.Max(hScrollBar1.Maximum - hScrollBar1.LargeChange + 1, hScrollBar1.Minimum);
+                if (hScrollBar1.Value > reachableMaximum)
                 {
-                    this.hScrollBar1.Value = this.hScrollBar1.Maximum;
+                    this.hScrollBar1.Value = reachableMaximum;
                 }
                 if (m_zoomFactor <= 1.0)
                 {
                     m_zoomPixelOffset = 0;
                     this.hScrollBar1.Enabled = false;
                 }
-                else if (hScrollBar1.Value > m_zoomPixelOffset)
+                else if (hScrollBar1.Value < m_zoomPixelOffset)
                 {
                     m_zoomPixelOffset = hScrollBar1.Value;
                 }
