@@ -37,12 +37,9 @@ namespace PELMEDEX.LogViewer
           {
              reader.ReadStartElement("item");
 
-             reader.ReadStartElement("key");
-             // After ReadStartElement the reader is on the key's text node, so Value is the key
-             // text. An empty key gives an empty string, and such entries are skipped below.
-             string key = reader.Value;
-             reader.Skip();
-             reader.ReadEndElement();
+             // ReadElementString reads the whole key element, including an empty one, and returns
+             // its text. An empty key gives an empty string, and such entries are skipped below.
+             string key = reader.ReadElementString("key");
 
              reader.ReadStartElement("value");
              // Takes the value's inner markup whole, so a stored column layout comes back as XML
