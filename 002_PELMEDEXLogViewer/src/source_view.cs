@@ -1226,8 +1226,8 @@ namespace PELMEDEX.LogViewer
     }
 
     private const string PERFORCE_EXECUTABLE_NAME = @"p4.exe";
-    private static StringBuilder sg_PerforceOutputStringBuilder = null;
-    private static StringBuilder sg_PerforceErrorStringBuilder = null;
+    private StringBuilder sg_PerforceOutputStringBuilder = null;
+    private StringBuilder sg_PerforceErrorStringBuilder = null;
 
     // We have to break on a slash- which either direction is allowed
     private static Regex fileSpecRegex = new Regex(@"//depot/([^#]+)#(\d+)",
