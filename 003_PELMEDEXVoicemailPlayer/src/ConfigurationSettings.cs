@@ -1312,17 +1312,25 @@ namespace PELMEDEX.Voicemail.Player
                         {
                             // Every password element is passed to Decrypt, because WriteXml writes
                             // the password only in encrypted form. If Decrypt throws, the
-                            // exception leaves ReadXml with settings already cleared and only
-                            // partly filled.
+                            // error is logged, the password falls back to its default and the
+                            // remaining settings are still loaded.
                             if (string.Compare(settingName, PasswordSettingName, true, CultureInfo.InvariantCulture) == 0)
                             {
-                                // Looks like the setting value is encrypted, decrypt with Windows protected data.
-                                DataProtector dp = new DataProtector(Store.USE_USER_STORE);
-                                settingValue = dp.Decrypt(settingValue);
+                                try
+                                {
+                                    // Looks like the setting value is encrypted, decrypt with Windows protected data.
+                                    DataProtector dp = new DataProtector(Store.USE_USER_STORE);
+                                    settingValue = dp.Decrypt(settingValue);
 
-                                // This marks the password as explicitly present, so callers can
-                                // tell a loaded empty password from a default one.
-                                _IsPasswordSet = true;
+                                    // This marks the password as explicitly present, so callers can
+                                    // tell a loaded empty password from a default one.
+                                    _IsPasswordSet = true;
+                                }
+                                catch (Exception exception)
+                                {
+                                    TraceTopics.VoicemailPlayer.exception(exception, "Error reading configuration setting: {}", settingName);
+                                    settingValue = passwordDefault;
+                                }
                             }
 
                             // Add is used rather than the indexer, so a name that appears twice in

@@ -151,7 +151,7 @@ namespace PELMEDEX.Tests.VoicemailPlayer
             using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(".wav")) Assert.Equal("OldPlayer", k.GetValue(""));
         }
 
-        [Fact] // job 7: the saved password is encrypted in the settings file and read back; altered cipher text is refused
+        [Fact] // job 7: the saved password is encrypted in the settings file and read back; altered cipher text is refused, the other settings still load
         public void SettingsKeepPasswordProtected()
         {
             ConfigurationSettings s = new ConfigurationSettings { SavePassword = true, UserId = "bob", Password = "s3cret" };
@@ -163,7 +163,9 @@ namespace PELMEDEX.Tests.VoicemailPlayer
             Assert.Equal("s3cret", back.Password);
             Assert.Equal("bob", back.UserId);
             string tampered = System.Text.RegularExpressions.Regex.Replace(w.ToString(), "(name=\"Password\">)(.)", m => m.Groups[1].Value + (m.Groups[2].Value == "A" ? "B" : "A"));
-            Assert.ThrowsAny<Exception>(() => x.Deserialize(new StringReader(tampered)));
+            ConfigurationSettings altered = (ConfigurationSettings)x.Deserialize(new StringReader(tampered));
+            Assert.Equal("", altered.Password);
+            Assert.Equal("bob", altered.UserId);
         }
 
         [Fact] // job 8: the about text names the product and version from the player's strings, with the copyright
