@@ -29,12 +29,12 @@ namespace PELMEDEX.Voicemail.Player
 		{ return _description;	}
 
         /// <summary>
-        /// Base hash with the OR-based Equals: equal objects can hash differently, so hash-based
-        /// collections will not see them as duplicates.
+        /// Constant hash, because the OR-based Equals can match on either field, so equal
+        /// objects must always hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         public override bool Equals(object obj)
