@@ -33,6 +33,8 @@ namespace PELMEDEX.Voicemail.Player
                     if (SessionManager.Instance.Session.ConnectionState == ConnectionState.Up)
                     {
                         AddServerOptions();
+                        if (SessionManager.Instance.UserStations != null)
+                            SetUserStations();
                     }
 
                     // Listen for changes
@@ -164,6 +166,9 @@ namespace PELMEDEX.Voicemail.Player
         {
             if (disposing)
             {
+                SessionManager.Instance.Session.ConnectionStateChanged -= new EventHandler<ConnectionStateChangedEventArgs>(Session_ConnectionStateChanged);
+                SessionManager.Instance.UserStationsChanged -= new EventHandler(OnUserStationsChanged);
+                ConfigurationManager.Settings.SettingChanged -= new ConfigurationSettingsEventHandler(OnCurrentSettingChanged);
                 if (components != null)	components.Dispose();
             }
             base.Dispose( disposing );
@@ -613,8 +618,7 @@ namespace PELMEDEX.Voicemail.Player
                         }
 
                         // The earlier station is matched case-insensitively. If it is no longer
-                        // listed, nothing is selected and StationName returns empty. Only with no
-                        // earlier selection does the first station get picked.
+                        // listed, or there was no earlier selection, the first station is picked.
                         if (currentStation.Length > 0)
                         {
                             // attempt to find previous station selection
@@ -627,7 +631,7 @@ namespace PELMEDEX.Voicemail.Player
                                 }
                             }
                         }
-                        else
+                        if (cmbStationList.SelectedItem == null)
                         {
                             if (cmbStationList.Items.Count > 0)
                                 cmbStationList.SelectedIndex = 0;

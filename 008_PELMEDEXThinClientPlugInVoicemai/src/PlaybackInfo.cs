@@ -541,7 +541,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
                             }
                         }
                     }
-                    else if (cmbStationList.Items.Count > 0)
+                    if (cmbStationList.SelectedItem == null && cmbStationList.Items.Count > 0)
                         cmbStationList.SelectedIndex = 0;
 
                     // They are not configured for a station, could remove telephone playback option
