@@ -569,9 +569,12 @@ namespace PELMEDEX.Voicemail.Player
 		{
 		   using (TraceTopics.VoicemailPlayer.scope())
 		   {
-              // This trace dereferences _CurrentInteraction outside the try, so it depends on the
-              // handler being detached in CleanUpCurrentInteraction before the field is cleared.
-              TraceTopics.VoicemailPlayer.verbose("_CurrentInteraction with attributes: {}, id: {}", _CurrentInteraction.GetWatchedStringAttribute(SessionManager.VM_ATTRIBUTE_NAME), _CurrentInteraction.InteractionId);
+              // This trace reads _CurrentInteraction outside the try, and the field can already be
+              // null when an interaction replaced without cleanup still raises this event.
+              if (_CurrentInteraction != null)
+              {
+                  TraceTopics.VoicemailPlayer.verbose("_CurrentInteraction with attributes: {}, id: {}", _CurrentInteraction.GetWatchedStringAttribute(SessionManager.VM_ATTRIBUTE_NAME), _CurrentInteraction.InteractionId);
+              }
 
               try
               {
