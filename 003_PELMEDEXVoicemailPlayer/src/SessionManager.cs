@@ -136,6 +136,7 @@ namespace PELMEDEX.Voicemail.Player
 					string userId = ConfigurationManager.Settings.UserId;
 					string password = ConfigurationManager.Settings.Password;
 					string host = ConfigurationManager.Settings.Host;
+					bool hasStoredHostSettings = false;
 
 					SessionSettings sessionSettings = new SessionSettings(parameters);
 					sessionSettings.ApplicationName = manager.ApplicationName;
@@ -170,10 +171,12 @@ namespace PELMEDEX.Voicemail.Player
 								useWindowsAuth = (credentials.AuthSettings is WindowsAuthSettings);
 
 							// Stored host settings replace the configured host here. The
-							// empty-host check further down still tests the configured host
-							// string.
+							// empty-host check further down is then not applied.
 							if (credentials.HostSettings != null)
+							{
 								hostSettings = credentials.HostSettings;
+								hasStoredHostSettings = true;
+							}
 
 							TraceTopics.VoicemailPlayer.note("Connection information retrieved from Common Credentials: {}", host);
 						}
@@ -197,9 +200,9 @@ namespace PELMEDEX.Voicemail.Player
 							authSettings = new ICAuthSettings(userId, password);
 					}
 
-					// An empty host skips the connect loop entirely, so the login fails with the
-					// default error.
-					if (host.Length == 0)
+					// An empty host without stored host settings skips the connect loop entirely,
+					// so the login fails with the default error.
+					if (host.Length == 0 && !hasStoredHostSettings)
 					{
 						TraceTopics.VoicemailPlayer.warning("No hostname is found, cancelling login attempt");
 						skipWindowsAuth = true;
