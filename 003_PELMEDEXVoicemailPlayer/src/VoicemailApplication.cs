@@ -112,6 +112,11 @@ namespace PELMEDEX.Voicemail.Player
 
                         TraceTopics.VoicemailPlayer.always("IsFirstInstance = {}",_isFirstInstance.ToString());
 					}
+					catch (AbandonedMutexException)
+					{
+						_isFirstInstance = true;
+						_mustCheckForFirstInstance = false;
+					}
 					catch (Exception ex)
 					{
 						TraceTopics.VoicemailPlayer.exception(ex, "Exception thrown in IsFirstInstance()");
