@@ -686,6 +686,7 @@ namespace PELMEDEX.ThinClient.DocEditor
 				{
 					if (!SaveFile())
 					{
+						this.DialogResult = System.Windows.Forms.DialogResult.None;
 						return;
 					}
 				}
