@@ -150,14 +150,17 @@ namespace PELMEDEX.ThinClient.QueueStats
             {
                 // The stop-watch request is only sent while the connection is up and a watch is
                 // running, because a killed connection has already dropped the watch. The
-                // ActivatedWorkgroupsChanged handler is only removed on this path, so otherwise
-                // the singleton keeps its reference to this panel.
+                // ActivatedWorkgroupsChanged handler is always removed so that the singleton
+                // does not keep its reference to this panel.
                 if (ConnManager.Up && _watchingStats)
                 {
                     ConnManager.Queue.BeginWorkgroupStatsStopWatch(_workgroupName, WorkgroupStatsEvent, null, null);
-                    ActivatedWorkgroupsManager.Instance.ActivatedWorkgroupsChanged -= OnActivatedWorkgroupsChanged;
                     _watchingStats = false;
                 }
+                ActivatedWorkgroupsManager.Instance.ActivatedWorkgroupsChanged -= OnActivatedWorkgroupsChanged;
+
+                _timerLongestInteractionWaiting.Stop();
+                _timerLongestInteractionWaiting.Dispose();
 
                 if (_components != null)
                     _components.Dispose();
