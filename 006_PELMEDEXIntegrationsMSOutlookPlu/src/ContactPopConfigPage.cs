@@ -778,7 +778,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 
         /// <summary>
         /// PerformLookup runs on the worker thread started by testNumberLookup_Click. It reads
-        /// controls such as samplePhoneNumber.Text and the folder picker directly, and the engine
+        /// controls such as samplePhoneNumber.Text and the folder picker on the UI thread, and the engine
         /// reports progress into the results list through ResultsListStatusReporter.
         /// </summary>
         private void PerformLookup()
@@ -795,13 +795,20 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
                     ClearResults();
 
                     TraceTopics.ContactPopOutlookPlugin.status("Setting up the lookup parameters to be what is set on the configuration dialog.");
-                    SearchSettings Settings = new SearchSettings(contactFolderPicker.SelectedFolders, new ResultsListStatusReporter(results),
-                        new ContactPopEngine.LookupCancelledDelegate(UserInitiatedLookupCancelled),
-                    null, PlugInSupport.Config.UseAlphanumericCharacterMappingLookup, true,  // true = we need extra feedback since we're in the config dialog
-                    CurrentMappings);
+                    SearchSettings Settings = null;
+                    string phoneNumber = null;
+                    // The controls are read on the UI thread that owns them.
+                    Invoke(new MethodInvoker(delegate
+                    {
+                        Settings = new SearchSettings(contactFolderPicker.SelectedFolders, new ResultsListStatusReporter(results),
+                            new ContactPopEngine.LookupCancelledDelegate(UserInitiatedLookupCancelled),
+                        null, PlugInSupport.Config.UseAlphanumericCharacterMappingLookup, true,  // true = we need extra feedback since we're in the config dialog
+                        CurrentMappings);
+                        phoneNumber = samplePhoneNumber.Text;
+                    }));
 
                     TraceTopics.ContactPopOutlookPlugin.status("Calling contact pop engine to perform test lookup.");
-                    InteropOutlook.ContactItem c = ContactPopEngine.Instance.GetContactForPhoneNumber(samplePhoneNumber.Text, Settings);
+                    InteropOutlook.ContactItem c = ContactPopEngine.Instance.GetContactForPhoneNumber(phoneNumber, Settings);
 
                     string msg = null;
                     if (c == null)
