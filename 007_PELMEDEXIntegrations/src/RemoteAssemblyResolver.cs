@@ -52,6 +52,10 @@ namespace PELMEDEX.Integrations
 			public override int get_handle() { return hdl; }
 		}
 		
+		// Simple name whose reference load is in progress on this thread.
+		[ThreadStatic]
+		private static string _Loading;
+		
 		
 		/// <summary>
 		/// AssemblyResolve handler: tries this assembly's references by simple name, then a DLL of
@@ -86,9 +90,19 @@ namespace PELMEDEX.Integrations
 	
 					// The comparison is case-sensitive and ignores version, so the first reference
 					// with a matching name is loaded.
-					if (String.Compare(name2.Name, name) == 0)
+					if (String.Compare(name2.Name, name) == 0 && _Loading != name)
 					{
-						Assembly found = Thread.GetDomain().Load(name2);
+						string previous = _Loading;
+						_Loading = name;
+						Assembly found;
+						try
+						{
+							found = Thread.GetDomain().Load(name2);
+						}
+						finally
+						{
+							_Loading = previous;
+						}
 						
 						TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", found.CodeBase, found.FullName, name);
 						

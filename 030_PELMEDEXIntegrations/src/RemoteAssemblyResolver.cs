@@ -5,6 +5,10 @@ using System.IO;
 namespace PELMEDEX.Integrations {
     [System.Runtime.InteropServices.ComVisible(false)]
     public class RemoteAssemblyResolver {
+        // Simple name whose reference load is in progress on this thread.
+        [ThreadStatic]
+        private static string _Loading;
+
         public static System.Reflection.Assembly ResolveAssemblyHandler(Object sender, ResolveEventArgs args) {
             string sShortName;
             // Takes the simple name before the first comma, so "Foo, Version=..." becomes "Foo"; a
@@ -25,8 +29,15 @@ namespace PELMEDEX.Integrations {
                     TraceTopics.RemoteAssemblyResolver.verbose("Checking {}", antByDefAssemblyName.FullName);
                     // A referenced assembly matching by simple name is loaded through its full
                     // reference name, so the version this assembly was built against wins.
-                    if (string.Compare(antByDefAssemblyName.Name, sShortName) == 0) {
-                        Assembly antByDefAssemblyDefined = AppDomain.CurrentDomain.Load(antByDefAssemblyName);
+                    if (string.Compare(antByDefAssemblyName.Name, sShortName) == 0 && _Loading != sShortName) {
+                        string previous = _Loading;
+                        _Loading = sShortName;
+                        Assembly antByDefAssemblyDefined;
+                        try {
+                            antByDefAssemblyDefined = AppDomain.CurrentDomain.Load(antByDefAssemblyName);
+                        } finally {
+                            _Loading = previous;
+                        }
                         TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", antByDefAssemblyDefined.CodeBase, antByDefAssemblyDefined.FullName, sShortName);
                         return antByDefAssemblyDefined;
                     }

@@ -12,6 +12,10 @@ namespace PELMEDEX.Integrations
     [ComVisible(false)]
     public class RemoteAssemblyResolver
     {
+        // Simple name whose reference load is in progress on this thread.
+        [ThreadStatic]
+        private static string _Loading;
+
         private class TraceRemoteAssemblyResolverTopic : TopicTracer
         {
             new public static int hdl = I3Trace.initialize_topic("RemoteAssemblyResolver");
@@ -94,10 +98,20 @@ namespace PELMEDEX.Integrations
 
                     // String.Compare is case-sensitive here, so a request that differs only in
                     // case falls through to the file lookup.
-                    if (String.Compare(name.Name, nameString) == 0)
+                    if (String.Compare(name.Name, nameString) == 0 && _Loading != nameString)
                     {
                         // get the assembly from the existing domain.  it should be returned.
-                        Assembly retAssembly = Thread.GetDomain().Load(name);
+                        string previous = _Loading;
+                        _Loading = nameString;
+                        Assembly retAssembly;
+                        try
+                        {
+                            retAssembly = Thread.GetDomain().Load(name);
+                        }
+                        finally
+                        {
+                            _Loading = previous;
+                        }
 
                         TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", retAssembly.CodeBase, retAssembly.FullName, nameString);
                         return retAssembly;

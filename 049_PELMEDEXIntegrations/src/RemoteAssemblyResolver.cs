@@ -14,6 +14,10 @@ namespace PELMEDEX.Integrations
     [ComVisible(false)]
     public class RemoteAssemblyResolver
     {
+        // Simple name whose reference load is in progress on this thread.
+        [ThreadStatic]
+        private static string _Loading;
+
         /// <summary>
         /// Returning null tells the runtime this handler cannot resolve the assembly, and the load
         /// then fails as it normally would.
@@ -55,10 +59,20 @@ namespace PELMEDEX.Integrations
                 {
                     TraceTopics.RemoteAssemblyResolver.verbose("Checking {}", curRefAssemblyName.FullName);
                     // curRefAssemblyName.Name is the assembly's simple name.
-                    if (string.Compare(curRefAssemblyName.Name, sAssemblyName) == 0)
+                    if (string.Compare(curRefAssemblyName.Name, sAssemblyName) == 0 && _Loading != sAssemblyName)
                     {
                         // It does!  Return that assembly.
-                        Assembly refAssembly = Thread.GetDomain().Load(curRefAssemblyName);
+                        string previous = _Loading;
+                        _Loading = sAssemblyName;
+                        Assembly refAssembly;
+                        try
+                        {
+                            refAssembly = Thread.GetDomain().Load(curRefAssemblyName);
+                        }
+                        finally
+                        {
+                            _Loading = previous;
+                        }
 
                         TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", refAssembly.CodeBase, refAssembly.FullName, sAssemblyName);
                         return refAssembly;
