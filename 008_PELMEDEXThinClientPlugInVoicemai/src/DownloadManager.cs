@@ -693,6 +693,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
 									fireCompleted = false;
 									OnDownloadCompleted( new DownloadEventArgs( thisContainer, true, icex ) );
 								}
+								catch ( Exception exc )
+								{
+									TraceTopics.VoicemailPlugin.exception( exc, "Error downloading voicemail{}{}", Environment.NewLine, thisContainer.ToString() );
+								}
 
 								// Make sure if fireCompleted is FALSE, that we don't bother processing
 								// anymore since the downloaded filed did not succeed and events were
