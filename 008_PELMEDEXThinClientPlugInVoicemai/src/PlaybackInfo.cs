@@ -466,6 +466,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
         }
         private void Session_ConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new EventHandler<ConnectionStateChangedEventArgs>(Session_ConnectionStateChanged), sender, e);
+                return;
+            }
+
             if (e.State == ConnectionState.Up)
             {
                 // They logged in
