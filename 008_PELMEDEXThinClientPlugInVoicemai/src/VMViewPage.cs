@@ -621,9 +621,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
                                 cells[FROM_COLUMN_INDEX] = new Cell(fromString);
                                 cells[SUBJECT_COLUMN_INDEX] = new Cell(voicemail.Subject);
 
-                                // While a download is queued, the progress and button cells are
-                                // left null here. The download started, progress and completed
-                                // events fill them in.
+                                // While a download is queued, the progress and button cells start
+                                // at 0 percent with Cancel text. The download started, progress
+                                // and completed events update them.
                                 if (!DownloadManager.Instance.IsEnqueued(container))
                                 {
                                     int progress = 0;
@@ -644,6 +644,11 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
                                     {
                                         cells[DOWNLOAD_COLUMN_INDEX].Enabled = false;
                                     }
+                                }
+                                else
+                                {
+                                    cells[PROGRESS_COLUMN_INDEX] = new Cell(0);
+                                    cells[DOWNLOAD_COLUMN_INDEX] = new Cell(Localization.LoadString("TABLE_CANCEL_BUTTON"));
                                 }
 
                                 row = new Row(cells);
@@ -1194,7 +1199,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
                 ProcessDownloadComplete(e);
 
                 // See if we're supposed to save this file
-                if (_downloadVoicemailToSave.ContainsKey(e.VoicemailAttachmentContainer))
+                if (!e.Cancelled && _downloadVoicemailToSave.ContainsKey(e.VoicemailAttachmentContainer))
                 {
                     string folder = string.Empty;
                     try
@@ -1203,11 +1208,11 @@ namespace PELMEDEX.ThinClient.PlugIn.Voicemail
                         // The stored value is the full target file path chosen in the dialog, and
                         // an existing file there is overwritten.
                         File.Copy(DownloadManager.Instance[e.VoicemailAttachmentContainer], folder, true);
-                        // The pending entry is removed only after a successful copy. After an
-                        // IOException it remains, so a later completion tries again.
+                        // The pending entry is removed only after a successful copy. After a
+                        // failed copy it remains, so a later completion tries again.
                         _downloadVoicemailToSave.Remove(e.VoicemailAttachmentContainer);
                     }
-                    catch (IOException err)
+                    catch (Exception err)
                     {
                         TraceTopics.VoicemailPlugin.exception(err, "Error copying downloaded file to the specified \"Save As\" location.{}Downloaded file: {}{}Save As: {}",
                             Environment.NewLine, DownloadManager.Instance[e.VoicemailAttachmentContainer], folder);
