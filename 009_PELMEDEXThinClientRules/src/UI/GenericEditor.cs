@@ -1300,10 +1300,11 @@ namespace PELMEDEX.ThinClient.Rules.UI
 					}
 					if (addParm)
 					{
-						// When the add fails or is a duplicate, the method returns without setting
-						// a result, and the dialog stays open.
+						// When the add fails or is a duplicate, the result is reset to None before
+						// returning, and the dialog stays open.
 						if (null == HandleAdd())
 						{
+							DialogResult = DialogResult.None;
 							return;
 						}
 					}
