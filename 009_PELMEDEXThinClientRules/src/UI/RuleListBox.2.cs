@@ -202,6 +202,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 			{
 				m_displayParts = StringBreaker.BreakItUp( LocalizedString, 1 );
 				m_rulePart = null;
+				return true;
 			}
 			return false;
 		}
