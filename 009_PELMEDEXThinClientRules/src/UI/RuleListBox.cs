@@ -613,8 +613,8 @@ namespace PELMEDEX.ThinClient.Rules.UI
 									Rule.Label,
 									partToEdit,
 									stringPart.m_parameterIndex, 
-									parm.Def.Label,
-									parm.Def.Datatype);
+									(parm != null) ? (object)parm.Def.Label : "?",
+									(parm != null) ? (object)parm.Def.Datatype : "?");
  
 								LocalizedMessageBox.Show(this,
 									unknownEditorString,
@@ -789,7 +789,15 @@ namespace PELMEDEX.ThinClient.Rules.UI
 				}
 				else
 				{
-					assembly = Assembly.Load(asm);
+					try
+					{
+						assembly = Assembly.Load(asm);
+					}
+					catch (Exception exLoad)
+					{
+						TraceTopics.PersonalRules.exception(exLoad, "Unable to load editor assembly.");
+						assembly = null;
+					}
 				}
 				
 				if (assembly != null)
