@@ -378,13 +378,12 @@ namespace PELMEDEX.ThinClient.Rules.UI
 			if( ODW.m_rulePart is Condition )
 			{
 				Condition cond = (Condition)ODW.m_rulePart;
-				// A condition is found in the rule by Name together with Negative, and the first
-				// match is used. This makes two parts with the same name and kind
-				// indistinguishable.
+				// The condition is found in the rule as the very object shown in the selected
+				// row, so two parts with the same name and kind stay distinct.
 				int i=0;
 				for( ; i < rule.ConditionList.Count; i++ )
 				{
-					if( ( rule.Conditions[i].Name == cond.Name ) && ( rule.Conditions[i].Negative == cond.Negative ) )
+					if( object.ReferenceEquals( rule.Conditions[i], cond ) )
 						break;
 				}
 				// we need the spot before the new index
@@ -409,7 +408,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 				int i=0;
 				for( ; i < rule.ActionList.Count; i++ )
 				{
-					if( rule.Actions[i].Name == action.Name )
+					if( object.ReferenceEquals( rule.Actions[i], action ) )
 						break;
 				}
 				// remove old position
@@ -445,7 +444,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 				int i=0;
 				for( ; i < rule.ConditionList.Count; i++ )
 				{
-					if( ( rule.Conditions[i].Name == cond.Name ) && ( rule.Conditions[i].Negative == cond.Negative ) )
+					if( object.ReferenceEquals( rule.Conditions[i], cond ) )
 						break;
 				}
 				// we need the spot before the new index
@@ -469,7 +468,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 				int i=0;
 				for( ; i < rule.ActionList.Count; i++ )
 				{
-					if( rule.Actions[i].Name == action.Name )
+					if( object.ReferenceEquals( rule.Actions[i], action ) )
 						break;
 				}
 				// remove old position
@@ -518,11 +517,10 @@ namespace PELMEDEX.ThinClient.Rules.UI
 						( Localization.LoadString( "REMOVE_CONDITION_FROM_RULE" ), cond.ToString() ), Localization.LoadString( "DELETE_TITLE" ), MessageBoxButtons.YesNo ) != DialogResult.Yes )
 						return;
 				}
-				// As when moving, the first condition with the same Name and Negative is the one
-				// removed.
+				// The condition removed is the very object shown in the selected row.
 				for( int i=0; i < rule.Conditions.Length; i++ )
 				{
-					if( ( rule.Conditions[i].Name == cond.Name ) && ( rule.Conditions[i].Negative == cond.Negative ) )
+					if( object.ReferenceEquals( rule.Conditions[i], cond ) )
 					{
 						rule.ConditionList.RemoveAt( i );
 						break;
@@ -537,7 +535,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 					return;
 				for( int i=0; i < rule.Actions.Length; i++ )
 				{
-					if( rule.Actions[i].Name == action.Name )
+					if( object.ReferenceEquals( rule.Actions[i], action ) )
 					{
 						rule.ActionList.RemoveAt( i );
 						break;
