@@ -201,6 +201,8 @@ namespace PELMEDEX.ThinClient.Rules.UI
 
                 progress.Show();
 
+                try
+                {
                 progress.SetStatusFromRsrcString("INIT_COMPONENTS", 5);
                 InitializeComponent();
 
@@ -356,9 +358,12 @@ namespace PELMEDEX.ThinClient.Rules.UI
 
                 // Called with null arguments to size the columns once the list is filled.
                 userRules_Resize(null, null);
-
-                progress.Close();
-                progress.Dispose();
+                }
+                finally
+                {
+                    progress.Close();
+                    progress.Dispose();
+                }
             }
         }
 
