@@ -333,8 +333,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 		}
 
 		/// <summary>
-		/// Unlike the other fan-outs, this one walks the live list while holding the lock, so a
-		/// handler here that adds or removes a handler will make the enumerator throw.
+		/// Unlike the other fan-outs, this one holds the lock while it walks a clone of the list,
+		/// so a handler here can still add or remove handlers without breaking the loop.
 		/// </summary>
 		public void UpdateButtonStateInternal( ButtonStateParams p_Params )
 		{
@@ -345,7 +345,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 				ButtonStateUpdatesPending = false;  // no need for locking callbacks when using it for reference.
 				lock ( m_callbacks )
 				{
-					foreach ( ICallControlImpl cci in m_callbacks )
+					foreach ( ICallControlImpl cci in Callbacks )
 					{
 						try
 						{
