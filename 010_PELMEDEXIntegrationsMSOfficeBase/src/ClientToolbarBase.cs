@@ -895,7 +895,9 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         /// </summary>
         public bool IsEqualTo(Explorer Exp)
         {
-            return IsEqualTo(new Disp_Explorer(Exp));
+            Disp_Explorer wrapper = new Disp_Explorer(Exp);
+            System.GC.SuppressFinalize(wrapper);
+            return IsEqualTo(wrapper);
         }
         public bool IsEqualTo(Disp_Explorer Exp)
         {
