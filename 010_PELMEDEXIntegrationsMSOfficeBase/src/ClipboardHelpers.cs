@@ -35,6 +35,19 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 			// nothing to restore.
 			DataObject clipboard = null;
 
+			if ( Thread.CurrentThread.ApartmentState != ApartmentState.STA )
+			{
+				// The clipboard can only be read from an STA thread, so the read is done on one.
+				Thread snapshotThread = new Thread( new ThreadStart( SnapshotStart ) );
+				snapshotThread.ApartmentState = ApartmentState.STA;
+				s_snapshot = null;
+				snapshotThread.Start();
+				snapshotThread.Join();
+				clipboard = s_snapshot;
+				s_snapshot = null;
+				return clipboard;
+			}
+
 			using ( ScopeTrace s = TraceTopics.ClipboardHelper.scope( "GetClipboardSnapshot" ) )
 			{
 				try
@@ -155,6 +168,12 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 		private static Thread s_clipboardThread = null;
 		private static object s_clipData = null;
 		private static bool s_clipFinished = true;
+		private static DataObject s_snapshot = null;
+
+		private static void SnapshotStart()
+		{
+			s_snapshot = GetClipboardSnapshot();
+		}
 		/// <summary>
 		/// A string used as a lock object; every caller has to lock on this same field, not on an
 		/// equal string made some other way.
