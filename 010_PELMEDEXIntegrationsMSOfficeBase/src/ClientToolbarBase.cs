@@ -233,14 +233,15 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         }
 
         /// <summary>
-        /// The base runs first, then the typed reference held by this class is released. Tracing
-        /// happens only from Dispose, never from the finalizer. Exceptions are swallowed so
-        /// finalization cannot throw.
+        /// The base runs first, then the typed reference held by this class is released unless it is
+        /// the object the base already released. Tracing happens only from Dispose, never from the
+        /// finalizer. Exceptions are swallowed so finalization cannot throw.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_officeControl != null)
                 {
@@ -248,7 +249,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_CommandBarControl (m_officeControl) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeControl);
+                    if (!object.ReferenceEquals(this.m_officeControl, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeControl);
                     this.m_officeControl = null;
                 }
             }
@@ -471,6 +473,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_officeCmdBarButton != null)
                 {
@@ -478,7 +481,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_CommandBarButton (m_officeCmdBarButton) pointer.");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarButton);
+                    if (!object.ReferenceEquals(this.m_officeCmdBarButton, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarButton);
                     this.m_officeCmdBarButton = null;
                 }
             }
@@ -590,6 +594,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_officeCmdBarComboBox != null)
                 {
@@ -597,7 +602,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_CommandBarComboBox (m_officeCmdBarComboBox) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarComboBox);
+                    if (!object.ReferenceEquals(this.m_officeCmdBarComboBox, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarComboBox);
                     this.m_officeCmdBarComboBox = null;
                 }
             }
@@ -717,6 +723,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_officeCommandBarControls != null)
                 {
@@ -724,7 +731,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_CommandBarControls (m_officeCommandBarControls) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCommandBarControls);
+                    if (!object.ReferenceEquals(this.m_officeCommandBarControls, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCommandBarControls);
                     this.m_officeCommandBarControls = null;
                 }
             }
@@ -787,6 +795,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_officeCmdBarPopup != null)
                 {
@@ -794,7 +803,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_CommandBarPopup (m_officeCmdBarPopup) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarPopup);
+                    if (!object.ReferenceEquals(this.m_officeCmdBarPopup, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_officeCmdBarPopup);
                     this.m_officeCmdBarPopup = null;
                 }
             }
@@ -918,6 +928,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                 {
                     TraceTopics.OfficeBase.status("Disp_Explorer.Dispose");
                 }
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_explorer != null)
                 {
@@ -925,7 +936,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_Explorer (m_explorer) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_explorer);
+                    if (!object.ReferenceEquals(this.m_explorer, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_explorer);
                     this.m_explorer = null;
                 }
                 if (this.m_dispExplorer != null)
@@ -934,7 +946,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_Explorer (m_dispExplorer) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_dispExplorer);
+                    if (!object.ReferenceEquals(this.m_dispExplorer, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_dispExplorer);
                     this.m_dispExplorer = null;
                 }
 
@@ -1033,6 +1046,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
         {
             try
             {
+                object baseObject = m_Object;
                 base.Dispose(disposing);
                 if (this.m_inspector != null)
                 {
@@ -1040,7 +1054,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_Inspector (m_inspector) pointer");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_inspector);
+                    if (!object.ReferenceEquals(this.m_inspector, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_inspector);
                     this.m_inspector = null;
                 }
                 if (this.m_dispInspector != null)
@@ -1049,7 +1064,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                     {
                         TraceTopics.OfficeBase.note("Releasing Disp_Inspector (m_dispInspector) pointer.");
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_dispInspector);
+                    if (!object.ReferenceEquals(this.m_dispInspector, baseObject))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_dispInspector);
                     this.m_dispInspector = null;
                 }
 

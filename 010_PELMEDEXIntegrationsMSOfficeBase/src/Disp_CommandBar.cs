@@ -113,6 +113,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 				// If disposing equals false, the method has been called by the 
 				// runtime from inside the finalizer and you should not reference 
 				// other objects. Only unmanaged resources can be disposed.
+				bool sameWrapper = object.ReferenceEquals( m_Object, m_officeCmdBar );
 				base.Dispose( disposing );
 				
 				if (m_officeCmdBar != null)
@@ -122,7 +123,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 						TraceTopics.OfficeBase.note( "Releasing Disp_CommandBar (m_officeCmdBar) pointer" );
 					}
 
-					Marshal.ReleaseComObject( m_officeCmdBar ); 
+					if ( !sameWrapper )
+						Marshal.ReleaseComObject( m_officeCmdBar ); 
 					m_officeCmdBar = null;
 				}
 			}

@@ -119,8 +119,9 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 				{
 					TraceTopics.OfficeBase.status("Disp_CommandBars.Dispose called");
 				}
-				// The base releases m_Object first and then the typed field is released; both
-				// fields point at the one object passed to the constructor.
+				// The base releases m_Object first; the typed field is released afterwards only
+				// when it is not the same runtime wrapper as m_Object.
+				bool sameWrapper = object.ReferenceEquals( m_Object, m_officeCmdBars );
 				base.Dispose( disposing );
 				
 				// MSDN: http://msdn2.microsoft.com/en-us/library/b1yfkh5e(VS.80).aspx
@@ -134,7 +135,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
 					{
 						TraceTopics.OfficeBase.note( "Releasing Disp_CommandBars (m_officeCmdBars) pointer" );
 					}
-					Marshal.ReleaseComObject( m_officeCmdBars ); 
+					if ( !sameWrapper )
+						Marshal.ReleaseComObject( m_officeCmdBars ); 
 					m_officeCmdBars = null;
 				}
 			}
