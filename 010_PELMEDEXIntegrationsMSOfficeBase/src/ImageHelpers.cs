@@ -147,9 +147,9 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                             for (int y = 0; y < bmp.Height; y++)
                             {
                                 // Color equality compares ARGB and also how the colour was
-                                // created, so a known colour such as Color.White never equals a
-                                // pixel read back with the same ARGB.
-                                if (bmp.GetPixel(x, y) == ColorToMakeWhite)
+                                // created, so ARGB values are compared here to let a known
+                                // colour such as Color.White match a pixel read back.
+                                if (bmp.GetPixel(x, y).ToArgb() == ColorToMakeWhite.ToArgb())
                                 {
                                     newBMP.SetPixel(x, y, Color.White);
                                 }
@@ -240,7 +240,7 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                         {
                             for (int y = 0; y < bmp.Height; y++)
                             {
-                                if (bmp.GetPixel(x, y) == TransparentColor)
+                                if (bmp.GetPixel(x, y).ToArgb() == TransparentColor.ToArgb())
                                 {
                                     newBMP.SetPixel(x, y, Color.White);
                                 }
