@@ -306,6 +306,8 @@ namespace PELMEDEX.Integrations.MSOffice.Base
                 catch (System.Exception e)
                 {
                     TraceTopics.OfficeBase.exception(e, "Exception caught getting Office command bar.");
+                    if (!ToolbarCreated)
+                        ret = null;
                 }
             }
 
