@@ -74,9 +74,12 @@ namespace PELMEDEX.ThinClient.Common
 		private void UpdateHeight()
 		{
 			// Reading Handle forces creation of the rich text box window if it does not exist yet.
-			Graphics graphics = Graphics.FromHwnd(_rtb.Handle);
-			StringFormat stringFormat = new StringFormat();
-			SizeF size = graphics.MeasureString(_rtb.Text, _rtb.Font, _rtb.Width, stringFormat);
+			SizeF size;
+			using (Graphics graphics = Graphics.FromHwnd(_rtb.Handle))
+			using (StringFormat stringFormat = new StringFormat())
+			{
+				size = graphics.MeasureString(_rtb.Text, _rtb.Font, _rtb.Width, stringFormat);
+			}
 
 			// Adds fifteen percent to the measured height as slack; a 40-pixel measurement gives
 			// 40 + 6 = 46.
