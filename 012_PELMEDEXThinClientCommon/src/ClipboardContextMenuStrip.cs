@@ -47,9 +47,12 @@ namespace PELMEDEX.ThinClient.Common
 			if (_control != null)
 				return _control;
 
-			// ActiveControl itself is not returned; only a focused descendant is, so a focused
-			// ActiveControl with no focused children yields null.
-			return LookForFocusedControl(_form.ActiveControl);
+			// ActiveControl itself is returned when it has focus; otherwise a focused descendant
+			// of it is searched for.
+			Control active = _form.ActiveControl;
+			if (active != null && active.Focused)
+				return active;
+			return LookForFocusedControl(active);
 		}
 
 		/// <summary>
