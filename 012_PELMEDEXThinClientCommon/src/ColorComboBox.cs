@@ -115,6 +115,7 @@ namespace PELMEDEX.ThinClient.Common
         }
         private bool _bDefaultColorSelected;
         private Color _DefaultColor;
+        private bool _bItemsAdded;
 
 
         /// <summary>
@@ -124,8 +125,10 @@ namespace PELMEDEX.ThinClient.Common
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
+            bool bFirstCreate = !_bItemsAdded;
+            _bItemsAdded = true;
             // Skipped in the designer. The system/non-system split relies on Color.IsSystemColor.
-            if (_Colors != DisplayColors.None && !this.DesignMode)
+            if (bFirstCreate && _Colors != DisplayColors.None && !this.DesignMode)
             {
                 //attempt to simply populate the Items property
                 KnownColor colors = new KnownColor();
@@ -145,7 +148,7 @@ namespace PELMEDEX.ThinClient.Common
             if (!this.DesignMode)
             {
                 // A color set before the handle existed is applied once, then the flag is cleared.
-                // Otherwise the first item is selected when the list is not empty.
+                // Otherwise, on first creation, the first item is selected when the list is not empty.
                 if (_bDefaultColorSelected)
                 {
                     int index = base.Items.IndexOf(_DefaultColor.Name);
@@ -157,7 +160,7 @@ namespace PELMEDEX.ThinClient.Common
                     this.SelectedIndex = index;
                     _bDefaultColorSelected = false;
                 }
-                else if (base.Items.Count > 0)
+                else if (bFirstCreate && base.Items.Count > 0)
                 {
                     this.SelectedIndex = 0;
                 }
