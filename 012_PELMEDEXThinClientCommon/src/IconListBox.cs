@@ -241,6 +241,7 @@ namespace PELMEDEX.ThinClient.Common
 				RemoveItem(Items[index] as IconListBoxItem);
 			}
 			catch (IndexOutOfRangeException) { }
+			catch (ArgumentOutOfRangeException) { }
 		}
 		#endregion
 
