@@ -62,7 +62,7 @@ namespace PELMEDEX.ThinClient.Common
 			int delta = 0;
 			int clicks = 120;
 			// Only the direction is kept: any negative WParam gives -120, otherwise 120.
-			if(m.WParam.ToInt32() < 0) clicks = -120;			
+			if(unchecked((int)m.WParam.ToInt64()) < 0) clicks = -120;			
 			int iButton = LoWord(m.WParam);
 			MouseButtons mouseButton = (MouseButtons)MouseButtons.Parse(typeof(MouseButtons),
 				iButton.ToString() );
@@ -77,12 +77,12 @@ namespace PELMEDEX.ThinClient.Common
 
 		private static int HiWord(System.IntPtr intptr)
 		{
-			return (intptr.ToInt32() >> 16) & 0xFFFF;
+			return (int)((intptr.ToInt64() >> 16) & 0xFFFF);
 		}
 
 		private static int LoWord(System.IntPtr intptr)
 		{
-			return intptr.ToInt32() & 0xFFFF;
+			return (int)(intptr.ToInt64() & 0xFFFF);
 		}
 
 		#region IDisposable implementation
