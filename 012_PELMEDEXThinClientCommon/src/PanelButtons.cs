@@ -346,10 +346,11 @@ namespace PELMEDEX.ThinClient.Common
 		public void Close()
 		{
 			Control c = ParentReference.Parent;
+			Control panel = ParentReference;
 			ParentReference.Parent.Controls.Remove(ParentReference);
 			ParentReference.Dispose();
 			if(PanelClosed != null)
-				PanelClosed(ParentReference,EventArgs.Empty);
+				PanelClosed(panel,EventArgs.Empty);
 			UpdateNavButtonsForAll(c);
 		}
 
