@@ -100,12 +100,19 @@ namespace PELMEDEX.ThinClient.Common
         {
             foreach (string currentKey in Keys)
             {
-                writer.WriteStartElement("entry");
-                writer.WriteAttributeString("name", currentKey);
-                // The indexer joins several values with commas, so a key holding "a" and "b" is
-                // written as "a,b" and read back as one value.
-                writer.WriteString(this[currentKey]);
-                writer.WriteEndElement();
+                // Each value of a key is written as its own entry, so a key holding "a" and "b"
+                // is read back with both values.
+                string[] currentValues = GetValues(currentKey);
+                if (currentValues == null)
+                    currentValues = new string[] { null };
+
+                foreach (string currentValue in currentValues)
+                {
+                    writer.WriteStartElement("entry");
+                    writer.WriteAttributeString("name", currentKey);
+                    writer.WriteString(currentValue);
+                    writer.WriteEndElement();
+                }
             }
         }
 
