@@ -56,8 +56,8 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
         /// <summary>
         /// Moves the current item and every entry in front of the clicked one onto the opposite
         /// list, then makes the clicked entry current. Example: back list [A,B,C], clicking C
-        /// pushes the current item, then B, then A onto forward, so forward starts
-        /// [A,B,current,...].
+        /// pushes the current item, then A, then B onto forward, so forward starts
+        /// [B,A,current,...].
         /// </summary>
         private void MoveItems(ToolStripSplitButton from, ToolStripSplitButton to, ToolStripItem selectedItem) {
             to.DropDownItems.Insert(0, _currentItem);
@@ -66,10 +66,9 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
             _currentItem = null;
             var index = from.DropDownItems.IndexOf(selectedItem);
 
-            --index;
-            for (; index >= 0; --index) {
-                var item = from.DropDownItems[index];
-                from.DropDownItems.RemoveAt(index);
+            for (; index > 0; --index) {
+                var item = from.DropDownItems[0];
+                from.DropDownItems.RemoveAt(0);
                 to.DropDownItems.Insert(0, item);
             }
 
@@ -83,6 +82,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
             if (_currentItem != null) {
                 // Reselecting the object already shown does nothing and raises no event.
                 if (newItem.Tag == _currentItem.Tag) {
+                    UnsubscribeNavItem(newItem);
                     return;
                 }
                 _backButton.DropDownItems.Insert(0, _currentItem);
@@ -94,6 +94,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
             // once in the back history.
             for (var i = _backButton.DropDownItems.Count - 1; i >= 0; i--) {
                 if (_backButton.DropDownItems[i].Tag == _currentItem.Tag) {
+                    UnsubscribeNavItem(_backButton.DropDownItems[i]);
                     _backButton.DropDownItems.RemoveAt(i);
                 }
             }
@@ -149,6 +150,9 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
         /// raised, since the caller already shows the object.
         /// </summary>
         public void SetCurrentItem(IDesignableObject designableObject) {
+            foreach (ToolStripItem item in _forwardButton.DropDownItems) {
+                UnsubscribeNavItem(item);
+            }
             _forwardButton.DropDownItems.Clear();
             SetCurrentItem(CreateNavItem(designableObject), false);
         }
@@ -165,6 +169,13 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
             // the title.
             designableObject.PropertyChanged += DesignableObject_PropertyChanged;
             return item;
+        }
+
+        private void UnsubscribeNavItem(ToolStripItem item) {
+            var designableObject = item.Tag as IDesignableObject;
+            if (designableObject != null) {
+                designableObject.PropertyChanged -= DesignableObject_PropertyChanged;
+            }
         }
 
         private void DesignableObject_PropertyChanged(object sender, PropertyChangedEventArgs e) {
@@ -232,6 +243,17 @@ namespace PELMEDEX.ProcessAutomation.Workspace {
         private ToolStripSplitButton _forwardButton;
 
         protected override void Dispose(bool disposing) {
+            if (disposing) {
+                if (_currentItem != null) {
+                    UnsubscribeNavItem(_currentItem);
+                }
+                foreach (ToolStripItem item in _backButton.DropDownItems) {
+                    UnsubscribeNavItem(item);
+                }
+                foreach (ToolStripItem item in _forwardButton.DropDownItems) {
+                    UnsubscribeNavItem(item);
+                }
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
