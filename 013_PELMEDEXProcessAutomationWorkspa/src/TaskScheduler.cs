@@ -149,6 +149,8 @@ namespace PELMEDEX.ProcessAutomation.Workspace
                 // including from within the task itself.
                 if (scheduledWork != null)
                 {
+                    try
+                    {
                     if (scheduledWork.RunInBackground == true)
                     {
                         scheduledWork.DelegateToExecute.Invoke(null);
@@ -161,6 +163,11 @@ namespace PELMEDEX.ProcessAutomation.Workspace
                         UISyncContextResolver.Send(scheduledWork.DelegateToExecute, null, false);
 
 
+                    }
+                    }
+                    catch (Exception)
+                    {
+                        // A failing task must not end the worker; the remaining queued tasks still run.
                     }
                 }
             }
