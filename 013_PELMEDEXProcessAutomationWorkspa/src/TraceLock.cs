@@ -42,7 +42,8 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 
 		~TraceLock()
 		{
-			Dispose();
+			// Monitor.Exit cannot run here: the finalizer thread never entered the lock.
+			TraceTopics.Workspace.status("Lock for {} was not released before collection", _objName);
 		}
 	}
 
