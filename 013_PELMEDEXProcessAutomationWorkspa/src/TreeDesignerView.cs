@@ -84,7 +84,8 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 
 					base.Controller = value;
 					// Hook up events
-					Controller.ObjectsSelected += new EventHandler<DesignableObjectsSelectedEventArgs>(Controller_ObjectsSelected);
+					if (Controller != null)
+						Controller.ObjectsSelected += new EventHandler<DesignableObjectsSelectedEventArgs>(Controller_ObjectsSelected);
 				}
 			}
 		}
