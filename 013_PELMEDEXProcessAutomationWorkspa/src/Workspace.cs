@@ -3274,10 +3274,12 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 				var tree = navPane.GetProvider<INavPaneTreeProvider>();
 				if(tree != null)
 				{
-					// Only the first pane with a tree provider is searched, and its result is
-					// returned even when it is null.
+					// Each pane with a tree provider is searched until the item is found.
 					var navItem = FindNavItemInNavItemsCollection(workspaceMemberObject, tree.Items);
-					return navItem;
+					if(navItem != null)
+					{
+						return navItem;
+					}
 				}
 			}
 
