@@ -956,7 +956,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
                             if ( changedProperties.Contains(FlowItemProperty.LockedAsOf) ||
                                 changedProperties.Contains(FlowItemProperty.LockedUser) )
                             {
-                                if ( LockedUserId != _Item.LockedUser && LockedComputerName != _Item.LockedComputer )
+                                if ( LockedUserId != _Item.LockedUser || LockedComputerName != _Item.LockedComputer )
                                     CheckCheckedOut(_Item.LockedUser, _Item.LockedComputer);
                             }
 
