@@ -68,11 +68,14 @@ namespace PELMEDEX.ProcessAutomation.Workspace
         }
 
         /// <summary>
-        /// Finalizes the instance by disposing it.
+        /// Finalizes the instance by disposing it when the finalizing thread holds the lock.
         /// </summary>
         ~WorkspaceTask()
         {
-            Dispose();
+            if (System.Threading.Monitor.IsEntered(BusyLockObject))
+            {
+                Dispose();
+            }
         }
 
         /// <summary>
