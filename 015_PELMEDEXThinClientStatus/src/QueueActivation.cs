@@ -247,6 +247,7 @@ public class QueueActivation : Form, IConnManagerCallback, IUserSettingsCallback
     if (disposing)
     {
       TraceTopics.Status.note("QueueActivation.Dispose");
+      ConnManager.Unsubscribe(this);
       WorkgroupDetailsManager.MemberOf.WorkgroupsChanged -= new EventHandler(OnWorkgroupsChanged);
       if (ConnManager.Up)
       {
