@@ -339,9 +339,10 @@ namespace PELMEDEX.ThinClient.Status
 				_checkDate.Checked = false;
 				_checkTime.Enabled = false;
 				_checkTime.Checked = false;
-				_labelForward.Enabled = false;
+				_labelForward.Enabled = _textForward.Enabled = false;
+				_statusDetailsCurrent = null;
 			
-				_labelExtraText.Enabled = false;
+				_labelExtraText.Enabled = _textExtraText.Enabled = false;
 			}
 				
 		}
