@@ -457,6 +457,12 @@ namespace PELMEDEX.ThinClient.Status
 		/// <param name="e"></param>
 		private void UpdateRequestAsyncCompleted(object sender, AsyncCompletedEventArgs e)
 		{
+			if(this.InvokeRequired)
+			{
+				BeginInvoke(new AsyncCompletedEventHandler(UpdateRequestAsyncCompleted), new object[] { sender, e });
+				return;
+			}
+
 			if(e.Error != null)
 			{
 				using(TraceTopics.Status.scope("Processing failed status change, error={}", e.Error.Message))
