@@ -381,6 +381,9 @@ namespace PELMEDEX.ThinClient.Status
 				this._peopleManager = null;
 				this._userStatusList = null;
 
+				this._timerDuration.Stop();
+				this._timerDuration.Dispose();
+
 				if( this.components != null )
 				{
 					this.components.Dispose();
