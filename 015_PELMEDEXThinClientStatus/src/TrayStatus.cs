@@ -832,8 +832,22 @@ namespace PELMEDEX.ThinClient.Status
 		#region IDisposable Members
 		public void Dispose()
 		{
-			// Clearing the icon here does not hide the NotifyIcon or dispose it.
+			// The blink timers are stopped first so no tick restores the icon afterwards; the
+			// NotifyIcon and its menu are then hidden and disposed.
+			_bBlinkingActive = false;
+			_timerBlink.Stop();
+			_timerBlinkRepeat.Stop();
+			_timerBlink.Dispose();
+			_timerBlinkRepeat.Dispose();
 			_notifyicon.Icon = null;
+			_notifyicon.Visible = false;
+			_notifyicon.ContextMenu = null;
+			_notifyicon.Dispose();
+			if ( _contextmenu != null )
+			{
+				_contextmenu.Dispose();
+				_contextmenu = null;
+			}
 
 			StopWatchingStatus();
 
