@@ -169,7 +169,7 @@ namespace PELMEDEX.ThinClient.Status
                 // First, see if we'd be off-screen if we attempted to show under the control.
                 // If we weren't determining the side, we'd want to use the same side as before.
                 // If we were, then we want to see if we can go under the control.
-                Point ptTL = new Point(_controlOwner.Left, _controlOwner.Bottom);
+                Point ptTL = new Point(0, _controlOwner.Height);
                 ptTL = _controlOwner.PointToScreen(ptTL);
 
                 // If the current window would go off-bounds, then just show it above the window instead (should always work--if the main window
@@ -197,7 +197,7 @@ namespace PELMEDEX.ThinClient.Status
             }
 
             // Actually position it.
-            Point ptToMove = new Point(_controlOwner.Left - 100, _bUnderOwner ? _controlOwner.Bottom : (_controlOwner.Top - Height - 5));
+            Point ptToMove = new Point(-100, _bUnderOwner ? _controlOwner.Height : (-Height - 5));
             ptToMove = _controlOwner.PointToScreen(ptToMove);
             SetDesktopLocation(ptToMove.X, ptToMove.Y);
 
