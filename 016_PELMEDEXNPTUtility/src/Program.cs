@@ -521,7 +521,7 @@ namespace PELMEDEX.NPTUtility
                 LogMessage("Commandline param: " + productArgs);
                 MsiError result = MsiInterop.MsiConfigureProductEx(szProductCode, MsiInstallLevel.Default, MsiInstallState.Default, productArgs);
                 // Here a reboot-required result counts as success. The restricted-UI branch below
-                // accepts only 0.
+                // does the same.
                 if ((int)result != 0 && MsiError.SucessRebootRequired != result)
                 {
                     LogMessage("Reinstall failed for some reason.");
@@ -540,8 +540,8 @@ namespace PELMEDEX.NPTUtility
 
                 LogMessage("Commandline param: " + productArgs); 
                 MsiError result = MsiInterop.MsiConfigureProductEx(szProductCode, MsiInstallLevel.Default, MsiInstallState.Default, productArgs);
-                // Only a result of exactly 0 counts as success in this branch.
-                if ((int)result != 0)
+                // A result of 0 or reboot-required counts as success in this branch.
+                if ((int)result != 0 && MsiError.SucessRebootRequired != result)
                 {
                     LogMessage("Reinstall failed for some reason.");
                     return false;
@@ -957,8 +957,8 @@ namespace PELMEDEX.NPTUtility
 
                 case "{A96007C9-443E-4D1E-91EA-7467A0DDEB89}":
                     LogMessage("IMI Install detected. The IMIServiceU.exe will need to be reinstalled and started");
-                    // This case appends the subkey without a leading backslash.
-                    szRegistryPath += @"Interaction Message Indicator";
+                    // This case appends the subkey with a leading backslash.
+                    szRegistryPath += @"\Interaction Message Indicator";
                     szSearchDir = (string)Registry.GetValue(szRegistryPath, "InstallDir", @"C:\Program Files\Interactive Intelligence\Interaction Message Indicator");
 
                     // Creating the IMIServiceU service
@@ -1223,9 +1223,20 @@ namespace PELMEDEX.NPTUtility
             {
 
                 RegistryKey nptUtilityRegistryKey =  Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Interactive Intelligence\Installed\3.0\nptutility");
+                System.Collections.Generic.List<string> skippedKeys = new System.Collections.Generic.List<string>();
+                bool foundKey = true;
+                while (foundKey)
+                {
+                foundKey = false;
                 string[] szKeyNames = nptUtilityRegistryKey.GetSubKeyNames();
                 foreach (string szSubKey in szKeyNames)
                 {
+                    if (skippedKeys.Contains(szSubKey))
+                    {
+                        continue;
+                    }
+                    foundKey = true;
+                    skippedKeys.Add(szSubKey);
                     try
                     {
                         LogMessage("Found registry subkey: " + szSubKey);
@@ -1254,6 +1265,7 @@ namespace PELMEDEX.NPTUtility
                             // The tree is deleted by its full path from HKLM while the open subkey
                             // handle is still in scope.
                             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Interactive Intelligence\Installed\3.0\nptutility\" + szSubKey);
+                            skippedKeys.Remove(szSubKey);
                             
                         }
                     }
@@ -1262,6 +1274,7 @@ namespace PELMEDEX.NPTUtility
                         LogMessage("Error in LaunchNPTUtility - code = -1.");
                     }
 
+                }
                 }
                
             }

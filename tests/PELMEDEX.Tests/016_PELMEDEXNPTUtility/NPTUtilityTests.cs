@@ -110,10 +110,10 @@ namespace PELMEDEX.Tests.NPTUtility
         }
 
         [Fact]
-        public void RebootRequiredCountsAsSuccessOnlyWithUI()
+        public void RebootRequiredCountsAsSuccessWithAndWithoutUI()
         {
             Assert.True((bool)Call("ReinstallProduct", UserApps, "0"));
-            Assert.False((bool)Call("ReinstallProduct", UserApps, "1"));
+            Assert.True((bool)Call("ReinstallProduct", UserApps, "1"));
         }
 
         [Fact]
