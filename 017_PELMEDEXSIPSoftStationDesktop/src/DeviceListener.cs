@@ -467,13 +467,13 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 										uint nBufferLength = 0;
 
 										// The list size and the list are measured in characters,
-										// but the buffer allocated below and the copy use that
-										// count as bytes.
+										// so the buffer allocated below and the copy use twice
+										// that count in bytes.
 										nRetrieveDevNodeResult = Win32.CM_Get_Device_ID_List_Size(out nBufferLength, DeviceInterface, CM_GETIDLIST.CM_GETIDLIST_FILTER_PRESENT);
 
 										if (nRetrieveDevNodeResult == 0)
 										{
-											IntPtr pwszBuffer = Marshal.AllocCoTaskMem((int)nBufferLength);
+											IntPtr pwszBuffer = Marshal.AllocCoTaskMem((int)nBufferLength * 2);
 											TraceTopics.Application.verbose("CM_Get_Device_ID_List_Size returns a required list size of {} characters.", nBufferLength);
 
 											try
@@ -486,10 +486,10 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 												{
 													//
 													// if this is successful, then get the friendly name for the device
-													byte[] byteArray = new byte[nBufferLength];
+													byte[] byteArray = new byte[nBufferLength * 2];
 													Collection<string> DeviceIDs = new Collection<string>();
 
-													Marshal.Copy(pwszBuffer, byteArray, 0, (int)nBufferLength);
+													Marshal.Copy(pwszBuffer, byteArray, 0, (int)nBufferLength * 2);
 
 													//
 													// I agree that this is horrible parsing logic, but I do not feel that it deserves
@@ -500,18 +500,18 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 													UInt32 nCursor = 0;
 													//
 													// for loop
-													for(uint i = 0; i < nBufferLength; ++i)
+													for(uint i = 0; i + 1 < nBufferLength * 2; i += 2)
 													{
-														// The list is UTF-16, and this scan stops at any
-														// zero byte, not at a zero character. An empty entry
-														// is added wherever two zeros meet.
-														if ((byteArray[i] == 0x0))
+														// The list is UTF-16, and this scan stops at a
+														// zero character. Empty entries are skipped.
+														if (byteArray[i] == 0x0 && byteArray[i + 1] == 0x0)
 														{
 															// if at any time we hit a 0, we know that this is the end of the device node
-															DeviceIDs.Add(Encoding.Unicode.GetString(byteArray, (int)nCursor, (int)(i - nCursor)));
-															// The cursor moves to the byte after the zero, so
+															if (i > nCursor)
+																DeviceIDs.Add(Encoding.Unicode.GetString(byteArray, (int)nCursor, (int)(i - nCursor)));
+															// The cursor moves to the character after the zero, so
 															// the next id starts there.
-															nCursor = i + 1;	
+															nCursor = i + 2;	
 														}
 													}
 
