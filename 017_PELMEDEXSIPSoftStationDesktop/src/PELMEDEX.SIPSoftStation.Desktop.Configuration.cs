@@ -142,10 +142,12 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             }
 
             // Select the index in the combo boxes.
-            _ComboBoxRTPInterface.SelectedIndex = rtpIndex;
+            if (_ComboBoxRTPInterface.Items.Count > 0)
+                _ComboBoxRTPInterface.SelectedIndex = rtpIndex;
             // Setting SelectedIndex raises SelectedIndexChanged, which overwrites the stored
             // adapter info with the selected item even when there was no match.
-            _ComboBoxSIPInterface.SelectedIndex = sipIndex;
+            if (_ComboBoxSIPInterface.Items.Count > 0)
+                _ComboBoxSIPInterface.SelectedIndex = sipIndex;
 
             // Load the base window.
             base.OnLoad(e);
