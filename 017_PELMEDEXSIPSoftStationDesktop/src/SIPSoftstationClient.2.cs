@@ -304,15 +304,14 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                     TraceTopics.Application.verbose("The remaining audio input devices are {}.", availableInputDevices.ToString());
                     TraceTopics.Application.verbose("The remaining audio output devices are {}.", availableOutputDevices.ToString());
 
-                    // The equality checks come first and catch the exact single-flag values. The
-                    // later bitwise test therefore only sees combined values that include
-                    // SpeakersRemoved, and these are handled as a speaker change alone.
-                    if (deviceRemoved.WhichDeviceRemoved == DeviceRemoved.SpeakersRemoved)
+                    // The equality checks come first and catch the combined value and the exact
+                    // microphone-only value. The later bitwise test therefore sees the
+                    // speakers-only removal, which is handled as a speaker change alone.
+                    if (deviceRemoved.WhichDeviceRemoved == (DeviceRemoved.MicrophoneRemoved | DeviceRemoved.SpeakersRemoved))
                     {
                         string strDefaultDevice = Localization.Instance().GetString("strUseDefaultDevice");
-                        // Even this speakers-only case needs both an input and an output device;
-                        // it then replaces the microphone as well, taking the first entry of each
-                        // list.
+                        // This combined case needs both an input and an output device; it
+                        // replaces both, taking the first entry of each list.
                         if (availableInputs.Count > 0 &&
                             availableOutputs.Count > 0)
                         {

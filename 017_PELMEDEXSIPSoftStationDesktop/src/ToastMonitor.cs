@@ -369,12 +369,12 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                     ReadOnlyCollection<AudioDeviceSettings> newOutputDevices =
                         AudioDeviceSettings.GetDevicesFromStrings(CurOutputDevices);
 
-                    // When both devices are gone, the value recorded is SpeakersRemoved, while
-                    // both devices are passed to the handler.
+                    // When both devices are gone, both values are recorded and both devices
+                    // are passed to the handler.
                     if (!(newInputDevices.Contains(SelectedInputDevice))
                         && !(newOutputDevices.Contains(SelectedOutputDevice)))
                     {
-                        _WhichDeviceRemoved = DeviceRemoved.SpeakersRemoved;
+                        _WhichDeviceRemoved = DeviceRemoved.MicrophoneRemoved | DeviceRemoved.SpeakersRemoved;
 
                         try { FireDeviceNotify(SelectedInputDevice, SelectedOutputDevice); }
                         catch (Exception ex) { TraceTopics.Application.exception(ex); }
