@@ -118,12 +118,13 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                                             new ReadOnlyCollection<SpeProperty>(stationProperties),
                                             stationCallbacks, IntPtr.Zero, 
                                             out result, out error);
-                    // When the engine reports an error, the failure is only traced, and no audio
-                    // devices, lines or call form handles are set up for this station.
+                    // When the engine reports an error, the failure is traced and reported to the
+                    // caller, and no audio devices, lines or call form handles are set up for this station.
                     if (error != null)
                     {
                         TraceTopics.Application.error("Unable to create a station. \nError = {} [{}]", error.ErrorCode, error.ErrorMessage);
                         error = null;
+                        return false;
                     }
                     else
                     {
