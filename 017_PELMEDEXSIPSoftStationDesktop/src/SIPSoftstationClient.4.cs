@@ -60,11 +60,11 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                   {
                      if (string.Compare(prop.Name, "lineId", StringComparison.OrdinalIgnoreCase) == 0)
                      {
-                        // Only the first value of "lineId" is used, and the loop stops here, so
-                        // any "alertInfo" property that comes after "lineId" in the list is never
-                        // examined and cannot turn on auto-answer.
+                        // Only the first value of "lineId" is used. The loop goes on, so an
+                        // "alertInfo" property that comes after "lineId" in the list is still
+                        // examined.
                         strLineId = prop.Values[0];
-                        break;
+                        continue;
                      }
                      else if ((string.Compare(prop.Name, "alertInfo", StringComparison.OrdinalIgnoreCase) == 0) &&
                               (prop.Values.Count > 0))
@@ -370,10 +370,10 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                         {
                            on_hold = ((sp.Values[0] == "true") ? true : false);
                         }
+                     }
 
-                        // This check runs inside the property loop. Tones go out as soon as a
-                        // property is seen while on_hold is still false, which can be before the
-                        // "hold" property has been read, depending on the order of the properties.
+                        // This check runs after every property has been read, so the order of
+                        // the properties does not matter.
                         if (!on_hold)
                         {
                            Collection<SpeProperty> speProps = new Collection<SpeProperty>();
@@ -399,9 +399,8 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                            // This is set even when spe_control_call reported an error, so a failed
                            // send still ends the search.
                            fSentDigits = true;
-                           break; // only end on first non-held call
+                           return; // only end on first non-held call
                         }
-                     }
                   }
 
                   if (fSentDigits == true)
