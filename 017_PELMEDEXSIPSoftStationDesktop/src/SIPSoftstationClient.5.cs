@@ -338,7 +338,16 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                                             foreach (string name in values)
                                             {
                                                 TraceTopics.Application.verbose("Found ({}) in switchover pair for ({}).", name, ipAddress);
-                                                System.Net.IPHostEntry ipHost = System.Net.Dns.GetHostEntry(name);
+                                                System.Net.IPHostEntry ipHost;
+                                                try
+                                                {
+                                                    ipHost = System.Net.Dns.GetHostEntry(name);
+                                                }
+                                                catch (SocketException e)
+                                                {
+                                                    TraceTopics.Application.exception(e, "While resolving this switchover partner, continue with the next one.");
+                                                    continue;
+                                                }
                                                 foreach (IPAddress address2 in ipHost.AddressList)
                                                 {
                                                     string candidate = PELMEDEX.SIPSoftStation.Internal.Network.IPAddressToFQDN(address2, out hasEntry);
