@@ -42,9 +42,12 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 			bool result = false;
 			System.Text.StringBuilder reasonHostUnavailable = new StringBuilder();
 			System.Uri serverUri = AutoDiscoverUri();
+			if(null==serverUri)
+			{
+				return false;
+			}
 
-			// The discovered URI is used without a null check, so this line throws if discovery
-			// found no server.
+			// The discovered URI is known to be non-null here.
 			if(PELMEDEX.SIPSoftStation.Internal.Network.IsHostAvailable(serverUri.Host, serverUri.Port, reasonHostUnavailable))
 			{
 				HttpWebRequest_BeginGetResponse request = new HttpWebRequest_BeginGetResponse();
@@ -67,13 +70,17 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                                                                                                                                            GetComputerName(),
                                                                                                                                            ref uriDNS);
                     // The first DNS URI whose host yields a certificate wins. If none does, the
-                    // certificate stays null and the request is made without one.
-                    foreach (System.Uri uri in dnsUrlCollection)
+                    // certificate stays null and the request is made without one. On the retry, a
+                    // fallback certificate already set is kept.
+                    if(attempts == 0 || request.Certificate == null)
                     {
-                        request.Certificate = LoadConfigurationPage.RequestAndCreateCertificate(uri.Host);
-                        if(request.Certificate != null)
+                        foreach (System.Uri uri in dnsUrlCollection)
                         {
-                            break;
+                            request.Certificate = LoadConfigurationPage.RequestAndCreateCertificate(uri.Host);
+                            if(request.Certificate != null)
+                            {
+                                break;
+                            }
                         }
                     }
 
