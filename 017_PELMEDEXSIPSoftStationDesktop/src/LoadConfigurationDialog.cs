@@ -76,8 +76,6 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 			APPBARDATA BarData = new APPBARDATA();
 			BarData.cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(APPBARDATA));
 			_WaitLoader.Visible = true;
-			// Only the taskbar rectangle is used for the position, not the edge the taskbar sits
-			// on, so the placement assumes a taskbar at the bottom.
 			Win32.SHAppBarMessage(ABMsg.ABM_GETTASKBARPOS, ref BarData);
 			Location = DetermineLocation(BarData);
 
@@ -90,16 +88,17 @@ namespace PELMEDEX.SIPSoftStation.Desktop
 
 		private Point DetermineLocation(APPBARDATA appBarData)
 		{
-			// rc.cx is used as the right edge of the taskbar. Example: with cx 1920 and a width of
-			// 300, x is 1612, and y puts the form's bottom at the taskbar's top.
-			int x = appBarData.rc.cx - (this.Width + 8);
+			// The working area leaves out the taskbar on whichever edge it sits, so the form's
+			// bottom corner meets the taskbar or the screen edge.
+			Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
+			int x = workArea.Right - (this.Width + 8);
 			
 			if (RightToLeft == RightToLeft.Yes)
 			{
-				x = appBarData.rc.x + 8;
+				x = workArea.Left + 8;
 			}
 
-			return new Point(x, appBarData.rc.y - this.Height);
+			return new Point(x, workArea.Bottom - this.Height);
 		}
 
 		private void DisableCloseBox()

@@ -173,18 +173,19 @@ namespace PELMEDEX.SIPSoftStation.Desktop
         private System.Drawing.Point DetermineLocation(APPBARDATA appBarData)
         {
             // Default X for a left to right form.
-            int x = appBarData.rc.cx - (this.Width + 8); 
+            Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
+            int x = workArea.Right - (this.Width + 8); 
                 // The - 8 is to account for the title bar realestate.
 
             if (this.RightToLeft == System.Windows.Forms.RightToLeft.Yes)
             {
-                // With a right-to-left layout the toast sits at the left edge of the taskbar
-                // rectangle instead of the right.
-                x = appBarData.rc.x + 8; // The 8 is for the title bar width.
+                // With a right-to-left layout the toast sits at the left edge of the working
+                // area instead of the right.
+                x = workArea.Left + 8; // The 8 is for the title bar width.
             }
 
             // Return the point based upon x and the y of the base.
-            return new Point(x, appBarData.rc.y - this.Height);
+            return new Point(x, workArea.Bottom - this.Height);
         }        
 
         /// <summary>
