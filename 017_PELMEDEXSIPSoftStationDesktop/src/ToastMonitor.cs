@@ -236,16 +236,19 @@ namespace PELMEDEX.SIPSoftStation.Desktop
                     Collection<AudioDeviceSettings> AddInputDevices = new Collection<AudioDeviceSettings>();
                     Collection<AudioDeviceSettings> AddOutputDevices = new Collection<AudioDeviceSettings>();
 
-                    // Symmetric difference also yields devices removed since the snapshot, so a
-                    // removal is reported as an addition too.
-                    foreach (var newInputDevice in CollectionUtilities.SymmetricDifference<AudioDeviceSettings>(CurInputDevices, _InitialInputDevices))
+                    // Only devices absent from the snapshot count as additions.
+                    foreach (var newInputDevice in CurInputDevices)
                     {
+                        if (_InitialInputDevices.Contains(newInputDevice))
+                            continue;
                         TraceTopics.Application.verbose("New input device '{}'.", newInputDevice);
                         AddInputDevices.Add(newInputDevice);
                     }
 
-                    foreach (var newOutputDevice in CollectionUtilities.SymmetricDifference<AudioDeviceSettings>(CurOutputDevices, _InitialOutputDevices))
+                    foreach (var newOutputDevice in CurOutputDevices)
                     {
+                        if (_InitialOutputDevices.Contains(newOutputDevice))
+                            continue;
                         TraceTopics.Application.verbose("New output device '{}'.", newOutputDevice);
                         AddOutputDevices.Add(newOutputDevice);
                     }
