@@ -35,8 +35,8 @@ namespace PELMEDEX.ThinClient.Config
         /// </summary>
         public bool ValidateValue(ISettingInfo SettingInfo, object CurrentValue, ref string ErrorString)
         {
-            // Any bool passes, false included; only values of another type fail.
-            if (CurrentValue is bool)
+            // Only true passes; false and values of another type fail.
+            if (CurrentValue is bool && (bool)CurrentValue)
             {
                 return true;
             }
