@@ -104,7 +104,7 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
                                 }
                             } 
                             else if (my == null && tz != null || 
-                                my == null && tz == null) 
+                                my != null && tz == null) 
                             {
                                 return false;
                             }
