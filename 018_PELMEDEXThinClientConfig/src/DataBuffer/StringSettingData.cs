@@ -11,8 +11,8 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 	public class StringSettingData : SettingData
 	{
 		/// <summary>
-		/// Only the first character of the separator is used when splitting, but the whole string
-		/// is inserted when joining parts back, so a multi-character separator does not round-trip.
+		/// The whole separator is used both when splitting and when joining parts back, so a
+		/// multi-character separator round-trips.
 		/// </summary>
 		private string m_strSeparator = "";
 		private string[] m_strValueParts = new string[0];
@@ -103,11 +103,12 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 		}
 
 		/// <summary>
-		/// If no current value is set the count is -1, giving a zero-length array, so the write at
-		/// index -1 throws.
+		/// If no current value is set the count is -1 and nothing is appended.
 		/// </summary>
 		public bool AppendStringPart(string NewString)
 		{
+			if (CurrentValuePartsCount < 0)
+				return false;
 			// With the value "a,b" and separator "," the parts are {a, b}; appending "c" gives {a,
 			// b, c} and the value "a,b,c".
 			string[] strArray = new string[CurrentValuePartsCount + 1];
@@ -225,7 +226,7 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 				if (GetCurrentStringValue(ref tempString))
 				{
 					if (m_strSeparator != "")
-						m_strValueParts = tempString.Split( m_strSeparator[0] );
+						m_strValueParts = tempString.Split( new string[] { m_strSeparator }, StringSplitOptions.None );
 					else
 					{
 						m_strValueParts = new string[1];
@@ -241,7 +242,7 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 					// The same split rule is applied to the original value so both part arrays
 					// stay comparable index by index.
 					if (m_strSeparator != "")
-						m_strOrigValueParts = tempString.Split( m_strSeparator[0] );
+						m_strOrigValueParts = tempString.Split( new string[] { m_strSeparator }, StringSplitOptions.None );
 					else
 					{
 						m_strOrigValueParts = new string[1];
@@ -285,7 +286,7 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 
 		public bool UpdateStringAtIndex(int Index, string NewValue)
 		{
-			// A negative index replaces the whole value instead of one part, and the parts are not
+			// A negative index replaces the whole value instead of one part, and the parts are
 			// re-split afterwards.
 			if ((Index >= 0) && (Index < m_strValueParts.GetLength(0)))
 			{
@@ -300,13 +301,15 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 			else if (Index < 0)
 			{
 				//save the entire string instead of by sections
-				return SetCurrentValue(NewValue);
+				return SetCurrentStringValue(NewValue);
 			}
 			return false;
 		}
 
 		public bool CurrentValueStringAtIndex(int Index, ref string PartStr)
 		{
+			if (Index == -1)
+				return GetCurrentStringValue(ref PartStr);
 			return StringAtIndex(Index, m_strValueParts, ref PartStr);
 		}
 
@@ -317,8 +320,8 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 
 		private bool StringAtIndex(int Index, string[] Strings, ref string PartStr)
 		{
-			// Index -1 returns the whole original value, even when the current parts are being
-			// read.
+			// Index -1 returns the whole original value; the current-value caller handles -1
+			// itself.
 			if ((Index >= 0) && (Index < Strings.GetLength(0)))
 			{
 				//this index exists
@@ -340,12 +343,16 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 
 		public bool IsOrigValueStringAtIndexEqual(int Index, string PartStr)
 		{
+			string strOrig = "";
+			if (Index == -1)
+				return GetOriginalStringValue(ref strOrig) && (PartStr == strOrig);
 			return IsStringAtIndexEqual(Index, m_strOrigValueParts, PartStr);
 		}
 
 		private bool IsStringAtIndexEqual(int Index, string[] Strings, string PartStr)
 		{
-			// Index -1 compares against the whole current value, whichever part array was passed.
+			// Index -1 compares against the whole current value; the original-value caller handles
+			// -1 itself.
 			if ((Index >= 0) && (Index < Strings.GetLength(0)))
 			{
 				return (PartStr == Strings[Index]);
