@@ -139,11 +139,10 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
                 lock(m_owners)
 				{
 					// AppendOwners reads the other object's Owners, which hold lower-cased
-					// strings; each item is cast to RegisteringAssembly, so a non-empty owner list
-					// from another ObjectWithOwners throws InvalidCastException here.
-					foreach (RegisteringAssembly Assembly in OtherObject.Owners) 
+					// strings.
+					foreach (string AssemblyName in OtherObject.Owners) 
 					{
-                        bRet = AddOwner( Assembly.AssemblyName );
+                        bRet = AddOwner( AssemblyName );
                         if ( !bRet ) 
 						{
                             break;
