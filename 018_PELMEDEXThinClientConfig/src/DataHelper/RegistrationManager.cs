@@ -579,8 +579,8 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 			{
 				lock (m_categoryInfo)
 				{
-					// The wrapped copy is built once and kept. Only AddClientPageCategoryInternal
-					// sets it back to null, so later additions are picked up on the next read.
+					// The wrapped copy is built once and kept. Adding or removing a category
+					// sets it back to null, so later changes are picked up on the next read.
 					if (m_categoryInfoReadOnly == null)
 					{
 						m_categoryInfoReadOnly = new ArrayList();
@@ -713,11 +713,11 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 										}
 
 										TraceTopics.UserSettings.status( "Category reports it can be removed." );
-										// m_categoryInfoReadOnly is not cleared here, so
-										// RegisteredClientPageCategories can still list a removed
-										// category until AddClientPageCategoryInternal resets the
-										// cache.
+										// m_categoryInfoReadOnly is cleared here, so
+										// RegisteredClientPageCategories no longer lists the
+										// removed category.
 										m_categoryInfo.RemoveAt(i);
+										m_categoryInfoReadOnly = null;
 										CategoriesRemoved++;
 									}
 									else
