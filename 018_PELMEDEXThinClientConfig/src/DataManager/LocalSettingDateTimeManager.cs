@@ -66,8 +66,8 @@ namespace PELMEDEX.ThinClient.Config.DataManager
         /// </summary>
         public bool ValidateValue(ISettingInfo SettingInfo, object CurrentValue, ref string ErrorString)
         {
-            // This accepts text, while SaveCurrentValue accepts only a DateTime.
-            if (CurrentValue is string)
+            // This accepts only a DateTime, as SaveCurrentValue does.
+            if (CurrentValue is DateTime)
             {
                 return true;
             }
