@@ -7,7 +7,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager {
 		public RegistryMultiStringValueManager(string RegistryValueName, string[] DefaultValue) : base(RegistryValueName, RegistryValueKind.MultiString, DefaultValue) { }
 
 		/// <summary>
-		/// A missing value becomes an empty object[], not a string[], while a present value must
+		/// A missing value becomes an empty string[], while a present value must
 		/// already be a string[]; nothing is converted, so a plain string is rejected.
 		/// </summary>
 		protected override bool CheckLoadedRegistryValue(ref object Value) {
@@ -18,7 +18,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager {
 					if (Value != null) {
 						ReturnValue = Value is string[];
 					} else {
-						Value = new object[0];
+						Value = new string[0];
 					}
 				} catch (Exception e) {
 					TraceTopics.UserSettings.exception(e, "Unable to convert the loaded registry value of '{}' to an array.", Value);
@@ -34,7 +34,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager {
 
 
 		/// <summary>
-		/// An object[] fails this test, including the empty object[] produced for a null load.
+		/// An object[] fails this test.
 		/// </summary>
 		public override bool ValidateValue(ISettingInfo SettingInfo, object CurrentValue, ref string ErrorString) {
 			
@@ -68,8 +68,8 @@ namespace PELMEDEX.ThinClient.Config.DataManager {
 						object OValue = null;
 
 						if (hm.LoadValue(RegistryKeyPath, out OValue)) {
-							// A direct cast, so an object[] here throws InvalidCastException; that
-							// is logged and Value keeps DefaultValue.
+							// A direct cast; the loaded value passed CheckLoadedRegistryValue, so
+							// it is a string[].
 							Value = (string[])OValue;
 							ReturnValue = true;
 						}
