@@ -335,8 +335,8 @@ namespace PELMEDEX.ThinClient.Config.DataManager
     {
       using (TraceTopics.UserSettings.scope("RegistrySettingSupport.OpenRegistryKey"))
       {
-        // OPEN_NOT_ATTEMPTED survives only when a non-security exception is thrown, and that
-        // result is not treated as an error.
+        // OPEN_NOT_ATTEMPTED survives only when an exception other than a security or access
+        // exception is thrown, and that result is not treated as an error.
         OpenResult = REGISTRY_OPEN_RESULT.OPEN_NOT_ATTEMPTED;
         RegistryKey RegKey = null;
 
@@ -395,13 +395,17 @@ namespace PELMEDEX.ThinClient.Config.DataManager
         catch (System.Security.SecurityException secexc)
         {
           TraceTopics.UserSettings.exception(secexc, "System.Security.SecurityException caught.  Unable to open the registry key of '{}' (OpenForWrite = {}).  This happens when the user doesn't have rights to read and/or write to this key if OpenForWrite was set to True.", RegistryKeyPath, OpenForWrite);
-          // Missing rights are reported only when a SecurityException is thrown. Other exceptions
-          // leave the result at OPEN_NOT_ATTEMPTED.
+          // Missing rights are reported when a SecurityException or UnauthorizedAccessException is
+          // thrown. Other exceptions leave the result at OPEN_NOT_ATTEMPTED.
           OpenResult = REGISTRY_OPEN_RESULT.ERROR_NO_KEY_RIGHTS;
         }
         catch (System.Exception exc)
         {
           TraceTopics.UserSettings.exception(exc, "System.Exception caught.  Unable to open the registry key of '{}' (OpenForWrite = {}).  This happens when the user doesn't have rights to read and/or write to this key if OpenForWrite was set to True.", RegistryKeyPath, OpenForWrite);
+          if (exc is System.UnauthorizedAccessException)
+          {
+            OpenResult = REGISTRY_OPEN_RESULT.ERROR_NO_KEY_RIGHTS;
+          }
         }
 
         try
