@@ -183,6 +183,8 @@ namespace PELMEDEX.ThinClient.Config.DataManager
           TraceTopics.UserSettings.exception(exc, "Exception caught in RegistryValueManager.LoadValue");
         }
 
+        m_initialValue = CurrentValue;
+
         TraceTopics.UserSettings.verbose("Return: {}", bRetVal);
         return bRetVal;
       }
@@ -270,8 +272,7 @@ namespace PELMEDEX.ThinClient.Config.DataManager
     /// </summary>
     public virtual object InitialLoadedValue
     {
-      // m_initialValue is never assigned in this class, so it stays null unless a derived class
-      // sets it.
+      // m_initialValue is assigned by LoadValue with the loaded value or the default value.
       get { return m_initialValue; }
     }
 
