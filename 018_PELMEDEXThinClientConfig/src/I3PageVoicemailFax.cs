@@ -934,12 +934,14 @@ namespace PELMEDEX.ThinClient.Config
                 case WatchID.Pager:
                     if (m_page != null)
                     {
-                        // Saves only when the ID changed since it was loaded into the page; saving
+                        // Saves only when the ID changed since it was loaded or last saved; saving
                         // the pager number control writes "number|id" through
                         // PagerDSSettingAboutToSave.
-                        if (m_page.PagerID != (string)CurrentValue)
+                        if ((string)m_initialValue != (string)CurrentValue)
                         {
-                            return m_page.AlertPagerControl.SaveCurrentValue();
+                            if (!m_page.AlertPagerControl.SaveCurrentValue())
+                                return false;
+                            m_initialValue = CurrentValue;
                         }
                     }                    
                     // Carrier and unknown kinds have nothing to save and report success.
