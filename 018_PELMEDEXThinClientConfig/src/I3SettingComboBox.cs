@@ -422,12 +422,12 @@ namespace PELMEDEX.ThinClient.Config
         {
             base.OnSelectedIndexChanged (e);
 
-            if(SelectedIndex != -1)
+            if(SelectedIndex != -1 && m_underlyingValues != null)
             {
                 // An index past the end of m_underlyingValues records an empty string rather than
                 // throwing. For example, with 3 display items and 2 underlying values, selecting
-                // index 2 stores "". m_underlyingValues must not be null once any item can be
-                // selected.
+                // index 2 stores "". Without underlying values the buffer is left to the text
+                // change handling.
                 if(m_underlyingValues.GetLength(0) > SelectedIndex)
                 {
                     m_dataBuffer.SetCurrentStringValue(m_underlyingValues[SelectedIndex]);
