@@ -211,6 +211,8 @@ namespace PELMEDEX.ThinClient.Config
 
 		public bool RevertToOriginal()
         {
+            m_timeouts.RevertToOriginal();
+            m_pins.RevertToOriginal();
             if( m_phoneNumbers.RevertToOriginal() )
             {
                 string tmpStringValue = "";
@@ -219,6 +221,15 @@ namespace PELMEDEX.ThinClient.Config
 			
             // The entries-present flag is recomputed from the reverted values.
             UpdateFollowMeEntriesBlank();
+
+            followMeList.Items.Clear();
+            if (!m_bNoFollowMeEntries)
+            {
+                for (int loop = 0; loop < m_phoneNumbers.CurrentValuePartsCount; loop++)
+                {
+                    ItemToFollowMeList(loop, loop);
+                }
+            }
 
             return true;
         }
@@ -469,7 +480,10 @@ namespace PELMEDEX.ThinClient.Config
                                 }
                                 else
                                 {
-                                     tmpInt = Convert.ToInt32(curValue);
+                                     if (!int.TryParse(curValue, out tmpInt))
+                                     {
+                                         tmpInt = -1;
+                                     }
                                 }
 
                                 // Timeouts must lie in 1..1000 inclusive. A blank timeout is
@@ -498,9 +512,10 @@ namespace PELMEDEX.ThinClient.Config
                         {
                             if(m_pins.CurrentValueStringAtIndex( loop, ref curValue))
                             {
-                                // Stored PIN parts are compared with the localized Yes/No display
-                                // strings.
-                                if(curValue != YesValue && curValue != NoValue)
+                                // Stored PIN parts are compared with the fixed text Yes/No and
+                                // with the localized Yes/No display strings.
+                                if(curValue.ToUpperInvariant() != "YES" && curValue.ToUpperInvariant() != "NO" &&
+                                    curValue != YesValue && curValue != NoValue)
                                 {
                                     if( ErrorReason != null )
                                     {
@@ -922,7 +937,7 @@ namespace PELMEDEX.ThinClient.Config
                         string tmpStringValue = null;
                         if (m_pins.CurrentValueStringAtIndex(item.Index, ref tmpStringValue))
                         {
-                            if (tmpStringValue == YesValue)
+                            if (tmpStringValue.ToUpperInvariant() == "YES" || tmpStringValue == YesValue)
                             {
                                 ctrlChooserComboBox.SelectedIndex = 0;
                             }

@@ -341,7 +341,7 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
         /// Points current back at the original object. It returns false, and changes nothing, when
         /// the values already compare equal or no current value was set.
         /// </summary>
-        public bool RevertToOriginal()
+        public virtual bool RevertToOriginal()
         {
             if (IsModified)
             {

@@ -50,6 +50,14 @@ namespace PELMEDEX.ThinClient.Config.DataBuffer
 			return bSuccessful;
 		}
 
+		//a way to revert the current value to the original value; the parts follow it
+		public override bool RevertToOriginal()
+		{
+			bool bReverted = base.RevertToOriginal();
+			UpdateStringParts();
+			return bReverted;
+		}
+
 		//Set Default String Value
 		public bool SetDefaultStringValue(string DefaultValue)
 		{
