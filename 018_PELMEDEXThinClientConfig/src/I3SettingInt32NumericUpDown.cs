@@ -403,7 +403,17 @@ namespace PELMEDEX.ThinClient.Config
 
         // When we are changing the value we don't want to trigger the dirty
         // flag for the OnChanged event.
-        this.Value = revertInt32Value;
+        try
+        {
+          this.Value = revertInt32Value;
+        }
+        catch( ArgumentOutOfRangeException )
+        {
+          // An original outside the range is shown clamped, as on load, and the buffer keeps it.
+          m_bLoading = true;
+          this.Value = Math.Max( this.Minimum, Math.Min( this.Maximum, revertInt32Value ) );
+          m_bLoading = false;
+        }
       }
 
       // We don't really care what happened we are going to return success out
