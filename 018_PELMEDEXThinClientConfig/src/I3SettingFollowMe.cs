@@ -827,7 +827,7 @@ namespace PELMEDEX.ThinClient.Config
         {
             if (m_ctrlChooser != null && !m_bDisregardChooserUpdate)
             {
-                SettingsMain.MainWindow.ControlWantsEscapeAndReturnInput = false;
+                SettingsMain.MainWindow.ControlWantsEscapeAndReturnInput = true;
 
                 ListViewItem tmpListViewItem = (ListViewItem)m_ctrlChooser.Tag;
                 if (tmpListViewItem != null)

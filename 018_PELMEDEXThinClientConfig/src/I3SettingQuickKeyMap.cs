@@ -650,7 +650,7 @@ namespace PELMEDEX.ThinClient.Config
         {
             if (m_ctrlChooser != null)
             {
-                SettingsMain.MainWindow.ControlWantsEscapeAndReturnInput = false;
+                SettingsMain.MainWindow.ControlWantsEscapeAndReturnInput = true;
 
                 var lvi = m_ctrlChooser.Tag as ListViewItem;
 
