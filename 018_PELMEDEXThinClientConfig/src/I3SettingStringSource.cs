@@ -331,9 +331,12 @@ namespace PELMEDEX.ThinClient.Config
 		// typically means the value loaded with the LoadValue method.
 		public bool RevertToOriginal()
 		{
-			// No event is raised here, so linked radio buttons keep their old check state until
-			// something else fires an event.
-			return m_dataBuffer.RevertToOriginal();
+			// The event is raised after the revert so that linked radio buttons refresh their
+			// check state.
+			bool reverted = m_dataBuffer.RevertToOriginal();
+			if ( reverted == true )
+				FireEvents();
+			return reverted;
 		}
 
 		// This method is responsible to save the control's data for the given object.
