@@ -339,9 +339,9 @@ namespace PELMEDEX.ThinClient.Config
             {
                 if (true == m_bIsPhoneNumber)
                 {
-                    // Nothing is done for empty text or for text that was already validated. In
-                    // that case the busy indicator is only cleared.
-                    if (this.Text.Length > 0 && this.Text != m_validatedPhoneNumber)
+                    // Nothing is done for non-empty text that was already validated. In that case
+                    // the busy indicator is only cleared.
+                    if (this.Text.Length == 0 || this.Text != m_validatedPhoneNumber)
                     {
                         if (null != m_timer)
                         {
