@@ -233,14 +233,19 @@ namespace PELMEDEX.ThinClient.Config
         /// as the SaveCurrent implies that the value will be set.  If no reset has been entered, this control
         /// will not perform this action, of course.
         /// </summary>
-        /// <returns>True (always)</returns>
+        /// <returns>True unless the save is refused because another action is pending</returns>
         public bool SaveCurrentValue()
         {
             // SAVE is sent only after a record or reset. The result arrives later through
             // PromptResult, so this returns true before the server confirms.
             if (m_bActionPerformed)
             {
+                bool bRefused = m_bActionPending;
                 StartPromptAction(m_promptType, (int)VoicePromptManageActionFlags.SAVE);
+                if (bRefused)
+                {
+                    return false;
+                }
             }
             return true;
         }//end method SaveCurrentValue
@@ -365,7 +370,15 @@ namespace PELMEDEX.ThinClient.Config
                             m_bActionPending = true;
                             // The action code is passed as the async state, so PromptResult can
                             // tell which action finished.
-                            theInterface.BeginManageVoicePrompts(Prompt, Action, new AsyncCallback(PromptResult), Action);
+                            try
+                            {
+                                theInterface.BeginManageVoicePrompts(Prompt, Action, new AsyncCallback(PromptResult), Action);
+                            }
+                            catch
+                            {
+                                m_bActionPending = false;
+                                throw;
+                            }
                         }
                         else
                         {
@@ -385,7 +398,7 @@ namespace PELMEDEX.ThinClient.Config
             catch (Exception e)
             {
                 // Exceptions from starting an action are only traced. No message is shown and the
-                // pending flag stays as it was.
+                // pending flag is cleared if the action could not be started.
                 TraceTopics.UserSettings.exception(e, "Exception caught in StartPromptAction", new object[0]);
             }
         }//end using scope
