@@ -185,7 +185,7 @@ namespace PELMEDEX.ThinClient.Config
 		/// </summary>
 		public void NewConn()
 		{
-			if(ConnManager.ConnectionInProgress)
+			if(ConnManager.ConnectionInProgress && socketHelper.Plugin != null)
 			{
 				PluginConfigurations oldPlugins = socketHelper.Plugin.GetUserSelectedPlugins();
 				socketHelper.Plugin.ClearStoredPlugins();
