@@ -91,6 +91,7 @@ namespace PELMEDEX.ThinClient.Config.WinConfig.Pages
                     m_dataBuffer.SetCurrentBoolValue(allowChange);
                 }
                 m_dataBuffer.SaveCurrentToOriginal();
+                flag1 = AllowChange;
             }
             else
             {
