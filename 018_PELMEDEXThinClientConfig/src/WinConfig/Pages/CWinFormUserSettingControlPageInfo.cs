@@ -23,7 +23,7 @@ namespace PELMEDEX.ThinClient.Config.WinConfig.Pages {
 
 							// The page stays editable only if changes are allowed and either a
 							// connection is up or the page can save without one.
-							o.Enabled = pg.AllowChange && (m_mainForm.IsConnectionUp || !pg.PageRequiresValidConnectionToSave);
+							o.Enabled = pg.AllowChange && (SettingsMain.MainWindow.IsConnectionUp || !pg.PageRequiresValidConnectionToSave);
 
 							if (m_treeNode != null) {
 								// A bold node marks a page with unsaved changes. A new Font is
@@ -42,7 +42,7 @@ namespace PELMEDEX.ThinClient.Config.WinConfig.Pages {
 									// The no-connection icon is shown only for pages that need a
 									// connection to save; for others the node keeps its current
 									// icon.
-									if (IconIndex != m_mainForm.NoConnectionIconIndex || pg.PageRequiresValidConnectionToSave) {
+									if (IconIndex != SettingsMain.MainWindow.NoConnectionIconIndex || pg.PageRequiresValidConnectionToSave) {
 										m_treeNode.ImageIndex = IconIndex;
 										m_treeNode.SelectedImageIndex = IconIndex;
 
