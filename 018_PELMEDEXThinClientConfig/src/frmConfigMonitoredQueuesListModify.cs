@@ -206,13 +206,21 @@ namespace PELMEDEX.ThinClient.Config
 	        m_categories.DataSource = m_categoryData;
 	        m_categories.DisplayMember = "Name";
 	        m_categories.ValueMember = "Name";
-	        // Resetting to -1 before selecting the user category guarantees that
+	        // Resetting to -1 before selecting the category guarantees that
 	        // SelectedIndexChanged fires. That in turn runs OnCategoryChange, which fills the
 	        // queue list.
 	        m_categories.SelectedIndex = -1;
-		    if(m_categories.SelectedItem != m_userCategory)
+		    MonitoredQueueCategory selCategory = m_userCategory;
+		    foreach(MonitoredQueueCategory category in m_categoryData)
+		    {
+		        if(m_bEdit && category.Value == m_monitoredQueue.QueueType)
+		        {
+		            selCategory = category;
+		        }
+		    }
+		    if(m_categories.SelectedItem != selCategory)
 			{
-				m_categories.SelectedItem = m_userCategory;
+				m_categories.SelectedItem = selCategory;
 			}
 		}
 
