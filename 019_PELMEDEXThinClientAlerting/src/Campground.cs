@@ -391,6 +391,9 @@ namespace PELMEDEX.ThinClient.Alerting
                     return;
                 }
 
+                if (_bDead)
+                    return;
+
                 UserStatus status = null;
                 // Status stays null until the watch covers this URI, so the toast can first appear
                 // without a status.
@@ -421,6 +424,16 @@ namespace PELMEDEX.ThinClient.Alerting
 
             void UpdateCampToastStatus()
             {
+                if (Form.InvokeRequired)
+                {
+                    MethodInvoker del = new MethodInvoker(UpdateCampToastStatus);
+                    Form.BeginInvoke(del);
+                    return;
+                }
+
+                if (_bDead)
+                    return;
+
                 UserStatus status = _userStatusList[_contactEntry.StatusUri];
 
                 // Null status is skipped here, unlike in Show, so a missing entry does not clear
