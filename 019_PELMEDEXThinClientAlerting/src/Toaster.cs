@@ -160,9 +160,9 @@ namespace PELMEDEX.ThinClient.Alerting
                 MemoActions = actions
 			};
 
-			// This uses _instance directly, not Instance, so a memo popped before anything creates
-			// the singleton hits a null reference.
-			_instance.GeneralEvents_NewClientMemo(memo);
+			// This uses Instance, so a memo popped before anything else creates the singleton
+			// creates it here.
+			Instance.GeneralEvents_NewClientMemo(memo);
 		}
 
 		/// <summary>
