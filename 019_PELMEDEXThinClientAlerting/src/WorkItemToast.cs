@@ -122,9 +122,9 @@ namespace PELMEDEX.ThinClient.Alerting
             else
             {
                 TraceTopics.Alerting.verbose("WorkItemToast.OnUpdatedInteraction id:{}", intc);
-                // Set on the field directly so OnHasMultipleChanged is not raised; in multi mode
-                // only the count text is refreshed, without rebuilding the buttons.
-                _hasMultiple = (MonitoredQueuesEvents.Instance.AlertingWorkItems.Count > 1);
+                // Set through the property so a change to multi mode switches the display; once in
+                // multi mode only the count text is refreshed, without rebuilding the buttons.
+                HasMultiple = (MonitoredQueuesEvents.Instance.AlertingWorkItems.Count > 1);
                 // The hidden pick-up and hold actions still follow the latest item, so they point
                 // at it if the toast goes back to single mode.
                 _pickupAction.Interaction = intc;
@@ -233,6 +233,8 @@ namespace PELMEDEX.ThinClient.Alerting
                     {
                         Interaction = ((MonitoredQueuesEvents.MonitoredInteraction)
                             MonitoredQueuesEvents.Instance.AlertingInteractions[0]).Interaction;
+                        _pickupAction.Interaction = Interaction;
+                        _holdAction.Interaction = Interaction;
                     }
                     string strName, strNumber;
                     // The description is read into the number text and the category into the from
@@ -240,13 +242,13 @@ namespace PELMEDEX.ThinClient.Alerting
                     ConnManager.Interactions.QueryWatchedAttribute(Interaction, "Eic_WorkItemDescription", out strNumber);
                     ConnManager.Interactions.QueryWatchedAttribute(Interaction, "Eic_WorkItemCategory", out strName);
 
-                    //Set number to 'No Description' If Eic_WorkItemCategory is not present.
-                    if (string.IsNullOrEmpty(strName))
+                    //Set number to 'No Description' If Eic_WorkItemDescription is not present.
+                    if (string.IsNullOrEmpty(strNumber))
                     {
                         strNumber = Localization.LoadString("WORK_ITEM_NO_DESCRIPTION");
                     }
-                    //Set name to 'No Category' If Eic_WorkItemDescription is not present.
-                    if (string.IsNullOrEmpty(strNumber))
+                    //Set name to 'No Category' If Eic_WorkItemCategory is not present.
+                    if (string.IsNullOrEmpty(strName))
                     {
                         strName = Localization.LoadString("WORK_ITEM_NO_CATEGORY");
                     }
