@@ -47,10 +47,8 @@ namespace PELMEDEX.ThinClient.eFAQ
         public int IncrementQueriesCompleted()
         {
             // Called once per server callback, which may arrive on different threads; the
-            // increment is atomic but the re-read return value may include another thread's
-            // increment.
-            Interlocked.Increment(ref _queriesCompleted);
-            return _queriesCompleted;
+            // increment is atomic and the value it produced is returned.
+            return Interlocked.Increment(ref _queriesCompleted);
         }
 
         /// <summary>
