@@ -80,7 +80,16 @@ namespace PELMEDEX.ThinClient.eFAQ
             {
                 using (new ControlRedrawLock(this))
                 {
+                    List<Control> removedControls = new List<Control>();
+                    foreach (Control removedControl in this._flowLayoutPanel.Controls)
+                    {
+                        removedControls.Add(removedControl);
+                    }
                     this._flowLayoutPanel.Controls.Clear();
+                    foreach (Control removedControl in removedControls)
+                    {
+                        removedControl.Dispose();
+                    }
                 }
 
                 this._sortedQAResults.Clear();
