@@ -70,10 +70,20 @@ namespace PELMEDEX.ThinClient.eFAQ
         {
             try
             {
-                // The list is cleared without firing RemoveFAQTopic, so views are not told of
-                // topics dropped on disconnect.
+                // RemoveFAQTopic is fired for every stored topic before the list is cleared, so
+                // views drop the topics on disconnect.
                 if (_sortedFAQTopics != null)
+                {
+                    foreach (List<FAQTopic> topics in _sortedFAQTopics.Values)
+                    {
+                        if (topics != null)
+                        {
+                            foreach (FAQTopic topic in topics)
+                                OnRemoveFAQTopic(_eFAQSearch, topic);
+                        }
+                    }
                     _sortedFAQTopics.Clear();
+                }
 
                 if (_eFAQSearch != null)
                 {
