@@ -397,7 +397,8 @@ namespace PELMEDEX.ThinClient.Login
 			}
 			else
 			{
-				_chkSavePassword.Checked = _lbUserid.Enabled = _lbPassword.Enabled = _textPassword.Enabled = _chkSavePassword.Enabled = true;
+				_lbUserid.Enabled = _lbPassword.Enabled = _textPassword.Enabled = true;
+				_chkSavePassword.Enabled = !_bDisableSavePassword;
 
 				if(_bLockUsername == false)
 				{
