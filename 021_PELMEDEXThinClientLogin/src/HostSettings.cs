@@ -36,8 +36,8 @@ namespace PELMEDEX.ThinClient.Login
 		public int Port
 		{
 			get { return _iPort; }
-			// Setting Text triggers TextChanged, which re-parses the entry and can overwrite the
-			// value just assigned.
+			// Setting Text triggers TextChanged, which re-parses the entry from the full text
+			// built by UpdateDisplay.
 			set { _iPort = value; UpdateDisplay(); }
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -187,13 +187,14 @@ namespace PELMEDEX.ThinClient.Login
 		#region Display methods
 		private void UpdateDisplay()
 		{
-			_text.Text = _strHost;
+			string strText = _strHost;
 			// The default port is left out so that a round trip through the text box keeps the
 			// plain host form.
 			if( _iPort != 3952 )
 			{
-				_text.Text += ":" + _iPort.ToString();
+				strText += ":" + _iPort.ToString();
 			}
+			_text.Text = strText;
 		}
 		#endregion
 	}
