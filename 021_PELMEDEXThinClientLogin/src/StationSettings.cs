@@ -676,6 +676,7 @@ namespace PELMEDEX.ThinClient.Login
 						String StationName = _SIPSoftPhoneInstance.StationName;
 						TraceTopics.ThinClient.verbose("The station name of the SIP Soft Stations is '{}'.", StationName);
 						_SIPSoftStationCollection.Add(StationName);
+						EnableSIPStationsCombo();
 					}
 				}
 				catch (System.Exception e)
