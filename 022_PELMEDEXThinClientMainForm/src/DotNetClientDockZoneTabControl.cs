@@ -58,7 +58,7 @@ namespace PELMEDEX.ThinClient.MainForm
 				}
 			}
 			// Subscribes to static events, so every zone hears page adds and removes from all
-			// zones, and the static events keep this instance reachable.
+			// zones; Dispose unsubscribes, so the static events don't keep a disposed zone reachable.
 			ClientDockZoneTabControl.ClientDockTabPageAdded   += new ClientDockTabPageEventDelegate(this.ClientDockZoneTabControl_ClientDockTabPageAdded);
 			ClientDockZoneTabControl.ClientDockTabPageRemoved += new ClientDockTabPageEventDelegate(this.ClientDockZoneTabControl_ClientDockTabPageRemoved);
         }
@@ -155,6 +155,8 @@ namespace PELMEDEX.ThinClient.MainForm
 		/// </summary>
 		public override void Dispose()
 		{
+			ClientDockZoneTabControl.ClientDockTabPageAdded   -= new ClientDockTabPageEventDelegate(this.ClientDockZoneTabControl_ClientDockTabPageAdded);
+			ClientDockZoneTabControl.ClientDockTabPageRemoved -= new ClientDockTabPageEventDelegate(this.ClientDockZoneTabControl_ClientDockTabPageRemoved);
 			// Assumes OnAfterDockTabControlProcessing has already run; otherwise these fields are
 			// null.
 			_makecall.Dispose();
