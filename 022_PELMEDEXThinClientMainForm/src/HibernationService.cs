@@ -57,8 +57,8 @@ namespace PELMEDEX.ThinClient.MainForm
 			// First read the server parameters and change our defaults if present
 			//
 			int valueRead;
-			// Any integer parses here, including zero or negative; it is used as is.
-			if (this.GetServerParameter( HibernationService.TimeoutServerParamName, out valueRead ))
+			// Any integer parses here; only a positive value whose milliseconds fit in an int is used.
+			if (this.GetServerParameter( HibernationService.TimeoutServerParamName, out valueRead ) && (valueRead > 0) && (valueRead <= int.MaxValue / 1000))
 			{
 				TraceTopics.ThinClient.status("HibernationService.ctor Got server param for Timeout: {}", valueRead);
 				timeoutSeconds = valueRead;
@@ -86,7 +86,7 @@ namespace PELMEDEX.ThinClient.MainForm
 				//
 				double timeoutMilliseconds = timeoutSeconds * 1000;
 				// The value is seconds; the default 30 gives 30 * 1000 = 30000 ms. The multiply is
-				// done in int before widening, so a value above int.MaxValue / 1000 wraps around.
+				// done in int before widening; the check above keeps it from wrapping around.
 				_hibernationTimer = new System.Timers.Timer( timeoutMilliseconds );
 				// With a null synchronizing object, Elapsed runs on a thread-pool thread, and
 				// Hibernate subscribers must not touch controls directly.
