@@ -50,6 +50,8 @@ namespace PELMEDEX.ThinClient.MainForm
 
 		void Instance_OnStateChanged(object sender, MonitoredQueuesEvents.MonitoredQueueAlertingEventArgs e)
 		{
+			lock (((System.Collections.ICollection)interactionQueue).SyncRoot)
+			{
 			// Contains uses the interaction's equality, so repeated state changes of the same
 			// interaction neither add it again nor move it to the back.
 			if (!this.interactionQueue.Contains(e.Interaction))
@@ -67,6 +69,7 @@ namespace PELMEDEX.ThinClient.MainForm
 				// recent one.
 				Interaction discardedInteraction = this.interactionQueue.Dequeue();
 				TraceTopics.ThinClient.status("Queue is full, dumping the last Interaction in the queue: {}", discardedInteraction);
+			}
 			}
 		}
 
