@@ -748,7 +748,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
                 // The "%1" is quoted, so paths with spaces reach the command line as one argument,
                 // which ParseCommandLine then matches by extension.
-                openKey.SetValue("", Application.ExecutablePath + " \"%1\"");
+                openKey.SetValue("", "\"" + Application.ExecutablePath + "\" \"%1\"");
 
                 RegistryKey editKey = shellKey.CreateSubKey("edit\\command");
                 if (CheckKey(editKey, "HKCR\\edit\\command"))
@@ -758,7 +758,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
                 // Opening a file through the edit verb passes -edit, which runs the edit-only
                 // branch of StartDialogs.
-                editKey.SetValue("", Application.ExecutablePath + " -edit \"%1\""); // added the "-edit flag
+                editKey.SetValue("", "\"" + Application.ExecutablePath + "\" -edit \"%1\""); // added the "-edit flag
                 foreach (RegistryKey key in new RegistryKey[] { i3clientKey, prodKey, iconKey, shellKey, openKey, editKey }) key.Close(); // Mono's registry writes values only when a key is closed
             }
             catch (System.Security.SecurityException ex)
