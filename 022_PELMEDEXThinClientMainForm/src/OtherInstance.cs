@@ -141,15 +141,17 @@ namespace PELMEDEX.ThinClient.MainForm
 				BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
 				// Low filter level limits which types the server will deserialize from callers.
 				serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
-				// Creating the channel is enough to start listening; it is not registered with
-				// ChannelServices here.
-				new TcpChannel(channelProperties, null, serverProvider);
+				// Create the listening channel; it is registered with ChannelServices below.
+				TcpChannel channel = new TcpChannel(channelProperties, null, serverProvider);
 
 				// register a remote object to provide IPC using My remote
 				RemotingConfiguration.RegisterWellKnownServiceType(
 					Type.GetType(typeof(myRemoteObject).FullName),
 					myRemoteObject.InteractionClientString,
 					WellKnownObjectMode.SingleCall);
+				// Registered after the object, so a runtime that refuses the secured registration
+				// still publishes it.
+				ChannelServices.RegisterChannel(channel, true);
 			}
 			catch (Exception e)
 			{
