@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace PELMEDEX.ThinClient.MainForm
 {
     /// <summary>
-    /// A single instance of this form is reused: closing it only hides it, so the fields and the
-    /// report object persist between openings.
+    /// A single instance of this form is reused: closing it by the user only hides it, so the fields
+    /// and the report object persist between openings.
     /// </summary>
     public class ProblemReporterForm : Form
     {
@@ -57,6 +57,19 @@ namespace PELMEDEX.ThinClient.MainForm
             this.summaryTextBox.Text = string.Empty;
             this.categoryComboBox.SelectedIndex = 0;
             this.descriptionTextBox.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Only a close by the user is cancelled; an exit or a shutdown closes the form. The
+        /// reason is read here, as Mono gives OnClosing no close reason.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason != CloseReason.UserClosing)
+            {
+                e.Cancel = false;
+            }
+            base.OnFormClosing(e);
         }
 
         /// <summary>
