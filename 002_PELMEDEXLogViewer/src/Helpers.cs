@@ -1990,7 +1990,7 @@ namespace PELMEDEX.LogViewer
                 public IntPtr hbm;
                 public int cchTextMax;
                 public int fmt;
-                public int lParam;
+                public IntPtr lParam;
                 public int iImage;
                 public int iOrder;
                 internal uint type;

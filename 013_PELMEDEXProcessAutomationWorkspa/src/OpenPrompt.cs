@@ -28,7 +28,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 			public IntPtr hbm;
 			public int cchTextMax;
 			public int fmt;
-			public int lParam;
+			public IntPtr lParam;
 			public int iImage;
 			public int iOrder;
 			internal uint type;

@@ -77,7 +77,7 @@ namespace PELMEDEX.ThinClient.MainForm
             public IntPtr hbm;
             public Int32 cchTextMax;
             public Int32 fmt;
-            public Int32 lParam;
+            public IntPtr lParam;
             public Int32 iImage;
             public Int32 iOrder;
             // [NT5] Min required COMCTL32 version 6.00
