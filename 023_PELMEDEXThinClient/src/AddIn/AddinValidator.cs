@@ -64,16 +64,20 @@ namespace PELMEDEX.ThinClient.AddIn
                 // Loading candidates in a separate domain keeps rejected assemblies out of the
                 // main domain; unloading it frees them.
                 AppDomain domain = AppDomain.CreateDomain("AddInValidationDomain");
-                AddInVersionValidator validator = new AddInVersionValidator(validated.ToArray(), _version);
+                AddInVersionValidator validator = (AddInVersionValidator)domain.CreateInstanceAndUnwrap(
+                    typeof(AddInVersionValidator).Assembly.FullName, typeof(AddInVersionValidator).FullName);
+                validator.Files = validated.ToArray();
+                validator.RequiredVersion = _version;
 
-                // The validator derives from MarshalByRefObject, so it runs in the new domain and
-                // its Files reflects the filtered list afterwards.
-                domain.DoCallBack(validator.Validate);
+                // The validator derives from MarshalByRefObject and is created in the new domain, so it
+                // runs there and its Files reflects the filtered list afterwards.
+                validator.Validate();
+                string[] validatedFiles = validator.Files;
 
                 AppDomain.Unload(domain);
 
                 //Use the results of the validation object
-                return validator.Files;
+                return validatedFiles;
             }
             catch (Exception exc)
             {
