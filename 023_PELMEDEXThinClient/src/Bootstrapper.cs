@@ -238,8 +238,8 @@ namespace PELMEDEX.ThinClient
 
             foreach (Type type in types)
             {
-                // Abstract types and interfaces that are assignable also pass this test.
-                if (_ModuleType.IsAssignableFrom(type))
+                // Abstract types and interfaces are excluded by this test.
+                if (_ModuleType.IsAssignableFrom(type) && !type.IsAbstract)
                 {
                     ConstructorInfo ci = type.GetConstructor(Type.EmptyTypes);
 
