@@ -104,35 +104,38 @@ namespace PELMEDEX.ThinClient.Services
         }
 
         /// <summary>
-        /// Handlers run synchronously on the caller's thread while the read lock is held.
+        /// Handlers run synchronously on the caller's thread after the read lock is released.
         /// </summary>
         public void Raise<T>(string eventName, object sender, T args) where T : EventArgs
         {
             Guard.ArgumentNotNullOrEmptyString(eventName, "eventName");
 
-            IList<EventHandler<EventArgs>> list;
+            IList<EventHandler<EventArgs>> list = null;
             ReaderWriterSpinLock.ReadLockScope scope = _EventListLock.CreateReadScope();
             try
             {
                 TraceTopics.Core.verbose("EventBroker raising event {}", eventName);
                 if (_EventList.ContainsKey(eventName))
                 {
-                    list = _EventList[eventName];
-                    if (list != null)
+                    if (_EventList[eventName] != null)
                     {
-                        TraceTopics.Core.verbose("EventBroker found subscribers for event {}", eventName);
-                        // A handler that subscribes or unsubscribes here would ask for the write
-                        // lock while this read lock is still held.
-                        foreach (EventHandler<EventArgs> handler in list)
-                        {
-                            EventsHelper.Raise<EventArgs>(handler, sender, args);
-                        }
+                        // Copy the handlers so they can subscribe or unsubscribe once the
+                        // read lock is released.
+                        list = new List<EventHandler<EventArgs>>(_EventList[eventName]);
                     }
                 }
             }
             finally
             {
                 scope.Dispose();
+            }
+            if (list != null)
+            {
+                TraceTopics.Core.verbose("EventBroker found subscribers for event {}", eventName);
+                foreach (EventHandler<EventArgs> handler in list)
+                {
+                    EventsHelper.Raise<EventArgs>(handler, sender, args);
+                }
             }
         }
 
