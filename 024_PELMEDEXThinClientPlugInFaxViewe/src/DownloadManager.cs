@@ -189,7 +189,7 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
                         TraceTopics.FaxViewer.verbose("Writing FileMap to storage file: {}", filePathName);
                         XmlSerializer ser = new SerializableNameValueCollectionSerializer();
                         TextWriter tw = new StreamWriter(filePathName, false, System.Text.Encoding.UTF8);
-                        ser.Serialize(tw, _fileMap);
+                        lock (_fileMap.SyncRoot) ser.Serialize(tw, _fileMap);
                         tw.Close();
                     }
                     else
@@ -503,7 +503,15 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
                             // A false result is treated as a cancellation. Any partial file and
                             // any map entry are removed, and Completed is raised with cancelled =
                             // true.
-                            bool success = fac.Message.SaveAsFile(fac.Attachment, fileToDownload, true);
+                            bool success = false;
+                            try
+                            {
+                                success = fac.Message.SaveAsFile(fac.Attachment, fileToDownload, true);
+                            }
+                            catch (Exception ex)
+                            {
+                                TraceTopics.FaxViewer.exception(ex, "Error downloading Fax{}{}", Environment.NewLine, fac.ToString());
+                            }
                             if (success)
                             {
                                 string key = CreateFileMapKey(fac);
