@@ -539,8 +539,9 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
 						// Make sure we remove it from the collection members
 						_downloadFaxToSave.Remove(container);
 					}
-					catch (IOException exception)
+					catch (Exception exception)
 					{
+						_downloadFaxToSave.Remove(container);
 						TraceTopics.FaxViewer.exception(exception, "Error copying downloaded file to the specified \"Save As\" location.{}Downloaded file: {}{}Save As: {}",
 							Environment.NewLine, DownloadManager.Instance[container], Environment.NewLine, saveAs);
 						LocalizedMessageBox.Show(exception.Message, 
@@ -993,6 +994,13 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
 
 		private void RemoveListItem(FaxAttachmentContainer container)
 		{
+			if (InvokeRequired)
+			{
+				Action<FaxAttachmentContainer> action = RemoveListItem;
+				BeginInvoke(action, container);
+				return;
+			}
+
 			foreach (ListViewItem existingListItem in faxListView.Items)
 			{
 				var faxContainer = existingListItem.Tag as FaxAttachmentContainer;
