@@ -156,8 +156,14 @@ namespace PELMEDEX.Integrations.TAPI
 				try  
 				{
 					// The header is a 4-byte little-endian byte count; a short read of fewer than
-					// 4 bytes is dropped without resyncing the stream.
+					// 4 bytes is completed by further reads.
 					recvLen = m_clientSocket.Receive(lenBytes, 0, 4, SocketFlags.None);
+					while (recvLen > 0 && recvLen < 4)
+					{
+						int hdrRead = m_clientSocket.Receive(lenBytes, recvLen, 4 - recvLen, SocketFlags.None);
+						if (hdrRead <= 0) { recvLen = 0; break; }
+						recvLen += hdrRead;
+					}
 					if (recvLen <= 0) 
 					{
 						m_stopClient = true;
@@ -175,10 +181,19 @@ namespace PELMEDEX.Integrations.TAPI
 						{
 							throw new ApplicationException("Message Too Long");
 						}
-						// A single Receive may return fewer than length bytes; only the received
-						// portion is parsed.
-						recvLen = m_clientSocket.Receive(recvBytes, 0, length, SocketFlags.None);
-						ParseReceiveBuffer(recvBytes, recvLen);
+						// A single Receive may return fewer than length bytes; reads continue until
+						// the whole body has arrived.
+						recvLen = 0;
+						while (recvLen < length)
+						{
+							int bodyRead = m_clientSocket.Receive(recvBytes, recvLen, length - recvLen, SocketFlags.None);
+							if (bodyRead <= 0) { m_stopClient = true; break; }
+							recvLen += bodyRead;
+						}
+						if (recvLen == length)
+						{
+							ParseReceiveBuffer(recvBytes, recvLen);
+						}
 					}
 				}
 				catch (SocketException e)
@@ -242,8 +257,11 @@ namespace PELMEDEX.Integrations.TAPI
 					// elem 0 -> command
 					// elem 1 -> trace level
 					// elem 2 -> trace message
-					int tlev = Convert.ToInt32(parameters[1]);
-					TraceTopics.TAPIPlugin.note_at_level(tlev, "{}", parameters[2]);
+					int tlev;
+					if (Int32.TryParse(parameters[1], out tlev))
+					{
+						TraceTopics.TAPIPlugin.note_at_level(tlev, "{}", parameters[2]);
+					}
 				}
 
 				// Only MakeCall and EndCall produce replies; Trace and unknown commands get none.
@@ -276,9 +294,14 @@ namespace PELMEDEX.Integrations.TAPI
 			Encoding.Unicode.GetBytes(p_Message, 0, p_Message.Length, buffer, lb.Length);
 
 			// send the message
-			lock(m_clientSocket) 
+			Socket sock = m_clientSocket;
+			if (sock == null)
 			{
-				m_clientSocket.Send(buffer);
+				return;
+			}
+			lock(sock) 
+			{
+				sock.Send(buffer);
 			}
 		}
 
@@ -327,7 +350,18 @@ namespace PELMEDEX.Integrations.TAPI
 		private void SendStateMessage(string state)
 		{
 			string reply = s_CmdState + s_Separator + state;
-			Send(reply);
+			try
+			{
+				Send(reply);
+			}
+			catch (SocketException e)
+			{
+				TraceTopics.TAPIPlugin.exception(e, "TAPI.SingleCallTCPListener.SendStateMessage");
+			}
+			catch (ObjectDisposedException e)
+			{
+				TraceTopics.TAPIPlugin.exception(e, "TAPI.SingleCallTCPListener.SendStateMessage");
+			}
 		}
 	}   // end class
 
