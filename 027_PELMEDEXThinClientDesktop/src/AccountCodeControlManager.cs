@@ -90,6 +90,12 @@ namespace PELMEDEX.ThinClient.Desktop
             }
             set
             {
+                // A pending selection belongs to the interaction it was made on.
+                if (_timer.Enabled)
+                {
+                    _timer.Stop();
+                    SetAccountCode();
+                }
                 _intc = value;
             }
         }
