@@ -238,9 +238,9 @@ namespace PELMEDEX.ThinClient.Desktop
 				// Try and determine if this workgroup is a member of one or multiple workgroups.
 				if (dictWorkgroups.Count > 0)
 				{
-					// The flag becomes true only when the first workgroup has more than one
-					// mailbox; the number of workgroups is never checked.
-					if (dictWorkgroups.Values[0].Count > 1)
+					// The flag becomes true when there is more than one workgroup or the first
+					// workgroup has more than one mailbox.
+					if ((dictWorkgroups.Count > 1) || (dictWorkgroups.Values[0].Count > 1))
 						this._IsMemberOfMultipleOutboundEmailWorkgroups = true;
 				}
 
