@@ -103,9 +103,12 @@ namespace PELMEDEX.ThinClient.Desktop
             try
             {
                 ConnManager.Session.IceLibSession.SetAutoReconnectInterval(reconnectTime);
-                // This turns reconnect back on whenever a connection comes up, even while pausers
+                // This turns reconnect back on whenever a connection comes up, unless pausers
                 // are registered.
-                ConnManager.Session.AutoReconnect = true;
+                lock (_arrPausers)
+                {
+                    ConnManager.Session.AutoReconnect = _arrPausers.Count == 0;
+                }
             }
             catch (Exception ex)
             {
