@@ -1949,6 +1949,11 @@ namespace PELMEDEX.ThinClient.Desktop
 				{
 					// Find our IM tab..
 					ClientDockZoneTabControl myInteractionsDockZone = ClientDockArea.FindMyInteractionsDockZone(cda);
+					if (myInteractionsDockZone == null)
+					{
+						TraceTopics.Desktop.warning("No My Interactions dock zone found in dock area '{}'.  Page not added there.", cda.ID);
+						continue;
+					}
 
 					// The page is first removed from every other zone in the area, so after adding
 					// it sits only in the My Interactions zone.
