@@ -52,8 +52,8 @@ namespace PELMEDEX.ThinClient.Desktop
                 //save workgroup and mailbox as last used
                 AdvancedOutboundEmailHelper.Instance.UpdateLastUsed(this.OutboundWorkgroup, this.OutboundWorkgroupMailbox.Address, this.OutboundWorkgroupMailbox.DisplayName);
                 // The choice is recorded before closing, and only after validation.
-                // OutboundWorkgroupMailbox could still be null here if a workgroup with several
-                // mailboxes is selected itself, since its node has no tag.
+                // Validation requires a selected node that carries a mailbox, so
+                // OutboundWorkgroupMailbox is not null here.
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
@@ -126,7 +126,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
         private bool ValidateFields(bool changeFocus)
         {
-            if (this.OutboundWorkgroup == null)
+            if (this.OutboundWorkgroup == null || this.OutboundWorkgroupMailbox == null)
             {
                 if (changeFocus)
                 {
