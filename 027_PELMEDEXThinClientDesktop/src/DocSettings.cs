@@ -303,14 +303,14 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			get
 			{
-				if (_uiCulture == null)
+				if (Language.Length == 0)
 				{
 					CultureInfo osCulture = Thread.CurrentThread.CurrentCulture;
 					_uiCulture = Globalization.CultureUtilities.GetLanguagePackCultureInfo(osCulture.Name);
 				}
 				// Language is read on every access, so a changed setting replaces the cached
-				// culture; an empty Language gives the invariant culture.
-				if (!String.Equals(Language, _uiCulture.Name, StringComparison.OrdinalIgnoreCase))
+				// culture; an empty Language follows the operating system culture.
+				else if (_uiCulture == null || !String.Equals(Language, _uiCulture.Name, StringComparison.OrdinalIgnoreCase))
 				{
 					_uiCulture = new CultureInfo(Language);
 				}
