@@ -91,7 +91,7 @@ namespace PELMEDEX.ThinClient.Desktop
           int removedPageCount = 0;
           TraceTopics.Desktop.note("Removing page with PageDescription of '{}' if it exists.  " +
             "Processing {} client dock area(s).", PageToRemove.ToString(), Count);
-          foreach (ClientDockArea da in ClientDockArea.DockAreas)
+          foreach (ClientDockArea da in this)
           {
             // Each area removes every page whose tag equals PageToRemove, so duplicates are all
             // removed and counted.
