@@ -192,8 +192,9 @@ namespace PELMEDEX.ThinClient.Desktop
                 try
                 {
                     // Clear out the exiting 'Return' mapping.  This mapping works like tab usually does through grid cells.
-                    foreach (var keyActionMapping in _UltraGrid.KeyActionMappings)
+                    for (int i = _UltraGrid.KeyActionMappings.Count - 1; i >= 0; i--)
                     {
+                        var keyActionMapping = _UltraGrid.KeyActionMappings[i];
                         if (keyActionMapping.KeyCode == Keys.Return)
                         {
                             _UltraGrid.KeyActionMappings.Remove(keyActionMapping);

@@ -187,6 +187,7 @@ namespace Infragistics.Win.UltraWinGrid
             new GridKeyActionMapping(Keys.Return, UltraGridAction.BelowCell, UltraGridState.None, UltraGridState.Cell, SpecialKeys.None, SpecialKeys.None),
         };
         public int Count { get { return _items.Count; } }
+        public GridKeyActionMapping this[int index] { get { return _items[index]; } }
         public void Add(GridKeyActionMapping m) { _items.Add(m); }
         public void Remove(GridKeyActionMapping m) { _items.Remove(m); }
         public IEnumerator<GridKeyActionMapping> GetEnumerator() { return _items.ToList().GetEnumerator(); }
