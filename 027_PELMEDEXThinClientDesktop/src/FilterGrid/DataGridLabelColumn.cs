@@ -122,7 +122,8 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 				}
 				else
 				{
-					_strInternalMappingName = this.MappingName;
+					if(this.MappingName.Length > 0)
+						_strInternalMappingName = this.MappingName;
 					this.MappingName = string.Empty;
 					if(!_bInCtor)
 						LocalSettings.SetValue(_strStorageLocation+"Visible", false);
