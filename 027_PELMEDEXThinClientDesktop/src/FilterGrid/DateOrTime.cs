@@ -159,7 +159,7 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return _datetime.GetHashCode ();
 		}
 
 		public override bool Equals(object obj)
