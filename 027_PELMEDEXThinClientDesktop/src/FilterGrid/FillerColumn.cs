@@ -52,7 +52,7 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
         {
             // Edits go through only when the grid asks for read-only, so the filler cell never
             // opens an editable text box.
-            if (!readOnly)
+            if (readOnly)
             {
                 base.Edit(source, rowNum, bounds, readOnly, instantText);
             }
@@ -60,7 +60,7 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 
         protected override void Edit(CurrencyManager source, int rowNum, Rectangle bounds, bool readOnly, string instantText, bool cellIsVisible)
         {
-            if (!readOnly)
+            if (readOnly)
             {
                 base.Edit(source, rowNum, bounds, readOnly, instantText, cellIsVisible);
             }
@@ -68,7 +68,7 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 
         protected override void Edit(CurrencyManager source, int rowNum, Rectangle bounds, bool readOnly)
         {
-            if (!readOnly)
+            if (readOnly)
             {
                 base.Edit(source, rowNum, bounds, readOnly);
             }
