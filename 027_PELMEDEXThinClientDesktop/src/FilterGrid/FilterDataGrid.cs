@@ -247,7 +247,8 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
         protected override void OnMouseUp(MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left
-                && CancelColumnMouseUp != null)
+                && CancelColumnMouseUp != null
+                && _tablestyle != null)
             {
                 DataGrid.HitTestInfo hitTest = HitTest(e.X, e.Y);
                 if (hitTest.Type == DataGrid.HitTestType.ColumnHeader
