@@ -551,6 +551,9 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 
         public virtual void UpdateColumnStyles()
         {
+            if (_datatable == null)
+                return;
+
             // Columns are built only once: when no styles exist yet and the table has at least one
             // column. Later calls only refresh the header captions below.
             if ((_tablestyle.GridColumnStyles.Count == 0) && (_datatable.Columns.Count > 0))
