@@ -558,6 +558,7 @@ namespace PELMEDEX.ThinClient.Desktop
                                 // They do not rebuild the list or raise ArrayChanged.
                                 if (p_Name == UserSettings.ALERT_SOUND_CALL ||
                                     p_Name == UserSettings.ALERTING_RING_PC ||
+                                    p_Name == UserSettings.ALERTING_RING_PHONE ||
                                     p_Name == UserSettings.ALERTING_RING_ON_PHONE ||
                                     p_Name == UserSettings.ALERTING_POP_CLIENT ||
                                     p_Name == UserSettings.ALERTING_POP_CLIENT_FOR_WORKITEMS ||
@@ -575,7 +576,7 @@ namespace PELMEDEX.ThinClient.Desktop
                 }
 
                 //Make sure we fire our events if we got something useful.
-                if (bShouldUpdateArray)
+                if (bShouldUpdateArray && m_MonitoredQueuesEncoded != null)
                     UpdateAndCheckForChanges(out arrayChanged);
             }
 
@@ -802,7 +803,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				//Now make sure queue name set.
 				if (ConnManager.Up)
 				{
-					if (m_MyInteractionsMonitoredQueue.QueueName.Length == 0)
+					if (m_MyInteractionsMonitoredQueue.QueueName != ConnManager.Connection.UserId)
 					{
 						//Set the Queue name to the user id.
 						m_MyInteractionsMonitoredQueue.QueueName = ConnManager.Connection.UserId;
