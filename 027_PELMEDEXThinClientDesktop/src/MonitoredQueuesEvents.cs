@@ -327,7 +327,7 @@ namespace PELMEDEX.ThinClient.Desktop
 						// constructor throws on a null queue, so in that case the selection
 						// changes but no event is raised.
 						_scopedQueueName = (monitoredQueue is null) ? UNKNOWN_SCOPED_QUEUE_NAME : monitoredQueue.ScopedQueueName;
-						if (!(OnSelectedInteractionChanged is null))
+						if (!(OnSelectedInteractionChanged is null) && !(monitoredQueue is null))
 						{
 							Delegate[] dels = OnSelectedInteractionChanged.GetInvocationList();
 							MonitoredQueueAlertingEventArgs args = new MonitoredQueueAlertingEventArgs(_intcSelected, monitoredQueue);
@@ -354,7 +354,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					// A queue that is already registered is left alone, so calling this again does
 					// no watch or alerting work twice. Its ring-phone setting is changed only
 					// through UpdateMonitoredQueue.
-					if (!_CurrentlyMonitoredQueues.Contains(monitoredQueue.ScopedQueueName))
+					if (ConnManager.Up && !_CurrentlyMonitoredQueues.Contains(monitoredQueue.ScopedQueueName))
 					{
 						MonitoredQueueData monitoredQueueData = new MonitoredQueueData(monitoredQueue);
 
@@ -364,9 +364,8 @@ namespace PELMEDEX.ThinClient.Desktop
 							monitoredQueue.RingPhoneChanged += monitoredQueue_RingPhoneChanged;
 						}
 
-						// When the connection is down the queue is still recorded. No watch starts
-						// until a later NewConn reconcile, and that reconcile skips queues already
-						// recorded.
+						// When the connection is down the queue is not recorded, so a later
+						// NewConn reconcile registers it and starts its watch.
 						if (ConnManager.Up)
 						{
 							// Add monitored attributes (if not already specified).
@@ -1323,7 +1322,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
 				foreach (MonitoredInteraction mintc in _arrOutboundInterations)
 				{
-					if (mintc.Interaction.Equals(mintcToRemove.Interaction.ID))
+					if (mintc.Interaction.Equals(mintcToRemove.Interaction))
 					{
 						bAnotherCopy = true;
 						break;
@@ -1338,7 +1337,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					_arrInboundInterations.Remove(mintcToRemove);
 					foreach (MonitoredInteraction mintc in _arrInboundInterations)
 					{
-						if (mintc.Interaction.Equals(mintcToRemove.Interaction.ID))
+						if (mintc.Interaction.Equals(mintcToRemove.Interaction))
 						{
 							bAnotherCopy = true;
 							break;
