@@ -681,9 +681,9 @@ namespace PELMEDEX.ThinClient.Desktop
 		/// <summary> Overrides the GetHashCode method. </summary>
 		public override int GetHashCode()
 		{
-			// Reference-based hash code, so two Equal descriptions usually hash differently;
-			// hashed collections keyed on descriptions will not match them.
-			return base.GetHashCode();
+			// Hashes Category and PageID ignoring case, matching the fields Equals compares.
+			int hash = this.Category == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.Category);
+			return hash ^ (this.PageID == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.PageID));
 		}
 
 		#endregion
