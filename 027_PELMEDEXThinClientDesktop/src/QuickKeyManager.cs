@@ -122,9 +122,8 @@ namespace PELMEDEX.ThinClient.Desktop
 				{
 					m_map.Remove(alKeys[i]);
 				}
-				// Throws if key is still bound to another page, because Add on the dictionary
-				// rejects duplicate keys.
-				m_map.Add(key, pageDesc);
+				// Rebinds key if it is still bound to another page.
+				m_map[key] = pageDesc;
 			}
 
 			return keyRetVal;
@@ -300,6 +299,9 @@ namespace PELMEDEX.ThinClient.Desktop
 		public static Keys TranslateKeys(Keys keyData)
 		{
 			// numpad translations
+			if ((keyData & Keys.KeyCode) < Keys.NumPad0 || (keyData & Keys.KeyCode) > Keys.NumPad9)
+				return keyData;
+
             if ((keyData & Keys.NumPad0) == Keys.NumPad0)
                 keyData = ((keyData & ~Keys.NumPad0) | Keys.D0);
 
