@@ -164,6 +164,7 @@ namespace PELMEDEX.ThinClient.Desktop
 
 		public void StartNewConnection()
 		{
+			Status &= ~ReadyForInteractionsStatus.AllNewConnsCompleted;
 			UpdateStatus();
 		}
 
