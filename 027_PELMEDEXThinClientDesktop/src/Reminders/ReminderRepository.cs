@@ -67,6 +67,39 @@ namespace PELMEDEX.ThinClient.Desktop.Reminders
             OnRepositoryChanged();
         }
 
+        protected override void SetItem(int index, Reminder item)
+        {
+            var reminder = this[index];
+
+            if (reminder != null)
+            {
+                reminder.ReminderChanged -= OnReminderChanged;
+                _ReminderMap.Remove(reminder.Id);
+            }
+
+            item.ReminderChanged += OnReminderChanged;
+
+            base.SetItem(index, item);
+            _ReminderMap.Add(item.Id, item);
+
+            OnRepositoryChanged();
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var reminder in this)
+            {
+                if (reminder != null)
+                {
+                    reminder.ReminderChanged -= OnReminderChanged;
+                }
+            }
+
+            _ReminderMap.Clear();
+            base.ClearItems();
+            OnRepositoryChanged();
+        }
+
         private void OnReminderChanged(object sender, EventArgs e)
         {
             OnRepositoryChanged();
