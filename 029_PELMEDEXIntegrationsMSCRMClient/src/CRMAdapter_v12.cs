@@ -262,8 +262,8 @@ namespace PELMEDEX.Integrations.MSCRMClient
                 }
                 catch (System.Web.Services.Protocols.SoapException ex)
                 {
-                    // Detail can be null on a SoapException; that throws from inside this catch.
-                    string exMsg = ex.Message + " " + ex.Detail.OuterXml + " InnerText: " + ex.Detail.InnerText +
+                    // Detail can be null on a SoapException; it is then left out of the message.
+                    string exMsg = ex.Message + " " + ((ex.Detail != null) ? ex.Detail.OuterXml + " InnerText: " + ex.Detail.InnerText : string.Empty) +
                                                         " Source: " + ex.Source;
                     StoreError(exMsg);
                     TraceTopics.CRM_Adapter.error("CRMAdapter.CreatePhoneActivity SoapException: {}", exMsg);
