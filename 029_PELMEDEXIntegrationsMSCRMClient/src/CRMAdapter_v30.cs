@@ -75,7 +75,7 @@ namespace PELMEDEX.Integrations.MSCRMClient
                 }
                 catch (System.Web.Services.Protocols.SoapException ex)
                 {
-                    string exMsg = ex.Message + " " + ex.Detail.OuterXml + " InnerText: " + ex.Detail.InnerText +
+                    string exMsg = ex.Message + " " + (ex.Detail != null ? ex.Detail.OuterXml : string.Empty) + " InnerText: " + (ex.Detail != null ? ex.Detail.InnerText : string.Empty) +
                                                         " Source: " + ex.Source;
                     StoreError(exMsg);
                     TraceTopics.CRM_Adapter.error("CRMAdapter.CreatePhoneActivity SoapException: {}", exMsg);
