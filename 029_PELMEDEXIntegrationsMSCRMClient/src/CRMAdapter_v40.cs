@@ -323,9 +323,9 @@ namespace PELMEDEX.Integrations.MSCRMClient
 				}
 				catch ( System.Web.Services.Protocols.SoapException sqlEx )
 				{
-					// Detail can be null on a SoapException, in which case building this message
-					// throws out of the catch block.
-					string strError = sqlEx.Message + " " + sqlEx.Detail.OuterXml + " InnerText: " + sqlEx.Detail.InnerText + " Source: " + sqlEx.Source;
+					// Detail can be null on a SoapException, in which case it is left out of the
+					// message.
+					string strError = sqlEx.Message + " " + ( sqlEx.Detail != null ? sqlEx.Detail.OuterXml + " InnerText: " + sqlEx.Detail.InnerText : string.Empty ) + " Source: " + sqlEx.Source;
 					StoreError( strError );
 					TraceTopics.CRM_Adapter.error( "CRMAdapter_v40.CreatePhoneActivity SoapException: {}", strError );
 				}
