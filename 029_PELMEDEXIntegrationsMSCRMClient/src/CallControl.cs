@@ -553,6 +553,8 @@ namespace PELMEDEX.Integrations.MSCRMClient
                     {
                         // after getting the raw tn, we need to query the crm
                         // server to check for the existance of a remote entity
+                        try
+                        {
                         string sRTN = Helpers.GetRawTN(sRemoteID);
                         if( sRTN != null && sRTN.Length > 0 )
                         {
@@ -574,6 +576,11 @@ namespace PELMEDEX.Integrations.MSCRMClient
                             {
                                 this.UpdateCRMInfo(sRemoteID, sContactID, sLeadID);
                             }
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            TraceTopics.CRM_Main.exception(ex, "Exception caught in CallControl.BackgroundLookupCallerID");
                         }
                     }
                 }
