@@ -500,7 +500,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
 			//   ...we tested this against Java applets, and IE Browser Fields
 			//   ...if we're close to either of these two points, just use 'this point'
 			// THIS CASE WILL HAPPEN: small selection w/mouse usually shows popup at 'bad' location
-			else if (( Math.Abs(SelTopLeft.X - SelBottomRight.X) + ( SelTopLeft.Y - SelBottomRight.Y)) < 50)
+			else if (( Math.Abs(SelTopLeft.X - SelBottomRight.X) + Math.Abs( SelTopLeft.Y - SelBottomRight.Y)) < 50)
 			{
 				// Only the point itself is tested here, not the whole popup, so the loop below can
 				// still reject it.
