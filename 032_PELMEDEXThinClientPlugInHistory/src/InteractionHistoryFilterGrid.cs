@@ -1162,7 +1162,12 @@ namespace PELMEDEX.ThinClient.PlugIn.History
 						return;
 					}
 
-					var CallHistoryItem = (CallHistoryInfo)Row[ COLUMN_CALL_HISTORY ];
+					var CallHistoryItem = Row[ COLUMN_CALL_HISTORY ] as CallHistoryInfo;
+					if ( CallHistoryItem == null )
+					{
+						Tracing.warning( "Clicked on quick call rule, but the row has no call history item" );
+						return;
+					}
 					var interaction = new Interaction( CallHistoryItem.CallId );
 
 					if ( !CallHistoryItem.Attributes.Contains( "Eic_RemoteId" )
