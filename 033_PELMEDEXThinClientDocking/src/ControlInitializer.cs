@@ -92,6 +92,7 @@ namespace PELMEDEX.ThinClient.Docking
 							{
 								TraceTopics.Docking.verbose(
 									"This is the first control to initialize OnIdle.  Attatching the Idle event handler." );
+								Application.Idle -= new EventHandler( Application_Idle );
 								Application.Idle += new EventHandler( Application_Idle );
 							}
 							break;
