@@ -1409,7 +1409,7 @@ namespace PELMEDEX.ThinClient.Docking
                     else //Version OK
                     {
 						// Get the ID attribute stored in the saved extended XML config
-						m_id = xtr.GetAttributeAsString("ID", m_id );
+						m_id = xtr.GetAttributeAsString("id", m_id );
 
                         bool bLayoutPresent = xtr.GetAttributeAsBool("layoutPresent", false);
                         TraceTopics.Docking.verbose("Read in layoutPresent of {}", bLayoutPresent);
@@ -1532,11 +1532,10 @@ namespace PELMEDEX.ThinClient.Docking
                     {
                         TraceTopics.Docking.status("FileStream successfully created.");
 
-                        // The return value of SaveConfigToStream is not checked, so bSuccess
-                        // becomes true whenever no exception escapes.
-                        SaveConfigToStream(fs);
+                        // bSuccess takes the result of SaveConfigToStream once the file is closed.
+                        bool bStreamSaved = SaveConfigToStream(fs);
                         fs.Close();
-                        bSuccess = true;
+                        bSuccess = bStreamSaved;
                     }
                     else
                     {
