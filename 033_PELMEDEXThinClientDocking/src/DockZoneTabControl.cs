@@ -382,7 +382,7 @@ namespace PELMEDEX.ThinClient.Docking
                 UpdateTabDockZoneUI();
 
                 // if the other dock zone is empty, hide its docks
-                if(dzt.GetDockZoneItemCount() == 0)
+                if(dzt != null && dzt.GetDockZoneItemCount() == 0)
                 {
                     dzt.TabControlTabPagesCleared();
                 }
