@@ -127,8 +127,8 @@ namespace PELMEDEX.ThinClient.Docking
             {
                 if (this.m_activationChangedHandler != null)
                 {
-                    // A zero WParam means deactivation; any other value is reported as active.
-                    if (m.WParam.ToInt32() == 0)
+                    // A zero low word of WParam means deactivation; any other value is reported as active.
+                    if ((m.WParam.ToInt64() & 0xFFFF) == 0)
                     {
                         this.m_activationChangedHandler(false);
                     }
