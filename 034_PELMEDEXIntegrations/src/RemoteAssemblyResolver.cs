@@ -12,6 +12,9 @@ namespace PELMEDEX.Integrations
     [ComVisible(false)]
     public class RemoteAssemblyResolver
     {
+        [ThreadStatic]
+        private static bool _Resolving;
+
         public static Assembly ResolveAssemblyHandler(object sender, ResolveEventArgs args)
         {
             string name;
@@ -35,9 +38,26 @@ namespace PELMEDEX.Integrations
 					TraceTopics.RemoteAssemblyResolver.verbose("Checking {}", assemblyName.FullName);
 					if (String.Compare(assemblyName.Name, name) == 0)
 					{
-						Assembly assembly = Thread.GetDomain().Load(assemblyName);
-						TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", assembly.CodeBase, assembly.FullName, name);
-						return assembly;
+						if (_Resolving)
+						{
+							break;
+						}
+						_Resolving = true;
+						try
+						{
+							Assembly assembly = Thread.GetDomain().Load(assemblyName);
+							TraceTopics.RemoteAssemblyResolver.note("Found {}, {} for {}", assembly.CodeBase, assembly.FullName, name);
+							return assembly;
+						}
+						catch (Exception exception)
+						{
+							TraceTopics.RemoteAssemblyResolver.status("Error loading {}: {}", assemblyName.FullName, exception.Message);
+						}
+						finally
+						{
+							_Resolving = false;
+						}
+						break;
 					}
 				}
 
