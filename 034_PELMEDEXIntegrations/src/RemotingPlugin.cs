@@ -244,6 +244,7 @@ namespace PELMEDEX.Integrations
 			Hashtable tcpProperties = new Hashtable();
 			tcpProperties.Add("port", "0"); //0 is used to set to a free port
 			tcpProperties.Add("machineName", "localhost");
+			tcpProperties.Add("bindTo", "127.0.0.1"); //listen on the loopback interface only
 			tcpProperties.Add("name", "thinclientremotingplugin");
 			m_TcpChannel = new TcpChannel(tcpProperties, null, formatterProvider);
 

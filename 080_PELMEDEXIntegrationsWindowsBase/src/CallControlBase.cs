@@ -111,6 +111,7 @@ namespace PELMEDEX.Integrations
                         Hashtable properties = new Hashtable();
                         properties["port"] = "0";
                         properties["machineName"] = "localhost";
+                        properties["bindTo"] = "127.0.0.1";
                         properties["name"] = "integrationcallcontrol";
                         s_Channel = new TcpChannel(properties, new BinaryClientFormatterSinkProvider(),
                             new BinaryServerFormatterSinkProvider(formatter, null));
