@@ -57,12 +57,13 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 						if (shouldDraw)
 						{
 							XPThemes.ToolBar.DrawToolbarButton(combined, (!combined || drawParams.Element is SplitButtonDropDownUIElement), buttonState, ref drawParams, drawParams.Element.Rect, drawParams.InvalidRect);
+							return true;
 						}
 					}
 				}
 			}
 
-			// Returns false so that the normal background drawing still runs after this one.
+			// Returns false so that the normal background drawing runs when nothing was drawn here.
 			return false;
 		}
 
