@@ -56,6 +56,15 @@ namespace PELMEDEX.Tests.RelatedInteractions
         }
 
         [Fact]
+        public void ASurveyedInteractionCarriesItsScoreRange()
+        {
+            var surveyed = Search("4", true).Single(i => i.InteractionId == "100003");
+            Assert.Equal(8L, surveyed.SurveyScore);
+            Assert.Equal(0L, surveyed.SurveyScoreMin);
+            Assert.Equal(10L, surveyed.SurveyScoreMax);
+        }
+
+        [Fact]
         public void ShowsTheDetailsAndNotesOfTheSelectedInteraction()
         {
             var retriever = new InteractionDetailsRetriever(ConnManager.IceLibSession, "1");

@@ -303,6 +303,43 @@ namespace PELMEDEX.Tests.LogViewer
             Assert.Equal(1u, cm.num_visible_cols());
         }
 
+        [Fact] // job 2: a column name with an apostrophe is saved so that the layout reads back
+        public void ColumnLayoutKeepsANameWithAnApostrophe()
+        {
+            ColumnManagement cm = new ColumnManagement();
+            cm.load_from_xml("<Columns><Column name='Timestamp' width='120'/><Column name=\"Caller's Id\" width='33'/></Columns>", 1);
+            cm.initialize_for_log(new System.Collections.Generic.List<BinLogContextAttribute>());
+            cm.update_xml_representation();
+            cm.initialize_for_log(new System.Collections.Generic.List<BinLogContextAttribute>());
+            Assert.Contains("width='33'", cm.save_to_xml());
+            Assert.Equal(1u, cm.num_visible_cols());
+        }
+
+        [Fact] // job 14: saved preferences read back when the file holds an item with an empty key
+        public void PreferencesReadPastAnEmptyKey()
+        {
+            var d = new SerializableDictionary();
+            using (var r = System.Xml.XmlReader.Create(new StringReader("<dictionary><item><key /><value><a/></value></item><item><key>cols</key><value><Columns/></value></item></dictionary>")))
+            {
+                r.MoveToContent();
+                d.ReadXml(r);
+            }
+            Assert.Equal("<Columns />", d["cols"]);
+            Assert.Single(d);
+        }
+
+        [Fact] // job 3: an AND of two ORs keeps both ORs when the filter is optimized
+        public void OptimizingKeepsAnAndOfTwoOrs()
+        {
+            ILogFilter and = new LogFilterOperatorAnd(new LogFilterOperatorOr(new LogFilterOnThreadId(1), new LogFilterOnThreadId(2)),
+                                                      new LogFilterOperatorOr(new LogFilterOnThreadId(3), new LogFilterOnThreadId(4)));
+            ILogFilter opt = (ILogFilter)typeof(LogWindow).Assembly.GetType("PELMEDEX.LogViewer.Helpers").GetMethod("filter_optimize").Invoke(null, new object[] { and });
+            System.Collections.Generic.IList<ILogFilter> subs = new System.Collections.Generic.List<ILogFilter>();
+            ((LogFilterOperatorAnd)opt).get_sub_operations(subs);
+            Assert.Equal(2, subs.Count);
+            Assert.All(subs, s => Assert.IsType<LogFilterOperatorOr>(s));
+        }
+
         [Fact] // job 14: a snapshot round-trips as text; other text is refused
         public void SnapshotParsesOnlySnapshots()
         {

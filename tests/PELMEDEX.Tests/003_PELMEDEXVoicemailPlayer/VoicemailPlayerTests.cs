@@ -130,7 +130,10 @@ namespace PELMEDEX.Tests.VoicemailPlayer
         public void ChoosesDeviceAndStation()
         {
             SessionManager m = Connect();
+            WaitFor(() => m.UserStations != null && m.UserStations.Contains("Station1"));
             PlaybackInfo info = new PlaybackInfo();
+            info.ChangePlaybackDevice(PlaybackDevice.TelephoneHandset); // offered at once: the station list is filled with it (it stayed empty)
+            Assert.Equal("Station1", info.Target);
             StandInServer.Instance.FindUser("alice").Stations = new List<string> { "Station2" };
             StandInServer.Instance.SetUserStatus("alice", "Available");
             WaitFor(() => m.UserStations.Contains("Station2") && info.AvailablePlaybackDevices.Contains(PlaybackDevice.TelephoneHandset));

@@ -61,6 +61,27 @@ namespace PELMEDEX.Tests.DocEditor
             }
         }
 
+        [Fact] // OK on a file that cannot be saved (its folder is gone) keeps the editor open: the OK result is taken back (closing the window then counted as OK and the client connected)
+        public void FailedSaveTakesBackTheOkResult()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Assert.True(new DocSettings { WindowsLoginAuthentication = false, Username = "bob", Password = "bob", Host = "localhost", Workstation = "Station2" }.WriteFile(Path.Combine(folder, "a.i3client"), true));
+            using (var e = new Editor(Path.Combine(folder, "a.i3client"), true))
+            {
+                Directory.Delete(folder, true);
+                F<Connection>(e, "_connectionpanel").Username = "carol";
+                e.DialogResult = DialogResult.OK; // what the button sets before its Click handler runs
+                using (var t = new Timer { Interval = 100 })
+                {
+                    t.Tick += (s, a) => { foreach (Form b in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox") && f.Visible).ToList()) b.BeginInvoke(new MethodInvoker(b.Close)); };
+                    t.Start();
+                    Click(e, "OnOk");
+                }
+                Assert.Equal(DialogResult.None, e.DialogResult);
+            }
+        }
+
         [Fact]
         public void ConnectModeEnablesConnectOnlyForValidSettings()
         {

@@ -117,6 +117,25 @@ namespace PELMEDEX.Tests.Rules
             }
         }
 
+        [Fact] // job 3: of two parts of one kind, the selected one is moved up (the first of that name was moved, and Insert threw)
+        public void MovesTheSelectedOfTwoLikeParts()
+        {
+            Catalog c = Catalog.CreateDefaultCatalog();
+            using (var b = new RuleTemplateBuilder(c, RuleTemplateBuilder.BuildMode.Rule, null, RuleTemplateBuilder.InitialPage.Name))
+            {
+                F<ListBox>(b, "templates").SelectedIndex = 1;
+                object part = F<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is"));
+                Call(b, "AddPart", part);
+                Call(b, "AddPart", part);
+                Condition second = b.ClientRule.Conditions.Last();
+                object details = F<object>(b, "details");
+                ListBox box = F<ListBox>(details, "UserRule");
+                box.SelectedIndex = box.Items.Cast<object>().ToList().FindIndex(o => ReferenceEquals(F<object>(o, "m_rulePart"), second));
+                Call(details, "Up_Click", null, EventArgs.Empty);
+                Assert.Same(second, b.ClientRule.Conditions[b.ClientRule.Conditions.Length - 2]);
+            }
+        }
+
         [Fact] // job 3: a clicked parameter opens the editor the catalog names: the template's end time shows, a typed number is stored normalized
         public void ParameterEditorsShowAndStoreValues()
         {

@@ -99,6 +99,32 @@ namespace PELMEDEX.Tests.MSOfficeBase
                 }
         }
 
+        /// <summary>A toolbar that takes itself off the fan-out when it gets a button state (its window went away).</summary>
+        class Leaving : ICallControlImpl
+        {
+            public int States;
+            public string GetAppName() { return "Test"; }
+            public string[] GetWatchedAttributes() { return new string[0]; }
+            public void PerformCustomAction(string p_Command, PELMEDEX.ThinClient.ClientLib.Session p_Session) { }
+            public bool PopInteraction(PELMEDEX.ThinClient.ClientLib.Session p_Session, PELMEDEX.ThinClient.Interaction p_Interaction) { return false; }
+            public void UpdateButtonState(ButtonStateParams p_Params) { States++; CallControlMultiBase.Instance().RemoveCallControlCallback(this); }
+            public void UpdateButtonVisibility(int p_Capabilities) { }
+            public void UpdateCallerID(string p_RemoteID, string p_RemoteName) { }
+            public void UpdateLoginInfo(bool p_Connected, PELMEDEX.ThinClient.ClientLib.Session p_Session) { }
+        }
+
+        [Fact]
+        public void ButtonState_ReachesEveryToolbar_WhenOneLeavesTheFanOutOnIt()
+        {
+            PrimeOnThisThread();
+            Leaving first = new Leaving(), second = new Leaving();
+            CallControlMultiBase.Instance().AddCallControlCallback(first);
+            CallControlMultiBase.Instance().AddCallControlCallback(second);
+            CallControlMultiBase.Instance().UpdateButtonStateInternal(new ButtonStateParams());
+            Assert.Equal(1, first.States);
+            Assert.Equal(1, second.States);
+        }
+
         [Fact]
         public void LateBoundWrappers_ReadAndChangeTheOfficeObjects()
         {

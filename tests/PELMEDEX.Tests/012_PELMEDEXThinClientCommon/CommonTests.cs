@@ -87,6 +87,44 @@ namespace PELMEDEX.Tests.ThinClientCommon
             Assert.Equal("world", box.Text);
         }
 
+        [Fact]
+        public void EditMenuOfAFormActsOnItsFocusedBox()
+        {
+            var form = new Form();
+            var box = new TextBox { Text = "hello world" };
+            var strip = new MenuStrip();
+            var edit = new ToolStripMenuItem("Edit");
+            strip.Items.Add(edit);
+            form.Controls.Add(box);
+            form.Controls.Add(strip);
+            new ClipboardToolStripMenuItems(edit, form);
+            form.Show();
+            box.Focus();
+            box.Select(0, 6);
+            edit.ShowDropDown();
+            var items = edit.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).ToList();
+            Assert.True(items[4].Enabled);
+            items[4].PerformClick(); // Delete
+            edit.HideDropDown();
+            form.Close();
+            Assert.Equal("world", box.Text);
+        }
+
+        [Fact]
+        public void ClosingAPanelReportsThePanelThatClosed()
+        {
+            var host = new Panel();
+            var panel = new Panel { Dock = DockStyle.Top };
+            var buttons = new PanelButtons();
+            panel.Controls.Add(buttons);
+            host.Controls.Add(panel);
+            object closed = null;
+            buttons.PanelClosed += (s, e) => closed = s;
+            buttons.Close();
+            Assert.Same(panel, closed);
+            Assert.Empty(host.Controls);
+        }
+
         class ByText : IComparer
         {
             readonly SortableListView _list;

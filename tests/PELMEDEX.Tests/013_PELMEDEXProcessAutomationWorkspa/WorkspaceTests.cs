@@ -199,6 +199,30 @@ namespace PELMEDEX.Tests.Workspace
             WaitFor(() => ShellThread.Run(() => group.Views.Count(v => v.View is DesignerControllerHost) > before && explorer.FindNavItem(member.Id) != null));
         }
 
+        [Fact] // job 6: going back past several entries leaves the skipped ones on the forward list in visiting order
+        public void NavBar_BackToAnOlderEntryKeepsTheForwardOrder()
+        {
+            Designer();
+            WorkflowData[] flows = { new WorkflowData("A", string.Empty), new WorkflowData("B", string.Empty), new WorkflowData("C", string.Empty), new WorkflowData("D", string.Empty) };
+            object selected = null;
+            object[] forwardTags = ShellThread.Run(() =>
+            {
+                // made and clicked on the shell's thread, where the designer keeps its bars
+                using (DesignerNavBar bar = new DesignerNavBar())
+                {
+                    bar.ItemSelected += (s, e) => selected = s;
+                    foreach (WorkflowData flow in flows) bar.SetCurrentItem(flow);
+                    System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    ToolStripSplitButton back = (ToolStripSplitButton)typeof(DesignerNavBar).GetField("_backButton", own).GetValue(bar);
+                    ToolStripSplitButton forward = (ToolStripSplitButton)typeof(DesignerNavBar).GetField("_forwardButton", own).GetValue(bar);
+                    typeof(DesignerNavBar).GetMethod("OnBackItemSelected", own).Invoke(bar, new object[] { back, new ToolStripItemClickedEventArgs(back.DropDownItems[2]) });
+                    return forward.DropDownItems.Cast<ToolStripItem>().Select(i => i.Tag).ToArray();
+                }
+            });
+            Assert.Same(flows[0], selected);
+            Assert.Equal(new object[] { flows[1], flows[2], flows[3] }, forwardTags);
+        }
+
         [Fact] // job 7: export a flow (File > Export, its save dialog answered), then import the .paa (the silent -import path: read the package, then publish)
         public void ExportThenImportPaa_ReadsTheFlowBackAndPublishIsRefusedWithItsStatesError()
         {
@@ -288,6 +312,16 @@ namespace PELMEDEX.Tests.Workspace
             PELMEDEX.ProcessAutomation.Workspace.TaskScheduler.Schedule(new Task("test-ui", x => foreground = 1, false));
             WaitFor(() => background != 0 && foreground != 0);
             Assert.NotEqual(caller, background);
+        }
+
+        [Fact] // job 11: a task that throws ends neither the scheduler's thread nor the tasks queued behind it
+        public void TaskScheduler_RunsTheNextTaskAfterOneThrows()
+        {
+            Designer();
+            bool after = false;
+            PELMEDEX.ProcessAutomation.Workspace.TaskScheduler.Schedule(new Task("test-throws", x => { throw new InvalidOperationException("test task fails"); }, true));
+            PELMEDEX.ProcessAutomation.Workspace.TaskScheduler.Schedule(new Task("test-after", x => after = true, true));
+            WaitFor(() => after);
         }
     }
 }

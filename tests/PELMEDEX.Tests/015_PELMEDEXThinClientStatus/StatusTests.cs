@@ -98,6 +98,33 @@ namespace PELMEDEX.Tests.StatusUi
         }
 
         [Fact]
+        public void UntilFormOpensUnderItsControl()
+        {
+            var host = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(20, 30), ClientSize = new Size(400, 300) };
+            var link = new Button { Location = new Point(150, 60) };
+            host.Controls.Add(link);
+            host.Show();
+            using (host)
+            using (var until = new UntilForm(link))
+                Assert.Equal(link.PointToScreen(new Point(-100, link.Height)), until.Location);
+        }
+
+        [Fact]
+        public void StatusDetailsWithoutAStatusLockTheTextBoxesUntilTheStatusComesBack()
+        {
+            var details = new StatusDetailsControl();
+            details.CreateControl();
+            var forward = new StatusMessageDetails { Id = "Forward", MessageText = "Forward", IsForwardStatus = true };
+            details.SetDetails(forward, null);
+            details.SetDetails((StatusMessageDetails)null, null);
+            Assert.False(Find<TextBox>(details, "_textForward").Enabled);
+            Assert.False(Find<TextBox>(details, "_textExtraText").Enabled);
+            details.SetDetails(forward, null);
+            Assert.True(Find<CheckBox>(details, "_checkDate").Enabled);
+            Assert.True(Find<TextBox>(details, "_textForward").Enabled);
+        }
+
+        [Fact]
         public void AvailabilityIconsComeInTwoSizesAndColours()
         {
             var cache = StatusImageCache.Instance;

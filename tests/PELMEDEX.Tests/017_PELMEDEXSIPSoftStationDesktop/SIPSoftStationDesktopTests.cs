@@ -114,6 +114,20 @@ namespace PELMEDEX.Tests.SIPSoftStationDesktop
             finally { LineHandler.Instance().LineNotify -= h; }
         }
 
+        [Fact] // job 4: tones go only to a call that is not on hold
+        public void SendDtmf_LeavesAHeldCallAlone()
+        {
+            SIPSoftstationClient c = Station();
+            Assert.True(c.DialCall("5551234"));
+            IntPtr call = ((ReadOnlyCollection<IntPtr>)Call(c, "GetActiveCallHandles")).Single();
+            ReadOnlyCollection<SpeProperty> result;
+            SpeErrorInfo error;
+            SoftphoneEngine.spe_control_call(call, "hold", new ReadOnlyCollection<SpeProperty>(new[] { new SpeProperty("flag", "true") }), out result, out error);
+            c.SendDTMF("5");
+            SoftphoneEngine.spe_query_call(call, null, out result, out error);
+            Assert.Equal("", result.Single(p => p.Name == "digits").Values[0]);
+        }
+
         [Fact] // job 5: no provisioning server found means no automatic provisioning
         public void AutoDiscovery_WithoutDhcpOptionFindsNoServer()
         {
@@ -147,6 +161,36 @@ namespace PELMEDEX.Tests.SIPSoftStationDesktop
                 File.AppendAllLines(file, new[] { "in:Headset{8b1e0003-0000-0000-0000-000000000003}", "out:Headset{8b1e0004-0000-0000-0000-000000000004}" });
                 Assert.True(query.OnTimerTick());
                 Assert.Equal("Headset", seen.ChangedInputDevice.DeviceFriendlyName);
+                QueryNewDeviceAdded again = new QueryNewDeviceAdded();
+                File.WriteAllLines(file, new[] { "in:Mic{8b1e0001-0000-0000-0000-000000000001}", "out:Spk{8b1e0002-0000-0000-0000-000000000002}" });
+                Assert.False(again.OnTimerTick());                                   // the headset unplugged again is no new device
+            }
+            finally { Environment.SetEnvironmentVariable("PELMEDEX_AUDIO_DEVICES", null); File.Delete(file); }
+        }
+
+        [Fact] // job 7: unplugged speakers are replaced alone; unplugged speakers and microphone are both replaced
+        public void AudioUnplug_ReplacesOnlyTheRemovedDevices()
+        {
+            string file = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("PELMEDEX_AUDIO_DEVICES", file);
+            try
+            {
+                SIPSoftstationClient c = Station();
+                AudioDeviceSettings mic = Get<AudioDeviceSettings>(c, "_SelectedMicrophone"), spk = Get<AudioDeviceSettings>(c, "_SelectedSpeakers");
+                DeviceNotifyHandler h = (DeviceNotifyHandler)Delegate.CreateDelegate(typeof(DeviceNotifyHandler), c,
+                    typeof(SIPSoftstationClient).GetMethod("oldDeviceRemoved_DeviceNotify", BindingFlags.Instance | BindingFlags.NonPublic));
+                File.WriteAllLines(file, new[] { "in:Webcam{8b1e0005-0000-0000-0000-000000000005}", "in:Mic{8b1e0001-0000-0000-0000-000000000001}", "out:Headset{8b1e0004-0000-0000-0000-000000000004}" });
+                QueryOldDeviceRemoved speakers = new QueryOldDeviceRemoved(mic, spk);
+                speakers.DeviceNotify += h;
+                Assert.True(speakers.OnTimerTick());
+                Assert.Equal("Mic", Get<AudioDeviceSettings>(c, "_SelectedMicrophone").DeviceFriendlyName);
+                Assert.Equal("Headset", Get<AudioDeviceSettings>(c, "_SelectedSpeakers").DeviceFriendlyName);
+                File.WriteAllLines(file, new[] { "in:Webcam{8b1e0005-0000-0000-0000-000000000005}", "out:Spk{8b1e0002-0000-0000-0000-000000000002}" });
+                QueryOldDeviceRemoved both = new QueryOldDeviceRemoved(Get<AudioDeviceSettings>(c, "_SelectedMicrophone"), Get<AudioDeviceSettings>(c, "_SelectedSpeakers"));
+                both.DeviceNotify += h;
+                Assert.True(both.OnTimerTick());
+                Assert.Equal("Webcam", Get<AudioDeviceSettings>(c, "_SelectedMicrophone").DeviceFriendlyName);
+                Assert.Equal("Spk", Get<AudioDeviceSettings>(c, "_SelectedSpeakers").DeviceFriendlyName);
             }
             finally { Environment.SetEnvironmentVariable("PELMEDEX_AUDIO_DEVICES", null); File.Delete(file); }
         }

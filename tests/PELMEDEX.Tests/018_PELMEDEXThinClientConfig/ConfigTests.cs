@@ -229,6 +229,33 @@ namespace PELMEDEX.Tests.Config
             }
         }
 
+        [Fact] // jobs 4, 5: a pager ID changed alone on the VOICEMAILFAX page is saved inside the pager setting as "number|id"
+        public void PagerIdChangedAloneIsSaved()
+        {
+            Connect("Yes");
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Alert Type", new[] { "Pager" }));
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Alert Pager", new[] { "5551234|77" }));
+            var page = ((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("I3", "VOICEMAILFAX")).SettingControl;
+            ((I3SettingTextBox)page.Controls.Find("pagerID", true).Single()).Text = "88";
+            Assert.True(page.SaveCurrentSettingValues(null));   // what OK and Apply do for the page
+            string v; ConnManager.UserSettings.UserSettingsGetValue("Alert Pager", out v);
+            Assert.Equal("5551234|88", v);
+        }
+
+        [Fact] // jobs 4, 10: a follow-me list whose stored timeout is not a number loads on the FOLLOWME page and is reported invalid
+        public void FollowMePageLoadsUnreadableTimeoutAsInvalid()
+        {
+            Connect("Yes");
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Follow Me Telephone Numbers", new[] { "5551234" }));
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Follow Me Alert Timeout", new[] { "soon" }));
+            Assert.True(ConnManager.UserSettings.UserSettingsSetValue("Follow Me Pin Authentication", new[] { "No" }));
+            var page = ((CWinFormUserSettingControlPageInfo)Show().GetSettingPage("I3", "FOLLOWME")).SettingControl;
+            var fm = page.Controls.Find("I3SettingFollowMe1", true).Cast<IUserSettingControlCallback>().Single();   // not the blank page put in place of one that threw
+            string why = "";
+            Assert.False(fm.ValueIsValid(ref why));
+            Assert.NotEqual("", why);
+        }
+
         [Fact] // job 10: a ring sound picked on the RINGSOUNDS page is stored in the user's server setting
         public void RingSoundPageStoresPickedSoundFile()
         {

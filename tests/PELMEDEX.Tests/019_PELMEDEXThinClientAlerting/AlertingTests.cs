@@ -135,6 +135,18 @@ namespace PELMEDEX.Tests.Alerting
         }
 
         [Fact]
+        public void WorkItemWithoutDescriptionOrCategoryShowsBothFallbacks()
+        {
+            foreach (ServerInteraction w in StandInServer.Instance.QueueContents(StandInServer.Instance.ResolveQueue("User:alice")).Where(i => i.Kind == InteractionKind.WorkItem && !i.IsDisconnected))
+                StandInServer.Instance.Disconnect(w.Id);                 // the data file's work item: the new one alerts alone
+            Assert.True(Until(() => MonitoredQueuesEvents.Instance.AlertingWorkItems.Count == 0));
+            StandInServer.Instance.CreateInteraction(InteractionKind.WorkItem, "User:alice", new Dictionary<string, string>());
+            Form toast = Open<Form>(t => t.Text == "Work Item");
+            Assert.Contains("(no description)", Texts(toast));
+            Assert.Contains("(no category)", Texts(toast));
+        }
+
+        [Fact]
         public void ParkedCallPopsAParkedInteractionToast()
         {
             StandInServer.Instance.SetSetting("alice", UserSettings.ALERTING_PARK_POP_MSG, UserSettings.VALUE_TRUE);

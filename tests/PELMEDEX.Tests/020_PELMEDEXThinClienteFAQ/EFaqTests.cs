@@ -109,6 +109,18 @@ namespace PELMEDEX.Tests.EFaq
             Assert.Equal(new[] { "Shipping" }, Topics(Panel(eFAQInteractionFormType.Chat)).Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i => i.Text).ToArray());
         }
 
+        [Fact] // job 1: after the connection drops and comes back, an open panel lists each topic once
+        public void ReconnectLeavesEachTopicListedOnce()
+        {
+            AskEFaqControl ask = Panel(eFAQInteractionFormType.Generic);
+            Assert.Equal(2, Topics(ask).Items.Count);
+            ConnManager.Disconnect();
+            Assert.Equal("", ConnManager.Connect(ConnManagerConnectOptions.Quiet));
+            for (int n = 0; n < 100 && !eFAQActions.FAQTopics.ContainsKey("kb1"); n++) { Application.DoEvents(); Thread.Sleep(20); }
+            for (int n = 0; n < 10; n++) { Application.DoEvents(); Thread.Sleep(20); }
+            Assert.Equal(2, Topics(ask).Items.Count);
+        }
+
         [Fact] // job 7: the panel's options button opens the eFAQ page of the settings dialog
         public void OptionsButtonOpensTheEFaqSettingsPage()
         {

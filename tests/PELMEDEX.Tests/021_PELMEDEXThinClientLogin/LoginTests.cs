@@ -187,6 +187,9 @@ namespace PELMEDEX.Tests.LoginUi
             Find<CheckBox>(c, "_chkUseWindowsLogin").Checked = true;
             Assert.Equal("", c.Password);
             Assert.True(c.ValidSettings);
+            c.Port = 4000;                                                  // a port other than the default is kept and shown
+            Assert.Equal(4000, c.Port);
+            Assert.Equal("localhost:4000", Find<TextBox>(c, "_text").Text);
         }
 
         [Fact]

@@ -94,6 +94,8 @@ namespace PELMEDEX.Tests.MainForm
             Assert.Equal(1, Start(f => false, "-install"));
             Assert.Equal("InteractionClient.Settings", Registry.ClassesRoot.OpenSubKey(".i3client").GetValue(""));
             Assert.Contains("-edit", (string)Registry.ClassesRoot.OpenSubKey(@"InteractionClient.Settings\shell\edit\command").GetValue(""));
+            // the program's path is quoted, so a path with spaces can't start another program
+            Assert.StartsWith("\"" + Application.ExecutablePath + "\" ", (string)Registry.ClassesRoot.OpenSubKey(@"InteractionClient.Settings\shell\open\command").GetValue(""));
         }
 
         [Fact]
@@ -242,6 +244,12 @@ namespace PELMEDEX.Tests.MainForm
                 var service = new HibernationService(null);
                 service.Hibernate += delegate { fired++; };
                 Assert.True(Until(() => fired == 1));
+                // a delay of 0 is not usable by the timer: the service falls back to its default instead of failing
+                EditData(r => r.Element("Parameters").Elements().Single(p => (string)p.Attribute("name") == "ClientPageSuspendDelay").SetAttributeValue("value", "0"));
+                Assert.True(Until(() => { string v; return ConnManager.ServerParameters.GetServerParameter("ClientPageSuspendDelay", out v) && v == "0"; }));
+                new HibernationService(null).Hibernate += delegate { fired++; };
+                Thread.Sleep(1500);
+                Assert.Equal(1, fired);
             }
             finally { EditData(r => { foreach (var p in r.Element("Parameters").Elements()) if ((string)p.Attribute("name") == "ClientPageSuspendDelay") p.SetAttributeValue("value", "30"); else if ((string)p.Attribute("name") == "ClientPageSuspendEnabled") p.SetAttributeValue("value", "false"); }); }
         }

@@ -147,6 +147,26 @@ namespace PELMEDEX.Tests.Core
             Assert.Equal(1, s.Calls);
         }
 
+        [Fact] // job 6: a handler may unsubscribe itself while the event is raised
+        public void EventBrokerHandlerCanUnsubscribeWhileRaised()
+        {
+            var broker = new EventBroker();
+            int calls = 0;
+            Exception failed = null;
+            EventHandler<EventArgs> once = null;
+            once = (o, e) => { calls++; broker.Unsubscribe("event:Test.Once", once); };
+            broker.Subscribe("event:Test.Once", once);
+            var t = new Thread(() =>
+            {
+                try { broker.Raise("event:Test.Once", this, EventArgs.Empty); broker.Raise("event:Test.Once", this, EventArgs.Empty); }
+                catch (Exception ex) { failed = ex; }
+            }) { IsBackground = true };
+            t.Start();
+            Assert.True(t.Join(5000), "Raise hung");
+            Assert.Null(failed);
+            Assert.Equal(1, calls);
+        }
+
         [Fact]
         public void ConnectionStateFollowsTheIceLibSession()
         {

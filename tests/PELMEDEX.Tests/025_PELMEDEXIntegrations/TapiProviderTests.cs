@@ -59,6 +59,17 @@ namespace PELMEDEX.Tests.TapiProvider
             byte[] body = Encoding.Unicode.GetBytes(m);
             _client.GetStream().Write(BitConverter.GetBytes(body.Length).Concat(body).ToArray(), 0, body.Length + 4);
         }
+        /// <summary>Writes the message in three pieces with pauses, as a stream may deliver it.</summary>
+        public void SendInPieces(string m)
+        {
+            byte[] b = BitConverter.GetBytes(Encoding.Unicode.GetByteCount(m)).Concat(Encoding.Unicode.GetBytes(m)).ToArray();
+            foreach (int[] piece in new[] { new[] { 0, 2 }, new[] { 2, 6 }, new[] { 8, b.Length - 8 } })
+            {
+                _client.GetStream().Write(b, piece[0], piece[1]);
+                _client.GetStream().Flush();
+                Thread.Sleep(200);
+            }
+        }
         public string Receive()
         {
             byte[] len = Read(4);
@@ -141,6 +152,24 @@ namespace PELMEDEX.Tests.TapiProvider
                     while ((reply = tsp.Receive()).StartsWith("State^")) { }
                     Assert.Equal("EndCall^1", reply);
                     Assert.Equal("I", StandInServer.Instance.Find(id).State);
+                }
+            }
+            finally { main.Shutdown(); }
+        }
+
+        [Fact] // job 2: a request that arrives in pieces is read whole and answered, and the next one still is
+        public void RequestArrivingInPiecesIsAnswered()
+        {
+            var main = (TAPIMain)Plugin<APluginTransition>();
+            main.Initialize();
+            try
+            {
+                using (var tsp = new Provider(Port(main)))
+                {
+                    tsp.SendInPieces("EndCall");   // no call placed through this connection: "EndCall^0"
+                    Assert.Equal("EndCall^0", tsp.Receive());
+                    tsp.Send("EndCall");
+                    Assert.Equal("EndCall^0", tsp.Receive());
                 }
             }
             finally { main.Shutdown(); }

@@ -100,6 +100,20 @@ namespace PELMEDEX.Tests.Desktop
         }
 
         [Fact]
+        public void AutoReconnectStaysPausedWhenTheConnectionComesUp()
+        {
+            Connect();
+            object a = new object();
+            Autoreconnect.PauseReconnect(a);
+            try
+            {
+                Autoreconnect.CreateInstance().ConnUp();
+                Assert.False(ConnManager.Session.AutoReconnect);
+            }
+            finally { Autoreconnect.UnpauseReconnect(a); }
+        }
+
+        [Fact]
         public void ReadyForInteractionsIsSentWhenAllConditionsHold()
         {
             Connect();
@@ -129,6 +143,15 @@ namespace PELMEDEX.Tests.Desktop
             Assert.Equal("bob", back.Username);
             Assert.Equal("secret", back.Password);
             Assert.False(new DocSettings().ReadFile(file + ".missing", true));
+        }
+
+        [Fact]
+        public void UiCultureFollowsTheSystemWithoutALanguageSetting()
+        {
+            var before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            try { Assert.Equal("en-GB", new DocSettings().UICulture.Name); }
+            finally { Thread.CurrentThread.CurrentCulture = before; }
         }
 
         [Fact]
@@ -174,6 +197,19 @@ namespace PELMEDEX.Tests.Desktop
             QuickKeyManager.Add(Keys.Control | Keys.D1, pd);
             Assert.Same(pd, QuickKeyManager.Get(Keys.Control | Keys.D1));
             Assert.Equal(Keys.Control | Keys.D1, QuickKeyManager.Get(pd));
+        }
+
+        [Fact]
+        public void HotKeysKeepFunctionKeysAndMoveToAnotherPage()
+        {
+            Assert.Equal(Keys.Control | Keys.F5, QuickKeyManager.TranslateKeys(Keys.Control | Keys.F5));
+            Assert.Equal(Keys.Control | Keys.D3, QuickKeyManager.TranslateKeys(Keys.Control | Keys.NumPad3));
+            var first = new PageDescription { Category = "Test", PageID = "HotKeyFirst" };
+            var second = new PageDescription { Category = "Test", PageID = "HotKeySecond" };
+            QuickKeyManager.Add(first, Keys.Control | Keys.F9);
+            QuickKeyManager.Add(second, Keys.Control | Keys.F9);
+            Assert.Same(second, QuickKeyManager.Get(Keys.Control | Keys.F9));
+            QuickKeyManager.Remove(Keys.Control | Keys.F9);
         }
 
         [Fact]
@@ -272,6 +308,19 @@ namespace PELMEDEX.Tests.Desktop
             repo.Add(new PELMEDEX.ThinClient.Services.Reminder("soon", "b", now, now.AddMinutes(5), null, r => { }));
             Assert.Equal("soon", repo.GetNextReminder(now, true).Id);
             Assert.Equal("past", repo.GetNextReminder(now, false).Id);
+        }
+
+        [Fact]
+        public void ReminderRepositoryTakesAClearedReminderBack()
+        {
+            var repo = new PELMEDEX.ThinClient.Desktop.Reminders.ReminderRepository();
+            var now = DateTime.Now;
+            repo.Add(new PELMEDEX.ThinClient.Services.Reminder("call", "a", now, now.AddMinutes(5), null, r => { }));
+            repo.Clear();
+            Assert.Null(repo["call"]);
+            var again = new PELMEDEX.ThinClient.Services.Reminder("call", "b", now, now.AddMinutes(5), null, r => { });
+            repo.Add(again);
+            Assert.Same(again, repo["call"]);
         }
 
         [Fact]

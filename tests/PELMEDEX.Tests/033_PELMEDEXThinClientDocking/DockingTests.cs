@@ -88,6 +88,38 @@ namespace PELMEDEX.Tests.Docking
         }
 
         [Fact]
+        public void SavedLayoutKeepsTheAreasId()
+        {
+            Area area, copy;
+            string xml = null, id;
+            using (Host(out area, "a"))
+            {
+                Page(area, "a", "a");
+                id = area.ID;
+                Assert.True(area.SaveConfigToString(ref xml));
+            }
+            using (Host(out copy))
+            {
+                Assert.True(copy.ConfigureFromString(xml));
+                Assert.Equal(id, copy.ID);
+            }
+        }
+
+        [Fact]
+        public void PageDroppedFromNoZoneJoinsTheZone()
+        {
+            Area area;
+            using (Host(out area, "a"))
+            {
+                var zone = (DockZoneTabControl)area.GetDockZoneForID("a");
+                var page = new Tab { Text = "dropped" };
+                var drop = new DragEventArgs(new DataObject(DockCore.TAB_DATA_ID, page), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move);
+                zone.AppendDockZoneItemToDockZone(zone, drop, true);
+                Assert.Same(zone, page.ParentDockZone);
+            }
+        }
+
+        [Fact]
         public void SplitGivesNewLayoutItsShareAndCompactsEmptyZones()
         {
             Area area;

@@ -91,6 +91,9 @@ namespace PELMEDEX.Tests.RemotingPlugin
             string url = Channel.GetUrlsForUri("ThinClient")[0];
             Assert.StartsWith("tcp://localhost:", url);
             Assert.IsAssignableFrom<IRemoteSession>(RemotingServices.Connect(typeof(IRemoteSession), url));
+            var listeners = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Where(e => e.Port == new Uri(url).Port).ToList();
+            Assert.NotEmpty(listeners);
+            Assert.All(listeners, e => Assert.True(System.Net.IPAddress.IsLoopback(e.Address)));   // it listens for this computer only
         }
 
         [Fact] // job 2: a subscriber of the session events is sent the remote session and the client's ClientLib session
