@@ -719,18 +719,7 @@ namespace PELMEDEX.LogViewer
             {
                 if (reader != null && m_readerControl.is_cancel_operation_set())
                 {
-                    if (reader is LogReader)
-                    {
-                        if ((reader as LogReader).is_open())
-                        {
-                            (reader as LogReader).close();
-                        }
-                    }
-                    else if (reader is MergingLogReader)
-                    {
-                        (reader as MergingLogReader).close();
-                    }
-                    reader.Dispose();
+                    close_reader(reader);
                     reader = null;
                 }
             }
@@ -1294,6 +1283,23 @@ namespace PELMEDEX.LogViewer
             LogWindow.ShowStandardException(strMessage);
         }
 
+        // Closes a reader of either known kind (a LogReader only when open) and disposes it.
+        private static void close_reader(ILogReader reader)
+        {
+            if (reader is LogReader)
+            {
+                if ((reader as LogReader).is_open())
+                {
+                    (reader as LogReader).close();
+                }
+            }
+            else if (reader is MergingLogReader)
+            {
+                (reader as MergingLogReader).close();
+            }
+            reader.Dispose();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -1313,18 +1319,7 @@ namespace PELMEDEX.LogViewer
                 {
                     if (m_logReader != null && (m_workThread == null || !m_workThread.IsAlive))
                     {
-                        if (m_logReader is LogReader)
-                        {
-                            if ((m_logReader as LogReader).is_open())
-                            {
-                                (m_logReader as LogReader).close();
-                            }
-                        }
-                        else if (m_logReader is MergingLogReader)
-                        {
-                            (m_logReader as MergingLogReader).close();
-                        }
-                        m_logReader.Dispose();
+                        close_reader(m_logReader);
                         m_logReader = null;
                     }
                 }
