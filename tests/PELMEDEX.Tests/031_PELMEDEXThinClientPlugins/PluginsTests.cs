@@ -150,6 +150,7 @@ namespace PELMEDEX.Tests.Plugins
             }
             finally
             {
+                ConnManager.UserSettings.WatchUserSettingsChanges(PluginPermissions.Instance(socket), false, false);   // else the restore below reaches the plug-ins during a later test
                 StandInServer.Instance.SetSetting(ConnManager.User, name, null);
                 LocalSettings.SetValue("Plugin.TestPlugin", false);
                 socket.ShutdownPlugins(new PluginConfigurations { Test(socket.GetUserSelectablePlugins()).Single() });
