@@ -432,11 +432,10 @@ static string topicName(const Msg &m) {
     auto t = m.log ? m.log->topic(m.e.topic) : nullptr;
     return t ? t->first : "";
 }
+static std::vector<LogReader *> logsOf(Reader *r) { std::vector<LogReader *> v; if (r) r->logs(v); return v; }
 // The log a topic is named after (topic_for_hash): the first of the reader's logs that has its hash.
 static const Log *namingLog(Reader *r, uint32_t hash) {
-    std::vector<LogReader *> v;
-    if (r) r->logs(v);
-    for (auto *l : v) if (l->log->topic(hash)) return l->log.get();
+    for (auto *l : logsOf(r)) if (l->log->topic(hash)) return l->log.get();
     return nullptr;
 }
 // "Subsystem:Topic" matches in the row's own program and in the log the reader names the topic after, so the name
@@ -1043,7 +1042,6 @@ E int ILogReader_seek_timestamp(H *h, Rec *ts, Msg *m, Rec *ctl) {
     return r->at(r->after({ts->u[0], -1, 0}, *m, ctl) || r->before({ts->u[0], -1, 0}, *m, ctl), *m);
 }
 E int ILogReader_seek_bookmark(H *h, Rec *bm, Msg *m, Rec *ctl) { R(h) 0; } return bm && m && r->at(r->seekBm(*bm, *m, ctl), *m); }
-static std::vector<LogReader *> logsOf(Reader *r) { std::vector<LogReader *> v; if (r) r->logs(v); return v; }
 E uint32_t ILogReader_nested_log_count(H *h) { R(h) 0; } return (uint32_t)logsOf(r).size(); }
 static Vec *header(LogReader *l) {
     Vec *v = new Vec;
