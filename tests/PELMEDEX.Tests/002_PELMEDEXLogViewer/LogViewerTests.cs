@@ -293,25 +293,16 @@ namespace PELMEDEX.Tests.LogViewer
             Assert.False(s.CanRedo);
         }
 
-        [Fact] // job 2: column layout XML keeps unknown columns with their widths
+        [Fact] // job 2: column layout XML keeps unknown columns with their widths, and reads back a name with an apostrophe
         public void ColumnLayoutKeepsUnavailableColumns()
         {
             ColumnManagement cm = new ColumnManagement();
-            cm.load_from_xml("<Columns><Column name='Timestamp' width='120'/><Column name='NoSuch' width='33'/></Columns>", 1);
+            cm.load_from_xml("<Columns><Column name='Timestamp' width='120'/><Column name='NoSuch' width='33'/><Column name=\"Caller's Id\" width='44'/></Columns>", 1);
             cm.initialize_for_log(new System.Collections.Generic.List<BinLogContextAttribute>());
             Assert.Contains("name='NoSuch' width='33'", cm.save_to_xml());
-            Assert.Equal(1u, cm.num_visible_cols());
-        }
-
-        [Fact] // job 2: a column name with an apostrophe is saved so that the layout reads back
-        public void ColumnLayoutKeepsANameWithAnApostrophe()
-        {
-            ColumnManagement cm = new ColumnManagement();
-            cm.load_from_xml("<Columns><Column name='Timestamp' width='120'/><Column name=\"Caller's Id\" width='33'/></Columns>", 1);
-            cm.initialize_for_log(new System.Collections.Generic.List<BinLogContextAttribute>());
             cm.update_xml_representation();
             cm.initialize_for_log(new System.Collections.Generic.List<BinLogContextAttribute>());
-            Assert.Contains("width='33'", cm.save_to_xml());
+            Assert.Contains("width='44'", cm.save_to_xml());
             Assert.Equal(1u, cm.num_visible_cols());
         }
 
