@@ -21,8 +21,16 @@ namespace PELMEDEX.ThinClient.MainForm
             // exists.
             string mailto = string.Format("mailto:{0}?{1}body={2}", string.Empty, subject, body);
             // Opens the default mail client; no file is produced, so null keeps this topic out of
-            // the zip.
-            Process.Start(mailto);
+            // the zip. With no mail client the failure is traced and the report goes ahead, as for
+            // the other topics.
+            try
+            {
+                Process.Start(mailto);
+            }
+            catch (Exception e)
+            {
+                TraceTopics.ThinClient.exception(e);
+            }
 
             return null;
         }

@@ -13,17 +13,6 @@ using Xunit;
 
 namespace PELMEDEX.Tests.MainForm
 {
-    class NoteTopic : IProblemTopic
-    {
-        public void Initialize() { }
-        public string ConstructTopic(Incident incident)
-        {
-            string f = Path.Combine(Path.GetTempPath(), "pmx-note-" + incident.Number + ".txt");
-            File.WriteAllText(f, incident.Summary + ": " + incident.Description);
-            return f;
-        }
-    }
-
     /// <summary>The test locator, plus QueueNameService (the client's Ninject kernel self-binds it).</summary>
     class QueueNames : PELMEDEX.ThinClient.IServiceLocator
     {
@@ -257,7 +246,8 @@ namespace PELMEDEX.Tests.MainForm
         [Fact]
         public void ProblemReportIsZippedIntoTheServersPersonalStorage()
         {
-            var report = new ProblemReport(new NoteTopic()) { Summary = "Crash", Description = "It fell over" };
+            if (PrimeForm.Form == null) new PrimeForm();   // the screenshot topic captures the main window
+            var report = new ProblemReport() { Summary = "Crash", Description = "It fell over" };   // the reporter form's topics, e-mail among them (no mail client here)
             bool done = false;
             report.SubmitCompleted += delegate { done = true; };
             report.IntializeReport();
