@@ -471,13 +471,15 @@ namespace PELMEDEX.Voicemail.Player
                             _expectPlaybackDeviceChange = true;
                         }
 
-                        cmbPlaybackDevice.Items.Remove(EnumConverter.ToString(PlaybackDevice.RemoteTelephone));
-                        cmbPlaybackDevice.Items.Remove(EnumConverter.ToString(PlaybackDevice.TelephoneHandset));
-
                         // Index 0 is PC speakers, the one item the constructor always adds first
-                        // and this method never removes.
+                        // and this method never removes. It is selected before the removal, so no
+                        // removed item is ever the selected one (Mono reports that as a change to
+                        // no selection).
                         if (cmbPlaybackDevice.Items.Count > 0)
                             cmbPlaybackDevice.SelectedIndex = 0;
+
+                        cmbPlaybackDevice.Items.Remove(EnumConverter.ToString(PlaybackDevice.RemoteTelephone));
+                        cmbPlaybackDevice.Items.Remove(EnumConverter.ToString(PlaybackDevice.TelephoneHandset));
 
                         OnAvailablePlaybackDevicesChanged();
                     }

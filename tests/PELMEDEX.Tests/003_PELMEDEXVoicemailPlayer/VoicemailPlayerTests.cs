@@ -140,7 +140,10 @@ namespace PELMEDEX.Tests.VoicemailPlayer
             info.ChangePlaybackDevice(PlaybackDevice.TelephoneHandset);
             Assert.Equal(PlaybackDevice.TelephoneHandset, ConfigurationManager.Settings.PlaybackDevice);
             Assert.Equal("Station2", info.Target);
-            info.ChangePlaybackDevice(PlaybackDevice.PCSpeakers);
+            m.Session.Disconnect();   // the phone options go with the server, and playback falls back to the speakers
+            WaitFor(() => !info.AvailablePlaybackDevices.Contains(PlaybackDevice.TelephoneHandset));
+            Assert.Equal(PlaybackDevice.PCSpeakers, info.SelectedPlaybackDevice);
+            Assert.Equal(PlaybackDevice.PCSpeakers, ConfigurationManager.Settings.PlaybackDevice);
         }
 
         [Fact] // job 6: associating takes .wav over and keeps the previous player; unassociating gives it back
