@@ -134,17 +134,29 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 
 			TForm form = null;
 
-			// Lookup and create share one lock, so two callers for the same key never create two
-			// forms.
+			// Creation runs outside the lock; if two callers create a form for the same key, only
+			// the first one registered is kept and the other is closed.
 			lock (_sessionTracker.SyncLock)
 			{
 				form = _sessionTracker.GetInstance(_session, key);
-				if (form == null)
+			}
+			if (form == null)
+			{
+				TForm created = CallCreateForm(key);
+				if (created != null)
 				{
-					form = CallCreateForm(key);
-					if (form != null)
+					lock (_sessionTracker.SyncLock)
 					{
-						AddForm(key, form);
+						form = _sessionTracker.GetInstance(_session, key);
+						if (form == null)
+						{
+							form = created;
+							AddForm(key, form);
+						}
+					}
+					if (form != created)
+					{
+						CallCloseForm(created);
 					}
 				}
 			}
@@ -167,8 +179,8 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 		{
 			TForm form = null;
 
-			// Send blocks until the form exists, so this thread waits for the UI thread while
-			// holding the tracker lock.
+			// Send blocks until the form exists, so this thread waits for the UI thread; the
+			// caller must not hold the tracker lock here.
 			UISyncContextResolver.Send(delegate
 			                           	{
 			                           		try
