@@ -232,8 +232,8 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                     finally
                     {
                         // Runs in finally so the page pop handlers are detached even when a
-                        // controller fails to stop. The list itself is not cleared here; only the
-                        // event subscriptions are removed.
+                        // controller fails to stop. The list is cleared as well, so ids added
+                        // again after a restart are watched again.
                         ClearAllWorkItemInteractionIds();
                     }
 
@@ -271,6 +271,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                         TraceTopics.ProcessAutomation.note("Copying {} Ids of interactions that no longer need to be watched.", _interactionIds.Count);
                         interactionIds = new InteractionId[_interactionIds.Count];
                         _interactionIds.CopyTo(interactionIds, 0);
+                        _interactionIds.Clear();
                     }
                 }
 
