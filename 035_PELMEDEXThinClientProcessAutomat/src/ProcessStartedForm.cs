@@ -49,14 +49,15 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
             _messageType = MessageTypeEnum.None;
             _showImmediately = false;
 
-            // This subscription is never removed here, so the session keeps a reference to the
-            // form while the session lives.
+            // Removed again in Dispose, so the session keeps no reference to a disposed form.
             _session.ConnectionStateChanged += this.Session_ConnectionStateChanged;
 
         }
 
         protected override void Dispose(bool disposing)
         {
+            _session.ConnectionStateChanged -= this.Session_ConnectionStateChanged;
+
             // Runs on every dispose path, including finalization, so a closed or disposed form
             // always leaves the tracker.
             s_sessionTracker.Unregister(_session, _formId);

@@ -99,6 +99,8 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
         #region Overridden Methods
         protected override void Dispose(bool disposing)
         {
+            _session.ConnectionStateChanged -= new EventHandler<ConnectionStateChangedEventArgs>(Session_ConnectionStateChanged);
+
             //
             // Remove the form from the session-form cache.
             //
