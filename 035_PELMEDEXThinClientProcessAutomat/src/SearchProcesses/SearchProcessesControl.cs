@@ -150,9 +150,6 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 
             // Register listeners.
             m_AdvancedSearchControl.SearchButtonClicked += m_AdvancedSearchControl_AdvancedSearch;
-            // This drops any handler attached to OnSearchButtonClicked before the control loaded.
-            // Only handlers added after load receive the event.
-            m_OnSearchButtonClicked = null;
 
             if (!this.DesignMode)
             {
