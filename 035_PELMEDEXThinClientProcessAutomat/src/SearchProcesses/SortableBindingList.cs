@@ -23,8 +23,8 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
         {
             get
             {
-                // Returns true only if each neighbouring pair is strictly ordered, so equal
-                // adjacent values report the list as unsorted. An empty or one-item list counts as
+                // Returns true only if no neighbouring pair is out of order, so equal adjacent
+                // values count as sorted. An empty or one-item list counts as
                 // sorted.
                 for (int i = 0; i < Items.Count - 1; i++)
                 {
@@ -41,9 +41,13 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 
                         int comparison;
 
-                        // A null on the left counts as less even when both are null, matching the
-                        // sort comparer.
-                        if (obji == null)
+                        // Two nulls compare equal; otherwise a null on the left counts as less,
+                        // matching the sort comparer.
+                        if (obji == null && objiplus1 == null)
+                        {
+                            comparison = 0;
+                        }
+                        else if (obji == null)
                         {
                             comparison = -1;
                         }
@@ -62,7 +66,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
                             comparison = -comparison;
                         }
 
-                        if (comparison >= 0)
+                        if (comparison > 0)
                         {
                             return false;
                         }
@@ -92,7 +96,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 
             // The cast assumes the default List<T> backing store that BindingList creates.
             List<T> items = (List<T>)Items;
-            // Sorting Items directly raises no ListChanged event here.
+            // Sorting Items directly raises no ListChanged event, so a reset is raised afterwards.
             items.Sort(delegate(T lhs, T rhs)
                        {
                            if (sortProperty != null)
@@ -102,7 +106,11 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
 
                                int order;
 
-                               if (leftValue == null)
+                               if (leftValue == null && rightValue == null)
+                               {
+                                   order = 0;
+                               }
+                               else if (leftValue == null)
                                {
                                    order = -1;
                                }
@@ -127,6 +135,8 @@ namespace PELMEDEX.ThinClient.ProcessAutomation.SearchProcesses
                            // unstable, so their order may still change.
                            return 0;
                        });
+
+            ResetBindings();
         }
 
         protected override void RemoveSortCore()
