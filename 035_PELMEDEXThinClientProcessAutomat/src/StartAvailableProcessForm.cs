@@ -151,8 +151,16 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
                 }
             }
 
-            // Show is called every time, because closing by the user only hides the form.
-            form.Show(primeForm);
+            // Show is called whenever the form is hidden, because closing by the user only hides
+            // the form. A form that is already visible is brought to the front instead.
+            if (form.Visible)
+            {
+                form.Activate();
+            }
+            else
+            {
+                form.Show(primeForm);
+            }
             // The form is centred after Show on purpose, so that it also re-centres when a hidden
             // instance is shown again.
             form.CenterToParent();
