@@ -308,7 +308,7 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
         {
             // For example, 5 March 2024 14:07:09.250 UTC encodes as "20240305140709Z", so the
             // milliseconds are dropped.
-            return value.ToUniversalTime().ToString(_DateTimeEncodingFormat);
+            return value.ToUniversalTime().ToString(_DateTimeEncodingFormat, CultureInfo.InvariantCulture);
         }
     }
 }
