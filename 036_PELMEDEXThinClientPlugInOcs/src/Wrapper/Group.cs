@@ -121,6 +121,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
             return Equals(obj as Group);
         }
 
+        public override int GetHashCode()
+        {
+            var name = this.Name;
+            return name == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(name);
+        }
+
         /// <summary>
         /// Equality is by name using current-culture, case-insensitive comparison, so results can
         /// vary with the thread culture.
