@@ -148,6 +148,8 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 		{
 			if (disposing)
 			{
+				ResponseManagementSettings.PinnedResponseItemIds.ListChanged -= OnPinnedResponseItemsChanged;
+				ResponseItemMap.Instance.ResponseItemChanged -= OnResponseItemChanged;
 				ResponseManagementSettings.SaveSettings();
 			}
 
