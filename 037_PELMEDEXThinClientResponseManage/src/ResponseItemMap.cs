@@ -50,10 +50,14 @@ namespace PELMEDEX.ThinClient.ResponseManagement
             Desktop.ConnManager.IceLibSession.ConnectionStateChanged += OnConnectionStateChanged;
 
             // If the session is already up, no Up transition will arrive to trigger the first
-            // load, so it is done here. StartWatching is not called on this path.
+            // load, so watching is started and the first load is done here.
             if (Desktop.ConnManager.Up)
             {
                 // it may already be up,
+                if (!_responseManager.IsWatching())
+                {
+                    _responseManager.StartWatching();
+                }
                 GetResponses();
             }
         }
