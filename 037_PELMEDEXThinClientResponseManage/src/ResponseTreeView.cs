@@ -447,7 +447,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 				// near the upper edge.
 				PInvoke.SendMessage(this.Handle, 0x115, 1, 0);
 			}
-			else if (formP.Y < (this.Top + scrollRegion)) 
+			else if (formP.Y < scrollRegion) 
 			{				
 				PInvoke.SendMessage(this.Handle, 0x115, 0, 0);
 			}
@@ -622,7 +622,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 							// A node may not be dropped onto itself. It may be dropped onto its
 							// own parent only when copying, because the copy gets a unique name
 							// there, while a move to the same parent would change nothing.
-							if ((targetNode != newNode) && ((targetNode != newNode.Parent) || (CanCopy(e) == true)))
+							if ((IsAncestorOf(newNode, targetNode) == false) && ((targetNode != newNode.Parent) || (CanCopy(e) == true)))
 							{
                                 TraceTopics.ResponseManagement.verbose("target node and new node are not the same, and target node is not the parent of the new node");
 								returnValue = targetNode;
@@ -967,6 +967,18 @@ namespace PELMEDEX.ThinClient.ResponseManagement
 		private bool CanAcceptNodes(TreeNode node)
 		{
 			return ((node != null) && (node.Tag != null) && (node.Tag is EditableResponseNode));
+		}
+
+		private bool IsAncestorOf(TreeNode ancestor, TreeNode node)
+		{
+			for (TreeNode current = node; current != null; current = current.Parent)
+			{
+				if (current == ancestor)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
         
         /// <summary>
