@@ -133,8 +133,11 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                     {
                         int index = txtResponseText.GetCharIndexFromPosition(pt);
                         Point point = txtResponseText.GetPositionFromCharIndex(index);
-                        Graphics graphics = Graphics.FromHwnd(Handle);
-                        Size textSize = graphics.MeasureString(txtResponseText.Text, txtResponseText.Font).ToSize();
+                        Size textSize;
+                        using (Graphics graphics = Graphics.FromHwnd(Handle))
+                        {
+                            textSize = graphics.MeasureString(txtResponseText.Text, txtResponseText.Font).ToSize();
+                        }
                         // A point counts as over the text when it lies within the nearest
                         // character's line height and within 5 pixels of that character's left
                         // edge. For example, a character at X = 40 accepts clicks from X = 35 to
