@@ -394,9 +394,9 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
 		{
 			string unused = null;
 			
-			// Saves when the selection differs from the original, or when nothing was loaded and
-			// an item is selected.
-			if (IsModified(ref unused) || (m_origStatus == "" && this.SelectedIndex != -1))
+			// Saves when an item is selected and it differs from the original, or when nothing
+			// was loaded.
+			if (this.SelectedIndex != -1 && (IsModified(ref unused) || m_origStatus == ""))
 			{
 				if (m_status.SaveCurrentValue(this, ((StatusItem)this.Items[this.SelectedIndex]).Status.Id))
 				{
