@@ -61,11 +61,11 @@ namespace PELMEDEX.ThinClient
 
 		public override string ToString()
 		{
-			// Fields prints in lowercase hex, e.g. 20 prints as "14". Tracing needs a non-null
-			// Callback, because ToString is called on it directly.
+			// Fields prints in lowercase hex, e.g. 20 prints as "14". A null Callback prints
+			// as empty text.
 			return string.Format(
 				@"[{0}:DirectoryName={1}, Start={2}, NumRows={3}, Fields={4}, Callback={5}, Watch={6}", 
-				this.GetType().FullName, this.DirectoryName, this.Start, this.NumRows, this.Fields.ToString("x"), this.Callback.ToString(), this.Watch);
+				this.GetType().FullName, this.DirectoryName, this.Start, this.NumRows, this.Fields.ToString("x"), this.Callback, this.Watch);
 		}
 	}
 }
