@@ -447,6 +447,11 @@ namespace PELMEDEX.ThinClient.Interactions
             }
             _CallSecurityAlert.InitializeData(alertText, securityViolationReason, canChange);
             _CallSecurityAlert.TopMost = true;
+            if (_CallSecurityAlert.Visible)
+            {
+                // The open dialog already shows the refreshed data; its own ShowDialog call handles the result.
+                return;
+            }
             // ShowDialog blocks this UI-thread call until the user closes the form, or until
             // CloseCallSecurityAlertDialog closes it on disconnect.
             _CallSecurityAlert.ShowDialog();
@@ -511,25 +516,25 @@ namespace PELMEDEX.ThinClient.Interactions
                     // so renaming or moving the file changes this string.
                     using (imageStream = asm.GetManifestResourceStream("PELMEDEX.ThinClient.Interactions.Res.QueueListIcons.Padlock_Closed.png"))
                     {
-                        _CallSecureImage = Image.FromStream(imageStream);
+                        _CallSecureImage = new Bitmap(Image.FromStream(imageStream));
                         TraceTopics.CallSecurity.verbose("Successfully loaded QueueListIcons.Padlock_Closed.png.");
                     }
 
                     using (imageStream = asm.GetManifestResourceStream("PELMEDEX.ThinClient.Interactions.Res.QueueListIcons.Padlock_Closed_Inactive.png"))
                     {
-                        _CallSecureDisconnectedImage = Image.FromStream(imageStream);
+                        _CallSecureDisconnectedImage = new Bitmap(Image.FromStream(imageStream));
                         TraceTopics.CallSecurity.verbose("Successfully loaded QueueListIcons.Padlock_Closed_Inactive.png.");
                     }
 
                     using (imageStream = asm.GetManifestResourceStream("PELMEDEX.ThinClient.Interactions.Res.QueueListIcons.Padlock_Open.png"))
                     {
-                        _CallUnsecureImage = Image.FromStream(imageStream);
+                        _CallUnsecureImage = new Bitmap(Image.FromStream(imageStream));
                         TraceTopics.CallSecurity.verbose("Successfully loaded QueueListIcons.Padlock_Open.png.");
                     }
 
                     using (imageStream = asm.GetManifestResourceStream("PELMEDEX.ThinClient.Interactions.Res.QueueListIcons.Padlock_Open_Inactive.png"))
                     {
-                        _CallUnsecureDisconnectedImage = Image.FromStream(imageStream);
+                        _CallUnsecureDisconnectedImage = new Bitmap(Image.FromStream(imageStream));
                         TraceTopics.CallSecurity.verbose("Successfully loaded QueueListIcons.Padlock_Open_Inactive.png.");
                     }
                 }
