@@ -104,8 +104,13 @@ namespace PELMEDEX.ThinClient.Interactions
                 }
 
                 // Only rows built from results carry an EmailAddress in Tag. The "no suggestions"
-                // row has no Tag, so choosing it gives a null SelectedEmailAddress.
+                // row has no Tag, so choosing it keeps the dialog open.
                 this._selectedEmailAddress = _listViewNames.SelectedItems[0].Tag as EmailAddress;
+                if (this._selectedEmailAddress == null)
+                {
+                    this.DialogResult = DialogResult.None;
+                    return;
+                }
 
                 this.DialogResult = DialogResult.OK;
                 this.Close();
