@@ -124,6 +124,7 @@ namespace PELMEDEX.ThinClient.Interactions
 					if ( ( child.ID ).Equals( p_ChildID ) )
 					{
 						ListView.RemoveItem( child );
+						_aQueueChildren.Remove( child );
 						TraceTopics.Interactions.note( "ConferenceParent.RemoveChild parent:{} child:{}", ID, p_ChildID );
 						break;
 					}
