@@ -328,6 +328,7 @@ namespace PELMEDEX.ThinClient.Interactions
                         _rbSpeakConsultCall.Checked = true;
                         break;
                 }
+                _initializingCallState = false;
             }
             catch (Exception ex)
             {
