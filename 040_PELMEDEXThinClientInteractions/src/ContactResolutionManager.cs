@@ -582,10 +582,9 @@ namespace PELMEDEX.ThinClient.Interactions
                 {
                     TraceTopics.ContactResolution.status("Resolving to private contact.");
                     List<ReverseWhitepagesInfo> cacheList;
-                    // The private values are copied here while the public lock is held, not the
-                    // private one. Adding private contacts takes only the private lock, so the two
-                    // can run concurrently.
-                    lock (_RwpInfoCachePublicLock)
+                    // The private values are copied here while the private lock is held, the same
+                    // lock that adding private contacts takes.
+                    lock (_RwpInfoCachePrivateLock)
                     {
                         cacheList = new List<ReverseWhitepagesInfo>(_RwpInfoCachePrivate.Values);
                         if (cacheList.Count > 0)
