@@ -92,6 +92,10 @@ namespace PELMEDEX.ThinClient.Interactions
 
 
             } // if
+            else
+            {
+                base.OnRenderItemImage(e);
+            } // else
         } // OnRenderItemImage
 
 
