@@ -326,6 +326,7 @@ namespace PELMEDEX.ThinClient.Interactions
                         _CustomButtonList.WatchedObjectsChanged += new EventHandler<WatchedObjectsEventArgs<CustomButtonProperty>>(CustomButtonListChanged);
 					}
 
+					_CallbackEnabled = true;
 					_CustomButtonList.StartWatchingAsync(new AsyncCompletedEventHandler(StartWatchingCompleted), null);
 				}
 				catch (Exception error)
