@@ -62,6 +62,8 @@ namespace PELMEDEX.ThinClient.Interactions
 					_instance = null;
 				}
 
+				PELMEDEX.ThinClient.Desktop.ConnManager.DocSettings.SIPSoftphoneChanged -= new EventHandler(DocSettings_SIPSoftphoneChanged);
+
 				if ( dialPadControl != null )
 				{
 					dialPadControl.Dispose();
