@@ -47,6 +47,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			if( disposing )
 			{
+				ConnManager.DocSettings.SIPSoftphoneChanged -= new EventHandler(this.DocSettings_SIPSoftphoneChanged);
                 if (dialPadControl != null)
                 {
                     dialPadControl.Dispose();
