@@ -478,7 +478,10 @@ namespace PELMEDEX.ThinClient.Interactions
         private void disconnectButton_Click(object sender, EventArgs e)
         {
             // The service is told to disconnect before subscribers hear of the press.
-            DialPadService.Disconnect();
+            if (DialPadService != null)
+            {
+                DialPadService.Disconnect();
+            }
             OnDisconnectPressed();
         }
 
