@@ -248,6 +248,11 @@ namespace PELMEDEX.ThinClient.Interactions
 
         private void OnAdd(object sender, System.EventArgs e)
         {
+            if (!_btAdd.Enabled)
+            {
+                return;
+            }
+
             EmailAddress address;
 
             // A no-match choice builds an address from the typed text, using it as both name and
