@@ -650,6 +650,12 @@ namespace PELMEDEX.ThinClient.Interactions
 
         private void ConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                //Have to call BeginInvoke since this is a non-UI thread invoking us
+                BeginInvoke(new MethodInvoker(() => ConnectionStateChanged(sender, e)));
+                return;
+            }
             // Only the transition to Up refreshes the page. false keeps the current action
             // binding.
             if (e.State != ConnectionState.Up) return;
