@@ -502,7 +502,7 @@ namespace PELMEDEX.ThinClient.Interactions {
 
         /// <summary>
         /// Compares the list with the monitors' caches. It only repairs the case where the caches
-        /// are empty, by clearing the list. The cursor and index are not reset in that case.
+        /// are empty, by clearing the list. The cursor and index are reset in that case too.
         /// </summary>
         public bool ValidateCallCount() {
             using (TraceTopics.Interactions.scope()) {
@@ -519,8 +519,11 @@ namespace PELMEDEX.ThinClient.Interactions {
                     if (cacheCount != GetEmergencyCallCount()) {
                         error = string.Format("Call counts do not match!: CacheCount:{0}, ListCount:{1}",cacheCount,GetEmergencyCallCount());
                         TraceTopics.Interactions.warning(error);
-                        if (cacheCount == 0)
+                        if (cacheCount == 0) {
                             _callList.Clear();
+                            _currentCallNode = null;
+                            _currentIndex = 0;
+                        }
                         valid = false;
                     }
                 }
