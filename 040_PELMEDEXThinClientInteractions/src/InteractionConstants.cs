@@ -455,8 +455,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
 		/// <summary>
 		/// The action is enabled only for a disconnected call that has a remote address to dial
-		/// back. A disconnected non-call, or a connected call, leaves Enabled as it was and does
-		/// not reset it.
+		/// back. A disconnected non-call, or a connected call, resets it.
 		/// </summary>
 		public override void Update()
 		{
@@ -476,6 +475,8 @@ namespace PELMEDEX.ThinClient.Interactions
                     TraceTopics.Interactions.verbose("InteractionAction.UpdateState {}, Enabled={}", ID, Enabled);
 					return;
 				}
+
+				Reset();
 			}
 			else
 			{
