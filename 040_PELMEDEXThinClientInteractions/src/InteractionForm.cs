@@ -1601,6 +1601,13 @@ namespace PELMEDEX.ThinClient.Interactions
 				// even if the unsubscription below throws.
 				_bValidInteraciton = false;
 				_timerDuration.Stop();
+				if( _watchedInteraction != null )
+				{
+					_watchedInteraction.AttributesChanged -= new EventHandler<PELMEDEX.IceLib.Interactions.AttributesEventArgs>( InteractionObject_AttributesChanged );
+					_watchedInteraction.LostRights -= new EventHandler( InteractionObject_LostRights );
+					_watchedInteraction.Morphed -= new EventHandler<PELMEDEX.IceLib.Interactions.InteractionEventArgs>( InteractionObject_Morphed );
+					_watchedInteraction.Deallocated -= new EventHandler( InteractionObject_Deallocated );
+				}
 				// StopWatchingAsync runs only when a watch was actually started, and only while
 				// connected. _watchedInteraction records that a watch is active.
 				if( ConnManager.Up && _watchedInteraction != null )
