@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using PELMEDEX.ThinClient.Common;
 using PELMEDEX.ThinClient.Resources;
 using System.ComponentModel;
+using System.Runtime.InteropServices;
 using static PELMEDEX.ThinClient.Common.InteractionHelp;
 using PELMEDEX.IceLib.Interactions;
 
@@ -156,11 +157,29 @@ namespace PELMEDEX.ThinClient.Interactions
 
 			Image auxImage = GetInteractionImage(state);
 
-			// The bitmap and the handle from GetHicon are not released here, and Icon.FromHandle
-			// does not take ownership of the handle.
-			Bitmap sourceBitmap = new Bitmap(auxImage);
-			return Icon.FromHandle(sourceBitmap.GetHicon());
+			// The bitmap and the handle from GetHicon are released here; the returned icon owns
+			// its own copy of the handle.
+			using (Bitmap sourceBitmap = new Bitmap(auxImage))
+			{
+				IntPtr hIcon = sourceBitmap.GetHicon();
+				try
+				{
+					using (Icon handleIcon = Icon.FromHandle(hIcon))
+					{
+						return (Icon)handleIcon.Clone();
+					}
+				}
+				finally
+				{
+					// Off Windows there is no user32 and the handle is not a Windows icon.
+					if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+						DestroyIcon(hIcon);
+				}
+			}
 		}
+
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
 
 		/// <summary>
 		/// Provides an icon appropriate for the state.
