@@ -99,6 +99,7 @@ namespace PELMEDEX.ThinClient.Interactions
 					// ShowDialog blocks while the cache lock is still held, so any other
 					// ShowCommonForm or RemoveForm call waits until the dialog closes.
 					WUCF.ShowDialog();
+					WUCF.Dispose();
 				}
 				else
 				{
