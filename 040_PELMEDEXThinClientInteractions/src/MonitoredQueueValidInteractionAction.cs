@@ -57,8 +57,9 @@ namespace PELMEDEX.ThinClient.Interactions
             if (value == null)
             {
                _interaction = MonitoredQueuesEvents.Instance.SelectedInteraction;
-               // Each null assignment adds another subscription, so repeated nulls can make
-               // OnNewSelectedCall run more than once per change.
+               // Any earlier subscription is removed first, so repeated nulls keep a single
+               // subscription and OnNewSelectedCall runs once per change.
+               MonitoredQueuesEvents.Instance.OnSelectedInteractionChanged -=new MonitoredQueuesEvents.MonitoredQueueAlertingEventHandler(OnNewSelectedCall);
                MonitoredQueuesEvents.Instance.OnSelectedInteractionChanged +=new MonitoredQueuesEvents.MonitoredQueueAlertingEventHandler(OnNewSelectedCall);
             }
             else
@@ -166,7 +167,7 @@ namespace PELMEDEX.ThinClient.Interactions
             {
                string[] values = null;
                ConnManager.UserSettings.UserSettingsGetValue(_strPermissionAttribute, out values);
-               if(0 < values.Length)
+               if(null != values && 0 < values.Length)
                {
                   Visible = (Permissions.VALUE_TRUE == values[0]);
                   return;
