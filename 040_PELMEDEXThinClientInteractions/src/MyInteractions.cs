@@ -618,7 +618,7 @@ namespace PELMEDEX.ThinClient.Interactions
         private void Splitter_LocationChanged(object sender, EventArgs e)
         {
             if(_ButtonPanel != null)
-                LocalSettings.SetValue("MonitoredQueues\\ButtonPanelWidth", _ButtonPanel.Width);
+                LocalSettings.SetValue(_MyInteractionsProfileLocation + "\\ButtonPanelWidth", _ButtonPanel.Width);
         }
 
         private void MonitoredQueuesData_ArrayChanged(object sender, EventArgs e)
