@@ -737,12 +737,21 @@ namespace PELMEDEX.ThinClient.Interactions
             TraceTopics.Interactions.verbose("QueueActivityMonitor.ConnUp");
         }
 
+        private delegate void ClearQueueDelegate();
+
         /// <summary>
         /// Lists are cleared before the flags are lowered, so Changed handlers see empty,
-        /// consistent state.
+        /// consistent state. Calls from other threads are queued to the SynchronizingObject's
+        /// thread, like the other list changes.
         /// </summary>
         private void ClearAndDisableQueue()
         {
+            if (_SynchronizingObject != null && _SynchronizingObject.InvokeRequired)
+            {
+                _SynchronizingObject.BeginInvoke(new ClearQueueDelegate(ClearAndDisableQueue), null);
+                return;
+            }
+
             _ActiveInteractions.Clear();
             _HeldInteractions.Clear();
             _ParkedInteractions.Clear();
