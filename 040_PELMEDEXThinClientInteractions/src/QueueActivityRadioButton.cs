@@ -168,13 +168,26 @@ namespace PELMEDEX.ThinClient.Interactions
         }
 
         /// <summary>
-        /// Only the activity monitor and the menu are disposed here; the status monitor, the user
-        /// entry list and the hover form are not released by this method.
+        /// Releases the activity monitor, the menu, the status monitor, the user entry watch and
+        /// the hover form.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
+                if (_UserStatusMonitor != null)
+                {
+                    _UserStatusMonitor.StatusInfoChanged -= OnUserStatusInfoChanged;
+                    _UserStatusMonitor.Dispose();
+                }
+                if (_UserEntryList != null)
+                {
+                    _UserEntryList.WatchedObjectsChanged -= OnUserEntryListChanged;
+                    if (_UserEntryList.IsWatching())
+                        _UserEntryList.StopWatching();
+                }
+                if (_hoverform != null)
+                    _hoverform.Dispose();
                 if (_QueueActivityMonitor != null)
                     _QueueActivityMonitor.Dispose();
                 if (_QueueActivityMenu != null)
@@ -281,11 +294,16 @@ namespace PELMEDEX.ThinClient.Interactions
         }
 
         /// <summary>
-        /// Always posts the check to the UI thread, even when already on it, so the check runs
-        /// later and not inside the caller. BeginInvoke needs the control's handle to exist.
+        /// Once the handle exists, posts the check to the UI thread, even when already on it, so
+        /// the check runs later and not inside the caller. Before that, the check runs at once.
         /// </summary>
         private void UpdateValidMonitor()
         {
+            if (!IsHandleCreated)
+            {
+                UpdateValidMonitorImpl();
+                return;
+            }
             BeginInvoke(new MethodInvoker(UpdateValidMonitorImpl));
         }
 

@@ -19,6 +19,11 @@ namespace PELMEDEX.IceLib.People
 
         public bool IsWatching() { lock (m_Watched) return m_Watched.Count > 0; }
 
+        public void StopWatching()
+        {
+            lock (m_Watched) { m_Watched.Clear(); StandInServer.Instance.Changed -= OnServerChanged; }
+        }
+
         public void StartWatchingAsync(string[] userIds, AsyncCompletedEventHandler completed, object userState)
         {
             ThreadPool.QueueUserWorkItem(delegate
