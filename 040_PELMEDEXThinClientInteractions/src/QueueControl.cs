@@ -630,6 +630,8 @@ namespace PELMEDEX.ThinClient.Interactions
 			{
 				using( TraceTopics.Interactions.scope( "QueueControl.Dispose" ) )
 				{
+					ConnManager.Unsubscribe( this );
+
 					if( _customButtons != null )
 					{
 						_customButtons.StopWatching();
