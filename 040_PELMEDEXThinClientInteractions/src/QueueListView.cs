@@ -786,6 +786,7 @@ namespace PELMEDEX.ThinClient.Interactions
 						TraceTopics.Interactions.note("QueueListView.InitColumns adding column {}", s1);
 
 						QueueColumn queueColumn = queueColumnFactory.Create(s1);
+						queueColumn.OnClick += QueueColumn_OnClick;
 
 						Columns.Add(queueColumn);
 						_astrInterestingAttributes.Add(queueColumn.Attribute);
@@ -809,7 +810,11 @@ namespace PELMEDEX.ThinClient.Interactions
 
 					// add the column
 					if (!found)
-						_arrHiddenColumns.Add(queueColumnFactory.Create(s1));
+					{
+						QueueColumn queueColumn = queueColumnFactory.Create(s1);
+						queueColumn.OnClick += QueueColumn_OnClick;
+						_arrHiddenColumns.Add(queueColumn);
+					}
 				}
 			}
 
