@@ -427,9 +427,9 @@ namespace PELMEDEX.ThinClient.Interactions
                     responseAlreadyExists = true;
                 }
                 
-                this.response = new AgentHelpResponse( InteractionsManager.GetInstance( ConnManager.IceLibSession ) );
                 if ( ! responseAlreadyExists )
                 {
+                    this.response = new AgentHelpResponse( InteractionsManager.GetInstance( ConnManager.IceLibSession ) );
                     this.response.AgentHelpResponseReceived += new EventHandler<AgentHelpResponseEventArgs>( this.response_AgentHelpResponseReceived );
                 }
                 DrawResponseRegion();
@@ -497,15 +497,17 @@ namespace PELMEDEX.ThinClient.Interactions
             {
                 lock ( _dictCommonForms.SyncRoot )
                 {
-                    // A form that never sent a request returns here without unhooking. A second
-                    // call also returns, because response is cleared below.
-                    if ( _interaction == null || this.response == null )
+                    // A second call returns here, because _interaction is cleared below.
+                    if ( _interaction == null )
                     {
                         return;
                     }
                     // Detaching a newly built delegate works because delegate equality compares
                     // the target and the method.
-                    this.response.AgentHelpResponseReceived -= new EventHandler<AgentHelpResponseEventArgs>( this.response_AgentHelpResponseReceived );
+                    if ( this.response != null )
+                    {
+                        this.response.AgentHelpResponseReceived -= new EventHandler<AgentHelpResponseEventArgs>( this.response_AgentHelpResponseReceived );
+                    }
 
                     // Remove the entry only if it still belongs to this form, so a newer dialog
                     // for the same ID is not dropped.
