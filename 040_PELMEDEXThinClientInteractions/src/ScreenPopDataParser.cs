@@ -69,9 +69,8 @@ namespace PELMEDEX.ThinClient.Interactions {
                 string name = Regex.Replace(match.Groups["name"].Value, ReplacePattern, ReplaceWith);
                 string value = Regex.Replace(match.Groups["value"].Value, ReplacePattern, ReplaceWith);
                 if (String.IsNullOrEmpty(name) == false) {
-                    // Add throws on a duplicate name (ignoring case), and that exception reaches
-                    // the caller.
-                    nameValuePairs.Add(name, value);
+                    // A repeated name (ignoring case) keeps the last value given for it.
+                    nameValuePairs[name] = value;
                 }
             }
             return nameValuePairs;
