@@ -800,6 +800,7 @@ namespace PELMEDEX.ThinClient.Interactions
                 if (_mutedCall && _callerInteraction.IsMuted) {
                     TraceTopics.Interactions.note("TransferActions.UnMuteCaller");
                     _callerInteraction.MuteAsync(false, MuteCompleted, null);
+                    _mutedCall = false;
                 }
             }
             catch(Exception e) {
