@@ -505,11 +505,15 @@ namespace PELMEDEX.ThinClient.Interactions
         // The filter choice is saved on dispose while the session is up. A change made while
         // disconnected is lost.
         SaveSelectedContactTypes();
-        TraceTopics.Interactions.note("TransferForm Dispose intc:{}", _transferActions.CallerInteraction);
+        if (_transferActions != null)
+          TraceTopics.Interactions.note("TransferForm Dispose intc:{}", _transferActions.CallerInteraction);
         _timerNumberCheck.Stop();
         // stop watching... we are in a Dead world - no more events
-        RemoveFromMap();
-        _transferActions.Dispose();
+        if (_transferActions != null)
+        {
+          RemoveFromMap();
+          _transferActions.Dispose();
+        }
         if (components != null)
         {
           components.Dispose();
@@ -2038,7 +2042,7 @@ namespace PELMEDEX.ThinClient.Interactions
         {
           if (e.Error == null)
           {
-            UserStatus status = _sessionUserStatusList.GetUserStatus(_transferToEntry.StatusUri);
+            UserStatus status = _userStatusList.GetUserStatus(_transferToEntry.StatusUri);
             PopulateUserStatusControls(status, _transferToEntry);
             PopulateDetailsControls(status, _transferToEntry);
           }
@@ -2066,9 +2070,9 @@ namespace PELMEDEX.ThinClient.Interactions
     {
       try
       {
-        if (e.Error == null && _transferToEntry != null)
+        if (e.Error == null && _transferToEntry != null && _userStatusList != null)
         {
-          UserStatus status = _sessionUserStatusList.GetUserStatus(_transferToEntry.StatusUri);
+          UserStatus status = _userStatusList.GetUserStatus(_transferToEntry.StatusUri);
           PopulateUserStatusControls(status, _transferToEntry);
           PopulateDetailsControls(status, _transferToEntry);
         }
