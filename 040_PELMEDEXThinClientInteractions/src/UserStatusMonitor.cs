@@ -52,6 +52,10 @@ namespace PELMEDEX.ThinClient.Interactions
 			get { return _User; }
 			set
 			{ 
+				if (value != _User)
+				{
+					_LastStatusChange = DateTime.MinValue;
+				}
 				_User = value;
 				NewUser();
 			}
@@ -286,8 +290,24 @@ namespace PELMEDEX.ThinClient.Interactions
 		{
 			// Reads the status for _User, not _WatchedUser, so a User change before the async
 			// watch completes looks up the new name.
-			_UserStatus = _userStatusList[_User];
+			UserStatus status = null;
+			try
+			{
+				if (!string.IsNullOrEmpty(_User))
+				{
+					status = _userStatusList[_User];
+				}
+			}
+			catch (Exception ex)
+			{
+				TraceTopics.Interactions.note("UserStatusMonitor status lookup failed user:{} error:{}", _User, ex.Message);
+			}
 			_isStatusWatched = true;
+			if (status == null)
+			{
+				return;
+			}
+			_UserStatus = status;
 
 			// We got status by proactively going out and getting status, or else
 			// by being told about a status update that could have come in.
