@@ -24,6 +24,8 @@ namespace PELMEDEX.ThinClient.Interactions
 		SynchronizationContext _context;
 		// Combo box that we are working with
 		ComboBox _combobox;
+		// The interaction the current list and selection were built for
+		Interaction _listIntc;
 		// The interaction in which we'll get wrapup codes from
 		Interaction _intc;
 		/// <summary>
@@ -302,11 +304,21 @@ namespace PELMEDEX.ThinClient.Interactions
 					// Save our previous selection, we are going to clear the
 					// combo here
 					WrapUpCode existingSelection = _combobox.SelectedItem as WrapUpCode;
+					if (!object.Equals(_listIntc, _intc))
+						existingSelection = null;
 
-					// Clearing fires no server call only because _intc changes are handled
-					// elsewhere; the earlier selection is restored by Id below, since the new list
+					// Clearing fires no server call because _bUpdatingList is set; the earlier
+					// selection of the same interaction is restored by Id below, since the new list
 					// holds new objects.
-					_combobox.Items.Clear();
+					_bUpdatingList = true;
+					try
+					{
+						_combobox.Items.Clear();
+					}
+					finally
+					{
+						_bUpdatingList = false;
+					}
 					WorkgroupDetails workgroup;
 					// May replace _intc through the ref argument.
 					if (WrapupCodeHelper.IsValidForWrapup(out workgroup, ref _intc, _intch, _scopedQueueName, false, _setOnce))
@@ -354,6 +366,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				}
 				finally
 				{
+					_listIntc = _intc;
 					// Enable the combo box, it has items
 					_combobox.Enabled = (_combobox.Items.Count > 1);
 					UpdateVisibleControls();
