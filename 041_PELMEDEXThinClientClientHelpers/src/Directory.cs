@@ -78,7 +78,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
                 }
 
                 // Fall back on the phone number
-                if (ret == null)
+                if (ret == null || ret.Length == 0)
                 {
                     ret = GetDefaultNumber(contact);
                     if (ret != null)
