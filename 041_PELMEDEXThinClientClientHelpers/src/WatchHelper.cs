@@ -86,6 +86,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
             }
             set
             {
+                lock (this)
                 lock (_connectionAvailableLock)
                 {
                     // Repeated reports of the same state are ignored, so the Became* handlers run
@@ -117,6 +118,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
             }
             set
             {
+                lock (this)
                 lock (_watchesEnabledLock)
                 {
                     if (_watchesEnabled == value)
@@ -124,7 +126,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 
                     _watchesEnabled = value;
 
-                    // This runs while _watchesEnabledLock is held and then takes lock(this), the
+                    // This runs while lock(this) and then _watchesEnabledLock are held, the
                     // same nesting as ConnectionAvailable.
                     if (value == true)
                         WatchesBecameEnabled();
