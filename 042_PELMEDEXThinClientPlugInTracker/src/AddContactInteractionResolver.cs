@@ -39,6 +39,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         private IndividualInteractionAddress _BusinessPhone;
         private IndividualInteractionAddress _BusinessEmail;
         /// <summary>
+        /// The OK handler currently attached to the shared form, if any.
+        /// </summary>
+        private static EventHandler<EventArgs> _ActiveOkHandler;
+        /// <summary>
         /// Taken from the form as is; entries with an empty Value are skipped when saved.
         /// </summary>
         private Collection<TrackerAttribute> _ContactAttributes;
@@ -80,7 +84,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             using (TraceTopics.TrackerPlugin.scope())
             {
                 // Subscribing before Show makes sure a quick OK click is not missed.
-                QuickAddContactForm.GetInstance().OkButtonClicked += new EventHandler<EventArgs>(QuickAddContactForm_OkButtonClicked);
+                if (_ActiveOkHandler != null)
+                {
+                    QuickAddContactForm.GetInstance().OkButtonClicked -= _ActiveOkHandler;
+                }
+                _ActiveOkHandler = new EventHandler<EventArgs>(QuickAddContactForm_OkButtonClicked);
+                QuickAddContactForm.GetInstance().OkButtonClicked += _ActiveOkHandler;
 
                 QuickAddContactForm.GetInstance().StartPosition = FormStartPosition.CenterParent;
                 // Without this the shared instance would still show whatever the previous resolver
@@ -122,8 +131,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                                       Resources.ErrorCaptionTrackerError,
                                                       MessageBoxButtons.OK,
                                                       MessageBoxIcon.Warning)));
-                        // Returning here still lets the base pre-resolve tasks run afterwards;
-                        // only the saving of child records is skipped.
+                        // Clearing the individual makes the base resolve skip, so the interaction
+                        // is not linked to a contact that was never saved.
+                        Individual = null;
                         return;
                     }
 
