@@ -500,8 +500,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     }
 
                     // check to see if the phone number is entered
-                    if (!string.IsNullOrEmpty(_phoneNumberFormat.PhoneNumberText.Trim()) &&
-                        !string.IsNullOrEmpty(_phoneNumberFormat.ExtensionNumber.Trim()))
+                    if (!string.IsNullOrEmpty(_phoneNumberFormat.PhoneNumberText.Trim()))
                     {
                         TraceTopics.TrackerWizards.status("Storing the business phone.");
 
