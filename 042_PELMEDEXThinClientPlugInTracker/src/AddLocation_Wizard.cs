@@ -191,8 +191,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 					TraceTopics.TrackerWizards.status("Resetting the AddLocationWizard.");
 
 					// A fresh Location replaces the old one, so a caller still holding the
-					// previous TheLocation reference keeps the old data. The site id is not copied
-					// here.
+					// previous TheLocation reference keeps the old data. The site id is copied
+					// along with the owner and organization ids.
 					this._Location = new PELMEDEX.IceLib.Tracker.Location();
 					this._Location.IsActive = true;
 					this._Location.IsPrivate = false;
@@ -200,6 +200,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     {
                         _Location.OwnerId = _Organization.OwnerId;
                         _Location.OrganizationId = _Organization.OrganizationId;
+                        _Location.SiteId = _Organization.SiteId;
                     }
 
 					// The collections are cleared in place rather than replaced, so references
