@@ -22,6 +22,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         private System.Windows.Forms.ComboBox _AttributeValueComboBox;
 
         private AttributeInfo _AttributeInfo = null;
+        private string _OriginalName;
+        private string _OriginalValue;
+        private string _OriginalId;
 
 
         /// <summary>
@@ -64,10 +67,25 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             else
                 _AttributeInfo = new AttributeInfo();
 
+            _OriginalName = _AttributeInfo.Name;
+            _OriginalValue = _AttributeInfo.Value;
+            _OriginalId = _AttributeInfo.Id;
+            this.FormClosed += new FormClosedEventHandler(RestoreUnlessOk);
+
             string strEdit = Localization.LoadString("EDIT_ATTRIBUTE_TITLE");
             this.Text = strEdit;
 
             InitControls();
+        }
+
+        private void RestoreUnlessOk(object sender, FormClosedEventArgs e)
+        {
+            if (this.DialogResult != DialogResult.OK)
+            {
+                _AttributeInfo.Name = _OriginalName;
+                _AttributeInfo.Value = _OriginalValue;
+                _AttributeInfo.Id = _OriginalId;
+            }
         }
 
         public AttributeInfo AttributeInfo
@@ -266,6 +284,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 {
                     _AttributeValueTextBox.Visible = true;
                     _AttributeValueComboBox.Visible = false;
+                    _AttributeValueComboBox.Items.Clear();
                 }
             }
         }
