@@ -399,6 +399,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				BeginInvoke((MethodInvoker)delegate
 				{
 					_StatusLabel.Visible = false;
+					SetWizardButtons(WizardButtons.Finish);
 					_LoaderPictureBox.Visible = false;
 					// Only the Add Another button resets this flag, so revisiting this page never
 					// saves the same organization twice.
