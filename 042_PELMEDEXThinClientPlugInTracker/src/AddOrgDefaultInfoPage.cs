@@ -460,10 +460,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         _Wizard.BusinessAddress = _BusinessAddress;
                     }
 
-                    // The phone is stored only when both the number text and the extension are
-                    // non-blank after trimming; otherwise the cached and wizard phone are both
+                    // The phone is stored only when the number text is non-blank after
+                    // trimming; otherwise the cached and wizard phone are both
                     // cleared to null.
-                    if (!string.IsNullOrEmpty(_phoneNumberFormat.PhoneNumberText.Trim()) && !string.IsNullOrEmpty(_phoneNumberFormat.ExtensionNumber.Trim()))
+                    if (!string.IsNullOrEmpty(_phoneNumberFormat.PhoneNumberText.Trim()))
                     {
                         TraceTopics.TrackerWizards.status("Storing the business phone.");
                         // A new phone is the default for the organization, for individuals and for
