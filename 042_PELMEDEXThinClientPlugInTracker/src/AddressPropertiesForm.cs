@@ -209,19 +209,26 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             {
                 try
                 {
-                    if (_Address == null)
-                    {
-                        _Address = new Address();
-                    }
+                    Address tmpAddress = new Address();
+                    tmpAddress.StreetAddress = _StreetAddressTextBox.Text;
+                    tmpAddress.City = _CityTextBox.Text;
+                    tmpAddress.State = _StateTextBox.Text;
+                    tmpAddress.Zip = _ZipTextBox.Text;
+                    tmpAddress.Country = _CountryTextBox.Text;
 
-                    _Address.StreetAddress = _StreetAddressTextBox.Text;
-                    _Address.City = _CityTextBox.Text;
-                    _Address.State = _StateTextBox.Text;
-                    _Address.Zip = _ZipTextBox.Text;
-                    _Address.Country = _CountryTextBox.Text;
-
-                    if (_Address.IsValidAddress)
+                    if (tmpAddress.IsValidAddress)
                     {
+                        if (_Address == null)
+                        {
+                            _Address = new Address();
+                        }
+
+                        _Address.StreetAddress = tmpAddress.StreetAddress;
+                        _Address.City = tmpAddress.City;
+                        _Address.State = tmpAddress.State;
+                        _Address.Zip = tmpAddress.Zip;
+                        _Address.Country = tmpAddress.Country;
+
                         TraceTopics.TrackerWizards.status("Address ({}) is a valid address, so it will be saved.", _Address.ToString());
 
                         // With no types loaded, SelectedItem is null and any address type already
