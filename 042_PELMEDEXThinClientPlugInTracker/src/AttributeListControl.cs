@@ -293,6 +293,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 					// Reassigning the same mode runs the setter, which reloads the types and
 					// rebuilds the grid rows.
 					_Attributes.Clear();
+					_OrigAttribValues.Clear();
 					//Setting the AppliesTo mode will reinitialize the attribute types and the grid.
 					AppliesToMode = _AppliesToMode;
 				}
