@@ -1088,9 +1088,20 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
                 TraceTopics.TrackerPlugin.status("Storage of individual data to Tracker completed successfully.  Closing the individual properties form.");
                 // This callback runs on the thread that executed the stored delegate, not
-                // necessarily the UI thread.
-                DialogResult = DialogResult.OK;
-                this.Close();
+                // necessarily the UI thread, so the form is closed on the UI thread.
+                if (this.InvokeRequired)
+                {
+                    this.BeginInvoke(new MethodInvoker(() =>
+                    {
+                        DialogResult = DialogResult.OK;
+                        this.Close();
+                    }));
+                }
+                else
+                {
+                    DialogResult = DialogResult.OK;
+                    this.Close();
+                }
             }
         }
 
@@ -1452,6 +1463,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     try
                     {
                         this.Cursor = Cursors.WaitCursor;
+                        _OKButton.Enabled = false;
                         StoreDataToTrackerDelegate storeDataDelegate = new StoreDataToTrackerDelegate(this.StoreIndividualDataToTracker);
                         // The dirty flags are worked out here on the UI thread, before the work
                         // moves to the background, because the argument expressions are evaluated
