@@ -475,6 +475,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         }
                         else
                         {
+                            _NoResultsLabel.Visible = false;
                             // Update the results
                             if (_Wizard.Individuals.Count == 1)
                             {

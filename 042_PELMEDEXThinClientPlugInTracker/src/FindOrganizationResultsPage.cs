@@ -495,6 +495,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         }
                         else
                         {
+                            this._NoResultsLabel.Visible = false;
                             //configure the status label and more information button
                             //
                             if (this._Wizard.Organizations.Count == 1)
