@@ -284,7 +284,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				textbox.Text = string.Empty;
 			}
 			_SiteIdTextBox.Text = string.Empty;
-			_IndividualTypeComboBox.SelectedIndex = 0;
+			_IndividualTypeComboBox.SelectedIndex = -1;
+			_SearchFilter.IndividualTypeId = null;
 			_ActiveComboBox.SelectedIndex = 0;
 			_AttributeValueComboBox.Items.Clear();
 		}
