@@ -94,11 +94,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     Windows.Forms.LocalizedMessageBox.Show(Localization.LoadString("ERROR_COULD_NOT_INITIALIZE_FIND_CONTACT_WIZ"),
                                                            Localization.LoadString("ERROR_CAPTION_TRACKER_ERROR"), MessageBoxButtons.OK,
                                                            MessageBoxIcon.Warning);
-                    // Closing from inside the constructor cancels the form before display, so
+                    // Closing once the form loads cancels the form before display, so
                     // callers should check DialogResult after ShowDialog rather than assume a
                     // search ran.
                     DialogResult = DialogResult.Cancel;
-                    Close();
+                    Load -= CancelWhenLoaded;
+                    Load += CancelWhenLoaded;
                 }
                 catch (Exception err)
                 {
@@ -107,7 +108,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                                            Localization.LoadString("ERROR_CAPTION_TRACKER_ERROR"), MessageBoxButtons.OK,
                                                            MessageBoxIcon.Warning);
                     DialogResult = DialogResult.Cancel;
-                    Close();
+                    Load -= CancelWhenLoaded;
+                    Load += CancelWhenLoaded;
                 }
 
                 // Covers the case where construction returned no object without throwing; after a
@@ -119,7 +121,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                                        Localization.LoadString("ERROR_CAPTION_TRACKER_ERROR"), MessageBoxButtons.OK,
                                                        MessageBoxIcon.Warning);
                     DialogResult = DialogResult.Cancel;
-                    Close();
+                    Load -= CancelWhenLoaded;
+                    Load += CancelWhenLoaded;
                 }
             }
         }
@@ -289,6 +292,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+
+        private void CancelWhenLoaded(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.Cancel;
+            Close();
         }
         /// <summary>
         /// Escape cancels and closes the wizard from any page, even when a child control has focus.
