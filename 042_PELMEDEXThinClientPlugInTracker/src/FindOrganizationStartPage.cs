@@ -584,7 +584,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         public void Clear()
         {            
             _NameTextBox.Text = string.Empty;
-            _OrganizationTypeComboBox.SelectedIndex = 0;
+            _OrganizationTypeComboBox.SelectedIndex = -1;
+            _SearchFilter.OrganizationTypeId = null;
             _ActiveComboBox.SelectedIndex = 0;
             _StreetAddressTextBox.Text = string.Empty;
             _CityTextBox.Text = string.Empty;
@@ -592,9 +593,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             _ZipTextBox.Text = string.Empty;
             _CountryTextBox.Text = string.Empty;            
             _ApplicationIdTextBox.Text = string.Empty;
+            _InteractionAddressTextBox.Text = string.Empty;
             // The attribute name list is a drop-down list, so this clears its text without adding
             // an item.
             _AttributeNameComboBox.Text = string.Empty;
+            _SearchFilter.TrackerAttributeName = null;
+            _SearchFilter.TrackerAttributeValue = null;
             _AttributeValueComboBox.Items.Clear();            
             _AttributeValueTextBox.Text = string.Empty;
         }
@@ -815,6 +819,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             // 
             resources.ApplyResources(this._ApplicationIdTextBox, "_ApplicationIdTextBox");
             this._ApplicationIdTextBox.Name = "_ApplicationIdTextBox";
+            this._ApplicationIdTextBox.TextChanged += new EventHandler(this._Control_TextChanged);
             // 
             // _TypeLabel
             // 
