@@ -114,6 +114,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             // A null contact is ignored. The control keeps its current state instead of resetting.
             if (individual != null)
             {
+                _IsResolved = false;
                 //Update the squiggle textbox and store the individual
                 _SquiggleTextBox.Text = DisplayHelpers.GenerateIndividualDisplayName(individual, true);
                 _SquiggleTextBox.ShowSquiggle = false;
@@ -494,6 +495,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <param name="e">Event args that provide information dealing with an actual individual details request.</param>
         private void GetIndividualDetailsCompleted(object sender, GetIndividualDetailsCompletedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<object, GetIndividualDetailsCompletedEventArgs>(GetIndividualDetailsCompleted), new object[] { sender, e });
+                return;
+            }
+
             // Return the cursor
             Cursor.Current = Cursors.Default;
 
@@ -505,7 +512,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 individualPropertiesForm.StartPosition = FormStartPosition.CenterParent;
 
                 // The details form opens as a modal dialog from the completion callback. That
-                // callback is not marshalled to the UI thread here.
+                // callback is marshalled to the UI thread above.
                 individualPropertiesForm.ShowDialog();
             }
             else
@@ -717,13 +724,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             get
             {
-                // The getter reads the inner text box, but the setter writes the base UserControl
-                // text, so setting Text does not change what is shown.
+                // The getter reads the inner text box, and the setter writes both the base
+                // UserControl text and the inner text box.
                 return _SquiggleTextBox.Text;
             }
             set
             {
                 base.Text = value;
+                _SquiggleTextBox.Text = value;
             }
         }
 

@@ -168,9 +168,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             }
             set
             {
-                // Only the getter reads the inner text box; setting Text writes the base control's
-                // text and does not change what the text box displays.
+                // The getter reads the inner text box; setting Text writes both the base
+                // control's text and the text box.
                 base.Text = value;
+                _SquiggleTextBox.Text = value;
             }
         }
 
@@ -191,9 +192,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
             // menu item without a LocationView tag therefore does nothing.
             if (location != null)
             {
-                // The text is set while the control is still unresolved. The resulting
-                // text-changed callback therefore raises TextChanged but does not reset anything,
-                // and only afterwards is the state marked resolved.
+                // The state is cleared quietly first, so the text is set while the control is
+                // unresolved. The resulting text-changed callback therefore raises TextChanged but
+                // does not reset anything, and only afterwards is the state marked resolved.
+                _IsResolved = false;
                 _SquiggleTextBox.Text = location.Name;
                 _SquiggleTextBox.ShowSquiggle = false;
                 _SquiggleTextBox.ShowLink = true;

@@ -165,8 +165,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             if (organization != null)
             {
-                // The text is set before IsResolved, because the text change runs Reset on a
-                // control that is already resolved.
+                // The state is cleared quietly before the text is set, because the text change
+                // runs Reset on a control that is already resolved.
+                _IsResolved = false;
                 _SquiggleTextBox.Text = organization.Name;
                 _SquiggleTextBox.ShowSquiggle = false;
                 _SquiggleTextBox.ShowLink = true;
@@ -759,10 +760,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <returns>The text associated with this control.</returns>
         public override string Text
         {
-            // Reads come from the inner text box, while writes go to the base UserControl text and
-            // do not reach the text box.
+            // Reads come from the inner text box, and writes go to both the base UserControl text
+            // and the text box.
             get { return _SquiggleTextBox.Text; }
-            set { base.Text = value; }
+            set { base.Text = value; _SquiggleTextBox.Text = value; }
         }
 
         #endregion // Private Methods
