@@ -23,9 +23,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 // North America numbers that start with "1"
                 (iAddress[0] == '1' &&
                 (iAddress.Length == 11 ||
-                 iAddress.Length == 8)))
+                 iAddress.Length == 8 ||
+                 Regex.IsMatch(iAddress, @"^1(\d{10}|\d{7})\^\d+$"))))
             {
-                // Only the first character and, for '1', the length are tested, so "+abc" or "/x"
+                // Only the first character and, for '1', the length or extension form are tested, so "+abc" or "/x"
                 // also count as phone numbers.
                 return true;
             }
