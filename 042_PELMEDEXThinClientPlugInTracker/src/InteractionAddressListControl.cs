@@ -1939,7 +1939,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         }
 
                         // Resetting the last checked item's check state and marking it as not default.
-                        if (_LastCheckedItem != null)
+                        if (_LastCheckedItem != null && _LastCheckedItem.ListView != null)
                         {
                             unCheckedInteractionAddress = (InteractionAddress)_LastCheckedItem.Tag;
 
