@@ -95,8 +95,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
 
         /// <summary>
-        /// Does nothing when no address is set, so a new-address dialog starts with an empty value
-        /// and no type list. Any failure is reported to the user and swallowed, which leaves the
+        /// When no address is set only the type list is filled, so a new-address dialog starts with
+        /// an empty value. Any failure is reported to the user and swallowed, which leaves the
         /// dialog open.
         /// </summary>
         private void LoadInteractionAddressData()
@@ -109,9 +109,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     {
                         _ValueTextBox.Text = _InteractionAddress.Value;
 
-                        SetInteractionAddressTypeAndSubType();
-
                     }
+                    SetInteractionAddressTypeAndSubType();
                 }
                 catch (Exception ex)
                 {
@@ -325,6 +324,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     {
                         _InteractionAddress = new InteractionAddress();
                     }
+                    string previousValue = _InteractionAddress.Value;
 
                     //Retrieve the address type corresponding to the index
                     InteractionAddressType addressType = _TypeComboBox.Items[_TypeComboBox.SelectedIndex] as InteractionAddressType;
@@ -369,6 +369,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
                         this._ValueTextBox.Text = string.Empty;
 
+                        _InteractionAddress.Value = previousValue;
                         _InteractionAddress = null;
                         // This overrides the OK result from the button, so the dialog closes
                         // reporting Cancel.
