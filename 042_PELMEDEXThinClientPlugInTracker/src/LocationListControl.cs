@@ -615,6 +615,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                         {
                             // The Tag object is updated in place, so it matches the grid without a
                             // rebuild.
+                            rowView.Name = locationView.Name;
                             rowView.City = locationView.City;
                             rowView.State = locationView.State;
                             rowView.Country = locationView.Country;
@@ -649,7 +650,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     Collection<LocationView> newLocations = new Collection<LocationView>();
                     foreach (LocationView loc in _Locations)
                     {
-                        newLocations.Add(loc);
+                        if (loc.Id != location.Id)
+                        {
+                            newLocations.Add(loc);
+                        }
                     }
                     newLocations.Add(location);
                     Locations = new ReadOnlyCollection<LocationView>(newLocations);
@@ -693,7 +697,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                                 Collection<LocationView> locViews = new Collection<LocationView>();
                                 foreach (LocationView v in _Locations)
                                 {
-                                    locViews.Add(v);
+                                    if (v.Id != locView.Id)
+                                    {
+                                        locViews.Add(v);
+                                    }
                                 }
                                 locViews.Add(locView);
                                 _Locations = locViews;
@@ -705,7 +712,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                             Collection<LocationView> locViews = new Collection<LocationView>();
                             foreach (LocationView v in _Locations)
                             {
-                                locViews.Add(v);
+                                if (v.Id != locView.Id)
+                                {
+                                    locViews.Add(v);
+                                }
                             }
                             locViews.Add(locView);
                             _Locations = locViews;
