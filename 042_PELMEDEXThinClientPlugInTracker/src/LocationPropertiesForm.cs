@@ -160,7 +160,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
        /// This is the body of the background save. It saves the general fields, postal addresses,
        /// interaction addresses and attributes, in that order, and only the parts flagged dirty.
        /// The first section that throws shows a warning and returns, so later sections are not
-       /// saved. Its message boxes are raised from the thread-pool thread with this form as owner.
+       /// saved. Its warnings are shown on the UI thread, with this form as owner.
        /// </summary>
        private void StoreLocationDataToTracker(bool formDirty, bool addressesDirty, bool iAddressesDirty, bool attributesDirty)
        {
@@ -184,7 +184,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location general data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
 
                        return;
                    }
@@ -206,7 +206,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location address data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
 
                        return;
                    }
@@ -228,7 +228,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location interaction address data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
 
                        return;
                    }
@@ -250,7 +250,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location attribute data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
 
                        return;
                    }
@@ -361,7 +361,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
 
@@ -375,7 +375,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
 
@@ -394,7 +394,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
            }
@@ -478,7 +478,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
 
@@ -492,7 +492,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
 
@@ -509,7 +509,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
            }
@@ -559,7 +559,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
 
@@ -581,7 +581,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                    {
                        TraceTopics.TrackerPlugin.exception(e, "Caught an exception while trying to save the location data.");
 
-                       PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                       this.Invoke((MethodInvoker)delegate { PELMEDEX.Windows.Forms.LocalizedMessageBox.Show(this, Resources.ErrorSavingLocation, Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning); });
                    }
                }
            }
@@ -699,7 +699,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
        /// <summary>
        /// This runs on the thread-pool thread that did the save, not the UI thread. It sets
-       /// DialogResult and closes the form from there.
+       /// DialogResult and closes the form on the UI thread.
        /// </summary>
        private void StoreDataCompleted(IAsyncResult result)
        {
@@ -720,8 +720,11 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
                // This is reached when any save step failed and returned early, as well as on
                // success, so the form closes with OK either way.
-               this.DialogResult = DialogResult.OK;
-               this.Close();
+               this.BeginInvoke((MethodInvoker)delegate
+               {
+                   this.DialogResult = DialogResult.OK;
+                   this.Close();
+               });
            }
        }
 
