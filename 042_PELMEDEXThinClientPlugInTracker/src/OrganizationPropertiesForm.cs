@@ -15,8 +15,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 {
 	/// <summary>
 	/// Dialog for viewing and editing one organization. It records the initial values, fills the
-	/// controls, and on OK stores only the dirty parts on a background thread, then closes itself
-	/// from the completion callback.
+	/// controls, and on OK stores only the dirty parts through an asynchronous delegate call, then
+	/// closes itself from the completion callback.
 	/// </summary>
 	public class OrganizationPropertiesForm : Form
 	{
@@ -258,6 +258,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             using (TraceTopics.TrackerPlugin.scope("StoreOrganizationDataToTracker"))
             {
+                // The save reads the list controls and shows message boxes owned by the form,
+                // so it runs on the thread that created the form.
+                if (InvokeRequired)
+                {
+                    Invoke(new StoreDataToTrackerDelegate(StoreOrganizationDataToTracker), formDirty, addressesDirty, iAddressesDirty, attributesDirty);
+                    return;
+                }
+
                 // if one of the fields on the form are dirty, call the protocol method
                 if (formDirty)
                 {
@@ -276,10 +284,11 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization general data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         // The return stops the later sections. Sections already saved stay saved,
-                        // and the callback still closes the form with OK.
+                        // and the callback closes the form with Abort.
                         return;
                     }
                 }
@@ -298,6 +307,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization address data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -318,6 +328,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization interaction address data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -338,6 +349,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization attribute data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -447,6 +459,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -462,6 +475,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -482,6 +496,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -581,6 +596,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch(Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -596,6 +612,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -615,6 +632,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -671,6 +689,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -692,6 +711,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     catch (Exception ex)
                     {
                         TraceTopics.TrackerPlugin.exception(ex, "Caught an exception while trying to save the organization data.");
+                        _StoreFailed = true;
                         LocalizedMessageBox.Show(this, Resources.ErrorSavingOrganization,
                             Resources.ErrorCaptionTrackerError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
@@ -911,10 +931,21 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     aDelegate.EndInvoke(result);
                 }
 
-                TraceTopics.TrackerPlugin.status("Storage of organization data to Tracker completed successfully.  Closing the organization properties form.");
+                if (_StoreFailed)
+                {
+                    TraceTopics.TrackerPlugin.warning("Storage of organization data to Tracker did not complete successfully.  Closing the organization properties form.");
+                }
+                else
+                {
+                    TraceTopics.TrackerPlugin.status("Storage of organization data to Tracker completed successfully.  Closing the organization properties form.");
+                }
 
-                DialogResult = DialogResult.OK;
-                Close();
+                // The callback runs on a thread-pool thread, so the form is closed on its own thread.
+                BeginInvoke((MethodInvoker)delegate
+                {
+                    DialogResult = _StoreFailed ? DialogResult.Abort : DialogResult.OK;
+                    Close();
+                });
             }
         } // StoreDataCompleted
 
@@ -1002,14 +1033,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 {
                     // _OKButton has DialogResult.OK, so clicking it would close the dialog as soon
                     // as this handler returns. Resetting it to None keeps the form open while the
-                    // background save runs; StoreDataCompleted sets OK and closes it afterwards.
+                    // background save runs; StoreDataCompleted sets the result and closes it afterwards.
                     DialogResult = DialogResult.None;
 
                     try
                     {
                         Cursor = Cursors.WaitCursor;
 
-                        // store the organization object in Tracker - on a different thread in case the call takes a long time
+                        // store the organization object in Tracker - through an asynchronous call whose work is marshalled to the UI thread
                         StoreDataToTrackerDelegate aDelegate = StoreOrganizationDataToTracker;
                         // GetIsDirty and the three IsDirty flags are evaluated here, on the UI
                         // thread, before the background call starts. The worker only receives
@@ -1426,6 +1457,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 	    private Organization _OriginalOrganization;
         private Collection<OrganizationAddress> _OriginalAddresses;
 	    private Collection<OrganizationInteractionAddress> _OriginalInteractionAddresses;
+	    private bool _StoreFailed;
 
         #endregion private members
 	}
