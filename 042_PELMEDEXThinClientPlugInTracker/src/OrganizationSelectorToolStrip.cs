@@ -512,6 +512,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// <param name="e">The <see cref="PELMEDEX.IceLib.Tracker.GetOrganizationDetailsCompletedEventArgs"/> instance containing the event data.</param>
         private void GetOrganizationDetailsCompleted(object sender, GetOrganizationDetailsCompletedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke((MethodInvoker)delegate { GetOrganizationDetailsCompleted(sender, e); });
+                return;
+            }
+
             // The cursor is restored first, so it resets on both the success and error paths.
             Cursor.Current = Cursors.Default;
 
