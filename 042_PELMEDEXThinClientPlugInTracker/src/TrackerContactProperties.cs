@@ -676,8 +676,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
               // Trailing 'z' or 'Z' characters are trimmed before slicing. The value must then
               // hold at least 14 characters laid out as yyyyMMddHHmmss, because every Substring
               // call below reads a fixed offset. A shorter value makes Substring throw
-              // ArgumentOutOfRangeException, which is not one of the exception types caught at the
-              // end of this method.
+              // ArgumentOutOfRangeException, which the catch at the end of this method logs before
+              // skipping the interaction address.
               string strDate = attributes[i, 1].TrimEnd(trimChars);
 
               string month = strDate.Substring(4, 2);
@@ -741,6 +741,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         catch (FormatException fe)
         {
           TraceTopics.TrackerPlugin.exception(fe, "Caught FormatException while processing an InteractionAddress attribute.");
+
+          return;
+        }
+        catch (ArgumentOutOfRangeException ore)
+        {
+          TraceTopics.TrackerPlugin.exception(ore, "Caught ArgumentOutOfRangeException while processing an InteractionAddress attribute.");
 
           return;
         }
