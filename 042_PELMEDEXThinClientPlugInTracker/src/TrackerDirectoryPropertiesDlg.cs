@@ -372,8 +372,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                     }   // foreach
 
                     // The attribute string is stored only when it differs from the saved one.
-                    // _IsAttributeSpecDirty is set only when that new string is non-empty, and
+                    // _IsAttributeSpecDirty is set whenever the current string is non-empty, and
                     // CreateFilteredDirectory sends attributes only while that flag is true.
+                    _IsAttributeSpecDirty = attributeString.Length > 0;
                     if (_FilterSettings.GetValueAsString("ATTRIBUTES", "") != attributeString)
                     {
                         _FilterSettings["ATTRIBUTES"] = attributeString;
@@ -398,8 +399,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 {
                     TraceTopics.TrackerPlugin.exception(ex, "Exception caught updating settings.");
                     // The exception is rethrown to the OK handler, which logs it. The dialog then
-                    // closes with the button's OK result, because DialogResult was not set to
-                    // None.
+                    // closes with an Abort result, so the caller can tell that nothing was saved.
                     throw ex;
                 }   // catch
             }   // using
@@ -638,10 +638,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 catch (ApplicationException aEx)
                 {
                     TraceTopics.TrackerPlugin.exception(aEx, "Caught ApplicationException during OK procesing.  Message:  {}", aEx.Message);
+                    this.DialogResult = DialogResult.Abort;
                 }   // catch
                 catch (Exception ex)
                 {
                     TraceTopics.TrackerPlugin.exception(ex, "Exception caught in OK processing.");
+                    this.DialogResult = DialogResult.Abort;
                 }   // catch
             }   // using
         }   // _OkButton_Click()
