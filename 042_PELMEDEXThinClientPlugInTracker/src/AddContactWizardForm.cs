@@ -439,6 +439,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if (e.InteractionAddress == null || IsBusinessEmail(e.InteractionAddress) == false)
 				{
 					_BusinessEmail = null;
+					_DefaultInfoPage.UpdateBusinessEmail(_BusinessEmail);
 				}
 				else
 				{
@@ -520,6 +521,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if (e.InteractionAddress == null || IsBusinessFax(e.InteractionAddress) == false)
 				{
 					_BusinessFax = null;
+					_DefaultInfoPage.UpdateBusinessFax(_BusinessFax);
 				}
 				else
 				{
@@ -601,6 +603,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if (e.InteractionAddress == null || IsBusinessPhone(e.InteractionAddress) == false)
 				{
 					_BusinessPhone = null;
+					_DefaultInfoPage.UpdateBusinessPhone(_BusinessPhone);
 				}
 				else
 				{
@@ -687,6 +690,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if (e.Address == null || this.IsBusinessAddress(e.Address) == false)
 				{
 					_BusinessAddress = null;
+					_DefaultInfoPage.UpdateBusinessAddress(_BusinessAddress);
 				}
 				else
 				{

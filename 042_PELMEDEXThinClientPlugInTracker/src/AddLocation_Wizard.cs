@@ -674,6 +674,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if(null == e.InteractionAddress || ! IsBusinessEmail(e.InteractionAddress))
 				{
 					_BusinessEmail = null;
+					_DefaultInfoPage.UpdateBusinessEmail(_BusinessEmail);
 				}
 				else
 				{
@@ -776,6 +777,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if(null == e.InteractionAddress || ! IsBusinessFax(e.InteractionAddress))
 				{
 					_BusinessFax = null;
+					_DefaultInfoPage.UpdateBusinessFax(_BusinessFax);
 				}
 				else
 				{
@@ -876,6 +878,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if(null == e.InteractionAddress || ! IsBusinessPhone(e.InteractionAddress))
 				{
 					_BusinessPhone = null;
+					_DefaultInfoPage.UpdateBusinessPhone(_BusinessPhone);
 				}
 				else
 				{
@@ -982,6 +985,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 				if(null == e.Address || ! IsBusinessAddress(e.Address))
 				{
 					_BusinessAddress = null;
+					_DefaultInfoPage.UpdateBusinessAddress(_BusinessAddress);
 				}
 				else
 				{

@@ -529,6 +529,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 if (e.InteractionAddress == null || !IsBusinessEmail(e.InteractionAddress))
                 {
                     _BusinessEmail = null;
+                    _DefaultInfoPage.UpdateBusinessEmail(_BusinessEmail);
                 }
                 else
                 {
@@ -603,6 +604,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 if (e.InteractionAddress == null || !IsBusinessFax(e.InteractionAddress))
                 {
                     _BusinessFax = null;
+                    _DefaultInfoPage.UpdateBusinessFax(_BusinessFax);
                 }
                 else
                 {
@@ -675,6 +677,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 if (e.InteractionAddress == null || !IsBusinessPhone(e.InteractionAddress))
                 {
                     _BusinessPhone = null;
+                    _DefaultInfoPage.UpdateBusinessPhone(_BusinessPhone);
                 }
                 else
                 {
@@ -754,6 +757,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 if (e.Address == null || !IsBusinessAddress(e.Address))
                 {
                     _BusinessAddress = null;
+                    _DefaultInfoPage.UpdateBusinessAddress(_BusinessAddress);
                 }
                 else
                 {
