@@ -915,7 +915,8 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
         /// </summary>
         private void ApplyLanguageChanges()
         {
-            if (ConfigSettings.Language != this.languagesCombo.SelectedValue.ToString())
+            if (this.languagesCombo.SelectedValue != null
+                && ConfigSettings.Language != this.languagesCombo.SelectedValue.ToString())
             {
                 ConfigSettings.Language = this.languagesCombo.SelectedValue.ToString();
                 DocSettingsLanguage = ConfigSettings.Language;
