@@ -64,6 +64,9 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
         // settings dialog has closed to refresh the contactEngines list once
         // mopre and set the m_bEnginesChanged flag to false.
         private bool m_bEnginesChanged = false; 
+
+        // True only when the last LoadEngines call filled the lists from the runtime.
+        private bool m_bEnginesLoaded = false;
         
         // Object to lock on when dealing with loading the contact engines.
         private string m_engineLock = "locker";
@@ -426,7 +429,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                     {
                         // The engine lists are compared only when neither checkbox has changed,
                         // because one difference is enough.
-                        if (!bRet)
+                        if (!bRet && m_bEnginesLoaded)
                         {
                             // Check to see if they changed the order of the contact pop engines
                             if (enabledEngines.Items.Count == m_origContactPopEngines.Count)
@@ -486,7 +489,8 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                         enabledEngines.Items.Clear();
                         availableEngines.Items.Clear();
 
-                        if (!ConnManager.Up)
+                        m_bEnginesLoaded = ConnManager.Up;
+                        if (!m_bEnginesLoaded)
                             return;
 
                         // Enabled engines keep the stored priority order. Names that are not
@@ -546,7 +550,8 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                     }
 
                     // The order of this list is the priority order of the engines.
-                    OCRuntime.RuntimeSettings.EnabledContactPopEngineNames = engines;
+                    if (m_bEnginesLoaded)
+                        OCRuntime.RuntimeSettings.EnabledContactPopEngineNames = engines;
                     SnapshotCurrentConfigSettings();
 
                     UpdateControlsFromOriginalValues();
@@ -842,6 +847,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
         void System.IDisposable.Dispose()
         {
             OCRuntime.ContactPopEngineListModified -= new OCRuntime.ContactPopEnginesModifiedDelegate(OCRuntime_ContactPopEngineListModified);
+            Dispose();
         }
 
         private void ContactConfigPage_Load(object sender, EventArgs e)
