@@ -364,12 +364,16 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
 					else // no ClientControl here
 					{
 						TraceTopics.OutlookInteractionClient.note("Creating new ClientControl");
-						InvokeClientControlWrapper invokeControlWrap = new InvokeClientControlWrapper();
-						InternalGetClientControl(invokeControlWrap);
-						ClientControlWrap = invokeControlWrap.CtrlWrapper;
-						invokeControlWrap.CtrlWrapper = null;
-						invokeControlWrap = null;
 					}
+				}
+
+				if(null == ClientControlWrap)
+				{
+					InvokeClientControlWrapper invokeControlWrap = new InvokeClientControlWrapper();
+					InternalGetClientControl(invokeControlWrap);
+					ClientControlWrap = invokeControlWrap.CtrlWrapper;
+					invokeControlWrap.CtrlWrapper = null;
+					invokeControlWrap = null;
 				}
 
 				TraceTopics.OutlookInteractionClient.note("Result is {}null.", ((null == ClientControlWrap) ? "" : "not "));
