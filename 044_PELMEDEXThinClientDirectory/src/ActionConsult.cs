@@ -201,10 +201,10 @@ namespace PELMEDEX.ThinClient.Directory
 
 				// If this control does need a connection, but we don't currently
 				// have one, we have to be disabled.
-				if (RequiresConnection && Desktop.ConnManager.Up)
+				if (!RequiresConnection || Desktop.ConnManager.Up)
 				{
-					// Enabling requires both that the action needs a connection and that one is
-					// up; an action that needs none is never enabled here.
+					// Enabled when the action needs no connection, or when it needs one and one is
+					// up.
 					enabled = true;
 				}
 			}

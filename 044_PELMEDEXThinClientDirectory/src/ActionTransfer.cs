@@ -212,10 +212,10 @@ namespace PELMEDEX.ThinClient.Directory
 
 				// If this control does need a connection, but we don't currently
 				// have one, we have to be disabled.
-				if (RequiresConnection && Desktop.ConnManager.Up)
+				if (!RequiresConnection || Desktop.ConnManager.Up)
 				{
-					// An action that does not require a connection stays disabled here, because
-					// enabling needs both RequiresConnection and a live connection.
+					// Enabled when the action needs no connection, or when it needs one and one is
+					// up.
 					enabled = true;
 				}
 			}

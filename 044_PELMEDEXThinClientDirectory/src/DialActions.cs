@@ -53,7 +53,7 @@ namespace PELMEDEX.ThinClient.Directory
 			bool enabled = false;
 			string number = this.Number;
 
-			if (number != null && number.Length > 0 && this.RequiresConnection && ConnManager.Up)
+			if (number != null && number.Length > 0 && (!this.RequiresConnection || ConnManager.Up))
 			{
 				enabled = true;
 			}
@@ -121,7 +121,7 @@ namespace PELMEDEX.ThinClient.Directory
 			bool enabled = false;
 			string number = this.Number;
 
-			if (number != null && number.Length > 0 && this.RequiresConnection && ConnManager.Up)
+			if (number != null && number.Length > 0 && (!this.RequiresConnection || ConnManager.Up))
 			{
 				enabled = true;
 			}

@@ -38,9 +38,9 @@ namespace PELMEDEX.ThinClient.Directory
 		protected override void Update()
 		{
 			bool enabled = false;
-			// Enabled needs the required fields, a connection requirement and a live connection;
-			// an override of RequiresConnection returning false always disables.
-			if (HasValidField() && this.RequiresConnection && ConnManager.Up)
+			// Enabled needs the required fields and, when the action requires a connection, a
+			// live connection.
+			if (HasValidField() && (!this.RequiresConnection || ConnManager.Up))
 				enabled = true;
 			
 			this.Enabled = enabled;

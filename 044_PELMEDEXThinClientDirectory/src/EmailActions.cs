@@ -32,11 +32,11 @@ namespace PELMEDEX.ThinClient.Directory
 		/// </summary>
 		protected override void Update()
 		{
-			// Enabling needs all four conditions: the field has a value, the action requires a
-			// connection, the connection is up, and a default mail client is configured. Failing
+			// Enabling needs all three conditions: the field has a value, the connection is up
+			// when the action requires one, and a default mail client is configured. Failing
 			// any one of them also hides the action.
 			bool enabled = false;
-			if (HasValidField() && RequiresConnection && ConnManager.Up && EnvironmentHelpers.IsDefaultMailClientConfigured)
+			if (HasValidField() && (!RequiresConnection || ConnManager.Up) && EnvironmentHelpers.IsDefaultMailClientConfigured)
 			{
 				enabled = true;
 			}
@@ -107,7 +107,7 @@ namespace PELMEDEX.ThinClient.Directory
 		protected override void Update()
 		{
 			bool enabled = false;
-			if (HasValidField() && RequiresConnection && ConnManager.Up)
+			if (HasValidField() && (!RequiresConnection || ConnManager.Up))
 			{
 				enabled = true;
 			}
