@@ -789,6 +789,18 @@ namespace PELMEDEX.ThinClient.Directory
                 return;
             }
 
+            Uri websiteUri;
+            if (!Uri.TryCreate(website, UriKind.Absolute, out websiteUri))
+            {
+                Uri.TryCreate("http://" + website, UriKind.Absolute, out websiteUri);
+            }
+            if (websiteUri == null ||
+                (websiteUri.Scheme != Uri.UriSchemeHttp && websiteUri.Scheme != Uri.UriSchemeHttps))
+            {
+                TraceTopics.Directory.warning("WebsiteLinkClicked ignoring value that is not a web address: {}", website);
+                return;
+            }
+
             bool confirm = LocalSettings.GetValue("ConfirmSingleClickDialing", true);
             if (confirm)
             {
@@ -818,7 +830,7 @@ namespace PELMEDEX.ThinClient.Directory
                 TraceTopics.Directory.always("WebsiteLinkClicked navigating to:{}", website);
                 try
                 {
-                    Process.Start(website);
+                    Process.Start(websiteUri.AbsoluteUri);
                 }
                 catch (Exception ex)
                 {
