@@ -151,7 +151,7 @@ namespace PELMEDEX.ThinClient.Directory
                                 state.SortOrder = SortOrder.Ascending;
 
                                 if (m.Groups.Count > 2 && m.Groups[2].Success
-                                    && String.Compare(m.Groups[2].Value, "DESC", true, CultureInfo.InvariantCulture) == 0)
+                                    && String.Compare(m.Groups[2].Value.Trim(), "DESC", true, CultureInfo.InvariantCulture) == 0)
                                 {
                                     state.SortOrder = SortOrder.Descending;
                                 }
