@@ -175,10 +175,10 @@ namespace PELMEDEX.ThinClient.Directory
 				{
 					_statusitem.Dispose();
 				}
-                // This override does not call base.Dispose, so the handlers in ParentMenuHandlers
-                // are not disposed by this path.
+                // The handlers in ParentMenuHandlers are disposed by base.Dispose, called below.
                 this._directoryControl = null;
 			}			
+			base.Dispose(disposing);
 		}
 	}
 }
