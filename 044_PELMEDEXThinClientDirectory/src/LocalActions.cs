@@ -380,7 +380,7 @@ namespace PELMEDEX.ThinClient.Directory
 			bool isValid = base.IsValidAction();
 			if (!isValid)
 			{
-				if (ConnManager.Up)
+				if (ConnManager.Up && Interaction != null)
 				{
 					isValid = IsServerParameterAllowClientTransferToVoicemail();
 				}
