@@ -87,7 +87,8 @@ namespace PELMEDEX.ThinClient.Directory
 				_bReadOnly = value;
 				// A read-only control also disables the autodial checkbox, because a CheckBox has
 				// no ReadOnly property.
-				_textNumber.ReadOnly = _nudExt.ReadOnly = _chkODE.Enabled = value;
+				_textNumber.ReadOnly = _nudExt.ReadOnly = value;
+				_chkODE.Enabled = !value;
 				this.BackColor = value ? SystemColors.Control : SystemColors.Window;
 			}
 		}
