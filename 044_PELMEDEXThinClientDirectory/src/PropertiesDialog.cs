@@ -388,8 +388,8 @@ namespace PELMEDEX.ThinClient.Directory
 			_textBusinessAddress.Text	= _contact.BusinessAddress;
 			_textCompany.Text			= _contact.Company;
 			_textDisplayName.Text		= _contact.DisplayName;
-			// Fax is shown from its display string but saved back as the raw phone number.
-			_textFax.Text				= _contact.Fax.DisplayString;
+			// Fax is shown and saved back as the raw phone number.
+			_textFax.Text				= _contact.Fax.PhoneNumber;
 			_textFirstName.Text			= _contact.FirstName;
 			_textHomeAddress.Text		= _contact.HomeAddress;
 			_textHomeCountry.Text		= _contact.HomeCountry;
