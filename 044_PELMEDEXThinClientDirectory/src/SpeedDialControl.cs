@@ -762,7 +762,7 @@ namespace PELMEDEX.ThinClient.Directory
             {
                 // A panel narrower than one tile still counts as one per row, so keyboard row
                 // steps and modulo arithmetic never use zero.
-                if (_panelBorder.Width < m_contactWidthPlusSeparator)
+                if (_panelBorder.Width - START_CONTACT_X - CONTACT_SEPARATOR_WIDTH < m_contactWidthPlusSeparator)
                 {
                     return 1;
                 }
