@@ -248,8 +248,9 @@ namespace PELMEDEX.ThinClient.Directory
 			if (disposing && _previousOwner != null)
 			{
 				// _previousOwner is only set while the owning strip has no handle yet, and
-				// disposing the banner then also disposes that strip.
-				_previousOwner.Dispose();
+				// disposing the banner then unhooks its HandleCreated handler from that strip.
+				_previousOwner.HandleCreated -= OnOwnerHandleCreated;
+				_previousOwner = null;
 			}
 
 			base.Dispose (disposing);
