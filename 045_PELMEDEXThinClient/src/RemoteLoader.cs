@@ -86,6 +86,7 @@ namespace PELMEDEX.ThinClient {
             {
                 fullFileName = Path.Combine(currentFolder, p_NewFiles[i]);
                 directoryName = Path.GetDirectoryName(fullFileName);
+                renameIndex = 0;
                 try
                 {
                     // Rejecting here, inside the try, reports the file and moves on to the next
@@ -115,6 +116,13 @@ namespace PELMEDEX.ThinClient {
                 }
                 catch (Exception updateException)
                 {
+                    // Put the original back if its replacement could not be moved in.
+                    if (renameIndex > 0 && !File.Exists(fullFileName) && File.Exists(fullFileName + ".OLD" + renameIndex))
+                    {
+                        try { File.Move(fullFileName + ".OLD" + renameIndex, fullFileName); }
+                        catch (IOException) { }
+                        catch (UnauthorizedAccessException) { }
+                    }
                     // Each failure is shown and skipped, so one bad file does not stop the others
                     // from being installed.
                     LocalizedMessageBox.Show(updateException.Message);
