@@ -203,6 +203,17 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                                     existingTimeBarItem.LocationID = "edit";
                                 }
                             }
+                            foreach (zalvevikTimeBarItem tb in timeBarsToRemove)
+                            {
+                                m_currentScheduleItem.TimeBars.Remove(tb);
+                            }
+                            foreach (zalvevikTimeBarItem tb in timeBarsToAdd)
+                            {
+                                m_currentScheduleItem.TimeBars.Add(tb);
+                            }
+                            timeBarsToRemove.Clear();
+                            timeBarsToAdd.Clear();
+
                             // The pasted bar joins TimeBars inside the loop, so later pasted bars
                             // in the same paste are also checked against it.
                             m_currentScheduleItem.TimeBars.Add(pair.Value);
