@@ -428,7 +428,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                     tbItem.LocationID = string.Empty;
                     // The bar is attached to the row for its saved weekday; a weekday with no row
                     // slot is skipped.
-                    if (m_Day2PreferenceScheduleItem.ContainsKey(tbItem.Start.DayOfWeek))
+                    if (m_Day2PreferenceScheduleItem.ContainsKey(apd.PreferenceStartTime.DayOfWeek) && m_Day2PreferenceScheduleItem[apd.PreferenceStartTime.DayOfWeek] != null)
                     {
                         m_Day2PreferenceScheduleItem[apd.PreferenceStartTime.DayOfWeek].TimeBars.Add(tbItem);
                     }
