@@ -289,7 +289,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                             {
                                 // Within the same hour only the minute moves, by 30. Example:
                                 // stored 09:00 and picker 09:01 give 09:30.
-                                m_tempCalendarStartTime = new DateTime(dateTimePickerStartTime.Value.Year, dateTimePickerStartTime.Value.Month, dateTimePickerStartTime.Value.Day, dateTimePickerStartTime.Value.Hour, m_tempCalendarStartTime.AddMinutes(30).Minute, 0);
+                                m_tempCalendarStartTime = new DateTime(dateTimePickerStartTime.Value.Year, dateTimePickerStartTime.Value.Month, dateTimePickerStartTime.Value.Day, dateTimePickerStartTime.Value.Hour, 0, 0).AddMinutes(m_tempCalendarStartTime.Minute + 30);
                             }
                             else
                             {
@@ -360,6 +360,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                     m_IsCurrentPreferenceChangedAtAll = true;
 
                     ThisPreference.IsPreferenceDefault = isDefault.Checked;
+                    bool belowMinimumDuration = false;
                     if (ThisPreference.IsPreferenceDefault)
                     {
                         // A default preference must cover at least seven calendar days. Example: a
@@ -367,6 +368,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         if (ThisPreference.PreferenceStopTime.Date < ThisPreference.PreferenceStartTime.AddDays(6).Date)
                         {
                             errorProvider1.SetError(isDefault, AgentPreferencesStrings.DefaultPreference_MinimimDuration_OneWeek);
+                            belowMinimumDuration = true;
                             DialogResult = DialogResult.None;
                             btnOk.Enabled = false;
                             btnApply.Enabled = false;
@@ -401,9 +403,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         StampCurrentYear(ThisPreference.PreferenceStartTime, ThisPreference.PreferenceStopTime);
                     }
 
-                    btnOk.Enabled = true;
-                    btnApply.Enabled = true;
-                    errorProvider1.SetError(isDefault, "");
+                    if (!belowMinimumDuration)
+                    {
+                        btnOk.Enabled = true;
+                        btnApply.Enabled = true;
+                        errorProvider1.SetError(isDefault, "");
+                    }
                     errorProvider1.SetError(preferenceStartTime, "");
                     errorProvider1.SetError(preferenceStopTime, "");
 

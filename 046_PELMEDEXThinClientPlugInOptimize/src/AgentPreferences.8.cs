@@ -517,7 +517,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                             if (m_tempCalendarEndTime.Hour == dateTimePickerEndTime.Value.Hour)
                                 m_tempCalendarEndTime = new DateTime(dateTimePickerEndTime.Value.Year,
                                     dateTimePickerEndTime.Value.Month, dateTimePickerEndTime.Value.Day,
-                                    dateTimePickerEndTime.Value.Hour, (m_tempCalendarEndTime.AddMinutes(30)).Minute, 0);
+                                    dateTimePickerEndTime.Value.Hour, 0, 0).AddMinutes(m_tempCalendarEndTime.Minute + 30);
                             else
                                 m_tempCalendarEndTime = m_tempCalendarEndTime.AddMinutes(30);
                         }
