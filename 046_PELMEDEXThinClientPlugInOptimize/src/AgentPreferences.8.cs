@@ -26,6 +26,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                 try
                 {
                     List<AgentPreferenceData> preferenceDataList = new List<AgentPreferenceData>();
+                    List<string> failedPreferenceDataIDList = new List<string>();
                     // When the entry has no data list, the list stays empty, and the delete pass
                     // below removes every block that was saved initially.
                     if (m_AgentPreferenceData.ContainsKey(ThisPreference.PreferenceEntryID))
@@ -102,6 +103,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                                 {
                                     TraceTopics.InteractionOptimizer.exception(ex,
                                         "AgentPreferences.SaveAgentPreferenceData: Exception thrown while executing InsertSchedulePreference");
+                                    failedPreferenceDataIDList.Add(preferenceData.PreferenceDataID);
                                 }
                             }
 
@@ -135,6 +137,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                                 {
                                     TraceTopics.InteractionOptimizer.exception(ex,
                                         "AgentPreferences.SaveAgentPreferenceData: Exception thrown while executing UpdateSchedulePreference");
+                                    failedPreferenceDataIDList.Add(preferenceData.PreferenceDataID);
                                 }
                             }
                             progressPercentage = progressPercentage + 10;
@@ -178,7 +181,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 
                     // The baseline is rebuilt from the calendar time bars so the next save
                     // compares against what has just been written. Each bar's LocationID, which
-                    // holds its add or edit flag, is cleared.
+                    // holds its add or edit flag, is cleared unless its write did not succeed.
                     m_InitialSavedPreferenceDataIDList.Clear();
                     foreach (KeyValuePair<DayOfWeek, zalvevikScheduleItem> kvp in m_Day2PreferenceScheduleItem)
                     {
@@ -187,6 +190,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                             foreach (zalvevikTimeBarItem timebarItem in kvp.Value.TimeBars)
                             {
                                 // Cargo holds the preference data ID of each time bar.
+                                if (failedPreferenceDataIDList.Contains(timebarItem.Cargo as string))
+                                {
+                                    if (timebarItem.LocationID != "add")
+                                    {
+                                        m_InitialSavedPreferenceDataIDList.Add(timebarItem.Cargo as string);
+                                    }
+                                    continue;
+                                }
                                 m_InitialSavedPreferenceDataIDList.Add(timebarItem.Cargo as string);
                                 timebarItem.LocationID = string.Empty;
                             }
