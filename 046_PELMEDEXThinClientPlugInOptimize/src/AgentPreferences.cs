@@ -342,6 +342,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 			{
 
 				TraceTopics.InteractionOptimizer.exception(ex, "SaveAgentPreference_DoWork threw an exception");
+				saveAgentPreference.ReportProgress(100);
 			}
 		}
 
