@@ -241,6 +241,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 		/// <param name="disposing"></param>
 		protected override void Dispose( bool disposing )
 		{
+			if ( disposing )
+			{
+				OptimizerPlugIn.PublishCache.TORStatusChanged		-= m_TimeOffRequestStatusChanged;
+			}
 			if ( disposing && components != null )
 			{
 				components.Dispose();
@@ -629,6 +633,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						// The right-clicked row is selected before the menu is shown, so the menu
 						// acts on the row under the mouse.
 						dataGridView1.Rows[ e.RowIndex ].Cells[ 0 ].Selected	= true;
+						dataGridView1.CurrentCell						= dataGridView1.Rows[ e.RowIndex ].Cells[ 0 ];
 
 						// In resource language add
 						// # Seperators
@@ -833,6 +838,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 							try
 							{
 								OptimizerPlugIn.OptimizerTrans.DeleteTimeOffRequest2( objRow.Cells[ ( int )ColumnNames.TorID ].Value.ToString(), ref lServiceResult );
+								m_TimeOffLookUp.Remove( objRow.Cells[ ( int )ColumnNames.TorID ].Value.ToString() );
 								dataGridView1.Rows.Remove( objRow );
 							}
 							catch ( Exception ex )
