@@ -23,6 +23,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         {
             Thread.CurrentThread.CurrentUICulture = OptimizerPlugIn.CurrentUICulture;
             InitializeComponent();
+            checkedListBox1.CheckOnClick = true;
+            checkedListBox1.ItemCheck += checkedListBox1_ItemCheck;
             comboBoxPreferenceEntries.DisplayMember = "Text";
             m_currentPreferenceName = p_currentPreferenceName;
         }
@@ -94,16 +96,21 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         {
             try
             {
-                // Clicking a row flips its check here as well as by the list itself. A negative
-                // SelectedIndex throws and is only traced.
-                bool currentValue = this.checkedListBox1.GetItemChecked(this.checkedListBox1.SelectedIndex);
-                this.checkedListBox1.SetItemChecked(this.checkedListBox1.SelectedIndex, !currentValue);
+                // Clicking a row flips its check through the list itself; the day list follows
+                // every check change through ItemCheck.
                 SetUpImportData();
             }
             catch (Exception ex)
             {
                 TraceTopics.InteractionOptimizer.exception(ex, "checkedListBox1_SelectedIndexChanged threw an exception");
             }
+        }
+
+        private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            // The new check state is applied after this event, so the refresh runs afterwards.
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(SetUpImportData));
         }
     #endregion
 
