@@ -974,7 +974,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                     else if (this.m_viewStyle == ViewStyleEnum.Month)
                     {
                         request.dtStartDateTimeUTC = new DateTime(this.m_calendarInfo.SelectedDateRanges[0].StartDate.Year,
-                          this.m_calendarInfo.SelectedDateRanges[0].StartDate.Month, 1, 23, 59, 59).ToUniversalTime();
+                          this.m_calendarInfo.SelectedDateRanges[0].StartDate.Month, 1, 0, 0, 0).ToUniversalTime();
                         endTime = new DateTime(this.m_calendarInfo.SelectedDateRanges[0].StartDate.Year, this.m_calendarInfo.SelectedDateRanges[0].StartDate.Month,
                           this.m_calendarInfo.ActiveDay.Month.DaysInMonth, 23, 59, 59);
                     }
