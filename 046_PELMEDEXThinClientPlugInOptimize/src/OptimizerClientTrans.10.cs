@@ -104,7 +104,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 				transactionParameter = new TransactionParameter();
 				transactionParameter.Type = ParameterType.InputOutput;
 				// The bool fields go out as Int or IntNull. When read back, rows 4, 5, 7, 9, 11
-				// and 13 are tested against BigIntNull, so the null test for these rows depends on
+				// and 13 are tested against IntNull, so the null test for these rows depends on
 				// that code.
 				if (p_Agent.bHasConfiguration_NULL_)
 				{
@@ -450,7 +450,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 4)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[4][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bHasConfiguration_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bHasConfiguration:  transactionData.ResultSet.Tables[0].Rows[4][3] = NULL");
@@ -484,7 +484,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 5)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[5][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bUseMinimumPaidTime_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bUseMinimumPaidTime:  transactionData.ResultSet.Tables[0].Rows[5][3] = NULL");
@@ -552,7 +552,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 7)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[7][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bUseDesiredMaximumPaidTime_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bUseDesiredMaximumPaidTime:  transactionData.ResultSet.Tables[0].Rows[7][3] = NULL");
@@ -619,7 +619,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 9)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[9][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bUseMaximumPaidTime_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bUseMaximumPaidTime:  transactionData.ResultSet.Tables[0].Rows[9][3] = NULL");
@@ -686,7 +686,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 11)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[11][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bUseMinimumInterShiftTime_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bUseMinimumInterShiftTime:  transactionData.ResultSet.Tables[0].Rows[11][3] = NULL");
@@ -753,7 +753,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					if (transactionData.ResultSet.Tables[0].Rows.Count > 13)
 					{
 						if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[13][2].ToString()) ==
-							(long)ParameterDataType.BigIntNull)
+							(long)ParameterDataType.IntNull)
 						{
 							p_Agent.bUseMaximumDays_NULL_ = true;
 							TraceTopics.OptimizerClientTrans.note("p_Agent.bUseMaximumDays:  transactionData.ResultSet.Tables[0].Rows[13][3] = NULL");
