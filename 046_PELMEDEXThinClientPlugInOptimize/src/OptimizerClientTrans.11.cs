@@ -241,7 +241,7 @@ transactionData.Parameters.Add(nVersionParameter);
 // The error code is added last with a type of Int and no Value, and it is never marked null,
 // unlike the agent fields above.
 TransactionParameter ErrorCodeParameter = new TransactionParameter();
-ErrorCodeParameter.Type = ParameterType.Input;
+ErrorCodeParameter.Type = ParameterType.InputOutput;
 ErrorCodeParameter.DataType = ParameterDataType.Int;
 transactionData.Parameters.Add(ErrorCodeParameter);
 
