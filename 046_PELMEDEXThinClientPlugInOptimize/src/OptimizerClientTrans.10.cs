@@ -376,10 +376,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						// Reset runs before the throw, so a malformed result does not leave the
 						// read-only and provider settings on the shared scope.
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (1) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (1) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (1) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (1) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						// The exception carries only the generic data-format text. The detail,
-						// including the column count, goes to LastError and the trace.
+						// including the row count, goes to LastError and the trace.
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -410,8 +410,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (2) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (2) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (2) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (2) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -442,8 +442,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (3) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (3) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (3) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (3) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -476,8 +476,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (4) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (4) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (4) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (4) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -509,8 +509,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (5) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (5) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (5) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (5) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -544,8 +544,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (6) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (6) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (6) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (6) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -577,8 +577,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (7) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (7) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (7) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (7) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -611,8 +611,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (8) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (8) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (8) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (8) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -644,8 +644,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (9) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (9) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (9) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (9) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -678,8 +678,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (10) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (10) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (10) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (10) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -711,8 +711,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (11) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (11) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (11) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (11) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -745,8 +745,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (12) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (12) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (12) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (12) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -778,8 +778,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (13) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (13) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (13) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (13) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -812,8 +812,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (14) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (14) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (14) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (14) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -846,8 +846,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (15) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (15) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (15) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (15) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -880,8 +880,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (16) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (16) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (16) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (16) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -914,8 +914,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (17) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (17) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (17) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (17) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -951,8 +951,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (18) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (18) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (18) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (18) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -985,8 +985,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (19) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (19) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (19) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (19) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -1017,8 +1017,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (20) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (20) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (20) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (20) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -1051,8 +1051,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (21) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (21) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (21) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (21) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 
@@ -1085,8 +1085,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 						//else, invalid results
 						TransactionClient.TransactionSettingsTransactionScope.Reset();
 						TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-						TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (22) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-						TransactionClient.LastError = "Column index (22) out of range for transactionData.ResultSet.Tables[1].Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+						TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (22) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+						TransactionClient.LastError = "Row index (22) out of range for transactionData.ResultSet.Tables[0].Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 						throw new IceLibException(TransactionClient.DataFormatErrorString);
 					}
 

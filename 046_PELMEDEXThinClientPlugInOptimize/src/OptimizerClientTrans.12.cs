@@ -111,10 +111,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (1) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (1) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (1) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (1) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			// Every block after this repeats one pattern for the next row index. Only three things
@@ -152,10 +152,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (2) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (2) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (2) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (2) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>3)
@@ -190,10 +190,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (3) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (3) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (3) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (3) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>4)
@@ -232,10 +232,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (4) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (4) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (4) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (4) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>5)
@@ -271,10 +271,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (5) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (5) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (5) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (5) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>6)
@@ -314,10 +314,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (6) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (6) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (6) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (6) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>7)
@@ -352,10 +352,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (7) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (7) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (7) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (7) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>8)
@@ -392,10 +392,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (8) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (8) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (8) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (8) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>9)
@@ -430,10 +430,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (9) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (9) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (9) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (9) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>10)
@@ -470,10 +470,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (10) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (10) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (10) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (10) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>11)
@@ -508,10 +508,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (11) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (11) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (11) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (11) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>12)
@@ -547,10 +547,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (12) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (12) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (12) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (12) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>13)
@@ -585,10 +585,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (13) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (13) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (13) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (13) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>14)
@@ -624,10 +624,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (14) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (14) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (14) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (14) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>15)
@@ -664,10 +664,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (15) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (15) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (15) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (15) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>16)
@@ -703,10 +703,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (16) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (16) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (16) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (16) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>17)
@@ -743,10 +743,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (17) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (17) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (17) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (17) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>18)
@@ -786,10 +786,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (18) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (18) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (18) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (18) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>19)
@@ -827,10 +827,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (19) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (19) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (19) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (19) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>20)
@@ -866,10 +866,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (20) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (20) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (20) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (20) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>21)
@@ -906,10 +906,10 @@ public partial class OptimizerClientTrans {
 			{
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (21) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (21) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (21) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (21) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			if (transactionData.ResultSet.Tables[0].Rows.Count>22)
@@ -940,10 +940,10 @@ public partial class OptimizerClientTrans {
 				// filled, but the method still throws, so the success code row is required.
 				TransactionClient.TransactionSettingsTransactionScope.Reset();
 				TraceTopics.OptimizerClientTrans.error("The result set format contained an error.  Throwing exception.");
-				TraceTopics.OptimizerClientTrans.note("Error Details:  Column index (22) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is {}", transactionData.ResultSet.Tables[1].Columns.Count);
-				TransactionClient.LastError = "Column index (22) out of range for transactionData.ResultSet.Tables[1]"
-					+ ".Columns.Count.  Column count is " + transactionData.ResultSet.Tables[1].Columns.Count + ".";
+				TraceTopics.OptimizerClientTrans.note("Error Details:  Row index (22) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is {}", transactionData.ResultSet.Tables[0].Rows.Count);
+				TransactionClient.LastError = "Row index (22) out of range for transactionData.ResultSet.Tables[0]"
+					+ ".Rows.Count.  Row count is " + transactionData.ResultSet.Tables[0].Rows.Count + ".";
 				throw new IceLibException(TransactionClient.DataFormatErrorString);
 			}
 			// The scope is reset on the normal exit too, and after the provider and read-only
