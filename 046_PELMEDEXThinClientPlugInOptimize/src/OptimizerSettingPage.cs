@@ -286,10 +286,10 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 					Dictionary<string, int> durationDefaults = new Dictionary<string, int>();
 					if (useDefaultsColor)
 					{
-						// With defaults the current colour dictionary becomes the list's default
-						// dictionary, while only checked rows get their default colour painted;
-						// unchecked rows keep what they show.
-						activityDefaults = m_activityListView.DefaultBackColorValue;
+						// With defaults the current colour dictionary starts as a copy of the list's
+						// default dictionary, while only checked rows get their default colour painted;
+						// unchecked rows keep what they show, and every row's colour is kept.
+						activityDefaults = new Dictionary<string, Color>(m_activityListView.DefaultBackColorValue);
 						for (int i = 0; i < m_activityListView.Items.Count; i++)
 						{
 							if (m_activityListView.Items[i].Checked)
@@ -297,6 +297,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 								m_activityListView.Items[i].BackColor =
 									OptimizerStrings.GetDefaultActivityTypeColor(m_activityListView.Items[i].ImageKey);
 							}
+							activityDefaults[m_activityListView.Items[i].ImageKey] = m_activityListView.Items[i].BackColor;
 						}
 					}
 					else
