@@ -530,6 +530,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         EmptyExcusedLength = Localization.LoadString("ADHERENCE_DIALOG_MESSAGE_EMPTY_EXCUSED_LENGTH");
         ExcusedLengthTooLarge = Localization.LoadString("ADHERENCE_DIALOG_MESSAGE_EXCUSED_LENGTH_TOO_LARGE");
         InCorrectTimeSpanFormat = Localization.LoadString("ADHERENCE_DIALOG_MESSAGE_INCORRECT_TIMESPAN_FORMAT");
+        SearchOptionsExceptionType = Localization.LoadString("ADHERENCE_MESSAGE_SEARCH_OPTION_EXCEPTION_TYPE");
+        SearchOptionsExceptionState = Localization.LoadString("ADHERENCE_MESSAGE_SEARCH_OPTION_EXCEPTION_STATE");
+        SearchOptionsReviewed = Localization.LoadString("ADHERENCE_MESSAGE_SEARCH_OPTION_REVIEWED");
       }
       catch (Exception ex)
       {
