@@ -183,6 +183,17 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
             this.Hide();
         }
 
+        // Closes not started by the user (application exit, owner closing, shutdown) go ahead:
+        // the close reason is known here, not in OnClosing.
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason != CloseReason.UserClosing && e.CloseReason != CloseReason.None)
+            {
+                e.Cancel = false;
+            }
+            base.OnFormClosing(e);
+        }
+
         // initialize combo box, delete default entries and set default to defaultValue
         private static void InitializeCombo(UltraComboEditor combo, Enum defaultValue)
         {
