@@ -89,6 +89,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
             // CloseUp is used rather than ValueChanged, so shift times are fetched only when the
             // calendar drop-down closes, not on every keyboard change of the date.
             this.requestStartDate.CloseUp += requestStartDate_CloseUp;
+            this.requestStartDate.ValueChanged += requestStartDate_ValueChanged;
         }
 
 
@@ -463,6 +464,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         this.btnCancel.Enabled = true;
                         this.requestDuration.Enabled = true;
                         this.requestDescription.Enabled = true;
+                        this.requestPaidCheckBox.Enabled = true;
                     }
                 }
                 catch (Exception ex)
@@ -647,6 +649,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                         catch (Exception ex)
                         {
                             TraceTopics.InteractionOptimizer.exception(ex, "TORDialog.UpdateTORData: Exception thrown while executing InsertTimeOffRequest");
+                            m_TorData.strTimeOffRequestID = string.Empty;
                             // Returning false makes btnOk_Click cancel the close, so the agent can
                             // retry.
                             return false;
@@ -823,6 +826,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
         private void btnCancel_Click(object sender, EventArgs e)
         {
             Close();
+        }
+
+        private void requestStartDate_ValueChanged(object sender, EventArgs e)
+        {
+            if (requestType.SelectedItem == requestType.Items[1])
+                UpdateStopDateTime();
         }
 
     }
