@@ -18,7 +18,7 @@ namespace PELMEDEX.ProcessAutomation.Workflow.Main
         /// and created with no icon and no controller.
         /// </summary>
         public static DesignableObjectDefinition DESIGNABLE_OBJECT_DEFINITION =
-           new DesignableObjectDefinition( typeof(CustomDataTypeData), 
+           new DesignableObjectDefinition( typeof(TaskLocalDataProvider), 
                DesignableObjectCategories.NONE, 
                string.Empty, 
                ReservedId.TASK_DATA_PROVIDER_NAME,
