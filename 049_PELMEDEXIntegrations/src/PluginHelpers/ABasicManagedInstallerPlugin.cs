@@ -40,9 +40,9 @@ namespace PELMEDEX.Integrations.PluginHelpers
                 // The base install runs first; if it throws, the registry install is skipped.
                 base.Install(socket);
 
-                // Location is the file path of the assembly holding this base class, and that file
+                // Location is the file path of the assembly holding the concrete plugin class, and that file
                 // is what InstallHelper scans for RunInstaller classes.
-                string s_assemblyPathAndName = Assembly.GetExecutingAssembly().Location;
+                string s_assemblyPathAndName = GetType().Assembly.Location;
 
                 GetTracingTopic().note( "Calling ManagedInstallerClass.InstallHelper with assembly '{}'", s_assemblyPathAndName );
 
@@ -68,7 +68,7 @@ namespace PELMEDEX.Integrations.PluginHelpers
                 GetTracingTopic().note( "Calling base ABasicPlugin.Uninstall implementation." );
                 base.Uninstall();
 
-                string s_assemblyPathAndName = Assembly.GetExecutingAssembly().Location;
+                string s_assemblyPathAndName = GetType().Assembly.Location;
 
                 GetTracingTopic().note( "Calling ManagedInstallerClass.InstallHelper with assembly '{}'", s_assemblyPathAndName );
 

@@ -6,7 +6,7 @@ using PELMEDEX.ThinClient.Plugins;
 namespace PELMEDEX.Integrations.PluginHelpers
 {
 	/// <summary>
-	/// Runs the Installer classes in the executing assembly as part of the plugin install and
+	/// Runs the Installer classes in the concrete plugin's assembly as part of the plugin install and
 	/// uninstall transitions.
 	/// </summary>
 	public abstract class ABasicManagedInstallerPlugin : ABasicPlugin
@@ -40,9 +40,9 @@ namespace PELMEDEX.Integrations.PluginHelpers
 			{
 				GetTracingTopic().status("Calling base ABasicPlugin.Install implementation.");
 				base.Install(socket);
-				// Location of the assembly that holds this code, which is this base class's
-				// assembly. The installers run are therefore the ones in that file.
-				string strAssembly = Assembly.GetExecutingAssembly().Location;
+				// Location of the assembly that holds the concrete plugin class. The installers
+				// run are therefore the ones in that file.
+				string strAssembly = GetType().Assembly.Location;
 				GetTracingTopic().note("Calling ManagedInstallerClass.InstallHelper with assembly '{}'", strAssembly);
 				// InstallHelper throws when an installer fails. The exception passes out of this
 				// method, and the success note after it is skipped.
@@ -68,7 +68,7 @@ namespace PELMEDEX.Integrations.PluginHelpers
 				// The base uninstall runs before the installers are reverted, which is the reverse
 				// of Install's order only for the installer step.
 				base.Uninstall();
-				string strAssembly = Assembly.GetExecutingAssembly().Location;
+				string strAssembly = GetType().Assembly.Location;
 				GetTracingTopic().note("Calling ManagedInstallerClass.InstallHelper with assembly '{}'", strAssembly);
 				// "/u" puts the managed installer into uninstall mode for the same assembly.
 				ManagedInstallerClass.InstallHelper(new string[] {"/u", strAssembly});
