@@ -163,15 +163,28 @@ namespace PELMEDEX.ThinClient.ClientLib
 
 		public void NotifyCurrentContents(ClientLib.Session p_Session)
 		{
-			// Callbacks is enumerated without taking its lock, so this must not run while another
-			// thread adds or removes queues.
-			foreach (DictionaryEntry de in Callbacks)
+			// Callbacks is copied out under its lock, and the session is notified without holding
+			// it.
+			string[] queueNames;
+			QueueMonitorInfo[][] infos;
+			lock (Callbacks)
 			{
-				string queueName = (string)de.Key;
+				queueNames = new string[Callbacks.Count];
+				infos = new QueueMonitorInfo[Callbacks.Count][];
+				int n = 0;
+				foreach (DictionaryEntry de in Callbacks)
+				{
+					queueNames[n] = (string)de.Key;
 
-				ArrayList callbackList = (ArrayList)de.Value;
+					ArrayList callbackList = (ArrayList)de.Value;
 
-				p_Session.NotifyCurrentContents(queueName, (QueueMonitorInfo[])callbackList.ToArray(typeof(QueueMonitorInfo)));
+					infos[n] = (QueueMonitorInfo[])callbackList.ToArray(typeof(QueueMonitorInfo));
+					n++;
+				}
+			}
+			for (int i = 0; i < queueNames.Length; i++)
+			{
+				p_Session.NotifyCurrentContents(queueNames[i], infos[i]);
 			}
 		}
 
