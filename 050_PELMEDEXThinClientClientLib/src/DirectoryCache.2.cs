@@ -203,10 +203,19 @@ namespace PELMEDEX.ThinClient.ClientLib
 				    case DataRowAction.Delete:
 
 					    // A deleted row only keeps its Original version, so the key is read from
-					    // that version.
-					    object keyDel = e.Row[DirectoryCache.KeyColumnName, DataRowVersion.Original];
-					    TraceTopics.ClientLibDirectory.status("RowChanged(Delete): Table={}, Key={}", Table.TableName, keyDel);
-					    SortedByKeyList.Remove(keyDel);
+					    // that version; a row that was never accepted has none and is found by value.
+					    if (e.Row.HasVersion(DataRowVersion.Original))
+					    {
+					        object keyDel = e.Row[DirectoryCache.KeyColumnName, DataRowVersion.Original];
+					        TraceTopics.ClientLibDirectory.status("RowChanged(Delete): Table={}, Key={}", Table.TableName, keyDel);
+					        SortedByKeyList.Remove(keyDel);
+					    }
+					    else
+					    {
+					        int idxDel = SortedByKeyList.IndexOfValue(e.Row);
+					        if (idxDel >= 0)
+					            SortedByKeyList.RemoveAt(idxDel);
+					    }
 					    break;
 
 				    case DataRowAction.Rollback:
