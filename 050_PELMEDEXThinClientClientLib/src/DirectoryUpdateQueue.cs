@@ -36,7 +36,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             bool startUpdate = false;
             lock (m_Updates)
             {
-                if (!m_Updating)
+                if (!m_Updating && m_Updater != null)
                 {
                     m_Updating = true;
                     startUpdate = true;
@@ -108,7 +108,7 @@ namespace PELMEDEX.ThinClient.ClientLib
                     // no updates in the loop, stop the looking;
                     // at this point want to DateUpdateQueue to start the thread
                     // again if anything comes in.
-                    if (!m_Updating)
+                    if (nextAction == null)
                     {
                         bDone = true;
                     }
