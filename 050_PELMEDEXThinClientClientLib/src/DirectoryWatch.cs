@@ -10,8 +10,8 @@ namespace PELMEDEX.ThinClient.ClientLib
 	internal class DirectoryWatch
 	{
 		/// <summary>
-		/// Maps a directory name to an ArrayList of callbacks. Adds to an existing list take no
-		/// lock, so readers can race with them.
+		/// Maps a directory name to an ArrayList of callbacks. Adds to a list take the lock on
+		/// m_watchers, as do the readers.
 		/// </summary>
 		private HybridDictionary m_watchers = new HybridDictionary();
 
@@ -28,7 +28,10 @@ namespace PELMEDEX.ThinClient.ClientLib
 			}
 			else
 			{
-				result = (IDirectoryCallback[])watchers.ToArray(typeof(IDirectoryCallback));
+				lock( m_watchers )
+				{
+					result = (IDirectoryCallback[])watchers.ToArray(typeof(IDirectoryCallback));
+				}
 			}
 			return result;
 		}
@@ -40,25 +43,24 @@ namespace PELMEDEX.ThinClient.ClientLib
 		internal bool add( string p_directoryName, IDirectoryCallback p_callback )
 		{
 			bool result = false;
-			ArrayList watchers = m_watchers[p_directoryName] as ArrayList;
-			if (watchers == null)
+			lock( m_watchers )
 			{
-				// The list is looked up outside the lock, so two threads adding the first watcher
-				// at once can each build a list, and the later one replaces the earlier.
-				lock( m_watchers )
+				ArrayList watchers = m_watchers[p_directoryName] as ArrayList;
+				if (watchers == null)
 				{
+					// The list is looked up inside the lock, so only one list is built per directory.
 					watchers = new ArrayList();
 					watchers.Add( p_callback );
 					m_watchers[p_directoryName] = watchers; 
 					result = true;
 				}
-			}
-			else
-			{
-				if (!watchers.Contains( p_callback ))
+				else
 				{
-					watchers.Add( p_callback );
-					result = true;
+					if (!watchers.Contains( p_callback ))
+					{
+						watchers.Add( p_callback );
+						result = true;
+					}
 				}
 			}
 			return result;
