@@ -81,21 +81,24 @@ namespace PELMEDEX.ThinClient.ClientLib
 		}
 
 		/// <summary>
-		/// This and SetAttribute take no lock, although Update may change m_WatchedAttributes under
-		/// the m_Watchers lock on another thread.
+		/// This and SetAttribute take the m_Watchers lock, under which Update changes
+		/// m_WatchedAttributes on another thread.
 		/// </summary>
 		public bool QueryAttribute(String p_Name, ref String p_Value)
 		{
 			bool found = false;
 
-			// check to see if it is in the watched list
-			if (m_WatchedAttributes.Contains(p_Name))
+			lock (m_Watchers)
 			{
-				// flag that the attribute was found
-				found = true;
+				// check to see if it is in the watched list
+				if (m_WatchedAttributes.Contains(p_Name))
+				{
+					// flag that the attribute was found
+					found = true;
 
-				// get the value
-				p_Value = (String)m_WatchedAttributes[p_Name];
+					// get the value
+					p_Value = (String)m_WatchedAttributes[p_Name];
+				}
 			}
 
 			return found;
@@ -105,7 +108,10 @@ namespace PELMEDEX.ThinClient.ClientLib
 		{
 			// A null value is stored as String.Empty, so QueryAttribute returns null for a found
 			// attribute only if a watcher list is null.
-			m_WatchedAttributes[p_Name] = (p_Value != null) ? p_Value : String.Empty;
+			lock (m_Watchers)
+			{
+				m_WatchedAttributes[p_Name] = (p_Value != null) ? p_Value : String.Empty;
+			}
 		}
 
 		/// <summary>
