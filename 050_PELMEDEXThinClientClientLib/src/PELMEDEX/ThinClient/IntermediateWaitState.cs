@@ -73,7 +73,7 @@ namespace PELMEDEX.ThinClient
 			get 
 			{
 				// Blocks until the intermediate result has been set.
-				return (this.CompletedSynchronously || m_IntermediateResult.IsCompleted);
+				return (this.CompletedSynchronously || this.IntermediateResult.IsCompleted);
 			}
 		}
 		public IAsyncResult IntermediateResult
