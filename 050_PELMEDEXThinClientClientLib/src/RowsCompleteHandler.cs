@@ -73,12 +73,12 @@ namespace PELMEDEX.ThinClient.ClientLib
 				DirectoryResult result;
 				DirectoryContact[] contacts;
 				bool continueUpdating;
-				// When this returns false, result and continueUpdating are not inspected, so the
-				// request is neither completed nor continued.
+				// When this returns false, result and continueUpdating are not inspected, and the
+				// request is completed as failed.
 				bool result1 = directories.EndGetDirectoryRows(out result, out contacts, out continueUpdating, p_Result);
 
 				bool didUpdate=false;
-				bool callAppCallback=true;
+				bool callAppCallback=result1;
 
 				// returns true with valid DirectoryResult
 				if (result1)
@@ -115,6 +115,10 @@ namespace PELMEDEX.ThinClient.ClientLib
 							state.Params.Start += state.Params.NumRows;
 							break;
 					}
+				}
+				else
+				{
+					state.Complete(false);
 				}
 
 				bool returnContinueServerUpdating=false;
