@@ -506,6 +506,10 @@ namespace PELMEDEX.ThinClient.ClientLib
                 // it again, unless the Id was still stored locally at that point.
                 if (res == true)
                 {
+                    lock (_receivedVoicemails.SyncRoot)
+                    {
+                        _receivedVoicemails.Remove(p_MessageId);
+                    }
                     if (t != null)
                     {
                         t(p_MessageId);
