@@ -521,8 +521,16 @@ namespace PELMEDEX.ThinClient.ClientLib
 				{
 					throw new ArgumentException("Mismatched result object", "result");
 				}
-				Message reply = m_IceLibSession.EndSendMessage(realresult.IntermediateResult);
-				if(CheckLastError(reply.Payload.Reader))
+				Message reply = null;
+				try
+				{
+					reply = m_IceLibSession.EndSendMessage(realresult.IntermediateResult);
+				}
+				catch(Exception recvException)
+				{
+					SetLastError(recvException);
+				}
+				if(reply != null && CheckLastError(reply.Payload.Reader))
 				{
 					// The start reply carries the first statistics. They are parsed into the
 					// watcher's current stats before success is signalled.
@@ -663,9 +671,17 @@ namespace PELMEDEX.ThinClient.ClientLib
 				{
 					throw new ArgumentException("Mismatched result object", "result");
 				}
-				Message reply = m_IceLibSession.EndSendMessage(realresult.IntermediateResult);
+				Message reply = null;
+				try
+				{
+					reply = m_IceLibSession.EndSendMessage(realresult.IntermediateResult);
+				}
+				catch(Exception recvException)
+				{
+					SetLastError(recvException);
+				}
 
-				if(CheckLastError(reply.Payload.Reader))
+				if(reply != null && CheckLastError(reply.Payload.Reader))
 				{
 					realresult.Success = true;
 				}
