@@ -211,9 +211,17 @@ namespace PELMEDEX.ThinClient.ClientLib
 
 				// The response is taken from the stored IntermediateResult rather than from the
 				// result argument. The argument only carries the wait state through AsyncState.
-				PELMEDEX.ThinBridge.Message response = this.m_IceLibSession.EndSendMessage(waitstate.IntermediateResult);
+				PELMEDEX.ThinBridge.Message response = null;
+				try
+				{
+					response = this.m_IceLibSession.EndSendMessage(waitstate.IntermediateResult);
+				}
+				catch (Exception e)
+				{
+					SetLastError(e);
+				}
 
-				if (CheckLastError(response.Payload.Reader))
+				if (response != null && CheckLastError(response.Payload.Reader))
 				{
 					TraceTopics.ClientLibSession.note("Session.AgentsActviationStartWatchCallback agent activation watch succeeded for agent:{}", waitstate.Agent);
 					waitstate.Success = true;
