@@ -466,8 +466,8 @@ namespace PELMEDEX.ThinClient.ClientLib
 
                 try
                 {
-                    // If no action message is created, nothing is sent and IntermediateResult
-                    // stays unset.
+                    // If no action message is created, nothing is sent and the wait state is
+                    // completed at once.
                     Message t_Message = this.CreateActionMessage(p_Interaction, SecondaryVerbs.RequestHelp);
 
                     if (t_Message != null)
@@ -479,10 +479,15 @@ namespace PELMEDEX.ThinClient.ClientLib
                         // state, not straight to p_Callback.
                         t_State.IntermediateResult = this.m_IceLibSession.BeginSendMessage(t_Message, new AsyncCallback(BeginSendActionMessageComplete), t_State);
                     }
+                    else
+                    {
+                        t_State.SetCompletedSynchronously();
+                    }
                 }
                 catch (Exception e)
                 {
                     this.SetLastError(e);
+                    t_State.SetCompletedSynchronously();
                 }
 
                 return t_State;

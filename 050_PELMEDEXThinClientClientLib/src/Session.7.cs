@@ -25,8 +25,8 @@ namespace PELMEDEX.ThinClient.ClientLib
                                 IServerParameters
 	{
 		/// <summary>
-		/// Returns null when the pre-action event sets Cancel. Callers then send nothing, and the
-		/// wait state they return is left unfinished.
+		/// Returns null when the pre-action event sets Cancel. Callers then send nothing, and
+		/// complete the wait state they return at once.
 		/// </summary>
 		private PELMEDEX.ThinBridge.Message CreateActionMessage(Interaction p_Int, int p_Action)
 		{
@@ -89,10 +89,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 						state.IntermediateResult = m_IceLibSession.BeginSendMessage( msg,
 							new AsyncCallback( BeginSendActionMessageComplete ), state );
 					}
+					else
+					{
+						state.SetCompletedSynchronously();
+					}
 				}
 				catch( Exception e )
 				{
 				    SetLastError( e );
+				    state.SetCompletedSynchronously();
 				}
 
 				return state;
@@ -158,8 +163,9 @@ namespace PELMEDEX.ThinClient.ClientLib
 					throw new ArgumentException( "Mismatched result object", "result" );
 				}
 
-				// This blocks until BeginSendActionMessageComplete completes the wait state. The
-				// Request* wrappers therefore make the async call synchronous.
+				// This blocks until BeginSendActionMessageComplete completes the wait state, or the
+				// Begin method completed it at once because nothing was sent. The Request* wrappers
+				// therefore make the async call synchronous.
 				state.Event.WaitOne();
 
 				return state.Success;
@@ -280,10 +286,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 						state.IntermediateResult = m_IceLibSession.BeginSendMessage( msg,
 							new AsyncCallback( BeginSendActionMessageComplete ), state );
 					}
+					else
+					{
+						state.SetCompletedSynchronously();
+					}
 				}
 				catch( Exception e )
 				{
 				    SetLastError( e );
+				    state.SetCompletedSynchronously();
 				}
 
 				return state;
@@ -331,10 +342,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 						state.IntermediateResult = m_IceLibSession.BeginSendMessage( msg,
 							new AsyncCallback( BeginSendActionMessageComplete ), state );
 					}
+					else
+					{
+						state.SetCompletedSynchronously();
+					}
 				}
 				catch( Exception e )
 				{
 				    SetLastError( e );
+				    state.SetCompletedSynchronously();
 				}
 
 				return state;
@@ -378,10 +394,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 						state.IntermediateResult = m_IceLibSession.BeginSendMessage( msg,
 							new AsyncCallback( BeginSendActionMessageComplete ), state );
 					}
+					else
+					{
+						state.SetCompletedSynchronously();
+					}
 				}
 				catch( Exception e )
 				{
 				    SetLastError( e );
+				    state.SetCompletedSynchronously();
 				}
 
 				return state;
@@ -412,10 +433,15 @@ namespace PELMEDEX.ThinClient.ClientLib
 						state.IntermediateResult = m_IceLibSession.BeginSendMessage( msg,
 							new AsyncCallback( BeginSendActionMessageComplete ), state );
 					}
+					else
+					{
+						state.SetCompletedSynchronously();
+					}
 				}
 				catch( Exception e )
 				{
 				    SetLastError( e );
+				    state.SetCompletedSynchronously();
 				}
 
 				return state;
