@@ -617,12 +617,14 @@ namespace PELMEDEX.ThinClient.ClientLib
 
 			try {
 				
-				// A failure to change the station is only traced; listeners are still notified
-				// with the requested settings and the method returns true regardless.
+				// A failure to change the station is traced and recorded as the last error;
+				// listeners are not notified and the method returns false.
 				m_IceLibSession.ChangeStation(p_StationSettings);
 			}
 			catch(Exception ex) {
 				TraceTopics.ClientLibSession.exception(ex, "ChangeStation: Error changing station to [{}]", p_StationSettings.ToString());
+				SetLastError(ex);
+				return false;
 			}
 
 			// Callbacks are copied under the lock and invoked outside it, so a callback may add or
