@@ -10,19 +10,19 @@ using System.Diagnostics;
 public abstract class BoostedTopicTracer : TopicTracer
 {
     /// <summary>
-    /// Combined with each message level as boost minus level, so a larger boost raises the
+    /// Combined with each message level as boost plus level, so a larger boost raises the
     /// effective level of every message from this tracer by the same amount.
     /// </summary>
     public abstract int get_boost_level();
 
     /// <summary>
-    /// Returns the boost minus the message level, clamped to the range -1 to 100. With boost 50 and
-    /// level 20 the result is 30. With boost 0 and level 60 it would be -60 and becomes -1. With
-    /// boost 150 and level 10 it would be 140 and becomes 100.
+    /// Returns the boost plus the message level, clamped to the range -1 to 100. With boost 50 and
+    /// level 20 the result is 70. With boost -70 and level 10 it would be -60 and becomes -1. With
+    /// boost 150 and level 10 it would be 160 and becomes 100.
     /// </summary>
     private int get_boosted_level(int level)
     {
-        int boosted = get_boost_level() - level;
+        int boosted = get_boost_level() + level;
         if (boosted < -1)
             return -1;
         else if (boosted > 100)

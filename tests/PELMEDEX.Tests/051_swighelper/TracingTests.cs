@@ -20,7 +20,7 @@ namespace PELMEDEX.Tests.Swighelper
     {
         readonly int hdl = I3Trace.initialize_topic("Swig.Boosted");
         public override int get_handle() { return hdl; }
-        public override int get_boost_level() { return 70; }
+        public override int get_boost_level() { return 30; }
     }
 
     [Collection("Trace")]
@@ -108,7 +108,7 @@ namespace PELMEDEX.Tests.Swighelper
         }
 
         [Fact]
-        public void BoostedTracerUsesBoostMinusLevel()
+        public void BoostedTracerUsesBoostPlusLevel()
         {
             var b = new Boosted();
             b.error("boosted error");
