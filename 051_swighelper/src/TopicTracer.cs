@@ -480,14 +480,14 @@ public abstract class TopicTracer
         int handle = get_handle();
         if (I3Trace.should_trace(handle, I3Trace.TraceLevel_Error))
         {
-            // With an empty format string, the expanded exception text is the only data item.
+            // The expanded exception text is the only data item and is rendered through "{0}".
             object[] tracingVariables = new object[] { Impl.GetExceptionMessage(exception) };
             StackFrame callStack = new StackFrame(1, true);
             I3Trace.wrap_error(handle,
                                Impl.GetTraceFunctionNameFromStackFrame(callStack),
                                (callStack == null) ? string.Empty : callStack.GetFileName(),
                                (callStack == null) ? 0 : callStack.GetFileLineNumber(),
-                               string.Empty, tracingVariables);
+                               "{0}", tracingVariables);
         }
     }
 
@@ -505,7 +505,7 @@ public abstract class TopicTracer
                                Impl.GetTraceFunctionNameFromStackFrame(callStack),
                                (callStack == null) ? string.Empty : callStack.GetFileName(),
                                (callStack == null) ? 0 : callStack.GetFileLineNumber(),
-                               string.Empty, tracingVariables);
+                               "{0}", tracingVariables);
         }
     }
 
