@@ -81,7 +81,18 @@ namespace PELMEDEX.ThinClient
             }
             if (m_SubscriptionFile != null)
             {
-                File.Delete(m_SubscriptionFile);
+                try
+                {
+                    File.Delete(m_SubscriptionFile);
+                }
+                catch (IOException)
+                {
+                    // the stream may still hold the file open during finalization
+                    if (disposing)
+                    {
+                        throw;
+                    }
+                }
                 m_SubscriptionFile = null;
             }
         }
