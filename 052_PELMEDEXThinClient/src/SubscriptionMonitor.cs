@@ -178,7 +178,10 @@ namespace PELMEDEX.ThinClient
         public EventSubscription[] GetCurrentSubscribers(Guid EventID)
         {
             ArrayList	t_List = GetSubscriberList(EventID);
-            return (EventSubscription[])t_List.ToArray(typeof(EventSubscription));
+            lock (t_List)
+            {
+                return (EventSubscription[])t_List.ToArray(typeof(EventSubscription));
+            }
         }
         
         /// <summary>
@@ -222,6 +225,8 @@ namespace PELMEDEX.ThinClient
             
             // find this entry and remove it
             ArrayList	t_List		= GetSubscriberList(Subscriber.EventID);
+            lock (t_List)
+            {
             for (int i = 0; i < t_List.Count; i++)
             {
                 EventSubscription	t_Sub = (EventSubscription)(t_List[i]);
@@ -231,6 +236,7 @@ namespace PELMEDEX.ThinClient
                     t_Removed = true;
                     break;
                 }
+            }
             }
 
             return t_Removed;
@@ -252,6 +258,8 @@ namespace PELMEDEX.ThinClient
                         
                         // add it if it's not already there
                         bool t_IsFound = false;
+                        lock (t_List)
+                        {
                         foreach (object t_TestSub in t_List)
                         {
                             EventSubscription t_TestSubscription = t_TestSub as EventSubscription;
@@ -267,8 +275,12 @@ namespace PELMEDEX.ThinClient
                         }
                         if (t_IsFound == false)
                         {
-                            TraceTopics.RemotingEvents.status("Adding event subscription '{}'.", t_Sub.SubscriptionID);
                             t_List.Add(t_Sub);
+                        }
+                        }
+                        if (t_IsFound == false)
+                        {
+                            TraceTopics.RemotingEvents.status("Adding event subscription '{}'.", t_Sub.SubscriptionID);
 
                             // notify the publisher of the new target
                             try
