@@ -86,8 +86,11 @@ namespace PELMEDEX.ThinFax.MainForm
 		public override object Clone()
 		{
 			// The base clone comes from Create, so the cast succeeds; the three fields above are
-			// not set on the copy here.
+			// copied onto it here.
 			AnnDatestampObject ob = base.Clone() as AnnDatestampObject;
+			ob._dateTime = _dateTime;
+			ob._format = _format;
+			ob._defaultFont = _defaultFont;
 
 			return (ob);
 		}
