@@ -3162,9 +3162,9 @@ namespace PELMEDEX.ThinFax.MainForm
         private void UpdatePageInfo()
         {
             FaxViewPage viewPage = _pageList.SelectedItem as FaxViewPage;
-            // A page must be selected when this runs. The invert action calls it without checking
-            // for a selected page.
-            if (viewPage.PageAttributes != null)
+            // Nothing is changed when no page is selected. The invert action calls it without
+            // checking for a selected page.
+            if (viewPage != null && viewPage.PageAttributes != null)
             {
                 viewPage.PageAttributes.ColorScheme =
                     _invertAction.Checked ? FaxColorScheme.Inverted : FaxColorScheme.Normal;
