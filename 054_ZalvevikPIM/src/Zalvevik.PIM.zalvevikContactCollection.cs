@@ -110,9 +110,9 @@ namespace Zalvevik.PIM
         {
             // local vars
             int nIndex;
-            // The declaration states iso-8859-1, but WriteXMLFile writes UTF-8 bytes, so the
-            // file's bytes and its declared encoding differ for non-ASCII text.
-            string strXML = "<?xml version=\"1.0\" encoding=\"iso-8859-1\" ?>" + "<zalvevikContactXML>" + "\r\n" + "<VER>1</VER>" + "\r\n";
+            // The declaration states utf-8, matching the UTF-8 bytes that WriteXMLFile writes,
+            // so the file's bytes and its declared encoding agree for non-ASCII text.
+            string strXML = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" + "<zalvevikContactXML>" + "\r\n" + "<VER>1</VER>" + "\r\n";
 
 
             // iterate through
