@@ -222,9 +222,8 @@ namespace Zalvevik.PIM
 		{
 			int i;
 			string strXML;
-			// The declaration names iso-8859-1, but WriteXMLFile writes these characters as UTF-8
-			// with a byte order mark.
-			strXML = "<?xml version=\"1.0\" encoding=\"iso-8859-1\" ?>";
+			// The declaration names utf-8, matching how WriteXMLFile writes these characters.
+			strXML = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>";
 			strXML = strXML + "<zalvevikAppointmentItemXML>\r\n";
 			strXML = strXML + "<VER>1</VER>\r\n";
 
