@@ -262,6 +262,8 @@ namespace Zalvevik.PIM
 		}
 	#endregion
 	#region Functions
+		private static readonly Random s_rndEntryID = new Random();
+
 		/// <summary>Sets all default values for appointment item.</summary>
 		[Localizable(true), EditorBrowsable(EditorBrowsableState.Never),
 		Browsable(false), Bindable(false), 
@@ -326,9 +328,9 @@ namespace Zalvevik.PIM
 			// The parts are not padded, so the length varies. For example, letters "KQB", number
 			// 417, letter "D", second 5 and millisecond 32 give "KQB417D532".
 			DateTime date = DateTime.Now;
-			// A new Random is made on each call. Items created in quick succession can therefore
-			// repeat the random part, and only the time digits may differ.
-			Random rnd = new Random();
+			// One Random is shared by all calls, so items created in quick succession still get
+			// different random parts.
+			Random rnd = s_rndEntryID;
 			string strVal = string.Empty;
 
 			strVal += (char)rnd.Next(65, 90);
@@ -365,7 +367,8 @@ namespace Zalvevik.PIM
 		}
 
 		/// <summary>
-		/// Returns the value of the first line holding the item. "ITEM:value" is preferred.
+		/// Returns the value of the first line holding the item, searching from BEGIN:VEVENT when
+		/// present. "ITEM:value" is preferred.
 		/// Otherwise "ITEM;params:value" is used, and the value is what follows the first colon. A
 		/// missing item returns an empty string.
 		/// </summary>
@@ -378,12 +381,13 @@ namespace Zalvevik.PIM
 			string strRet1 = "";
 			string strRet2 = "";
 
+			int nEventPos = Math.Max(0, strText.IndexOf("BEGIN:VEVENT"));
 			// Check first for property and value in one line
-			nPos = strText.IndexOf(strItem + ":");
+			nPos = strText.IndexOf(strItem + ":", nEventPos);
 			// If not found then check for property and subproperties that need to be parsed
 			if (nPos < 0) 
 			{ 
-				nPos = strText.IndexOf(strItem + ";"); 
+				nPos = strText.IndexOf(strItem + ";", nEventPos); 
 				bMulti = true;
 			}
 			if (nPos >= 0)
