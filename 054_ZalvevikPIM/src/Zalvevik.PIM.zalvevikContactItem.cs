@@ -787,10 +787,9 @@ namespace Zalvevik.PIM
                 // build the node
                 strXMLString += "<" + "CONTACT" + ">" + "\r\n";
 
-                // Values are concatenated without escaping, so text containing < or & produces XML
-                // that cannot be read back.
+                // Text values are escaped, so text containing < or & reads back as written.
                 if (this.Address.Length > 0)
-                    strXMLString += "<Address>" + this.Address + "</Address>" + "\r\n";
+                    strXMLString += "<Address>" + System.Security.SecurityElement.Escape(this.Address) + "</Address>" + "\r\n";
 
                 // Empty colors are omitted, so reading the XML back leaves them at the Color.Empty
                 // default.
@@ -801,34 +800,34 @@ namespace Zalvevik.PIM
                     strXMLString += "<BackColorTo>" + Zalvevik.Conversion.zalvevikConvert.ColorToString(this.BackColorTo) + "</BackColorTo>" + "\r\n";
 
                 if (this.Body.Length > 0)
-                    strXMLString += "<Body>" + this.Body + "</Body>" + "\r\n";
+                    strXMLString += "<Body>" + System.Security.SecurityElement.Escape(this.Body) + "</Body>" + "\r\n";
 
                 if (this.Cargo.Length > 0)
-                    strXMLString += "<Cargo>" + this.Cargo + "</Cargo>" + "\r\n";
+                    strXMLString += "<Cargo>" + System.Security.SecurityElement.Escape(this.Cargo) + "</Cargo>" + "\r\n";
 
                 if (this.City.Length > 0)
-                    strXMLString += "<City>" + this.City + "</City>" + "\r\n";
+                    strXMLString += "<City>" + System.Security.SecurityElement.Escape(this.City) + "</City>" + "\r\n";
 
                 if (this.CompanyName.Length > 0)
-                    strXMLString += "<CompanyName>" + this.CompanyName + "</CompanyName>" + "\r\n";
+                    strXMLString += "<CompanyName>" + System.Security.SecurityElement.Escape(this.CompanyName) + "</CompanyName>" + "\r\n";
 
                 if (this.Country.Length > 0)
-                    strXMLString += "<Country>" + this.Country + "</Country>" + "\r\n";
+                    strXMLString += "<Country>" + System.Security.SecurityElement.Escape(this.Country) + "</Country>" + "\r\n";
 
                 if (this.Data != 0)
                     strXMLString += "<Data>" + this.Data.ToString() + "</Data>" + "\r\n";
 
                 if (this.EntryID.Length > 0)
-                    strXMLString += "<EntryID>" + this.EntryID + "</EntryID>" + "\r\n";
+                    strXMLString += "<EntryID>" + System.Security.SecurityElement.Escape(this.EntryID) + "</EntryID>" + "\r\n";
 
                 if (this.Email.Length > 0)
-                    strXMLString += "<Email>" + this.Email + "</Email>" + "\r\n";
+                    strXMLString += "<Email>" + System.Security.SecurityElement.Escape(this.Email) + "</Email>" + "\r\n";
 
                 if (this.FaxNumber.Length > 0)
-                    strXMLString += "<FaxNumber>" + this.FaxNumber + "</FaxNumber>" + "\r\n";
+                    strXMLString += "<FaxNumber>" + System.Security.SecurityElement.Escape(this.FaxNumber) + "</FaxNumber>" + "\r\n";
 
                 if (this.FirstName.Length > 0)
-                    strXMLString += "<FirstName>" + this.FirstName + "</FirstName>" + "\r\n";
+                    strXMLString += "<FirstName>" + System.Security.SecurityElement.Escape(this.FirstName) + "</FirstName>" + "\r\n";
 
                 if (this.ForeColor != Color.Empty)
                     strXMLString += "<ForeColor>" + Zalvevik.Conversion.zalvevikConvert.ColorToString(this.ForeColor) + "</ForeColor>" + "\r\n";
@@ -837,25 +836,25 @@ namespace Zalvevik.PIM
                     strXMLString += "<Image>" + this.Image.ToString() + "</Image>" + "\r\n";
 
                 if (this.LastName.Length > 0)
-                    strXMLString += "<LastName>" + this.LastName + "</LastName>" + "\r\n";
+                    strXMLString += "<LastName>" + System.Security.SecurityElement.Escape(this.LastName) + "</LastName>" + "\r\n";
 
                 if (this.PostalCode.Length > 0)
-                    strXMLString += "<PostalCode>" + this.PostalCode + "</PostalCode>" + "\r\n";
+                    strXMLString += "<PostalCode>" + System.Security.SecurityElement.Escape(this.PostalCode) + "</PostalCode>" + "\r\n";
 
                 if (this.RecordID != 0)
                     strXMLString += "<RecordID>" + this.RecordID.ToString() + "</RecordID>" + "\r\n";
 
                 if (this.State.Length > 0)
-                    strXMLString += "<State>" + this.State + "</State>" + "\r\n";
+                    strXMLString += "<State>" + System.Security.SecurityElement.Escape(this.State) + "</State>" + "\r\n";
 
                 if (this.Subject.Length > 0)
-                    strXMLString += "<Subject>" + this.Subject + "</Subject>" + "\r\n";
+                    strXMLString += "<Subject>" + System.Security.SecurityElement.Escape(this.Subject) + "</Subject>" + "\r\n";
 
                 if (this.TelephoneNumber.Length > 0)
-                    strXMLString += "<TelephoneNumber>" + this.TelephoneNumber + "</TelephoneNumber>" + "\r\n";
+                    strXMLString += "<TelephoneNumber>" + System.Security.SecurityElement.Escape(this.TelephoneNumber) + "</TelephoneNumber>" + "\r\n";
 
                 if (this.Title.Length > 0)
-                    strXMLString += "<Title>" + this.Title + "</Title>" + "\r\n";
+                    strXMLString += "<Title>" + System.Security.SecurityElement.Escape(this.Title) + "</Title>" + "\r\n";
 
                 // end the node
                 strXMLString += "</" + "CONTACT" + ">" + "\r\n";

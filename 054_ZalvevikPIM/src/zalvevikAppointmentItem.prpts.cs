@@ -892,14 +892,14 @@ namespace Zalvevik.PIM
 			if (AllDayEvent) { strRet += "<AllDayEvent>" + AllDayEvent.ToString() + "</AllDayEvent>\r\n"; }
 			if (BackColor != Color.Empty) { strRet += "<BackColor>" + zalvevikConvert.ColorToString(BackColor) + "</BackColor>\r\n"; }
 			if (BackColorTo != Color.Empty) { strRet += "<BackColorTo>" + zalvevikConvert.ColorToString(BackColorTo) + "</BackColorTo>\r\n"; }
-			if (Body.Length > 0) { strRet += "<Body>" + Body + "</Body>\r\n"; }
+			if (Body.Length > 0) { strRet += "<Body>" + System.Security.SecurityElement.Escape(Body) + "</Body>\r\n"; }
 			if (BorderColor != Color.Empty) { strRet += "<BorderColor>" + zalvevikConvert.ColorToString(BorderColor) + "</BorderColor>\r\n"; }
 			// A border type of zalvevikSunken3D is treated as the default and is left out.
 			if (BorderType != enumBorderType.zalvevikSunken3D) { strRet += "<BorderType>" + BorderType.ToString() + "</BorderType>\r\n"; }
-			if (Cargo.Length > 0) { strRet += "<Cargo>" + Cargo + "</Cargo>\r\n"; }
-			if (ContactID.Length > 0) { strRet += "<ContactID>" + ContactID + "</ContactID>\r\n"; }
+			if (Cargo.Length > 0) { strRet += "<Cargo>" + System.Security.SecurityElement.Escape(Cargo) + "</Cargo>\r\n"; }
+			if (ContactID.Length > 0) { strRet += "<ContactID>" + System.Security.SecurityElement.Escape(ContactID) + "</ContactID>\r\n"; }
 			if (Data != 0) { strRet += "<Data>" + Data.ToString() + "</Data>\r\n"; }
-			if (EntryID.Length > 0) { strRet += "<EntryID>" + EntryID + "</EntryID>\r\n"; }
+			if (EntryID.Length > 0) { strRet += "<EntryID>" + System.Security.SecurityElement.Escape(EntryID) + "</EntryID>\r\n"; }
 			if (FillType != enumFillType.zalvevikFillDefault) { strRet += "<FillType>" + FillType.ToString() + "</FillType>\r\n"; }
 			if (Font != null) { strRet += "<Font>" + zalvevikConvert.FontToString(Font) + "</Font>\r\n"; }
 			if (Font2 != null) { strRet += "<Font2>" + zalvevikConvert.FontToString(Font2) + "</Font2>\r\n"; }
@@ -909,8 +909,8 @@ namespace Zalvevik.PIM
 			if (Image2 != -1) { strRet += "<Image2>" + Image2.ToString() + "</Image2>\r\n"; }
 			if (Image3 != -1) { strRet += "<Image3>" + Image3.ToString() + "</Image3>\r\n"; }
 			if (IsRecurring) { strRet += "<IsRecurring>" + IsRecurring.ToString() + "</IsRecurring>\r\n"; }
-			if (Location.Length > 0) { strRet += "<Location>" + Location + "</Location>\r\n"; }
-			if (LocationID.Length > 0) { strRet += "<LocationID>" + LocationID + "</LocationID>\r\n"; }
+			if (Location.Length > 0) { strRet += "<Location>" + System.Security.SecurityElement.Escape(Location) + "</Location>\r\n"; }
+			if (LocationID.Length > 0) { strRet += "<LocationID>" + System.Security.SecurityElement.Escape(LocationID) + "</LocationID>\r\n"; }
 			if (Locked) { strRet += "<Locked>" + Locked.ToString() + "</Locked>\r\n"; }
 			// A zero limit is omitted. The reader then keeps zero, which disables that limit.
 			if (MaxTime.TotalSeconds > 0) { strRet += "<MaxTime>" + MaxTime.ToString() + "</MaxTime>\r\n"; }
@@ -921,11 +921,11 @@ namespace Zalvevik.PIM
 			if (ReminderPlaySound) { strRet += "<ReminderPlaySound>" + ReminderPlaySound.ToString() + "</ReminderPlaySound>\r\n"; }
 			if (ReminderSet) { strRet += "<ReminderSet>" + ReminderSet.ToString() + "</ReminderSet>\r\n"; }
 			if (ReminderSetEnd) { strRet += "<ReminderSetEnd>" + ReminderSetEnd.ToString() + "</ReminderSetEnd>\r\n"; }
-			if (ReminderSoundFile.Length > 0) { strRet += "<ReminderSoundFile>" + ReminderSoundFile + "</ReminderSoundFile>\r\n"; }
+			if (ReminderSoundFile.Length > 0) { strRet += "<ReminderSoundFile>" + System.Security.SecurityElement.Escape(ReminderSoundFile) + "</ReminderSoundFile>\r\n"; }
 			if (Style != -1) { strRet += "<Style>" + Style.ToString() + "</Style>\r\n"; }
 			if (TaskBarColor != Color.Empty) { strRet += "<TaskBarColor>" + zalvevikConvert.ColorToString(TaskBarColor) + "</TaskBarColor>\r\n"; }
-			if (TaskID.Length > 0) { strRet += "<TaskID>" + TaskID + "</TaskID>\r\n"; }
-			if (Text.Length > 0) { strRet += "<Text>" + Text + "</Text>\r\n"; }
+			if (TaskID.Length > 0) { strRet += "<TaskID>" + System.Security.SecurityElement.Escape(TaskID) + "</TaskID>\r\n"; }
+			if (Text.Length > 0) { strRet += "<Text>" + System.Security.SecurityElement.Escape(Text) + "</Text>\r\n"; }
 
 			return strRet;
 		}//Close BOX method XMLProperties

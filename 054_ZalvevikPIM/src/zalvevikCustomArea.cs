@@ -409,7 +409,7 @@ namespace Zalvevik.PIM
 					strXML += "<BackColorTo>" + zalvevikConvert.ColorToString(this.BackColorTo) + "</BackColorTo>\r\n";
 
 				if(this.ContactID.Length > 0)
-					strXML += "<ContactID>" + this.ContactID + "</ContactID>\r\n";
+					strXML += "<ContactID>" + System.Security.SecurityElement.Escape(this.ContactID) + "</ContactID>\r\n";
 
 				if(this.Daily != false)
 					strXML += "<Daily>" + this.Daily.ToString() + "</Daily>\r\n";
@@ -421,10 +421,10 @@ namespace Zalvevik.PIM
 					strXML += "<FillType>" + this.FillType.ToString() + "</FillType>\r\n";
 
 				if(this.LocationID.Length > 0)
-					strXML += "<LocationID>" + this.LocationID + "</LocationID>\r\n";
+					strXML += "<LocationID>" + System.Security.SecurityElement.Escape(this.LocationID) + "</LocationID>\r\n";
 			
 				if(this.TaskID.Length > 0)
-					strXML += "<TaskID>" + this.TaskID + "</TaskID>\r\n";
+					strXML += "<TaskID>" + System.Security.SecurityElement.Escape(this.TaskID) + "</TaskID>\r\n";
 
 				strXML += "</CUSTOMAREA>\r\n";
 

@@ -552,8 +552,8 @@ namespace Zalvevik.PIM
 			{
 			}
 			// Writes only the fields that differ from their defaults, in the element names the XML
-			// constructor reads. The text is inserted without escaping, so a "<" or "&" in a
-			// string field produces invalid XML.
+			// constructor reads. The text is escaped, so a "<" or "&" in a string field reads
+			// back as written.
 			get
 			{
 				string str;
@@ -563,9 +563,9 @@ namespace Zalvevik.PIM
 
 				if( BackColor != System.Drawing.Color.Empty ) str = str + "<BackColor>" + Zalvevik.Conversion.zalvevikConvert.ColorToString( BackColor ) + "</BackColor>\r\n";
 				if( BackColorTo != System.Drawing.Color.Empty ) str = str + "<BackColorTo>" + Zalvevik.Conversion.zalvevikConvert.ColorToString( BackColorTo ) + "</BackColorTo>\r\n";
-				if( Body.Length > 0 ) str = str + "<Body>" + Body + "</Body>\r\n";
-				if( Cargo.Length > 0 ) str = str + "<Cargo>" + Cargo + "</Cargo>\r\n";
-				if( Categories.Length > 0 ) str = str + "<Categories>" + Categories + "</Categories>\r\n";
+				if( Body.Length > 0 ) str = str + "<Body>" + System.Security.SecurityElement.Escape( Body ) + "</Body>\r\n";
+				if( Cargo.Length > 0 ) str = str + "<Cargo>" + System.Security.SecurityElement.Escape( Cargo ) + "</Cargo>\r\n";
+				if( Categories.Length > 0 ) str = str + "<Categories>" + System.Security.SecurityElement.Escape( Categories ) + "</Categories>\r\n";
 				if( Complete ) str = str + "<Complete>" + Complete.ToString() + "</Complete>\r\n";
 				if( Data != 0 ) str = str + "<Data>" + Data.ToString() + "</Data>\r\n";
 
@@ -574,16 +574,16 @@ namespace Zalvevik.PIM
 				// 1).
 				if( dtDate.Year > 10 )
 					str = str + "<DueDate>" + Zalvevik.Conversion.zalvevikConvert.DateToXML( DueDate ) + "</DueDate>\r\n";
-				if( EntryID.Length > 0 ) str = str + "<EntryID>" + EntryID + "</EntryID>\r\n";
+				if( EntryID.Length > 0 ) str = str + "<EntryID>" + System.Security.SecurityElement.Escape( EntryID ) + "</EntryID>\r\n";
 				if( ForeColor != System.Drawing.Color.Empty ) str = str + "<ForeColor>" + Zalvevik.Conversion.zalvevikConvert.ColorToString( ForeColor ) + "</ForeColor>\r\n";
 				if( Image != -1 ) str = str + "<Image>" + Image.ToString() + "</Image>\r\n";
-				if( Owner.Length > 0 ) str = str + "<Owner>" + Owner + "</Owner>\r\n";
+				if( Owner.Length > 0 ) str = str + "<Owner>" + System.Security.SecurityElement.Escape( Owner ) + "</Owner>\r\n";
 				if( PercentComplete > 0 ) str = str + "<PercentComplete>" + PercentComplete.ToString() + "</PercentComplete>\r\n";
 				if( RecordID != 0 ) str = str + "<RecordID>" + RecordID.ToString() + "</RecordID>\r\n";
 				if( StartDate.Year > 10 ) str = str + "<StartDate>" + Zalvevik.Conversion.zalvevikConvert.DateToXML( StartDate ) + "</StartDate>\r\n";
 				// Status is written by its enum name, which the reader matches by exact name.
 				if( Status != enumStatus.NotStarted ) str = str + "<Status>" + Status.ToString() + "</Status>\r\n";
-				if( Subject.Length > 0 ) str = str + "<Subject>" + Subject + "</Subject>\r\n";
+				if( Subject.Length > 0 ) str = str + "<Subject>" + System.Security.SecurityElement.Escape( Subject ) + "</Subject>\r\n";
 
 				str = str + "</TASK>\r\n";
 				return ( str );
