@@ -114,9 +114,8 @@ namespace Zalvevik.PIM
 			for(nIndex = 0; nIndex < nCount; nIndex++)
 			{
 				node = xmlNodes[nIndex];
-				// Names are upper-cased here so ReadXMLNodeData can match its upper-case keys;
-				// SetXMLValues passes names unchanged, so there only nodes already named in upper
-				// case are recognised.
+				// Names are upper-cased here, as in SetXMLValues, so ReadXMLNodeData can match its
+				// upper-case keys.
 				strName = node.Name.ToUpper();
 				strValue = node.InnerText;
 		
@@ -148,7 +147,7 @@ namespace Zalvevik.PIM
 			for(nIndex = 0; nIndex < nCount; nIndex++)
 			{
 				node = xmlNodes[nIndex];
-				strName = node.Name;
+				strName = node.Name.ToUpper();
 				strValue = node.InnerText;
 		
 				ReadXMLNodeData(strName, strValue, node);
