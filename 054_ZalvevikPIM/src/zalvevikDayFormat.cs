@@ -460,7 +460,7 @@ namespace Zalvevik.PIM
 				// not be null when this is read. SetDefaults makes them empty, but their setters
 				// accept null.
 				if( ContactID.Length > 0 )
-					strXML +=	"<ContactID>" + ContactID + "</ContactID>\r\n";
+					strXML +=	"<ContactID>" + System.Security.SecurityElement.Escape( ContactID ) + "</ContactID>\r\n";
 				// Enabled is written only when false, because true is the default.
 				if( !Enabled )
 					strXML +=	"<Enabled>" + Enabled.ToString() + "</Enabled>\r\n";
@@ -473,11 +473,11 @@ namespace Zalvevik.PIM
 				if( Image != -1 )
 					strXML +=	"<Image>" + Image.ToString() + "</Image>\r\n";
 				if( LocationID.Length > 0 )
-					strXML +=	"<LocationID>" + LocationID + "</LocationID>\r\n";
+					strXML +=	"<LocationID>" + System.Security.SecurityElement.Escape( LocationID ) + "</LocationID>\r\n";
 				if( TaskID.Length > 0 )
-					strXML +=	"<TaskID>" + TaskID + "</TaskID>\r\n";
+					strXML +=	"<TaskID>" + System.Security.SecurityElement.Escape( TaskID ) + "</TaskID>\r\n";
 				if( Text.Length > 0 )
-					strXML +=	"<Text>" + Text + "</Text>\r\n";
+					strXML +=	"<Text>" + System.Security.SecurityElement.Escape( Text ) + "</Text>\r\n";
 				strXML +=	"</DAYFORMAT>\r\n";
 
 				return strXML;
