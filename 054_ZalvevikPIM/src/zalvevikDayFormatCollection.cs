@@ -60,9 +60,8 @@ namespace Zalvevik.PIM
 		public string XMLString()
 		{
 			int nIndex, nCount;
-			// The header declares iso-8859-1 while WriteXMLFile encodes the text as UTF-8 with a
-			// byte-order mark.
-			string strXML = "<?xml version=\"1.0\" encoding=\"" + "iso-8859-1" + "\" ?><zalvevikDayFormatItemXML>\r\n";
+			// The header declares utf-8, matching the encoding WriteXMLFile uses for the text.
+			string strXML = "<?xml version=\"1.0\" encoding=\"" + "utf-8" + "\" ?><zalvevikDayFormatItemXML>\r\n";
 			strXML += "<VER>1</VER>\r\n";
 
 			nCount = List.Count;

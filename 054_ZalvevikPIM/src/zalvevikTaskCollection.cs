@@ -87,7 +87,7 @@ namespace Zalvevik.PIM
 		public string XMLString()
 		{
 			int nIndex;
-			string strXML = "<?xml version=\"1.0\" encoding=\"" + "iso-8859-1" + "\" ?><zalvevikTaskXML>\r\n";
+			string strXML = "<?xml version=\"1.0\" encoding=\"" + "utf-8" + "\" ?><zalvevikTaskXML>\r\n";
 			strXML += "<VER>1</VER>\r\n";
 
 			for(nIndex = 0; nIndex < List.Count; nIndex++)
