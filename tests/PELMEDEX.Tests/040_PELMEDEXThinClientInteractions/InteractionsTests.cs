@@ -36,7 +36,7 @@ namespace PELMEDEX.Tests.Interactions
 
     /// <summary>Runs 040 as the main client does: alice logged on through ConnManager to the stand-in server (a copy of the default data file).</summary>
     [Collection("Trace")]
-    public class InteractionsTests : IDisposable
+    public partial class InteractionsTests : IDisposable
     {
         readonly IServiceLocator _before = ServiceLocator.Current;
 
