@@ -258,6 +258,32 @@ namespace PELMEDEX.Tests.Interactions
             }
         }
 
+        [Fact] // job 4: with Mute on Transfer, a second consult call mutes the caller again, as the first did
+        public void SecondConsultCallMutesTheCallerAgain()
+        {
+            StandInServer.Instance.SetSetting("alice", UserSettings.MUTE_ON_TRANSFER, "Yes");
+            try
+            {
+                string mute = null;
+                Assert.True(Until(() => ConnManager.UserSettings.UserSettingsGetValue(UserSettings.MUTE_ON_TRANSFER, out mute) && mute == "Yes"));
+                ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Max Mute");
+                StandInServer.Instance.Pickup(call.Id, "alice");
+                var mgr = PELMEDEX.IceLib.Interactions.InteractionsManager.GetInstance(ConnManager.IceLibSession);
+                using (var t = new TransferActions(mgr.CreateInteraction(new PELMEDEX.IceLib.Interactions.InteractionId(call.Id.ToString())), "System Queue:alice"))
+                {
+                    t.MakeConsultCall("1002");
+                    Assert.True(Until(() => t.ConsultInteraction != null && call.Muted));
+                    t.DisconnectConsultCall();
+                    Assert.True(Until(() => !call.Muted));
+                    t.MakeConsultCall("1002");
+                    Assert.True(Until(() => t.ConsultInteraction != null));
+                    Assert.True(Until(() => call.Muted));
+                    t.DisconnectConsultCall();
+                }
+            }
+            finally { StandInServer.Instance.SetSetting("alice", UserSettings.MUTE_ON_TRANSFER, null); }
+        }
+
         [Fact] // job 5: the dial pad service sends the digits to the connected call and stops when it ends
         public void DialPadServicePlaysDigitsOnTheConnectedCall()
         {
@@ -366,6 +392,24 @@ namespace PELMEDEX.Tests.Interactions
                 Assert.Equal("a|b", popped[0]["Note"]);
                 Assert.Equal("Kim Kay", popped[0]["Eic_RemoteName"]);
                 Assert.Single(popped);
+            }
+            finally { monitor.Stop(); service.Remove(pop); }
+        }
+
+        [Fact] // job 9: pop data naming an attribute twice (in any case) still pops, with the last value given
+        public void ScreenPopDataWithARepeatedNameStillPops()
+        {
+            var popped = new List<IDictionary<string, string>>();
+            var pop = new NamedPop { Name = "Twice", Popped = popped };
+            var service = Services.Instance.GetInstance<PELMEDEX.InteractionClient.AddIn.IScreenPopService>();
+            service.Add(pop);
+            var monitor = Services.Instance.GetInstance<IScreenPopMonitor>();
+            monitor.Start();
+            try
+            {
+                Incoming(InteractionKind.Call, "User:alice", "Ray Repeat", "Eic_ScreenPopName", "Twice", "Eic_ScreenPopData", "Account=42|account=43");
+                Assert.True(Until(() => { lock (popped) return popped.Count > 0; }));
+                Assert.Equal("43", popped[0]["Account"]);
             }
             finally { monitor.Stop(); service.Remove(pop); }
         }
