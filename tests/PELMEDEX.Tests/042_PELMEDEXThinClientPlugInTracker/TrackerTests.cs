@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,8 @@ using PELMEDEX.ThinClient.Desktop;
 using PELMEDEX.ThinClient.Directory;
 using PELMEDEX.ThinClient.PlugIn.Tracker;
 using PELMEDEX.ThinClient.Plugins;
+using PELMEDEX.Client.Common.UI;
+using PELMEDEX.Common.UI.CustomControls.WizardTemplate;
 using Xunit;
 
 namespace PELMEDEX.Tests.Tracker
@@ -120,6 +123,74 @@ namespace PELMEDEX.Tests.Tracker
         }
 
         [Fact]
+        public void AddOrganizationWizardOffersFinishOnceTheOrganizationIsAdded()
+        {
+            var wizard = new AddOrganizationWizardForm("Finish Co");
+            wizard.Show();
+            for (int i = 0; i < 10 && !(wizard.CurrentPage is AddOrgCompletePage); i++) { var before = wizard.CurrentPage; wizard.GotoNextPage(); Until(() => wizard.CurrentPage != before); }
+            var finish = (Button)typeof(WizardSheet).GetField("m_Finish", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            Assert.True(Until(() => wizard.OrganizationAdded && finish.Enabled));
+            wizard.Close();
+        }
+
+        [Fact]
+        public void AddOrganizationWizardKeepsABusinessPhoneWithoutExtension()
+        {
+            using (var wizard = new AddOrganizationWizardForm("Phone Co"))
+            {
+                var page = wizard.Pages.OfType<AddOrgDefaultInfoPage>().Single();
+                ((PhoneNumberFormat)Field(page, "_phoneNumberFormat")).PhoneNumberText = "3175550142";
+                page.OnWizardNext(new WizardPageEventArgs(null));
+                Assert.NotNull(wizard.BusinessPhone);
+                Assert.False(string.IsNullOrEmpty(wizard.BusinessPhone.Value));
+            }
+        }
+
+        [Fact]
+        public void AddressEditLeftBlankKeepsTheStoredAddress()
+        {
+            var address = new PELMEDEX.ThinClient.PlugIn.Tracker.Address { StreetAddress = "1 Market Street", City = "Springfield" };
+            var form = new AddressPropertiesForm(new Collection<AddressType> { TrackerPlugIn.GetAddressType(1) }, address);
+            ((TextBox)Field(form, "_StreetAddressTextBox")).Text = "";
+            ((TextBox)Field(form, "_CityTextBox")).Text = "";
+            Call(typeof(AddressPropertiesForm), form, "_OkButton_Click", form, EventArgs.Empty);
+            Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            Assert.Equal("1 Market Street", address.StreetAddress);
+            Assert.Equal("Springfield", address.City);
+        }
+
+        [Fact]
+        public void AttributeListLoadsAgainAfterReset()
+        {
+            var list = new AttributeListControl(AppliesToTypes.Individual);
+            var views = TrackerPlugIn.TrackerUser.GetIndividualDetails("3").IndividualTrackerAttributeViews;
+            list.AddAttributes(views);
+            Assert.True(list.Reset());
+            list.AddAttributes(views);
+            Assert.False(list.IsDirty);
+        }
+
+        [Fact]
+        public void PickersShowTheNewlyChosenEntryWhenResolvedAgain()
+        {
+            var contacts = new IndividualSelectorToolstrip();
+            var carla = TrackerPlugIn.FindTrackerContact(new SearchIndividualsFilter { LastName = "Customer", Active = ActiveType.Active, Private = PrivateType.Public }).Single();
+            var dan = TrackerPlugIn.FindTrackerContact(new SearchIndividualsFilter { LastName = "Dealer", Active = ActiveType.Active, Private = PrivateType.Public }).Single();
+            contacts.Resolve(carla);
+            contacts.Resolve(dan);
+            Assert.True(contacts.IsResolved);
+            Assert.Contains("Dealer", contacts.Text);
+            Assert.Same(dan, contacts.Individual);
+
+            var organizations = new OrganizationSelectorToolstrip();
+            var found = TrackerPlugIn.TrackerSearch.SearchOrganizations(new SearchOrganizationsFilter { Active = ActiveType.Active });
+            organizations.Resolve(found.Single(o => o.Name == "Acme Supplies"));
+            organizations.Resolve(found.Single(o => o.Name == "Northwind Traders"));
+            Assert.True(organizations.IsResolved);
+            Assert.Equal("Northwind Traders", organizations.Text);
+        }
+
+        [Fact]
         public void TrackerDirectoryContactsGetTheTrackerTabs()
         {
             string xml = "<rows><row Type=\"Address\" IndivID=\"3\" StreetAddress=\"1 Market Street\" City=\"Springfield\" TypeID=\"1\" IsDefault=\"True\" AddrInstID=\"1\" />"
@@ -135,6 +206,18 @@ namespace PELMEDEX.Tests.Tracker
             Assert.Equal(3, manager.Tabs.Count);
             Assert.Equal("1 Market Street", TrackerContactProperties.IndividualAddresses.Single().StreetAddress);
             Assert.Equal("3175550123", TrackerContactProperties.IndividualInteractionAddresses.Single().Value);
+        }
+
+        [Fact]
+        public void TrackerTabsOpenWhenAConnectionHasAShortInsertDate()
+        {
+            string xml = "<rows><row Type=\"Connection\" IndivID=\"3\" Value=\"3175550123\" TypeID=\"1\" SubTypeID=\"1\" IsDefault=\"True\" InsertDate=\"2024\" /></rows>";
+            var server = new ServerContact { Id = "c2" };
+            server.Fields["VoicemailLocation"] = xml;
+            var contact = (ContactEntry)typeof(ContactEntry).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(ServerContact) }, null).Invoke(new object[] { server });
+            var manager = new Manager();
+            new TrackerContactProperties().LoadContact(contact, new DirectoryMetadata("Tracker", "Tracker", DirectoryMetadataCategory.Custom) { DisplayType = DirectoryMetadataDisplayType.Tracker }, manager);
+            Assert.Equal(3, manager.Tabs.Count);
         }
 
         [Fact]
