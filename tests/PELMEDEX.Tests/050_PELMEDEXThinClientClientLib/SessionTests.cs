@@ -61,6 +61,44 @@ namespace PELMEDEX.Tests.ClientLib
             Assert.False(carol.Hold(new Interaction((uint)far.Id), false));
         }
 
+        [Fact]
+        public void ActionCancelledBeforeItIsSentReturnsFalse()
+        {
+            Session alice = LogOn("alice", "alice"), carol = LogOn("carol", "carol");
+            Interaction call;
+            Assert.True(alice.EndMakeCall(out call, alice.BeginMakeCall("1003", null, (MakeCallParams)0, null, null)));
+            ServerInteraction far = StandInServer.Instance.QueueContents("User:carol").Find(i => i.PeerId == call.WireID);
+            carol.BeforeAction += (o, a) => a.Cancel = true;   // as the client's confirm prompt does when the user answers No
+            bool? picked = null;
+            Thread t = new Thread(() => picked = carol.Pickup(new Interaction((uint)far.Id))) { IsBackground = true };
+            t.Start();
+            Assert.True(t.Join(5000));
+            Assert.False(picked);
+            Assert.Equal("A", far.State);
+            Assert.True(alice.Disconnect(call));
+        }
+
+        class StationWatcher : IConnectionCallback
+        {
+            public string Changed;
+            public void ConnectionDown(PELMEDEX.ThinClient.ConnectionState p_DownState, string p_Msg) { }
+            public void ConnectionUp(bool newConn) { }
+            public void StationChanged(PELMEDEX.IceLib.Connection.StationSettings p_Settings) { Changed = p_Settings.StationId; }
+            public void SessionChanged(SessionParameters p_Parameters) { }
+        }
+
+        [Fact]
+        public void RefusedStationChangeIsNotAnnounced()
+        {
+            Session s = LogOn("bob", "bob");
+            StationWatcher w = new StationWatcher();
+            s.WatchConnectionState(w, true);
+            Assert.False(s.ChangeStation(new PELMEDEX.IceLib.Connection.WorkstationSettings("NoSuchStation", PELMEDEX.IceLib.Connection.SupportedMedia.Call)));
+            Assert.Null(w.Changed);
+            Assert.True(s.ChangeStation(new PELMEDEX.IceLib.Connection.WorkstationSettings("Station2", PELMEDEX.IceLib.Connection.SupportedMedia.Call)));
+            Assert.Equal("Station2", w.Changed);
+        }
+
         class QueueWatcher : IQueueWatchCallback
         {
             public string Added;

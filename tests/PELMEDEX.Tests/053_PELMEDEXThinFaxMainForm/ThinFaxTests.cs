@@ -159,6 +159,20 @@ namespace PELMEDEX.Tests.ThinFax
         }
 
         [Fact]
+        public void InvertOnAnEmptyFaxOnlyChangesTheView()
+        {
+            string file = Path.Combine(Dir, "empty.i3f");
+            using (FaxFile f = new FaxFile()) f.SaveAs(file, StorageFormat.I3FX);
+            using (ViewForm v = Open(file))
+            {
+                object invert = F<object>(v, "_invertAction");
+                Assert.Null(F<ListBox>(v, "_pageList").SelectedItem);
+                Call(v, "FaxViewerAction_ButtonClick", invert, EventArgs.Empty);
+                Assert.True((bool)invert.GetType().GetProperty("Checked").GetValue(invert));
+            }
+        }
+
+        [Fact]
         public void RectangleAnnotationIsBurnedInWhenSavedAndDeletedAnnotationIsNot()
         {
             string file = Sample("annotate.tif");
