@@ -242,6 +242,21 @@ namespace PELMEDEX.Tests.OutlookAddIn
                 Assert.False(page.Dirty);
                 box.Checked = before; page.Apply();
             }
+
+            // with the connection down the page lists no engines; applying it keeps the stored engine list
+            var engines = OutlookRuntime.OCRuntime.RuntimeSettings.EnabledContactPopEngineNames;
+            OutlookRuntime.OCRuntime.RuntimeSettings.EnabledContactPopEngineNames = new System.Collections.Specialized.StringCollection { "Outlook" };
+            try
+            {
+                Assert.False(ConnManager.Up);
+                using (var page = new OutlookRuntime.ContactConfigPage())
+                {
+                    Assert.False(page.Dirty);
+                    page.Apply();
+                }
+                Assert.Equal(new[] { "Outlook" }, OutlookRuntime.OCRuntime.RuntimeSettings.EnabledContactPopEngineNames.Cast<string>().ToArray());
+            }
+            finally { OutlookRuntime.OCRuntime.RuntimeSettings.EnabledContactPopEngineNames = engines; }
         }
 
         [Fact]

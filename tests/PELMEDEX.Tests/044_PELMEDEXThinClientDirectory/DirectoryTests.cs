@@ -161,6 +161,13 @@ namespace PELMEDEX.Tests.Directories  // not ".Directory": that namespace would 
             Assert.True(Until(() => tiles.Count == 1));
             Assert.Equal("Bob", tiles[0].ContactEntry.FirstName);
 
+            // job 2, keys: with the page a little wider than one tile, moving to the end of the row selects the tile
+            var panel = (Panel)typeof(SpeedDialControl).GetField("_panelBorder", Inside).GetValue(sd);
+            sd.FindForm().Width += sd.ContactWidth + 3 - panel.Width;
+            Assert.Equal(sd.ContactWidth + 3, panel.Width);
+            Assert.True(sd.SelectContactAtIndex(0));
+            Assert.True(sd.SelectLastContactOnRow());
+
             // job 7, default number: in a speed-dial list the contact's default number can be set, and Dial then dials it
             string mobile = "+1 317 555 " + new Random().Next(1000, 9999);
             StandInServer.Instance.UpdateContacts(list, new[] { new ServerContact { Id = tiles[0].ContactEntry.EntryId, Fields = { { "MobilePhone", mobile } } } });

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PELMEDEX.ThinClient;
 using Xunit;
@@ -57,6 +58,15 @@ namespace PELMEDEX.Tests.RemoteLoaderTests
         }
 
         [Fact]
+        public void AFileWhoseReplacementIsMissingIsKept()
+        {
+            File.WriteAllText(At("a.dll"), "old");
+            var driver = (LoopDriver)_Domain.CreateInstanceFromAndUnwrap(typeof(LoopDriver).Assembly.Location, typeof(LoopDriver).FullName);
+            driver.UpdateClosingTheReport("a.dll", Path.Combine(_Install, "missing.tmp"));
+            Assert.Equal("old", File.ReadAllText(At("a.dll")));
+        }
+
+        [Fact]
         public void RunEndsWithTheLoopAndReportsTheRestart()
         {
             var driver = (LoopDriver)_Domain.CreateInstanceFromAndUnwrap(typeof(LoopDriver).Assembly.Location, typeof(LoopDriver).FullName);
@@ -76,6 +86,17 @@ namespace PELMEDEX.Tests.RemoteLoaderTests
                 c.CreateControl();
                 c.BeginInvoke((MethodInvoker)Application.ExitThread); // handled once the loop runs
                 return loader.Run();
+            }
+        }
+
+        /// <summary>Updates one file from the given temp file; the failure report is closed as the user closes it.</summary>
+        public void UpdateClosingTheReport(string file, string temp)
+        {
+            using (var t = new Timer { Interval = 50 })
+            {
+                t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList()) f.Close(); };
+                t.Start();
+                new RemoteLoader().PerformUpdates(new[] { file }, new[] { temp }, false);
             }
         }
     }

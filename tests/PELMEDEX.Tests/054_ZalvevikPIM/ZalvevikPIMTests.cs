@@ -154,6 +154,39 @@ namespace PELMEDEX.Tests.ZalvevikPIM
             Assert.Equal(Color.Gray.ToArgb(), read.BackColor.ToArgb());
         }
 
+        [Fact]  // job 6: text with markup characters and accents comes back from the saved file as written
+        public void Appointment_text_with_markup_and_accents_survives_the_file()
+        {
+            var list = new zalvevikAppointmentCollection();
+            list.Add(new zalvevikAppointmentItem(Day.AddHours(9), Day.AddHours(10), "Tom & Jerry <café>"));
+            string file = Path.Combine(Path.GetTempPath(), "zalvevik-" + Guid.NewGuid().ToString("N") + ".xml");
+            Assert.True(list.WriteXMLFile(file));
+            var doc = new XmlDocument(); doc.Load(file); File.Delete(file);
+            Assert.Equal("Tom & Jerry <café>", new zalvevikAppointmentItem(doc.DocumentElement.SelectSingleNode("APPOINTMENT").ChildNodes).Text);
+        }
+
+        [Fact]  // job 6: an area's own XML read back through SetXMLValues keeps its values
+        public void Custom_area_takes_back_its_own_XML()
+        {
+            var area = new zalvevikCustomArea(Day.AddHours(12), Day.AddHours(13), Color.Gray, true);
+            var xml = new XmlDocument(); xml.LoadXml(area.XMLString);
+            var read = new zalvevikCustomArea();
+            read.SetXMLValues(xml.DocumentElement.ChildNodes);
+            Assert.Equal(Day.AddHours(12), read.Start);
+            Assert.Equal(Color.Gray.ToArgb(), read.BackColor.ToArgb());
+            Assert.True(read.DeadZone);
+        }
+
+        [Fact]  // job 2: a calendar entry whose time-zone block comes first starts when its event starts
+        public void Appointment_from_calendar_text_takes_the_event_start()
+        {
+            string text = "BEGIN:VCALENDAR\r\nBEGIN:VTIMEZONE\r\nBEGIN:STANDARD\r\nDTSTART:16011104T020000\r\nEND:STANDARD\r\nEND:VTIMEZONE\r\n" +
+                "BEGIN:VEVENT\r\nDTSTART:20260309T090000Z\r\nDTEND:20260309T100000Z\r\nDESCRIPTION:review\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
+            var a = new zalvevikAppointmentItem(text);
+            Assert.Equal(Day.AddHours(9), a.Start);
+            Assert.Equal(Day.AddHours(10), a.End);
+        }
+
         [Fact]  // job 7: design-time serialisation
         public void Items_serialise_as_constructor_calls_for_the_designer()
         {
