@@ -68,6 +68,20 @@ namespace PELMEDEX.Tests.ProcessAutomation
             Assert.Null(repo.GetProcess("pi-none"));
         }
 
+        [Fact] // job 4: the grid sorts the results by a column with equal and empty values: the bound rows are reset, the list reports sorted
+        public void SearchResultsSortByAColumnWithEqualAndEmptyValues()
+        {
+            var list = new SortableBindingList<ProcessInstanceData>();
+            foreach (string status in new[] { "Running", null, "Completed", null, "Running" }) list.Add(new ProcessInstanceData { Status = status });
+            int resets = 0;
+            list.ListChanged += (o, e) => { if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset) resets++; };
+            System.ComponentModel.IBindingList grid = list; // as a DataGridView sorts its data source
+            grid.ApplySort(System.ComponentModel.TypeDescriptor.GetProperties(typeof(ProcessInstanceData))["Status"], System.ComponentModel.ListSortDirection.Ascending);
+            Assert.Equal(new[] { null, null, "Completed", "Running", "Running" }, list.Select(p => p.Status));
+            Assert.True(grid.IsSorted);
+            Assert.Equal(1, resets);
+        }
+
         [Fact] // job 3: the Starting form is replaced by the Started one, re-keyed to the instance id
         public void ProcessStartedFormTracksItsProcess()
         {
@@ -255,6 +269,24 @@ namespace PELMEDEX.Tests.ProcessAutomationClient
                 Assert.False(seen[other.Id]);
             }
             finally { broker.Unsubscribe(PELMEDEX.ThinClient.ClientHelpers.Events.Toast.PoppingToast, record); }
+        }
+
+        [Fact] // jobs 7 and 8: after the watches stop and start again (connection down and up), the same work item is watched again
+        public void WorkItemIsWatchedAgainAfterTheWatchesRestart()
+        {
+            ProcessClientServices services;
+            Assert.True(ProcessClientServices.TryGetInstance(out services));
+            var id = new InteractionId(StandInServer.Instance.CreateInteraction(InteractionKind.WorkItem, "User:bob", new Dictionary<string, string>()).Id); // on no queue that the client lists
+            bool enabled = services.WatchesEnabled;
+            services.WatchesEnabled = true;
+            try
+            {
+                Assert.True(services.AddInteractionId(id));
+                services.WatchesEnabled = false;
+                services.WatchesEnabled = true;
+                Assert.True(services.AddInteractionId(id));
+            }
+            finally { services.RemoveInteractionId(id); services.WatchesEnabled = enabled; }
         }
 
         [Fact] // job 10: a work item with a due-date reminder gets a reminder; dismissing it clears the item's reminder time and removes it

@@ -138,6 +138,21 @@ namespace PELMEDEX.Tests.ResponseManagement
             Assert.Equal("Hello", ResponseItemMap.Instance[Hello.ComputeItemHash().ToLowerInvariant()].Name);
             Assert.Null(ResponseItemMap.Instance["none"]);
         }
+
+        [Fact] // job 8: the item map, first used while connected, reports a response the administrator adds to the server's library
+        public void ItemMapFollowsServerChanges()
+        {
+            var changed = new List<string>();
+            EventHandler<ResponseItemChangedEventArgs> record = (o, e) => { lock (changed) changed.AddRange(e.ResponseItems.Select(i => i.Name)); };
+            ResponseItemMap.Instance.ResponseItemChanged += record;
+            try
+            {
+                string file = StandInServer.Instance.DataFile;
+                File.WriteAllText(file, File.ReadAllText(file).Replace("Goodbye!\" />", "Goodbye!\" /><Item type=\"Message\" name=\"Welcome\" value=\"Welcome back!\" />"));
+                Assert.True(Until(() => { lock (changed) return changed.Contains("Welcome"); }));
+            }
+            finally { ResponseItemMap.Instance.ResponseItemChanged -= record; }
+        }
         static bool Until(Func<bool> done) { for (int i = 0; i < 200 && !done(); i++) { Application.DoEvents(); Thread.Sleep(25); } return done(); }
         static T Find<T>(Control c) where T : Control { return c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null); }
         static TreeNode In(ResponseTreeView t, string text) { return All(t.Nodes).FirstOrDefault(n => n.Text == text); }

@@ -92,6 +92,13 @@ namespace PELMEDEX.Tests.ClientHelpers
         }
 
         [Fact]
+        public void ContactWithAnEmptyUserIdIsNamedByItsPhoneNumber()
+        {
+            var c = new DirectoryContact { USERID = "", BUS_PHONE = "3175551234" };
+            Assert.Equal("3175551234", Directory.GetContactIdentifier(c));
+        }
+
+        [Fact]
         public void PresenceTextAndAvailability()
         {
             var s = new UserStatus { UserId = "bob", LoggedIn = true, ForwardNumber = "555", Notes = "back soon", StatusMessageDetails = new StatusMessageDetails() };
