@@ -304,6 +304,8 @@ namespace Zalvevik.PIM
             m_clrForeColor = Color.Empty;
         }
 
+        private static readonly Random s_rndEntryID = new Random();
+
         /// <summary>
         /// Create the entry ID.
         /// </summary>
@@ -316,9 +318,9 @@ namespace Zalvevik.PIM
         {
             // local vars
             DateTime dteNow = DateTime.Now;
-            // A new Random is seeded from the clock, so items created in quick succession can get
-            // the same sequence and the same ID.
-            Random objRand = new Random();
+            // One Random is shared by all calls, so items created in quick succession still get
+            // different random parts.
+            Random objRand = s_rndEntryID;
             string strEntryID = string.Empty;
 
             // Next(65, 90) has an exclusive upper bound, so each letter is A to Y and never Z.
