@@ -450,8 +450,20 @@ namespace Zalvevik.PIM
                             m_objRemind.ClearState();
 
                             // 
-                            // Show dialog
-                            m_objRemind.ShowDialog();
+                            // Show dialog. The timer is paused while the modal dialog runs so
+                            // that no nested tick changes the alarm list under this loop.
+                            bool bTimerWasEnabled = m_objTimer != null && m_objTimer.Enabled;
+                            if (bTimerWasEnabled)
+                                m_objTimer.Enabled = false;
+                            try
+                            {
+                                m_objRemind.ShowDialog();
+                            }
+                            finally
+                            {
+                                if (bTimerWasEnabled && m_objTimer != null)
+                                    m_objTimer.Enabled = true;
+                            }
 
                             //
                             // Process user response to dialog.
