@@ -158,9 +158,9 @@ namespace Zalvevik.PIM
 		public void CreateEntryID( )
 		{
 			System.DateTime dtNow = DateTime.Now;
-			// A new Random seeded from the clock on each call gives the same sequence for calls
-			// made close together.
-			System.Random rnd = new Random( );
+			// One Random is shared by all tasks, so calls made close together get different
+			// sequences.
+			System.Random rnd = s_rndEntryID;
 			string str = string.Empty;
 
 			str = str + ( char )rnd.Next( 65, 90 );
@@ -610,6 +610,7 @@ namespace Zalvevik.PIM
 		private int m_nRecordID;
 		private bool m_bComplete;
 		private object m_objTag;
+		private static readonly System.Random s_rndEntryID = new System.Random( );
 		#endregion
 
 		#region STATUS ENUMERATOR
