@@ -86,6 +86,30 @@ namespace PELMEDEX.Tests.ZalvevikPIM
             }
         }
 
+        [Fact]  // job 3: while a reminder dialog is open, no tick shows the next one over it
+        public void Reminder_dialogs_for_two_due_alarms_come_one_after_another()
+        {
+            using (var pim = new zalvevikPIM())
+            using (var closer = new System.Windows.Forms.Timer())
+            {
+                pim.ReminderDialog = true; pim.AlarmInterval = 100;
+                foreach (string text in new[] { "first", "second" })
+                {
+                    var due = new zalvevikAppointmentItem(DateTime.Now.AddMinutes(10), DateTime.Now.AddMinutes(40), text);
+                    due.ReminderSet = true; due.ReminderMinutesBeforeStart = 15;
+                    pim.Alarms.Add(due);
+                }
+                var shown = new List<string>();
+                closer.Interval = 500;
+                closer.Tick += (s, e) => { if (pim.m_objRemind.Visible) { shown.Add(pim.m_objRemind.Appointment.Text); pim.m_objRemind.Close(); } };
+                closer.Start();
+                try { pim.OnTimer(null, EventArgs.Empty); }
+                finally { closer.Stop(); }
+
+                Assert.Equal(new[] { "first", "second" }, shown);
+            }
+        }
+
         [Fact]  // job 4: contacts and tasks
         public void Contacts_and_tasks_forward_item_changes_to_the_component()
         {
