@@ -40,7 +40,7 @@ namespace PELMEDEX.IceLib.Server
         {
             m_Client = client;
             m_Server.Changed += OnServerChanged;
-            m_Server.Changed += OnServerChanged3;
+            m_Server.Changed += OnServerChangedForWatches;
         }
 
         public Message Answer(Message request)
@@ -91,7 +91,7 @@ namespace PELMEDEX.IceLib.Server
                 case (int)AppCmdId.CONFIG_EXTSM: Directories(w); return;
                 case (int)NotificationTag.ClientWatchDirectories: WatchDirectories(r, w); return;
             }
-            Answer2(code, r, w);
+            AnswerStations(code, r, w);
         }
 
         /// <summary>Message 1: "&lt;PARAMETERLIST&gt;", then userid/passwd (or nt-userid) checked by the server.</summary>

@@ -7,7 +7,7 @@ namespace PELMEDEX.IceLib.Server
 {
     public partial class ClientLibAnswers
     {
-        private void Answer2(int code, NotifierReader r, NotifierWriter w)
+        private void AnswerStations(int code, NotifierReader r, NotifierWriter w)
         {
             switch (code)
             {
@@ -31,7 +31,7 @@ namespace PELMEDEX.IceLib.Server
                 case (int)WarpMessageTypes.AGENTSWORKGROUPSACTIVEINIT: WatchActivation(r, w); return;
                 case (int)WarpMessageTypes.CHANGEWORKGROUPSACTIVESTATE: ActivateSelf(r, w); return;
             }
-            if (!Answer3(code, r, w)) throw new IceLibException("The stand-in server does not answer message " + code + ".");
+            if (!AnswerServices(code, r, w)) throw new IceLibException("The stand-in server does not answer message " + code + ".");
         }
 
         /// <summary>Starts or stops watching agents' workgroup activation; a start pushes the current state as event 310.</summary>

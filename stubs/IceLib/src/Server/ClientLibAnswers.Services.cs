@@ -19,7 +19,7 @@ namespace PELMEDEX.IceLib.Server
         private readonly Dictionary<string, MemoryStream> m_Uploads = new Dictionary<string, MemoryStream>(StringComparer.OrdinalIgnoreCase);
         private uint m_NextDownload;
 
-        private bool Answer3(int code, NotifierReader r, NotifierWriter w)
+        private bool AnswerServices(int code, NotifierReader r, NotifierWriter w)
         {
             switch (code)
             {
@@ -88,7 +88,7 @@ namespace PELMEDEX.IceLib.Server
         }
 
         /// <summary>Server events for the watches of this file; added to the server's Changed in Attach.</summary>
-        private void OnServerChanged3(object sender, ServerEventArgs e)
+        private void OnServerChangedForWatches(object sender, ServerEventArgs e)
         {
             if (m_Session != null ? m_Session.ConnectionState != Connection.ConnectionState.Up : m_BoundUser == null) return;
             string me = UserId;
