@@ -985,7 +985,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             }
         }
 
-#if false // repeat of Session.5's AgentActivationWatchWaitState, which is built
+#if false // repeat of Session.AgentActivationAndInteractions's AgentActivationWatchWaitState, which is built
         /// <summary>
         /// A class used to track intermediate wait states when waiting
         /// for an agent activation watch request to complete.
