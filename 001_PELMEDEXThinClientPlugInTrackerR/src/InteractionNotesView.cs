@@ -26,7 +26,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
         public InteractionNotesView()
         {
             InitializeComponent();
-            _ToolStrip.Renderer = new RelatedInteractionsRenderer(new RelatedInteractionsColorTable() as ProfessionalColorTable);
+            _ToolStrip.Renderer = new RelatedInteractionsRenderer(new RelatedInteractionsColorTable());
             _DateValueLabel.Text = string.Empty;
             _InternalPartyValueLinkLabel.Text = string.Empty;
             _ExternalPartyValueLinkLabel.Text = string.Empty;
