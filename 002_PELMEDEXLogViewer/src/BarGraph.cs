@@ -435,7 +435,7 @@ namespace PELMEDEX.LogViewer
                 }
 
                 // Example: x = 111, offset 200, bar width 25 gives (111 - 11 + 200) / 25 = bar 12.
-                double actualX = ((double) LocationX) - ((double) LEFT_PIXEL_BOUNDRY) + (double) (m_Owner.m_zoomPixelOffset);
+                double actualX = LocationX - ((double) LEFT_PIXEL_BOUNDRY) + m_Owner.m_zoomPixelOffset;
                 int nBarNumber = (int)(actualX / m_logicalBarWidth);
                 return nBarNumber;
             }
@@ -703,8 +703,8 @@ namespace PELMEDEX.LogViewer
                             // so it is drawn before accumulating the next.
                             if (curBarNum > currentBarNumber)
                             {
-                                bool selected = ((long)(currentBarNumber) >= selectionStartIfAny && (long)(currentBarNumber) <= selectionStopIfAny);
-                                bool selectedRightSide = ((long)(currentBarNumber) == selectionStopIfAny);
+                                bool selected = (currentBarNumber >= selectionStartIfAny && currentBarNumber <= selectionStopIfAny);
+                                bool selectedRightSide = (currentBarNumber == selectionStopIfAny);
                                 OnPaintSingleBar (e, currentBarNumber, accumalatedData, selected, selectedRightSide);
                                 accumalatedData.reset();
                                 currentBarNumber = curBarNum;
@@ -717,8 +717,8 @@ namespace PELMEDEX.LogViewer
                             accumalatedData.finalized = Data.finalized;
                         }
                         // The final bar is never closed inside the loop, so it is drawn here.
-                        bool selectedLast = ((long)(currentBarNumber) >= selectionStartIfAny && (long)(currentBarNumber) <= selectionStopIfAny);
-                        bool selectedRightSideLast = ((long)(currentBarNumber) == selectionStopIfAny);
+                        bool selectedLast = (currentBarNumber >= selectionStartIfAny && currentBarNumber <= selectionStopIfAny);
+                        bool selectedRightSideLast = (currentBarNumber == selectionStopIfAny);
                         OnPaintSingleBar (e, currentBarNumber, accumalatedData, selectedLast, selectedRightSideLast);
 
                         // We're done drawing, so restore the old clip boundries
@@ -787,7 +787,7 @@ namespace PELMEDEX.LogViewer
                 // First draw the bar with errors in it
                 if (data.numErrors > 0 && m_Owner.m_settings.showErrors)
                 {
-                    int barHeight = (int)((double)data.numErrors / m_Owner.m_settings.YAxisMessagesPerPixel);
+                    int barHeight = (int)(data.numErrors / m_Owner.m_settings.YAxisMessagesPerPixel);
                     // Each segment is at least 4 pixels, so totals of small bars can look bigger
                     // than the scale says.
                     barHeight = Math.Max (barHeight, 4); // make the bar at least a few pixels tall so users can always differentiate bars between low level red and yellow bars
@@ -800,7 +800,7 @@ namespace PELMEDEX.LogViewer
                 // Now add the warnings
                 if (data.numWarnings > 0 && m_Owner.m_settings.showWarnings)
                 {
-                    int barHeight = (int)((double)data.numWarnings / m_Owner.m_settings.YAxisMessagesPerPixel);
+                    int barHeight = (int)(data.numWarnings / m_Owner.m_settings.YAxisMessagesPerPixel);
                     barHeight = Math.Max (barHeight, 4); // make the bar at least a few pixels tall so users can always differentiate bars between low level red and yellow bars
                     Color boxColor = (data.finalized && !bSelected) ? Color.DarkGoldenrod : Color.LightYellow;
                     OnPaintMy3dBar (e.Graphics, new Rectangle (barXStart, ClientRectangle.Bottom - accumulatedHeight - 1 - barHeight, barWidth, barHeight), boxColor);
@@ -811,7 +811,7 @@ namespace PELMEDEX.LogViewer
                 // Now add the notes
                 if (data.numNotes > 0 && m_Owner.m_settings.showNotes)
                 {
-                    int barHeight = (int)((double)data.numNotes / m_Owner.m_settings.YAxisMessagesPerPixel);
+                    int barHeight = (int)(data.numNotes / m_Owner.m_settings.YAxisMessagesPerPixel);
                     barHeight = Math.Max (barHeight, 4); // make the bar at least a few pixels tall so users can always differentiate bars between low level red and yellow bars
                     Color boxColor = (data.finalized && !bSelected) ? Color.Green : Color.LightGreen;
                     OnPaintMy3dBar (e.Graphics, new Rectangle (barXStart, ClientRectangle.Bottom - accumulatedHeight - 1 - barHeight, barWidth, barHeight), boxColor);
@@ -853,7 +853,7 @@ namespace PELMEDEX.LogViewer
                     else if (accumulatedHeight < ClientRectangle.Height)
                     {
                         // Draw the text just on the bottom of the highest bar
-                        textLocation = new RectangleF (barXStart, (float)(ClientRectangle.Bottom - accumulatedHeight + 3), (float)(barWidth), 15.0F);
+                        textLocation = new RectangleF (barXStart, ClientRectangle.Bottom - accumulatedHeight + 3, barWidth, 15.0F);
                         textBrush = data.finalized ? Brushes.White : Brushes.Gray;
                         textPen = data.finalized ? Pens.White : Pens.Gray;
                     }
@@ -961,10 +961,10 @@ namespace PELMEDEX.LogViewer
                 {
                     int barPixels = this.ClientRectangle.Width - RIGHT_PIXEL_BOUNDRY - LEFT_PIXEL_BOUNDRY;  // full width of the bar display
                     int numerOfPixels = (int)(barPixels * m_Owner.m_zoomFactor);
-                    int TotalVisibleOptimalBars = (int)Math.Ceiling ((double)m_Owner.m_virtualBuckets.Count / (double)m_Owner.m_numberOfBucketsPerBar);
+                    int TotalVisibleOptimalBars = (int)Math.Ceiling (m_Owner.m_virtualBuckets.Count / (double)m_Owner.m_numberOfBucketsPerBar);
                     // Example: 544 pixels at zoom 1 with 60 bars gives about 9.07 pixels per bar,
                     // so no padding.
-                    m_logicalBarWidth = (double)(numerOfPixels) / (double)(TotalVisibleOptimalBars);
+                    m_logicalBarWidth = numerOfPixels / (double)(TotalVisibleOptimalBars);
 
                     if (m_logicalBarWidth > 70)
                     {

@@ -139,7 +139,7 @@ namespace PELMEDEX.LogViewer
                   {
                      if(xr.Name == @"Column")
                      {
-                        string colName       = (string) xr.GetAttribute(@"name");
+                        string colName       = xr.GetAttribute(@"name");
                         // A missing width attribute converts to 0. Text that is not a number, or a
                         // negative value, throws.
                         uint colWidth        = Convert.ToUInt32(xr.GetAttribute(@"width"));

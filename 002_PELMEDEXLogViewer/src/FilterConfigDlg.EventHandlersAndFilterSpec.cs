@@ -589,10 +589,10 @@ namespace PELMEDEX.LogViewer
 				int currentIndex = curNode.Index;
 				// Inserting at the current index puts the replacement just before curNode and
 				// pushes curNode down by one, so the replacement takes its position.
-				filterTreeActive.Nodes.Insert(currentIndex, swapWith as TreeNode);
+				filterTreeActive.Nodes.Insert(currentIndex, swapWith);
 			} else {
 				int currentIndex = curNode.Index;
-				curNode.Parent.Nodes.Insert(currentIndex, swapWith as TreeNode);
+				curNode.Parent.Nodes.Insert(currentIndex, swapWith);
 			}
 
 			// move the child nodes
@@ -602,8 +602,8 @@ namespace PELMEDEX.LogViewer
 			}
 
 			foreach (IDisplayTreeNode child in childNodes) {
-				curNode.Nodes.Remove(child as TreeNode);
-				swapWith.Nodes.Add(child as TreeNode);
+				curNode.Nodes.Remove(child);
+				swapWith.Nodes.Add(child);
 			}
 
 			childNodes = null;
@@ -615,9 +615,9 @@ namespace PELMEDEX.LogViewer
 
 			// remove swappee
 			if (curNode.Parent == null) {
-				filterTreeActive.Nodes.Remove(curNode as TreeNode);
+				filterTreeActive.Nodes.Remove(curNode);
 			} else {
-				curNode.Parent.Nodes.Remove(curNode as TreeNode);
+				curNode.Parent.Nodes.Remove(curNode);
 			}
 			}
 			catch (Exception ex)

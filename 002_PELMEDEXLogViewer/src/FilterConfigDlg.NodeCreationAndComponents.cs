@@ -639,7 +639,7 @@ namespace PELMEDEX.LogViewer
                         flags |= LogFilterOnString.EMatchFormatFlag.eMatchFormatFlag_IgnoreInvalidSeq;
 
                     LogFilterOnString theFilter = new LogFilterOnString();
-                    ((ILogFilter)theFilter).set_enabled(thisForm.m_EnableThisFilter.Checked);
+                    theFilter.set_enabled(thisForm.m_EnableThisFilter.Checked);
 
                     StringFilterSpecVector_t SearchStrings = new StringFilterSpecVector_t();
 
@@ -692,7 +692,7 @@ namespace PELMEDEX.LogViewer
                     return;
 
                 // Load up the edit form
-                thisForm.m_EnableThisFilter.Checked = ((ILogFilter)theFilter).is_enabled();
+                thisForm.m_EnableThisFilter.Checked = theFilter.is_enabled();
                 if (!thisForm.m_EnableThisFilter.Checked)
                     NodeFont = GetStrikeoutFont();
 

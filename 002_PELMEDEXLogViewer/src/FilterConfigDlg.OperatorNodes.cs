@@ -26,7 +26,7 @@ namespace PELMEDEX.LogViewer
                 if (edit != null)
                 {
                     LogFilterOperatorAnd andFilter = new LogFilterOperatorAnd();
-                    ((ILogFilter)andFilter).set_enabled(edit.m_EnableThisFilter.Checked);
+                    andFilter.set_enabled(edit.m_EnableThisFilter.Checked);
 
                     IList<ILogFilter> lstOperands = new List<ILogFilter>();
                     foreach (TreeNode nn in this.Nodes)
@@ -79,7 +79,7 @@ namespace PELMEDEX.LogViewer
                     return;
                 }
 
-                edit.m_EnableThisFilter.Checked = ((ILogFilter)andFilter).is_enabled();
+                edit.m_EnableThisFilter.Checked = andFilter.is_enabled();
                 if (!edit.m_EnableThisFilter.Checked)
                 {
                     // The font is changed only for disabled filters; an enabled filter keeps
@@ -215,7 +215,7 @@ namespace PELMEDEX.LogViewer
                 if (edit != null)
                 {
                     LogFilterOperatorOr orFilter = new LogFilterOperatorOr();
-                    ((ILogFilter)orFilter).set_enabled(edit.m_EnableThisFilter.Checked);
+                    orFilter.set_enabled(edit.m_EnableThisFilter.Checked);
 
                     IList<ILogFilter> lstOperands = new List<ILogFilter>();
                     foreach (TreeNode nn in this.Nodes)
@@ -262,7 +262,7 @@ namespace PELMEDEX.LogViewer
                     return;
                 }
 
-                edit.m_EnableThisFilter.Checked = ((ILogFilter)orFilter).is_enabled();
+                edit.m_EnableThisFilter.Checked = orFilter.is_enabled();
                 if (!edit.m_EnableThisFilter.Checked)
                 {
                     this.NodeFont = FilterConfigDlg.GetStrikeoutFont();

@@ -600,7 +600,7 @@ namespace PELMEDEX.LogViewer
                     // Only an exact match with the literal used in BuildFilterCriteria counts as
                     // unrestricted. Any other stop value, however late, loads as a restricted end
                     // time.
-                    editForm.dontRestrictStopTime.Checked = ((ulong)2539555200000000000 == pStopTime.m_time.m_TimeValue);
+                    editForm.dontRestrictStopTime.Checked = (2539555200000000000 == pStopTime.m_time.m_TimeValue);
 
                     editForm.textStartTime.Enabled = !editForm.dontRestrictStartTime.Checked;
                     editForm.textStartDay.Enabled = !editForm.dontRestrictStartTime.Checked;

@@ -399,7 +399,7 @@ namespace PELMEDEX.LogViewer
 
 							// Dropping a node onto itself would remove it and then have no parent
 							// to re-add it to, so the drop does nothing.
-							if ((object)targetParentNode == (object)node)
+							if (targetParentNode == node)
 							{
 								//	Ignore
 								return;
@@ -419,14 +419,14 @@ namespace PELMEDEX.LogViewer
 								{
 									//	Drag onto the desired node
 									node.Remove();
-									targetParentNode.Nodes.Add(node as TreeNode);
+									targetParentNode.Nodes.Add(node);
 									targetParentNode.Expand();
 								}
 								else if (targetParentNode.Parent != null && IsOperatorType(targetParentNode.Parent))
 								{
 									//	Drag onto a target node who's parent is a target (and not a named parent)
 									node.Remove();
-									targetParentNode.Parent.Nodes.Add(node as TreeNode);
+									targetParentNode.Parent.Nodes.Add(node);
 									targetParentNode.Parent.Expand();
 								}
 								else
@@ -435,7 +435,7 @@ namespace PELMEDEX.LogViewer
 									SystemSounds.Beep.Play();
 								}
 							}
-							else if (!((object)node is TreeNodeOpAND) && !((object)node is TreeNodeOpOR))
+							else if (!(node is TreeNodeOpAND) && !(node is TreeNodeOpOR))
 							{
 								//	A plain filter dropped at the root level gets wrapped in a new AND operation
 								LogFilterOperatorAnd wrapper = new LogFilterOperatorAnd();
@@ -451,14 +451,14 @@ namespace PELMEDEX.LogViewer
 								targetParentNode = rebuiltNode;
 
 								node.Remove();
-								targetParentNode.Nodes.Add(node as TreeNode);
+								targetParentNode.Nodes.Add(node);
 								targetParentNode.Expand();
 							}
 							else
 							{
 								//	Root operations move to the root level of the target tree as they are
 								node.Remove();
-								(sender as TreeView).Nodes.Add(node as TreeNode);
+								(sender as TreeView).Nodes.Add(node);
 							}
 						}
 					}

@@ -508,7 +508,7 @@ namespace PELMEDEX.LogViewer
                         {
                             if (!string.IsNullOrEmpty(item.Text))
                             {
-                                LogFilterOnString.EMatchModeFlag m = (LogFilterOnString.EMatchModeFlag)0;
+                                LogFilterOnString.EMatchModeFlag m = 0;
                                 if (item.SubItems[1].Text == "Yes") m |= LogFilterOnString.EMatchModeFlag.eMatchModeFlag_UseRegexp;
                                 // "No" in the case column sets the case-insensitive flag;
                                 // case-sensitive is the absence of that flag.

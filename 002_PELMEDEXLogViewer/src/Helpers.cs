@@ -19,8 +19,8 @@ namespace PELMEDEX.LogViewer
         /// This is the largest timestamp accepted as a clamp bound. It uses the same nanosecond
         /// units as m_TimeValue.
         /// </summary>
-        public const UInt64 I3_MAX_TIME_VALUE = (UInt64)2539555200000000000;
-        public const UInt64 I3_MIN_TIME_VALUE = (UInt64)0;
+        public const UInt64 I3_MAX_TIME_VALUE = 2539555200000000000;
+        public const UInt64 I3_MIN_TIME_VALUE = 0;
 
         // trivial private stuff
         private static Regex s_PerforceFormatRegExp1 = new Regex(@"^\s*\$\s*Id\s*:\s*(.*)\s*#\s*\d+\s*\$\s*$", RegexOptions.Compiled | RegexOptions.Singleline);
@@ -123,7 +123,7 @@ namespace PELMEDEX.LogViewer
             catch (Exception) { }
             // Zero means the text could not be parsed, so callers cannot tell this apart from a
             // real timestamp of 0.
-            return (ulong)0;
+            return 0;
         }
 
         /// converts from string in local time to uint64 UTC time only
@@ -277,7 +277,7 @@ namespace PELMEDEX.LogViewer
         {
             if ((null == msg) || (null == contextAttributes))
             {
-                return (ulong)0;
+                return 0;
             }
             ActiveAttributesVect_t idArray = msg.active_context_attributes;
             ActiveAttributeValuesVect_t valArray = msg.active_context_attribute_values;
@@ -313,7 +313,7 @@ namespace PELMEDEX.LogViewer
                     }
                 }
             }
-            return (ulong)0;
+            return 0;
         }
 
         /// returns string.Empty if result can't be found
@@ -706,7 +706,7 @@ namespace PELMEDEX.LogViewer
                 LogFilterOnTimeRange tr = ifcRoot as LogFilterOnTimeRange;
                 // Only absolute time-range filters that are enabled take part. Other modes are
                 // ignored.
-                if ((tr.mode == LogFilterOnTimeRange.EMode.eMode_Absolute) && ((ILogFilter)tr).is_enabled())
+                if ((tr.mode == LogFilterOnTimeRange.EMode.eMode_Absolute) && tr.is_enabled())
                 {
                     MessageTimestamp lo = tr.get_abs_time_start();
                     MessageTimestamp hi = tr.get_abs_time_stop();
@@ -725,7 +725,7 @@ namespace PELMEDEX.LogViewer
             if (ifcRoot is LogFilterOperatorAnd)
             {
                 LogFilterOperatorAnd andop = ifcRoot as LogFilterOperatorAnd;
-                if (((ILogFilter)andop).is_enabled())
+                if (andop.is_enabled())
                 {
                     List<ILogFilter> ops = new List<ILogFilter>();
                     andop.get_sub_operations(ops);
@@ -1278,7 +1278,7 @@ namespace PELMEDEX.LogViewer
                 // If PATH is not set, this is null and Split throws, so the catch returns an empty
                 // string even when the application folder holds the exe.
                 string strPathC = Environment.GetEnvironmentVariable("PATH");
-                char divider = (char)';';
+                char divider = ';';
                 // The PATH entries are searched in order, after the application folder. The first
                 // folder with any of the names wins, and the names are tried in the order of the
                 // array within each folder.
@@ -1319,7 +1319,7 @@ namespace PELMEDEX.LogViewer
                 whereToLook.Add(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
 
                 string strPathC = Environment.GetEnvironmentVariable("PATH");
-                char divider = (char)';';
+                char divider = ';';
                 foreach (string location in strPathC.Split(divider))
                 {
                     string loc2 = location.Trim();
@@ -1371,8 +1371,8 @@ namespace PELMEDEX.LogViewer
 
             // The header control is a child of the ListView, so the format and image are sent to
             // the handle that LVM_GETHEADER returns.
-            IntPtr headerHandle = (IntPtr)Win32.SendMessage(listViewHandle, (uint)Win32.LVM_GETHEADER, 0, 0);
-            Win32.SendMessage(headerHandle, (int)Win32.HDM_SETITEM, (int)(header.Index), ref hditem);
+            IntPtr headerHandle = (IntPtr)Win32.SendMessage(listViewHandle, Win32.LVM_GETHEADER, 0, 0);
+            Win32.SendMessage(headerHandle, Win32.HDM_SETITEM, header.Index, ref hditem);
         }
         
         /// optimizes logfilter but note input gets modified!
@@ -1687,7 +1687,7 @@ namespace PELMEDEX.LogViewer
         {
             // String filters merge only when the format flags and enabled states match. The specs
             // are appended with no dedupe, so duplicates can pile up.
-            if ((target.get_format_flags() == source.get_format_flags()) && (((ILogFilter)target).is_enabled() == ((ILogFilter)source).is_enabled()))
+            if ((target.get_format_flags() == source.get_format_flags()) && (target.is_enabled() == source.is_enabled()))
             {
                 StringFilterSpecVector_t theseFilters = new StringFilterSpecVector_t();
                 target.get_strings(theseFilters);
@@ -1749,7 +1749,7 @@ namespace PELMEDEX.LogViewer
         /// LogFilterOnThreadId
         private static bool merge_into_thread_id(LogFilterOnThreadId target, LogFilterOnThreadId source)
         {
-            if (((ILogFilter)target).is_enabled() != ((ILogFilter)source).is_enabled())
+            if (target.is_enabled() != source.is_enabled())
             {
                 return false;
             }
@@ -1770,7 +1770,7 @@ namespace PELMEDEX.LogViewer
         /// LogFilterOnTopicName
         private static bool merge_into_topic_name(LogFilterOnTopicName target, LogFilterOnTopicName source)
         {
-            if (((ILogFilter)target).is_enabled() != ((ILogFilter)source).is_enabled())
+            if (target.is_enabled() != source.is_enabled())
             {
                 return false;
             }
@@ -1809,7 +1809,7 @@ namespace PELMEDEX.LogViewer
                     target.trace_level = source.trace_level;
                 }
             }
-            ((ILogFilter)target).set_enabled(((ILogFilter)source).is_enabled());
+            target.set_enabled(source.is_enabled());
             return true;
         }
         /// LogFilterOnTrustLevel
@@ -1895,7 +1895,7 @@ namespace PELMEDEX.LogViewer
         {
             // Merging goes only into the inner filters and only when both NOTs share an enabled
             // state. The inner types must match for merge_into to succeed.
-            if (((ILogFilter)target).is_enabled() == ((ILogFilter)source).is_enabled())
+            if (target.is_enabled() == source.is_enabled())
             {
                 ILogFilter oneSubOp = source.sub_operation;
                 ILogFilter otherSubOp = target.sub_operation;

@@ -885,7 +885,7 @@ namespace PELMEDEX.LogViewer {
                     // to the cell, so nothing shows on screen. ModifyString makes TextRenderer
                     // write the shortened path back into PathData, and that string is then drawn
                     // inside the cell. The layout width is 3 pixels less than the cell's.
-                    TextRenderer.DrawText( ( IDeviceContext )e.Graphics,
+                    TextRenderer.DrawText( e.Graphics,
                                            PathData,
                                            font,
                                            new Rectangle( rcSubItem.Left + rcSubItem.Width + 7,
@@ -928,7 +928,7 @@ namespace PELMEDEX.LogViewer {
                     break;
             }
 
-            TextRenderer.DrawText( ( IDeviceContext )e.Graphics,
+            TextRenderer.DrawText( e.Graphics,
                                    Data,
                                    font,
                                    rcSubItem,

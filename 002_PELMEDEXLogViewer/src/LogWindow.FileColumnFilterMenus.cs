@@ -936,7 +936,7 @@ namespace PELMEDEX.LogViewer
 
             for (int i = 0; i < subs.Count; i++)
             {
-              ILogFilter sub = (ILogFilter)subs[i];
+              ILogFilter sub = subs[i];
               if (sub != null)
               {
                 if (sub is ILogFilterContainer)
@@ -1006,7 +1006,7 @@ namespace PELMEDEX.LogViewer
 
             for (int i = 0; i < subs.Count; i++)
             {
-              ILogFilter sub = (ILogFilter)subs[i];
+              ILogFilter sub = subs[i];
               if (sub != null)
               {
                 if (sub is ILogFilterContainer)

@@ -643,7 +643,7 @@ namespace PELMEDEX.LogViewer
             m_interfaceTimeRangeReader = null;
             
             m_interfaceLogReader = new FilteredReader();
-            m_interfaceLogReader.source = (ILogReader) m_interfaceRawLogFile;
+            m_interfaceLogReader.source = m_interfaceRawLogFile;
 
             m_interfaceSearchThreadCtrl = new InterfaceSearchThreadCtrl(this);
 

@@ -98,25 +98,25 @@ namespace PELMEDEX.LogViewer
             // Each Tag is the highest trace level the menu item lets through. A higher number
             // shows more messages, with "All" at 100 and "Critical Error" at 10.
             try {
-                int id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("All", null, (EventHandler)this.filterSetTraceLevel_Click));
+                int id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("All", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 100;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Verbose Notes", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Verbose Notes", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 99;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Notes", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Notes", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 80;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Status", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Status", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 60;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Warning", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Warning", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 40;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Error", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Error", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 20;
 
-                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Critical Error", null, (EventHandler)this.filterSetTraceLevel_Click));
+                id = this.filterSetTraceLevelToolStripDropDown.Items.Add(new ToolStripMenuItem("Critical Error", null, this.filterSetTraceLevel_Click));
                 this.filterSetTraceLevelToolStripDropDown.Items[id].Tag = 10;
             }
             catch (System.Exception) {
@@ -130,19 +130,19 @@ namespace PELMEDEX.LogViewer
             // handler which slot was used.
             try {
                 this.buttonBankAdHoc1ToolStripDropDown.Opening += new System.ComponentModel.CancelEventHandler(this.bankAdHoc_Opening);
-                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, (EventHandler)this.bankAdHoc_BankIt));
-                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, (EventHandler)this.bankAdHoc_SetIt));
-                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, (EventHandler)this.bankAdHoc_ClearIt));
+                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, this.bankAdHoc_BankIt));
+                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, this.bankAdHoc_SetIt));
+                this.buttonBankAdHoc1ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, this.bankAdHoc_ClearIt));
 
                 this.buttonBankAdHoc2ToolStripDropDown.Opening += new System.ComponentModel.CancelEventHandler(this.bankAdHoc_Opening);
-                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, (EventHandler)this.bankAdHoc_BankIt));
-                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, (EventHandler)this.bankAdHoc_SetIt));
-                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, (EventHandler)this.bankAdHoc_ClearIt));
+                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, this.bankAdHoc_BankIt));
+                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, this.bankAdHoc_SetIt));
+                this.buttonBankAdHoc2ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, this.bankAdHoc_ClearIt));
 
                 this.buttonBankAdHoc3ToolStripDropDown.Opening += new System.ComponentModel.CancelEventHandler(this.bankAdHoc_Opening);
-                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, (EventHandler)this.bankAdHoc_BankIt));
-                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, (EventHandler)this.bankAdHoc_SetIt));
-                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, (EventHandler)this.bankAdHoc_ClearIt));
+                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("Store the Current &Filter Here", null, this.bankAdHoc_BankIt));
+                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("Apply &this Stored Filter", null, this.bankAdHoc_SetIt));
+                this.buttonBankAdHoc3ToolStripDropDown.Items.Add(new ToolStripMenuItem("&Clear this Stored Filter", null, this.bankAdHoc_ClearIt));
 
                 // The cast to ToolStripMenuItem holds because each drop-down was filled with
                 // exactly those items just above.
@@ -335,7 +335,7 @@ namespace PELMEDEX.LogViewer
         static string DiscoverLogsUuid(LogReader log)
         {
             try {
-                uint num_logs = ((ILogReader)log).nested_log_count();
+                uint num_logs = log.nested_log_count();
                 if (num_logs < 1) {
                     throw new Exception("Log has no header, can't discover log's uuid");
                 }

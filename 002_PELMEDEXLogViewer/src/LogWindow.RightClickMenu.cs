@@ -157,7 +157,7 @@ namespace PELMEDEX.LogViewer
                     if ((pSelMsg != null) && (pSelMsg.msg_type() == EMsgType.msg_type_user))
                     {
                         // Add any unique topics/features in the message to the filter topic list
-                        if ((pSelMsg.thread_id() != (UInt64)UInt64.MinValue) && (threadIdList.Contains(pSelMsg.thread_id()) == false))
+                        if ((pSelMsg.thread_id() != UInt64.MinValue) && (threadIdList.Contains(pSelMsg.thread_id()) == false))
                         {
                             threadIdList.Add(pSelMsg.thread_id());
                             if (threadIdListString.Length > 0)

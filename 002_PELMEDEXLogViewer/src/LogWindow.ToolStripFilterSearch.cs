@@ -181,31 +181,31 @@ namespace PELMEDEX.LogViewer
                 byte mask;
                 if (sender == filterSetTraceLevelAllToolStripMenuItem)
                 {
-                    mask = (byte)0x64;
+                    mask = 0x64;
                 }
                 else if (sender == filterSetTraceLevelVerboseToolStripMenuItem)
                 {
-                    mask = (byte)0x63;
+                    mask = 0x63;
                 }
                 else if (sender == filterSetTraceLevelNotesToolStripMenuItem)
                 {
-                    mask = (byte)0x50;
+                    mask = 0x50;
                 }
                 else if (sender == filterSetTraceLevelStatusToolStripMenuItem)
                 {
-                    mask = (byte)0x3C;
+                    mask = 0x3C;
                 }
                 else if (sender == filterSetTraceLevelWarningToolStripMenuItem)
                 {
-                    mask = (byte)0x28;
+                    mask = 0x28;
                 }
                 else if (sender == filterSetTraceLevelErrorToolStripMenuItem)
                 {
-                    mask = (byte)0x14;
+                    mask = 0x14;
                 }
                 else if (sender == filterSetTraceLevelCriticalToolStripMenuItem)
                 {
-                    mask = (byte)IMAGE_CTRL_ADDTOPIC;
+                    mask = IMAGE_CTRL_ADDTOPIC;
                 }
                 else
                 {
@@ -213,7 +213,7 @@ namespace PELMEDEX.LogViewer
                     // a byte. The catch below reports that.
                     mask = Convert.ToByte((sender as ToolStripMenuItem).Tag);
                 }
-                add_current_message_to_filter_common((ILogFilter)new LogFilterOnTraceLevel(mask), true /*is_include*/);
+                add_current_message_to_filter_common(new LogFilterOnTraceLevel(mask), true /*is_include*/);
             }
             catch (Exception e1)
             {
@@ -614,12 +614,12 @@ namespace PELMEDEX.LogViewer
                     if (((m_SearchDlgLastFlags & LogFilterOnString.EMatchModeFlag.eMatchModeFlag_SameThread) > 0) &&
                         (currentThreadId > 0))
                     {
-                        filter = new LogFilterOperatorAnd(new LogFilterOnString((string)dlg.SearchText, (LogFilterOnString.EMatchModeFlag)dlg.filterModeFlags, (LogFilterOnString.EMatchFormatFlag)dlg.filterFormatFlags),
+                        filter = new LogFilterOperatorAnd(new LogFilterOnString(dlg.SearchText, dlg.filterModeFlags, dlg.filterFormatFlags),
                             new LogFilterOnThreadId(currentThreadId));
                     }
                     else
                     {
-                        filter = new LogFilterOnString((string)dlg.SearchText, (LogFilterOnString.EMatchModeFlag)dlg.filterModeFlags, (LogFilterOnString.EMatchFormatFlag)dlg.filterFormatFlags);
+                        filter = new LogFilterOnString(dlg.SearchText, dlg.filterModeFlags, dlg.filterFormatFlags);
                     }
                     m_interfaceSearchReader.filter = filter;
 

@@ -375,7 +375,7 @@ namespace PELMEDEX.LogViewer
             try
             {
                 // A false result means nothing changed, so no reload is scheduled.
-                if (false == ((ILogReader)m_interfaceLogReader).refresh_log())
+                if (false == m_interfaceLogReader.refresh_log())
                 {
                     return;
                 }
@@ -920,7 +920,7 @@ namespace PELMEDEX.LogViewer
                 showContextInDetailToolStripMenuItem.Checked = newConfig.logWindowConfig.ShowContextInDetail;
                 showContextInDetailToolStripButton.Checked = newConfig.logWindowConfig.ShowContextInDetail;
                 // The detail pane is refreshed only for the active MDI child.
-                if ((object)this.MdiParent.ActiveMdiChild == (object)this)
+                if (this.MdiParent.ActiveMdiChild == this)
                 {
                     InternalFocusedItemChanged();
                 }

@@ -31,11 +31,11 @@ namespace PELMEDEX.LogViewer
 		/// <summary>
 		/// Nanoseconds per millisecond: 1 ms = 1,000,000 ns.
 		/// </summary>
-		private const ulong NS_IN_ONE_MS = (ulong)1000000;
+		private const ulong NS_IN_ONE_MS = 1000000;
 		/// <summary>
 		/// Nanoseconds per hour: 3,600 s × 1,000,000,000 ns = 3,600,000,000,000.
 		/// </summary>
-		private const ulong NS_IN_ONE_HR = (ulong)3600000000000;
+		private const ulong NS_IN_ONE_HR = 3600000000000;
 		/// <summary>
 		/// Image indices for message kinds, numbered 0 to 11. They must match the order of images
 		/// in the image list they index.

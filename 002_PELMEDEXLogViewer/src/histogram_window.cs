@@ -163,7 +163,7 @@ namespace PELMEDEX.LogViewer
                     // A bar is at least one bucket wide and then rounded up to a whole number of
                     // buckets, e.g. 2500 ms with 1000 ms buckets becomes 3000 ms.
                     m_settings.millisecondsPerBar = Math.Max (m_settings.millisecondsPerBar, (long)m_settings.virtualBucketTimeInMs);
-                    m_settings.millisecondsPerBar = (long)(Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
+                    m_settings.millisecondsPerBar = (long)(Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
 
                     m_zoomFactor = 1.0;
                     m_zoomPixelOffset = 0;
@@ -535,10 +535,10 @@ namespace PELMEDEX.LogViewer
                 // Split bars in half
                 m_settings.millisecondsPerBar /= 2;
                 m_settings.millisecondsPerBar = Math.Max (m_settings.millisecondsPerBar, (long)m_settings.virtualBucketTimeInMs);
-                m_settings.millisecondsPerBar = (long)(Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
+                m_settings.millisecondsPerBar = (long)(Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
                 // Buckets per bar drive how painting groups buckets; it has to be recomputed
                 // whenever millisecondsPerBar changes.
-                m_numberOfBucketsPerBar = (uint)Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs));
+                m_numberOfBucketsPerBar = (uint)Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs));
                 m_numberOfBucketsPerBar = Math.Max (m_numberOfBucketsPerBar, 1);
 
                 this.barGraph.OnUpdateNumberOfBuckets();
@@ -566,10 +566,10 @@ namespace PELMEDEX.LogViewer
             {
                 // Join bars together
                 m_settings.millisecondsPerBar *= 2;
-                m_settings.millisecondsPerBar = Math.Max (m_settings.millisecondsPerBar, (long)(int)m_settings.virtualBucketTimeInMs);
+                m_settings.millisecondsPerBar = Math.Max (m_settings.millisecondsPerBar, (int)m_settings.virtualBucketTimeInMs);
                 // The int cast limits this path to bar lengths that fit in an int of milliseconds.
-                m_settings.millisecondsPerBar = (int)(Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
-                m_numberOfBucketsPerBar = (uint)Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs));
+                m_settings.millisecondsPerBar = (int)(Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs)) * m_settings.virtualBucketTimeInMs);
+                m_numberOfBucketsPerBar = (uint)Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs));
                 m_numberOfBucketsPerBar = Math.Max (m_numberOfBucketsPerBar, 1);
 
                 this.barGraph.OnUpdateNumberOfBuckets();
@@ -823,11 +823,11 @@ namespace PELMEDEX.LogViewer
                     int barGraphWidth = (barGraph.ClientSize.Width - LEFT_PIXEL_BOUNDRY - RIGHT_PIXEL_BOUNDRY);
                     // Example: width 500, zoom 2, offset 250 gives a start at 0.25 of the range
                     // and an end at 0.75.
-                    double wholeViewStartsAt = (double)(m_zoomPixelOffset) / (double)(barGraphWidth * m_zoomFactor);
+                    double wholeViewStartsAt = m_zoomPixelOffset / (double)(barGraphWidth * m_zoomFactor);
                     ulong wholeViewStartsAtTime = m_settings.startTimeBar + (ulong)((m_settings.stopTimeBar - m_settings.startTimeBar) * wholeViewStartsAt);
                     labelTime0.Text = Helpers.timestamp_as_string(wholeViewStartsAtTime, m_settings.offsetFromUTC, false);
 
-                    double wholeViewStopsAt = (double)(m_zoomPixelOffset + barGraphWidth) / (double)(barGraphWidth * m_zoomFactor);
+                    double wholeViewStopsAt = (m_zoomPixelOffset + barGraphWidth) / (double)(barGraphWidth * m_zoomFactor);
                     ulong wholeViewStopsAtTime = m_settings.startTimeBar + (ulong)((m_settings.stopTimeBar - m_settings.startTimeBar) * wholeViewStopsAt);
                     labelTime1.Text = Helpers.timestamp_as_string(wholeViewStopsAtTime, m_settings.offsetFromUTC, false);
                 }
@@ -870,7 +870,7 @@ namespace PELMEDEX.LogViewer
                 // still gets one.
                 ulong totalMilliseconds = (m_settings.stopTimeBar - m_settings.startTimeBar) / NS_IN_ONE_MS;
 
-                int numberOfBuckets = (int)System.Math.Ceiling ((double)(totalMilliseconds) / (double)(m_settings.virtualBucketTimeInMs));
+                int numberOfBuckets = (int)System.Math.Ceiling (totalMilliseconds / (double)(m_settings.virtualBucketTimeInMs));
                 numberOfBuckets = Math.Max (numberOfBuckets, 1);
                 if (m_virtualBuckets.Count < numberOfBuckets)
                 {
@@ -892,7 +892,7 @@ namespace PELMEDEX.LogViewer
                     BucketData data = m_virtualBuckets[i];
                     data.reset();
                 }
-                m_numberOfBucketsPerBar = (uint)System.Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs));
+                m_numberOfBucketsPerBar = (uint)System.Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs));
                 m_numberOfBucketsPerBar = Math.Max (m_numberOfBucketsPerBar, 1);
                 barGraph.OnUpdateNumberOfBuckets();
             }
@@ -981,16 +981,16 @@ namespace PELMEDEX.LogViewer
                 // to make the selection fit nicely and fairly exact to the selection size, we have to fiddle around a bit
                 int numberOfBarsinSelection = (EndBar - StartBar) + 1;
                 int barGraphWidth = barGraph.ClientSize.Width - LEFT_PIXEL_BOUNDRY - RIGHT_PIXEL_BOUNDRY;
-                double pixelsPerBar = (double)barGraphWidth / (double)numberOfBarsinSelection;
+                double pixelsPerBar = barGraphWidth / (double)numberOfBarsinSelection;
 
                 ulong totalMilliseconds = (m_settings.stopTimeBar - m_settings.startTimeBar) / NS_IN_ONE_MS;
-                int totalVisibleEntireBars = (int)Math.Ceiling ((double)totalMilliseconds / (double)m_settings.millisecondsPerBar);
+                int totalVisibleEntireBars = (int)Math.Ceiling (totalMilliseconds / (double)m_settings.millisecondsPerBar);
                 totalVisibleEntireBars = Math.Max (totalVisibleEntireBars, 1);
 
                 // Figure out the number of pixels in the display (barGraphWidth) and the number of pixels the full period of bars would take
                 // combine those to find our zoom factor.
                 int numberOfPixels = (int)(pixelsPerBar * totalVisibleEntireBars);
-                this.m_zoomFactor = Math.Max ((double)numberOfPixels / (double)barGraphWidth, 1.0);
+                this.m_zoomFactor = Math.Max (numberOfPixels / (double)barGraphWidth, 1.0);
                 this.m_zoomPixelOffset = 0;
                 // Recomputes m_logicalBarWidth for the new zoom before it is used for the offset
                 // below.
@@ -1038,7 +1038,7 @@ namespace PELMEDEX.LogViewer
 
                     NormalizeTimeSettingsToResolutionOfVirtualBucketSize (settings);
                     settings.millisecondsPerBar = Math.Max( settings.millisecondsPerBar, (long)settings.virtualBucketTimeInMs );
-                    settings.millisecondsPerBar = (long)(Math.Ceiling ((double)(settings.millisecondsPerBar) / (double)(settings.virtualBucketTimeInMs)) * settings.virtualBucketTimeInMs);
+                    settings.millisecondsPerBar = (long)(Math.Ceiling (settings.millisecondsPerBar / (double)(settings.virtualBucketTimeInMs)) * settings.virtualBucketTimeInMs);
 
                     // A new bucket size or time range invalidates the loaded counts, so the log is
                     // read again.
@@ -1083,7 +1083,7 @@ namespace PELMEDEX.LogViewer
                     }
                     else if (pixelSizeChanged)
                     {
-                        m_numberOfBucketsPerBar = (uint)System.Math.Ceiling ((double)(m_settings.millisecondsPerBar) / (double)(m_settings.virtualBucketTimeInMs));
+                        m_numberOfBucketsPerBar = (uint)System.Math.Ceiling (m_settings.millisecondsPerBar / (double)(m_settings.virtualBucketTimeInMs));
                         m_numberOfBucketsPerBar = Math.Max (m_numberOfBucketsPerBar, 1);
                         barGraph.OnUpdateNumberOfBuckets();
                     }
@@ -1170,7 +1170,7 @@ namespace PELMEDEX.LogViewer
                 // collapsing to a zero scale.
                 maxTotal = (int)(maxTotal * 1.10);
                 maxTotal = Math.Max (maxTotal, 9);
-                msgPerPixel = (double)(maxTotal) / (double)(barGraph.ClientRectangle.Height);
+                msgPerPixel = maxTotal / (double)(barGraph.ClientRectangle.Height);
                 // fudge a bit
                 if (msgPerPixel * 40 > 100)
                 {
