@@ -399,9 +399,9 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 			{
 				foreach(char ch in RawPhoneNumber)
 				{
-					if ((int)this.m_cm[(int) ch] > 0)
+					if (this.m_cm[ch] > 0)
 					{
-						tmpStr = tmpStr + this.m_cm[(int) ch]; 
+						tmpStr = tmpStr + this.m_cm[ch]; 
 					} 
 				}
 			}
