@@ -264,7 +264,7 @@ namespace PELMEDEX.ThinClient.Rules
 
                 myReturnString.Append(
                     string.Join(Environment.NewLine + "  and ", 
-                        (string[])actions));
+                        actions));
             }
             myReturnString.Append(Environment.NewLine);
 
@@ -281,7 +281,7 @@ namespace PELMEDEX.ThinClient.Rules
 
                 myReturnString.Append(
                     string.Join(Environment.NewLine + "  or ",
-                        (string[]) localConditions));
+                        localConditions));
             }
 
             return myReturnString.ToString();

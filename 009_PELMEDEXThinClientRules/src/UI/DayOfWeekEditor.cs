@@ -224,7 +224,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
                 return false;
             }
             TraceTopics.PersonalRules.verbose("editing parameter '{}'", ParameterClone.Def.Label);
-            m_parameter = (Parameter)ParameterClone;
+            m_parameter = ParameterClone;
             // This must be set before the ticking loop below. daysOfWeek_ItemCheck reads it, so on
             // a single-value parameter each new tick clears the earlier ones and only one day
             // stays ticked.

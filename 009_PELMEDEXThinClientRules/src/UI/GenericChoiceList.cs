@@ -358,7 +358,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
             }
 
             TraceTopics.PersonalRules.verbose("editing parameter '{}'", ParameterClone.Def.Label);
-            m_parameter = (Parameter)ParameterClone;
+            m_parameter = ParameterClone;
             // This must be assigned before the items are ticked below, so that the single-value
             // rule in choiceList_ItemCheck applies to pre-existing values.
             m_bAllowMultipleValues = m_parameter.Def.AllowMultipleValues;

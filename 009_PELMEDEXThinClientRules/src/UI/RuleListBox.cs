@@ -999,7 +999,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 														// nothing to bound.
 														if (DisplayValue.Length > 0)
 														{
-															measurement.Width = (float)MeasureDisplayStringWidth(g, DisplayValue,
+															measurement.Width = MeasureDisplayStringWidth(g, DisplayValue,
 																hFont);
 														}
 
@@ -1058,7 +1058,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 														measurement = g.MeasureString(DisplayValue, Font);
 														if (DisplayValue.Length > 0)
 														{
-															measurement.Width = (float)MeasureDisplayStringWidth(g, DisplayValue,
+															measurement.Width = MeasureDisplayStringWidth(g, DisplayValue,
 																Font);
 														}
 
@@ -1127,7 +1127,7 @@ namespace PELMEDEX.ThinClient.Rules.UI
 										measurement = g.MeasureString(DisplayValue, Font);
 										if (DisplayValue.Length > 0)
 										{
-											measurement.Width = (float)MeasureDisplayStringWidth(g, DisplayValue,
+											measurement.Width = MeasureDisplayStringWidth(g, DisplayValue,
 												Font);
 										}
 
