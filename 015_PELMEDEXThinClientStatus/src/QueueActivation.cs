@@ -219,7 +219,7 @@ public class QueueActivation : Form, IConnManagerCallback, IUserSettingsCallback
       if (_instance == null || _instance.IsDisposed)
       {
         _instance = new QueueActivation();
-        _instance.Owner = (Form)PrimeForm.Form;
+        _instance.Owner = PrimeForm.Form;
       }
       return (_instance);
     }

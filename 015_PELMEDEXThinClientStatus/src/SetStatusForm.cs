@@ -122,7 +122,7 @@ namespace PELMEDEX.ThinClient.Status
                 if (PrimeForm.Form != null)
                 {
                     //Form has an owner, PrimeForm's MainForm
-                    this.Owner = (Form)PrimeForm.Form;
+                    this.Owner = PrimeForm.Form;
                 }
 
                 // Stored before Load runs, since OnFormLoad and OnFormClosing both branch on

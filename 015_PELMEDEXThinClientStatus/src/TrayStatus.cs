@@ -237,7 +237,7 @@ namespace PELMEDEX.ThinClient.Status
 				if( ConnManager.UserSettings.UserSettingsGetValue( UserSettings.SHOW_ICON_SYSTRAY, out sSync ) == true )
 					_bShowActualStatusIcon = ( sSync == UserSettings.VALUE_TRUE );
 				
-				ConnManager.UserSettings.WatchUserSettingsChanges( (IUserSettingsCallback) this, true, false );
+				ConnManager.UserSettings.WatchUserSettingsChanges( this, true, false );
 			}
 		}
 
