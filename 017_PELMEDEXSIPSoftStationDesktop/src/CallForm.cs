@@ -331,7 +331,7 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             string strSend = _DialText;
             // Both strings are trimmed only when both are non-empty, which keeps the shown text
             // and the dialled text in step.
-            if ((display != (string)null) && (display.Length >= 1) && (strSend != (string)null) && (strSend.Length >= 1))
+            if ((display != null) && (display.Length >= 1) && (strSend != null) && (strSend.Length >= 1))
             {
                 this._TelephoneDisplay.DialText = display.Remove(display.Length - 1);
                 _DialText = strSend.Remove(strSend.Length - 1);
@@ -997,12 +997,12 @@ namespace PELMEDEX.SIPSoftStation.Desktop
             if (ApplicationInternals.LocateHelpFile("SIPSoftPhone.chm", out path))
             {
                 // found help in BIN dir
-                Help.ShowHelp((Control)this, path.ToString(), HelpNavigator.Topic, "MakeCallInterface.htm");
+                Help.ShowHelp(this, path.ToString(), HelpNavigator.Topic, "MakeCallInterface.htm");
             }
             else
             {
                 // look in path, then app dir
-                Help.ShowHelp((Control)this, "SIPSoftPhone.chm", HelpNavigator.Topic, "MakeCallInterface.htm");
+                Help.ShowHelp(this, "SIPSoftPhone.chm", HelpNavigator.Topic, "MakeCallInterface.htm");
             }
 
         }
