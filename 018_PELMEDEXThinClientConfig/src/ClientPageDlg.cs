@@ -523,7 +523,7 @@ namespace PELMEDEX.ThinClient.Config
 						// The order of these tests decides the look. A page that cannot be removed
 						// wins over anything pending, pending adds and removes win over "already
 						// shown", and everything else is shown unchecked.
-						if( ((ArrayList)m_pagesThatCannotBeRemoved).Contains(pageDesc) )
+						if( m_pagesThatCannotBeRemoved.Contains(pageDesc) )
 						{
 							lvi.Checked = true;
 							lvi.Font = this.m_pagesAlreadyThereFont;
@@ -531,7 +531,7 @@ namespace PELMEDEX.ThinClient.Config
 							// PAGE_LOCKED_DOWN format, filled with the description label.
 							lvi.Text = string.Format( s_pageLockedDown, pageDesc.Label );
 						}
-						else if( ((ArrayList)m_pagesToAdd).Contains(pageDesc) )
+						else if( m_pagesToAdd.Contains(pageDesc) )
 						{
 							lvi.ForeColor = SystemColors.ControlText;
 							if( this.m_pagesToBeModifiedFont != null )
@@ -539,7 +539,7 @@ namespace PELMEDEX.ThinClient.Config
 							
 							lvi.Checked = true;
 						}
-						else if( ((ArrayList)m_pagesToRemove).Contains(pageDesc) )
+						else if( m_pagesToRemove.Contains(pageDesc) )
 						{
 							lvi.ForeColor = SystemColors.ControlText;
 							if( this.m_pagesToBeModifiedFont != null )
@@ -547,7 +547,7 @@ namespace PELMEDEX.ThinClient.Config
 							
 							lvi.Checked = false;
 						}
-						else if( ((ArrayList)m_pagesAlreadyDisplayed).Contains(pageDesc) )
+						else if( m_pagesAlreadyDisplayed.Contains(pageDesc) )
 						{
 							lvi.Checked = true;
 
@@ -1201,7 +1201,7 @@ namespace PELMEDEX.ThinClient.Config
 		private void UpdateUI()
 		{
 			// Update the ok and apply buttons to be enabled only when there are changes to be saved.
-			apply.Enabled = ((ArrayList)m_pagesToAdd).Count > 0 || ((ArrayList)m_pagesToRemove).Count > 0;
+			apply.Enabled = m_pagesToAdd.Count > 0 || m_pagesToRemove.Count > 0;
 
 			ok.Enabled= apply.Enabled || m_bApplyClicked;
 
@@ -1281,17 +1281,17 @@ namespace PELMEDEX.ThinClient.Config
 						{
 							// If the page isn't already displayed, add it to the list of pages
 							// to add and remove it from the remove list.
-							if( !((ArrayList)m_pagesAlreadyDisplayed).Contains( ClientPage ) 
-								&& !((ArrayList)m_pagesToAdd).Contains( ClientPage )
+							if( !m_pagesAlreadyDisplayed.Contains( ClientPage ) 
+								&& !m_pagesToAdd.Contains( ClientPage )
 								&& !ClientPage.ClientPageDescription.IsMyInteractions )
-								((ArrayList)m_pagesToAdd).Add(ClientPage);
+								m_pagesToAdd.Add(ClientPage);
 
-							if( ((ArrayList)m_pagesToRemove).Contains( ClientPage ) )
-								((ArrayList)m_pagesToRemove).Remove(ClientPage);
+							if( m_pagesToRemove.Contains( ClientPage ) )
+								m_pagesToRemove.Remove(ClientPage);
 						}
 						else if( e.NewValue == CheckState.Unchecked ) 
 						{
-							if( ((ArrayList)m_pagesThatCannotBeRemoved).Contains( ClientPage ) )
+							if( m_pagesThatCannotBeRemoved.Contains( ClientPage ) )
 							{
 								if( ClientPage.ClientPageDescription.IsMyInteractions )
 									LocalizedMessageBox.Show(this, Localization.LoadString("CANNOT_REMOVE_MY_INTERACTIONS"), SettingsMain.MessageBoxTitle );
@@ -1304,13 +1304,13 @@ namespace PELMEDEX.ThinClient.Config
 							else
 							{
 								// If the page is in the add list, remove it
-								if( ((ArrayList)m_pagesToAdd).Contains( ClientPage ) )
-									((ArrayList)m_pagesToAdd).Remove(ClientPage);
+								if( m_pagesToAdd.Contains( ClientPage ) )
+									m_pagesToAdd.Remove(ClientPage);
 
 								// Don't bother to add it if it's not already there
-								if( ((ArrayList)m_pagesAlreadyDisplayed).Contains( ClientPage ) 
-									&& !((ArrayList)m_pagesToRemove).Contains( ClientPage ) )
-									((ArrayList)m_pagesToRemove).Add(ClientPage);
+								if( m_pagesAlreadyDisplayed.Contains( ClientPage ) 
+									&& !m_pagesToRemove.Contains( ClientPage ) )
+									m_pagesToRemove.Add(ClientPage);
 							}
 						}
 					}
@@ -1357,11 +1357,11 @@ namespace PELMEDEX.ThinClient.Config
 			// Construct the arrays
 			PageDescriptionArrayList arToAdd = new PageDescriptionArrayList();
 			if( PageToAdd != null )
-				((ArrayList)arToAdd).Add( new ClientPageInstance( PageToAdd ) );
+				arToAdd.Add( new ClientPageInstance( PageToAdd ) );
 
 			PageDescriptionArrayList arToRemove = new PageDescriptionArrayList();
 			if( PageToRemove != null )
-				((ArrayList)arToRemove).Add( new ClientPageInstance( PageToRemove ) );
+				arToRemove.Add( new ClientPageInstance( PageToRemove ) );
 
 			// Call into the array impl.
 			ProcessAddRemovePages( arToAdd, arToRemove );
@@ -1623,7 +1623,7 @@ namespace PELMEDEX.ThinClient.Config
 								UpdateLoadedPages();
 
 								// Now select the newly created page
-								TraceTopics.UserSettings.status("The page we're going to select if it's in the list is '{}'", ((PageDescription)newPage.ClientPageDescription).ToString() );
+								TraceTopics.UserSettings.status("The page we're going to select if it's in the list is '{}'", newPage.ClientPageDescription.ToString() );
 								foreach( ListViewItem lvi in pages.Items )
 								{
 									// Only items whose Tag is a PageDescription can be matched.
@@ -1835,11 +1835,11 @@ namespace PELMEDEX.ThinClient.Config
 							TraceTopics.UserSettings.status("Checking to see if page is in user's to be added list.");
 							// A page slated for adding that was deleted elsewhere is dropped from
 							// the add list, and the user is told.
-							if( ((ArrayList)m_pagesToAdd).Contains( ClientPage ) )
+							if( m_pagesToAdd.Contains( ClientPage ) )
 							{
 								TraceTopics.UserSettings.status("Page is in to be added list.  It cannot when it has been deleted so we're gong to inform the user of that.");
 								PELMEDEX.Windows.Forms.LocalizedMessageBox.Show( this, string.Format(Localization.LoadString("PAGE_SLATED_TO_BE_ADDED_REMOVED"), ClientPage.Label), SettingsMain.MessageBoxTitle );
-								((ArrayList)m_pagesToAdd).Remove( ClientPage );
+								m_pagesToAdd.Remove( ClientPage );
 							}
 						}
 

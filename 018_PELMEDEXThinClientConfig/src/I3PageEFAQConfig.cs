@@ -56,7 +56,7 @@ namespace PELMEDEX.ThinClient.Config
         {
             using (TraceTopics.UserSettings.scope("IsEFAQInstalled"))
             {
-                ((TraceUserSettingsTopic) (TraceTopics.UserSettings)).status(
+                TraceTopics.UserSettings.status(
                     "Perform eFAQ Server Param check to see if it has been 'installed'");
 
                 // Without a connection the server parameters cannot be read, so the answer is

@@ -909,7 +909,7 @@ namespace PELMEDEX.ThinClient.Config
             if (item != null)
             {
                 int minimumValueIndex = 0;
-                switch (((colIndex)ColumnIndex))
+                switch (ColumnIndex)
                 {
                     case colIndex.PHONE_NUMBER_INDEX:
                         TabEscEnter_TextBox ctrlChooserTextBox = new TabEscEnter_TextBox();

@@ -874,7 +874,7 @@ namespace PELMEDEX.ThinClient.Config
 					else
 					{
 						TraceTopics.UserSettings.note("Creating plug-in loader with filtered list.  It will take it from here.");
-						PluginLoader pl = new PluginLoader((PluginConfigurations)NewPlugins, this, this, m_clientPageMgr);
+						PluginLoader pl = new PluginLoader(NewPlugins, this, this, m_clientPageMgr);
 						CleanupAfterLoad();
 						if (PlugInInitializationComplete != null)
 							PlugInInitializationComplete(this, null);

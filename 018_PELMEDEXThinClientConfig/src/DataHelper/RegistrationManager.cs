@@ -1094,7 +1094,7 @@ namespace PELMEDEX.ThinClient.Config.DataHelper
 
 		public IConfigClientPageCategoryInfo RegisterClientPageCategory(string CategoryLabel, string CategoryIdentifier, string ContainedItemLabel, string ContainedItemIdentifier, bool LockClientPagesInCategory)
 		{
-			return this.RegisterClientPageCategory(CategoryLabel, CategoryIdentifier, ContainedItemLabel, ContainedItemIdentifier, LockClientPagesInCategory, (ICategoryClientPageManager)null, (IConfigClientPageCategoryInfo2)null );
+			return this.RegisterClientPageCategory(CategoryLabel, CategoryIdentifier, ContainedItemLabel, ContainedItemIdentifier, LockClientPagesInCategory, null, null );
 		}
 
 		public IConfigClientPageCategoryInfo2 RegisterClientPageCategory(string CategoryLabel, string CategoryIdentifier, string ContainedItemLabel, string ContainedItemIdentifier, bool LockClientPagesInCategory, ICategoryClientPageManager ClientPageManager , IConfigClientPageCategoryInfo2 ParentCategory )

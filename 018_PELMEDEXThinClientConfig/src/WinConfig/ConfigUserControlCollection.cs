@@ -37,7 +37,7 @@ namespace PELMEDEX.ThinClient.Config.WinConfig {
 		/// </summary>
 		public bool Contains(IUserSettingControlCallback cb) {
 			foreach (IUserSettingControlCallback tp in List) {
-				if ((object)tp == (object)cb) return true;
+				if (tp == cb) return true;
 			}
 			return false;
 		}//Contains
