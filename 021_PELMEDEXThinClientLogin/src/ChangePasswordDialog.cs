@@ -171,7 +171,7 @@ namespace PELMEDEX.ThinClient.Login
 					if (_instance == null || _instance.IsDisposed)
 					{
 						_instance = new ChangePasswordDialog();
-						_instance.Owner = (System.Windows.Forms.Form)PrimeForm.Form;
+						_instance.Owner = PrimeForm.Form;
 						_instance.Disposed += new EventHandler(ChangePasswordDialog_FormDisposed);
 					}
 				}

@@ -35,7 +35,7 @@ namespace PELMEDEX.ThinClient.Login
 				if (_instance == null || _instance.IsDisposed)
 				{
 					_instance = new ChangeStationDialog();
-					_instance.Owner = (System.Windows.Forms.Form)PrimeForm.Form;
+					_instance.Owner = PrimeForm.Form;
 				}
 			}
 

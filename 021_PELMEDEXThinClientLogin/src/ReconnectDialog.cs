@@ -36,7 +36,7 @@ namespace PELMEDEX.ThinClient.Login
 				{
 					_instance = new ReconnectDialog();
 					// Set owner to allow for clean up
-					_instance.Owner = (System.Windows.Forms.Form) PELMEDEX.ThinClient.Desktop.PrimeForm.Form;
+					_instance.Owner = PELMEDEX.ThinClient.Desktop.PrimeForm.Form;
 				}
 			}
 
