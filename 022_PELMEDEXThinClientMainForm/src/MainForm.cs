@@ -49,7 +49,7 @@ namespace PELMEDEX.ThinClient.MainForm
 
         #region Main Menu Constants (DO NOT LOCALIZE)
 
-        private const int MF_SEPARATOR = (int)0x800;
+        private const int MF_SEPARATOR = 0x800;
         private const int MF_STRING = 0x0;
         private const int ID_EXIT = 1000;
         private const string PROCESSES_MENU = "processesMenu";
