@@ -75,7 +75,7 @@ namespace PELMEDEX.Common.UI.CustomControls.DialPad
                 g.MeasureString(
                     display.DialText,
                     font,
-                    new SizeF((float)dialRect.Width, (float)dialRect.Height),
+                    new SizeF(dialRect.Width, dialRect.Height),
                     format,
                     out fitChars,
                     out linesFilled);
