@@ -139,12 +139,12 @@ namespace PELMEDEX.ThinClient.Desktop
 
                 if (_userWorkgroupActivationList.IsWatching())
                 {
-                    TraceTopics.Desktop.verbose("Will change watching to {}", (Object[])ToArray(workgroups));
+                    TraceTopics.Desktop.verbose("Will change watching to {}", ToArray(workgroups));
                     ChangeWatching(workgroups);
                 }
                 else
                 {
-                    TraceTopics.Desktop.verbose("Will start watching {}", (Object[])ToArray(workgroups));
+                    TraceTopics.Desktop.verbose("Will start watching {}", ToArray(workgroups));
                     StartWatching(workgroups);
                 }
                 // Update the list of the activated workgroups
@@ -280,11 +280,11 @@ namespace PELMEDEX.ThinClient.Desktop
                 // Avoids building the array when note-level tracing is off.
                 if (TraceTopics.Desktop.should_trace(I3Trace.TraceLevel_Note))
                 {
-                    TraceTopics.Desktop.note("Activated Workgroups are {}", (Object[])ToArray(_activatedWorkgroups));
+                    TraceTopics.Desktop.note("Activated Workgroups are {}", ToArray(_activatedWorkgroups));
                 }
             }
             
-            TraceTopics.Desktop.verbose("Now _activatedWorkgroups is {}", (Object[])ToArray(_activatedWorkgroups));
+            TraceTopics.Desktop.verbose("Now _activatedWorkgroups is {}", ToArray(_activatedWorkgroups));
 
             OnActivatedWorkgroupsChanged();
             return;

@@ -157,7 +157,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			// Passing no workgroup lets the Advanced Dial Options dialog appear whenever
 			// workgroups exist, even with no account codes.
-			return BeginDial( number, (string)null, confirmString, owner, MakeCallParams.EnableRinging | MakeCallParams.AutoAnswer | MakeCallParams.StartMuted, null);
+			return BeginDial( number, null, confirmString, owner, MakeCallParams.EnableRinging | MakeCallParams.AutoAnswer | MakeCallParams.StartMuted, null);
 		}
 
 		/// <summary>

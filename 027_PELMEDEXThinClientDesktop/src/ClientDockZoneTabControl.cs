@@ -566,7 +566,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					ClientDockTabPage dtp;
 					foreach (ClientDockTabPage d in this.DockingTabControl.TabPages)
 					{
-						dtp = (ClientDockTabPage) d;
+						dtp = d;
 						foreach (Control c in dtp.Controls)
 						{
 							if (c is DockPage)

@@ -127,7 +127,7 @@ namespace PELMEDEX.ThinClient.Desktop
 						}
                         catch (Exception ex)
                         {
-                            ((TopicTracer)TraceTopics.Desktop).exception(ex, "DocSettings Excception when decrypting password");
+                            TraceTopics.Desktop.exception(ex, "DocSettings Excception when decrypting password");
                         }
 					}
 				}
@@ -158,7 +158,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					// Keeps the unencrypted password in memory only; the stored value is left as
 					// it was, so WriteFile never writes this copy.
 					_strPasswordPlainText = value;
-					((TopicTracer)TraceTopics.Desktop).exception(ex, "DocSettings Excception when encrypting password");
+					TraceTopics.Desktop.exception(ex, "DocSettings Excception when encrypting password");
 
 				}
 			}
@@ -276,7 +276,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					}
                     catch (Exception)
                     {
-                        ((TopicTracer)TraceTopics.Desktop).warning("Invalid version string received from DocSettings SettingsVersion string: {}", versionString);
+                        TraceTopics.Desktop.warning("Invalid version string received from DocSettings SettingsVersion string: {}", versionString);
                     }
 				}
 				return toReturn;
@@ -365,7 +365,7 @@ namespace PELMEDEX.ThinClient.Desktop
 			}
             catch (Exception ex)
             {
-                ((TopicTracer)TraceTopics.Desktop).exception(ex, "DocSettings.GetValueAsInt key:{} value:{}", strKey, _mapValues[strKey]);
+                TraceTopics.Desktop.exception(ex, "DocSettings.GetValueAsInt key:{} value:{}", strKey, _mapValues[strKey]);
             }
 			return iDefault;
 		}
@@ -377,7 +377,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 		    HybridDictionary result;
 
-			using (((TopicTracer)TraceTopics.Desktop).scope("DocSettings.GetDictionary"))
+			using (TraceTopics.Desktop.scope("DocSettings.GetDictionary"))
 			{
 				result = _mapValues;
 			}
@@ -388,7 +388,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		public void SetValue(string strKey, string strValue)
 		{
 			_mapValues[strKey] = strValue;
-			((TopicTracer)TraceTopics.Desktop).note("DocSettings.SetValue key:{} value:{}", strKey, strValue);
+			TraceTopics.Desktop.note("DocSettings.SetValue key:{} value:{}", strKey, strValue);
 		}
 
 		public void SetValue(string strKey, object Value)
@@ -401,7 +401,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		public bool ReadFile(string strFile, bool bQuiet)
 		{
 			bool bReturn;
-			using (ScopeTrace scope = ((TopicTracer)TraceTopics.Desktop).scope("DocSettings.ReadFile file: {}", strFile))
+			using (ScopeTrace scope = TraceTopics.Desktop.scope("DocSettings.ReadFile file: {}", strFile))
 			{
 
 				// Cleared before reading, so a missing or unreadable file leaves no settings; an
@@ -409,7 +409,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				_mapValues.Clear();
 				if (!File.Exists(strFile))
 				{
-					((TopicTracer)TraceTopics.Desktop).warning("DocSettings.ReadFile file does not exist file:{}", strFile); 
+					TraceTopics.Desktop.warning("DocSettings.ReadFile file does not exist file:{}", strFile); 
 					if (!bQuiet)
 					{
 						string strMsg = string.Format(Localization.LoadString("FILE_NOT_FOUND_ERROR"), strFile);
@@ -435,7 +435,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					}
 					catch (Exception ex)
 					{
-						((TopicTracer)TraceTopics.Desktop).exception(ex, "DocSettings.ReadFile file:{}", strFile);
+						TraceTopics.Desktop.exception(ex, "DocSettings.ReadFile file:{}", strFile);
 						if (!bQuiet)
 						{
 							string strMsg = string.Format(Localization.LoadString("FILE_READ_ERROR"), strFile, ex.Message);
@@ -461,7 +461,7 @@ namespace PELMEDEX.ThinClient.Desktop
 			}
 			else
 			{
-				((TopicTracer)TraceTopics.Desktop).warning("DocSettings.DecodeLine invalid line:{}", strLine);
+				TraceTopics.Desktop.warning("DocSettings.DecodeLine invalid line:{}", strLine);
 			}
 		}
 
@@ -469,7 +469,7 @@ namespace PELMEDEX.ThinClient.Desktop
 		{
 			bool bReturn;
 
-			using (ScopeTrace scope = ((TopicTracer)TraceTopics.Desktop).scope("DocSettings.WriteFile file: {}", strFile))
+			using (ScopeTrace scope = TraceTopics.Desktop.scope("DocSettings.WriteFile file: {}", strFile))
 			{
 				try
 				{
@@ -498,7 +498,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				}
 				catch (Exception ex)
 				{
-					((TopicTracer)TraceTopics.Desktop).exception(ex, "DocSettings.WriteFile file:{}", strFile);
+					TraceTopics.Desktop.exception(ex, "DocSettings.WriteFile file:{}", strFile);
 					if (!bQuiet)
 					{
 						string strMsg = string.Format(Localization.LoadString("FILE_SAVE_ERROR"), strFile, ex.Message);

@@ -109,7 +109,7 @@ namespace PELMEDEX.ThinClient.Desktop
 				try
 				{
 					// attempt to find existing key value in application configuration file
-					string key = LocalSettings.GetConfigValue("LocalStorageSubkey", (string)null);
+					string key = LocalSettings.GetConfigValue("LocalStorageSubkey", null);
 
 					// A LocalStorageSubkey entry in the server configuration takes precedence over
 					// the user and host from settings.

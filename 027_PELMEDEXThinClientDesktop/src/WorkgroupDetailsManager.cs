@@ -144,7 +144,7 @@ namespace PELMEDEX.ThinClient.Desktop
                     // A null list leaves the map untouched, but the event below is still raised.
                     if (membership != null)
                     {
-                        TraceTopics.Desktop.status("Updating our workgroup details watches, Member of Workgroups: {}", (Object[])membership);
+                        TraceTopics.Desktop.status("Updating our workgroup details watches, Member of Workgroups: {}", membership);
                         IsWatching = false;
                         // Adding comes before cleaning, so a workgroup present in both the old and
                         // the new list keeps its existing watch.

@@ -124,7 +124,7 @@ namespace PELMEDEX.ThinClient.Desktop.FilterGrid
 
 		public decimal ToDecimal (IFormatProvider provider)
 		{
-			return (decimal) 0;
+			return 0;
 		}
 
 		public object ToType (Type conversionType, IFormatProvider provider)
