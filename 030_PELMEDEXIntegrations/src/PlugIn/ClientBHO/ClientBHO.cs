@@ -671,7 +671,7 @@ namespace PELMEDEX.Integrations.PlugIn.ClientBHO
                         ISettingPage newPage = null;
                         // The result is only traced; a failed registration is not reported any
                         // further.
-                        SettingResult sr = ((ISettingConfiguration)ClientConfig).RegisterSettingPage(out newPage,
+                        SettingResult sr = ClientConfig.RegisterSettingPage(out newPage,
                             ClientBHOConfigSettingPage.PAGE_MODULE_NAME,
                             ClientBHOConfigSettingPage.PAGE_NAME,
                             ClientBHOConfigSettingPage.PageLabel,
