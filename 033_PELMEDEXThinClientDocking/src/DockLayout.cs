@@ -119,7 +119,7 @@ namespace PELMEDEX.ThinClient.Docking
 					{
 						TraceTopics.Docking.verbose("Created DockCore object of type '{}'", Core.GetType().AssemblyQualifiedName);
 
-						DockCore DockCoreToAdd = Core as DockCore;
+						DockCore DockCoreToAdd = Core;
 						if (DockCoreToAdd.ConfigureFromXML(xtr, DockAreaAddingTo) == true)
 						{
 							this.InsertDockCore(DockCoreToAdd, -1);

@@ -158,7 +158,7 @@ namespace PELMEDEX.ThinClient.Docking {
 
                     // Only initiate watching for drag operations if the left mouse button is pressed.
                     else if (OriginalMouseDown.Button != MouseButtons.Left) {
-                        TraceTopics.Docking.verbose("Mouse button down of {} does not specify MouseButtons.Left.  Nothing to do.", (object)OriginalMouseDown.Button);
+                        TraceTopics.Docking.verbose("Mouse button down of {} does not specify MouseButtons.Left.  Nothing to do.", OriginalMouseDown.Button);
                     }
 
                     // Begin watching.
