@@ -406,7 +406,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs
 					{
 						// Only the number is passed; the null arguments take the dialer's default
 						// options.
-						AdvancedDialOptionsHelper.Instance.BeginDial(phoneNumber, (string)null, (Form)null);
+						AdvancedDialOptionsHelper.Instance.BeginDial(phoneNumber, null, null);
 					}
 					else
 					{
