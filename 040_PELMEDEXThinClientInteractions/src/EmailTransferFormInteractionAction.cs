@@ -28,7 +28,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
             _form.SaveResponse(EmailSaveOptions.SaveOnly);
             
-            TransferForm X = TransferForm.ShowTransferForm((Form)_form.HostInteractionForm, this.Interaction, this.ScopedQueueName);
+            TransferForm X = TransferForm.ShowTransferForm(_form.HostInteractionForm, this.Interaction, this.ScopedQueueName);
             // Setting TopMost on and then off brings the transfer form to the front without
             // leaving it pinned above other windows.
             X.TopMost = true;

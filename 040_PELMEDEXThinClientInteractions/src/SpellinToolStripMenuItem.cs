@@ -122,7 +122,7 @@ namespace PELMEDEX.ThinClient.Interactions
 							// original order above the separator.
 							for (int i = s_suggestions.Length; i > 0; i--)
 							{
-								string suggestion = (string)s_suggestions[i - 1];
+								string suggestion = s_suggestions[i - 1];
 								coll.Insert(0, new SpellinToolStripMenuItem(position, suggestion));
 							}
 						}
