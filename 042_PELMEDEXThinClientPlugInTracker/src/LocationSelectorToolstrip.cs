@@ -66,8 +66,8 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
             // The normal font copies the text box font and is applied to overflow items. The bold
             // font is derived from the "more matches" item.
-            _NormalFont = new System.Drawing.Font(_SquiggleTextBox.Font.FontFamily, _SquiggleTextBox.Font.Size, _SquiggleTextBox.Font.Style, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            _BoldFont = new System.Drawing.Font(_MoreMatchesToolStripMenuItem.Font.FontFamily, _MoreMatchesToolStripMenuItem.Font.Size, _MoreMatchesToolStripMenuItem.Font.Style | System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            _NormalFont = new System.Drawing.Font(_SquiggleTextBox.Font.FontFamily, _SquiggleTextBox.Font.Size, _SquiggleTextBox.Font.Style, System.Drawing.GraphicsUnit.Point, 0);
+            _BoldFont = new System.Drawing.Font(_MoreMatchesToolStripMenuItem.Font.FontFamily, _MoreMatchesToolStripMenuItem.Font.Size, _MoreMatchesToolStripMenuItem.Font.Style | System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             _MoreMatchesToolStripMenuItem.Font = _BoldFont;
             _FindAllMatchesToolStripMenuItem.Font = _BoldFont;
             

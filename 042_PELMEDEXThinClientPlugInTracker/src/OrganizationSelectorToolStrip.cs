@@ -90,14 +90,14 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
                 _SquiggleTextBox.Font.Size,
                 _SquiggleTextBox.Font.Style,
                 GraphicsUnit.Point,
-                ((byte)(0)));
+                0);
 
             // Create bold font
             _BoldFont = new Font(_MoreMatchesToolStripMenuItem.Font.FontFamily,
                 _MoreMatchesToolStripMenuItem.Font.Size,
                 _MoreMatchesToolStripMenuItem.Font.Style | FontStyle.Bold,
                 GraphicsUnit.Point,
-                ((byte)(0)));
+                0);
 
             // Setting up MoreMatches and find all matches font
             _MoreMatchesToolStripMenuItem.Font = _BoldFont;
