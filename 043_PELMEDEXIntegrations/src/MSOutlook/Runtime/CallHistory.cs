@@ -249,7 +249,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime
                         TraceTopics.CallHistory.status("EndQueryCallHistory call succeeded.");
                         if (items != null)
                         {
-                            TraceTopics.CallHistory.status("There were {} item(s) returned.", (int)items.Length);
+                            TraceTopics.CallHistory.status("There were {} item(s) returned.", items.Length);
 
                             bool bUpdate = false;
                             foreach (CallHistoryInfo info in items)

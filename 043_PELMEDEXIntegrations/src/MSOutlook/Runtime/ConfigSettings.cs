@@ -158,7 +158,7 @@ namespace PELMEDEX.Integrations.MSOutlook.Runtime {
                         LocalSettings.LocalStorageSubkey = "OutlookStartup";
                         // A missing value stays null, which OverrideOutlookVersion passes on
                         // unchanged.
-                        m_overrideOutlookVersion = LocalSettings.GetValue(SETTING_OVERRIDE_OUTLOOK_VERSION, (string)null);
+                        m_overrideOutlookVersion = LocalSettings.GetValue(SETTING_OVERRIDE_OUTLOOK_VERSION, null);
                     } catch (Exception ex) {
                         TraceTopics.OutlookClientConfigSettings.exception(ex, "Exception caught obtaining overridden Outlook version string.  Setting to null.");
                         m_overrideOutlookVersion = null;
