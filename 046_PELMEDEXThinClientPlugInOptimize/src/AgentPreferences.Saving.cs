@@ -533,7 +533,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                                 m_tempCalendarEndTime = m_tempCalendarEndTime.AddMinutes(30);
                         }
                         else
-                            m_tempCalendarEndTime = dateTimePickerEndTime.Value.AddMinutes((double)(-1 * (dateTimePickerEndTime.Value.Minute % 30)));
+                            m_tempCalendarEndTime = dateTimePickerEndTime.Value.AddMinutes(-1 * (dateTimePickerEndTime.Value.Minute % 30));
                         // This assignment raises ValueChanged again, and that call is absorbed
                         // because the flag is false.
                         this.dateTimePickerEndTime.Value = m_tempCalendarEndTime;

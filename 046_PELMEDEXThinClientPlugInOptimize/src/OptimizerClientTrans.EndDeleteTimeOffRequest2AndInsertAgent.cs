@@ -71,7 +71,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                     // Column 2 holds a null flag for the parameter: a value of 1 means the
                     // procedure returned NULL, and p_nSuccessCode keeps the 0 assigned above.
                     // Column 3 holds the value itself; an empty string also leaves it at 0.
-                    if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[1][2].ToString()) == (long)1)
+                    if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[1][2].ToString()) == 1)
                     {
                         TraceTopics.OptimizerClientTrans.note("p_nSuccessCode:  transactionData.ResultSet.Tables[0].Rows[1][3] = NULL");
                     }
@@ -418,7 +418,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 				    // checks below and the log text together.
 				    if(transactionData.ResultSet.Tables[0].Rows.Count > 18)
 				    {
-					    if(Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[18][2].ToString()) == (long) 1)
+					    if(Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[18][2].ToString()) == 1)
 					    {
 						    TraceTopics.OptimizerClientTrans.note("p_nSuccessCode:  transactionData.ResultSet.Tables[0].Rows[18][3] = NULL");
 					    }

@@ -77,7 +77,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                 {
                     TraceTopics.OptimizerClientTrans.error("TransactionClient.EndExecute(result, out transactionData) returned FALSE");
                     /* Set outparams to defaults if they were not reset by transaction that return data  */
-                    p_nSuccessCode = ((Int64)(0));
+                    p_nSuccessCode = 0;
                 
                     // The scope is reset before throwing, so this call's provider and read-only
                     // settings do not carry over into the next transaction on the same client.
@@ -93,7 +93,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 
                 // The success code defaults to 0. It stays 0 when the result row marks the value
                 // as NULL or leaves it empty.
-                p_nSuccessCode = (Int64)0;
+                p_nSuccessCode = 0;
                 // The provider is overridden only while it still equals the default, so a provider
                 // the caller set on the scope beforehand is kept.
                 if( TransactionClient.TransactionSettingsTransactionScope.Provider == TransactionSettingDefaults.Provider )

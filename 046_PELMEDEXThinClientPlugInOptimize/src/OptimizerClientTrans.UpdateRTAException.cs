@@ -414,7 +414,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 							// Column 2 carries a null flag for the output value; 1 means the
 							// procedure returned NULL, in which case p_nSuccessCode keeps whatever
 							// the caller passed in.
-							if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[22][2].ToString()) == (Int64)1)
+							if (Convert.ToInt64(transactionData.ResultSet.Tables[0].Rows[22][2].ToString()) == 1)
 							{
 								TraceTopics.OptimizerClientTrans.note("p_nSuccessCode:  transactionData.ResultSet.Tables[0].Rows[22][3] = NULL");
 							}

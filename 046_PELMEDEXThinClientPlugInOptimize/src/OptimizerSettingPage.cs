@@ -966,7 +966,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                 this.warningColorTextBox.BackColor = warningColorTextBox.DefaultValue;
                 this.settingColorTextBoxRepublishedDates.BackColor = settingColorTextBoxRepublishedDates.DefaultValue;
                 this.activityTypeRadioButton.Checked = true;
-                this.colorActivitiesCheckBox.Checked = (bool)colorActivitiesCheckBox.DefaultValue;
+                this.colorActivitiesCheckBox.Checked = colorActivitiesCheckBox.DefaultValue;
                 // These numbers match the designer defaults and the Int32 managers for past and
                 // future months.
                 this.pastMonthsNumericUpDown.Value = 1;

@@ -515,7 +515,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
 							System.Windows.Forms.ListViewItem lvi = new ListViewItem(item1.Value, item1.Key);
 							if(m_defaultPreferences2BackColor.ContainsKey(item1.Key))
 							{
-								lvi.BackColor = (Color)m_defaultPreferences2BackColor[item1.Key];
+								lvi.BackColor = m_defaultPreferences2BackColor[item1.Key];
 							}
 
 							this.Items.Add(lvi);
