@@ -509,7 +509,7 @@ namespace PELMEDEX.Integrations.PlugIn.Windows.CallControl
                     // Each button's ActionType selects the command to send. The names on the
                     // designer buttons do not always match the eActnType values; for example,
                     // actionPickup is set to ACTN_CoachStart.
-                    switch ((eActnType)button.ActionType)
+                    switch (button.ActionType)
                     {
                         case eActnType.ePickup:
                             command = CallControlBase.CommandPickup;
