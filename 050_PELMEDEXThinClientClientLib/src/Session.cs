@@ -852,7 +852,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 						// the reply; each entry is an id string followed by the seven fields
 						// ReadStationInfo consumes, and the id is assigned after the record is
 						// read so it overrides nothing in StationInfo.
-						p_StationInfo = new StationInfo[(uint)iCount];
+						p_StationInfo = new StationInfo[iCount];
 						for(uint iIndex = 0; iIndex < iCount; iIndex ++)
 						{
 							string id = Reader.ReadString();
@@ -937,7 +937,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 						// discarded before the nine fields below; the reads must stay in this
 						// exact order because the reader is positional and any change misaligns
 						// every later entry.
-						p_PhoneNumberInfo = new PhoneNumberInfo[(uint)iCount];
+						p_PhoneNumberInfo = new PhoneNumberInfo[iCount];
 						for(uint iIndex = 0; iIndex < iCount; iIndex ++)
 						{
 							PhoneNumberInfo phoneNumberInfo = new PhoneNumberInfo();
