@@ -385,7 +385,7 @@ namespace PELMEDEX.ThinFax.MainForm
 					if (bNoAutoLogin)
 					{
 						int noAutoLogin = (int)rootRegKey.GetValue("NoAutoLogin");
-						if (noAutoLogin == (int)1)
+						if (noAutoLogin == 1)
 						{
 							value = false;
 						}
