@@ -737,7 +737,7 @@ namespace Zalvevik.PIM
 		}//Close BOX property SubTextFont
 
 	/// <summary>Determines the object that contains data about the appointment.</summary>
-	[Category("Appointments"), DefaultValue((String)null), 
+	[Category("Appointments"), DefaultValue(null), 
 		Description("Determines the object that contains data about the appointment."),
 		Localizable(false), TypeConverter(typeof(StringConverter)), Bindable(true)]
 		public virtual object Tag

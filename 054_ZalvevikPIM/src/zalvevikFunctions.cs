@@ -31,7 +31,7 @@ namespace Zalvevik.PIM
 			if ( dayofjanfirst == 4 || dayofdecfirst == 4 )
 				blnFourthDayOfYear = true;
 			// For example, day 10 with daystonextmonday 4 gives ceiling(6 / 7) = 1.
-			int weekslater = ( int )System.Math.Ceiling( ( ( double )daynum - ( double )daystonextmonday ) / 7 );
+			int weekslater = ( int )System.Math.Ceiling( ( daynum - ( double )daystonextmonday ) / 7 );
 			int week = weekslater;
 			// If January 1 falls on Monday through Thursday, the partial first week has four or
 			// more days and counts as week 1.

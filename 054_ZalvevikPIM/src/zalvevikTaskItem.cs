@@ -309,7 +309,7 @@ namespace Zalvevik.PIM
 			}
 		}
 
-		[System.ComponentModel.DefaultValue( ( int )0 )]
+		[System.ComponentModel.DefaultValue( 0 )]
 		[System.ComponentModel.Category( "Tasks" )]
 		[System.ComponentModel.Description( "Determines the generic numeric data for the task." )]
 		public int Data
@@ -384,7 +384,7 @@ namespace Zalvevik.PIM
 			}
 		}
 
-		[System.ComponentModel.DefaultValue( ( int )-1 )]
+		[System.ComponentModel.DefaultValue( -1 )]
 		[System.ComponentModel.Category( "Tasks" )]
 		[System.ComponentModel.Description( "Image index for an image associated with the contact." )]
 		public int Image
@@ -422,7 +422,7 @@ namespace Zalvevik.PIM
 			}
 		}
 
-		[System.ComponentModel.DefaultValue( (int)0 )]
+		[System.ComponentModel.DefaultValue( 0 )]
 		[System.ComponentModel.Category( "Tasks" )]
 		[System.ComponentModel.Description( "Determines the percantage complete for the task." )]
 		public int PercentComplete
@@ -441,7 +441,7 @@ namespace Zalvevik.PIM
 			}
 		}
 
-		[System.ComponentModel.DefaultValue( ( int )0 )]
+		[System.ComponentModel.DefaultValue( 0 )]
 		[System.ComponentModel.Category( "Tasks" )]
 		[System.ComponentModel.Description( "Determines the record ID for the task." )]
 		public int RecordID
@@ -516,7 +516,7 @@ namespace Zalvevik.PIM
 			}
 		}
 
-		[System.ComponentModel.DefaultValue( ( string )null )]
+		[System.ComponentModel.DefaultValue( null )]
 		[System.ComponentModel.Category( "Appointments" )]
 		[System.ComponentModel.Description( "Determines the object that contains data about the task." )]
 		[System.ComponentModel.TypeConverter( typeof( System.ComponentModel.StringConverter ) )]
