@@ -49,7 +49,7 @@ namespace PELMEDEX.Tests.ClientLib
         {
             Session alice = LogOn("alice", "alice"), carol = LogOn("carol", "carol");
             Interaction call;
-            Assert.True(alice.EndMakeCall(out call, alice.BeginMakeCall("1003", null, (MakeCallParams)0, null, null)));
+            Assert.True(alice.EndMakeCall(out call, alice.BeginMakeCall("1003", null, 0, null, null)));
             ServerInteraction far = StandInServer.Instance.QueueContents("User:carol").Find(i => i.PeerId == call.WireID);
             Assert.Equal("A", far.State);
             Assert.True(carol.Pickup(new Interaction((uint)far.Id)));
@@ -66,7 +66,7 @@ namespace PELMEDEX.Tests.ClientLib
         {
             Session alice = LogOn("alice", "alice"), carol = LogOn("carol", "carol");
             Interaction call;
-            Assert.True(alice.EndMakeCall(out call, alice.BeginMakeCall("1003", null, (MakeCallParams)0, null, null)));
+            Assert.True(alice.EndMakeCall(out call, alice.BeginMakeCall("1003", null, 0, null, null)));
             ServerInteraction far = StandInServer.Instance.QueueContents("User:carol").Find(i => i.PeerId == call.WireID);
             carol.BeforeAction += (o, a) => a.Cancel = true;   // as the client's confirm prompt does when the user answers No
             bool? picked = null;
