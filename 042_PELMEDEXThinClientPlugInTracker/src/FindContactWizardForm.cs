@@ -306,7 +306,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         {
             // Reacts only to key-down messages, so the key-up of the same press does not close the
             // form twice.
-            if (msg.Msg == 0x100 || msg.Msg == 0x104) // key down or system key down
+            if (msg.Msg == NativeMethods.WM_KEYDOWN || msg.Msg == NativeMethods.WM_SYSKEYDOWN)
             {
                 switch (keyData)
                 {
