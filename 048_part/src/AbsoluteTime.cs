@@ -9,8 +9,8 @@ public class AbsoluteTime : NativeRecord {
   public AbsoluteTime(ulong timeValue) : base(make(timeValue, 0, 0, null, null), true) {}
 
   public ulong m_TimeValue {
-    get { return u(0); }
-    set { u(0, value); }
+    get { return uint64_field(0); }
+    set { uint64_field(0, value); }
   }
 
   /// <summary>

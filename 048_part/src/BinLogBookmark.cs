@@ -12,6 +12,6 @@ public class BinLogBookmark : NativeRecord {
   }
 
   public bool equals(BinLogBookmark other) {
-    return other != null && u(0) == other.u(0) && u(1) == other.u(1) && u(2) == other.u(2);
+    return other != null && uint64_field(0) == other.uint64_field(0) && uint64_field(1) == other.uint64_field(1) && uint64_field(2) == other.uint64_field(2);
   }
 }

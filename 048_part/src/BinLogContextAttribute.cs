@@ -9,10 +9,10 @@ public class BinLogContextAttribute : NativeRecord {
   /// <summary>
   /// False for the empty definition returned for an unknown index or id.
   /// </summary>
-  public bool valid() { return u(2) != 0; }
-  public ushort id() { return (ushort)u(0); }
-  public EContextAttributeType type() { return (EContextAttributeType)u(1); }
-  public string name() { return s(0); }
-  public string description() { return s(0); }
-  public string display_format() { return s(1); }
+  public bool valid() { return uint64_field(2) != 0; }
+  public ushort id() { return (ushort)uint64_field(0); }
+  public EContextAttributeType type() { return (EContextAttributeType)uint64_field(1); }
+  public string name() { return string_field(0); }
+  public string description() { return string_field(0); }
+  public string display_format() { return string_field(1); }
 }

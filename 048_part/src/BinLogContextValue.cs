@@ -6,8 +6,8 @@ using System;
 public class BinLogContextValue : NativeRecord {
   internal BinLogContextValue(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
 
-  public override string ToString() { return s(0); }
-  public string string_value() { return s(0); }
-  public string uuid_value() { return s(0); }
-  public ulong uint64_value() { return u(0); }
+  public override string ToString() { return string_field(0); }
+  public string string_value() { return string_field(0); }
+  public string uuid_value() { return string_field(0); }
+  public ulong uint64_value() { return uint64_field(0); }
 }

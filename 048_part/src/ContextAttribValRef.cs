@@ -6,5 +6,5 @@ using System;
 public class ContextAttribValRef : NativeRecord {
   internal ContextAttribValRef(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
 
-  public ushort attrib_id() { return (ushort)u(0); }
+  public ushort attrib_id() { return (ushort)uint64_field(0); }
 }

@@ -8,6 +8,6 @@ public class FileNameAndLine : NativeRecord {
   public FileNameAndLine() : this("", 0) {}
   public FileNameAndLine(string fileName, uint lineNumber) : base(make(lineNumber, 0, 0, fileName, null), true) {}
 
-  public string fileName { get { return s(0); } set { s(0, value); } }
-  public uint lineNumber { get { return (uint)u(0); } set { u(0, value); } }
+  public string fileName { get { return string_field(0); } set { string_field(0, value); } }
+  public uint lineNumber { get { return (uint)uint64_field(0); } set { uint64_field(0, value); } }
 }

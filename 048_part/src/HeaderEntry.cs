@@ -6,6 +6,6 @@ using System;
 public class HeaderEntry : NativeRecord {
   internal HeaderEntry(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
 
-  public string name() { return s(0); }
-  public string value() { return s(1); }
+  public string name() { return string_field(0); }
+  public string value() { return string_field(1); }
 }

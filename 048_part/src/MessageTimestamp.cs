@@ -17,12 +17,12 @@ public class MessageTimestamp : NativeRecord {
   /// </summary>
   public AbsoluteTime m_time {
     get { AbsoluteTime t = new AbsoluteTime(swigCPtr.Handle, false); t.m_owner = this; return t; }
-    set { u(0, value.m_TimeValue); }
+    set { uint64_field(0, value.m_TimeValue); }
   }
 
   public uint m_sequenceId {
-    get { return (uint)u(1); }
-    set { u(1, value); }
+    get { return (uint)uint64_field(1); }
+    set { uint64_field(1, value); }
   }
 
   /// <summary>

@@ -37,8 +37,8 @@ public abstract class NativeRecord : IDisposable {
   internal static IntPtr make(ulong u0, ulong u1, ulong u2, string s0, string s1) {
     return i3trace_dotnet_reader_interopPINVOKE.new_Rec(u0, u1, u2, s0, s1);
   }
-  internal ulong u(int i) { return i3trace_dotnet_reader_interopPINVOKE.Rec_u(swigCPtr, i); }
-  internal void u(int i, ulong v) { i3trace_dotnet_reader_interopPINVOKE.Rec_set_u(swigCPtr, i, v); }
-  internal string s(int i) { return i3trace_dotnet_reader_interopPINVOKE.Rec_s(swigCPtr, i); }
-  internal void s(int i, string v) { i3trace_dotnet_reader_interopPINVOKE.Rec_set_s(swigCPtr, i, v); }
+  internal ulong uint64_field(int i) { return i3trace_dotnet_reader_interopPINVOKE.Rec_u(swigCPtr, i); }
+  internal void uint64_field(int i, ulong v) { i3trace_dotnet_reader_interopPINVOKE.Rec_set_u(swigCPtr, i, v); }
+  internal string string_field(int i) { return i3trace_dotnet_reader_interopPINVOKE.Rec_s(swigCPtr, i); }
+  internal void string_field(int i, string v) { i3trace_dotnet_reader_interopPINVOKE.Rec_set_s(swigCPtr, i, v); }
 }

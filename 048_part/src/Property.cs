@@ -7,6 +7,6 @@ public class Property : NativeRecord {
   internal Property(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
   public Property(string name, string value) : base(make(0, 0, 0, name, value), true) {}
 
-  public string name() { return s(0); }
-  public string value() { return s(1); }
+  public string name() { return string_field(0); }
+  public string value() { return string_field(1); }
 }

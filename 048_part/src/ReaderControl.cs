@@ -8,7 +8,7 @@ public class ReaderControl : NativeRecord {
   internal ReaderControl(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {}
   public ReaderControl() : base(make(0, 0, 0, null, null), true) {}
 
-  public void cancel_operation() { u(0, 1); }
-  public void reset_cancel_operation() { u(0, 0); }
-  public bool is_cancel_operation_set() { return u(0) != 0; }
+  public void cancel_operation() { uint64_field(0, 1); }
+  public void reset_cancel_operation() { uint64_field(0, 0); }
+  public bool is_cancel_operation_set() { return uint64_field(0) != 0; }
 }

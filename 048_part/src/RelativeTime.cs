@@ -11,6 +11,6 @@ public class RelativeTime : NativeRecord {
   }
 
   public long as_msec() {
-    return (long)u(0) / 1000000L;
+    return (long)uint64_field(0) / 1000000L;
   }
 }
