@@ -24,23 +24,23 @@ namespace PELMEDEX.Interop.Windows
             public IntPtr lParam; public int iImage; public int iOrder;
         }
 
-        [DllImport("user32.dll", EntryPoint = "SendMessageW", CharSet = CharSet.Unicode)] static extern int SM(IntPtr h, uint m, int w, string l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int SM(IntPtr h, uint m, int w, int l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int SM(IntPtr h, uint m, int w, ref TEXTRANGE l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int SM(IntPtr h, uint m, ref POINTL w, int l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int SM(IntPtr h, uint m, int w, ref POINTL l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int SM(IntPtr h, uint m, int w, int[] l);
-        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern IntPtr SM(IntPtr h, uint m, int w, ref HDITEM l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW", CharSet = CharSet.Unicode)] static extern int NativeSendMessage(IntPtr h, uint m, int w, string l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int NativeSendMessage(IntPtr h, uint m, int w, int l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int NativeSendMessage(IntPtr h, uint m, int w, ref TEXTRANGE l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int NativeSendMessage(IntPtr h, uint m, ref POINTL w, int l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int NativeSendMessage(IntPtr h, uint m, int w, ref POINTL l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern int NativeSendMessage(IntPtr h, uint m, int w, int[] l);
+        [DllImport("user32.dll", EntryPoint = "SendMessageW")] static extern IntPtr NativeSendMessage(IntPtr h, uint m, int w, ref HDITEM l);
         [DllImport("user32.dll", EntryPoint = "GetKeyState")] static extern short NativeGetKeyState(int vKey);
 
-        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, string lParam) { return IsWindows ? SM(hWnd, msg, wParam, lParam) : 0; }
-        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, int lParam) { return IsWindows ? SM(hWnd, msg, wParam, lParam) : 0; }
-        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, ref TEXTRANGE lParam) { return IsWindows ? SM(hWnd, msg, wParam, ref lParam) : 0; }
-        public static int SendMessage(IntPtr hWnd, uint msg, ref POINTL wParam, int lParam) { return IsWindows ? SM(hWnd, msg, ref wParam, lParam) : 0; }
-        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, ref POINTL lParam) { return IsWindows ? SM(hWnd, msg, wParam, ref lParam) : 0; }
-        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, int[] lParam) { return IsWindows ? SM(hWnd, msg, wParam, lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, string lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, wParam, lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, int lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, wParam, lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, ref TEXTRANGE lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, wParam, ref lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, ref POINTL wParam, int lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, ref wParam, lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, ref POINTL lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, wParam, ref lParam) : 0; }
+        public static int SendMessage(IntPtr hWnd, uint msg, int wParam, int[] lParam) { return IsWindows ? NativeSendMessage(hWnd, msg, wParam, lParam) : 0; }
         public static IntPtr SendMessage(IntPtr hWnd, LVM msg, int wParam, int lParam) { return (IntPtr)SendMessage(hWnd, (uint)msg, wParam, lParam); }
-        public static IntPtr SendMessage(IntPtr hWnd, HDM msg, int wParam, ref HDITEM lParam) { return IsWindows ? SM(hWnd, (uint)msg, wParam, ref lParam) : IntPtr.Zero; }
+        public static IntPtr SendMessage(IntPtr hWnd, HDM msg, int wParam, ref HDITEM lParam) { return IsWindows ? NativeSendMessage(hWnd, (uint)msg, wParam, ref lParam) : IntPtr.Zero; }
         public static short GetKeyState(int vKey) { return IsWindows ? NativeGetKeyState(vKey) : (short)0; }
     }
 }
