@@ -58,7 +58,7 @@ namespace Microsoft.Crm.Sdk
         }
 
         /// <summary>XML text of a value (escaped).</summary>
-        protected static string X(object p_Value)
+        protected static string EscapeXml(object p_Value)
         {
             return p_Value == null ? string.Empty : SecurityElement.Escape(p_Value.ToString());
         }

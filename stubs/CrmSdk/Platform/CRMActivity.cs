@@ -5,7 +5,7 @@ namespace Microsoft.Crm.Platform.Proxy
     {
         public string Create(CUserAuth p_Caller, string p_ActivityXml, string p_ActivityPartiesXml)
         {
-            return Invoke(BizUser.Ns, "Create", "Caller", X(p_Caller.UserId), "ActivityXml", X(p_ActivityXml), "ActivityPartiesXml", X(p_ActivityPartiesXml)).InnerText;
+            return Invoke(BizUser.Ns, "Create", "Caller", EscapeXml(p_Caller.UserId), "ActivityXml", EscapeXml(p_ActivityXml), "ActivityPartiesXml", EscapeXml(p_ActivityPartiesXml)).InnerText;
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Microsoft.Crm.Platform.Proxy
     {
         public string ExecuteQuery(CUserAuth p_Caller, string p_FetchXml)
         {
-            return Invoke(BizUser.Ns, "ExecuteQuery", "Caller", X(p_Caller.UserId), "QueryXml", X(p_FetchXml)).InnerText;
+            return Invoke(BizUser.Ns, "ExecuteQuery", "Caller", EscapeXml(p_Caller.UserId), "QueryXml", EscapeXml(p_FetchXml)).InnerText;
         }
     }
 }

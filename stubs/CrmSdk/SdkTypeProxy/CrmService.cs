@@ -19,7 +19,7 @@ namespace Microsoft.Crm.SdkTypeProxy
         /// <summary>Runs a FetchXML query; returns the result set XML.</summary>
         public string Fetch(string p_FetchXml)
         {
-            return Invoke(Ns, "Fetch", "Organization", X(Org), "fetchXml", X(p_FetchXml)).InnerText;
+            return Invoke(Ns, "Fetch", "Organization", EscapeXml(Org), "fetchXml", EscapeXml(p_FetchXml)).InnerText;
         }
 
         /// <summary>Runs a message; this stand-in knows WhoAmI.</summary>
@@ -27,7 +27,7 @@ namespace Microsoft.Crm.SdkTypeProxy
         {
             if (!(p_Request is WhoAmIRequest))
                 throw new NotSupportedException(p_Request.GetType().Name);
-            XmlElement r = Invoke(Ns, "Execute", "Organization", X(Org), "Request", "WhoAmI");
+            XmlElement r = Invoke(Ns, "Execute", "Organization", EscapeXml(Org), "Request", "WhoAmI");
             WhoAmIResponse w = new WhoAmIResponse();
             w.UserId = new Guid(r.SelectSingleNode("*[local-name()='UserId']").InnerText);
             w.BusinessUnitId = new Guid(r.SelectSingleNode("*[local-name()='BusinessUnitId']").InnerText);
@@ -38,7 +38,7 @@ namespace Microsoft.Crm.SdkTypeProxy
         /// <summary>Creates the record; returns its new ID.</summary>
         public Guid Create(BusinessEntity p_Entity)
         {
-            return new Guid(Invoke(Ns, "Create", "Organization", X(Org), "entity", p_Entity.ToXml()).InnerText);
+            return new Guid(Invoke(Ns, "Create", "Organization", EscapeXml(Org), "entity", p_Entity.ToXml()).InnerText);
         }
     }
 }
