@@ -11,16 +11,16 @@ namespace PELMEDEX.IceLib.People
     {
         internal CustomButton(XElement e, string folder)
         {
-            Id = ServerData.A(e, "id");
-            ButtonText = ServerData.A(e, "text");
-            Description = ServerData.A(e, "description");
-            LocalApplication = ServerData.A(e, "application");
-            Action = (CustomButtonAction)Enum.Parse(typeof(CustomButtonAction), ServerData.A(e, "action", "SendNotification"), true);
-            Availability = (CustomButtonAvailability)Enum.Parse(typeof(CustomButtonAvailability), ServerData.A(e, "availability", "Always"), true);
-            Enabled = !string.Equals(ServerData.A(e, "enabled"), "false", StringComparison.OrdinalIgnoreCase);
-            DeactivateAfterUse = string.Equals(ServerData.A(e, "deactivateAfterUse"), "true", StringComparison.OrdinalIgnoreCase);
-            DisplayNotification = string.Equals(ServerData.A(e, "displayNotification"), "true", StringComparison.OrdinalIgnoreCase);
-            string icon = ServerData.A(e, "icon");
+            Id = ServerData.AttributeValue(e, "id");
+            ButtonText = ServerData.AttributeValue(e, "text");
+            Description = ServerData.AttributeValue(e, "description");
+            LocalApplication = ServerData.AttributeValue(e, "application");
+            Action = (CustomButtonAction)Enum.Parse(typeof(CustomButtonAction), ServerData.AttributeValue(e, "action", "SendNotification"), true);
+            Availability = (CustomButtonAvailability)Enum.Parse(typeof(CustomButtonAvailability), ServerData.AttributeValue(e, "availability", "Always"), true);
+            Enabled = !string.Equals(ServerData.AttributeValue(e, "enabled"), "false", StringComparison.OrdinalIgnoreCase);
+            DeactivateAfterUse = string.Equals(ServerData.AttributeValue(e, "deactivateAfterUse"), "true", StringComparison.OrdinalIgnoreCase);
+            DisplayNotification = string.Equals(ServerData.AttributeValue(e, "displayNotification"), "true", StringComparison.OrdinalIgnoreCase);
+            string icon = ServerData.AttributeValue(e, "icon");
             if (icon.Length > 0 && File.Exists(Path.Combine(folder, icon))) Icon = new Icon(Path.Combine(folder, icon));
         }
 

@@ -18,10 +18,10 @@ namespace PELMEDEX.IceLib.Server
             d.CustomButtons = All(root, "CustomButtons", "CustomButton").ToList();
             foreach (XElement e in All(root, "Workgroups", "Workgroup"))
             {
-                ServerWorkgroup w = d.Workgroups.Find(x => x.Id == A(e, "id"));
-                w.WrapUpActive = B(e, "wrapUpActive");
-                w.WrapUpTimeout = int.Parse(A(e, "wrapUpTimeout", "0"), CultureInfo.InvariantCulture);
-                w.WrapUpCodes = e.Elements("WrapUpCode").Select(c => new KeyValuePair<string, string>(A(c, "id"), A(c, "description"))).ToList();
+                ServerWorkgroup w = d.Workgroups.Find(x => x.Id == AttributeValue(e, "id"));
+                w.WrapUpActive = BoolAttribute(e, "wrapUpActive");
+                w.WrapUpTimeout = int.Parse(AttributeValue(e, "wrapUpTimeout", "0"), CultureInfo.InvariantCulture);
+                w.WrapUpCodes = e.Elements("WrapUpCode").Select(c => new KeyValuePair<string, string>(AttributeValue(c, "id"), AttributeValue(c, "description"))).ToList();
             }
         }
     }

@@ -42,35 +42,35 @@ namespace PELMEDEX.IceLib.Server
             XElement root = doc.Root;
             string dir = Path.GetDirectoryName(Path.GetFullPath(path));
             ServerData d = new ServerData();
-            d.ServerName = A(root, "server", d.ServerName);
+            d.ServerName = AttributeValue(root, "server", d.ServerName);
             foreach (XElement e in All(root, "Parameters", "Parameter"))
-                d.Parameters[A(e, "name")] = A(e, "value");
+                d.Parameters[AttributeValue(e, "name")] = AttributeValue(e, "value");
             foreach (XElement e in All(root, "Statuses", "Status"))
-                d.Statuses.Add(new ServerStatus { Id = A(e, "id"), Text = A(e, "text", A(e, "id")), Icon = A(e, "icon"),
-                    IsDoNotDisturb = B(e, "dnd"), IsForward = B(e, "forward"), IsAcd = B(e, "acd"), IsAfterCallWork = B(e, "acw"), IsAvailable = B(e, "available") });
+                d.Statuses.Add(new ServerStatus { Id = AttributeValue(e, "id"), Text = AttributeValue(e, "text", AttributeValue(e, "id")), Icon = AttributeValue(e, "icon"),
+                    IsDoNotDisturb = BoolAttribute(e, "dnd"), IsForward = BoolAttribute(e, "forward"), IsAcd = BoolAttribute(e, "acd"), IsAfterCallWork = BoolAttribute(e, "acw"), IsAvailable = BoolAttribute(e, "available") });
             foreach (XElement e in All(root, "Stations", "Station"))
-                d.Stations.Add(new ServerStation { Id = A(e, "id"), Extension = A(e, "extension"), Type = A(e, "type", "Workstation") });
+                d.Stations.Add(new ServerStation { Id = AttributeValue(e, "id"), Extension = AttributeValue(e, "extension"), Type = AttributeValue(e, "type", "Workstation") });
             foreach (XElement e in All(root, "Users", "User"))
             {
-                ServerUser u = new ServerUser { Id = A(e, "id"), Password = A(e, "password"), DisplayName = A(e, "name", A(e, "id")), Extension = A(e, "extension"),
-                    StatusId = A(e, "status", "Available"), Notes = A(e, "notes"), ForwardNumber = A(e, "forward"), LoggedIn = B(e, "loggedIn"), OnPhone = B(e, "onPhone"), ConnectionLost = B(e, "connectionLost"), AutoAnswer = B(e, "autoAnswer"),
-                    Workgroups = L(A(e, "workgroups")), Stations = L(A(e, "stations")) };
-                foreach (XElement s in e.Elements("Setting")) u.Settings[A(s, "name")] = s.Attribute("value") != null ? A(s, "value") : s.Value;
-                foreach (XElement s in e.Elements("Profile")) u.Profile[A(s, "name")] = A(s, "value");
+                ServerUser u = new ServerUser { Id = AttributeValue(e, "id"), Password = AttributeValue(e, "password"), DisplayName = AttributeValue(e, "name", AttributeValue(e, "id")), Extension = AttributeValue(e, "extension"),
+                    StatusId = AttributeValue(e, "status", "Available"), Notes = AttributeValue(e, "notes"), ForwardNumber = AttributeValue(e, "forward"), LoggedIn = BoolAttribute(e, "loggedIn"), OnPhone = BoolAttribute(e, "onPhone"), ConnectionLost = BoolAttribute(e, "connectionLost"), AutoAnswer = BoolAttribute(e, "autoAnswer"),
+                    Workgroups = SplitList(AttributeValue(e, "workgroups")), Stations = SplitList(AttributeValue(e, "stations")) };
+                foreach (XElement s in e.Elements("Setting")) u.Settings[AttributeValue(s, "name")] = s.Attribute("value") != null ? AttributeValue(s, "value") : s.Value;
+                foreach (XElement s in e.Elements("Profile")) u.Profile[AttributeValue(s, "name")] = AttributeValue(s, "value");
                 d.Users.Add(u);
             }
             foreach (XElement e in All(root, "Workgroups", "Workgroup"))
             {
-                ServerWorkgroup w = new ServerWorkgroup { Id = A(e, "id"), Extension = A(e, "extension"), ActiveMembers = L(A(e, "active")), Mailboxes = L(A(e, "mailboxes")), QueueType = A(e, "queueType", "ACD"), WorkItems = A(e, "workItems") == "true" };
+                ServerWorkgroup w = new ServerWorkgroup { Id = AttributeValue(e, "id"), Extension = AttributeValue(e, "extension"), ActiveMembers = SplitList(AttributeValue(e, "active")), Mailboxes = SplitList(AttributeValue(e, "mailboxes")), QueueType = AttributeValue(e, "queueType", "ACD"), WorkItems = AttributeValue(e, "workItems") == "true" };
                 w.Members = d.Users.Where(u => u.Workgroups.Contains(w.Id, StringComparer.OrdinalIgnoreCase)).Select(u => u.Id).ToList();
                 d.Workgroups.Add(w);
             }
             foreach (XElement e in All(root, "Directories", "Directory"))
             {
-                ServerDirectory sd = new ServerDirectory { Name = A(e, "name"), DisplayName = A(e, "displayName", A(e, "name")), Owner = A(e, "owner", null) }; // owner: a user's speed-dial list
+                ServerDirectory sd = new ServerDirectory { Name = AttributeValue(e, "name"), DisplayName = AttributeValue(e, "displayName", AttributeValue(e, "name")), Owner = AttributeValue(e, "owner", null) }; // owner: a user's speed-dial list
                 foreach (XElement c in e.Elements("Contact"))
                 {
-                    ServerContact sc = new ServerContact { Id = A(c, "id") };
+                    ServerContact sc = new ServerContact { Id = AttributeValue(c, "id") };
                     foreach (XAttribute a in c.Attributes()) if (a.Name != "id") sc.Fields[a.Name.LocalName] = a.Value;
                     sd.Contacts.Add(sc);
                 }
@@ -78,20 +78,20 @@ namespace PELMEDEX.IceLib.Server
             }
             foreach (XElement e in All(root, "Voicemails", "Voicemail"))
             {
-                string file = A(e, "file");
-                d.Voicemails.Add(new ServerVoicemail { Id = A(e, "id"), UserId = A(e, "user"), From = A(e, "from"), Subject = A(e, "subject"),
-                    File = file.Length == 0 ? file : Path.Combine(dir, file), Duration = int.Parse(A(e, "duration", "0"), CultureInfo.InvariantCulture),
-                    Received = DateTime.Parse(A(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture), Played = B(e, "played") });
+                string file = AttributeValue(e, "file");
+                d.Voicemails.Add(new ServerVoicemail { Id = AttributeValue(e, "id"), UserId = AttributeValue(e, "user"), From = AttributeValue(e, "from"), Subject = AttributeValue(e, "subject"),
+                    File = file.Length == 0 ? file : Path.Combine(dir, file), Duration = int.Parse(AttributeValue(e, "duration", "0"), CultureInfo.InvariantCulture),
+                    Received = DateTime.Parse(AttributeValue(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture), Played = BoolAttribute(e, "played") });
             }
             foreach (XElement e in All(root, "ReceivedFaxes", "Fax"))
             {
-                string file = A(e, "file");
-                d.ReceivedFaxes.Add(new ServerReceivedFax { Id = A(e, "id"), UserId = A(e, "user"), From = A(e, "from"), FromFax = A(e, "fromFax"), Subject = A(e, "subject"),
-                    File = file.Length == 0 ? file : Path.Combine(dir, file), Text = e.Value, Read = B(e, "read"),
-                    Received = DateTime.Parse(A(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture) });
+                string file = AttributeValue(e, "file");
+                d.ReceivedFaxes.Add(new ServerReceivedFax { Id = AttributeValue(e, "id"), UserId = AttributeValue(e, "user"), From = AttributeValue(e, "from"), FromFax = AttributeValue(e, "fromFax"), Subject = AttributeValue(e, "subject"),
+                    File = file.Length == 0 ? file : Path.Combine(dir, file), Text = e.Value, Read = BoolAttribute(e, "read"),
+                    Received = DateTime.Parse(AttributeValue(e, "received", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture) });
             }
             foreach (XElement e in All(root, "Interactions", "Interaction"))
-                d.IncomingInteractions[A(e, "id", e.ToString())] = e;
+                d.IncomingInteractions[AttributeValue(e, "id", e.ToString())] = e;
             ParseClientLib(root, d, dir);
             ParsePeople(root, d);
             return d;
@@ -102,18 +102,18 @@ namespace PELMEDEX.IceLib.Server
             return root.Elements(list).Elements(item);
         }
 
-        internal static string A(XElement e, string name, string def = "")
+        internal static string AttributeValue(XElement e, string name, string def = "")
         {
             XAttribute a = e.Attribute(name);
             return a == null ? def : a.Value;
         }
 
-        private static bool B(XElement e, string name)
+        private static bool BoolAttribute(XElement e, string name)
         {
-            return string.Equals(A(e, name), "true", StringComparison.OrdinalIgnoreCase);
+            return string.Equals(AttributeValue(e, name), "true", StringComparison.OrdinalIgnoreCase);
         }
 
-        private static List<string> L(string list)
+        private static List<string> SplitList(string list)
         {
             return list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToList();
         }

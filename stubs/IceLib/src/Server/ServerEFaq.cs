@@ -20,9 +20,9 @@ namespace PELMEDEX.IceLib.Server
     {
         public static List<ServerEFaqServer> Load(string file)
         {
-            return ServerData.Read(file).Root.Elements("EFaq").Elements("Server").Select(s => new ServerEFaqServer { Name = ServerData.A(s, "name"),
-                Topics = s.Elements("Topic").Select(t => new ServerEFaqTopic { Name = ServerData.A(t, "name"),
-                    Entries = t.Elements("Entry").Select(e => new ServerEFaqEntry { Id = ServerData.A(e, "id"), Question = ServerData.A(e, "question"), Answer = ServerData.A(e, "answer", e.Value) }).ToList() }).ToList() }).ToList();
+            return ServerData.Read(file).Root.Elements("EFaq").Elements("Server").Select(s => new ServerEFaqServer { Name = ServerData.AttributeValue(s, "name"),
+                Topics = s.Elements("Topic").Select(t => new ServerEFaqTopic { Name = ServerData.AttributeValue(t, "name"),
+                    Entries = t.Elements("Entry").Select(e => new ServerEFaqEntry { Id = ServerData.AttributeValue(e, "id"), Question = ServerData.AttributeValue(e, "question"), Answer = ServerData.AttributeValue(e, "answer", e.Value) }).ToList() }).ToList() }).ToList();
         }
 
         private static string[] Words(string text)

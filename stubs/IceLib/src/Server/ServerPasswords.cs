@@ -47,22 +47,22 @@ namespace PELMEDEX.IceLib.Server
 
         private static XElement UserElement(XDocument doc, string userId)
         {
-            return doc.Root.Elements("Users").Elements("User").FirstOrDefault(x => string.Equals(ServerData.A(x, "id"), userId, StringComparison.OrdinalIgnoreCase));
+            return doc.Root.Elements("Users").Elements("User").FirstOrDefault(x => string.Equals(ServerData.AttributeValue(x, "id"), userId, StringComparison.OrdinalIgnoreCase));
         }
 
-        private static int I(XElement e, string name) { return e == null ? 0 : int.Parse(ServerData.A(e, name, "0"), CultureInfo.InvariantCulture); }
+        private static int I(XElement e, string name) { return e == null ? 0 : int.Parse(ServerData.AttributeValue(e, name, "0"), CultureInfo.InvariantCulture); }
 
         public PasswordPolicy Policy(string userId)
         {
             XDocument doc = Load();
             XElement p = doc.Root.Element("PasswordPolicy"), u = UserElement(doc, userId);
             if (u == null) throw new IceLibException("Unknown user '" + userId + "'.");
-            string set = ServerData.A(u, "passwordSet");
+            string set = ServerData.AttributeValue(u, "passwordSet");
             return new PasswordPolicy
             {
                 MinimumLength = I(p, "minimumLength"), MinimumAge = I(p, "minimumAge"), MaximumAge = I(p, "maximumAge"), MaximumNagPeriod = I(p, "nagPeriod"),
-                UniquenessConstraint = I(p, "uniqueness"), AllSequentialDigitsAllowed = p == null || ServerData.A(p, "sequentialDigits", "true") == "true",
-                MustChangePassword = ServerData.A(u, "mustChangePassword") == "true",
+                UniquenessConstraint = I(p, "uniqueness"), AllSequentialDigitsAllowed = p == null || ServerData.AttributeValue(p, "sequentialDigits", "true") == "true",
+                MustChangePassword = ServerData.AttributeValue(u, "mustChangePassword") == "true",
                 CurrentAge = set.Length == 0 ? -1 : (DateTime.Today - DateTime.ParseExact(set, "yyyy-MM-dd", CultureInfo.InvariantCulture)).Days
             };
         }

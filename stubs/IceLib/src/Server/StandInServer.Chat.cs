@@ -160,18 +160,18 @@ namespace PELMEDEX.IceLib.Server
             List<XElement> before = all(old, "Interactions", "Interaction");
             foreach (XElement e in all(doc, "Interactions", "Interaction"))
             {
-                string key = ServerData.A(e, "id", e.ToString());
+                string key = ServerData.AttributeValue(e, "id", e.ToString());
                 ServerInteraction i;
                 lock (SyncRoot) i = Data.Interactions.Find(x => x[FileKeyAttribute] == key && x.Kind == InteractionKind.Chat && !x.IsDisconnected);
                 if (i == null) continue;
-                XElement o = before.Find(x => ServerData.A(x, "id", x.ToString()) == key);
+                XElement o = before.Find(x => ServerData.AttributeValue(x, "id", x.ToString()) == key);
                 foreach (XElement t in e.Elements("Text").Skip(o == null ? 0 : o.Elements("Text").Count()))
-                    AddChatText(i.Id, null, ServerData.A(t, "from", i["Eic_RemoteName"]), t.Value, false);
+                    AddChatText(i.Id, null, ServerData.AttributeValue(t, "from", i["Eic_RemoteName"]), t.Value, false);
             }
             List<XElement> answered = all(old, "HelpResponses", "HelpResponse");
             foreach (XElement e in all(doc, "HelpResponses", "HelpResponse").Skip(answered.Count))
             {
-                try { AnswerHelpRequest(ServerData.A(e, "user"), ServerData.A(e, "supervisor"), string.Equals(ServerData.A(e, "willHelp"), "true", StringComparison.OrdinalIgnoreCase), ServerData.A(e, "text", e.Value)); }
+                try { AnswerHelpRequest(ServerData.AttributeValue(e, "user"), ServerData.AttributeValue(e, "supervisor"), string.Equals(ServerData.AttributeValue(e, "willHelp"), "true", StringComparison.OrdinalIgnoreCase), ServerData.AttributeValue(e, "text", e.Value)); }
                 catch (IceLibException x) { Tracing.TraceException(x, "Help response in " + DataFile); }
             }
         }

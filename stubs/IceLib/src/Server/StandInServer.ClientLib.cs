@@ -184,11 +184,11 @@ namespace PELMEDEX.IceLib.Server
         private void LoadKept()
         {
             if (!File.Exists(SettingsFile)) return;
-            foreach (XElement u in XDocument.Load(SettingsFile).Root.Elements("User").Where(x => FindUser(ServerData.A(x, "id")) != null))
+            foreach (XElement u in XDocument.Load(SettingsFile).Root.Elements("User").Where(x => FindUser(ServerData.AttributeValue(x, "id")) != null))
             {
-                foreach (XElement e in u.Elements("Profile")) User(ServerData.A(u, "id")).Profile[ServerData.A(e, "name")] = e.Value;
+                foreach (XElement e in u.Elements("Profile")) User(ServerData.AttributeValue(u, "id")).Profile[ServerData.AttributeValue(e, "name")] = e.Value;
                 foreach (ServerDirectory d in ServerData.Parse(new XDocument(new XElement("Kept", new XElement("Directories", u.Elements("Directory")))), DataFile).Directories)
-                    if (FindDirectory(d.Name) == null) { d.Owner = User(ServerData.A(u, "id")).Id; Data.Directories.Add(d); m_SpeedDials.Add(d.Name); }
+                    if (FindDirectory(d.Name) == null) { d.Owner = User(ServerData.AttributeValue(u, "id")).Id; Data.Directories.Add(d); m_SpeedDials.Add(d.Name); }
             }
         }
 

@@ -112,7 +112,7 @@ namespace PELMEDEX.IceLib.Server
 
         private static string Arg(IList<string> v, int i) { return i < v.Count ? v[i] ?? string.Empty : string.Empty; }
         private static string Name(string column) { int i = 0; while (i < column.Length && char.IsLower(column[i])) i++; return column.Substring(i); }
-        private static string Col(XElement r, string name) { return ServerData.A(r, name); }
+        private static string Col(XElement r, string name) { return ServerData.AttributeValue(r, name); }
         private static bool Flag(string s) { return s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase); }
 
         private static DateTime Date(string s)

@@ -28,8 +28,8 @@ namespace PELMEDEX.IceLib.Server
         public List<XElement> CustomButtonsOf(string userId)
         {
             lock (SyncRoot)
-                return Data.CustomButtons.Where(b => ServerData.A(b, "users").Length == 0
-                    || ServerData.A(b, "users").Split(',').Any(u => Same(u.Trim(), userId))).ToList();
+                return Data.CustomButtons.Where(b => ServerData.AttributeValue(b, "users").Length == 0
+                    || ServerData.AttributeValue(b, "users").Split(',').Any(u => Same(u.Trim(), userId))).ToList();
         }
 
         private void AddReverseWhitepages(ServerInteraction i)

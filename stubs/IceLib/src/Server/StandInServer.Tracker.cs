@@ -37,7 +37,7 @@ namespace PELMEDEX.IceLib.Server
         public List<XElement> TrackerRecords(string kind, IDictionary<string, string> match = null)
         {
             lock (SyncRoot)
-                return Tracker.Elements(kind).Where(e => match == null || match.All(m => Same(ServerData.A(e, m.Key), m.Value ?? string.Empty)))
+                return Tracker.Elements(kind).Where(e => match == null || match.All(m => Same(ServerData.AttributeValue(e, m.Key), m.Value ?? string.Empty)))
                     .Select(e => new XElement(e)).ToList();
         }
 
@@ -53,7 +53,7 @@ namespace PELMEDEX.IceLib.Server
             {
                 long max = 0, n;
                 foreach (XElement e in Tracker.Elements(kind))
-                    if (long.TryParse(ServerData.A(e, "id"), NumberStyles.Integer, CultureInfo.InvariantCulture, out n)) max = Math.Max(max, n);
+                    if (long.TryParse(ServerData.AttributeValue(e, "id"), NumberStyles.Integer, CultureInfo.InvariantCulture, out n)) max = Math.Max(max, n);
                 string id = (max + 1).ToString(CultureInfo.InvariantCulture);
                 XElement r = new XElement(kind, new XAttribute("id", id));
                 Tracker.Add(r);
@@ -67,7 +67,7 @@ namespace PELMEDEX.IceLib.Server
         {
             lock (SyncRoot)
             {
-                XElement r = Tracker.Elements(kind).FirstOrDefault(e => Same(ServerData.A(e, "id"), id));
+                XElement r = Tracker.Elements(kind).FirstOrDefault(e => Same(ServerData.AttributeValue(e, "id"), id));
                 if (r == null) return false;
                 Set(r, fields);
                 return true;
@@ -79,7 +79,7 @@ namespace PELMEDEX.IceLib.Server
         {
             lock (SyncRoot)
             {
-                List<XElement> gone = Tracker.Elements(kind).Where(e => match.All(m => Same(ServerData.A(e, m.Key), m.Value ?? string.Empty))).ToList();
+                List<XElement> gone = Tracker.Elements(kind).Where(e => match.All(m => Same(ServerData.AttributeValue(e, m.Key), m.Value ?? string.Empty))).ToList();
                 gone.ForEach(e => e.Remove());
                 return gone.Count;
             }
@@ -155,23 +155,23 @@ namespace PELMEDEX.IceLib.Server
                 // Without AllowPrivateIntx the viewer sees only the interactions it took part in.
                 IEnumerable<XElement> found = Tracker.Elements("Interaction").Where(i =>
                     Matches(c, "ExtIndivID", i, party) && Matches(c, "ExtOrgID", i, "OrganizationId") && Matches(c, "ExtLocID", i, "LocationId")
-                    && (allowPrivate || Same(ServerData.A(i, "InternalIndividualId"), viewer)));
+                    && (allowPrivate || Same(ServerData.AttributeValue(i, "InternalIndividualId"), viewer)));
                 foreach (XElement i in found)
                 {
-                    DateTime start = DateTime.Parse(ServerData.A(i, "Start", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture).ToUniversalTime();
+                    DateTime start = DateTime.Parse(ServerData.AttributeValue(i, "Start", "2000-01-01T00:00:00"), CultureInfo.InvariantCulture).ToUniversalTime();
                     if (start < from || start > to) continue;
                     if (results.Rows.Count > max) break;
-                    XElement ext = Tracker.Elements("Individual").FirstOrDefault(e => Same(ServerData.A(e, "id"), ServerData.A(i, "IndividualId")));
-                    XElement intl = Tracker.Elements("Individual").FirstOrDefault(e => Same(ServerData.A(e, "id"), ServerData.A(i, "InternalIndividualId")));
-                    XElement org = Tracker.Elements("Organization").FirstOrDefault(e => Same(ServerData.A(e, "id"), ServerData.A(i, "OrganizationId")));
-                    XElement loc = Tracker.Elements("Location").FirstOrDefault(e => Same(ServerData.A(e, "id"), ServerData.A(i, "LocationId")));
-                    string id = ServerData.A(i, "id");
-                    bool notes = Tracker.Elements("Annotation").Any(a => Same(ServerData.A(a, "InteractionId"), id));
-                    results.Rows.Add(id, FullName(ext), ServerData.A(i, "IndividualId"), ServerData.A(i, "Role", "1"), FullName(intl), ServerData.A(i, "InternalIndividualId"),
-                        ServerData.A(i, "InternalRole", "2"), org == null ? "" : ServerData.A(org, "Name"), ServerData.A(i, "OrganizationId"), loc == null ? "" : ServerData.A(loc, "Name"),
-                        ServerData.A(i, "LocationId"), ServerData.A(i, "WrapupCode"), ServerData.A(i, "AccountCode"), start.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
-                        ServerData.A(i, "Duration", "0"), ServerData.A(i, "Type", "0"), notes ? "1" : "0", ServerData.A(i, "RecordingId"),
-                        ServerData.A(i, "SurveyScore").Length > 0 ? "1" : "0", ServerData.A(i, "SurveyScore"), ServerData.A(i, "SurveyMin"), ServerData.A(i, "SurveyMax"));
+                    XElement ext = Tracker.Elements("Individual").FirstOrDefault(e => Same(ServerData.AttributeValue(e, "id"), ServerData.AttributeValue(i, "IndividualId")));
+                    XElement intl = Tracker.Elements("Individual").FirstOrDefault(e => Same(ServerData.AttributeValue(e, "id"), ServerData.AttributeValue(i, "InternalIndividualId")));
+                    XElement org = Tracker.Elements("Organization").FirstOrDefault(e => Same(ServerData.AttributeValue(e, "id"), ServerData.AttributeValue(i, "OrganizationId")));
+                    XElement loc = Tracker.Elements("Location").FirstOrDefault(e => Same(ServerData.AttributeValue(e, "id"), ServerData.AttributeValue(i, "LocationId")));
+                    string id = ServerData.AttributeValue(i, "id");
+                    bool notes = Tracker.Elements("Annotation").Any(a => Same(ServerData.AttributeValue(a, "InteractionId"), id));
+                    results.Rows.Add(id, FullName(ext), ServerData.AttributeValue(i, "IndividualId"), ServerData.AttributeValue(i, "Role", "1"), FullName(intl), ServerData.AttributeValue(i, "InternalIndividualId"),
+                        ServerData.AttributeValue(i, "InternalRole", "2"), org == null ? "" : ServerData.AttributeValue(org, "Name"), ServerData.AttributeValue(i, "OrganizationId"), loc == null ? "" : ServerData.AttributeValue(loc, "Name"),
+                        ServerData.AttributeValue(i, "LocationId"), ServerData.AttributeValue(i, "WrapupCode"), ServerData.AttributeValue(i, "AccountCode"), start.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+                        ServerData.AttributeValue(i, "Duration", "0"), ServerData.AttributeValue(i, "Type", "0"), notes ? "1" : "0", ServerData.AttributeValue(i, "RecordingId"),
+                        ServerData.AttributeValue(i, "SurveyScore").Length > 0 ? "1" : "0", ServerData.AttributeValue(i, "SurveyScore"), ServerData.AttributeValue(i, "SurveyMin"), ServerData.AttributeValue(i, "SurveyMax"));
                 }
             }
             status.Rows.Add((results.Rows.Count - 1).ToString(CultureInfo.InvariantCulture));
@@ -181,15 +181,15 @@ namespace PELMEDEX.IceLib.Server
         private static bool Matches(Dictionary<string, string> clauses, string clause, XElement record, string field)
         {
             string v;
-            return !clauses.TryGetValue(clause, out v) || v.Length == 0 || Same(ServerData.A(record, field), v);
+            return !clauses.TryGetValue(clause, out v) || v.Length == 0 || Same(ServerData.AttributeValue(record, field), v);
         }
 
         /// <summary>A tracker individual's display name: first and last name, else its display name.</summary>
         internal static string FullName(XElement individual)
         {
             if (individual == null) return string.Empty;
-            string name = (ServerData.A(individual, "FirstName") + " " + ServerData.A(individual, "LastName")).Trim();
-            return name.Length > 0 ? name : ServerData.A(individual, "DisplayName");
+            string name = (ServerData.AttributeValue(individual, "FirstName") + " " + ServerData.AttributeValue(individual, "LastName")).Trim();
+            return name.Length > 0 ? name : ServerData.AttributeValue(individual, "DisplayName");
         }
     }
 }

@@ -43,7 +43,7 @@ namespace PELMEDEX.IceLib.Server
             if (File.Exists(SettingsFile))
                 foreach (XElement u in XDocument.Load(SettingsFile).Root.Elements("User"))
                     foreach (XElement e in u.Elements("Setting"))
-                        if (FindUser(ServerData.A(u, "id")) != null) FindUser(ServerData.A(u, "id")).Settings[ServerData.A(e, "name")] = e.Value;
+                        if (FindUser(ServerData.AttributeValue(u, "id")) != null) FindUser(ServerData.AttributeValue(u, "id")).Settings[ServerData.AttributeValue(e, "name")] = e.Value;
             LoadKept();
             if (!watch) return;
             m_ReloadTimer = new Timer(delegate { try { Reload(); } catch (Exception e) { Tracing.TraceException(e, "Reloading " + DataFile); } });
@@ -131,10 +131,10 @@ namespace PELMEDEX.IceLib.Server
             foreach (XAttribute a in e.Attributes())
                 if (a.Name != "id" && a.Name != "type" && a.Name != "queue")
                     attrs["Eic_" + char.ToUpperInvariant(a.Name.LocalName[0]) + a.Name.LocalName.Substring(1)] = a.Value;
-            foreach (XElement a in e.Elements("Attribute")) attrs[ServerData.A(a, "name")] = ServerData.A(a, "value");
-            attrs[FileKeyAttribute] = ServerData.A(e, "id", e.ToString());
-            InteractionKind kind = (InteractionKind)Enum.Parse(typeof(InteractionKind), ServerData.A(e, "type", "Call"), true);
-            try { CreateInteraction(kind, ServerData.A(e, "queue"), attrs); }
+            foreach (XElement a in e.Elements("Attribute")) attrs[ServerData.AttributeValue(a, "name")] = ServerData.AttributeValue(a, "value");
+            attrs[FileKeyAttribute] = ServerData.AttributeValue(e, "id", e.ToString());
+            InteractionKind kind = (InteractionKind)Enum.Parse(typeof(InteractionKind), ServerData.AttributeValue(e, "type", "Call"), true);
+            try { CreateInteraction(kind, ServerData.AttributeValue(e, "queue"), attrs); }
             catch (IceLibException x) { Tracing.TraceException(x, "Interaction in " + DataFile); }
         }
 
@@ -243,9 +243,9 @@ namespace PELMEDEX.IceLib.Server
         private void Keep(string userId, string kind, string name, object value)
         {
             XDocument doc = File.Exists(SettingsFile) ? XDocument.Load(SettingsFile) : new XDocument(new XElement("UserSettings"));
-            XElement u = doc.Root.Elements("User").FirstOrDefault(x => Same(ServerData.A(x, "id"), userId));
+            XElement u = doc.Root.Elements("User").FirstOrDefault(x => Same(ServerData.AttributeValue(x, "id"), userId));
             if (u == null) doc.Root.Add(u = new XElement("User", new XAttribute("id", userId)));
-            u.Elements(kind).Where(x => Same(ServerData.A(x, "name"), name)).Remove();
+            u.Elements(kind).Where(x => Same(ServerData.AttributeValue(x, "name"), name)).Remove();
             if (value != null) u.Add(new XElement(kind, new XAttribute("name", name), value));
             doc.Save(SettingsFile);
         }

@@ -56,7 +56,7 @@ namespace PELMEDEX.IceLib.Tracker
 
         private static bool Is(XElement r, string name, string missing)
         {
-            return string.Equals(ServerData.A(r, name, missing), "true", StringComparison.OrdinalIgnoreCase);
+            return string.Equals(ServerData.AttributeValue(r, name, missing), "true", StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool Wanted(XElement r, ActiveType active)
@@ -67,7 +67,7 @@ namespace PELMEDEX.IceLib.Tracker
         private static string Name(string kind, string id)
         {
             XElement r = string.IsNullOrEmpty(id) ? null : Server.TrackerRecord(kind, id);
-            return r == null ? string.Empty : ServerData.A(r, "Name");
+            return r == null ? string.Empty : ServerData.AttributeValue(r, "Name");
         }
 
         private static IEnumerable<XElement> Of(string kind, string field, string id)
@@ -79,20 +79,20 @@ namespace PELMEDEX.IceLib.Tracker
         {
             if (string.IsNullOrEmpty(name) && string.IsNullOrEmpty(value)) return true;
             return Of(kind + "TrackerAttribute", "TrackerEntityId", id).Any(a =>
-                (string.IsNullOrEmpty(name) || Server.TrackerRecords("TrackerAttributeType").Any(t => ServerData.A(t, "id") == ServerData.A(a, "TrackerAttributeTypeId") && Starts(name, ServerData.A(t, "Name"))))
-                && Starts(value, ServerData.A(a, "Value")));
+                (string.IsNullOrEmpty(name) || Server.TrackerRecords("TrackerAttributeType").Any(t => ServerData.AttributeValue(t, "id") == ServerData.AttributeValue(a, "TrackerAttributeTypeId") && Starts(name, ServerData.AttributeValue(t, "Name"))))
+                && Starts(value, ServerData.AttributeValue(a, "Value")));
         }
 
         private static bool HasAddress(string kind, string id, string address, string city, string state, string zip, string country)
         {
             if (new[] { address, city, state, zip, country }.All(string.IsNullOrEmpty)) return true;
-            return Of(kind + "Address", kind + "Id", id).Any(a => Starts(address, ServerData.A(a, "StreetAddress")) && Starts(city, ServerData.A(a, "City"))
-                && Starts(state, ServerData.A(a, "State")) && Starts(zip, ServerData.A(a, "Zip")) && Starts(country, ServerData.A(a, "Country")));
+            return Of(kind + "Address", kind + "Id", id).Any(a => Starts(address, ServerData.AttributeValue(a, "StreetAddress")) && Starts(city, ServerData.AttributeValue(a, "City"))
+                && Starts(state, ServerData.AttributeValue(a, "State")) && Starts(zip, ServerData.AttributeValue(a, "Zip")) && Starts(country, ServerData.AttributeValue(a, "Country")));
         }
 
         private static bool HasInteractionAddress(string kind, string id, string value)
         {
-            return string.IsNullOrEmpty(value) || Of(kind + "InteractionAddress", kind + "Id", id).Any(a => Starts(value, ServerData.A(a, "Value")));
+            return string.IsNullOrEmpty(value) || Of(kind + "InteractionAddress", kind + "Id", id).Any(a => Starts(value, ServerData.AttributeValue(a, "Value")));
         }
 
         /// <summary>The individuals that match the filter, listed with their organization, location, type and default interaction address.</summary>
@@ -104,22 +104,22 @@ namespace PELMEDEX.IceLib.Tracker
             Collection<IndividualView> found = new Collection<IndividualView>();
             foreach (XElement r in Server.TrackerRecords("Individual"))
             {
-                string id = ServerData.A(r, "id");
-                string org = Name("Organization", ServerData.A(r, "OrganizationId")), loc = Name("Location", ServerData.A(r, "LocationId"));
-                if (!Starts(filter.FirstName, ServerData.A(r, "FirstName")) || !Starts(filter.MiddleName, ServerData.A(r, "MiddleName")) || !Starts(filter.LastName, ServerData.A(r, "LastName"))
-                    || !Starts(filter.Department, ServerData.A(r, "Department")) || !Starts(filter.ICUser, ServerData.A(r, "ICUserId")) || !Starts(filter.ApplicationId, ServerData.A(r, "ApplicationIndividualId"))
-                    || !Starts(filter.OrganizationName, org) || !Starts(filter.LocationName, loc) || !Starts(filter.OwnerId, ServerData.A(r, "OwnerId"))
-                    || (filter.IndividualTypeId.HasValue && ServerData.A(r, "IndividualTypeId") != filter.IndividualTypeId.Value.ToString())
-                    || (filter.SiteId.HasValue && ServerData.A(r, "SiteId") != filter.SiteId.Value.ToString())
+                string id = ServerData.AttributeValue(r, "id");
+                string org = Name("Organization", ServerData.AttributeValue(r, "OrganizationId")), loc = Name("Location", ServerData.AttributeValue(r, "LocationId"));
+                if (!Starts(filter.FirstName, ServerData.AttributeValue(r, "FirstName")) || !Starts(filter.MiddleName, ServerData.AttributeValue(r, "MiddleName")) || !Starts(filter.LastName, ServerData.AttributeValue(r, "LastName"))
+                    || !Starts(filter.Department, ServerData.AttributeValue(r, "Department")) || !Starts(filter.ICUser, ServerData.AttributeValue(r, "ICUserId")) || !Starts(filter.ApplicationId, ServerData.AttributeValue(r, "ApplicationIndividualId"))
+                    || !Starts(filter.OrganizationName, org) || !Starts(filter.LocationName, loc) || !Starts(filter.OwnerId, ServerData.AttributeValue(r, "OwnerId"))
+                    || (filter.IndividualTypeId.HasValue && ServerData.AttributeValue(r, "IndividualTypeId") != filter.IndividualTypeId.Value.ToString())
+                    || (filter.SiteId.HasValue && ServerData.AttributeValue(r, "SiteId") != filter.SiteId.Value.ToString())
                     || !Wanted(r, filter.Active)
                     || filter.Private != PrivateType.Both && Is(r, "IsPrivate", "false") != (filter.Private == PrivateType.Private)
                     || !HasInteractionAddress("Individual", id, filter.InteractionAddress)
                     || !HasAddress("Individual", id, filter.Address, filter.City, filter.StateOrProvince, filter.PostalCode, filter.Country)
                     || !HasAttribute("Individual", id, filter.TrackerAttributeName, filter.TrackerAttributeValue))
                     continue;
-                XElement ia = Of("IndividualInteractionAddress", "IndividualId", id).OrderByDescending(a => ServerData.A(a, "IsDefault") == "true").FirstOrDefault();
-                found.Add(new IndividualView { Id = id, FirstName = ServerData.A(r, "FirstName"), LastName = ServerData.A(r, "LastName"), OrganizationName = org, LocationName = loc,
-                    InteractionAddressValue = ia == null ? string.Empty : ServerData.A(ia, "Value"), Type = Name("IndividualType", ServerData.A(r, "IndividualTypeId")) });
+                XElement ia = Of("IndividualInteractionAddress", "IndividualId", id).OrderByDescending(a => ServerData.AttributeValue(a, "IsDefault") == "true").FirstOrDefault();
+                found.Add(new IndividualView { Id = id, FirstName = ServerData.AttributeValue(r, "FirstName"), LastName = ServerData.AttributeValue(r, "LastName"), OrganizationName = org, LocationName = loc,
+                    InteractionAddressValue = ia == null ? string.Empty : ServerData.AttributeValue(ia, "Value"), Type = Name("IndividualType", ServerData.AttributeValue(r, "IndividualTypeId")) });
                 if (limit > 0 && found.Count >= limit) break;
             }
             return found;
@@ -134,17 +134,17 @@ namespace PELMEDEX.IceLib.Tracker
             Collection<OrganizationView> found = new Collection<OrganizationView>();
             foreach (XElement r in Server.TrackerRecords("Organization"))
             {
-                string id = ServerData.A(r, "id");
-                if (!Starts(filter.Name, ServerData.A(r, "Name")) || !Starts(filter.ApplicationId, ServerData.A(r, "ApplicationOrganizationId"))
-                    || (filter.OrganizationTypeId.HasValue && ServerData.A(r, "OrganizationTypeId") != filter.OrganizationTypeId.Value.ToString())
+                string id = ServerData.AttributeValue(r, "id");
+                if (!Starts(filter.Name, ServerData.AttributeValue(r, "Name")) || !Starts(filter.ApplicationId, ServerData.AttributeValue(r, "ApplicationOrganizationId"))
+                    || (filter.OrganizationTypeId.HasValue && ServerData.AttributeValue(r, "OrganizationTypeId") != filter.OrganizationTypeId.Value.ToString())
                     || !Wanted(r, filter.Active)
                     || !HasInteractionAddress("Organization", id, filter.InteractionAddress)
                     || !HasAddress("Organization", id, filter.Address, filter.City, filter.StateOrProvince, filter.PostalCode, filter.Country)
                     || !HasAttribute("Organization", id, filter.TrackerAttributeName, filter.TrackerAttributeValue))
                     continue;
-                XElement a = Of("OrganizationAddress", "OrganizationId", id).OrderByDescending(x => ServerData.A(x, "IsDefault") == "true").FirstOrDefault();
-                found.Add(new OrganizationView { Id = id, Name = ServerData.A(r, "Name"), Type = Name("OrganizationType", ServerData.A(r, "OrganizationTypeId")),
-                    City = a == null ? string.Empty : ServerData.A(a, "City"), State = a == null ? string.Empty : ServerData.A(a, "State"), Country = a == null ? string.Empty : ServerData.A(a, "Country") });
+                XElement a = Of("OrganizationAddress", "OrganizationId", id).OrderByDescending(x => ServerData.AttributeValue(x, "IsDefault") == "true").FirstOrDefault();
+                found.Add(new OrganizationView { Id = id, Name = ServerData.AttributeValue(r, "Name"), Type = Name("OrganizationType", ServerData.AttributeValue(r, "OrganizationTypeId")),
+                    City = a == null ? string.Empty : ServerData.AttributeValue(a, "City"), State = a == null ? string.Empty : ServerData.AttributeValue(a, "State"), Country = a == null ? string.Empty : ServerData.AttributeValue(a, "Country") });
                 if (limit > 0 && found.Count >= limit) break;
             }
             return found;
@@ -156,9 +156,9 @@ namespace PELMEDEX.IceLib.Tracker
             if (filter == null) throw new ArgumentNullException("filter");
             m_Session.CheckSession();
             return new Collection<InteractionView>(Server.TrackerRecords("Interaction")
-                .Where(i => Starts(filter.InteractionIdKey, ServerData.A(i, "id")) && (string.IsNullOrEmpty(filter.IndividualId)
-                    || ServerData.A(i, "IndividualId") == filter.IndividualId || ServerData.A(i, "InternalIndividualId") == filter.IndividualId))
-                .Select(i => new InteractionView { Id = ServerData.A(i, "id"), InteractionIdKey = ServerData.A(i, "id"), IndividualId = ServerData.A(i, "IndividualId") }).ToList());
+                .Where(i => Starts(filter.InteractionIdKey, ServerData.AttributeValue(i, "id")) && (string.IsNullOrEmpty(filter.IndividualId)
+                    || ServerData.AttributeValue(i, "IndividualId") == filter.IndividualId || ServerData.AttributeValue(i, "InternalIndividualId") == filter.IndividualId))
+                .Select(i => new InteractionView { Id = ServerData.AttributeValue(i, "id"), InteractionIdKey = ServerData.AttributeValue(i, "id"), IndividualId = ServerData.AttributeValue(i, "IndividualId") }).ToList());
         }
 
         public void SearchIndividualsAsync(SearchIndividualsFilter filter, EventHandler<QueryCollectionResultCompletedEventArgs<IndividualView>> completed, object userState)

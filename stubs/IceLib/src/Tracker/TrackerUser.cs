@@ -37,10 +37,10 @@ namespace PELMEDEX.IceLib.Tracker
             if (Server.TrackerRecord("Interaction", interactionId) == null)
                 throw new IceLibException("There is no tracker interaction with id " + interactionId + ".");
             List<AnnotationView> notes = Server.TrackerRecords("Annotation", new Dictionary<string, string> { { "InteractionId", interactionId } })
-                .Where(a => ServerData.A(a, "IsPrivate") != "true" || ServerData.A(a, "IndividualId") == individualId)
-                .Select(a => new AnnotationView { AnnotationId = long.Parse(ServerData.A(a, "id"), CultureInfo.InvariantCulture), ICUserId = ServerData.A(a, "User"),
-                    IndividualId = ServerData.A(a, "IndividualId"), IsPrivate = ServerData.A(a, "IsPrivate") == "true", Text = ServerData.A(a, "Text"),
-                    Version = int.Parse(ServerData.A(a, "Version", "1"), CultureInfo.InvariantCulture) }).ToList();
+                .Where(a => ServerData.AttributeValue(a, "IsPrivate") != "true" || ServerData.AttributeValue(a, "IndividualId") == individualId)
+                .Select(a => new AnnotationView { AnnotationId = long.Parse(ServerData.AttributeValue(a, "id"), CultureInfo.InvariantCulture), ICUserId = ServerData.AttributeValue(a, "User"),
+                    IndividualId = ServerData.AttributeValue(a, "IndividualId"), IsPrivate = ServerData.AttributeValue(a, "IsPrivate") == "true", Text = ServerData.AttributeValue(a, "Text"),
+                    Version = int.Parse(ServerData.AttributeValue(a, "Version", "1"), CultureInfo.InvariantCulture) }).ToList();
             return new InteractionDetails { InteractionSegment = new InteractionSegment { Id = interactionId }, AnnotationViews = new ReadOnlyCollection<AnnotationView>(notes) };
         }
 
@@ -171,7 +171,7 @@ namespace PELMEDEX.IceLib.Tracker
             m_Session.CheckSession();
             XElement r = Server.TrackerRecords("Individual", new Dictionary<string, string> { { "ICUserId", userId } }).FirstOrDefault();
             if (r == null) throw new IceLibException("The user " + userId + " has no tracker individual.");
-            return new ICUserIndividualInformation { IndividualId = ServerData.A(r, "id"), OrganizationId = ServerData.A(r, "OrganizationId"), LocationId = ServerData.A(r, "LocationId") };
+            return new ICUserIndividualInformation { IndividualId = ServerData.AttributeValue(r, "id"), OrganizationId = ServerData.AttributeValue(r, "OrganizationId"), LocationId = ServerData.AttributeValue(r, "LocationId") };
         }
 
         public void AddOrganizationAsync(Organization organization, EventHandler<NewIdCompletedEventArgs<string>> completed, object userState)
@@ -189,11 +189,11 @@ namespace PELMEDEX.IceLib.Tracker
             TrackerRecordMapper.RunAsync(() =>
             {
                 foreach (XElement l in Server.TrackerRecords("Location", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
-                    if (deleteLocations) DeleteEntity("Location", ServerData.A(l, "id"));
-                    else Server.TrackerUpdate("Location", ServerData.A(l, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty } });
+                    if (deleteLocations) DeleteEntity("Location", ServerData.AttributeValue(l, "id"));
+                    else Server.TrackerUpdate("Location", ServerData.AttributeValue(l, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty } });
                 foreach (XElement i in Server.TrackerRecords("Individual", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
-                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.A(i, "id"));
-                    else Server.TrackerUpdate("Individual", ServerData.A(i, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty }, { "LocationId", string.Empty } });
+                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.AttributeValue(i, "id"));
+                    else Server.TrackerUpdate("Individual", ServerData.AttributeValue(i, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty }, { "LocationId", string.Empty } });
                 DeleteEntity("Organization", organizationId);
                 return true;
             }, (r, e) => completed?.Invoke(this, new AsyncCompletedEventArgs(e, false, userState)), userState);
@@ -214,10 +214,10 @@ namespace PELMEDEX.IceLib.Tracker
             Collection<LocationView> locations = new Collection<LocationView>();
             foreach (XElement l in Server.TrackerRecords("Location", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
             {
-                XElement a = Server.TrackerRecords("LocationAddress", new Dictionary<string, string> { { "LocationId", ServerData.A(l, "id") } })
-                    .OrderByDescending(x => ServerData.A(x, "IsDefault") == "true").FirstOrDefault();
-                locations.Add(new LocationView { Id = ServerData.A(l, "id"), Name = ServerData.A(l, "Name"), City = a == null ? "" : ServerData.A(a, "City"),
-                    State = a == null ? "" : ServerData.A(a, "State"), Country = a == null ? "" : ServerData.A(a, "Country") });
+                XElement a = Server.TrackerRecords("LocationAddress", new Dictionary<string, string> { { "LocationId", ServerData.AttributeValue(l, "id") } })
+                    .OrderByDescending(x => ServerData.AttributeValue(x, "IsDefault") == "true").FirstOrDefault();
+                locations.Add(new LocationView { Id = ServerData.AttributeValue(l, "id"), Name = ServerData.AttributeValue(l, "Name"), City = a == null ? "" : ServerData.AttributeValue(a, "City"),
+                    State = a == null ? "" : ServerData.AttributeValue(a, "State"), Country = a == null ? "" : ServerData.AttributeValue(a, "Country") });
             }
             return new OrganizationDetails { Organization = One<Organization>("Organization", organizationId, "OrganizationId"),
                 OrganizationAddresses = Of<OrganizationAddress>("OrganizationAddress", "OrganizationId", organizationId, "AddressInstanceId"),
@@ -252,8 +252,8 @@ namespace PELMEDEX.IceLib.Tracker
             TrackerRecordMapper.RunAsync(() =>
             {
                 foreach (XElement i in Server.TrackerRecords("Individual", new Dictionary<string, string> { { "LocationId", locationId } }))
-                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.A(i, "id"));
-                    else Server.TrackerUpdate("Individual", ServerData.A(i, "id"), new Dictionary<string, string> { { "LocationId", string.Empty } });
+                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.AttributeValue(i, "id"));
+                    else Server.TrackerUpdate("Individual", ServerData.AttributeValue(i, "id"), new Dictionary<string, string> { { "LocationId", string.Empty } });
                 if (deleteChildren) DeleteEntity("Location", locationId); else Delete("Location", "id", locationId);
                 return true;
             }, (r, e) => completed?.Invoke(this, new AsyncCompletedEventArgs(e, false, userState)), userState);
