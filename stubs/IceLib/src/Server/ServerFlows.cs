@@ -68,24 +68,24 @@ namespace PELMEDEX.IceLib.Server
             if (root == null) return;
             foreach (XElement e in root.Elements("FlowItem"))
             {
-                ServerFlowItem item = new ServerFlowItem { Category = A(e, "category"), Id = A(e, "id"), DisplayName = A(e, "name"), Description = A(e, "description"),
-                    LockedUser = A(e, "lockedBy"), PublishedActive = A(e, "active") == "true", IsDeleted = A(e, "deleted") == "true" };
+                ServerFlowItem item = new ServerFlowItem { Category = AttributeValue(e, "category"), Id = AttributeValue(e, "id"), DisplayName = AttributeValue(e, "name"), Description = AttributeValue(e, "description"),
+                    LockedUser = AttributeValue(e, "lockedBy"), PublishedActive = AttributeValue(e, "active") == "true", IsDeleted = AttributeValue(e, "deleted") == "true" };
                 foreach (XElement v in e.Elements("Version"))
                 {
-                    string number = A(v, "number");
+                    string number = AttributeValue(v, "number");
                     XElement content = v.Elements().FirstOrDefault();
                     item.Versions[number] = System.Text.Encoding.UTF8.GetBytes(content != null ? content.ToString() : string.Empty);
                     item.SavedVersion = number;
-                    if (A(v, "checkedIn") == "true") item.CheckedInVersion = number;
-                    if (A(v, "published") == "true") item.PublishedVersion = number;
+                    if (AttributeValue(v, "checkedIn") == "true") item.CheckedInVersion = number;
+                    if (AttributeValue(v, "published") == "true") item.PublishedVersion = number;
                 }
                 m_Items[item.Id] = item;
             }
             foreach (XElement w in root.Elements("Workspace"))
-                m_Workspaces[A(w, "user")] = new ServerWorkspace { UserId = A(w, "user"), XmlBlob = w.Elements().Any() ? w.Elements().First().ToString() : string.Empty };
+                m_Workspaces[AttributeValue(w, "user")] = new ServerWorkspace { UserId = AttributeValue(w, "user"), XmlBlob = w.Elements().Any() ? w.Elements().First().ToString() : string.Empty };
         }
 
-        private static string A(XElement e, string name) { XAttribute a = e.Attribute(name); return a != null ? a.Value : string.Empty; }
+        private static string AttributeValue(XElement e, string name) { XAttribute a = e.Attribute(name); return a != null ? a.Value : string.Empty; }
 
         /// <summary>Copies of all flow items.</summary>
         public List<ServerFlowItem> List()
