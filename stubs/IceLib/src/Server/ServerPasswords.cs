@@ -50,7 +50,7 @@ namespace PELMEDEX.IceLib.Server
             return doc.Root.Elements("Users").Elements("User").FirstOrDefault(x => string.Equals(ServerData.AttributeValue(x, "id"), userId, StringComparison.OrdinalIgnoreCase));
         }
 
-        private static int I(XElement e, string name) { return e == null ? 0 : int.Parse(ServerData.AttributeValue(e, name, "0"), CultureInfo.InvariantCulture); }
+        private static int IntAttribute(XElement e, string name) { return e == null ? 0 : int.Parse(ServerData.AttributeValue(e, name, "0"), CultureInfo.InvariantCulture); }
 
         public PasswordPolicy Policy(string userId)
         {
@@ -60,8 +60,8 @@ namespace PELMEDEX.IceLib.Server
             string set = ServerData.AttributeValue(u, "passwordSet");
             return new PasswordPolicy
             {
-                MinimumLength = I(p, "minimumLength"), MinimumAge = I(p, "minimumAge"), MaximumAge = I(p, "maximumAge"), MaximumNagPeriod = I(p, "nagPeriod"),
-                UniquenessConstraint = I(p, "uniqueness"), AllSequentialDigitsAllowed = p == null || ServerData.AttributeValue(p, "sequentialDigits", "true") == "true",
+                MinimumLength = IntAttribute(p, "minimumLength"), MinimumAge = IntAttribute(p, "minimumAge"), MaximumAge = IntAttribute(p, "maximumAge"), MaximumNagPeriod = IntAttribute(p, "nagPeriod"),
+                UniquenessConstraint = IntAttribute(p, "uniqueness"), AllSequentialDigitsAllowed = p == null || ServerData.AttributeValue(p, "sequentialDigits", "true") == "true",
                 MustChangePassword = ServerData.AttributeValue(u, "mustChangePassword") == "true",
                 CurrentAge = set.Length == 0 ? -1 : (DateTime.Today - DateTime.ParseExact(set, "yyyy-MM-dd", CultureInfo.InvariantCulture)).Days
             };
