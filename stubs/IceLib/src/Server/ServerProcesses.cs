@@ -52,25 +52,25 @@ namespace PELMEDEX.IceLib.Server
             XElement root = XDocument.Load(file).Root.Element("Processes") ?? new XElement("Processes");
             Definitions.Clear(); Pages.Clear();
             foreach (XElement e in root.Elements("Definition"))
-                Definitions.Add(new ServerProcessDefinition { Id = A(e, "id"), Name = A(e, "name"), Description = A(e, "description"), Page = A(e, "page"), Launchers = L(A(e, "launch")), Viewers = L(A(e, "view")) });
+                Definitions.Add(new ServerProcessDefinition { Id = AttributeValue(e, "id"), Name = AttributeValue(e, "name"), Description = AttributeValue(e, "description"), Page = AttributeValue(e, "page"), Launchers = SplitList(AttributeValue(e, "launch")), Viewers = SplitList(AttributeValue(e, "view")) });
             foreach (XElement e in root.Elements("Page"))
-                Pages.Add(new ServerPage { DefinitionId = A(e, "definition"), Name = A(e, "name"), Width = D(A(e, "width")), Height = D(A(e, "height")),
-                    Fields = e.Elements("Field").Select(f => new ServerPageField { Name = A(f, "name"), Label = A(f, "label", A(f, "name")), Required = A(f, "required") == "true", Pattern = A(f, "pattern") }).ToList() });
+                Pages.Add(new ServerPage { DefinitionId = AttributeValue(e, "definition"), Name = AttributeValue(e, "name"), Width = ParseDouble(AttributeValue(e, "width")), Height = ParseDouble(AttributeValue(e, "height")),
+                    Fields = e.Elements("Field").Select(f => new ServerPageField { Name = AttributeValue(f, "name"), Label = AttributeValue(f, "label", AttributeValue(f, "name")), Required = AttributeValue(f, "required") == "true", Pattern = AttributeValue(f, "pattern") }).ToList() });
             foreach (XElement e in root.Elements("Instance"))
             {
-                if (Instances.Exists(i => i.Id == A(e, "id"))) continue;
-                ServerProcessInstance pi = new ServerProcessInstance { Id = A(e, "id"), DefinitionId = A(e, "definition"), Name = A(e, "name"), Description = A(e, "description"), Initiator = A(e, "initiator"),
-                    State = A(e, "state"), Status = A(e, "status", "Active"), Details = A(e, "details"), NumericId = long.Parse(A(e, "numericId", "0"), CultureInfo.InvariantCulture),
-                    Started = T(A(e, "started")), Ended = T(A(e, "ended")) };
-                foreach (XElement v in e.Elements("Variable")) pi.Variables[A(v, "name")] = A(v, "value");
+                if (Instances.Exists(i => i.Id == AttributeValue(e, "id"))) continue;
+                ServerProcessInstance pi = new ServerProcessInstance { Id = AttributeValue(e, "id"), DefinitionId = AttributeValue(e, "definition"), Name = AttributeValue(e, "name"), Description = AttributeValue(e, "description"), Initiator = AttributeValue(e, "initiator"),
+                    State = AttributeValue(e, "state"), Status = AttributeValue(e, "status", "Active"), Details = AttributeValue(e, "details"), NumericId = long.Parse(AttributeValue(e, "numericId", "0"), CultureInfo.InvariantCulture),
+                    Started = ParseUtcTime(AttributeValue(e, "started")), Ended = ParseUtcTime(AttributeValue(e, "ended")) };
+                foreach (XElement v in e.Elements("Variable")) pi.Variables[AttributeValue(v, "name")] = AttributeValue(v, "value");
                 Instances.Add(pi);
             }
         }
 
-        private static string A(XElement e, string n, string d = "") { XAttribute a = e.Attribute(n); return a == null ? d : a.Value; }
-        private static List<string> L(string s) { return s.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList(); }
-        private static double D(string s) { return s.Length == 0 ? double.NaN : double.Parse(s, CultureInfo.InvariantCulture); }
-        private static DateTime T(string s) { return s.Length == 0 ? DateTime.MinValue : DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal); }
+        private static string AttributeValue(XElement e, string n, string d = "") { XAttribute a = e.Attribute(n); return a == null ? d : a.Value; }
+        private static List<string> SplitList(string s) { return s.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList(); }
+        private static double ParseDouble(string s) { return s.Length == 0 ? double.NaN : double.Parse(s, CultureInfo.InvariantCulture); }
+        private static DateTime ParseUtcTime(string s) { return s.Length == 0 ? DateTime.MinValue : DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal); }
         private static bool Has(List<string> users, string user) { return users.Contains("*") || users.Contains(user, StringComparer.OrdinalIgnoreCase); }
 
         public List<ServerProcessDefinition> LaunchableBy(string user) { lock (this) return Definitions.Where(d => Has(d.Launchers, user)).ToList(); }
