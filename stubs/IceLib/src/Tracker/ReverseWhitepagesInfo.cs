@@ -17,17 +17,17 @@ namespace PELMEDEX.IceLib.Tracker
 
         public ReverseWhitepagesInfo(XmlElement result) : this()
         {
-            IndividualInfo.IndividualId = A(result, "IndividualId");
+            IndividualInfo.IndividualId = AttributeValue(result, "IndividualId");
             long type;
-            IndividualInfo.IndividualTypeId = long.TryParse(A(result, "IndividualTypeId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out type) ? type : -1L;
-            IndividualInfo.FirstName = A(result, "FirstName");
-            IndividualInfo.MiddleName = A(result, "MiddleName");
-            IndividualInfo.LastName = A(result, "LastName");
-            GeneralInfo.DisplayName = A(result, "DisplayName");
+            IndividualInfo.IndividualTypeId = long.TryParse(AttributeValue(result, "IndividualTypeId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out type) ? type : -1L;
+            IndividualInfo.FirstName = AttributeValue(result, "FirstName");
+            IndividualInfo.MiddleName = AttributeValue(result, "MiddleName");
+            IndividualInfo.LastName = AttributeValue(result, "LastName");
+            GeneralInfo.DisplayName = AttributeValue(result, "DisplayName");
             GeneralInfo.IsPrivate = Flag(result, "IsPrivate");
             GeneralInfo.IsDefinitiveResult = Flag(result, "IsDefinitive");
-            OrganizationInfo.OrganizationId = A(result, "OrganizationId");
-            LocationInfo.LocationId = A(result, "LocationId");
+            OrganizationInfo.OrganizationId = AttributeValue(result, "OrganizationId");
+            LocationInfo.LocationId = AttributeValue(result, "LocationId");
         }
 
         public ReverseWhitepagesIndividualInfo IndividualInfo { get; private set; }
@@ -37,12 +37,12 @@ namespace PELMEDEX.IceLib.Tracker
 
         public override string ToString() { return GeneralInfo.DisplayName + " (" + IndividualInfo.IndividualId + ")"; }
 
-        private static string A(XmlElement e, string name) { return e.HasAttribute(name) ? e.GetAttribute(name) : null; }
+        private static string AttributeValue(XmlElement e, string name) { return e.HasAttribute(name) ? e.GetAttribute(name) : null; }
 
         private static bool? Flag(XmlElement e, string name)
         {
             bool v;
-            return bool.TryParse(A(e, name), out v) ? v : (bool?)null;
+            return bool.TryParse(AttributeValue(e, name), out v) ? v : (bool?)null;
         }
     }
 }
