@@ -28,7 +28,7 @@ namespace PELMEDEX.IceLib.Tracker
 
         private static StandInServer Server { get { return StandInServer.Instance; } }
 
-        private static string S(long v) { return v.ToString(CultureInfo.InvariantCulture); }
+        private static string ToInvariantString(long v) { return v.ToString(CultureInfo.InvariantCulture); }
 
         /// <summary>An interaction and its notes: the viewer's own and everyone's public ones.</summary>
         public InteractionDetails GetInteractionDetails(string interactionId, string individualId)
@@ -58,14 +58,14 @@ namespace PELMEDEX.IceLib.Tracker
         public void UpdateAnnotation(Annotation annotation)
         {
             m_Session.CheckSession();
-            if (annotation.Id == null || !Server.TrackerUpdate("Annotation", S(annotation.Id.Value), Fields(annotation)))
+            if (annotation.Id == null || !Server.TrackerUpdate("Annotation", ToInvariantString(annotation.Id.Value), Fields(annotation)))
                 throw new IceLibException("There is no note with id " + annotation.Id + ".");
         }
 
         public void DeleteAnnotation(long annotationId)
         {
             m_Session.CheckSession();
-            Server.TrackerDelete("Annotation", new Dictionary<string, string> { { "id", S(annotationId) } });
+            Server.TrackerDelete("Annotation", new Dictionary<string, string> { { "id", ToInvariantString(annotationId) } });
         }
 
         // ---- individuals, organizations and locations with their addresses, interaction addresses and attributes
@@ -115,7 +115,7 @@ namespace PELMEDEX.IceLib.Tracker
         private void DeleteAttribute(string entity, string entityId, long attributeTypeId)
         {
             m_Session.CheckSession();
-            Server.TrackerDelete(entity + "TrackerAttribute", new Dictionary<string, string> { { "TrackerEntityId", entityId }, { "TrackerAttributeTypeId", S(attributeTypeId) } });
+            Server.TrackerDelete(entity + "TrackerAttribute", new Dictionary<string, string> { { "TrackerEntityId", entityId }, { "TrackerAttributeTypeId", ToInvariantString(attributeTypeId) } });
         }
 
         /// <summary>Removes an entity with its addresses, interaction addresses and attributes.</summary>
@@ -143,11 +143,11 @@ namespace PELMEDEX.IceLib.Tracker
         }
 
         public long AddIndividualAddress(IndividualAddress address) { return (address.AddressInstanceId = long.Parse(Add("IndividualAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateIndividualAddress(IndividualAddress address) { Update("IndividualAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteIndividualAddress(long addressInstanceId) { Delete("IndividualAddress", "id", S(addressInstanceId)); }
+        public void UpdateIndividualAddress(IndividualAddress address) { Update("IndividualAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteIndividualAddress(long addressInstanceId) { Delete("IndividualAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddIndividualInteractionAddress(IndividualInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("IndividualInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateIndividualInteractionAddress(IndividualInteractionAddress address) { Update("IndividualInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteIndividualInteractionAddress(long interactionAddressInstanceId) { Delete("IndividualInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateIndividualInteractionAddress(IndividualInteractionAddress address) { Update("IndividualInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteIndividualInteractionAddress(long interactionAddressInstanceId) { Delete("IndividualInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateIndividualTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Individual", attribute); }
         public void DeleteIndividualTrackerAttribute(string individualId, long attributeTypeId) { DeleteAttribute("Individual", individualId, attributeTypeId); }
 
@@ -200,11 +200,11 @@ namespace PELMEDEX.IceLib.Tracker
         }
 
         public long AddOrganizationAddress(OrganizationAddress address) { return (address.AddressInstanceId = long.Parse(Add("OrganizationAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateOrganizationAddress(OrganizationAddress address) { Update("OrganizationAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteOrganizationAddress(long addressInstanceId) { Delete("OrganizationAddress", "id", S(addressInstanceId)); }
+        public void UpdateOrganizationAddress(OrganizationAddress address) { Update("OrganizationAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteOrganizationAddress(long addressInstanceId) { Delete("OrganizationAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddOrganizationInteractionAddress(OrganizationInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("OrganizationInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateOrganizationInteractionAddress(OrganizationInteractionAddress address) { Update("OrganizationInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteOrganizationInteractionAddress(long interactionAddressInstanceId) { Delete("OrganizationInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateOrganizationInteractionAddress(OrganizationInteractionAddress address) { Update("OrganizationInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteOrganizationInteractionAddress(long interactionAddressInstanceId) { Delete("OrganizationInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateOrganizationTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Organization", attribute); }
         public void DeleteOrganizationTrackerAttribute(string organizationId, long attributeTypeId) { DeleteAttribute("Organization", organizationId, attributeTypeId); }
 
@@ -260,11 +260,11 @@ namespace PELMEDEX.IceLib.Tracker
         }
 
         public long AddLocationAddress(LocationAddress address) { return (address.AddressInstanceId = long.Parse(Add("LocationAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateLocationAddress(LocationAddress address) { Update("LocationAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteLocationAddress(long addressInstanceId) { Delete("LocationAddress", "id", S(addressInstanceId)); }
+        public void UpdateLocationAddress(LocationAddress address) { Update("LocationAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteLocationAddress(long addressInstanceId) { Delete("LocationAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddLocationInteractionAddress(LocationInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("LocationInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateLocationInteractionAddress(LocationInteractionAddress address) { Update("LocationInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteLocationInteractionAddress(long interactionAddressInstanceId) { Delete("LocationInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateLocationInteractionAddress(LocationInteractionAddress address) { Update("LocationInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteLocationInteractionAddress(long interactionAddressInstanceId) { Delete("LocationInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateLocationTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Location", attribute); }
         public void DeleteLocationTrackerAttribute(string locationId, long attributeTypeId) { DeleteAttribute("Location", locationId, attributeTypeId); }
         public void AddUpdateInteractionTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Interaction", attribute); }
