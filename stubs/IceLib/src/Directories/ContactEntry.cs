@@ -30,8 +30,8 @@ namespace PELMEDEX.IceLib.Directories
         {
             Id = c == null ? string.Empty : c.Id;
             Fields = c == null ? new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, string>(c.Fields, StringComparer.OrdinalIgnoreCase);
-            FirstName = F("FirstName"); LastName = F("LastName"); DisplayName = c == null ? string.Empty : c.DisplayName; Company = F("CompanyName");
-            DisplayTypeId = F("DisplayTypeId"); Extension = F("Extension"); StatusUri = c == null ? string.Empty : c.StatusUri;
+            FirstName = FieldValue("FirstName"); LastName = FieldValue("LastName"); DisplayName = c == null ? string.Empty : c.DisplayName; Company = FieldValue("CompanyName");
+            DisplayTypeId = FieldValue("DisplayTypeId"); Extension = FieldValue("Extension"); StatusUri = c == null ? string.Empty : c.StatusUri;
             Fax = new DirectoryPhoneNumber(c == null ? null : c.Fax); BusinessPhone = new DirectoryPhoneNumber(c == null ? null : c.BusinessPhone);
             BusinessPhone2 = new DirectoryPhoneNumber(c == null ? null : c.BusinessPhone2); AssistantPhone = new DirectoryPhoneNumber(c == null ? null : c.AssistantPhone);
             HomePhone = new DirectoryPhoneNumber(c == null ? null : c.HomePhone); HomePhone2 = new DirectoryPhoneNumber(c == null ? null : c.HomePhone2);
@@ -40,7 +40,7 @@ namespace PELMEDEX.IceLib.Directories
 
         /// <summary>The contact's fields by data-file name; a phone field X keeps its extension in XExtension and "true" in XAutodial when that is dialled too.</summary>
         protected internal Dictionary<string, string> Fields { get; private set; }
-        protected string F(string field) { string v; return Fields.TryGetValue(field, out v) ? v ?? string.Empty : string.Empty; }
+        protected string FieldValue(string field) { string v; return Fields.TryGetValue(field, out v) ? v ?? string.Empty : string.Empty; }
         static DirectoryPhoneNumber Phone(ServerContact c, string field) { return new DirectoryPhoneNumber(c[field], c[field + "Extension"], c[field + "Autodial"] == "true") { ContactProperty = (ContactProperty)Enum.Parse(typeof(ContactProperty), field) }; }
 
         // The user whose status this contact shows: the StatusUri field, else the user with the contact's extension.
@@ -87,38 +87,38 @@ namespace PELMEDEX.IceLib.Directories
         public DirectoryPhoneNumber Pager { get; protected set; }
         /// <summary>The id of the contact in its directory (empty for a contact not yet created).</summary>
         public string EntryId { get { return Id; } }
-        public string Assistant { get { return F("Assistant"); } }
-        public string Department { get { return F("Department"); } }
-        public string Title { get { return F("Title"); } }
-        public string Notes { get { return F("Notes"); } }
-        public string Webpage { get { return F("Webpage"); } }
-        public string BusinessEmail { get { return F("BusinessEmail").Length > 0 ? F("BusinessEmail") : F("EmailAddress"); } }
-        public string BusinessAddress { get { return F("BusinessAddress"); } }
-        public string BusinessCity { get { return F("BusinessCity"); } }
-        public string BusinessState { get { return F("BusinessState"); } }
-        public string BusinessZipCode { get { return F("BusinessZipCode"); } }
-        public string BusinessCountry { get { return F("BusinessCountry"); } }
-        public string HomeEmail { get { return F("HomeEmail"); } }
-        public string HomeAddress { get { return F("HomeAddress"); } }
-        public string HomeCity { get { return F("HomeCity"); } }
-        public string HomeState { get { return F("HomeState"); } }
-        public string HomeZipCode { get { return F("HomeZipCode"); } }
-        public string HomeCountry { get { return F("HomeCountry"); } }
+        public string Assistant { get { return FieldValue("Assistant"); } }
+        public string Department { get { return FieldValue("Department"); } }
+        public string Title { get { return FieldValue("Title"); } }
+        public string Notes { get { return FieldValue("Notes"); } }
+        public string Webpage { get { return FieldValue("Webpage"); } }
+        public string BusinessEmail { get { return FieldValue("BusinessEmail").Length > 0 ? FieldValue("BusinessEmail") : FieldValue("EmailAddress"); } }
+        public string BusinessAddress { get { return FieldValue("BusinessAddress"); } }
+        public string BusinessCity { get { return FieldValue("BusinessCity"); } }
+        public string BusinessState { get { return FieldValue("BusinessState"); } }
+        public string BusinessZipCode { get { return FieldValue("BusinessZipCode"); } }
+        public string BusinessCountry { get { return FieldValue("BusinessCountry"); } }
+        public string HomeEmail { get { return FieldValue("HomeEmail"); } }
+        public string HomeAddress { get { return FieldValue("HomeAddress"); } }
+        public string HomeCity { get { return FieldValue("HomeCity"); } }
+        public string HomeState { get { return FieldValue("HomeState"); } }
+        public string HomeZipCode { get { return FieldValue("HomeZipCode"); } }
+        public string HomeCountry { get { return FieldValue("HomeCountry"); } }
         /// <summary>Free data kept with the contact (plug-ins keep their own XML here).</summary>
-        public string VoicemailLocation { get { return F("VoicemailLocation"); } }
+        public string VoicemailLocation { get { return FieldValue("VoicemailLocation"); } }
         /// <summary>The user who made the contact (field Owner); empty for contacts of no one.</summary>
-        public string OwnerId { get { return F("Owner"); } }
+        public string OwnerId { get { return FieldValue("Owner"); } }
         public bool IsOwner(string userId) { return OwnerId.Length > 0 && string.Equals(OwnerId, userId, StringComparison.OrdinalIgnoreCase); }
         /// <summary>What others than the owner may do (field AccessRights: Update, Delete or both, comma-separated).</summary>
         public ContactAccessRights AccessRights
         {
-            get { ContactAccessRights r; return Enum.TryParse(F("AccessRights"), true, out r) ? r : ContactAccessRights.None; }
+            get { ContactAccessRights r; return Enum.TryParse(FieldValue("AccessRights"), true, out r) ? r : ContactAccessRights.None; }
             protected set { Fields["AccessRights"] = value.ToString(); }
         }
         /// <summary>Which number is the contact's default (field PrimaryNumberDesignation).</summary>
         public ContactPrimaryNumberDesignation PrimaryNumberDesignation
         {
-            get { ContactPrimaryNumberDesignation d; return Enum.TryParse(F("PrimaryNumberDesignation"), true, out d) ? d : ContactPrimaryNumberDesignation.None; }
+            get { ContactPrimaryNumberDesignation d; return Enum.TryParse(FieldValue("PrimaryNumberDesignation"), true, out d) ? d : ContactPrimaryNumberDesignation.None; }
         }
 
         internal string Get(ContactProperty p)
@@ -145,7 +145,7 @@ namespace PELMEDEX.IceLib.Directories
                 case ContactProperty.Voicemail: return VoicemailLocation;
                 case ContactProperty.EnabledStatusUri: return StatusUri;
                 // Camping needs a user to watch; the data file's CampOnRuleEnabled="false" turns it off for a contact.
-                case ContactProperty.CampOnRuleEnabled: return StatusUri.Length > 0 && F("CampOnRuleEnabled") != "false" ? "true" : string.Empty;
+                case ContactProperty.CampOnRuleEnabled: return StatusUri.Length > 0 && FieldValue("CampOnRuleEnabled") != "false" ? "true" : string.Empty;
                 default: return DisplayName;
             }
         }
