@@ -8,15 +8,15 @@ namespace PELMEDEX.IceLib.Interactions
 {
     public partial class Interaction
     {
-        private string A(string name) { return GetWatchedStringAttribute(name); }
-        private string[] List(string name) { return A(name).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries); }
-        private int Count(string name) { int n; return int.TryParse(A(name), out n) ? n : 0; }
-        private DateTime Time(string name) { DateTime t; return DateTime.TryParse(A(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t
-            : DateTime.TryParseExact(A(name), "yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out t) ? t : DateTime.MinValue; } // also the server's own UTC form, read as local time
+        private string AttributeValue(string name) { return GetWatchedStringAttribute(name); }
+        private string[] List(string name) { return AttributeValue(name).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries); }
+        private int Count(string name) { int n; return int.TryParse(AttributeValue(name), out n) ? n : 0; }
+        private DateTime Time(string name) { DateTime t; return DateTime.TryParse(AttributeValue(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t
+            : DateTime.TryParseExact(AttributeValue(name), "yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out t) ? t : DateTime.MinValue; } // also the server's own UTC form, read as local time
         private ServerInteraction S { get { return StandInServer.Instance.Find(InteractionId.Id); } }
         internal string Me { get { return InteractionsManager.Session.UserId; } }
 
-        public string GetStringAttribute(string name) { return A(name); }
+        public string GetStringAttribute(string name) { return AttributeValue(name); }
         public void SetStringAttribute(string name, string value) { InteractionsManager.Session.CheckSession(); StandInServer.Instance.SetAttribute(InteractionId.Id, name, value); }
         public void SetRemoteName(string name) { SetStringAttribute(InteractionAttributeName.RemoteName, name); }
         public void AppendNote(string text) { SetStringAttribute(InteractionAttributeName.Notes, Notes + text); }
@@ -25,7 +25,7 @@ namespace PELMEDEX.IceLib.Interactions
         {
             get
             {
-                switch (A(InteractionAttributeName.State))
+                switch (AttributeValue(InteractionAttributeName.State))
                 {
                     case "A": return InteractionState.Alerting; case "O": return InteractionState.Offering; case "C": return InteractionState.Connected;
                     case "H": return InteractionState.Held; case "P": return InteractionState.Parked; case "R": return InteractionState.Proceeding;
@@ -33,18 +33,18 @@ namespace PELMEDEX.IceLib.Interactions
                 }
             }
         }
-        public string StateDescription { get { string s = A(InteractionAttributeName.StateDescription); return s.Length > 0 ? s : StateName(A(InteractionAttributeName.State)); } }
-        public string RemoteName { get { return A(InteractionAttributeName.RemoteName); } }
-        public string RemoteAddress { get { return A(InteractionAttributeName.RemoteAddress); } }
-        public string RemoteId { get { string s = A(InteractionAttributeName.RemoteId); return s.Length > 0 ? s : RemoteAddress; } }
+        public string StateDescription { get { string s = AttributeValue(InteractionAttributeName.StateDescription); return s.Length > 0 ? s : StateName(AttributeValue(InteractionAttributeName.State)); } }
+        public string RemoteName { get { return AttributeValue(InteractionAttributeName.RemoteName); } }
+        public string RemoteAddress { get { return AttributeValue(InteractionAttributeName.RemoteAddress); } }
+        public string RemoteId { get { string s = AttributeValue(InteractionAttributeName.RemoteId); return s.Length > 0 ? s : RemoteAddress; } }
         public string RemoteDisplay { get { return RemoteName.Length > 0 ? RemoteName : RemoteAddress; } }
-        public string LocalName { get { return A(InteractionAttributeName.LocalName); } }
-        public string Notes { get { return A(InteractionAttributeName.Notes); } }
-        public string Log { get { return A(InteractionAttributeName.Log); } }
-        public string AccountCodeId { get { return A(InteractionAttributeName.AccountCodeId); } }
-        public string WrapUpCodeId { get { return A(InteractionAttributeName.WrapUpCodeId); } }
-        public string WorkgroupQueueName { get { return A(InteractionAttributeName.WorkgroupQueueName); } }
-        public string WorkgroupQueueDisplayName { get { return A(InteractionAttributeName.WorkgroupQueueDisplayName); } }
+        public string LocalName { get { return AttributeValue(InteractionAttributeName.LocalName); } }
+        public string Notes { get { return AttributeValue(InteractionAttributeName.Notes); } }
+        public string Log { get { return AttributeValue(InteractionAttributeName.Log); } }
+        public string AccountCodeId { get { return AttributeValue(InteractionAttributeName.AccountCodeId); } }
+        public string WrapUpCodeId { get { return AttributeValue(InteractionAttributeName.WrapUpCodeId); } }
+        public string WorkgroupQueueName { get { return AttributeValue(InteractionAttributeName.WorkgroupQueueName); } }
+        public string WorkgroupQueueDisplayName { get { return AttributeValue(InteractionAttributeName.WorkgroupQueueDisplayName); } }
         public string[] UserQueueNames { get { return List(InteractionAttributeName.UserQueueNames); } }
         public string[] StationQueueNames { get { return List(InteractionAttributeName.StationQueueNames); } }
         public int MonitorsCombinedCount { get { return Count(InteractionAttributeName.MonitorsCombinedCount); } }
@@ -55,13 +55,13 @@ namespace PELMEDEX.IceLib.Interactions
         public bool IsHeld { get { return State == InteractionState.Held; } }
         public bool IsMuted { get { ServerInteraction i = S; return i != null && i.Muted; } }
         public bool IsRecording { get { ServerInteraction i = S; return i != null && i.Recorded; } }
-        public bool IsMonitored { get { return MonitorsCombinedCount > 0 || A(InteractionAttributeName.Monitors).Length > 0; } }
+        public bool IsMonitored { get { return MonitorsCombinedCount > 0 || AttributeValue(InteractionAttributeName.Monitors).Length > 0; } }
 
         public InteractionType InteractionType
         {
             get
             {
-                switch (A(InteractionAttributeName.InteractionType))
+                switch (AttributeValue(InteractionAttributeName.InteractionType))
                 {
                     case "Call": return InteractionType.Call;
                     case "Chat": return InteractionType.Chat;
