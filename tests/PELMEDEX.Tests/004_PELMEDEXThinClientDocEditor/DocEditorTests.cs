@@ -17,7 +17,7 @@ namespace PELMEDEX.Tests.DocEditor
     {
         readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".i3client");
 
-        static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
         static void Click(Editor e, string handler) { typeof(Editor).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, new object[] { null, EventArgs.Empty }); }
 
         /// <summary>Writes a settings file as the client keeps it and opens the editor on it, as MainApp does with -edit.</summary>
@@ -36,7 +36,7 @@ namespace PELMEDEX.Tests.DocEditor
         {
             using (var e = Open(false))
             {
-                var panel = F<Connection>(e, "_connectionpanel");
+                var panel = Field<Connection>(e, "_connectionpanel");
                 Assert.Equal("bob", panel.Username);
                 Assert.Equal("localhost", panel.Host);
                 Assert.Equal("Station2", panel.Workstation);
@@ -49,7 +49,7 @@ namespace PELMEDEX.Tests.DocEditor
         {
             using (var e = Open(false))
             {
-                F<Connection>(e, "_connectionpanel").Username = "carol";
+                Field<Connection>(e, "_connectionpanel").Username = "carol";
                 Click(e, "OnOk");
                 Assert.Equal("carol", e.GetDocSettings().Username);
             }
@@ -70,7 +70,7 @@ namespace PELMEDEX.Tests.DocEditor
             using (var e = new Editor(Path.Combine(folder, "a.i3client"), true))
             {
                 Directory.Delete(folder, true);
-                F<Connection>(e, "_connectionpanel").Username = "carol";
+                Field<Connection>(e, "_connectionpanel").Username = "carol";
                 e.DialogResult = DialogResult.OK; // what the button sets before its Click handler runs
                 using (var t = new Timer { Interval = 100 })
                 {
@@ -87,10 +87,10 @@ namespace PELMEDEX.Tests.DocEditor
         {
             using (var e = Open(true, ds => ds.Password = ""))
             {
-                var ok = F<Button>(e, "_btOK");
+                var ok = Field<Button>(e, "_btOK");
                 Assert.Equal("&Connect", ok.Text);
                 Assert.False(ok.Enabled);
-                F<Connection>(e, "_connectionpanel").Password = "bob";
+                Field<Connection>(e, "_connectionpanel").Password = "bob";
                 Assert.True(ok.Enabled);
             }
         }
@@ -104,7 +104,7 @@ namespace PELMEDEX.Tests.DocEditor
             {
                 using (var e = Open(false))
                 {
-                    var combo = F<InstalledLanguagesComboBox>(e, "_cmbLanguages");
+                    var combo = Field<InstalledLanguagesComboBox>(e, "_cmbLanguages");
                     Assert.True(combo.Enabled);
                     combo.SelectedIndex = combo.Items.Cast<System.Globalization.CultureInfo>().ToList().FindIndex(c => c.Name == "de-DE");
                     Click(e, "OnOk");
@@ -130,7 +130,7 @@ namespace PELMEDEX.Tests.DocEditor
             var editorType = typeof(Editor).Assembly.GetType("PELMEDEX.ThinClient.DocEditor.SettingEditor");
             using (var se = (Form)Activator.CreateInstance(editorType, new object[] { DocSettings.KnownSettings }))
             {
-                var ok = F<Button>(se, "_btOk");
+                var ok = Field<Button>(se, "_btOk");
                 editorType.GetProperty("SettingName").SetValue(se, "host");
                 Assert.False(ok.Enabled);
                 editorType.GetProperty("SettingName").SetValue(se, "MyKey");
@@ -143,8 +143,8 @@ namespace PELMEDEX.Tests.DocEditor
         {
             using (var e = Open(false))
             {
-                F<CheckBox>(e, "_chkActivateExisting").Checked = true;
-                var confirm = F<CheckBox>(e, "_chkConfirmInstance");
+                Field<CheckBox>(e, "_chkActivateExisting").Checked = true;
+                var confirm = Field<CheckBox>(e, "_chkConfirmInstance");
                 Assert.False(confirm.Checked || confirm.Enabled);
                 Click(e, "OnOk");
             }
@@ -154,7 +154,7 @@ namespace PELMEDEX.Tests.DocEditor
             using (var e = new Editor(file, false) { HideOptions = true })
             {
                 e.Show();
-                Assert.False(F<TabControl>(e, "_tabcontrol").TabPages.Contains(F<TabPage>(e, "_tabOptions")));
+                Assert.False(Field<TabControl>(e, "_tabcontrol").TabPages.Contains(Field<TabPage>(e, "_tabOptions")));
             }
         }
     }

@@ -67,7 +67,7 @@ namespace PELMEDEX.Tests.Rules
             Assert.Same(c.GetConditionDef("matchNumber"), back.Rules[0].Conditions[0].Def);
         }
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
+        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
         static object Call(object o, string name, params object[] a) { return o.GetType().GetMethod(name, Any).Invoke(o, a); }
         static object CallStatic(string type, string name, params object[] a) { return typeof(Rule).Assembly.GetType("PELMEDEX.ThinClient.Rules." + type).GetMethod(name, Any).Invoke(null, a); }
 
@@ -85,7 +85,7 @@ namespace PELMEDEX.Tests.Rules
             Assert.True(p.UploadToServer());
         }
 
-        static string[] Listed(RulesMain dlg) { return F<ListView>(dlg, "userRules").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); }
+        static string[] Listed(RulesMain dlg) { return Field<ListView>(dlg, "userRules").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); }
 
         [Fact] // jobs 1 and 8: the dialog lists the user's stored rules and shows a rule added elsewhere (a quick call rule) at the top
         public void RulesDialogListsStoredRulesAndFollowsRulesAddedElsewhere()
@@ -95,9 +95,9 @@ namespace PELMEDEX.Tests.Rules
             using (RulesMain dlg = RulesMain.CreateRulesMain())
             {
                 Assert.Equal(new[] { "Screen 5551111" }, Listed(dlg));
-                Assert.True(F<Button>(dlg, "okButton").Enabled);
-                Button add = F<Button>(dlg, "newRule"); // laid out from the dialog's resources: the list, then its buttons, inside the window
-                Assert.True(add.Text == "New..." && F<ListView>(dlg, "userRules").Right < add.Left && add.Right <= dlg.ClientSize.Width);
+                Assert.True(Field<Button>(dlg, "okButton").Enabled);
+                Button add = Field<Button>(dlg, "newRule"); // laid out from the dialog's resources: the list, then its buttons, inside the window
+                Assert.True(add.Text == "New..." && Field<ListView>(dlg, "userRules").Right < add.Left && add.Right <= dlg.ClientSize.Width);
                 new PersonalRules().Add(NumberToVoicemail(c, "Screen 5552222", "5552222"));
                 Assert.Equal(new[] { "Screen 5552222", "Screen 5551111" }, Listed(dlg));
             }
@@ -109,9 +109,9 @@ namespace PELMEDEX.Tests.Rules
             Catalog c = Catalog.CreateDefaultCatalog();
             using (var b = new RuleTemplateBuilder(c, RuleTemplateBuilder.BuildMode.Rule, null, RuleTemplateBuilder.InitialPage.Name))
             {
-                F<ListBox>(b, "templates").SelectedIndex = 1;
+                Field<ListBox>(b, "templates").SelectedIndex = 1;
                 Assert.Equal("Forward calls out of hours", b.ClientRule.Label);
-                Call(b, "AddPart", F<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is")));
+                Call(b, "AddPart", Field<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is")));
                 Assert.True(b.ClientRule.Conditions.Last().Negative);
                 Assert.Equal(new[] { "timeOfDay", "userStatus" }, b.ClientRule.Conditions.Select(x => x.Name).ToArray());
             }
@@ -123,14 +123,14 @@ namespace PELMEDEX.Tests.Rules
             Catalog c = Catalog.CreateDefaultCatalog();
             using (var b = new RuleTemplateBuilder(c, RuleTemplateBuilder.BuildMode.Rule, null, RuleTemplateBuilder.InitialPage.Name))
             {
-                F<ListBox>(b, "templates").SelectedIndex = 1;
-                object part = F<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is"));
+                Field<ListBox>(b, "templates").SelectedIndex = 1;
+                object part = Field<ComboBox>(b, "parts").Items.Cast<object>().Single(i => i.ToString().StartsWith("Except if my status is"));
                 Call(b, "AddPart", part);
                 Call(b, "AddPart", part);
                 Condition second = b.ClientRule.Conditions.Last();
-                object details = F<object>(b, "details");
-                ListBox box = F<ListBox>(details, "UserRule");
-                box.SelectedIndex = box.Items.Cast<object>().ToList().FindIndex(o => ReferenceEquals(F<object>(o, "m_rulePart"), second));
+                object details = Field<object>(b, "details");
+                ListBox box = Field<ListBox>(details, "UserRule");
+                box.SelectedIndex = box.Items.Cast<object>().ToList().FindIndex(o => ReferenceEquals(Field<object>(o, "m_rulePart"), second));
                 Call(details, "Up_Click", null, EventArgs.Empty);
                 Assert.Same(second, b.ClientRule.Conditions[b.ClientRule.Conditions.Length - 2]);
             }
@@ -145,11 +145,11 @@ namespace PELMEDEX.Tests.Rules
             string err = "";
             Form time = editor(r.Conditions[0].Def.ParameterDefs[1]);
             Assert.True((bool)Call(time, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditCondition, 1, r.Conditions[0].AllParameters[1].Clone(), err));
-            Assert.Equal(new TimeSpan(8, 0, 0), F<DateTimePicker>(time, "dateTimeValue").Value.TimeOfDay);
+            Assert.Equal(new TimeSpan(8, 0, 0), Field<DateTimePicker>(time, "dateTimeValue").Value.TimeOfDay);
             Form number = editor(r.Actions[0].Def.ParameterDefs[0]);
             Parameter p = (Parameter)r.Actions[0].AllParameters[0].Clone();
             Call(number, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditAction, 0, p, err);
-            F<TextBox>(number, "stringValue").Text = "(555) 123-4567";
+            Field<TextBox>(number, "stringValue").Text = "(555) 123-4567";
             Assert.True((bool)Call(number, "ClickOK"));
             Assert.Equal("5551234567", p.ParameterValues.Single().Value);
         }
@@ -164,7 +164,7 @@ namespace PELMEDEX.Tests.Rules
             Call(editor, "Initialize", r, PELMEDEX.ThinClient.Rules.UI.Interfaces.EditPart.EditCondition, 0, p, "");
             foreach (string typed in new[] { "5550002", "5550003" })
             {
-                F<TextBox>(editor, "stringValue").SelectedText = typed; // a typed number takes the place of the selection
+                Field<TextBox>(editor, "stringValue").SelectedText = typed; // a typed number takes the place of the selection
                 editor.GetType().GetMethod("add_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { null, EventArgs.Empty }); // the Add button's handler (not the Click event's)
             }
             Assert.Equal(new[] { "5550001", "5550002", "5550003" }, p.ParameterValues.Select(v => v.Value).ToArray());
@@ -179,9 +179,9 @@ namespace PELMEDEX.Tests.Rules
             Store(r);
             using (RulesMain dlg = RulesMain.CreateRulesMain())
             {
-                Button ok = F<Button>(dlg, "okButton");
-                Assert.False(ok.Enabled || F<Button>(dlg, "applyButton").Enabled);
-                string shown = F<ErrorProvider>(dlg, "m_errProvider").GetError(ok);
+                Button ok = Field<Button>(dlg, "okButton");
+                Assert.False(ok.Enabled || Field<Button>(dlg, "applyButton").Enabled);
+                string shown = Field<ErrorProvider>(dlg, "m_errProvider").GetError(ok);
                 Assert.Contains("Screen unless away", shown);
                 Assert.Contains("the exception", shown);
             }

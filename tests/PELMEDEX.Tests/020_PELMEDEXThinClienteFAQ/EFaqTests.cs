@@ -57,7 +57,7 @@ namespace PELMEDEX.Tests.EFaq
             Assert.Contains(best.AnswerAsPlainText, text);
             Assert.Equal(QueryEFaqErrors.NoQuestion, eFAQActions.QueryEFaq("   ", null));
         }
-            static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+            static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
         static void Call(object o, string name, params object[] a) { o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, a); }
 
         /// <summary>The panel as an interaction form embeds it: created for the form's type, docked in a shown form (its Load loads the topics).</summary>
@@ -71,27 +71,27 @@ namespace PELMEDEX.Tests.EFaq
             return ask;
         }
 
-        static ListView Topics(AskEFaqControl ask) { return F<FAQsDropDownControl>(ask, "_faqsDropDownControl").FAQs; }
+        static ListView Topics(AskEFaqControl ask) { return Field<FAQsDropDownControl>(ask, "_faqsDropDownControl").FAQs; }
 
         [Fact] // jobs 3, 5 and 6: Enter in an e-mail form's Ask panel lists the answers best first; the chosen card is inserted into the interaction
         public void AskPanelShowsBestAnswerFirstAndInsertsIt()
         {
             AskEFaqControl ask = Panel(eFAQInteractionFormType.Email);
             foreach (ListViewItem i in Topics(ask).Items) i.Checked = true;
-            eFAQSearchForTextBox box = F<eFAQSearchForTextBox>(ask, "_eFAQSearchForTextBox");
+            eFAQSearchForTextBox box = Field<eFAQSearchForTextBox>(ask, "_eFAQSearchForTextBox");
             box.Text = "when is the billing address";
             Call(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
-            QueryResultsControl results = F<QueryResultsControl>(ask, "_queryResultsControl");
+            QueryResultsControl results = Field<QueryResultsControl>(ask, "_queryResultsControl");
             for (int n = 0; n < 100 && results.NumberQAResults < 2; n++) { Application.DoEvents(); Thread.Sleep(20); }
-            QAResult[] cards = F<FlowLayoutPanel>(results, "_flowLayoutPanel").Controls.Cast<QAResult>().ToArray();
+            QAResult[] cards = Field<FlowLayoutPanel>(results, "_flowLayoutPanel").Controls.Cast<QAResult>().ToArray();
             Assert.Equal(new[] { "B1", "B2" }, cards.Select(c => c.FAQEntry.Entry.Id).ToArray()); // of "when", "the", "billing", "address" B1 holds three, B2 two
             eFAQSelectedEventArgs got = null;
             ask.eFAQEntrySelected += (s, e) => got = e;
             Call(cards[0], "QAResult_Click", cards[0], EventArgs.Empty);
-            Assert.True(F<Button>(ask, "_btInsert").Enabled);
+            Assert.True(Field<Button>(ask, "_btInsert").Enabled);
             Call(ask, "btInsert_Click", null, EventArgs.Empty);
             Assert.Contains("Open your account page", got.EFAQResult.GetInsertText(got.Type));
-            Assert.False(F<Button>(Panel(eFAQInteractionFormType.Callback), "_btInsert").Visible); // a callback form has no Insert
+            Assert.False(Field<Button>(Panel(eFAQInteractionFormType.Callback), "_btInsert").Visible); // a callback form has no Insert
         }
 
         [Fact] // job 4: the topics checked in one panel are remembered in the user's profile and checked in the next panel

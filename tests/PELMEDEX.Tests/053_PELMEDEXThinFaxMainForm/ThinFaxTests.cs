@@ -36,7 +36,7 @@ namespace PELMEDEX.Tests.ThinFax
             ConnManager.DocSettings = new DocSettings { ShowSplashScreen = false };
         }
 
-        private static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+        private static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
         private static object Call(object o, string name, params object[] a)
         {
             return o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == name && m.GetParameters().Length == a.Length).Invoke(o, a);
@@ -108,7 +108,7 @@ namespace PELMEDEX.Tests.ThinFax
         {
             MainForm main = Connected();
             main.NewConn();
-            ListView list = F<ListView>(main, "statusList");
+            ListView list = Field<ListView>(main, "statusList");
             using (FaxFile f = new FaxFile())
             {
                 f.LoadFrom(Sample("monitor.tif"), StorageFormat.I3FX);
@@ -123,7 +123,7 @@ namespace PELMEDEX.Tests.ThinFax
             ListViewItem row = list.Items.Cast<ListViewItem>().Last();
             Assert.Equal("5550100 (Ann)", row.Text);
             Assert.Equal(new[] { "Successful", "3" }, new[] { row.SubItems[2].Text, row.SubItems[3].Text });
-            Assert.True(F<Hashtable>(main, "_completedFaxes").ContainsKey(((FaxStatus)row.Tag).EnvelopeId));
+            Assert.True(Field<Hashtable>(main, "_completedFaxes").ContainsKey(((FaxStatus)row.Tag).EnvelopeId));
         }
 
         [Fact]
@@ -147,10 +147,10 @@ namespace PELMEDEX.Tests.ThinFax
         {
             using (ViewForm v = Open(Sample("view.tif")))
             {
-                ListBox pages = F<ListBox>(v, "_pageList");
+                ListBox pages = Field<ListBox>(v, "_pageList");
                 Assert.Equal(3, pages.Items.Count);
                 object page = pages.SelectedItem;
-                Call(v, "FaxViewerAction_ButtonClick", F<object>(v, "_rotateRightAction"), EventArgs.Empty);
+                Call(v, "FaxViewerAction_ButtonClick", Field<object>(v, "_rotateRightAction"), EventArgs.Empty);
                 FaxPageAttributes a = (FaxPageAttributes)page.GetType().GetProperty("PageAttributes").GetValue(page);
                 Leadtools.RasterImage img = (Leadtools.RasterImage)page.GetType().GetProperty("PageImage").GetValue(page);
                 Assert.Equal(FaxRotation.East, a.Rotation);
@@ -165,8 +165,8 @@ namespace PELMEDEX.Tests.ThinFax
             using (FaxFile f = new FaxFile()) f.SaveAs(file, StorageFormat.I3FX);
             using (ViewForm v = Open(file))
             {
-                object invert = F<object>(v, "_invertAction");
-                Assert.Null(F<ListBox>(v, "_pageList").SelectedItem);
+                object invert = Field<object>(v, "_invertAction");
+                Assert.Null(Field<ListBox>(v, "_pageList").SelectedItem);
                 Call(v, "FaxViewerAction_ButtonClick", invert, EventArgs.Empty);
                 Assert.True((bool)invert.GetType().GetProperty("Checked").GetValue(invert));
             }
@@ -178,7 +178,7 @@ namespace PELMEDEX.Tests.ThinFax
             string file = Sample("annotate.tif");
             using (ViewForm v = Open(file))
             {
-                object page = F<ListBox>(v, "_pageList").SelectedItem;
+                object page = Field<ListBox>(v, "_pageList").SelectedItem;
                 AnnContainer c = (AnnContainer)page.GetType().GetProperty("Annotations").GetValue(page);
                 AnnRectangleObject r = new AnnRectangleObject { Bounds = new AnnRectangle(200, 200, 100, 100), Pen = new AnnPen(Color.Black, new AnnLength(8, AnnUnit.Pixel)) };
                 c.Objects.Add(r);
@@ -194,7 +194,7 @@ namespace PELMEDEX.Tests.ThinFax
             using (ViewForm v = Open(Sample("export.tif")))
             {
                 string png = Path.Combine(Dir, "page.png");
-                Call(v, "ExportPage", png, F<ListBox>(v, "_pageList").Items[2], Leadtools.RasterImageFormat.Png);
+                Call(v, "ExportPage", png, Field<ListBox>(v, "_pageList").Items[2], Leadtools.RasterImageFormat.Png);
                 using (Bitmap b = (Bitmap)Image.FromFile(png))
                 {
                     Assert.Equal(new Size(400, 500), b.Size);
@@ -210,7 +210,7 @@ namespace PELMEDEX.Tests.ThinFax
             using (Bitmap b = new Bitmap(300, 200))
             {
                 Call(v, "OnLoad", v, EventArgs.Empty);
-                ListBox pages = F<ListBox>(v, "_pageList");
+                ListBox pages = Field<ListBox>(v, "_pageList");
                 Assert.Equal(1, pages.Items.Count);
                 b.SetResolution(96, 96);  // as a PNG loads
                 Type page = typeof(ViewForm).Assembly.GetType("PELMEDEX.ThinFax.MainForm.FaxImportPage");
@@ -224,7 +224,7 @@ namespace PELMEDEX.Tests.ThinFax
         {
             using (ViewForm v = Open(Sample("print.tif")))
             {
-                PrintDocument doc = F<PrintDocument>(v, "_printDocument");
+                PrintDocument doc = Field<PrintDocument>(v, "_printDocument");
                 try { Call(v, "PrintFax", Enum.Parse(typeof(ViewForm).GetNestedType("FaxPrintOperation", BindingFlags.NonPublic), "Immediate")); }
                 catch (TargetInvocationException e) when (e.InnerException is InvalidPrinterException) { }  // no printer here: render the pages as a printer would
                 int pages = 0;
@@ -247,7 +247,7 @@ namespace PELMEDEX.Tests.ThinFax
             {
                 Call(d, "_sendButton_Click", d, EventArgs.Empty);
                 Assert.Equal(DialogResult.None, d.DialogResult);
-                Assert.Equal("Enter a fax number.", F<ErrorProvider>(d, "_FieldErrorProvider").GetError(F<TextBox>(d, "_toText")));
+                Assert.Equal("Enter a fax number.", Field<ErrorProvider>(d, "_FieldErrorProvider").GetError(Field<TextBox>(d, "_toText")));
                 Assert.Empty(d.Recipients.Cast<FaxAddressee>().Where(a => a.Fax.Length > 0));
             }
         }
@@ -259,12 +259,12 @@ namespace PELMEDEX.Tests.ThinFax
             using (DirectoryContactSelector s = new DirectoryContactSelector())
             {
                 Assert.NotEqual(IntPtr.Zero, s.Handle);   // made as the program shows it, so the server's answers come back on its thread
-                ComboBox dirs = F<ComboBox>(s, "cmbDirectories");
+                ComboBox dirs = Field<ComboBox>(s, "cmbDirectories");
                 Pump(() => dirs.Items.Count > 0);
                 dirs.SelectedItem = dirs.Items.Cast<object>().First(o => o.ToString() == "Customers");
-                F<TextBox>(s, "txtSearchText").Text = "Ev";
+                Field<TextBox>(s, "txtSearchText").Text = "Ev";
                 Call(s, "SetNewDirectory");
-                DataGridView grid = F<DataGridView>(s, "directoryGridView");
+                DataGridView grid = Field<DataGridView>(s, "directoryGridView");
                 Pump(() => grid.DataSource != null);
                 PELMEDEX.IceLib.Directories.ContactEntry e = ((IList)grid.DataSource).Cast<PELMEDEX.IceLib.Directories.ContactEntry>().Single();
                 Assert.Equal("Eve Evans", e.DisplayName);
