@@ -14,7 +14,7 @@ namespace PELMEDEX.Tests.StatusUi
     [Collection("Trace")]
     public class StatusTests : UiTest
     {
-        static ServerUser U(string id) { return StandInServer.Instance.FindUser(id); }
+        static ServerUser FindUser(string id) { return StandInServer.Instance.FindUser(id); }
 
         static void Pick(StatusCombo combo, string status)
         {
@@ -28,7 +28,7 @@ namespace PELMEDEX.Tests.StatusUi
             var panel = new StatusPanel();
             panel.CreateControl();
             Pick(Find<StatusCombo>(panel, "_status"), "Do Not Disturb");
-            Assert.True(Until(() => U("alice").StatusId == "Do Not Disturb"));
+            Assert.True(Until(() => FindUser("alice").StatusId == "Do Not Disturb"));
         }
 
         [Fact]
@@ -43,9 +43,9 @@ namespace PELMEDEX.Tests.StatusUi
             Find<TextBox>(f, "_textExtraText").Text = "back at 3";
             Assert.True(Until(() => Find<Button>(f, "_btOK").Enabled));
             Find<Button>(f, "_btOK").PerformClick();
-            Assert.True(Until(() => U("bob").StatusId == "Forward"));
-            Assert.Equal("5551234", U("bob").ForwardNumber);
-            Assert.Equal("back at 3", U("bob").Notes);
+            Assert.True(Until(() => FindUser("bob").StatusId == "Forward"));
+            Assert.Equal("5551234", FindUser("bob").ForwardNumber);
+            Assert.Equal("back at 3", FindUser("bob").Notes);
         }
 
         [Fact]
@@ -54,7 +54,7 @@ namespace PELMEDEX.Tests.StatusUi
             using (var tray = new TrayStatus())
             {
                 tray.StatusMenuSelect(new TrayStatus.StatusMenuItem(new StatusMessageDetails { Id = "Gone Home", MessageText = "Gone Home" }, tray), EventArgs.Empty);
-                Assert.True(Until(() => U("alice").StatusId == "Gone Home"));
+                Assert.True(Until(() => FindUser("alice").StatusId == "Gone Home"));
             }
         }
 
@@ -94,7 +94,7 @@ namespace PELMEDEX.Tests.StatusUi
             Find<CheckBox>(until, "_checkDate").Checked = true;
             Find<DateTimePicker>(until, "_date").Value = new DateTime(2030, 1, 2);
             Find<Button>(until, "_btOK").PerformClick();
-            Assert.True(Until(() => U("alice").UntilDate == new DateTime(2030, 1, 2) && U("alice").StatusId == "At Lunch"));
+            Assert.True(Until(() => FindUser("alice").UntilDate == new DateTime(2030, 1, 2) && FindUser("alice").StatusId == "At Lunch"));
         }
 
         [Fact]
