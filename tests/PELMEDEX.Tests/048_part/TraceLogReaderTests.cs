@@ -32,7 +32,7 @@ namespace PELMEDEX.Tests.Part048
             }
             return sb.ToString();
         }
-        static string M(int n, int thread, string topic, int level, int type, int call, string fn, int line, string ctx, string key, string fmt, string data) =>
+        static string MessageLine(int n, int thread, string topic, int level, int type, int call, string fn, int line, string ctx, string key, string fmt, string data) =>
             string.Join("\t", "M", n, 1000000 + n * 1000, thread, Fnv32(topic), level, type, call, fn, "work.cs", line, ctx, key, fmt, data) + "\n";
 
         public TraceLogReaderTests()
@@ -41,12 +41,12 @@ namespace PELMEDEX.Tests.Part048
             path = Path.Combine(dir, "App_1.ininlog");
             ulong ph = Fnv64(Pass);
             File.WriteAllText(path, "I3TRACELOG\t1\nH\tapp\tApp\nH\tTZOFFSET\t0\nT\t" + Fnv32("Net") + "\tNet\t60\nT\t" + Fnv32("Db") + "\tDb\t80\n"
-                + M(0, 7, "Net", 60, 0, 0, "Main", 10, "", "", "Hello {}", "world\\0")
-                + M(1, 7, "Net", 60, 1, 0, "Work", 20, "User=alice;ThisPointer=0x10", "", "Enter", "")
-                + M(2, 8, "Db", 40, 0, 1, "Query", 30, "User=bob", "", "Slow {} ms", "5\\0")
-                + M(3, 7, "Net", 20, 0, 1, "Work", 40, "User=alice", "", "Failed", "")
-                + M(4, 7, "Net", 60, 2, 0, "Work", 50, "", "", "Exit", "")
-                + M(5, 8, "Db", 60, 0, 0, "Secret", 60, "", "passphrase/" + ph.ToString("x16"), Encrypt(ph, 5, "Key {}"), Encrypt(ph, 5, "42\0")));
+                + MessageLine(0, 7, "Net", 60, 0, 0, "Main", 10, "", "", "Hello {}", "world\\0")
+                + MessageLine(1, 7, "Net", 60, 1, 0, "Work", 20, "User=alice;ThisPointer=0x10", "", "Enter", "")
+                + MessageLine(2, 8, "Db", 40, 0, 1, "Query", 30, "User=bob", "", "Slow {} ms", "5\\0")
+                + MessageLine(3, 7, "Net", 20, 0, 1, "Work", 40, "User=alice", "", "Failed", "")
+                + MessageLine(4, 7, "Net", 60, 2, 0, "Work", 50, "", "", "Exit", "")
+                + MessageLine(5, 8, "Db", 60, 0, 0, "Secret", 60, "", "passphrase/" + ph.ToString("x16"), Encrypt(ph, 5, "Key {}"), Encrypt(ph, 5, "42\0")));
             reader = new LogReader(ctx);
             reader.open_log(path, new LogProperties());
         }
@@ -117,7 +117,7 @@ namespace PELMEDEX.Tests.Part048
             Assert.True(reader.seek_bookmark(bm, msg, null));
             Assert.Equal(30u, msg.line_number());
 
-            File.AppendAllText(path, M(6, 7, "Net", 60, 0, 0, "Late", 70, "", "", "late", ""));
+            File.AppendAllText(path, MessageLine(6, 7, "Net", 60, 0, 0, "Late", 70, "", "", "late", ""));
             Assert.True(reader.refresh_log());
             Assert.Equal("Late:70", All(reader).Last());
         }
@@ -179,7 +179,7 @@ namespace PELMEDEX.Tests.Part048
         public void MergedTopicNameSelectsTheTopicInEveryLog()
         {
             string other = Path.Combine(dir, "Other_2.ininlog");
-            File.WriteAllText(other, "I3TRACELOG\t1\nH\tapp\tOther\nT\t" + Fnv32("Db") + "\tDb\t80\n" + M(0, 9, "Db", 60, 0, 0, "Store", 70, "", "", "Saved", ""));
+            File.WriteAllText(other, "I3TRACELOG\t1\nH\tapp\tOther\nT\t" + Fnv32("Db") + "\tDb\t80\n" + MessageLine(0, 9, "Db", 60, 0, 0, "Store", 70, "", "", "Saved", ""));
             var second = new LogReader(ctx);
             second.open_log(other, new LogProperties());
             var merged = new MergingLogReader { sources = new ILogReaderVector_t { reader, second } };
@@ -200,7 +200,7 @@ namespace PELMEDEX.Tests.Part048
         [Fact] // exception(e) writes its text as a data item with no place; {0} places take the item by number
         public void ExpandsNumberedPlacesAndUnplacedData()
         {
-            File.AppendAllText(path, M(6, 7, "Net", 20, 0, 0, "Fail", 70, "", "", "{1} before {0}", "b\\0a\\0\\nTop Exception\\0"));
+            File.AppendAllText(path, MessageLine(6, 7, "Net", 20, 0, 0, "Fail", 70, "", "", "{1} before {0}", "b\\0a\\0\\nTop Exception\\0"));
             reader.refresh_log();
             var msg = new LogMessage();
             reader.seek_last(msg, null);
