@@ -28,7 +28,7 @@ namespace PELMEDEX.IceLib.Tracker
 
         private static StandInServer Server { get { return StandInServer.Instance; } }
 
-        private static string S(long v) { return v.ToString(CultureInfo.InvariantCulture); }
+        private static string ToInvariantString(long v) { return v.ToString(CultureInfo.InvariantCulture); }
 
         /// <summary>An interaction and its notes: the viewer's own and everyone's public ones.</summary>
         public InteractionDetails GetInteractionDetails(string interactionId, string individualId)
@@ -37,10 +37,10 @@ namespace PELMEDEX.IceLib.Tracker
             if (Server.TrackerRecord("Interaction", interactionId) == null)
                 throw new IceLibException("There is no tracker interaction with id " + interactionId + ".");
             List<AnnotationView> notes = Server.TrackerRecords("Annotation", new Dictionary<string, string> { { "InteractionId", interactionId } })
-                .Where(a => ServerData.A(a, "IsPrivate") != "true" || ServerData.A(a, "IndividualId") == individualId)
-                .Select(a => new AnnotationView { AnnotationId = long.Parse(ServerData.A(a, "id"), CultureInfo.InvariantCulture), ICUserId = ServerData.A(a, "User"),
-                    IndividualId = ServerData.A(a, "IndividualId"), IsPrivate = ServerData.A(a, "IsPrivate") == "true", Text = ServerData.A(a, "Text"),
-                    Version = int.Parse(ServerData.A(a, "Version", "1"), CultureInfo.InvariantCulture) }).ToList();
+                .Where(a => ServerData.AttributeValue(a, "IsPrivate") != "true" || ServerData.AttributeValue(a, "IndividualId") == individualId)
+                .Select(a => new AnnotationView { AnnotationId = long.Parse(ServerData.AttributeValue(a, "id"), CultureInfo.InvariantCulture), ICUserId = ServerData.AttributeValue(a, "User"),
+                    IndividualId = ServerData.AttributeValue(a, "IndividualId"), IsPrivate = ServerData.AttributeValue(a, "IsPrivate") == "true", Text = ServerData.AttributeValue(a, "Text"),
+                    Version = int.Parse(ServerData.AttributeValue(a, "Version", "1"), CultureInfo.InvariantCulture) }).ToList();
             return new InteractionDetails { InteractionSegment = new InteractionSegment { Id = interactionId }, AnnotationViews = new ReadOnlyCollection<AnnotationView>(notes) };
         }
 
@@ -58,14 +58,14 @@ namespace PELMEDEX.IceLib.Tracker
         public void UpdateAnnotation(Annotation annotation)
         {
             m_Session.CheckSession();
-            if (annotation.Id == null || !Server.TrackerUpdate("Annotation", S(annotation.Id.Value), Fields(annotation)))
+            if (annotation.Id == null || !Server.TrackerUpdate("Annotation", ToInvariantString(annotation.Id.Value), Fields(annotation)))
                 throw new IceLibException("There is no note with id " + annotation.Id + ".");
         }
 
         public void DeleteAnnotation(long annotationId)
         {
             m_Session.CheckSession();
-            Server.TrackerDelete("Annotation", new Dictionary<string, string> { { "id", S(annotationId) } });
+            Server.TrackerDelete("Annotation", new Dictionary<string, string> { { "id", ToInvariantString(annotationId) } });
         }
 
         // ---- individuals, organizations and locations with their addresses, interaction addresses and attributes
@@ -115,7 +115,7 @@ namespace PELMEDEX.IceLib.Tracker
         private void DeleteAttribute(string entity, string entityId, long attributeTypeId)
         {
             m_Session.CheckSession();
-            Server.TrackerDelete(entity + "TrackerAttribute", new Dictionary<string, string> { { "TrackerEntityId", entityId }, { "TrackerAttributeTypeId", S(attributeTypeId) } });
+            Server.TrackerDelete(entity + "TrackerAttribute", new Dictionary<string, string> { { "TrackerEntityId", entityId }, { "TrackerAttributeTypeId", ToInvariantString(attributeTypeId) } });
         }
 
         /// <summary>Removes an entity with its addresses, interaction addresses and attributes.</summary>
@@ -143,11 +143,11 @@ namespace PELMEDEX.IceLib.Tracker
         }
 
         public long AddIndividualAddress(IndividualAddress address) { return (address.AddressInstanceId = long.Parse(Add("IndividualAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateIndividualAddress(IndividualAddress address) { Update("IndividualAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteIndividualAddress(long addressInstanceId) { Delete("IndividualAddress", "id", S(addressInstanceId)); }
+        public void UpdateIndividualAddress(IndividualAddress address) { Update("IndividualAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteIndividualAddress(long addressInstanceId) { Delete("IndividualAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddIndividualInteractionAddress(IndividualInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("IndividualInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateIndividualInteractionAddress(IndividualInteractionAddress address) { Update("IndividualInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteIndividualInteractionAddress(long interactionAddressInstanceId) { Delete("IndividualInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateIndividualInteractionAddress(IndividualInteractionAddress address) { Update("IndividualInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteIndividualInteractionAddress(long interactionAddressInstanceId) { Delete("IndividualInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateIndividualTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Individual", attribute); }
         public void DeleteIndividualTrackerAttribute(string individualId, long attributeTypeId) { DeleteAttribute("Individual", individualId, attributeTypeId); }
 
@@ -171,7 +171,7 @@ namespace PELMEDEX.IceLib.Tracker
             m_Session.CheckSession();
             XElement r = Server.TrackerRecords("Individual", new Dictionary<string, string> { { "ICUserId", userId } }).FirstOrDefault();
             if (r == null) throw new IceLibException("The user " + userId + " has no tracker individual.");
-            return new ICUserIndividualInformation { IndividualId = ServerData.A(r, "id"), OrganizationId = ServerData.A(r, "OrganizationId"), LocationId = ServerData.A(r, "LocationId") };
+            return new ICUserIndividualInformation { IndividualId = ServerData.AttributeValue(r, "id"), OrganizationId = ServerData.AttributeValue(r, "OrganizationId"), LocationId = ServerData.AttributeValue(r, "LocationId") };
         }
 
         public void AddOrganizationAsync(Organization organization, EventHandler<NewIdCompletedEventArgs<string>> completed, object userState)
@@ -189,22 +189,22 @@ namespace PELMEDEX.IceLib.Tracker
             TrackerRecordMapper.RunAsync(() =>
             {
                 foreach (XElement l in Server.TrackerRecords("Location", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
-                    if (deleteLocations) DeleteEntity("Location", ServerData.A(l, "id"));
-                    else Server.TrackerUpdate("Location", ServerData.A(l, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty } });
+                    if (deleteLocations) DeleteEntity("Location", ServerData.AttributeValue(l, "id"));
+                    else Server.TrackerUpdate("Location", ServerData.AttributeValue(l, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty } });
                 foreach (XElement i in Server.TrackerRecords("Individual", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
-                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.A(i, "id"));
-                    else Server.TrackerUpdate("Individual", ServerData.A(i, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty }, { "LocationId", string.Empty } });
+                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.AttributeValue(i, "id"));
+                    else Server.TrackerUpdate("Individual", ServerData.AttributeValue(i, "id"), new Dictionary<string, string> { { "OrganizationId", string.Empty }, { "LocationId", string.Empty } });
                 DeleteEntity("Organization", organizationId);
                 return true;
             }, (r, e) => completed?.Invoke(this, new AsyncCompletedEventArgs(e, false, userState)), userState);
         }
 
         public long AddOrganizationAddress(OrganizationAddress address) { return (address.AddressInstanceId = long.Parse(Add("OrganizationAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateOrganizationAddress(OrganizationAddress address) { Update("OrganizationAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteOrganizationAddress(long addressInstanceId) { Delete("OrganizationAddress", "id", S(addressInstanceId)); }
+        public void UpdateOrganizationAddress(OrganizationAddress address) { Update("OrganizationAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteOrganizationAddress(long addressInstanceId) { Delete("OrganizationAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddOrganizationInteractionAddress(OrganizationInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("OrganizationInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateOrganizationInteractionAddress(OrganizationInteractionAddress address) { Update("OrganizationInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteOrganizationInteractionAddress(long interactionAddressInstanceId) { Delete("OrganizationInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateOrganizationInteractionAddress(OrganizationInteractionAddress address) { Update("OrganizationInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteOrganizationInteractionAddress(long interactionAddressInstanceId) { Delete("OrganizationInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateOrganizationTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Organization", attribute); }
         public void DeleteOrganizationTrackerAttribute(string organizationId, long attributeTypeId) { DeleteAttribute("Organization", organizationId, attributeTypeId); }
 
@@ -214,10 +214,10 @@ namespace PELMEDEX.IceLib.Tracker
             Collection<LocationView> locations = new Collection<LocationView>();
             foreach (XElement l in Server.TrackerRecords("Location", new Dictionary<string, string> { { "OrganizationId", organizationId } }))
             {
-                XElement a = Server.TrackerRecords("LocationAddress", new Dictionary<string, string> { { "LocationId", ServerData.A(l, "id") } })
-                    .OrderByDescending(x => ServerData.A(x, "IsDefault") == "true").FirstOrDefault();
-                locations.Add(new LocationView { Id = ServerData.A(l, "id"), Name = ServerData.A(l, "Name"), City = a == null ? "" : ServerData.A(a, "City"),
-                    State = a == null ? "" : ServerData.A(a, "State"), Country = a == null ? "" : ServerData.A(a, "Country") });
+                XElement a = Server.TrackerRecords("LocationAddress", new Dictionary<string, string> { { "LocationId", ServerData.AttributeValue(l, "id") } })
+                    .OrderByDescending(x => ServerData.AttributeValue(x, "IsDefault") == "true").FirstOrDefault();
+                locations.Add(new LocationView { Id = ServerData.AttributeValue(l, "id"), Name = ServerData.AttributeValue(l, "Name"), City = a == null ? "" : ServerData.AttributeValue(a, "City"),
+                    State = a == null ? "" : ServerData.AttributeValue(a, "State"), Country = a == null ? "" : ServerData.AttributeValue(a, "Country") });
             }
             return new OrganizationDetails { Organization = One<Organization>("Organization", organizationId, "OrganizationId"),
                 OrganizationAddresses = Of<OrganizationAddress>("OrganizationAddress", "OrganizationId", organizationId, "AddressInstanceId"),
@@ -252,19 +252,19 @@ namespace PELMEDEX.IceLib.Tracker
             TrackerRecordMapper.RunAsync(() =>
             {
                 foreach (XElement i in Server.TrackerRecords("Individual", new Dictionary<string, string> { { "LocationId", locationId } }))
-                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.A(i, "id"));
-                    else Server.TrackerUpdate("Individual", ServerData.A(i, "id"), new Dictionary<string, string> { { "LocationId", string.Empty } });
+                    if (deleteIndividuals) DeleteEntity("Individual", ServerData.AttributeValue(i, "id"));
+                    else Server.TrackerUpdate("Individual", ServerData.AttributeValue(i, "id"), new Dictionary<string, string> { { "LocationId", string.Empty } });
                 if (deleteChildren) DeleteEntity("Location", locationId); else Delete("Location", "id", locationId);
                 return true;
             }, (r, e) => completed?.Invoke(this, new AsyncCompletedEventArgs(e, false, userState)), userState);
         }
 
         public long AddLocationAddress(LocationAddress address) { return (address.AddressInstanceId = long.Parse(Add("LocationAddress", address, "AddressInstanceId"))).Value; }
-        public void UpdateLocationAddress(LocationAddress address) { Update("LocationAddress", S(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
-        public void DeleteLocationAddress(long addressInstanceId) { Delete("LocationAddress", "id", S(addressInstanceId)); }
+        public void UpdateLocationAddress(LocationAddress address) { Update("LocationAddress", ToInvariantString(address.AddressInstanceId ?? 0), address, "AddressInstanceId"); }
+        public void DeleteLocationAddress(long addressInstanceId) { Delete("LocationAddress", "id", ToInvariantString(addressInstanceId)); }
         public long AddLocationInteractionAddress(LocationInteractionAddress address) { return (address.InteractionAddressInstanceId = long.Parse(Add("LocationInteractionAddress", address, "InteractionAddressInstanceId"))).Value; }
-        public void UpdateLocationInteractionAddress(LocationInteractionAddress address) { Update("LocationInteractionAddress", S(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
-        public void DeleteLocationInteractionAddress(long interactionAddressInstanceId) { Delete("LocationInteractionAddress", "id", S(interactionAddressInstanceId)); }
+        public void UpdateLocationInteractionAddress(LocationInteractionAddress address) { Update("LocationInteractionAddress", ToInvariantString(address.InteractionAddressInstanceId ?? 0), address, "InteractionAddressInstanceId"); }
+        public void DeleteLocationInteractionAddress(long interactionAddressInstanceId) { Delete("LocationInteractionAddress", "id", ToInvariantString(interactionAddressInstanceId)); }
         public void AddUpdateLocationTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Location", attribute); }
         public void DeleteLocationTrackerAttribute(string locationId, long attributeTypeId) { DeleteAttribute("Location", locationId, attributeTypeId); }
         public void AddUpdateInteractionTrackerAttribute(TrackerAttribute attribute) { AddUpdateAttribute("Interaction", attribute); }
