@@ -13,7 +13,7 @@ namespace PELMEDEX.IceLib.Interactions
         private int Count(string name) { int n; return int.TryParse(AttributeValue(name), out n) ? n : 0; }
         private DateTime Time(string name) { DateTime t; return DateTime.TryParse(AttributeValue(name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out t) ? t
             : DateTime.TryParseExact(AttributeValue(name), "yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out t) ? t : DateTime.MinValue; } // also the server's own UTC form, read as local time
-        private ServerInteraction S { get { return StandInServer.Instance.Find(InteractionId.Id); } }
+        private ServerInteraction ServerRecord { get { return StandInServer.Instance.Find(InteractionId.Id); } }
         internal string Me { get { return InteractionsManager.Session.UserId; } }
 
         public string GetStringAttribute(string name) { return AttributeValue(name); }
@@ -53,8 +53,8 @@ namespace PELMEDEX.IceLib.Interactions
         public TimeSpan Duration { get { DateTime t = InitiationTime; return t == DateTime.MinValue ? TimeSpan.Zero : DateTime.Now - t; } }
         public bool IsConnected { get { return State == InteractionState.Connected; } }
         public bool IsHeld { get { return State == InteractionState.Held; } }
-        public bool IsMuted { get { ServerInteraction i = S; return i != null && i.Muted; } }
-        public bool IsRecording { get { ServerInteraction i = S; return i != null && i.Recorded; } }
+        public bool IsMuted { get { ServerInteraction i = ServerRecord; return i != null && i.Muted; } }
+        public bool IsRecording { get { ServerInteraction i = ServerRecord; return i != null && i.Recorded; } }
         public bool IsMonitored { get { return MonitorsCombinedCount > 0 || AttributeValue(InteractionAttributeName.Monitors).Length > 0; } }
 
         public InteractionType InteractionType
