@@ -812,8 +812,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker.RelatedInteractions
                 // selected or the row has no RelatedInteraction in Tag.
                 if (_DataGridView.SelectedRows.Count > 0)
                 {
-                    RelatedInteraction relatedInteraction = _DataGridView.SelectedRows[0].Tag as RelatedInteraction;
-                    return relatedInteraction;
+                    return _DataGridView.SelectedRows[0].Tag as RelatedInteraction;
                 }
 
                 return null;
