@@ -436,8 +436,7 @@ namespace PELMEDEX.LogViewer
 
                 // Example: x = 111, offset 200, bar width 25 gives (111 - 11 + 200) / 25 = bar 12.
                 double actualX = LocationX - ((double) LEFT_PIXEL_BOUNDRY) + m_Owner.m_zoomPixelOffset;
-                int nBarNumber = (int)(actualX / m_logicalBarWidth);
-                return nBarNumber;
+                return (int)(actualX / m_logicalBarWidth);
             }
 
             /// <summary>
@@ -466,8 +465,7 @@ namespace PELMEDEX.LogViewer
             /// </summary>
             internal ulong ComputeStartTimeForBar (int barNum)
             {
-                ulong beg_ns = m_Owner.m_settings.startTimeBar + (((ulong)(barNum)) * (ulong)(m_Owner.m_settings.millisecondsPerBar * 1000000));
-                return beg_ns;
+                return m_Owner.m_settings.startTimeBar + (((ulong)(barNum)) * (ulong)(m_Owner.m_settings.millisecondsPerBar * 1000000));
             }
 
             /// <summary>
@@ -476,8 +474,7 @@ namespace PELMEDEX.LogViewer
             /// </summary>
             internal ulong ComputeStopTimeForBar (int barNum)
             {
-                ulong end_ns = m_Owner.m_settings.startTimeBar + (((ulong)(barNum+1)) * (ulong)(m_Owner.m_settings.millisecondsPerBar * 1000000));
-                return end_ns;
+                return m_Owner.m_settings.startTimeBar + (((ulong)(barNum+1)) * (ulong)(m_Owner.m_settings.millisecondsPerBar * 1000000));
             }
 
             /// <summary>

@@ -1589,8 +1589,7 @@ namespace PELMEDEX.LogViewer
         /// </summary>
         private ulong NormalizeLowerTime (ulong time, ulong ns_interval)
         {
-            ulong normalized = (time / ns_interval) * ns_interval;
-            return normalized;
+            return (time / ns_interval) * ns_interval;
         }
 
         /// <summary>
@@ -1603,8 +1602,7 @@ namespace PELMEDEX.LogViewer
                 return time;
             }
 
-            ulong normalized = ((time / ns_interval) + 1) * ns_interval;
-            return normalized;
+            return ((time / ns_interval) + 1) * ns_interval;
         }
 
         /// <summary>
