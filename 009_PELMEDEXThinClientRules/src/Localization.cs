@@ -25,8 +25,7 @@ namespace PELMEDEX.ThinClient.Rules
         public static string LoadString(String p_strResourceID)
         {
             // Returns null when the key is absent; the current UI culture picks the translation.
-            string m_string = _instance._resman.GetString(p_strResourceID);
-            return m_string;
+            return _instance._resman.GetString(p_strResourceID);
         }
 
     }
