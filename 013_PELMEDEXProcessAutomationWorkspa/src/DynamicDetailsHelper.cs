@@ -313,14 +313,12 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 
         private static string GetPreviewString(IDataDetails dataDetails)
         {
-            string previewString = BuildDetailsPreview(dataDetails, dataDetails.DetailsManifest);
-            return previewString;
+            return BuildDetailsPreview(dataDetails, dataDetails.DetailsManifest);
         }
 
         private static string GetExpressionString(IDataDetails dataDetails)
         {
-            string expressionString = BuildDetailsExpression(dataDetails, dataDetails.DetailsManifest);
-            return expressionString;
+            return BuildDetailsExpression(dataDetails, dataDetails.DetailsManifest);
         }
 
         private static ValidationException GetValidationException(IDataDetails dataDetails)

@@ -90,8 +90,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 		/// </summary>
 		System.Drawing.Icon ImageToIcon(Bitmap image)
 		{
-			Icon icon = System.Drawing.Icon.FromHandle(image.GetHicon());
-			return icon;
+			return System.Drawing.Icon.FromHandle(image.GetHicon());
 		}
 		
 		private void RegisterToolboxSidebar()

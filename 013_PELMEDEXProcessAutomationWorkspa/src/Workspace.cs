@@ -972,8 +972,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 		{
 			GuardTrace.ArgumentNotNull(listContainer, "listContainer", TraceTopics.Workspace);
 			GuardTrace.ArgumentNotNull(listContainer.Definition, "listContainer.Definition", TraceTopics.Workspace);
-			var dataFormat = new IpaDataFormat(listContainer.Definition.Id);
-			return dataFormat;
+			return new IpaDataFormat(listContainer.Definition.Id);
 		}
 
 		public void Delete(IDesignableObject designableObject)
@@ -2135,8 +2134,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 
 		private static string GetServerPath()
 		{
-			var serverDirectory = WorkspaceServerFolder;
-			return serverDirectory;
+			return WorkspaceServerFolder;
 		}
 		#endregion Public Methods
 
@@ -2822,8 +2820,7 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 				decoration |= IconCache.IconDecoration.Warning;
 			}
 
-			var icon = IconCache.GetIcon(designableObject.Definition, decoration);
-			return icon;
+			return IconCache.GetIcon(designableObject.Definition, decoration);
 		}
 
 
