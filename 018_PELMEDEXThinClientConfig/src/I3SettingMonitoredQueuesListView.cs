@@ -57,8 +57,7 @@ namespace PELMEDEX.ThinClient.Config
 		/// </summary>
 		public bool LoadInitialValue()
 		{
-            bool bSuccess = false;
-			return bSuccess;
+			return false;
 		}
 
 		public void UpdateForState()
@@ -67,8 +66,7 @@ namespace PELMEDEX.ThinClient.Config
 
 		public bool ValueIsValid(ref string ErrorReason)
 		{
-            bool bRetVal = true;
-			return bRetVal;
+			return true;
 		}
 
 		public bool SetDataManager(object DataManager)
@@ -78,14 +76,12 @@ namespace PELMEDEX.ThinClient.Config
 
 		public bool SaveCurrentValue()
 		{
-            bool bSuccess = true;
-			return bSuccess;
+			return true;
 		}
 
 		public bool RevertToOriginal()
 		{
-            bool bSuccess = true;
-            return bSuccess;
+            return true;
 		}
 
 		/// <summary>

@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient
         {
             TraceTopics.UserSettings.note("Loading localized string for ID '{}'", p_strResourceID);
             // ResourceManager returns null for an ID that is not in the resources.
-            string localizedString = _instance._resman.GetString(p_strResourceID);
-            return localizedString;
+            return _instance._resman.GetString(p_strResourceID);
         }
     }
 }
