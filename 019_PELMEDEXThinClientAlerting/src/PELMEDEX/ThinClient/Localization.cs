@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient
 		public static string LoadString(string p_strResourceID)
 		{
 			// Returns null when the id has no entry.
-			string strResult = _instance._resman.GetString(p_strResourceID);
-			return strResult;
+			return _instance._resman.GetString(p_strResourceID);
 		}
 	}
 }
