@@ -25,8 +25,7 @@ namespace PELMEDEX.ThinClient.Login
 		{
 			// Returns null for an unknown key; callers pass the result straight to string.Format
 			// or assign it as text.
-			string iRet = _instance._resman.GetString( p_strResourceID );
-			return iRet;
+			return _instance._resman.GetString( p_strResourceID );
 		}
 	}
 }
