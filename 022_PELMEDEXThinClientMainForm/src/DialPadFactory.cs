@@ -31,8 +31,7 @@ namespace PELMEDEX.ThinClient.MainForm
                 {
                     service = new ICDialPadService();
                 }
-                DialPadDockPage dpDockPage = new DialPadDockPage(service);
-                return dpDockPage;
+                return new DialPadDockPage(service);
             }
             
             return null;

@@ -20,8 +20,7 @@ namespace PELMEDEX.ThinClient.MainForm
 		{
 			// Returns null when the resource ID is missing, so string.Format callers would then
 			// throw.
-			string strDisplay = _instance._resman.GetString(p_strResourceID);
-			return strDisplay;
+			return _instance._resman.GetString(p_strResourceID);
 		}
 	}
 }
