@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient.PlugIn.FaxViewer
         /// </summary>
         public static string LoadString(string p_strResourceID)
         {
-            string strMessage = _instance._resman.GetString(p_strResourceID);
-            return strMessage;
+            return _instance._resman.GetString(p_strResourceID);
         }
     }
 }
