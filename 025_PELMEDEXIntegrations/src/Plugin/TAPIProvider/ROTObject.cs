@@ -149,8 +149,7 @@ namespace PELMEDEX.Integrations.Plugin.TAPIProvider
 		{
 			// For example, port 5000 in session 2 gives "PELMEDEX TAPI SP.1:5000:2"; the provider
 			// parses the port and session from this text, so the format must not change.
-			string ret = String.Format( "PELMEDEX TAPI SP.1:{0}:{1}", m_Port, m_WindowsSessionId );
-			return ret;
+			return String.Format( "PELMEDEX TAPI SP.1:{0}:{1}", m_Port, m_WindowsSessionId );
 		}
 
 		public override object Register()
