@@ -231,8 +231,7 @@ namespace PELMEDEX.ThinClient.Desktop
         {
             get
             {
-                bool isUsingAccountCodes = (_ddAccountCodes.Enabled && _accountcodeTreeView.Nodes.Count > 0);
-                return isUsingAccountCodes;
+                return (_ddAccountCodes.Enabled && _accountcodeTreeView.Nodes.Count > 0);
             }
         }
 
@@ -240,8 +239,7 @@ namespace PELMEDEX.ThinClient.Desktop
         {
             get
             {
-                bool isUsingWorkgroups = (_ddWorkgroups.Enabled && _workgroupTreeView.Nodes.Count > 0);
-                return isUsingWorkgroups;
+                return (_ddWorkgroups.Enabled && _workgroupTreeView.Nodes.Count > 0);
             }
         }
 
@@ -490,8 +488,7 @@ namespace PELMEDEX.ThinClient.Desktop
         private bool UseAccountCode()
         {
             // Any '*' anywhere in the typed text counts.
-            bool useAccountCode = !_txtNumber.Text.Contains('*'.ToString()) && _accountcodeTreeView.Nodes.Count > 0;
-            return useAccountCode;
+            return !_txtNumber.Text.Contains('*'.ToString()) && _accountcodeTreeView.Nodes.Count > 0;
         }
 
         private bool ValidateFields(bool changeFocus)

@@ -122,8 +122,7 @@ namespace PELMEDEX.ThinClient.Desktop
 					{
 						try
 						{
-							string strDecryptedPassword = dpProtector.Decrypt(strEncryptedPassword);
-							return strDecryptedPassword;
+							return dpProtector.Decrypt(strEncryptedPassword);
 						}
                         catch (Exception ex)
                         {

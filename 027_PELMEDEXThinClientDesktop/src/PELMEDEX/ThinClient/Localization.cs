@@ -18,8 +18,7 @@ namespace PELMEDEX.ThinClient
 		public static string LoadString(string p_strResourceID) 
 		{
 			// Null when no resource has this ID.
-			string str = _instance._resman.GetString(p_strResourceID);
-			return str;
+			return _instance._resman.GetString(p_strResourceID);
 		}
 	}
 }
