@@ -209,8 +209,7 @@ namespace PELMEDEX.ThinClient.Plugins
                 }
 
                 // return the new object that has a reference back to this object.
-                var ret = new ConcurrentTaskAsyncState<T>(this, state);
-                return ret;
+                return new ConcurrentTaskAsyncState<T>(this, state);
             }
         }
 

@@ -495,8 +495,7 @@ namespace PELMEDEX.ThinClient.Plugins
 
                     string executingPath = PELMEDEX.ThinClient.Common.ProcessInfo.GetInteractionClientDirectory();
 
-                    string result = System.IO.Path.Combine(executingPath, fileName);
-                    return result;
+                    return System.IO.Path.Combine(executingPath, fileName);
                 }
                 catch(Exception x)
                 {
@@ -781,8 +780,7 @@ namespace PELMEDEX.ThinClient.Plugins
 
         public override string ToString()
         {
-            string retStr = string.Format("KeyName={0},AssemblyName={1}", _KeyName, _AssemblyName);
-            return retStr;
+            return string.Format("KeyName={0},AssemblyName={1}", _KeyName, _AssemblyName);
         }
 
         /// <summary>
@@ -875,8 +873,7 @@ namespace PELMEDEX.ThinClient.Plugins
                         {
                             // Cast from the reflected return value; a non-Type result throws and
                             // is caught below, giving null.
-                            Type outcome = (Type)mi.Invoke(_IdentityInterface, new object[] { baseType });
-                            return outcome;
+                            return (Type)mi.Invoke(_IdentityInterface, new object[] { baseType });
                         }
                     }
                     catch (Exception x)
