@@ -1316,8 +1316,7 @@ namespace PELMEDEX.ThinClient.Docking
 		
 		public virtual DockSplitter GetNewDockSplitter()
 		{
-			DockSplitter Splitter = new DockSplitter();
-			return Splitter;
+			return new DockSplitter();
 		}
 
 		public int RemoveDockZoneItemsForTag(object ItemTag, bool AttemptToDeleteRemovedObjects, bool Recurse)

@@ -23,8 +23,7 @@ namespace PELMEDEX.ThinClient.Docking
 		{
 			// Looks up using the current UI culture; an unknown ID yields null rather than an
 			// exception.
-			string retValue = _instance._resman.GetString(p_strResourceID);
-			return retValue;
+			return _instance._resman.GetString(p_strResourceID);
 		}
 	}
 }
