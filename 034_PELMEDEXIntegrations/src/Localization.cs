@@ -28,8 +28,7 @@ namespace PELMEDEX.Integrations
 			if (_instance == null) { _instance = new Localization(); };
 
 			// load the requsted resource string
-			string resourceString = _instance._resman.GetString(p_strResourceID);
-			return resourceString;
+			return _instance._resman.GetString(p_strResourceID);
 		}
 	}
 }
