@@ -575,8 +575,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
                 Guard.ArgumentNotNull(contact, "contact");
 
                 object rawWindow = ((IMessenger3) InternalMessenger).Phone(contact.InternalContact, (MPHONE_TYPE) phoneType, number);
-                Window window = VerifyRawWindow(rawWindow);
-                return window;
+                return VerifyRawWindow(rawWindow);
             }
         }
 
@@ -588,8 +587,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
                 Guard.ArgumentNotNullOrEmptyString(signinName, "signinName");
 
                 object rawWindow = ((IMessenger3) InternalMessenger).Phone(signinName, (MPHONE_TYPE) phoneType, number);
-                Window window = VerifyRawWindow(rawWindow);
-                return window;
+                return VerifyRawWindow(rawWindow);
             }
         }
 
