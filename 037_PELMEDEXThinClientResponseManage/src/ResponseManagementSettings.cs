@@ -319,8 +319,7 @@ namespace PELMEDEX.ThinClient.ResponseManagement
                         // the caller treats the same as no data.
                         XmlSerializer stringSerializer = new BindingListOfStringSerializer();
 
-                        BindingList<string> stringList = stringSerializer.Deserialize(re) as BindingList<string>;
-                        return stringList;
+                        return stringSerializer.Deserialize(re) as BindingList<string>;
                     }
                     catch (Exception exc)
                     {
