@@ -20,8 +20,7 @@ namespace PELMEDEX.ThinClient.PlugIn.AutoStatusChanger
         {
             // GetString returns null for an unknown ID rather than throwing, so callers may get
             // null.
-            string strRslt = _instance._resman.GetString(p_strResourceID);
-            return strRslt;
+            return _instance._resman.GetString(p_strResourceID);
         }
     }
 }
