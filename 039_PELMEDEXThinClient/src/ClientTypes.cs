@@ -375,8 +375,7 @@ namespace PELMEDEX.ThinClient
 		/// </summary>
 		public virtual StationParameters Clone()
 		{
-			StationParameters cp = new StationParameters(Workstation, MediaSupported);
-			return cp;
+			return new StationParameters(Workstation, MediaSupported);
 		}
 
 		public override string ToString()
@@ -413,8 +412,7 @@ namespace PELMEDEX.ThinClient
 		/// </summary>
 		public override StationParameters Clone()
 		{
-			RemoteStationParameters cp = new RemoteStationParameters(Workstation, MediaSupported, RemoteNumber, PersistentConnection);
-			return cp;
+			return new RemoteStationParameters(Workstation, MediaSupported, RemoteNumber, PersistentConnection);
 		}
 
 		public override string ToString()
@@ -740,8 +738,7 @@ namespace PELMEDEX.ThinClient
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int hashCode = (int) ID;
-			return hashCode;
+			return (int) ID;
 		}
 
 		public override string ToString()

@@ -252,8 +252,7 @@ namespace PELMEDEX.ThinClient
         /// </summary>
         public bool IsAccessFieldSet(int iField)
         {
-            bool rc = ((ACCESS & iField) == iField);
-            return rc;
+            return ((ACCESS & iField) == iField);
         }
 
         /// <summary>
