@@ -214,8 +214,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
         public static string MakeActionId(string buttonId)
         {
-            string result = CUSTOM_BUTTON_PREFIX + buttonId;
-            return result;
+            return CUSTOM_BUTTON_PREFIX + buttonId;
         }
 
         /// <summary>
@@ -429,8 +428,7 @@ namespace PELMEDEX.ThinClient.Interactions
 			try
 			{
 				// compare button text
-				int order = String.Compare(x.ButtonText, y.ButtonText, true);
-				return order;
+				return String.Compare(x.ButtonText, y.ButtonText, true);
 			}
 			catch (Exception error)
 			{
@@ -450,8 +448,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				string idY = y as string;
 
 				// compare button id
-				int order = String.Compare(idX, idY, true);
-				return order;
+				return String.Compare(idX, idY, true);
 			}
 			catch (Exception error)
 			{
@@ -471,8 +468,7 @@ namespace PELMEDEX.ThinClient.Interactions
                 CustomButtonAction actionY = y as CustomButtonAction;
 
 				// compare button id
-				int order = String.Compare(actionX.ID, actionY.ID, true);
-				return order;
+				return String.Compare(actionX.ID, actionY.ID, true);
 			}
 			catch (Exception error)
 			{
@@ -768,8 +764,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
         private string ShellEscape(string text)
         {
-            string result = text.Replace("\"", "\"\"");
-            return result;
+            return text.Replace("\"", "\"\"");
         }
 
         public void SendCustomNotification(Interaction selectedInteraction)

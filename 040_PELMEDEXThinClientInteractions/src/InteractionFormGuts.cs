@@ -269,8 +269,7 @@ namespace PELMEDEX.ThinClient.Interactions
 		/// </summary>
 		public virtual string[] GetInteractionAttributes()
 		{
-			string[] returnString = new string[0];
-			return returnString;
+			return new string[0];
 		}
 
 		/// <summary>

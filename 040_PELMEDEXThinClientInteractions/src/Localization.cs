@@ -20,8 +20,7 @@ namespace PELMEDEX.ThinClient.Interactions
         public static string LoadString(string resourceId)
         {
             // Returns null when the resource id is missing, and LoadKeys then parses null.
-            string resString = m_Instance.m_Resman.GetString(resourceId);
-            return resString;
+            return m_Instance.m_Resman.GetString(resourceId);
         }
 
         public static System.Windows.Forms.Keys LoadKeys(string resourceId)

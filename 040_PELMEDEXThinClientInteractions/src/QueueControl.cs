@@ -454,8 +454,7 @@ namespace PELMEDEX.ThinClient.Interactions
 				ProfileManager.GetValues( _toolbarProfileLocation, EXISTING_CUSTOM_BUTTONS, out buttons );
 				if( buttons != null && buttons.Length > 0 )
 				{
-					var arrayLayout = new ArrayList( buttons );
-					return arrayLayout;
+					return new ArrayList( buttons );
 				}
 			}
 			catch

@@ -65,8 +65,7 @@ namespace PELMEDEX.ThinClient.Interactions
 
         private static Win32.CHARRANGE make_range(int i, int j)
         {
-            Win32.CHARRANGE range = new Win32.CHARRANGE(i,j);
-            return range;
+            return new Win32.CHARRANGE(i,j);
         }
         private static bool RangesIntersect(Win32.CHARRANGE cr1, Win32.CHARRANGE cr2)
         {
