@@ -241,8 +241,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 					}
 				}
 
-				bool isValid = (0 != (iLaunchDirection & capability));
-				return isValid;
+				return (0 != (iLaunchDirection & capability));
 			}
 
 			return false;

@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient.ClientHelpers
 
 		public static string LoadString(string strResourceID)
 		{
-			string strOut = _instance._resman.GetString(strResourceID);
-			return strOut;
+			return _instance._resman.GetString(strResourceID);
 		}
 
 		#endregion
