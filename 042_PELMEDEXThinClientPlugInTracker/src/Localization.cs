@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// exception.
         /// </summary>
         public static string LoadString(string resourceId) {
-            string resourceString = _instance._resman.GetString(resourceId);
-            return resourceString;
+            return _instance._resman.GetString(resourceId);
         }
     }
 }

@@ -275,8 +275,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
         /// </summary>
         private MainForm.MainForm PrimeFormSupportsMenus()
         {
-            MainForm.MainForm primeFormMainFormType = PrimeForm.Form as MainForm.MainForm;
-            return primeFormMainFormType;
+            return PrimeForm.Form as MainForm.MainForm;
         }
 
 
