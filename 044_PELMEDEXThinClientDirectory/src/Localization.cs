@@ -21,8 +21,7 @@ namespace PELMEDEX.ThinClient.Directory
 		public static string LoadString(string resourceId)
 		{
 			// Missing resource ids return null, and callers use the result as it is.
-			string szText = m_Instance.m_Resman.GetString(resourceId);
-			return szText;
+			return m_Instance.m_Resman.GetString(resourceId);
 		}
 		public static System.Windows.Forms.Keys LoadKeys(string resourceId)
 		{
