@@ -73,8 +73,7 @@ transactionParameter_p_intRetVal.DataType = PELMEDEX.IceLib.Data.TransactionBuil
 transactionData.Parameters.Add(transactionParameter_p_intRetVal);
             OptimizerClientTrans.TraceTopics.OptimizerClientTrans.verbose("Executing Transaction {}, with transaction data: \r\n{}", new object[]{transactionData.TransactionName, transactionData.ToString()});
 // Throws NullReferenceException if TransactionClient was never assigned.
-IAsyncResult result = this.TransactionClient.BeginExecute(transactionData, callback, state);
-return result;
+return this.TransactionClient.BeginExecute(transactionData, callback, state);
 }
 }
 }

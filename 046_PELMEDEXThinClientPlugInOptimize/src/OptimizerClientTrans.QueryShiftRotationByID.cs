@@ -602,8 +602,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Optimizer
                 TraceTopics.OptimizerClientTrans.verbose("Executing Transaction {}, with transaction data: \r\n{}", transactionData.TransactionName, transactionData.ToString());
                 // No reset happens here, so the scope settings changed above stay in place after
                 // this method returns and must be reset by whoever completes the call.
-                IAsyncResult ar = TransactionClient.BeginExecute(transactionData, callback, state);
-                return ar;
+                return TransactionClient.BeginExecute(transactionData, callback, state);
             }
         }
 
