@@ -50,8 +50,7 @@ public class ILogFilter : IDisposable {
     }
 
     ILogFilter iLogFilter = norsavio_interop.internal_get_filter_from_xml(strXml);
-    ILogFilter ilfv2 = translate_log_filter_objects_to_proper_object_types(iLogFilter);
-    return ilfv2;
+    return translate_log_filter_objects_to_proper_object_types(iLogFilter);
 	}
 
   /// <summary>
