@@ -20,8 +20,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 		{
 			// The bits are reinterpreted and not range-checked, so -1 becomes 4294967295 and
 			// int.MinValue becomes 2147483648.
-			uint retVal = (uint)inValue;
-			return retVal;
+			return (uint)inValue;
 		}
 
 		/// <summary>
@@ -67,8 +66,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 		{
 			// Values above int.MaxValue wrap into negatives, so 4294967295 gives -1 and 2147483648
 			// gives int.MinValue.
-			int retVal = (int)inValue;
-			return retVal;
+			return (int)inValue;
 		}
 
 		/// <summary>
@@ -90,8 +88,7 @@ namespace PELMEDEX.ThinClient.ClientLib
 			{
 				// parse the original string. this will throw System.OverflowException,
 				// System.FormatException or System.ArgumentNullException on error
-				int retVal = Int32.Parse(value);
-				return retVal;
+				return Int32.Parse(value);
 			}
 
 			// let Parse throw any exceptions, then return our function's value

@@ -31,8 +31,7 @@ namespace PELMEDEX.ThinClient.ClientLib
             string contactString = s.ToString();
             // UTF-16 bytes are what get hashed, so any side comparing this checksum has to build
             // the same string and encode it the same way.
-            byte[] contactBytes = Encoding.Unicode.GetBytes(contactString);
-            return contactBytes;
+            return Encoding.Unicode.GetBytes(contactString);
         }
         public IAsyncResult BeginGetDirectoryRows(GetRowsParameters p_Params, AsyncCallback p_Callback, object p_State, IceLib.Connection.Session p_IceLibSession, DirectoryWatch watch)
         {

@@ -382,8 +382,7 @@ namespace PELMEDEX.ThinClient.ClientLib
                     // data are both swallowed by the catch below.
                     if (rawData.Length > 0)
                     {
-                        Icon memoIcon = new Icon(new MemoryStream(rawData));
-                        return memoIcon;
+                        return new Icon(new MemoryStream(rawData));
                     }
                 }
                 catch (Exception)
