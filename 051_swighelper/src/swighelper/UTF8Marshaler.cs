@@ -69,8 +69,7 @@ namespace swighelper {
 
 			byte[] arr = new byte[len];
 			Marshal.Copy(pNativeData, arr, 0, len);
-			string s = encoding.GetString(arr);
-			return s;
+			return encoding.GetString(arr);
 		}
 	}
 }
