@@ -464,8 +464,7 @@ namespace Zalvevik.PIM
 				strTemp = strVal.Substring(13, 2);
 				nSecond = Convert.ToInt16(strTemp);
 			}
-			DateTime dtVal = new DateTime(nYear, nMonth, nDay, nHour, nMinute, nSecond);
-			return dtVal;
+			return new DateTime(nYear, nMonth, nDay, nHour, nMinute, nSecond);
 		}//Close BOX method ReadVCalDate
 
 		/// <summary>

@@ -57,8 +57,7 @@ namespace Zalvevik.PIM
 			// that culture's first day of week and its week rule.
 			System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CreateSpecificCulture( strCulture );
 			System.Globalization.Calendar cal = ci.Calendar;
-			int n = cal.GetWeekOfYear( dtDate, ci.DateTimeFormat.CalendarWeekRule, ci.DateTimeFormat.FirstDayOfWeek );
-			return n;
+			return cal.GetWeekOfYear( dtDate, ci.DateTimeFormat.CalendarWeekRule, ci.DateTimeFormat.FirstDayOfWeek );
 		}
 	}
 }

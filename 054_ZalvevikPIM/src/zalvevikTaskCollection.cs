@@ -47,8 +47,7 @@ namespace Zalvevik.PIM
 		/// <returns></returns>
 		public int Add(zalvevikTaskItem item) 
 		{
-			int nRetVal = List.Add(item);
-			return nRetVal;
+			return List.Add(item);
 		}
 
 		/// <summary>
