@@ -55,8 +55,7 @@ namespace CommunicatorAPI
 
         public object Phone(object vContact, MPHONE_TYPE phoneType, string bstrNumber)
         {
-            ImConversation window = m_Client.Open(CONVERSATION_TYPE.CONVERSATION_TYPE_PHONE, new[] { SigninNameOf(vContact) }, bstrNumber);
-            return window;
+            return m_Client.Open(CONVERSATION_TYPE.CONVERSATION_TYPE_PHONE, new[] { SigninNameOf(vContact) }, bstrNumber);
         }
 
         private static string SigninNameOf(object vContact)
