@@ -214,13 +214,14 @@ namespace PELMEDEX.ThinClient.ProcessAutomation
 
             string reminderId = GetReminderId(interaction);
             Reminder reminder = _reminderRepository[reminderId];
-            // An existing reminder only gets a new description. Changes to the due date or
-            // reminder time do not reach it.
+            // An existing reminder takes the item's current description, due date and reminder time.
             if (reminder != null)
             {
                 TraceTopics.ProcessAutomation.note("Updating existing reminder that was found: {}", reminderId);
-                // Reminder already exists, just update the description.
+                // Reminder already exists, update the description and times.
                 reminder.Description = GetDescription(interaction);
+                reminder.DueOn = dueDate;
+                reminder.RemindOn = dueDateReminder;
                 return;
             }
 

@@ -309,6 +309,27 @@ namespace PELMEDEX.Tests.ProcessAutomationClient
             finally { controller.Unload(); }
         }
 
+        [Fact] // job 10: a later change of the item's due date and reminder time moves its existing reminder
+        public void WorkItemReminderFollowsAChangedDueDate()
+        {
+            var controller = ClientServices.Instance.GetInstance<WorkItemReminderController>();
+            var reminders = ClientServices.Instance.GetInstance<PELMEDEX.ThinClient.Services.IReminderRepository>();
+            controller.Load(ClientServices.Instance);
+            try
+            {
+                ServerInteraction wi = WorkItem("Eic_WorkItemCategory", "Claims", "Eic_WorkItemDescription", "Call back Fay", "Eic_DueDate", "20260301120000Z", "Eic_DueDateReminder", "20260301110000Z");
+                string rid = "interaction:" + wi.Id;
+                WaitFor(() => reminders[rid] != null);
+                StandInServer.Instance.SetAttribute(wi.Id, "Eic_DueDate", "20260302120000Z");
+                StandInServer.Instance.SetAttribute(wi.Id, "Eic_DueDateReminder", "20260302113000Z");
+                WaitFor(() => reminders[rid].RemindOn.ToUniversalTime() == new DateTime(2026, 3, 2, 11, 30, 0, DateTimeKind.Utc)
+                    && reminders[rid].DueOn.ToUniversalTime() == new DateTime(2026, 3, 2, 12, 0, 0, DateTimeKind.Utc));
+                StandInServer.Instance.SetAttribute(wi.Id, "Eic_DueDateReminder", "");
+                WaitFor(() => reminders[rid] == null);
+            }
+            finally { controller.Unload(); }
+        }
+
         [Fact] // job 10: two queue callbacks that report the same work item at once leave one reminder and no error
         public void SameWorkItemAddedByTwoCallbacksAtOnceGetsOneReminder()
         {
