@@ -461,6 +461,7 @@ namespace PELMEDEX.ThinClient.Status
 
                 // dispose of the status list watching
                 this._userStatusList.WatchedObjectsChanged -= new EventHandler<PELMEDEX.IceLib.Connection.WatchedObjectsEventArgs<UserStatusProperty>>(_userStatusList_WatchedObjectsChanged);
+                StopWatchingStatus();
                 // Cleared so later calls see null; StopWatchingStatus checks for null, while
                 // WatchStatus does not and relies on its catch.
                 this._userStatusList = null;

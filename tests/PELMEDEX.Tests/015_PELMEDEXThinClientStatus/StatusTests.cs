@@ -49,6 +49,16 @@ namespace PELMEDEX.Tests.StatusUi
         }
 
         [Fact]
+        public void ClosingTheSetStatusFormStopsItsStatusWatch()
+        {
+            var f = SetStatusForm.ShowCommonForm("carol", "Carol Clark");
+            var list = (UserStatusList)typeof(SetStatusForm).GetField("_userStatusList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+            Assert.True(Until(() => list.IsWatching("carol")));
+            f.Close();
+            Assert.False(list.IsWatching());
+        }
+
+        [Fact]
         public void TrayMenuSetsTheStatus()
         {
             using (var tray = new TrayStatus())
