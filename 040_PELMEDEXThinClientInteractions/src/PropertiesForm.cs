@@ -386,6 +386,12 @@ namespace PELMEDEX.ThinClient.Interactions
 					TraceTopics.Interactions.exception(e, "PropertiesForm.Dispose");
 				}
 
+				// History forms have no action manager.
+				if (_actionManager != null)
+				{
+					_actionManager.Dispose();
+				}
+
 				if (components != null) 
 				{
 					components.Dispose();

@@ -104,15 +104,15 @@ namespace PELMEDEX.ThinClient.Interactions
             // Only execute the code on the first call to Dispose()
             if (!wasDisposed)
             {
-                // The unsubscribes only run while the connection is up, so if it is down the
-                // monitored-queue handlers stay attached and keep this object reachable.
+                // The user settings watch is only turned off while the connection is up; the
+                // monitored-queue handlers are static and are removed either way.
                 if (ConnManager.Up)
                 {
                     ConnManager.UserSettings.WatchUserSettingsChanges(this, false, false);
-                    MonitoredQueuesEvents.Instance.OnUpdatedInboundInteraction -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionUpdated);
-                    MonitoredQueuesEvents.Instance.OnUpdatedOutboundInteraction -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionUpdated);
-                    MonitoredQueuesEvents.Instance.OnInteractionRemoved -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionRemoved);
                 }
+                MonitoredQueuesEvents.Instance.OnUpdatedInboundInteraction -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionUpdated);
+                MonitoredQueuesEvents.Instance.OnUpdatedOutboundInteraction -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionUpdated);
+                MonitoredQueuesEvents.Instance.OnInteractionRemoved -= new MonitoredQueuesEvents.MonitoredQueueEventHandler(MQE_InteractionRemoved);
             }
 
             // Runs on every call, including repeat calls, outside the once-only block.

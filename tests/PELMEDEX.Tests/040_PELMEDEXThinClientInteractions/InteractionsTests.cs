@@ -183,6 +183,20 @@ namespace PELMEDEX.Tests.Interactions
             coach.PerformAction();
             Assert.True(Until(() => call["Eic_Monitors"] == "alice:Coach" && coach.Checked), "coaching: " + call["Eic_Monitors"] + " " + coach.Checked);
         }
+        [Fact] // job 6: a properties window closed while the connection is down no longer listens to the monitored queues
+        public void PropertiesWindowClosedOfflineLeavesNoQueueHandlers()
+        {
+            ServerInteraction call = Incoming(InteractionKind.Call, "User:alice", "Pat Page");
+            PropertiesForm.ShowCommonForm(new Interaction(call.Id), "User:alice");
+            var form = Application.OpenForms.OfType<PropertiesForm>().Single();
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            Func<int> handlers = () => (((Delegate)typeof(MonitoredQueuesEvents).GetField("OnUpdatedInboundInteraction", flags).GetValue(MonitoredQueuesEvents.Instance))
+                ?.GetInvocationList() ?? new Delegate[0]).Count(d => d.Target != null && d.Target.GetType().Name == "PropertiesFormActionManager" && d.Target.GetType().GetField("_form", flags).GetValue(d.Target) == form);
+            Assert.Equal(1, handlers());
+            ConnManager.Disconnect();
+            form.Close();
+            Assert.Equal(0, handlers());
+        }
         [Fact] // job 3: a queue added to the monitored list shows on My Interactions' first shown panel as a button with its name and activity image
         public void MonitoredQueueButtonShowsItsNameAndImageWhenThePanelFirstShows()
         {
