@@ -150,14 +150,17 @@ namespace PELMEDEX.ThinClient.QueueStats
             {
                 // The stop-watch request is only sent while the connection is up and a watch is
                 // running, because a killed connection has already dropped the watch. The
-                // ActivatedWorkgroupsChanged handler is always removed so that the singleton
-                // does not keep its reference to this panel.
+                // ActivatedWorkgroupsChanged handler and the connection callback are always
+                // removed so that the singletons do not keep their references to this panel.
                 if (ConnManager.Up && _watchingStats)
                 {
                     ConnManager.Queue.BeginWorkgroupStatsStopWatch(_workgroupName, WorkgroupStatsEvent, null, null);
                     _watchingStats = false;
                 }
+                if (ConnManager.Up)
+                    ConnManager.UserSettings.WatchUserSettingsChanges(this, false, true);
                 ActivatedWorkgroupsManager.Instance.ActivatedWorkgroupsChanged -= OnActivatedWorkgroupsChanged;
+                ConnManager.Unsubscribe(this);
 
                 _timerLongestInteractionWaiting.Stop();
                 _timerLongestInteractionWaiting.Dispose();

@@ -182,6 +182,15 @@ namespace PELMEDEX.Tests.QueueStats
             }
         }
 
+        [Fact] // job 7: a disposed panel no longer follows the connection or the user's settings
+        public void DisposedPanelLeavesTheConnectionCallbacks()
+        {
+            var panel = Panel("Support");
+            Assert.True(ConnManager.IsSubscribed(panel));
+            panel.Dispose();
+            Assert.False(ConnManager.IsSubscribed(panel));
+        }
+
         [Fact] // job 7: losing the connection clears the page and disables adding; a new connection builds the saved panels again
         public void PageFollowsTheConnection()
         {
