@@ -101,9 +101,6 @@ namespace PELMEDEX.ThinClient.Common
                 Trace.TraceWarning(info);
             }
 
-            // The action itself is forced to enabled at construction, whatever state it had. This
-            // changes state shared with every other control bound to the same action.
-            _action.Enabled = true;
             Enabled = _action.Enabled;
             Image = _action.Image24;
             Text = _action.TitleShort;

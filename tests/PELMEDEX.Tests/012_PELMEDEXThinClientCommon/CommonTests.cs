@@ -54,6 +54,17 @@ namespace PELMEDEX.Tests.ThinClientCommon
         }
 
         [Fact]
+        public void CheckButtonFollowsADisabledActionWithoutEnablingIt()
+        {
+            var listen = new SimpleAction("Listen") { CanCheck = true, Enabled = false };
+            var button = new ActionCheckButton(listen);
+            Assert.False(listen.Enabled);
+            Assert.False(button.Enabled);
+            listen.Enabled = true;
+            Assert.True(button.Enabled);
+        }
+
+        [Fact]
         public void CustomizeDialogAddsTheSelectedButtonToTheToolbar()
         {
             var form = new Form();
