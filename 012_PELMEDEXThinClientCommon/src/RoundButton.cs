@@ -128,10 +128,10 @@ namespace PELMEDEX.ThinClient.Common
         [Category("RoundButton"), Description("The thickness of the color band for each step in the gradient."), Bindable(true), DefaultValue(2)]
         public byte ColorStepGradient
         {
-            // A step of 0 leaves X and Y unchanged, so the gradient loop in RenderButton ends only
-            // when this is at least 1.
+            // A step of 0 would leave X and Y unchanged and the gradient loop in RenderButton
+            // would never end, so the step is at least 1.
             get { return _colorStepGradient; }
-            set { _colorStepGradient = value; }
+            set { _colorStepGradient = Math.Max((byte)1, value); }
         }
 
         /// <summary>

@@ -65,6 +65,23 @@ namespace PELMEDEX.Tests.ThinClientCommon
         }
 
         [Fact]
+        public void RoundButtonWithAGradientStepOfZeroStillPaints()
+        {
+            var host = new Panel();
+            var button = new RoundButton { Size = new Size(40, 40), ColorStepGradient = 0 };
+            host.Controls.Add(button);
+            var bmp = new Bitmap(40, 40);
+            var paint = new Thread(() =>
+            {
+                using (var g = Graphics.FromImage(bmp))
+                    typeof(RoundButton).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(button, new object[] { new PaintEventArgs(g, new Rectangle(0, 0, 40, 40)) });
+            }) { IsBackground = true };
+            paint.Start();
+            Assert.True(paint.Join(10000));
+        }
+
+        [Fact]
         public void CustomizeDialogAddsTheSelectedButtonToTheToolbar()
         {
             var form = new Form();
