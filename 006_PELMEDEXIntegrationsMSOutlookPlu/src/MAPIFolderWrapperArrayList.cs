@@ -429,8 +429,7 @@ namespace PELMEDEX.Integrations.MSOutlook.PlugIn.ContactPop
 										// The result is ignored, so a failure in one store does
 										// not stop the walk of the others.
 										InternalPopulateFromMAPIFolder(StartFolder, RestrictToContainedItemType, ContainedItemType);
-										// We don't like trailing references around
-										if (Marshal.IsComObject(StartFolder)) Marshal.ReleaseComObject(StartFolder);
+										// The walk has either stored this folder in a wrapper or released it already
 										StartFolder = null;
 									}// if(StartFolder != null)
 								}// for(int i=1; i<=TopLevelFolders.Count; i++)
