@@ -64,8 +64,8 @@ namespace PELMEDEX.Integrations.MSCRMClient
                         phonecall.phonenumber = p_phoneNbr;
 
                         CrmService service = new PELMEDEX.Integrations.MSCRMClient.CrmSdk.CrmService();
-                        // The service URL is not set here, so it uses the proxy's default rather
-                        // than connectInfo.baseURL.
+                        // The CRM 3.0 service sits beside the 1.2 pages, under connectInfo.baseURL.
+                        service.Url = connectInfo.baseURL + "2006/crmservice.asmx";
                         service.Credentials = CredentialCache.DefaultCredentials;
 
                         TraceTopics.CRM_Adapter.note("Creating CRM PhoneCall activity");

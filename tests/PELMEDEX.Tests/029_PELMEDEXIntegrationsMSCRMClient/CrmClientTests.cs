@@ -205,6 +205,15 @@ namespace PELMEDEX.Tests.MSCRMClient029
             Assert.Contains("does not exist", a.StoredErrors);
         }
 
+        [Fact] // job 6: on a CRM 3.0 server the phone-call activity is recorded on the configured server
+        public void CreatesPhoneCallActivityOnCrm30Server()
+        {
+            CRMAdapter a = Setup("3.0", "3.0");
+            string id = a.CreatePhoneActivity("3175550142", Nancy, 2, true);
+            Assert.Equal("", a.StoredErrors);
+            Assert.Equal(Nancy, Row("phonecall[@id='" + id + "']").GetAttribute("to"));
+        }
+
         [Fact] // job 7: the contact's or lead's CRM form opens in the browser
         public void OpensContactOrLead()
         {
