@@ -197,6 +197,12 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
             return base.Equals(obj);
         }
 
+        public override int GetHashCode()
+        {
+            var signinName = this.SigninName;
+            return signinName == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(signinName);
+        }
+
         /// <summary>
         /// Throws NullReferenceException when other is null or either sign-in name is null.
         /// </summary>

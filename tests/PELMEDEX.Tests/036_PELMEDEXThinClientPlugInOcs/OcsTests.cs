@@ -262,5 +262,13 @@ namespace PELMEDEX.Tests.Ocs
             erin.Blocked = true;
             Assert.True(erin.PresenceProperties.IsBlocked);
         }
+
+        [Fact] // job 9: two wrappers of the same contact are one entry in a set
+        public void WrappersOfOneContactAreOneSetEntry()
+        {
+            Integrate();
+            var im = OcsPlugin.Communicator;
+            Assert.Single(new HashSet<Contact> { im.Myself, im.Myself });
+        }
     }
 }
