@@ -79,7 +79,7 @@ namespace PELMEDEX.ThinClient.PlugIn.Ocs.Wrapper
 
         public string OutOfOfficeMessage
         {
-            get { return GetProperty(PresenceProperty.IsOof) as string; }
+            get { return Convert.ToBoolean(GetProperty(PresenceProperty.IsOof)) ? PresenceNote : null; }
         }
 
         public string ToolTip

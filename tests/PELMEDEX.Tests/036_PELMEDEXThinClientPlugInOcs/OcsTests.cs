@@ -270,5 +270,15 @@ namespace PELMEDEX.Tests.Ocs
             var im = OcsPlugin.Communicator;
             Assert.Single(new HashSet<Contact> { im.Myself, im.Myself });
         }
+
+        [Fact] // job 9: a contact who is out of office gives the presence note as the out-of-office message
+        public void OutOfOfficeContactGivesItsMessage()
+        {
+            Integrate();
+            var im = OcsPlugin.Communicator;
+            ImClient.Current.AddContact("olaf@example.com", "Olsen, Olaf");
+            ImClient.Current.Find("olaf@example.com").PresenceProperties = new object[] { null, null, null, "Away until Monday", true };
+            Assert.Equal("Away until Monday", im.GetContact("olaf@example.com").PresenceProperties.OutOfOfficeMessage);
+        }
     }
 }
