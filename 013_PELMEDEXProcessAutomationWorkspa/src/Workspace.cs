@@ -1274,13 +1274,15 @@ namespace PELMEDEX.ProcessAutomation.Workspace
 				var bw = new BackgroundWorker();
 				//report back if the items were saved or not.
 				var successfulSave = false;
+				var saved = new ManualResetEvent(false);
 
 				bw.DoWork += delegate
 				{
 					successfulSave = SaveAll();
-
+					saved.Set();
 				};
 				bw.RunWorkerAsync();
+				saved.WaitOne();
 				return successfulSave;
 			}
 		}

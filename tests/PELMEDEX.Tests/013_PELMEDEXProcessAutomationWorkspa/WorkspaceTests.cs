@@ -144,6 +144,14 @@ namespace PELMEDEX.Tests.Workspace
             Assert.True(ServerFlows.Instance.Get(member.Id) == null || ServerFlows.Instance.Get(member.Id).IsDeleted);
         }
 
+        [Fact] // job 3: save all in the background reports whether the members were saved
+        public void SaveAllAsync_ReportsTheSaveOfTheCheckedOutMembers()
+        {
+            Designer();
+            NewFlow("Test Save All Flow");
+            Assert.True(TheWorkspace.SaveAllAsync());
+        }
+
         [Fact] // job 4: browse the catalog and open flows
         public void Catalog_ListsTheDataFileFlowsAndOpensOne()
         {
