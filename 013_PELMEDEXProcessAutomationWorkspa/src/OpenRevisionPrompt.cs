@@ -41,10 +41,10 @@ namespace PELMEDEX.ProcessAutomation.Workspace
             // SelectedObjects must hold at least one member; any others are ignored.
             _selectedMember = _openPrompt.SelectedObjects[0];
             _revision = _selectedMember.Version;
-            numericUpDown.DataBindings.Add("Value", this, "Revision", false, DataSourceUpdateMode.OnPropertyChanged);
             // LatestVersion must be a numeric string. For "12" the range is 1 to 12, with the
             // minimum set by the designer.
             numericUpDown.Maximum = Decimal.Parse(_selectedMember.LatestVersion, System.Globalization.NumberFormatInfo.InvariantInfo);
+            numericUpDown.DataBindings.Add("Value", this, "Revision", false, DataSourceUpdateMode.OnPropertyChanged);
             // buttonOK also carries DialogResult.OK, so clicking it closes the dialog unless OnOK
             // resets the result.
             buttonOK.Click += OnOK;

@@ -152,6 +152,21 @@ namespace PELMEDEX.Tests.Workspace
             Assert.True(TheWorkspace.SaveAllAsync());
         }
 
+        [Fact] // job 4: the revision dialog opens for an object past revision 100
+        public void OpenRevisionPrompt_OpensForARevisionAboveOneHundred()
+        {
+            Designer();
+            using (OpenPrompt prompt = new OpenPrompt(WorkflowData.DESIGNABLE_OBJECT_DEFINITION))
+            {
+                List<IWorkspaceMember> selected = (List<IWorkspaceMember>)typeof(OpenPrompt).GetField("_SelectedObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(prompt);
+                selected.Add(new WorkspaceMember(FlowItemCategory.WORKFLOW, Guid.NewGuid().ToString(), "150"));
+                using (OpenRevisionPrompt dialog = new OpenRevisionPrompt(prompt))
+                {
+                    Assert.Equal("150", dialog.Revision);
+                }
+            }
+        }
+
         [Fact] // job 4: browse the catalog and open flows
         public void Catalog_ListsTheDataFileFlowsAndOpensOne()
         {
