@@ -33,9 +33,9 @@ namespace PELMEDEX.ThinClient.PlugIn.Tracker
 
             long test; // Local numbers that start with their area code
 
-            // A leading '0' plus a successful long parse: "0123456" is a phone number, "0123-456"
-            // is not.
-            if (iAddress[0] == '0' && long.TryParse(iAddress, out test))
+            // A leading '0' plus a successful long parse, or 10 or 7 digits with an extension: "0123456"
+            // and "4855512323^213" are phone numbers, "0123-456" is not.
+            if ((iAddress[0] == '0' && long.TryParse(iAddress, out test)) || Regex.IsMatch(iAddress, @"^(\d{10}|\d{7})\^\d+$"))
                 return true;
 
             return false;

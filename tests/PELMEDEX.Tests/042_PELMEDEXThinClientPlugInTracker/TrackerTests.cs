@@ -97,6 +97,13 @@ namespace PELMEDEX.Tests.Tracker
         }
 
         [Fact]
+        public void FindContactResultsFormatALocalNumberWithItsExtension()
+        {
+            var format = typeof(TrackerPlugIn).Assembly.GetType("PELMEDEX.ThinClient.PlugIn.Tracker.InteractionAddressFormatter").GetMethod("FormatInteractionAddress");
+            Assert.Equal("(317) 555-0123 Ext. 42", format.Invoke(null, new object[] { "3175550123^42" }));
+        }
+
+        [Fact]
         public void ContactPropertiesShowTheContactAndItsInteractions()
         {
             var details = TrackerPlugIn.TrackerUser.GetIndividualDetails("3");
