@@ -611,6 +611,7 @@ namespace PELMEDEX.ThinClient.Desktop
       public static string Connect(ConnManagerConnectOptions connectOptions)
       {
          var retMsg = string.Empty;
+         var bStarted = false;
          using (TraceTopics.Desktop.scope("ConnManager.Connect"))
          {
             try
@@ -632,8 +633,9 @@ namespace PELMEDEX.ThinClient.Desktop
                }
 
                TraceTopics.Desktop.status("ConnManager.Connect starting...");
-               // Raised before any settings are read. The finally block below always raises the
-               // matching end notification, even on early failure.
+               // Raised before any settings are read. The finally block below then always raises
+               // the matching end notification, even on early failure.
+               bStarted = true;
                PerformStartNewConnectionCallbacks();
 
                var server = DocSettings.Host;
@@ -787,7 +789,10 @@ namespace PELMEDEX.ThinClient.Desktop
             finally
             {
                // make sure to signal down even if we fail to login!
-               PerformEndNewConnectionCallbacks();
+               if (bStarted)
+               {
+                  PerformEndNewConnectionCallbacks();
+               }
             }
 
             // An empty string means success or a skipped attempt. Otherwise it is the error

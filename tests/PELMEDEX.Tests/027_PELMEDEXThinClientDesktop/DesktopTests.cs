@@ -36,6 +36,16 @@ namespace PELMEDEX.Tests.Desktop
         public void ConnKilled() { Log += "K"; }
     }
 
+    /// <summary>Clicks Connect again while the first connect is still running.</summary>
+    class ConnectAgain : IConnManangerCallbackExtended
+    {
+        public bool InProgressAfterwards;
+        public void StartNewConnection() { ConnManager.Connect(ConnManagerConnectOptions.Quiet); InProgressAfterwards = ConnManager.ConnectionInProgress; }
+        public void EndNewConnection() { }
+        public void StartEndConnection() { }
+        public void EndEndConnection() { }
+    }
+
     class Prime : PrimeForm { public int Exits; public override void Exit() { Exits++; } }
 
     class Settings : IConfigManagerImpl
@@ -129,6 +139,18 @@ namespace PELMEDEX.Tests.Desktop
                 }
                 finally { field.SetValue(null, before); }
             }
+        }
+
+        [Fact]
+        public void ConnectingAgainDuringAConnectLeavesItInProgress()
+        {
+            if (ConnManager.Up) ConnManager.Disconnect();
+            var again = new ConnectAgain();
+            ConnManager.SubscribeExtendedEvents(again);
+            try { Connect(); }
+            finally { ConnManager.UnsubscribeExtendedEvents(again); }
+            Assert.True(again.InProgressAfterwards);
+            Assert.False(ConnManager.ConnectionInProgress);
         }
 
         [Fact]
