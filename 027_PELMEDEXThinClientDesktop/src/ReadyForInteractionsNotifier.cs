@@ -151,7 +151,8 @@ namespace PELMEDEX.ThinClient.Desktop
 
 		private void Application_Idle(object sender, EventArgs e)
 		{
-			// Only the first idle counts: the handler detaches itself, and later idles do nothing.
+			// Only the first idle counts: the handler detaches itself, and later idles do nothing
+			// until a killed connection attaches it again.
 			if (m_IdleProcessor != null)
 			{
 				System.Windows.Forms.Application.Idle -= m_IdleProcessor;
@@ -193,9 +194,14 @@ namespace PELMEDEX.ThinClient.Desktop
 
 		public void ConnKilled()
 		{
-			// A killed connection withdraws the idle flag, so All cannot be reached again through
-			// this status alone.
+			// A killed connection withdraws the idle flag, and the idle handler is attached again
+			// so that the first idle after it sets the flag once more.
 			Status &= ~ReadyForInteractionsStatus.ApplicationHasIdled;
+			if (m_IdleProcessor == null)
+			{
+				m_IdleProcessor = new EventHandler(Application_Idle);
+				System.Windows.Forms.Application.Idle += m_IdleProcessor;
+			}
 			UpdateStatus();
 		}
 

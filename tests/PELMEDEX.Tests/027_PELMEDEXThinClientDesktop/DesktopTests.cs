@@ -154,6 +154,31 @@ namespace PELMEDEX.Tests.Desktop
         }
 
         [Fact]
+        public void ReadyForInteractionsIsSentAgainAfterAReconnect()
+        {
+            Connect();
+            var field = typeof(PrimeForm).GetField("_primeform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var before = PrimeForm.Form;
+            using (var prime = new Prime())
+            {
+                Assert.NotEqual(IntPtr.Zero, prime.Handle);
+                try
+                {
+                    var notifier = ReadyForInteractionsNotifier.Instance;
+                    notifier.Status |= ReadyForInteractionsStatus.MainFormLoaded; // as the main form does once loaded
+                    Application.RaiseIdle(EventArgs.Empty); // the client has idled once
+                    ConnManager.Disconnect();
+                    Connect();
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Assert.Equal(ReadyForInteractionsStatus.All, notifier.Status);
+                    Assert.True(notifier.HasSentNotification);
+                    Application.DoEvents();
+                }
+                finally { field.SetValue(null, before); }
+            }
+        }
+
+        [Fact]
         public void ConnectionSettingsFileKeepsThePasswordProtected()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".i3client");
