@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using PELMEDEX.ThinClient.Common.Win32;
 
 namespace PELMEDEX.ThinClient.Desktop
 {
@@ -12,12 +11,10 @@ namespace PELMEDEX.ThinClient.Desktop
 	{
 		private const int WM_MOUSEACTIVATE = 0x0021;
 		private const int MA_NOACTIVATE = 3;
-		private const uint WM_LBUTTONDOWN = 0x0201;
-		private const uint WM_LBUTTONUP = 0x0202;
 
 		/// <summary>
-		/// Answering WM_MOUSEACTIVATE with MA_NOACTIVATE stops activation, but it also swallows the
-		/// click itself.
+		/// Answering WM_MOUSEACTIVATE with MA_NOACTIVATE stops activation; the click itself still
+		/// reaches the window or control under the mouse.
 		/// </summary>
 		protected override void WndProc(ref Message m)
 		{
@@ -25,12 +22,6 @@ namespace PELMEDEX.ThinClient.Desktop
 			if (m.Msg == WM_MOUSEACTIVATE)
 			{
 				m.Result = (IntPtr)MA_NOACTIVATE;
-
-				//the click is still delivered to the window as a left button down/up pair
-				PInvoke.PostMessage(this.Handle, WM_LBUTTONDOWN, IntPtr.Zero, IntPtr.Zero);
-				// Down is posted before up so controls see a normal click; both carry zero
-				// coordinates in lParam.
-				PInvoke.PostMessage(this.Handle, WM_LBUTTONUP, IntPtr.Zero, IntPtr.Zero);
 			}
 			else
 			{
