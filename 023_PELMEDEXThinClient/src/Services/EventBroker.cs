@@ -57,7 +57,7 @@ namespace PELMEDEX.ThinClient.Services
             {
                 _EventList[eventName] = new List<EventHandler<EventArgs>>();
             }
-            if (!_EventList[eventName].Contains(handler))
+            if (FindHandler(_EventList[eventName], handler) == null)
             {
                 _EventList[eventName].Add(handler);
             }
@@ -94,7 +94,7 @@ namespace PELMEDEX.ThinClient.Services
             {
                 IList<EventHandler<EventArgs>> handlers = _EventList[eventName];
 
-                handlers.Remove(handler);
+                handlers.Remove(FindHandler(handlers, handler));
                 // Empty lists are dropped so the table never keeps names with no subscribers.
                 if (handlers.Count == 0)
                 {
@@ -140,6 +140,30 @@ namespace PELMEDEX.ThinClient.Services
         }
 
         #endregion
+
+        /// <summary>
+        /// The stored handler equal to the given one. Handlers made by Forward are equal when they
+        /// forward to equal handlers.
+        /// </summary>
+        private static EventHandler<EventArgs> FindHandler(IList<EventHandler<EventArgs>> handlers, EventHandler<EventArgs> handler)
+        {
+            foreach (EventHandler<EventArgs> h in handlers)
+            {
+                if (h.Equals(handler) || (h.Method == handler.Method && h.Target is Delegate && h.Target.Equals(handler.Target)))
+                {
+                    return h;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Calls a handler that takes a subclass of EventArgs with the raised arguments.
+        /// </summary>
+        private static void Forward<T>(EventHandler<T> handler, object sender, EventArgs e) where T : EventArgs
+        {
+            handler(sender, (T)e);
+        }
 
         /// <summary>
         /// Lets one reflection walk drive both subscribe and unsubscribe.
@@ -192,6 +216,15 @@ namespace PELMEDEX.ThinClient.Services
                                                             theTarget,
                                                             methodInfo,
                                                             false) as EventHandler<EventArgs>;
+
+                                // A method taking a subclass of EventArgs cannot bind to the base
+                                // handler type, so it binds to its own and is called through Forward.
+                                if (handler == null && parameters[1].ParameterType != requiredEventArgsType)
+                                {
+                                    handler = (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof (EventHandler<EventArgs>),
+                                        Delegate.CreateDelegate(typeof (EventHandler<>).MakeGenericType(parameters[1].ParameterType), theTarget, methodInfo),
+                                        typeof (EventBroker).GetMethod("Forward", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).MakeGenericMethod(parameters[1].ParameterType));
+                                }
 
                                 if (handler != null)
                                 {

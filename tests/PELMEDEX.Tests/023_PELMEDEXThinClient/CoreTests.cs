@@ -66,6 +66,12 @@ namespace PELMEDEX.Tests.Core
         void OnPing(object sender, EventArgs e) { Calls++; }
     }
 
+    class CancelSubscriber
+    {
+        [SubscribesToEvent("event:Test.Cancel")]
+        void OnCancel(object sender, System.ComponentModel.CancelEventArgs e) { e.Cancel = true; }
+    }
+
     [Collection("Trace")]
     public class CoreTests
     {
@@ -145,6 +151,21 @@ namespace PELMEDEX.Tests.Core
             broker.Unsubscribe(s);
             broker.Raise("event:Test.Ping", this, EventArgs.Empty);
             Assert.Equal(1, s.Calls);
+        }
+
+        [Fact] // job 6: an attributed method may take a subclass of EventArgs
+        public void EventBrokerRoutesToAttributedMethodsTakingDerivedArgs()
+        {
+            var broker = new EventBroker();
+            var s = new CancelSubscriber();
+            broker.Subscribe(s);
+            var args = new System.ComponentModel.CancelEventArgs();
+            broker.Raise("event:Test.Cancel", this, args);
+            Assert.True(args.Cancel);
+            broker.Unsubscribe(s);
+            args = new System.ComponentModel.CancelEventArgs();
+            broker.Raise("event:Test.Cancel", this, args);
+            Assert.False(args.Cancel);
         }
 
         [Fact] // job 6: a handler may unsubscribe itself while the event is raised
