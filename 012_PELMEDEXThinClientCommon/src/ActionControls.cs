@@ -102,6 +102,7 @@ namespace PELMEDEX.ThinClient.Common
             }
 
             Enabled = _action.Enabled;
+            Checked = _action.Checked;
             Image = _action.Image24;
             Text = _action.TitleShort;
             _action.EnabledChanged += new EventHandler(_action_EnabledChanged);

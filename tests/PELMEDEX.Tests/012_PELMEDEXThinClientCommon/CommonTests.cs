@@ -65,6 +65,14 @@ namespace PELMEDEX.Tests.ThinClientCommon
         }
 
         [Fact]
+        public void CheckButtonStartsCheckedForACheckedAction()
+        {
+            var record = new SimpleAction("Record") { CanCheck = true, Checked = true };
+            var button = new ActionCheckButton(record);
+            Assert.True(button.Checked);
+        }
+
+        [Fact]
         public void RoundButtonWithAGradientStepOfZeroStillPaints()
         {
             var host = new Panel();
