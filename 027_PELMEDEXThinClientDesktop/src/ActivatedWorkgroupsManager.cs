@@ -229,15 +229,21 @@ namespace PELMEDEX.ThinClient.Desktop
                 {
                     TraceTopics.Desktop.status("Stopping Watch");
 
-                    _userWorkgroupActivationList.StopWatching();
-                    // Clearing the watched list makes the next StartOrChangeWatching treat any
-                    // non-empty membership as new.
-                    _workgroupsBeingWatched.Clear();
-                    // The activated list is cleared under _lockWatch alone, not under
-                    // _lockActivatedWorkgroups.
-                    _activatedWorkgroups.Clear();
+                    try
+                    {
+                        _userWorkgroupActivationList.StopWatching();
+                    }
+                    finally
+                    {
+                        // Clearing the watched list, even when stopping the watch throws, makes
+                        // the next StartOrChangeWatching treat any non-empty membership as new.
+                        _workgroupsBeingWatched.Clear();
+                        // The activated list is cleared under _lockWatch alone, not under
+                        // _lockActivatedWorkgroups.
+                        _activatedWorkgroups.Clear();
 
-                    OnActivatedWorkgroupsChanged();
+                        OnActivatedWorkgroupsChanged();
+                    }
                 }
                 catch (Exception e)
                 {
