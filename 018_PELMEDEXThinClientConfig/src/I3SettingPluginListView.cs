@@ -138,14 +138,14 @@ namespace PELMEDEX.ThinClient.Config
     // Initializes the object (returns whether or not the control is "good" to use)
     public bool Initialize()
     {
-      // This control creates its own PluginDataManager and ignores SetDataManager. The return
-      // value is always true once a manager has been created, even if Initialize failed.
+      // This control creates its own PluginDataManager and ignores SetDataManager. The first
+      // call reports whether that manager could create the plug-in socket.
       if ( m_dataManager == null )
       {
         m_dataManager = new PluginDataManager();
         
         object stubDefault;
-        m_dataManager.Initialize( null, out stubDefault );
+        return m_dataManager.Initialize( null, out stubDefault );
       }
 
       return ( m_dataManager != null );
